@@ -1,0 +1,41 @@
+using System;
+using Assets.Scripts.Core.World.Scene.Element.Command;
+
+namespace Assets.Scripts.Core.World.Scene.Element.Command
+{
+    /// <summary>
+    /// Holds the near and far clip distances; the defaults stay when parsing fails.
+    /// </summary>
+    public class CmdChangeCameraClipPlane : FrameCommand
+    {
+        public float zNear = 0.2f;
+        public float zFar = 100f;
+
+        public CmdChangeCameraClipPlane()
+        {
+        }
+
+        /// <summary>
+        /// Exactly two floats, near then far; no check that near is less than far.
+        /// </summary>
+        public override bool Parse(string[] paramList)
+        {
+            if (paramList.Length != 2)
+                return false;
+            float value1;
+            if (!Single.TryParse(paramList[0], out value1))
+                return false;
+            float value2;
+            if (!Single.TryParse(paramList[1], out value2))
+                return false;
+            this.zNear = value1;
+            this.zFar = value2;
+            return true;
+        }
+
+        public override String ToString()
+        {
+            return this.GetType().Name + "  " + zNear + "," + zFar;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+
+namespace Assets.Scripts.Core.World.Scene.Element.Command
+{
+    /// <summary>
+    /// Start and end field of view, applied by whoever runs the command; both default to 45.
+    /// </summary>
+    public class CmdChangeCameraFov : FrameCommand
+    {
+        public float beginFov = 45;
+        public float endFov = 45;
+
+        public CmdChangeCameraFov()
+        {
+        }
+
+        /// <summary>
+        /// Exactly two floats; a failed parse leaves both values unchanged.
+        /// </summary>
+        public override bool Parse(string[] paramList)
+        {
+            if (paramList.Length != 2)
+                return false;
+            float value1;
+            if (!Single.TryParse(paramList[0], out value1))
+                return false;
+            float value2;
+            if (!Single.TryParse(paramList[1], out value2))
+                return false;
+            this.beginFov = value1;
+            this.endFov = value2;
+            return true;
+        }
+
+        public override String ToString()
+        {
+            return this.GetType().Name + "  " + beginFov + "," + endFov;
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+
+namespace Assets.Scripts.Core.World.Scene.Element.Command
+{
+    /// <summary>
+    /// Holds cur and total counts plus an optional delay.
+    /// </summary>
+    public class CmdCommitResult : FrameCommand
+    {
+        public float delay = 0;
+        public int cur = 1;
+        public int total = 1;
+
+        public CmdCommitResult()
+        {
+        }
+
+        /// <summary>
+        /// cur is assigned before total is parsed, so a bad second value leaves cur changed and
+        /// still returns false.
+        /// </summary>
+        public override bool Parse(string[] paramList)
+        {
+            if (paramList.Length < 2)
+                return false;
+            int value1;
+            if (!Int32.TryParse(paramList[0], out value1))
+                return false;
+            cur = value1;
+            int value2;
+            if (!Int32.TryParse(paramList[1], out value2))
+                return false;
+            total = value2;
+            if (paramList.Length >= 3)
+            {
+                float value3;
+                if (!Single.TryParse(paramList[2], out value3))
+                    return false;
+                this.delay = value3;
+            }
+            return true;
+        }
+
+        public override String ToString()
+        {
+            return this.GetType().Name + "  " + cur + " ," + total + " ," + delay;
+        }
+    }
+}

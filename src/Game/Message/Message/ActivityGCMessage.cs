@@ -1,0 +1,297 @@
+using Assets.Scripts.Game.Message.Data;
+using Assets.Scripts.Game.Message.Handler;
+using Assets.Scripts.Game.Net;
+using System.Collections.Generic;
+
+namespace Assets.Scripts.Game.Message.Message
+{
+	/// <summary>
+	/// Decodes server-to-client activity messages and forwards the decoded values to
+	/// ActivityHandler. Each method must read fields in exactly the order the server writes them,
+	/// because the body is a sequential stream with no field tags.
+	/// </summary>
+	public class ActivityGCMessage : GameMessage
+	{
+		public ActivityGCMessage()
+			: base()
+		{
+		}
+
+		/// <summary>
+		/// Binds each message id to its decoder. The ids must match the server's, and each id must
+		/// be registered only once.
+		/// </summary>
+		public override void RegisterActions()
+		{
+			Register(8789, GC_ALLACTIVITY_GROUPS);
+			Register(8787, GC_ACTIVITY_GROUPS);
+			Register(8788, GC_ACTIVITYL_UPDATE);
+			Register(8791, GC_FUND_INFO);
+			Register(8807, GC_ALLACTIVITY_LIMIT);
+			Register(8795, GC_EXPAND_INFO);
+			Register(8796, GC_NEW_GIFT);
+			Register(8798, GC_LUCKY_MONEY);
+			Register(8808, GC_FUNC_ACTIVITY_OPEN_STATE);
+			Register(8810, GC_CONSUME_ACTIVITY);
+			Register(8811, GC_CONSUME_ACTIVITY_UPDATE_STATE);
+			Register(8813, GC_CONSUME_ACTIVITY_RANK);
+			Register(8815, GC_CONSUME_ACTIVITY_REWARD_RANK);
+			Register(8817, GC_CONSUME_ACTIVITY_RANK_UPDATE);
+		}
+
+		public void GC_ALLACTIVITY_GROUPS(MsgBuffer data)
+		{
+			int loop0 = 0;
+			int numberOf0 = 0;
+			List<ActivityGroupInfoData> activities = new List<ActivityGroupInfoData>();
+			// List counts are read as signed shorts. A zero or negative count skips the loop and
+			// yields an empty list.
+			numberOf0 = data.Body.ReadShort();
+			for (loop0 = 0; loop0 < numberOf0; ++loop0)
+			{
+				// The element is added before its fields are read, so the index loop0 always
+				// addresses the entry being filled.
+				activities.Add(new ActivityGroupInfoData());
+				activities[loop0].activityId = data.Body.ReadInt();
+				activities[loop0].icon = data.Body.ReadInt();
+				activities[loop0].title = data.Body.ReadUTF();
+				activities[loop0].brief = data.Body.ReadUTF();
+				activities[loop0].endTimeLong = data.Body.ReadLong();
+				activities[loop0].prizeEndTimeLong = data.Body.ReadLong();
+				activities[loop0].receiveCount = data.Body.ReadInt();
+				activities[loop0].extraInfo = data.Body.ReadUTF();
+			}
+			// This trailing string follows the list, so it can only be read after every element
+			// has been consumed.
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_ALLACTIVITY_GROUPS(activities, extraIntfo);
+		}
+		public void GC_ACTIVITY_GROUPS(MsgBuffer data)
+		{
+			int loop0 = 0;
+			int numberOf0 = 0;
+			// carnivalId comes before the list count; swapping these reads would misalign every
+			// later field.
+			int carnivalId = data.Body.ReadInt();
+			List<ActivityDestMsgData> carnivalDests = new List<ActivityDestMsgData>();
+			numberOf0 = data.Body.ReadShort();
+			for (loop0 = 0; loop0 < numberOf0; ++loop0)
+			{
+				carnivalDests.Add(new ActivityDestMsgData());
+				int loop1 = 0;
+				carnivalDests[loop0].destId = data.Body.ReadInt();
+				carnivalDests[loop0].activityId = data.Body.ReadInt();
+				carnivalDests[loop0].status = data.Body.ReadShort();
+				carnivalDests[loop0].rewardId = data.Body.ReadInt();
+				List<CarnivalDestInfo> destInfos = new List<CarnivalDestInfo>();
+				// Each entry carries its own nested count. That count is read after rewardId and
+				// before the entry's own extraInfo.
+				int numberOf1 = data.Body.ReadShort();
+				for (loop1 = 0; loop1 < numberOf1; ++loop1)
+				{
+					destInfos.Add(new CarnivalDestInfo());
+					destInfos[loop1].destType = data.Body.ReadShort();
+					destInfos[loop1].destDesc = data.Body.ReadUTF();
+					destInfos[loop1].destReqNum = data.Body.ReadLong();
+					destInfos[loop1].destGotNum = data.Body.ReadLong();
+					destInfos[loop1].intParam = data.Body.ReadInt();
+					destInfos[loop1].extraInfo = data.Body.ReadUTF();
+				}
+				carnivalDests[loop0].destInfos = destInfos;
+				// The entry's extraInfo follows its nested list, not the scalar fields above it.
+				carnivalDests[loop0].extraInfo = data.Body.ReadUTF();
+			}
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_ACTIVITY_GROUPS(carnivalId, carnivalDests, extraIntfo);
+		}
+		public void GC_ACTIVITYL_UPDATE(MsgBuffer data)
+		{
+			int activityId = data.Body.ReadInt();
+			int destId = data.Body.ReadInt();
+			int rewardId = data.Body.ReadInt();
+			short status = data.Body.ReadShort();
+			// Field order here is int, int, int, short, string. status is a short, so reading it
+			// as an int would consume two extra bytes.
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_ACTIVITYL_UPDATE(activityId, destId, rewardId, status, extraIntfo);
+		}
+		public void GC_FUND_INFO(MsgBuffer data)
+		{
+			int fundId = data.Body.ReadInt();
+			int expireTime = data.Body.ReadInt();
+			int buyCount = data.Body.ReadInt();
+			int maxBuyGold = data.Body.ReadInt();
+			int buyGoldReward = data.Body.ReadInt();
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_FUND_INFO(fundId, expireTime, buyCount, maxBuyGold, buyGoldReward, extraIntfo);
+		}
+		public void GC_ALLACTIVITY_LIMIT(MsgBuffer data)
+		{
+			int loop0 = 0;
+			int numberOf0 = 0;
+			List<LimitActivityInfoData> activities = new List<LimitActivityInfoData>();
+			numberOf0 = data.Body.ReadShort();
+			for (loop0 = 0; loop0 < numberOf0; ++loop0)
+			{
+				activities.Add(new LimitActivityInfoData());
+				activities[loop0].activityType = data.Body.ReadInt();
+				activities[loop0].icon = data.Body.ReadInt();
+				activities[loop0].name = data.Body.ReadUTF();
+				activities[loop0].title = data.Body.ReadUTF();
+				activities[loop0].brief = data.Body.ReadUTF();
+				activities[loop0].endTimeLong = data.Body.ReadLong();
+				activities[loop0].extraInfo = data.Body.ReadUTF();
+			}
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_ALLACTIVITY_LIMIT(activities, extraIntfo);
+		}
+		public void GC_EXPAND_INFO(MsgBuffer data)
+		{
+			int expandId = data.Body.ReadInt();
+			string title = data.Body.ReadUTF();
+			string url = data.Body.ReadUTF();
+
+			ActivityHandler.GC_EXPAND_INFO(expandId, title, url);
+		}
+		public void GC_NEW_GIFT(MsgBuffer data)
+		{
+			int stateId = data.Body.ReadInt();
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_NEW_GIFT(stateId, extraIntfo);
+		}
+		public void GC_LUCKY_MONEY(MsgBuffer data)
+		{
+			int moneyId = data.Body.ReadInt();
+			int amount = data.Body.ReadInt();
+			// angpowGetTimeLong is an 8-byte long sitting between two ints. Its width must match
+			// the server for the reads after it to line up.
+			long angpowGetTimeLong = data.Body.ReadLong();
+			int money = data.Body.ReadInt();
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_LUCKY_MONEY(moneyId, amount, angpowGetTimeLong, money, extraIntfo);
+		}
+		public void GC_FUNC_ACTIVITY_OPEN_STATE(MsgBuffer data)
+		{
+			int funcIcon = data.Body.ReadInt();
+			int state = data.Body.ReadInt();
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_FUNC_ACTIVITY_OPEN_STATE(funcIcon, state, extraIntfo);
+		}
+		public void GC_CONSUME_ACTIVITY(MsgBuffer data)
+		{
+			int loop0 = 0;
+			int numberOf0 = 0;
+			List<ConsumeActivityInfoData> activities = new List<ConsumeActivityInfoData>();
+			numberOf0 = data.Body.ReadShort();
+			for (loop0 = 0; loop0 < numberOf0; ++loop0)
+			{
+				activities.Add(new ConsumeActivityInfoData());
+				activities[loop0].activityType = data.Body.ReadInt();
+				activities[loop0].title = data.Body.ReadUTF();
+				activities[loop0].brief = data.Body.ReadUTF();
+				activities[loop0].openLevel = data.Body.ReadInt();
+				activities[loop0].state = data.Body.ReadInt();
+				activities[loop0].extraInfo = data.Body.ReadUTF();
+			}
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_CONSUME_ACTIVITY(activities, extraIntfo);
+		}
+		public void GC_CONSUME_ACTIVITY_UPDATE_STATE(MsgBuffer data)
+		{
+			int activityType = data.Body.ReadInt();
+			int state = data.Body.ReadInt();
+			int updateTime = data.Body.ReadInt();
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_CONSUME_ACTIVITY_UPDATE_STATE(activityType, state, updateTime, extraIntfo);
+		}
+		/// <summary>
+		/// activityType and myRank precede the list. Each entry holds a nested int list (otherVal)
+		/// followed by its own extraInfo.
+		/// </summary>
+		public void GC_CONSUME_ACTIVITY_RANK(MsgBuffer data)
+		{
+			int loop0 = 0;
+			int numberOf0 = 0;
+			int activityType = data.Body.ReadInt();
+			int myRank = data.Body.ReadInt();
+			List<ConsumeActivityRankInfoData> standbyContents = new List<ConsumeActivityRankInfoData>();
+			numberOf0 = data.Body.ReadShort();
+			for (loop0 = 0; loop0 < numberOf0; ++loop0)
+			{
+				standbyContents.Add(new ConsumeActivityRankInfoData());
+				int loop1 = 0;
+				standbyContents[loop0].rank = data.Body.ReadInt();
+				standbyContents[loop0].name = data.Body.ReadUTF();
+				standbyContents[loop0].level = data.Body.ReadInt();
+				standbyContents[loop0].point = data.Body.ReadInt();
+				standbyContents[loop0].Icon = data.Body.ReadInt();
+				standbyContents[loop0].leaderTempateId = data.Body.ReadInt();
+				List<int> otherVal = new List<int>();
+				// The nested count is read per entry. With a count of 0, otherVal is an empty list
+				// rather than null.
+				int numberOf1 = data.Body.ReadShort();
+				for (loop1 = 0; loop1 < numberOf1; ++loop1)
+				{
+					otherVal.Add(data.Body.ReadInt());
+				}
+				standbyContents[loop0].otherVal = otherVal;
+				standbyContents[loop0].extraInfo = data.Body.ReadUTF();
+			}
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_CONSUME_ACTIVITY_RANK(activityType, myRank, standbyContents, extraIntfo);
+		}
+		/// <summary>
+		/// Same entry layout as GC_CONSUME_ACTIVITY_RANK, except there is no myRank field after
+		/// activityType.
+		/// </summary>
+		public void GC_CONSUME_ACTIVITY_REWARD_RANK(MsgBuffer data)
+		{
+			int loop0 = 0;
+			int numberOf0 = 0;
+			int activityType = data.Body.ReadInt();
+			List<ConsumeActivityRankInfoData> standbyContents = new List<ConsumeActivityRankInfoData>();
+			numberOf0 = data.Body.ReadShort();
+			for (loop0 = 0; loop0 < numberOf0; ++loop0)
+			{
+				standbyContents.Add(new ConsumeActivityRankInfoData());
+				int loop1 = 0;
+				standbyContents[loop0].rank = data.Body.ReadInt();
+				standbyContents[loop0].name = data.Body.ReadUTF();
+				standbyContents[loop0].level = data.Body.ReadInt();
+				standbyContents[loop0].point = data.Body.ReadInt();
+				standbyContents[loop0].Icon = data.Body.ReadInt();
+				standbyContents[loop0].leaderTempateId = data.Body.ReadInt();
+				List<int> otherVal = new List<int>();
+				int numberOf1 = data.Body.ReadShort();
+				for (loop1 = 0; loop1 < numberOf1; ++loop1)
+				{
+					otherVal.Add(data.Body.ReadInt());
+				}
+				standbyContents[loop0].otherVal = otherVal;
+				standbyContents[loop0].extraInfo = data.Body.ReadUTF();
+			}
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_CONSUME_ACTIVITY_REWARD_RANK(activityType, standbyContents, extraIntfo);
+		}
+		public void GC_CONSUME_ACTIVITY_RANK_UPDATE(MsgBuffer data)
+		{
+			int activityType = data.Body.ReadInt();
+			int msgType = data.Body.ReadInt();
+			string extraIntfo = data.Body.ReadUTF();
+
+			ActivityHandler.GC_CONSUME_ACTIVITY_RANK_UPDATE(activityType, msgType, extraIntfo);
+		}
+	}
+}

@@ -1,0 +1,187 @@
+using System.Collections.Generic;
+using Assets.Scripts.Game.Message.Data;
+using Assets.Scripts.Game.Message.Handler;
+using Assets.Scripts.Game.Net;
+
+namespace Assets.Scripts.Game.Message.Message
+{
+	/// <summary>
+	/// Parses the server's breakdown and reset replies and passes the values on to LianhuaHandler.
+	/// Each read must match the server's field order exactly, because a missed or extra read shifts
+	/// every field after it.
+	/// </summary>
+	public class LianhuaGCMessage : GameMessage
+	{
+		public LianhuaGCMessage() : base()
+        {
+        }
+        /// <summary>
+        /// Binds each incoming message id to its parser; an id that is not registered here gets no
+        /// parser in this class.
+        /// </summary>
+        public override void RegisterActions()
+        {
+            Register(10133, GC_RESOVLE_HERO_GETS);
+            Register(10130, GC_RESOVLE_RESULT);
+            Register(10132, GC_REBORN_HERO_GETS);
+            Register(10129, GC_RESOVLE_EQUIP_GETS);
+            Register(10127, GC_REBORN_RESULT);
+            Register(10128, GC_REBORN_TREASURE_GETS);
+            Register(3037, GC_REBORN_AVATAR_GETS);
+        }
+        public void GC_RESOVLE_HERO_GETS(MsgBuffer data)
+        {
+            int i = 0;
+            int count = 0;
+            // The three ints come before either list, and chipByColorCount is read separately from
+            // the chipByColor list length, which is its own short.
+            int goldCount = data.Body.ReadInt();
+            int chipByColorCount = data.Body.ReadInt();
+            int chipBeyondRateCount = data.Body.ReadInt();
+            List<GameObjectParamData> chipByColor = new List<GameObjectParamData>();
+            // The list length is a short placed just before its entries; a count of zero gives an
+            // empty list and reads nothing more.
+            count = data.Body.ReadShort();
+            for (i = 0; i < count; ++i)
+            {
+                chipByColor.Add(new GameObjectParamData());
+                // Each entry is read as int, int, UTF in that order, the same layout as every
+                // GameObjectParamData list in these replies.
+                chipByColor[i].templateId = data.Body.ReadInt();
+                chipByColor[i].count = data.Body.ReadInt();
+                chipByColor[i].extraInfo = data.Body.ReadUTF();
+            }
+            List<GameObjectParamData> chipBeyondRate = new List<GameObjectParamData>();
+            count = data.Body.ReadShort();
+            for (i = 0; i < count; ++i)
+            {
+                chipBeyondRate.Add(new GameObjectParamData());
+                chipBeyondRate[i].templateId = data.Body.ReadInt();
+                chipBeyondRate[i].count = data.Body.ReadInt();
+                chipBeyondRate[i].extraInfo = data.Body.ReadUTF();
+            }
+            // The trailing string is read only after both lists have been fully used up.
+            string extraInfo = data.Body.ReadUTF();
+            
+            LianhuaHandler.GC_RESOVLE_HERO_GETS(goldCount, chipByColorCount, chipBeyondRateCount, chipByColor, chipBeyondRate, extraInfo);
+        }
+        public void GC_RESOVLE_RESULT(MsgBuffer data)
+        {
+            // Both counts are single bytes, so each one runs from 0 to 255.
+            byte heroesCount = data.Body.ReadByte();
+            byte itemsCount = data.Body.ReadByte();
+            string extraInfo = data.Body.ReadUTF();
+            
+            LianhuaHandler.GC_RESOVLE_RESULT(heroesCount, itemsCount, extraInfo);
+        }
+        public void GC_REBORN_HERO_GETS(MsgBuffer data)
+        {
+            int i = 0;
+            int count = 0;
+            int goldCount = data.Body.ReadInt();
+            List<GameObjectParamData> playerGets = new List<GameObjectParamData>();
+            count = data.Body.ReadShort();
+            for (i = 0; i < count; ++i)
+            {
+                playerGets.Add(new GameObjectParamData());
+                playerGets[i].templateId = data.Body.ReadInt();
+                playerGets[i].count = data.Body.ReadInt();
+                playerGets[i].extraInfo = data.Body.ReadUTF();
+            }
+            List<GameObjectParamData> givebacks = new List<GameObjectParamData>();
+            count = data.Body.ReadShort();
+            for (i = 0; i < count; ++i)
+            {
+                givebacks.Add(new GameObjectParamData());
+                givebacks[i].templateId = data.Body.ReadInt();
+                givebacks[i].count = data.Body.ReadInt();
+                givebacks[i].extraInfo = data.Body.ReadUTF();
+            }
+            // tianshenGuoyuCount comes after both lists, not next to goldCount as in the equip
+            // reply below.
+            int tianshenGuoyuCount = data.Body.ReadInt();
+            string extraInfo = data.Body.ReadUTF();
+            
+            LianhuaHandler.GC_REBORN_HERO_GETS(goldCount, playerGets, givebacks, tianshenGuoyuCount, extraInfo);
+        }
+        public void GC_RESOVLE_EQUIP_GETS(MsgBuffer data)
+        {
+            int i = 0;
+            int count = 0;
+            int goldCount = data.Body.ReadInt();
+            // In this reply tianshenGuoyuCount comes before the list, so it cannot share a parser
+            // with the reborn replies.
+            int tianshenGuoyuCount = data.Body.ReadInt();
+            List<GameObjectParamData> chips = new List<GameObjectParamData>();
+            count = data.Body.ReadShort();
+            for (i = 0; i < count; ++i)
+            {
+                chips.Add(new GameObjectParamData());
+                chips[i].templateId = data.Body.ReadInt();
+                chips[i].count = data.Body.ReadInt();
+                chips[i].extraInfo = data.Body.ReadUTF();
+            }
+            string extraInfo = data.Body.ReadUTF();
+            
+            LianhuaHandler.GC_RESOVLE_EQUIP_GETS(goldCount, tianshenGuoyuCount, chips, extraInfo);
+        }
+        public void GC_REBORN_RESULT(MsgBuffer data)
+        {
+            byte heroesCount = data.Body.ReadByte();
+            byte itemsCount = data.Body.ReadByte();
+            string extraInfo = data.Body.ReadUTF();
+            
+            LianhuaHandler.GC_REBORN_RESULT(heroesCount, itemsCount, extraInfo);
+        }
+        public void GC_REBORN_TREASURE_GETS(MsgBuffer data)
+        {
+            int i = 0;
+            int count = 0;
+            int goldCount = data.Body.ReadInt();
+            List<GameObjectParamData> playerGets = new List<GameObjectParamData>();
+            count = data.Body.ReadShort();
+            for (i = 0; i < count; ++i)
+            {
+                playerGets.Add(new GameObjectParamData());
+                playerGets[i].templateId = data.Body.ReadInt();
+                playerGets[i].count = data.Body.ReadInt();
+                playerGets[i].extraInfo = data.Body.ReadUTF();
+            }
+            List<GameObjectParamData> givebacks = new List<GameObjectParamData>();
+            count = data.Body.ReadShort();
+            for (i = 0; i < count; ++i)
+            {
+                givebacks.Add(new GameObjectParamData());
+                givebacks[i].templateId = data.Body.ReadInt();
+                givebacks[i].count = data.Body.ReadInt();
+                givebacks[i].extraInfo = data.Body.ReadUTF();
+            }
+            int tianshenGuoyuCount = data.Body.ReadInt();
+            string extraInfo = data.Body.ReadUTF();
+            
+            LianhuaHandler.GC_REBORN_TREASURE_GETS(goldCount, playerGets, givebacks, tianshenGuoyuCount, extraInfo);
+        }
+        /// <summary>
+        /// Same layout as the reborn treasure reply, except that there is no playerGets list.
+        /// </summary>
+        public void GC_REBORN_AVATAR_GETS(MsgBuffer data)
+        {
+            int i = 0;
+            int count = 0;
+            int goldCount = data.Body.ReadInt();
+            List<GameObjectParamData> givebacks = new List<GameObjectParamData>();
+            count = data.Body.ReadShort();
+            for (i = 0; i < count; ++i)
+            {
+                givebacks.Add(new GameObjectParamData());
+                givebacks[i].templateId = data.Body.ReadInt();
+                givebacks[i].count = data.Body.ReadInt();
+                givebacks[i].extraInfo = data.Body.ReadUTF();
+            }
+            int tianshenGuoyuCount = data.Body.ReadInt();
+            string extraInfo = data.Body.ReadUTF();
+            
+            LianhuaHandler.GC_REBORN_AVATAR_GETS(goldCount, givebacks, tianshenGuoyuCount, extraInfo);
+        }
+    }
+}

@@ -1,0 +1,221 @@
+using System.Collections.Generic;
+using Assets.Scripts.Game.Message.Data;
+using Assets.Scripts.Game.Message.Handler;
+using Assets.Scripts.Game.Net;
+
+namespace Assets.Scripts.Game.Message.Message
+{
+	/// <summary>
+	/// Parses territory replies for LingdiHandler; the record layout is repeated inline in three
+	/// parsers.
+	/// </summary>
+	public class LingdiGCMessage : GameMessage
+	{
+		public LingdiGCMessage() : base()
+        {
+        }
+        public override void RegisterActions()
+        {
+            // Some of these ids have no matching request in LingdiCGMessage, so the server can
+            // push them on its own.
+            Register(13430, GC_LINGDI);
+            Register(13431, GC_LINGDI_OPEN);
+            Register(13433, GC_LINGDI_PATROL);
+            Register(13435, GC_LINGDI_FRIENDS);
+            Register(13437, GC_LINGDI_FRIEND);
+            Register(13439, GC_LINGDI_ZHENYA_SUCC);
+            Register(13441, GC_LINGDI_RECIEVE_REWARD_SUCC);
+            Register(13442, GC_LINGDI_REFRESH_ZHENYA_TIMES);
+        }
+        public void GC_LINGDI(MsgBuffer data)
+        {
+            int i = 0;
+            int count = 0;
+            int openLingdiCount = data.Body.ReadInt();
+            List<LingdiInfoData> lingdiInfos = new List<LingdiInfoData>();
+            // Each record reads seven fixed fields, a reward id list, a chip count, a disturbance
+            // list and a string. This must stay identical to the record reads in GC_LINGDI_PATROL
+            // and GC_LINGDI_FRIEND.
+            count = data.Body.ReadShort();
+            for (i = 0; i < count; ++i)
+            {
+                lingdiInfos.Add(new LingdiInfoData());
+                // j indexes the inner lists, while i still points at the current territory.
+                int j = 0;
+                lingdiInfos[i].tempateId = data.Body.ReadInt();
+                lingdiInfos[i].heroTemplateId = data.Body.ReadInt();
+                // status is one byte, unlike the int fields around it.
+                lingdiInfos[i].status = data.Body.ReadByte();
+                lingdiInfos[i].patrolStartTime = data.Body.ReadLong();
+                lingdiInfos[i].patrolRestTime = data.Body.ReadInt();
+                lingdiInfos[i].patrolType = data.Body.ReadInt();
+                lingdiInfos[i].patrolTimeType = data.Body.ReadInt();
+                List<int> patrolRewardTemplateId = new List<int>();
+                // The nested list length is also a short, read just before its ints.
+                int patrolRewardTemplateIdCount = data.Body.ReadShort();
+                for (j = 0; j < patrolRewardTemplateIdCount; ++j)
+                {
+                    patrolRewardTemplateId.Add(data.Body.ReadInt());
+                }
+                lingdiInfos[i].patrolRewardTemplateId = patrolRewardTemplateId;
+                lingdiInfos[i].dropChipCount = data.Body.ReadInt();
+                List<BaodongInfoData> baodongInfo = new List<BaodongInfoData>();
+                int baodongInfoCount = data.Body.ReadShort();
+                for (j = 0; j < baodongInfoCount; ++j)
+                {
+                    baodongInfo.Add(new BaodongInfoData());
+                    baodongInfo[j].baodongIndex = data.Body.ReadInt();
+                    baodongInfo[j].zhenyaTime = data.Body.ReadLong();
+                    baodongInfo[j].zhenyaPlayerName = data.Body.ReadUTF();
+                    baodongInfo[j].extraInfo = data.Body.ReadUTF();
+                }
+                lingdiInfos[i].baodongInfo = baodongInfo;
+                lingdiInfos[i].extraInfo = data.Body.ReadUTF();
+            }
+            // buttonAdSec is the last field of the reply and is read only after every record.
+            string buttonAdSec = data.Body.ReadUTF();
+            
+            LingdiHandler.GC_LINGDI(openLingdiCount, lingdiInfos, buttonAdSec);
+        }
+        public void GC_LINGDI_OPEN(MsgBuffer data)
+        {
+            int lingdiTemplateId = data.Body.ReadInt();
+            string buttonAdSec = data.Body.ReadUTF();
+            
+            LingdiHandler.GC_LINGDI_OPEN(lingdiTemplateId, buttonAdSec);
+        }
+        public void GC_LINGDI_PATROL(MsgBuffer data)
+        {
+            // A single record with no count in front, followed by buttonAdSec.
+            LingdiInfoData lingdiInfo = new LingdiInfoData();
+            lingdiInfo.tempateId = data.Body.ReadInt();
+            lingdiInfo.heroTemplateId = data.Body.ReadInt();
+            lingdiInfo.status = data.Body.ReadByte();
+            lingdiInfo.patrolStartTime = data.Body.ReadLong();
+            lingdiInfo.patrolRestTime = data.Body.ReadInt();
+            lingdiInfo.patrolType = data.Body.ReadInt();
+            lingdiInfo.patrolTimeType = data.Body.ReadInt();
+            // i is reused for both inner lists one after the other, since no outer loop uses it
+            // here.
+            int i = 0;
+            List<int> patrolRewardTemplateId = new List<int>();
+            int patrolRewardTemplateIdCount = data.Body.ReadShort();
+            for (i = 0; i < patrolRewardTemplateIdCount; ++i)
+            {
+                patrolRewardTemplateId.Add(data.Body.ReadInt());
+            }
+            lingdiInfo.patrolRewardTemplateId = patrolRewardTemplateId;
+            lingdiInfo.dropChipCount = data.Body.ReadInt();
+            List<BaodongInfoData> baodongInfo = new List<BaodongInfoData>();
+            int baodongInfoCount = data.Body.ReadShort();
+            for (i = 0; i < baodongInfoCount; ++i)
+            {
+                baodongInfo.Add(new BaodongInfoData());
+                baodongInfo[i].baodongIndex = data.Body.ReadInt();
+                baodongInfo[i].zhenyaTime = data.Body.ReadLong();
+                baodongInfo[i].zhenyaPlayerName = data.Body.ReadUTF();
+                baodongInfo[i].extraInfo = data.Body.ReadUTF();
+            }
+            lingdiInfo.baodongInfo = baodongInfo;
+            lingdiInfo.extraInfo = data.Body.ReadUTF();
+            string buttonAdSec = data.Body.ReadUTF();
+            
+            LingdiHandler.GC_LINGDI_PATROL(lingdiInfo, buttonAdSec);
+        }
+        public void GC_LINGDI_FRIENDS(MsgBuffer data)
+        {
+            int i = 0;
+            int count = 0;
+            List<LingdiFriendInfoData> lingdiFriendInfos = new List<LingdiFriendInfoData>();
+            // Each friend entry is eleven fields; the long and the UTF reads must stay in this
+            // exact order.
+            count = data.Body.ReadShort();
+            for (i = 0; i < count; ++i)
+            {
+                lingdiFriendInfos.Add(new LingdiFriendInfoData());
+                lingdiFriendInfos[i].uuid = data.Body.ReadLong();
+                lingdiFriendInfos[i].name = data.Body.ReadUTF();
+                lingdiFriendInfos[i].level = data.Body.ReadInt();
+                lingdiFriendInfos[i].iconTemplateId = data.Body.ReadInt();
+                lingdiFriendInfos[i].lastLoginTime = data.Body.ReadLong();
+                lingdiFriendInfos[i].lastLogoutTime = data.Body.ReadLong();
+                lingdiFriendInfos[i].openLingdiCount = data.Body.ReadInt();
+                lingdiFriendInfos[i].patrolLingdiCount = data.Body.ReadInt();
+                lingdiFriendInfos[i].baodongLingdiCount = data.Body.ReadInt();
+                lingdiFriendInfos[i].leaderTempateId = data.Body.ReadInt();
+                lingdiFriendInfos[i].extraInfo = data.Body.ReadUTF();
+            }
+            string buttonAdSec = data.Body.ReadUTF();
+            
+            LingdiHandler.GC_LINGDI_FRIENDS(lingdiFriendInfos, buttonAdSec);
+        }
+        public void GC_LINGDI_FRIEND(MsgBuffer data)
+        {
+            int i = 0;
+            int count = 0;
+            // The friend's uuid comes ahead of the record list, which uses the same layout as
+            // GC_LINGDI.
+            long charUuid = data.Body.ReadLong();
+            List<LingdiInfoData> lingdiInfos = new List<LingdiInfoData>();
+            count = data.Body.ReadShort();
+            for (i = 0; i < count; ++i)
+            {
+                lingdiInfos.Add(new LingdiInfoData());
+                int j = 0;
+                lingdiInfos[i].tempateId = data.Body.ReadInt();
+                lingdiInfos[i].heroTemplateId = data.Body.ReadInt();
+                lingdiInfos[i].status = data.Body.ReadByte();
+                lingdiInfos[i].patrolStartTime = data.Body.ReadLong();
+                lingdiInfos[i].patrolRestTime = data.Body.ReadInt();
+                lingdiInfos[i].patrolType = data.Body.ReadInt();
+                lingdiInfos[i].patrolTimeType = data.Body.ReadInt();
+                List<int> patrolRewardTemplateId = new List<int>();
+                int patrolRewardTemplateIdCount = data.Body.ReadShort();
+                for (j = 0; j < patrolRewardTemplateIdCount; ++j)
+                {
+                    patrolRewardTemplateId.Add(data.Body.ReadInt());
+                }
+                lingdiInfos[i].patrolRewardTemplateId = patrolRewardTemplateId;
+                lingdiInfos[i].dropChipCount = data.Body.ReadInt();
+                List<BaodongInfoData> baodongInfo = new List<BaodongInfoData>();
+                int baodongInfoCount = data.Body.ReadShort();
+                for (j = 0; j < baodongInfoCount; ++j)
+                {
+                    baodongInfo.Add(new BaodongInfoData());
+                    baodongInfo[j].baodongIndex = data.Body.ReadInt();
+                    baodongInfo[j].zhenyaTime = data.Body.ReadLong();
+                    baodongInfo[j].zhenyaPlayerName = data.Body.ReadUTF();
+                    baodongInfo[j].extraInfo = data.Body.ReadUTF();
+                }
+                lingdiInfos[i].baodongInfo = baodongInfo;
+                lingdiInfos[i].extraInfo = data.Body.ReadUTF();
+            }
+            string buttonAdSec = data.Body.ReadUTF();
+            
+            LingdiHandler.GC_LINGDI_FRIEND(charUuid, lingdiInfos, buttonAdSec);
+        }
+        public void GC_LINGDI_ZHENYA_SUCC(MsgBuffer data)
+        {
+            // Two longs are read in order, charUuid first and then playerUuid.
+            long charUuid = data.Body.ReadLong();
+            long playerUuid = data.Body.ReadLong();
+            string buttonAdSec = data.Body.ReadUTF();
+            
+            LingdiHandler.GC_LINGDI_ZHENYA_SUCC(charUuid, playerUuid, buttonAdSec);
+        }
+        public void GC_LINGDI_RECIEVE_REWARD_SUCC(MsgBuffer data)
+        {
+            int lingdiTemplateId = data.Body.ReadInt();
+            string buttonAdSec = data.Body.ReadUTF();
+            
+            LingdiHandler.GC_LINGDI_RECIEVE_REWARD_SUCC(lingdiTemplateId, buttonAdSec);
+        }
+        public void GC_LINGDI_REFRESH_ZHENYA_TIMES(MsgBuffer data)
+        {
+            int freeRefreshZhenyaTimes = data.Body.ReadInt();
+            string buttonAdSec = data.Body.ReadUTF();
+            
+            LingdiHandler.GC_LINGDI_REFRESH_ZHENYA_TIMES(freeRefreshZhenyaTimes, buttonAdSec);
+        }
+	}
+}

@@ -1,0 +1,104 @@
+using Assets.Scripts.Game.Net;
+
+namespace Assets.Scripts.Game.Message.Message
+{
+    /// <summary>
+    /// Decodes lottery replies from the server; each handler reads fields in the exact order the
+    /// server wrote them, so reordering any read shifts every later field.
+    /// </summary>
+    public class LotteryGCMessage : GameMessage
+    {
+        public LotteryGCMessage() : base() {}
+        public override void RegisterActions()
+        {
+            // Each message id maps to one decoder below; an id left unregistered here is never
+            // decoded.
+            Register((int)MessageID.GC_LOTTERY, GC_LOTTERY);
+            Register((int)MessageID.GC_LOTTERY_UPDATE_FREE_TIME, GC_LOTTERY_UPDATE_FREE_TIME);
+            Register((int)MessageID.GC_LOTTERY_UPDATE_5STAR_TIMES, GC_LOTTERY_UPDATE_5STAR_TIMES);
+            Register((int)MessageID.GC_LOTTERY_CHOOSE_RESULT, GC_LOTTERY_CHOOSE_RESULT);
+            Register((int)MessageID.GC_LOTTERY_COUNTRY_TIMES, GC_LOTTERY_COUNTRY_TIMES);
+            Register((int)MessageID.GC_LOTTERY_FREE_TIMES, GC_LOTTERY_FREE_TIMES);
+            Register((int)MessageID.GC_LOTTERY_LUCKY_BUY_SUCC, GC_LOTTERY_LUCKY_BUY_SUCC);
+        }
+
+        public void GC_LOTTERY(MsgBuffer data)
+        {
+            // Mixed widths matter: the first five values are longs, the next four ints, so
+            // swapping a ReadLong for ReadInt misaligns everything after it.
+            var nextDiscountTime = data.Body.ReadLong();
+            var discount = data.Body.ReadInt();
+            var coinOneCost = data.Body.ReadLong();
+            var coinTenCost = data.Body.ReadLong();
+            var goldOneCost = data.Body.ReadLong();
+            var goldDiscount = data.Body.ReadInt();
+            var goldOneDiscountCost = data.Body.ReadInt();
+            var goldOneCost1 = data.Body.ReadInt();
+            var goldTenCost2 = data.Body.ReadInt();
+            // The trailing string is read last in every reply; it must stay after the fixed
+            // fields.
+            var extraInfo = data.Body.ReadUTF();
+            Handler.LotteryHandler.GC_LOTTERY(nextDiscountTime, discount, coinOneCost, coinTenCost, goldOneCost, goldDiscount, goldOneDiscountCost, goldOneCost1, goldTenCost2, extraInfo);
+        }
+
+        public void GC_LOTTERY_UPDATE_FREE_TIME(MsgBuffer data)
+        {
+            var freeCoinTimeToday = data.Body.ReadInt();
+            var nextCoinFreeTime = data.Body.ReadLong();
+            var extraInfo = data.Body.ReadUTF();
+            Handler.LotteryHandler.GC_LOTTERY_UPDATE_FREE_TIME(freeCoinTimeToday, nextCoinFreeTime, extraInfo);
+        }
+
+        public void GC_LOTTERY_UPDATE_5STAR_TIMES(MsgBuffer data)
+        {
+            var cardKevin5StarTimes = data.Body.ReadInt();
+            var extraInfo = data.Body.ReadUTF();
+            Handler.LotteryHandler.GC_LOTTERY_UPDATE_5STAR_TIMES(cardKevin5StarTimes, extraInfo);
+        }
+
+        public void GC_LOTTERY_CHOOSE_RESULT(MsgBuffer data)
+        {
+            var i = 0; var j = 0;
+            var fiveStarCardIds= new System.Collections.Generic.List<int>();
+            // Each list is prefixed by a short count; a count of zero yields an empty list and the
+            // next read moves straight to the following field.
+            j = data.Body.ReadShort();
+            for (i = 0; i < j; i++) {
+                fiveStarCardIds.Add(data.Body.ReadInt());
+            }
+            // The second list's count is read only after the first list is fully consumed, so the
+            // two lists must stay in this order.
+            var shadowCardTemplateIds= new System.Collections.Generic.List<int>();
+            j = data.Body.ReadShort();
+            for (i = 0; i < j; i++) {
+                shadowCardTemplateIds.Add(data.Body.ReadInt());
+            }
+            var chooseIndex = data.Body.ReadInt();
+            var extraInfo = data.Body.ReadUTF();
+            Handler.LotteryHandler.GC_LOTTERY_CHOOSE_RESULT(fiveStarCardIds, shadowCardTemplateIds, chooseIndex, extraInfo);
+        }
+
+        public void GC_LOTTERY_COUNTRY_TIMES(MsgBuffer data)
+        {
+            var allChoose = data.Body.ReadInt();
+            var extraInfo = data.Body.ReadUTF();
+            Handler.LotteryHandler.GC_LOTTERY_COUNTRY_TIMES(allChoose, extraInfo);
+        }
+
+        public void GC_LOTTERY_FREE_TIMES(MsgBuffer data)
+        {
+            var freeTimes = data.Body.ReadInt();
+            var buyTimes = data.Body.ReadInt();
+            var extraInfo = data.Body.ReadUTF();
+            Handler.LotteryHandler.GC_LOTTERY_FREE_TIMES(freeTimes, buyTimes, extraInfo);
+        }
+
+        public void GC_LOTTERY_LUCKY_BUY_SUCC(MsgBuffer data)
+        {
+            var cost = data.Body.ReadInt();
+            var drawTimes = data.Body.ReadInt();
+            var extraInfo = data.Body.ReadUTF();
+            Handler.LotteryHandler.GC_LOTTERY_LUCKY_BUY_SUCC(cost, drawTimes, extraInfo);
+        }
+    }
+}

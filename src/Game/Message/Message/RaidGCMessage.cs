@@ -1,0 +1,464 @@
+using System;
+using System.Collections.Generic;
+using Assets.Scripts.Game.Net;
+using Assets.Scripts.Game.Message.Handler;
+using Assets.Scripts.Game.Message.Data;
+
+namespace Assets.Scripts.Game.Message.Message
+{
+	/// <summary>
+	/// Reads the dungeon packets from the server. Each parser consumes fields in the fixed order
+	/// the server sends them, then calls RaidHandler.
+	/// </summary>
+	public class RaidGCMessage : GameMessage
+	{
+		public RaidGCMessage()
+		{
+		}
+		
+		/// <summary>
+		/// Codes are listed out of numeric order. Registration order has no effect here; only the
+		/// code-to-parser pairing matters.
+		/// </summary>
+		public override void RegisterActions()
+		{
+			Register(9962, new Action<MsgBuffer>(GC_RAID));
+			Register(9970, new Action<MsgBuffer>(GC_RAID_UPDATE_FINISH_TIMES));
+			Register(9963, new Action<MsgBuffer>(GC_RAID_DROP_INFO));
+			Register(9984, new Action<MsgBuffer>(GC_RAID_DROP_JIANGHUN_INFO));
+			Register(9965, new Action<MsgBuffer>(GC_RAID_RECEIVE_REWARDS_SUCC));
+			Register(9969, new Action<MsgBuffer>(GC_RAID_MINGJIANG_REST_TIMES));
+			Register(9994, new Action<MsgBuffer>(GC_RAID_NORMAL_RESET_TIMES));
+			Register(9967, new Action<MsgBuffer>(GC_RAID_CLEAR_REWARDS));
+			Register(9972, new Action<MsgBuffer>(GC_RAID_UPDATE_BUY_TIMES));
+			Register(9973, new Action<MsgBuffer>(GC_RAID_UPDATE_MINGJIANG_FINISH));
+			Register(9971, new Action<MsgBuffer>(GC_RAID_UPDATE_STAGE_STAR));
+			Register(9974, new Action<MsgBuffer>(GC_RAID_ENTER_FAIL));
+			Register(9977, new Action<MsgBuffer>(GC_RAID_ACTIVITY));
+			Register(9979, new Action<MsgBuffer>(GC_RAID_ACTIVITY_UPDATE_TIMES));
+			Register(9980, new Action<MsgBuffer>(GC_RAID_DAILY_RESULT));
+			Register(9981, new Action<MsgBuffer>(GC_RAID_EXTRA_REWARD));
+			Register(9983, new Action<MsgBuffer>(GC_RAID_RECEIVE_STAGE_REWARDS_SUCC));
+			Register(9986, new Action<MsgBuffer>(GC_RAID_RANK));
+			Register(9988, new Action<MsgBuffer>(GC_UNIQUE_INFO));
+			Register(9990, new Action<MsgBuffer>(GC_UNIQUE_RESET));
+			Register(9993, new Action<MsgBuffer>(GC_UNIQUE_COMBAT));
+			Register(9995, new Action<MsgBuffer>(GC_RAID_DOUBLE));
+			Register(9996, new Action<MsgBuffer>(GC_UNIQUE_FLOOR_FINISH));
+		}
+		/// <summary>
+		/// Full dungeon state. The packet is a chain of sections, each with a short count, followed
+		/// by plain fields. The whole packet is read in one pass, so if any section's layout
+		/// changes, every section after it shifts.
+		/// </summary>
+		public void GC_RAID(MsgBuffer data)
+		{
+			int i = 0;
+			int j = 0;
+			
+			// The first and second lists share an identical record layout: template id, reward
+			// flag, a nested short-counted stage list, then a trailing string.
+			List<RaidInfoData> raidInfo  = new List<Data.RaidInfoData>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				raidInfo.Add(new RaidInfoData());
+				
+				int k = 0;
+				raidInfo[i].raidTemplateId = (int)data.Body.ReadInt();
+				raidInfo[i].recieveReward = (int)data.Body.ReadInt();
+				
+				List<RaidStageInfoData> stageInfo  = new List<Data.RaidStageInfoData>();
+				int l  = (int)data.Body.ReadShort();
+				for (k = 0; k < l; ++k)
+				{
+					stageInfo.Add(new RaidStageInfoData());
+					stageInfo[k].stageTempId = (int)data.Body.ReadInt();
+					// The star value is a single byte. The nested records always have fields in
+					// the order int, byte, int, string.
+					stageInfo[k].star = (byte)data.Body.ReadByte();
+					stageInfo[k].todayFinishTimes = (int)data.Body.ReadInt();
+					stageInfo[k].extraInfo = (string)data.Body.ReadUTF();
+				}
+				raidInfo[i].stageInfo = stageInfo;
+				raidInfo[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			// The second list reuses the same record layout as the first but is kept separate for
+			// the handler.
+			List<RaidInfoData> sectionData  = new List<Data.RaidInfoData>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				sectionData.Add(new RaidInfoData());
+				
+				int k = 0;
+				sectionData[i].raidTemplateId = (int)data.Body.ReadInt();
+				sectionData[i].recieveReward = (int)data.Body.ReadInt();
+				
+				List<RaidStageInfoData> stageInfo  = new List<Data.RaidStageInfoData>();
+				int l  = (int)data.Body.ReadShort();
+				for (k = 0; k < l; ++k)
+				{
+					stageInfo.Add(new RaidStageInfoData());
+					stageInfo[k].stageTempId = (int)data.Body.ReadInt();
+					stageInfo[k].star = (byte)data.Body.ReadByte();
+					stageInfo[k].todayFinishTimes = (int)data.Body.ReadInt();
+					stageInfo[k].extraInfo = (string)data.Body.ReadUTF();
+				}
+				sectionData[i].stageInfo = stageInfo;
+				sectionData[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			// Reset counts per stage, three fields per entry.
+			List<RaidStageResetInfoData> stageResetCounts  = new List<Data.RaidStageResetInfoData>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				stageResetCounts.Add(new RaidStageResetInfoData());
+				stageResetCounts[i].stageTempId = (int)data.Body.ReadInt();
+				stageResetCounts[i].todayResetTimes = (int)data.Body.ReadInt();
+				stageResetCounts[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			List<RaidStageFinishTimesInfoData> mingjiangStageFinishInfo  = new List<Data.RaidStageFinishTimesInfoData>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				mingjiangStageFinishInfo.Add(new RaidStageFinishTimesInfoData());
+				mingjiangStageFinishInfo[i].stageTempId = (int)data.Body.ReadInt();
+				mingjiangStageFinishInfo[i].finishTimes = (int)data.Body.ReadInt();
+				mingjiangStageFinishInfo[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			// Lists made only of integers have no per-entry extra string, unlike the record lists.
+			List<int> towerStage  = new List<int>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				towerStage.Add((int)data.Body.ReadInt());
+			}
+			// The tower floor is a single integer placed between the two integer lists. It is not
+			// part of either list.
+			int towerFloor = (int)data.Body.ReadInt();
+			List<int> finishDailyStage  = new List<int>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				finishDailyStage.Add((int)data.Body.ReadInt());
+			}
+			// The week stage is a single integer, not a list, and is followed by the packet-level
+			// string.
+			int finishWeekStage = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID(raidInfo, sectionData, stageResetCounts, mingjiangStageFinishInfo, towerStage, towerFloor, finishDailyStage, finishWeekStage, extraInfo);
+		}
+		public void GC_RAID_UPDATE_FINISH_TIMES(MsgBuffer data)
+		{
+			int stageId = (int)data.Body.ReadInt();
+			int finishTimes = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_UPDATE_FINISH_TIMES(stageId, finishTimes, extraInfo);
+		}
+		/// <summary>
+		/// The drop list comes before the stage id on the wire.
+		/// </summary>
+		public void GC_RAID_DROP_INFO(MsgBuffer data)
+		{
+			int i = 0;
+			int j = 0;
+			
+			List<DropInfoData> dropInfo  = new List<Data.DropInfoData>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				dropInfo.Add(new DropInfoData());
+				dropInfo[i].dropType = (int)data.Body.ReadInt();
+				dropInfo[i].dropTemplateId = (int)data.Body.ReadInt();
+				dropInfo[i].dropCount = (int)data.Body.ReadInt();
+				dropInfo[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			int stageId = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_DROP_INFO(dropInfo, stageId, extraInfo);
+		}
+		public void GC_RAID_DROP_JIANGHUN_INFO(MsgBuffer data)
+		{
+			int stageId = (int)data.Body.ReadInt();
+			int gainJiangHun = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_DROP_JIANGHUN_INFO(stageId, gainJiangHun, extraInfo);
+		}
+		public void GC_RAID_RECEIVE_REWARDS_SUCC(MsgBuffer data)
+		{
+			int raidId = (int)data.Body.ReadInt();
+			int difficulty = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_RECEIVE_REWARDS_SUCC(raidId, difficulty, extraInfo);
+		}
+		public void GC_RAID_MINGJIANG_REST_TIMES(MsgBuffer data)
+		{
+			int restTimes = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_MINGJIANG_REST_TIMES(restTimes, extraInfo);
+		}
+		public void GC_RAID_NORMAL_RESET_TIMES(MsgBuffer data)
+		{
+			int stageId = (int)data.Body.ReadInt();
+			int todayResetTimes = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_NORMAL_RESET_TIMES(stageId, todayResetTimes, extraInfo);
+		}
+		/// <summary>
+		/// Clear rewards. The drop records are followed by an integer-only list, then the clear
+		/// count and a trailing string.
+		/// </summary>
+		public void GC_RAID_CLEAR_REWARDS(MsgBuffer data)
+		{
+			int i = 0;
+			int j = 0;
+			
+			List<DropInfoData> dropInfo  = new List<Data.DropInfoData>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				dropInfo.Add(new DropInfoData());
+				dropInfo[i].dropType = (int)data.Body.ReadInt();
+				dropInfo[i].dropTemplateId = (int)data.Body.ReadInt();
+				dropInfo[i].dropCount = (int)data.Body.ReadInt();
+				dropInfo[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			List<int> entireDrop  = new List<int>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				entireDrop.Add((int)data.Body.ReadInt());
+			}
+			int clearCount = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_CLEAR_REWARDS(dropInfo, entireDrop, clearCount, extraInfo);
+		}
+		public void GC_RAID_UPDATE_BUY_TIMES(MsgBuffer data)
+		{
+			int todayBuyCount = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_UPDATE_BUY_TIMES(todayBuyCount, extraInfo);
+		}
+		public void GC_RAID_UPDATE_MINGJIANG_FINISH(MsgBuffer data)
+		{
+			int stageId = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_UPDATE_MINGJIANG_FINISH(stageId, extraInfo);
+		}
+		public void GC_RAID_UPDATE_STAGE_STAR(MsgBuffer data)
+		{
+			int stageId = (int)data.Body.ReadInt();
+			int stageStar = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_UPDATE_STAGE_STAR(stageId, stageStar, extraInfo);
+		}
+		/// <summary>
+		/// The result code is read first, before the stage id. The code's values are passed to the
+		/// handler without being interpreted here.
+		/// </summary>
+		public void GC_RAID_ENTER_FAIL(MsgBuffer data)
+		{
+			int result = (int)data.Body.ReadInt();
+			int stageId = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_ENTER_FAIL(result, stageId, extraInfo);
+		}
+		/// <summary>
+		/// Each activity entry reads a boolean between two integers. The widths must match the
+		/// server's, or the fields after it are misaligned.
+		/// </summary>
+		public void GC_RAID_ACTIVITY(MsgBuffer data)
+		{
+			int i = 0;
+			int j = 0;
+			
+			List<RaidActivityInfoData> raidActivityInfo  = new List<Data.RaidActivityInfoData>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				raidActivityInfo.Add(new RaidActivityInfoData());
+				raidActivityInfo[i].actId = (int)data.Body.ReadInt();
+				raidActivityInfo[i].isOpen = (bool)data.Body.ReadBoolean();
+				raidActivityInfo[i].restTimes = (int)data.Body.ReadInt();
+				raidActivityInfo[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_ACTIVITY(raidActivityInfo, extraInfo);
+		}
+		public void GC_RAID_ACTIVITY_UPDATE_TIMES(MsgBuffer data)
+		{
+			int remindTimes = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_ACTIVITY_UPDATE_TIMES(remindTimes, extraInfo);
+		}
+		/// <summary>
+		/// Seven integers in a fixed order, then the string. Swapping any two integers would
+		/// silently give the handler the wrong values, since all of them have the same width.
+		/// </summary>
+		public void GC_RAID_DAILY_RESULT(MsgBuffer data)
+		{
+			int result = (int)data.Body.ReadInt();
+			int stageId = (int)data.Body.ReadInt();
+			int dropItemId = (int)data.Body.ReadInt();
+			int dropItemCount = (int)data.Body.ReadInt();
+			int gainJiangHun = (int)data.Body.ReadInt();
+			int gainSliver = (int)data.Body.ReadInt();
+			int gainPrestige = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_DAILY_RESULT(result, stageId, dropItemId, dropItemCount, gainJiangHun, gainSliver, gainPrestige, extraInfo);
+		}
+		public void GC_RAID_EXTRA_REWARD(MsgBuffer data)
+		{
+			int extraType = (int)data.Body.ReadInt();
+			int extraTemplateId = (int)data.Body.ReadInt();
+			int extraValue = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_EXTRA_REWARD(extraType, extraTemplateId, extraValue, extraInfo);
+		}
+		public void GC_RAID_RECEIVE_STAGE_REWARDS_SUCC(MsgBuffer data)
+		{
+			int stageId = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_RECEIVE_STAGE_REWARDS_SUCC(stageId, extraInfo);
+		}
+		/// <summary>
+		/// The raid type comes before the rank list. The player's own rank comes after the list.
+		/// </summary>
+		public void GC_RAID_RANK(MsgBuffer data)
+		{
+			int i = 0;
+			int j = 0;
+			int raidType = (int)data.Body.ReadInt();
+			
+			List<RaidRankData> raidRankInfo  = new List<Data.RaidRankData>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				raidRankInfo.Add(new RaidRankData());
+				raidRankInfo[i].rank = (int)data.Body.ReadInt();
+				raidRankInfo[i].name = (string)data.Body.ReadUTF();
+				raidRankInfo[i].star = (int)data.Body.ReadInt();
+				raidRankInfo[i].level = (int)data.Body.ReadInt();
+				raidRankInfo[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			int myRank = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_RANK(raidType, raidRankInfo, myRank, extraInfo);
+		}
+		/// <summary>
+		/// The map id is read before the info object's fields. The object has a dozen scalar
+		/// fields, then three short-counted lists, then its own string, and finally the
+		/// packet-level string.
+		/// </summary>
+		public void GC_UNIQUE_INFO(MsgBuffer data)
+		{
+			int i = 0;
+			int mapId = (int)data.Body.ReadInt();
+			UniqueInfoDataData uniqueInfo = new UniqueInfoDataData();
+			uniqueInfo.curStageId = (int)data.Body.ReadInt();
+			uniqueInfo.topStarNum = (int)data.Body.ReadInt();
+			uniqueInfo.totalStarNum = (int)data.Body.ReadInt();
+			uniqueInfo.curStarNum = (int)data.Body.ReadInt();
+			uniqueInfo.treasureGoodsId = (int)data.Body.ReadInt();
+			uniqueInfo.treasurePrePrice = (int)data.Body.ReadInt();
+			uniqueInfo.treasureCurPrice = (int)data.Body.ReadInt();
+			uniqueInfo.treasureItemCount = (int)data.Body.ReadInt();
+			uniqueInfo.treasureBuyOrNot = (bool)data.Body.ReadBoolean();
+			uniqueInfo.isCompleteAll = (bool)data.Body.ReadBoolean();
+			uniqueInfo.resetCount = (int)data.Body.ReadInt();
+			// The refresh time is the only long field in the scalar block. Its width must stay
+			// eight bytes, or the lists after it are misaligned.
+			uniqueInfo.refreshTime = data.Body.ReadLong();
+
+			List<UniquePropertysData> addAttrs  = new List<Data.UniquePropertysData>();
+			int k  = (int)data.Body.ReadShort();
+			for (i = 0; i < k; ++i)
+			{
+				addAttrs.Add(new UniquePropertysData());
+				// Star and property key are read as shorts, and the value as a float. This layout
+				// is shared by addAttrs and choseAttrs.
+				addAttrs[i].star = (short)data.Body.ReadShort();
+				addAttrs[i].effectPropKey = (short)data.Body.ReadShort();
+				addAttrs[i].effectPropVal = (float)data.Body.ReadFloat();
+				addAttrs[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			uniqueInfo.addAttrs = addAttrs;
+
+			List<UniquePropertysData> choseAttrs  = new List<Data.UniquePropertysData>();
+			k = (int)data.Body.ReadShort();
+			for (i = 0; i < k; ++i)
+			{
+				choseAttrs.Add(new UniquePropertysData());
+				choseAttrs[i].star = (short)data.Body.ReadShort();
+				choseAttrs[i].effectPropKey = (short)data.Body.ReadShort();
+				choseAttrs[i].effectPropVal = (float)data.Body.ReadFloat();
+				choseAttrs[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			uniqueInfo.choseAttrs = choseAttrs;
+
+			// Star entries pair an integer stage id with a short star count.
+			List<UniqueStageGetStarData> curLevelGetStars  = new List<Data.UniqueStageGetStarData>();
+			k = (int)data.Body.ReadShort();
+			for (i = 0; i < k; ++i)
+			{
+				curLevelGetStars.Add(new UniqueStageGetStarData());
+				curLevelGetStars[i].stageId = (int)data.Body.ReadInt();
+				curLevelGetStars[i].star = (short)data.Body.ReadShort();
+				curLevelGetStars[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			uniqueInfo.curLevelGetStars = curLevelGetStars;
+			uniqueInfo.extraInfo = (string)data.Body.ReadUTF();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_UNIQUE_INFO(mapId, uniqueInfo, extraInfo);
+		}
+		public void GC_UNIQUE_RESET(MsgBuffer data)
+		{
+			int resetCount = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_UNIQUE_RESET(resetCount, extraInfo);
+		}
+		/// <summary>
+		/// The header is a byte result, a boolean, an integer cost and a boolean, in that order,
+		/// before the reward list.
+		/// </summary>
+		public void GC_UNIQUE_COMBAT(MsgBuffer data)
+		{
+			int i = 0;
+			int j = 0;
+			byte result = (byte)data.Body.ReadByte();
+			bool isBlessOpen = (bool)data.Body.ReadBoolean();
+			int blessCost = (int)data.Body.ReadInt();
+			bool isLuckyBonus = (bool)data.Body.ReadBoolean();
+			
+			List<RewardResultData> rewardResult  = new List<Data.RewardResultData>();
+			j = (int)data.Body.ReadShort();
+			for (i = 0; i < j; ++i)
+			{
+				rewardResult.Add(new RewardResultData());
+				rewardResult[i].stageId = (int)data.Body.ReadInt();
+				rewardResult[i].sliver = (int)data.Body.ReadInt();
+				rewardResult[i].sliverCritType = (int)data.Body.ReadInt();
+				rewardResult[i].prestige = (int)data.Body.ReadInt();
+				rewardResult[i].prestigeCritType = (int)data.Body.ReadInt();
+				rewardResult[i].extraInfo = (string)data.Body.ReadUTF();
+			}
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_UNIQUE_COMBAT(result, isBlessOpen, blessCost, isLuckyBonus, rewardResult, extraInfo);
+		}
+		/// <summary>
+		/// This packet carries only the trailing string.
+		/// </summary>
+		public void GC_RAID_DOUBLE(MsgBuffer data)
+		{
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_RAID_DOUBLE(extraInfo);
+		}
+		public void GC_UNIQUE_FLOOR_FINISH(MsgBuffer data)
+		{
+			int mapId = (int)data.Body.ReadInt();
+			string extraInfo = (string)data.Body.ReadUTF();
+			RaidHandler.GC_UNIQUE_FLOOR_FINISH(mapId, extraInfo);
+		}
+	}
+}

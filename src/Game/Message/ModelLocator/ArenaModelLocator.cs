@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+
+using Assets.Scripts.Core.Base;
+using Assets.Scripts.Game.Message.Data;
+using Assets.Scripts.Game.Message.Handler;
+using Assets.Scripts.Game.Moudles.Arena;
+using Assets.Scripts.Game.Net;
+
+namespace Assets.Scripts.Game.Message.ModelLocator
+{
+	public class ArenaModelLocator : Model
+	{
+		public static ArenaModelLocator Instance
+		{
+			get
+			{
+				return SingletonProvider<ArenaModelLocator>.Instance;
+			}
+		}
+
+		public int Rank = 0;
+
+		public ArenaBattleResultNeedData ArenaBattleResultNeed = new ArenaBattleResultNeedData();
+		public int CacheRank = -1;
+		public string CacheArenaFighterTemplateId = string.Empty;
+		public void Reset()
+		{
+			SingletonProvider<ArenaModelLocator>.Clear();
+		}
+
+		public void UpdateResultNeedData(List<DropInfoData> dropInfo)
+		{
+			ArenaBattleResultNeed.DropInfo = dropInfo;
+		}
+
+        /// <summary>
+        /// Takes the level and experience from before the battle, so the result screen can show the
+        /// change; call this before the new values are applied.
+        /// </summary>
+        public void UpdateResultNeedData(int star, int exp, int silver, int honor)
+        {
+            ArenaBattleResultNeed.Star = star;
+            ArenaBattleResultNeed.ExpToAdd = exp;
+
+            // Property 408 is read as the old level and 401 as the old experience.
+            ArenaBattleResultNeed.OldLevel = PlayerModelLocator.Singleton.GetProperty(408);
+            ArenaBattleResultNeed.OldExp = PlayerModelLocator.Singleton.GetProperty(401);
+
+            ArenaBattleResultNeed.SliverToAdd = silver;
+            ArenaBattleResultNeed.ReputationToAdd = honor;
+        }
+
+        public void UpdateResultNeedData(int oldRank, int newRank)
+        {
+            ArenaBattleResultNeed.OldRank = oldRank;
+            ArenaBattleResultNeed.NewRank = newRank;
+        }
+
+		/// <summary>
+		/// A fixed cost that the server does not send.
+		/// </summary>
+		public int AranaNeedCost
+        {
+            get
+            {
+                return 2;
+            }
+        }
+	}
+
+
+}

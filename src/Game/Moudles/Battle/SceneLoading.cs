@@ -1,0 +1,17 @@
+using UnityEngine;
+
+using Assets.Scripts.Core.World.UI;
+using Assets.Scripts.Core.World.Cutscene;
+
+namespace Assets.Scripts.Game.Moudles.Battle
+{
+    /// <summary>
+    /// Empty window type; all behaviour comes from UIWindow.
+    /// </summary>
+    public class SceneLoading : UIWindow
+    {
+        public SceneLoading()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Game.Moudles.Hero
+{
+    /// <summary>
+    /// Type with no members.
+    /// </summary>
+    class HeroCommonItem
+    {
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using Assets.Scripts.Game.Net;
+
+namespace Assets.Scripts.Game.World.UI
+{
+    public class BindCallObject
+    {
+        public string CallbackKey = string.Empty;
+
+        public bool IsLabel;
+        public UILabel Label;
+        /// <summary>
+        /// The key comes from the label's ToString, so labels whose ToString matches share a key.
+        /// </summary>
+        public BindCallObject(UILabel UILabel, Action<BindArgs> CallBack = null)
+        {
+            this.CallbackKey = UILabel.ToString();
+            this.Label = UILabel;
+            this.CallBack = CallBack;
+            this.IsLabel = true;
+        }
+        public Action<BindArgs> CallBack;
+        public BindCallObject(Action<BindArgs> CallBack = null)
+        {
+            this.IsLabel = false;
+            // The key joins the target's ToString and the method name; a static method has a null
+            // Target and would throw here.
+            this.CallbackKey = (CallBack != null ? (CallBack.Target.ToString() + CallBack.Method.Name) : string.Empty);
+            this.IsLabel = false;
+            this.CallBack = CallBack;
+        }
+
+
+    }
+}
