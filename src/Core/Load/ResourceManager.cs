@@ -9,7 +9,7 @@ using Assets.Scripts.Core.Base;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.Utils;
-using CSS;
+using static CSS;
 
 
 

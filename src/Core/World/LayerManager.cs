@@ -8,71 +8,6 @@ using UnityEngine;
 namespace Assets.Scripts.Core.World
 {
     /// <summary>
-    /// UI根节点挂载
-    /// </summary>
-    public enum GameLayerType
-    {
-        //----------
-        //底层显示Wedget,无交互性能高，大多数为背景以及地图
-        //----------
-        BackgroundLayer=0,
-
-        //----------------
-        //World UI Scene基础显示 world中使用的UI比如输入面板等等scene中基础UI,concissionUI GmLayer的关系此层和场景UI
-        //层强绑定
-        //----------------
-        BottomLayer=1,
-        
-        //----------------
-        //中间层顶部分 因为一般展示过场动画为主导层所以优先是CGLayer特效层是指部分需要时候可能会设置半透明或者不透明
-        //用于遮罩底部Layer做过场动画之类
-        //----------------
-        CGLayer=2,
-
-        //----------------
-        //中间层
-        //World ui scene 强特效性
-        //----------------
-        EffectLayer=3,
-        
-        //---------------
-        //GM layer 非游戏世界有些东西是显示的调试性质作用最高常用工具
-        //---------------
-        GMUILayer=4,
-
-        //----------
-        //界面遮盖用于在前台显示一层蒙版界面或者UI等作用于界面征遮挡包括3d模型如果脱离本框架等于是
-        //一个UIScene
-        //----------
-        MaskLayer=5,
-
-        //----------
-        //需要在PopLayer弹窗使用特效之类比如系统剩余时长结算等等需要跳脱ui窗口层级
-        //----------
-        PopEffectLayer=6,
-
-        //----------
-        //弹窗UI层 阻挡下层点击,确认取消等等
-        //----------
-        PopUpLayer=7,
-
-        //----------
-        //提示弹道部分UI 最强遮挡 受击漂字之类
-        //----------
-        TopLayer=8,
-        
-        //----------
-        //3层 顶层层 这层优先级均处于设定区间最高部分提示比如通信失败等等消息提示
-        //----------
-        TipLayer=9,
-
-        //----------
-        //外部UI层级全局鼠标之类
-        //----------
-        FaceLayer=10
-    }
-
-    /// <summary>
     ///  UI 层级管理器 与WindowManager配合使用 用于窗口刷新感知场景的变化
     /// </summary>
     public class LayerManager : BaseManager
@@ -145,8 +80,7 @@ namespace Assets.Scripts.Core.World
                 GameObject rootObj = new GameObject(layer.ToString());
                 rootObj.layer = UIRootObject.layer;
                 UIWidget uiWidget = rootObj.AddComponent<UIWidget>();
-                // The widget depth equals the layer value, so roots stack in enum order with
-                // FaceLayer on top.
+                // The widget depth equals the layer value, so roots stack in enum order.
                 uiWidget.depth = (int) layer;
                 rootObj.transform.parent = UIRootObject.transform;
             }

@@ -8,7 +8,7 @@ namespace Assets.Scripts.Game.Manager
     using Assets.Scripts.Game.Message.Data;
     using Assets.Scripts.Game.Message.Message;
     using Assets.Scripts.Game.UI;
-    using CSS;
+    using static CSS;
     using System;
     using System.Collections.Generic;
 

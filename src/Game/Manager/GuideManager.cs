@@ -3,7 +3,7 @@ using Assets.Scripts.Game.Moudles.Guide;
 using Assets.Scripts.Game.Template.Newbie;
 using System.Collections.Generic;
 using Assets.Scripts.Game.Template;
-using Assets.Scripts.Game.Moudles.Battle.SceneBattle;
+using static Assets.Scripts.Game.Moudles.Battle.SceneBattle;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core;

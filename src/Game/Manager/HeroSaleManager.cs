@@ -6,7 +6,7 @@ using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.UI.Window;
 using Assets.Scripts.Json;
-using CSS;
+using static CSS;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

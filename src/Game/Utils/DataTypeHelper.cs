@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.Constant.AppConstant;
+using static Assets.Scripts.Game.Constant.AppConstant;
 using Assets.Scripts.Game.Utils;
 
 

@@ -122,6 +122,11 @@ namespace Assets.Scripts.Game.Config.Platform
             Logger.Log("OpenUrl()");
         }
 
+        public virtual void CheckPayState(int paytype, uint orderNo)
+        {
+            Logger.Log("CheckPayState()");
+        }
+
         /// <summary>
         /// 显示悬浮窗
         /// </summary>

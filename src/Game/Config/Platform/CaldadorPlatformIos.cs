@@ -1,4 +1,4 @@
-using CSS;
+using static CSS;
 using System;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;

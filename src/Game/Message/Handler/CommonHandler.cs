@@ -6,7 +6,7 @@ using Assets.Scripts.Game.Moudles.Battle;
 using Assets.Scripts.Game.Moudles.Login;
 using Assets.Scripts.Game.Net;
 using jalviria.protocol;
-using CSS;
+using static CSS;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -14,7 +14,7 @@ using Assets.Scripts.Game.Template.reward;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Tools.Logger;
-using CSS;
+using static CSS;
 using UnityEngine;
 using BoxCollider = UnityEngine.BoxCollider;
 

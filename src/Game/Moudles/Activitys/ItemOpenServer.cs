@@ -11,7 +11,7 @@ using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Tools.Logger;
 using Assets.Scripts.Tools.Tasks;
-using CSS;
+using static CSS;
 using UnityEngine;
 using BoxCollider = UnityEngine.BoxCollider;
 using Object = UnityEngine.Object;

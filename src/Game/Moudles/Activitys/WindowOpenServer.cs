@@ -11,7 +11,7 @@ using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Template.reward;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 
 namespace Assets.Scripts.Game.Moudles.Activitys
 {

@@ -13,7 +13,7 @@ using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Game.Main;
+using static Assets.Scripts.Game.Main;
 using Assets.Scripts.Game.Moudles.Hero;
 namespace Assets.Scripts.Game.Moudles.Bag
 {

@@ -10,7 +10,7 @@ using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Template.awake;
-using CSS;
+using static CSS;
 namespace Assets.Scripts.Game.Moudles.Bag
 {
     /// <summary>

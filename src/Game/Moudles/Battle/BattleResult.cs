@@ -12,8 +12,8 @@ using Assets.Scripts.Game.Message.Handler;
 using Assets.Scripts.Game.Language;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Core.Audio;
-using Assets.Scripts.Core.Audio.EffectAudioDefine;
-using Assets.Scripts.Core.Audio.BackgroundAudioDefine;
+using static Assets.Scripts.Core.Audio.EffectAudioDefine;
+using static Assets.Scripts.Core.Audio.BackgroundAudioDefine;
 using Assets.Scripts.Game.Constant;
 
 namespace Assets.Scripts.Game.Moudles.Battle

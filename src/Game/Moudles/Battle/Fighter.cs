@@ -1,5 +1,5 @@
 using Assets.Scripts.Core.Audio;
-using Assets.Scripts.Core.Audio.EffectAudioDefine;
+using static Assets.Scripts.Core.Audio.EffectAudioDefine;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.Math;
 using Assets.Scripts.Core.Utils;

@@ -15,7 +15,7 @@ using Assets.Scripts.Game.Template.Skill;
 using Assets.Scripts.Core.World;
 using System;
 using System.Collections.Generic;
-using CSS;
+using static CSS;
 using UnityEngine;
 using Assets.Scripts.Core.World.Scene;
 using Assets.Scripts.Core.Utils;

@@ -6,7 +6,7 @@ using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Message.Message.ActivityCGMessage;
+using static Assets.Scripts.Game.Message.Message.ActivityCGMessage;
 using Assets.Scripts.Game.Message.Data;
 using System.Collections.Generic;
 

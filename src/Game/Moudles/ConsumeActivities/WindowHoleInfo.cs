@@ -7,7 +7,7 @@ using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Template.Richman;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
-using Assets.Scripts.Game.Message.Message.ActivityCGMessage;
+using static Assets.Scripts.Game.Message.Message.ActivityCGMessage;
 using Assets.Scripts.Game.Template.reward;
 
 namespace Assets.Scripts.Game.Moudles.ConsumeActivities

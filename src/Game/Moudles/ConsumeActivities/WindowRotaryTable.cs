@@ -14,7 +14,7 @@ using Assets.Scripts.Game.Template.LuckyWheel;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

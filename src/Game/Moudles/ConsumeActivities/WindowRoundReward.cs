@@ -7,7 +7,7 @@ using Assets.Scripts.Game.Template.reward;
 using Assets.Scripts.Game.Template.Richman;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -34,7 +34,7 @@ using Assets.Scripts.Game.UI;
 
 using Assets.Scripts.Game.Utils;
 
-using CSS;
+using static CSS;
 
 using UnityEngine;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Common.Widget;
 using Assets.Scripts.Core.Audio;
-using Assets.Scripts.Core.Audio.EffectAudioDefine;
+using static Assets.Scripts.Core.Audio.EffectAudioDefine;
 using Assets.Scripts.Core.Load;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
@@ -20,7 +20,7 @@ using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Template.itemconf;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using RewardConstent;
+using static RewardConstent;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Moudles.Equipment

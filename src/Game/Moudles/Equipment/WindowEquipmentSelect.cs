@@ -9,7 +9,7 @@ using Assets.Scripts.Game.Moudles.Hero;
 using Assets.Scripts.Game.Template.itemconf;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

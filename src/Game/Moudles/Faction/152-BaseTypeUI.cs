@@ -11,7 +11,7 @@ using Assets.Scripts.Game.Template.guild;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Uitls;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Moudles.Faction

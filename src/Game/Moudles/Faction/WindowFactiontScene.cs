@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core.Audio;
-using Assets.Scripts.Core.Audio.BackgroundAudioDefine;
+using static Assets.Scripts.Core.Audio.BackgroundAudioDefine;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.Scene;

@@ -17,7 +17,7 @@ using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Template;
-using CSS;
+using static CSS;
 
 namespace Assets.Scripts.Game.Moudles.Fashion
 {

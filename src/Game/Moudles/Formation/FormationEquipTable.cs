@@ -9,7 +9,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
     using Assets.Scripts.Game.Message.Data;
     using Assets.Scripts.Game.Moudles.EquipInfo;
     using Assets.Scripts.Game.Moudles.Hero;
-    using CSS;
+    using static CSS;
     using System;
     using System.Collections.Generic;
     using UnityEngine;

@@ -1,5 +1,5 @@
 using Assets.Scripts.Core.Audio;
-using Assets.Scripts.Core.Audio.EffectAudioDefine;
+using static Assets.Scripts.Core.Audio.EffectAudioDefine;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.RenderUI;
@@ -16,7 +16,7 @@ using Assets.Scripts.Game.Widget;
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Game;
-using CSS;
+using static CSS;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Moudles.Hero

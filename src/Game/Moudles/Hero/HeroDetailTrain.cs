@@ -19,7 +19,7 @@ using Assets.Scripts.Game.Event;
 using Assets.Scripts.Core.Math;
 using UnityEngine;
 using Assets.Scripts.Core.Audio;
-using Assets.Scripts.Core.Audio.EffectAudioDefine;
+using static Assets.Scripts.Core.Audio.EffectAudioDefine;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core;

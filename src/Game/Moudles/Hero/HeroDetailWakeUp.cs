@@ -14,7 +14,7 @@ using Assets.Scripts.Game.Template.awake;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

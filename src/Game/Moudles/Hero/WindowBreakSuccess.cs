@@ -8,7 +8,7 @@ using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using System;
 
 namespace Assets.Scripts.Game.Moudles.Hero

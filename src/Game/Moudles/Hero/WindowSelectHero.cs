@@ -11,7 +11,7 @@ using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 
 namespace Assets.Scripts.Game.Moudles.Hero
 {

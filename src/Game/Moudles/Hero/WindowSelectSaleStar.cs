@@ -4,7 +4,7 @@ using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 
 namespace Assets.Scripts.Game.Moudles.Hero
 {

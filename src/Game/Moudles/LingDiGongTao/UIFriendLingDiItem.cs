@@ -12,7 +12,7 @@ using Assets.Scripts.Game.Template.Lingdi;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 
 namespace Assets.Scripts.Game.Moudles.LingDiGongTao
 {

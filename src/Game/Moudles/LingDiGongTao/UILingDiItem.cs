@@ -9,7 +9,7 @@ using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template.Lingdi;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Moudles.LingDiGongTao

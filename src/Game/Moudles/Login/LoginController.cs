@@ -39,7 +39,7 @@ using Assets.Scripts.Game.Config.App;
 using Assets.Scripts.Game.Config.Platform;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Core.World.RenderUI;
-using CSS;
+using static CSS;
 using Assets.Scripts.Game.Config.Device;
 using Assets.Scripts.Game.Config.Device.RechargeIos;
 using Logger = Assets.Scripts.Core.Utils.Logger;

@@ -26,7 +26,7 @@ namespace Assets.Scripts.Game.Moudles.Login
 
         public bool EnterGame;
 
-        private Timer connectTimer;
+        private System.Threading.Timer connectTimer;
 
         /// <summary>
         /// Static, so the count is shared by every instance and carries over until a success, a
@@ -61,7 +61,7 @@ namespace Assets.Scripts.Game.Moudles.Login
                 reConnectTimeout = true;
                 // Starts almost at once and then repeats every 3000 ms. This literal does the same
                 // job as ReconnectIntervalTime.
-                connectTimer = new Timer(OnReconnectTick, null, 1, 3000);
+                connectTimer = new System.Threading.Timer(OnReconnectTick, null, 1, 3000);
             }
             else
             {

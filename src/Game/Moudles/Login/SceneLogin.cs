@@ -8,7 +8,7 @@ using Assets.Scripts.Game.Data;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core.Manager;

@@ -12,7 +12,7 @@ using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Moudles.Battle;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

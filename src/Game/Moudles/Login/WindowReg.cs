@@ -9,7 +9,7 @@ using Assets.Scripts.Game.Moudles.IAP;
 using Assets.Scripts.Game.Net;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using DG.Tweening;
 using System;
 using UnityEngine;

@@ -5,7 +5,7 @@ using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config.App;
 using Assets.Scripts.Game.Net;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;

@@ -18,7 +18,7 @@ using UnityEngine;
 using Assets.Scripts.Game.Moudles.Hero;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Message.ModelLocator;
-using CSS;
+using static CSS;
 
 namespace Assets.Scripts.Game.Moudles.Plunder
 {

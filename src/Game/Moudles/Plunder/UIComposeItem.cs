@@ -6,7 +6,7 @@ using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Widget;
 using UnityEngine;
 using Assets.Scripts.Game.UI;
-using CSS;
+using static CSS;
 
 namespace Assets.Scripts.Game.Moudles.Plunder
 {

@@ -14,7 +14,7 @@ using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Template.Recharge;
 using Assets.Scripts.Game.Template.vip;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

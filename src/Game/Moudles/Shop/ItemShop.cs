@@ -1,7 +1,7 @@
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Game.Constant.AppConstant;
+using static Assets.Scripts.Game.Constant.AppConstant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Data;

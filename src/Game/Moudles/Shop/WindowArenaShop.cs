@@ -4,7 +4,7 @@ using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Message.Message.StoreCGMessage;
+using static Assets.Scripts.Game.Message.Message.StoreCGMessage;
 using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Template.Shop;
 using Assets.Scripts.Game.UI;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CSS;
+using static CSS;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Core.VFS;

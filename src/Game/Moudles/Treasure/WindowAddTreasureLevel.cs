@@ -12,7 +12,7 @@ using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using CSS;
+using static CSS;
 using System;
 using System.Collections.Generic;
 

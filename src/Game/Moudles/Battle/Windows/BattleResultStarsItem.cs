@@ -1,5 +1,5 @@
 using UnityEngine;
-using Assets.Scripts.Core.Audio.EffectAudioDefine;
+using static Assets.Scripts.Core.Audio.EffectAudioDefine;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Core.World.RenderSence;
 using Assets.Scripts.Game.Modules.RenderHelpers;

@@ -8,7 +8,7 @@ namespace Assets.Scripts.Game.Moudles.Faction.FactionWar
     using Assets.Scripts.Core.Manager;
     using Assets.Scripts.Game.UI;
     using Assets.Scripts.Core.World;
-    using CSS;
+    using static CSS;
     using Assets.Scripts.Game.Message;
     using Assets.Scripts.Game.Message.Message;
     using Assets.Scripts.Game.Utils;
