@@ -1,6 +1,5 @@
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Constant;
-using jalviria.protocol;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Core.Net.Message;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Core.World;

@@ -3,8 +3,6 @@ using Assets.Scripts.Game.Moudles.Battle;
 using Assets.Scripts.Game.Moudles.Battle.Windows;
 using Assets.Scripts.Game.Moudles.MainPlayer;
 using Assets.Scripts.Game.Moudles.Reward;
-using Assets.Scripts.Game.Template.Item;
-using Assets.Scripts.Core.Web;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;

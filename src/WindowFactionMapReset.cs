@@ -4,7 +4,6 @@ using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.ToolTipObject;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Game.Message.ModelLocator;
 

@@ -5,10 +5,8 @@ using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Net;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.Utility;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Game.World.UI;
-using UI;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.World

@@ -6,9 +6,9 @@ using Assets.Scripts.Core.World.Scene.Element.Command;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Core.World.View;
+using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Core.World.Scene;
 using Assets.Scripts.Game.Moudles.Battle.BattleAction;
-using Assets.Scripts.Game.Moudles.Battle.BattleNet;
 
 namespace Assets.Scripts.Core.World
 {

@@ -135,7 +135,7 @@ namespace Assets.Scripts.Core.World
         /// 显示窗口 如果窗口已经激活 调动的窗口会被提升到栈顶
         /// </summary>
         /// <param name="windowId"></param>
-        public static void ShowWindow(int windowId, object data, Transform parent = null, int windowLevel = 0)
+        public static void ShowWindow(int windowId, object data = null, Transform parent = null, int windowLevel = 0)
         {
             windowNavigator.ShowView(windowId, data, parent, windowLevel);
         }

@@ -5,14 +5,11 @@ using Assets.Scripts.Core.Load;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Tips;
 using Assets.Scripts.Game.UI;
 using HTMLEngine;
 using UnityEngine;
 
-using Assets.Scripts.Game.UI.SgqqCommon;
 using System.IO;
-using ConfigSavePath = Assets.Scripts.Game.Manager.ConfigSavePath;
 
 namespace Assets.Scripts.Game.Manager
 {

@@ -3,7 +3,6 @@ using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.UI;
 using UnityEngine;
 using Assets.Scripts.Game.Message.Data;
-using Assets.Scripts.Game.Message.Common;
 using Debug = UnityEngine.Debug;
 
 namespace Assets.Scripts.Game.Manager

@@ -1,3 +1,4 @@
+using Assets.Scripts.Game.Constant;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Game.Message.Data;
@@ -6,7 +7,6 @@ using Assets.Scripts.Game.Moudles.Battle;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.Template.Skill;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Window;
 using UnityEngine;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Core.World;
@@ -517,7 +517,7 @@ namespace Assets.Scripts.Game.Manager
             // missing property reads as 0, which makes the bag count as full.
             get
             {
-                return PlayerModelLocator.Singleton.heros.Count >= PlayerModelLocator.Singleton.GetProperty((int)CharProp.BAG_CAPACITY);
+                return PlayerModelLocator.Singleton.heros.Count >= PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_HERO_BAG_SIZE);
             }
         }
 
@@ -531,7 +531,7 @@ namespace Assets.Scripts.Game.Manager
             // state.
             if (isPlayerHero)
                 return false;
-            return FuncOpenManager.Instance.IsFuncOpen((int)FunctionOpenConst.FUNC_ID_HERO_UPGRADE);
+            return FuncOpenManager.Instance.IsFuncOpen((int)Assets.Scripts.Game.Manager.FuncType.HeroUpgrade);
         }
 
         //是否可以培养
@@ -539,7 +539,7 @@ namespace Assets.Scripts.Game.Manager
         {
             if (heroData == null)
                 return false;
-            return FuncOpenManager.Instance.IsFuncOpen((int)FunctionOpenConst.FUNC_ID_HERO_TRAIN);
+            return FuncOpenManager.Instance.IsFuncOpen((int)Assets.Scripts.Game.Manager.FuncType.HeroTrain);
         }
 
         //是否可以突破
@@ -551,7 +551,7 @@ namespace Assets.Scripts.Game.Manager
             HeroTemplate template = Singleton.GetHeroTemplate(heroData.templateId);
             // Throws if the hero's template is missing; breaking needs both the star threshold
             // from the config template and the function to be open.
-            return template.Star >= heroConfigTemplate.ImproveMinStar && FuncOpenManager.Instance.IsFuncOpen((int)FunctionOpenConst.FUNC_ID_HERO_BREAK);
+            return template.Star >= heroConfigTemplate.ImproveMinStar && FuncOpenManager.Instance.IsFuncOpen((int)Assets.Scripts.Game.Manager.FuncType.CharacterThrough);
         }
 
         //是否可以参悟
@@ -561,7 +561,7 @@ namespace Assets.Scripts.Game.Manager
                 return false;
             HeroConfigTemplate heroConfigTemplate = Singleton.GetHeroConfigTemplate;
             HeroTemplate template = Singleton.GetHeroTemplate(heroData.templateId);
-            return template.Star >= heroConfigTemplate.FateMinStar && FuncOpenManager.Instance.IsFuncOpen((int)FunctionOpenConst.FUNC_ID_HERO_FATE);
+            return template.Star >= heroConfigTemplate.FateMinStar && FuncOpenManager.Instance.IsFuncOpen((int)Assets.Scripts.Game.Manager.FuncType.HeroFate);
         }
 
         //是否可以觉醒
@@ -574,7 +574,7 @@ namespace Assets.Scripts.Game.Manager
             HeroTemplate template = Singleton.GetHeroTemplate(heroData.templateId);
             // The level is compared against the config's AwakeStartLevel; a missing LEVEL property
             // reads as 0.
-            return template.CanAwake && level >= heroConfigTemplate.AwakeStartLevel && FuncOpenManager.Instance.IsFuncOpen((int)FunctionOpenConst.FUNC_ID_HERO_AWAKE);
+            return template.CanAwake && level >= heroConfigTemplate.AwakeStartLevel && FuncOpenManager.Instance.IsFuncOpen((int)Assets.Scripts.Game.Manager.FuncType.HeroAwake);
         }
 
         //type为0，则判断所有功能
@@ -650,13 +650,13 @@ namespace Assets.Scripts.Game.Manager
         {
             switch (country)
             {
-                case HeroCountry.WEI:
+                case CountryType.COUNTRY_WEI:
                     return "flag_wei";
-                case HeroCountry.SHU:
+                case CountryType.COUNTRY_SHU:
                     return "flag_shu";
-                case HeroCountry.WU:
+                case CountryType.COUNTRY_WU:
                     return "flag_wu";
-                case HeroCountry.GROUP:
+                case CountryType.COUNTRY_QUN:
                     return "flag_group";
                 default:
                     // Unknown countries map to an empty sprite name.
@@ -669,19 +669,19 @@ namespace Assets.Scripts.Game.Manager
         {
             switch (star)
             {
-                case HeroStar.WHITE:
+                case QualityType.Quality_WHITE:
                     return Lang.GetValue(MoudleName.atlas, "heroWhite");
-                case HeroStar.GREEN:
+                case QualityType.Quality_GREEN:
                     return Lang.GetValue(MoudleName.atlas, "heroGreen");
-                case HeroStar.BLUE:
+                case QualityType.Quality_BLUE:
                     return Lang.GetValue(MoudleName.atlas, "heroBlue");
-                case HeroStar.PURPLE:
+                case QualityType.Quality_PURPLE:
                     return Lang.GetValue(MoudleName.atlas, "heroPurple");
-                case HeroStar.ORANGE:
+                case QualityType.Quality_ORANGE:
                     return Lang.GetValue(MoudleName.atlas, "heroOrange");
-                case HeroStar.RED:
+                case QualityType.Quality_RED:
                     return Lang.GetValue(MoudleName.atlas, "heroRed");
-                case HeroStar.GOLDEN:
+                case QualityType.Quality_GOLD:
                     return Lang.GetValue(MoudleName.atlas, "heroGolden");
                 default:
                     return string.Empty;
@@ -693,13 +693,13 @@ namespace Assets.Scripts.Game.Manager
         {
             switch (atkType)
             {
-                case HeroAtkType.PHY_ATACK:
+                case AttackType.PHY_ATK:
                     return "hero_phyatk";
-                case HeroAtkType.MAGIC_ATACK:
+                case AttackType.MAGIC_ATK:
                     return "hero_magicatk";
-                case HeroAtkType.DEFENSE:
+                case AttackType.DEFENSE:
                     return "hero_defense";
-                case HeroAtkType.RECOVERY:
+                case AttackType.RECOVERY:
                     return "hero_recovery";
                 default:
                     return "hero_none";

@@ -4,8 +4,6 @@ using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Window;
-using Assets.Scripts.Json;
 using static CSS;
 using System;
 using System.Collections.Generic;

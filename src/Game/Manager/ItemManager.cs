@@ -5,7 +5,6 @@ using Assets.Scripts.Game.Moudles.Formation;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Template.itemconf;
-using Assets.Scripts.Net.NetHandler;
 using System.Collections.Generic;
 
 

@@ -1,8 +1,6 @@
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Game.Core;
-using Assets.Scripts.Game.Data;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Guide;

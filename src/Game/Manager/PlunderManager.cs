@@ -1,12 +1,9 @@
 using Assets.Scripts.Core.Utils.Text;
-using Assets.Scripts.Game.Item;
 using Assets.Scripts.Game.Manager;
-using Assets.Scripts.Game.Message.Command.Guide;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template;
-using Assets.Scripts.Game.Template.guide;
 using Assets.Scripts.Game.Template.item;
 using System;
 using System.Collections.Generic;

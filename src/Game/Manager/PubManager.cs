@@ -1,14 +1,11 @@
 using Assets.Scripts.Game.Template.Lottery;
 using System.Collections.Generic;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.Guide;
 using Assets.Scripts.Game.Message.Data;
 using System;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Message.Message;
-using Assets.Scripts.Core.Show;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Item;
 using Assets.Scripts.Core.Utils.Text;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Template.Hero;

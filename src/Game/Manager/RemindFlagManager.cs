@@ -86,7 +86,7 @@ namespace Assets.Scripts.Game.Manager
 			NotificationManager.Instance.Subscribe(NotificationType.GC_REMOVE_ITEM, HeroAwakeFlag);
 			NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + 412, HeroAwakeFlag);
 
-			BindArgs bindArgs = ModelLocator.PlayerModelLocator.Singleton.GetBindListArg(
+			BindArgs bindArgs = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetBindListArg(
 				"heros", (BindArgs param) => {
 					HeroAwakeFlag();
 				});
@@ -101,7 +101,7 @@ namespace Assets.Scripts.Game.Manager
 		{
 			// While the reminder switch is off, the home badge is left as it was rather than
 			// cleared.
-			bool isOpenRemindFlag = ModelLocator.PlayerModelLocator.Singleton.OpenRemindFlagFunc();
+			bool isOpenRemindFlag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.OpenRemindFlagFunc();
 			if(!isOpenRemindFlag)
 			{
 				return;
@@ -195,7 +195,7 @@ namespace Assets.Scripts.Game.Manager
 			SceneHome sceneHome = SceneManager.Instance.GetScene (4) as SceneHome;
 			if(sceneHome!=null)
 			{
-				int plunderValue = ModelLocator.PlayerModelLocator.Singleton.GetProperty (928);
+				int plunderValue = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty (928);
 				// The building badge also lights whenever property 928 is positive, even if the
 				// function is closed.
 				sceneHome.PlunderBuildingFlag (plunderValue>0||(show&&CanPlunderFlagShow ()));
@@ -228,13 +228,13 @@ namespace Assets.Scripts.Game.Manager
 		public void GetFormationFlags()
 		{
 			//检查是否打开提醒开关
-			bool isOpenRemindFlag = ModelLocator.PlayerModelLocator.Singleton.OpenRemindFlagFunc();
+			bool isOpenRemindFlag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.OpenRemindFlagFunc();
 			if(!isOpenRemindFlag)
 			{
 				return;
 			}
 
-			List<TeamMemberEquipData> equipDatas = ModelLocator.PlayerModelLocator.Singleton.equips;
+			List<TeamMemberEquipData> equipDatas = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.equips;
 			// The dictionary key is the index into equips. Null slots keep whatever list they held
 			// from an earlier call.
 			for (int i = 0; i < equipDatas.Count; i++) 
@@ -418,7 +418,7 @@ namespace Assets.Scripts.Game.Manager
 				return false;
 
 			int awakeCount = 0;
-			foreach (HeroData heroData in ModelLocator.PlayerModelLocator.Singleton.heros)
+			foreach (HeroData heroData in Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.heros)
 			{
 				HeroTemplate tempHero = HeroManager.Singleton.GetHeroTemplate(heroData.templateId);
 				if (tempHero == null)
@@ -448,7 +448,7 @@ namespace Assets.Scripts.Game.Manager
 				return false;
 			
 			int awakeCount = 0;
-			List<CommonItemData> commonItemDatas = ModelLocator.ItemModelLocator.Singleton.GetBagItemData(ItemManager.BagType.Equipment);
+			List<CommonItemData> commonItemDatas = Assets.Scripts.Game.Message.ModelLocator.ItemModelLocator.Singleton.GetBagItemData(ItemManager.BagType.Equipment);
 			
 			foreach (CommonItemData item in commonItemDatas)
 			{
@@ -584,16 +584,16 @@ namespace Assets.Scripts.Game.Manager
 					if(tt!=null)
 					{
 						bool isHaveBox = false;
-						if(ModelLocator.GuildModelLocator.Singleton.dicFactionBoxInfo.Count>0)
+						if(Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.dicFactionBoxInfo.Count>0)
 						{
-							if(ModelLocator.GuildModelLocator.Singleton.dicFactionBoxInfo.ContainsKey(tt.Id))
+							if(Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.dicFactionBoxInfo.ContainsKey(tt.Id))
 							{
-								List<GuildMemberRecieveBoxRecordData> ls = ModelLocator.GuildModelLocator.Singleton.dicFactionBoxInfo[tt.Id];
+								List<GuildMemberRecieveBoxRecordData> ls = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.dicFactionBoxInfo[tt.Id];
 								foreach(GuildMemberRecieveBoxRecordData gd in ls)
 								{
 									// The player counts as having taken the box when a receive
 									// record carries the character's name.
-									if(gd.reciever == ModelLocator.PlayerModelLocator.Singleton.character.name)
+									if(gd.reciever == Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.character.name)
 									{
 										isHaveBox = true;
 										break;
@@ -616,7 +616,7 @@ namespace Assets.Scripts.Game.Manager
 
 						// A box is only available for stages listed in today's finished stages. A
 						// null or empty list means none are available.
-						bool canGetbox = ModelLocator.GuildModelLocator.Singleton.dailyFinishStageIds!=null && ModelLocator.GuildModelLocator.Singleton.dailyFinishStageIds.Count>0? ModelLocator.GuildModelLocator.Singleton.dailyFinishStageIds.Contains(tt.Id):false;
+						bool canGetbox = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.dailyFinishStageIds!=null && Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.dailyFinishStageIds.Count>0? Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.dailyFinishStageIds.Contains(tt.Id):false;
 
 						if(canGetbox && !isHaveBox )
 						{
@@ -639,7 +639,7 @@ namespace Assets.Scripts.Game.Manager
 		public void HeroAwakeFlag(MessageObject eb = null)
 		{
 			bool flag = false;
-			foreach (HeroData heroData in ModelLocator.PlayerModelLocator.Singleton.heros)
+			foreach (HeroData heroData in Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.heros)
 			{
 				//不上阵
 				if (!HeroManager.Singleton.IsFarmation(heroData)) 
@@ -700,7 +700,7 @@ namespace Assets.Scripts.Game.Manager
 						{
 
 							//消耗材料数量
-							bool notGet = ModelLocator.PlayerModelLocator.Singleton.GetProperty(412) < heroAwakeBaseTemp.CostCurrencyValue;//金币不足
+							bool notGet = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(412) < heroAwakeBaseTemp.CostCurrencyValue;//金币不足
 							bool needLv = HeroManager.Singleton.GetHeroProperty(heroData, 603) < heroAwakeBaseTemp.AwakeHeroLevel;//等级不足
 							ItemManager.ItemType itemType = ItemManager.Singleton.GetItemTypeByTemplateId(heroAwakeBaseTemp.CostItemId);
 							bool notHave = ItemManager.Singleton.GetItemCountByTemplateId(heroAwakeBaseTemp.CostItemId,itemType) < heroAwakeBaseTemp.CostItemCount;  //道具不足
@@ -732,7 +732,7 @@ namespace Assets.Scripts.Game.Manager
 		public bool IsRemindFlag(string key)
 		{
 			//检查是否打开提醒开关
-			bool isOpenRemindFlag = ModelLocator.PlayerModelLocator.Singleton.OpenRemindFlagFunc();
+			bool isOpenRemindFlag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.OpenRemindFlagFunc();
 			if(FlagDict.ContainsKey(key) && isOpenRemindFlag)
 			{
 				return FlagDict[key];
@@ -748,7 +748,7 @@ namespace Assets.Scripts.Game.Manager
 			long tempTime = 0;			
 			if(string.IsNullOrEmpty(dateTime))
 			{
-				PlayerPrefs.SetString("loginTime",ModelLocator.PlayerModelLocator.Singleton.character.loginTime.ToString() );
+				PlayerPrefs.SetString("loginTime",Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.character.loginTime.ToString() );
 				GMflagShow = true;
 			}
 			else
@@ -756,7 +756,7 @@ namespace Assets.Scripts.Game.Manager
 				tempTime = long.Parse (dateTime);
 
 				DateTime time = TimeUtils.GET_DATETIME (tempTime);
-				DateTime loginTime = TimeUtils.GET_DATETIME(ModelLocator.PlayerModelLocator.Singleton.character.loginTime);
+				DateTime loginTime = TimeUtils.GET_DATETIME(Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.character.loginTime);
 
 				// The stored time is never updated after the first write, so it is compared
 				// against the first stored login.

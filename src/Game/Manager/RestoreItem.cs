@@ -88,9 +88,9 @@ namespace Assets.Scripts.Game.Manager
 			if (restoreValue < maxValue)
 			{
 				restoreValue ++;
-				if (ModelLocator.PlayerModelLocator.Singleton.playerProperty != null)
+				if (Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.playerProperty != null)
 				{
-					ModelLocator.PlayerModelLocator.Singleton.playerProperty[restoreKey] = restoreValue;
+					Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.playerProperty[restoreKey] = restoreValue;
 				}
 				NotificationManager.Instance.Notify(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + this.restoreKey, restoreValue);
 				DelayManager.Instance.Destroy(timer);

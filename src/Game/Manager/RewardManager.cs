@@ -65,7 +65,7 @@ namespace Assets.Scripts.Game.Manager
                     count = PlayerModelLocator.Singleton.TotalGold;
                     break;
                 case RewardConstent.CurrencyRewardType.Siliver:
-                    count = PlayerModelLocator.Singleton.GetProperty((int)PlayerModelLocator.roleProperty.SILVER);
+                    count = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER);
                     break;
             }
 
@@ -137,40 +137,40 @@ namespace Assets.Scripts.Game.Manager
             switch (type)
             {
                 case RewardConstent.CurrencyRewardType.GivenCoins:
-                    return (int)PlayerModelLocator.roleProperty.GIVEN_COINS;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFGIFT;
                 case RewardConstent.CurrencyRewardType.ChargeCoins:
-                    return (int)PlayerModelLocator.roleProperty.CHARGE_COINS;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFCHARGE;
                 case RewardConstent.CurrencyRewardType.Siliver:
-                    return (int)PlayerModelLocator.roleProperty.SILVER;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER;
                 case RewardConstent.CurrencyRewardType.Energy:
-                    return (int)PlayerModelLocator.roleProperty.ENERGY;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY;
                 // SpecialToken is stored under the SPIRIT property.
                 case RewardConstent.CurrencyRewardType.SpecialToken:
                     return (int)PlayerModelLocator.roleProperty.SPIRIT;
                 case RewardConstent.CurrencyRewardType.Coupon:
-                    return (int)PlayerModelLocator.roleProperty.COUPON;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_COUPON;
                 case RewardConstent.CurrencyRewardType.HeroSprit:
-                    return (int)PlayerModelLocator.roleProperty.JIANGHUN;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_JIANG_SPIRIT;
                 case RewardConstent.CurrencyRewardType.Shenghun:
-                    return (int)PlayerModelLocator.roleProperty.SHENHUN;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SHEN_SPIRIT;
                 case RewardConstent.CurrencyRewardType.RaidStar:
-                    return (int)PlayerModelLocator.roleProperty.RAIDSTAR;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_RAID_STAR;
                 case RewardConstent.CurrencyRewardType.Prestige:
                     return (int)PlayerModelLocator.roleProperty.WEIMING;
                 case RewardConstent.CurrencyRewardType.Reputation:
-                    return (int)PlayerModelLocator.roleProperty.SHENGWANG;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_PRESTIGE;
                 case RewardConstent.CurrencyRewardType.Feat:
-                    return (int)PlayerModelLocator.roleProperty.ZHANGONG;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_FEAT;
                 case RewardConstent.CurrencyRewardType.AtkFlag:
-                    return (int)PlayerModelLocator.roleProperty.ATT_FLAG;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ATTACK_FLAG;
                 case RewardConstent.CurrencyRewardType.Stamina:
-                    return (int)PlayerModelLocator.roleProperty.STAMINA;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE;
                 case RewardConstent.CurrencyRewardType.Score:
                     return (int)PlayerModelLocator.roleProperty.SCORE_POINT;
                 case RewardConstent.CurrencyRewardType.EliteRaidStar:
-                    return (int)PlayerModelLocator.roleProperty.ELITE_RAIDSTAR;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ELITE_STAR;
                 case RewardConstent.CurrencyRewardType.Medal:
-                    return (int)PlayerModelLocator.roleProperty.MEDAL;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_CROSS_MEDAL;
                 default:
                     return -1;
             }

@@ -1,7 +1,6 @@
 using System.Text;
 using Assets.Scripts.Core.Manager;
 using UnityEngine;
-using Assets.Scripts.Game.Record;
 
 namespace Assets.Scripts.Game.Manager
 {

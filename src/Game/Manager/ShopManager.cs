@@ -13,9 +13,7 @@ using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Game.Moudles.Bag;
 using Assets.Scripts.Core.Utils.Text;
-using Assets.Scripts.Game.Widget.GetItemPath;
 using Assets.Scripts.Game.Template.item;
-using NGUITools = Assets.Scripts.Nmodules.NguiExtension.NGUITools;
 
 namespace Assets.Scripts.Game.Manager
 {
@@ -66,10 +64,10 @@ namespace Assets.Scripts.Game.Manager
         {
             // When the shop function is locked, nothing changes and the previous view keeps its
             // old value.
-            if (FuncOpenManager.Instance.CheckFun(FunctionList.Shop))
+            if (FuncOpenManager.Instance.CheckFun(Assets.Scripts.Game.Manager.FuncType.CommonShop))
                 {
                     PreviousUniqueShopView = WindowManager.CurrentWindow;
-                    WindowManager.CurrentWindow = WindowID.UniqueShop;
+                    WindowManager.CurrentWindow = Constant.WindowType.WINDOW_SHOP_UNIQUE;
                 }
         }
         //关闭私人订制商店
@@ -90,7 +88,7 @@ namespace Assets.Scripts.Game.Manager
             if (FuncOpenManager.Instance.CheckFun(FunctionList.LimitShop))
             {
                 PreviousSpeicalShopView = WindowManager.CurrentWindow;
-                WindowManager.CurrentWindow = WindowID.SpecialShop;
+                WindowManager.CurrentWindow = Constant.WindowType.WINDOW_SPECIAL_SHOP;
             }
         }
         /// <summary>
@@ -102,7 +100,7 @@ namespace Assets.Scripts.Game.Manager
             int count = itemData.buyLimitCount;
             if (itemData.buyLimitType == (int)GoodsLimitType.LimitType_PlayerVip)
             {
-                int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)PlayerModelLocator.roleProperty.VIP_LEVLE);
+                int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
                 count = template.BuyVipLimitCounts[vipLevel];
             }
             return count;
@@ -197,7 +195,7 @@ namespace Assets.Scripts.Game.Manager
                     break;
                 case (int)ShopAdvertisementType.FashionItemShop:
                     // Fashion entries are resolved for the player's current hero template.
-                    int heroTemID = PlayerModelLocator.Singleton.GetProperty((int)PlayerModelLocator.roleProperty.HEROTMPID);
+                    int heroTemID = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_TEMPLATE_ID);
                     AvatarItemTemplate shopAvatarItem = FashionManager.Singleton.GetShopAvatarItemTemplate(templateId,heroTemID);
                     WindowManager.ToggleView(WindowID.FashionInfoWidget, shopAvatarItem);
                     break;

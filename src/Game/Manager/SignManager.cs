@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Game.Message.Data;
 using UnityEngine;
 using Assets.Scripts.Game.Message;
-using Assets.Scripts.Game.Moudles.Role.TWR;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template.sign;
 using Assets.Scripts.Game.Template;

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Game.Moudles.Equipment;
-using Assets.Scripts.Core.Factories;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Template.common;
-using Assets.Scripts.Game.Template.effect;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Template.itemconf;
 using Assets.Scripts.Game.UI;

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Mode.Global_Event.EventArgs;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Template.task;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.Template.email;
-using Assets.Scripts.Game.Template.common;
 
 namespace Assets.Scripts.Game.Manager
 {

@@ -1,11 +1,9 @@
 using Assets.Scripts.Core.Base;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Game.Task;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Template.Tower;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Mode.Global_Event.EventArgs;
 
 namespace Assets.Scripts.Game.Manager
 {

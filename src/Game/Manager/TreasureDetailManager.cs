@@ -85,7 +85,7 @@ namespace Assets.Scripts.Game.Manager
             // Remembered so CloseDetail can refresh the strengthen master window if that is where
             // the user came from.
             previousView = WindowManager.CurrentWindow;
-            WindowManager.ToggleView((int)WINDOW_ID.WINDOWTREASUREDETAIL, index);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_TREASURE_DETAIL, index);
         }
 
         /// <summary>
@@ -94,10 +94,10 @@ namespace Assets.Scripts.Game.Manager
         public void CloseDetail()
         {
             ResetData();
-            WindowManager.HideWindow((int)WINDOW_ID.WINDOWTREASUREDETAIL);
-            if (previousView == (int)WINDOW_ID.WINDOWSTRENGTHENMASTER)
+            WindowManager.HideWindow((int)Constant.WindowType.WINDOW_TREASURE_DETAIL);
+            if (previousView == (int)Assets.Scripts.Game.Constant.WindowType.WINDOW_STRENGTHEN_MASTER)
             {
-                WindowStrengthenMaster wsm = WindowManager.GetWindow((int)WINDOW_ID.WINDOWSTRENGTHENMASTER) as WindowStrengthenMaster;
+                WindowStrengthenMaster wsm = WindowManager.GetWindow((int)Assets.Scripts.Game.Constant.WindowType.WINDOW_STRENGTHEN_MASTER) as WindowStrengthenMaster;
                 // Assumes the strengthen master window still exists; GetWindow returning null
                 // would throw here.
                 wsm.OnChange();

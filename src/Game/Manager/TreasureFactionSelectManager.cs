@@ -8,7 +8,6 @@ using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Template.itemconf;
-using Assets.Scripts.Game.Template.common;
 
 namespace Assets.Scripts.Game.Manager
 {

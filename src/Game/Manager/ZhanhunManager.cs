@@ -1,9 +1,6 @@
-using Assets.Scripts.Game.GMTools;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Template;
-using Assets.Scripts.Game.Template.Item;
 using Assets.Scripts.Game.Template.Zhanhun;
-using DataTable;
 using System.Collections.Generic;
 using UnityEngine;
 

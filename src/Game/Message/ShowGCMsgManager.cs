@@ -1,4 +1,4 @@
-using Assets.Scripts.CSS;
+using static CSS;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Widget;

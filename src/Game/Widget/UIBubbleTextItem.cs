@@ -1,6 +1,7 @@
 using System.Collections;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
+using Assets.Scripts.Game.UI;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Widget

@@ -4,7 +4,6 @@ using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Template.Level;
-using Assets.Scripts.UI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;

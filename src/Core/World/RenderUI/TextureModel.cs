@@ -78,7 +78,7 @@ namespace Assets.Scripts.Core.World.RenderUI
             return null;
         }
 
-        public void Load(string modelId, float rot, float scale = 1f, float uvYPos = 0f,float uvHeight = 1f, System.Action<TextureModel> callBack = null , bool isUseCacheModel = false,TextureLevelEnum textureLevel = TextureLevelEnum.DEFAULT)
+        public void Load(string modelId, float rot = 0f, float scale = 1f, float uvYPos = 0f,float uvHeight = 1f, System.Action<TextureModel> callBack = null , bool isUseCacheModel = false,TextureLevelEnum textureLevel = TextureLevelEnum.DEFAULT)
         {
             if (body == null)
                 return;

@@ -34,7 +34,7 @@ namespace Assets.Scripts.Core.World.RenderUI
                 {
                     if ((TextureLevelEnum)Data == TextureLevelEnum.LOW)
                         texWidth = texHeight = 256;
-                    else if ((TextureLevelEnum) Data == TextureLevelEnum.MIDDLE)
+                    else if ((TextureLevelEnum) Data == TextureLevelEnum.MEDIUM)
                         texWidth = texHeight = 300;
                     else if ((TextureLevelEnum) Data == TextureLevelEnum.HIGH)
                         texWidth = texHeight = 400;
@@ -42,13 +42,13 @@ namespace Assets.Scripts.Core.World.RenderUI
                     {
                         // On the default level, memory modes at or above Run2GFight get 500; lower
                         // modes get 400.
-                        int resolution = AppManager.Instance.MemMode >= MemMode.Run2GFight ? 500 : 400;
+                        int resolution = AppManager.Instance.MemMode >= Assets.Scripts.Game.Constant.AppConstant.SettingLevelEnum.HIGH ? 500 : 400;
                         texWidth = texHeight = resolution;
                     }                    
                 }
                 else
                 {
-                    int resolution = AppManager.Instance.MemMode >= MemMode.Run2GFight ? 500 : 400;
+                    int resolution = AppManager.Instance.MemMode >= Assets.Scripts.Game.Constant.AppConstant.SettingLevelEnum.HIGH ? 500 : 400;
                     texWidth = texHeight = resolution;
                 }
 

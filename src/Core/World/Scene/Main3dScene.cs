@@ -2,7 +2,6 @@ using Assets.Scripts.Core.Base;
 using Assets.Scripts.Core.Load;
 using UnityEngine;
 using Assets.Scripts.Game.Moudles.Battle.BattleAction;
-using Assets.Scripts.Game.Moudles.Battle.BattleNet;
 
 
 namespace Assets.Scripts.Core.World.Scene

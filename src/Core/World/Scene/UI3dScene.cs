@@ -4,7 +4,6 @@ using Assets.Scripts.Core.Load;
 using Assets.Scripts.Core.World.UI;
 using UnityEngine;
 using Assets.Scripts.Game.Moudles.Battle.BattleAction;
-using Assets.Scripts.Game.Moudles.Battle.BattleNet;
 
 namespace Assets.Scripts.Core.World.Scene
 {

@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Core.Load;
 using Assets.Scripts.Game;
-using Assets.Scripts.Game.Entity;
 using Assets.Scripts.Game.UI.Event;
 using Assets.Scripts.Game.Widget;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System.Collections;
 using Assets.Scripts.Core.Audio;
 using Assets.Scripts.Core.Load;
 using Assets.Scripts.Core.Utils;
-using Assets.Scripts.Core.World.Wait;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.World.UI

@@ -6,6 +6,7 @@ using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.Net;
 using Assets.Scripts.Game.UI.Event;
+using Assets.Scripts.Game.World.UI;
 using UnityEngine;
 
 namespace Assets.Scripts.Core.World.UI
@@ -57,7 +58,7 @@ namespace Assets.Scripts.Core.World.UI
             this.OnDetachEvent();
         }
 
-        public void Load(string prefabName, Action<GameObject> callback)
+        public void Load(string prefabName, Action<GameObject> callback = null)
         {
             // A second load is ignored once loaded. Two calls made before the first finishes can
             // still both instantiate.

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Game;
 using Assets.Scripts.Core.Utils;
-using Assets.Scripts.Core.Effect;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Core.Manager;
 

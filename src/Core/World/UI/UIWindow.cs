@@ -4,10 +4,7 @@ using Assets.Scripts.Core.Load;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.View;
-using Assets.Scripts.Core.World.Wait;
-using Assets.Scripts.Game.World.ConfigData;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Game.World.UI.Main;
 using Assets.Scripts.Game;
 
 namespace Assets.Scripts.Core.World.UI
@@ -24,7 +21,7 @@ namespace Assets.Scripts.Core.World.UI
         /// Data is assigned first so OnData runs before the callbacks are stored. On an unloaded
         /// root, everything except the show itself is still recorded.
         /// </summary>
-        public virtual void Show(UnityEngine.Transform parent, object data = null, Action<IView> onOpen = null, Action<IView> onClose = null)
+        public virtual void Show(UnityEngine.Transform parent = null, object data = null, Action<IView> onOpen = null, Action<IView> onClose = null)
         {
             this.Data = data;
             this.onOpenCallBack = onOpen;

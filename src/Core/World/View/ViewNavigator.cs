@@ -46,7 +46,7 @@ namespace Assets.Scripts.Core.World.View
         /// 设置注册界面
         /// </summary>
         /// <param name="viewId"></param>
-        public ViewData RegistView(int viewId,Type viewType,string prefabName,GameLayerType layer,bool excludeRender)
+        public ViewData RegistView(int viewId,Type viewType,string prefabName,GameLayerType layer,bool excludeRender = false)
         {
             // A duplicate ID is ignored and null is returned, so callers must not dereference the
             // result without checking.

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.Utils;
+using Assets.Scripts.Core.World;
+using Assets.Scripts.Game.UI;
 
 namespace Assets.Scripts.Game.Config.Platform
 {
@@ -28,6 +30,45 @@ namespace Assets.Scripts.Game.Config.Platform
         /// request and fill it in from the login callback.
         /// </summary>
         public string TokenString;
+
+        /// <summary>
+        /// Set by the SDK's platform billing reply: platformPayBalcResult once a reply has come,
+        /// platformPayResult to whether it said "true".
+        /// </summary>
+        public bool platformPayResult;
+        public bool platformPayBalcResult;
+
+        /// <summary>
+        /// Handlers that run when the SDK reports that the game quits.
+        /// </summary>
+        protected readonly ExitHandlers gameExit = new ExitHandlers();
+
+        public class ExitHandlers : List<Action>
+        {
+            public void Invoke()
+            {
+                foreach (Action handler in ToArray())
+                {
+                    handler();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Asks the player whether to quit (the same prompt as the back key); on yes the platform
+        /// quits and then the application.
+        /// </summary>
+        protected void exitConfirm()
+        {
+            TipManager.Instance.Alert(-1, Lang.GetValue(MoudleName.preLoading, "quitGame"), true, (ok) =>
+            {
+                if (ok)
+                {
+                    QuitGame();
+                    UnityEngine.Application.Quit();
+                }
+            }, Lang.GetValue(MoudleName.preLoading, "ok"), Lang.GetValue(MoudleName.preLoading, "cancel"), Lang.GetValue(MoudleName.preLoading, "quitGameTitle"));
+        }
 
         /// <summary>
         /// One handler per message id. Only the first registration for an id is kept.

@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game.Config.Platform
         public override void ShowLoginView()
         {
             base.ShowLoginView();
-            WindowManager.ShowWindow(WindowID.WindowID_Login, Moudles.Login.WindowReg.OpenType.CREATE, null);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_CREATE_ACCOUNT, Moudles.Login.WindowReg.OpenType.CREATE, null);
         }
 
         /// <summary>
@@ -266,7 +266,7 @@ namespace Assets.Scripts.Game.Config.Platform
                             LoginController.Instance.LastPassword = string.Empty;
                         }
                         LoginController.Instance.LastUserName = retList[3];
-                        WindowManager.ShowWindow(WindowID.WindowID_Login, Moudles.Login.WindowReg.OpenType.CREATE, null);
+                        WindowManager.ShowWindow(Constant.WindowType.WINDOW_CREATE_ACCOUNT, Moudles.Login.WindowReg.OpenType.CREATE, null);
                         TipManager.Instance.Bubble(Lang.GetValue(MoudleName.login, "quickLoginTip"), null, Styles.STYLE_GREEN_TIP_Label);
                     }
 

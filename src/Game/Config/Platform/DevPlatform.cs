@@ -15,7 +15,7 @@ namespace Assets.Scripts.Game.Config.Platform
         public override void ShowLoginView()
         {
             base.ShowLoginView();
-            WindowManager.ShowWindow(WindowID.LoginWindow, WindowReg.OpenType.CREATE);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_CREATE_ACCOUNT, WindowReg.OpenType.CREATE);
         }
 
         public override void Login()

@@ -82,7 +82,7 @@ namespace Assets.Scripts.Game.Config.Platform
                 return;
             }
 
-            PlayerCGMessage.CG_PLAYER_LOGIN(string.Empty, string.Empty, TokenString, true,
+            Message.Message.PlayerCGMessage.CG_PLAYER_LOGIN(string.Empty, string.Empty, TokenString, true,
                 AppManager.Instance.DeviceType, AppManager.Instance.DeviceModel, SystemInfo.operatingSystem,
                 AppManager.Instance.DeviceID, AppManager.Instance.AppSetting.AppVersion,
                 AppManager.Instance.AppSetting.Language.ToString());

@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game.Config.Platform
                 return;
             }
 
-            PlayerCGMessage.CG_PLAYER_LOGIN(string.Empty, string.Empty, TokenString, true,
+            Message.Message.PlayerCGMessage.CG_PLAYER_LOGIN(string.Empty, string.Empty, TokenString, true,
                 AppManager.Instance.DeviceType, AppManager.Instance.DeviceModel, SystemInfo.operatingSystem,
                 AppManager.Instance.DeviceID, AppManager.Instance.AppSetting.AppVersion,
                 AppManager.Instance.AppSetting.Language.ToString());
@@ -130,7 +130,7 @@ namespace Assets.Scripts.Game.Config.Platform
             }
             
             string playerName = PlayerModelLocator.Singleton.character.name;
-            string level = PlayerModelLocator.Singleton.character.level.ToString();
+            string level = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_LEVEL).ToString();
             // extraInfo is passed through as the final positional argument after level.
             PlatformManager.Instance.PlatformSdkResponse.Call("payRequest", LoginController.Instance.UserId.ToString(), roleid,
                 LoginController.Instance.SelectServer.serverid, remark, amount, price, productid, playerName, level,extraInfo);

@@ -94,7 +94,7 @@ namespace Assets.Scripts.Game.Config.Platform
             string cheType = PlayerModelLocator.Singleton.character.roleUUID.ToString();
             // The grade is read before the argument check, but it is only used for route selection
             // below.
-            int playerlevel = PlayerModelLocator.Singleton.GetProperty((int)PlayerProperty.GRADE);
+            int playerlevel = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_LEVEL);
             if (string.IsNullOrEmpty(amount) || string.IsNullOrEmpty(price) || string.IsNullOrEmpty(productid))
             {
                 Debug.Log(string.Format("amount:{0},price:{1},productid:{2}", amount, price, productid));

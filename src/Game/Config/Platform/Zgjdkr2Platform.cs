@@ -83,7 +83,7 @@ namespace Assets.Scripts.Game.Config.Platform
                 return;
             }
 
-            PlayerCGMessage.CG_PLAYER_LOGIN(string.Empty, string.Empty, TokenString, true,
+            Message.Message.PlayerCGMessage.CG_PLAYER_LOGIN(string.Empty, string.Empty, TokenString, true,
                 AppManager.Instance.DeviceType, AppManager.Instance.DeviceModel, SystemInfo.operatingSystem,
                 AppManager.Instance.DeviceID, AppManager.Instance.AppSetting.AppVersion,
                 AppManager.Instance.AppSetting.Language.ToString());
@@ -132,7 +132,7 @@ namespace Assets.Scripts.Game.Config.Platform
             }
             
             string playerName = PlayerModelLocator.Singleton.character.name;
-            string level = PlayerModelLocator.Singleton.character.level.ToString();
+            string level = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_LEVEL).ToString();
             // The argument list starts at roleid, one slot earlier than in the other adapters'
             // payRequest.
             PlatformManager.Instance.PlatformSdkResponse.Call("payRequest",roleid,

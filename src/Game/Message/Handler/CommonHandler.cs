@@ -5,7 +5,6 @@ using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Moudles.Battle;
 using Assets.Scripts.Game.Moudles.Login;
 using Assets.Scripts.Game.Net;
-using jalviria.protocol;
 using static CSS;
 using System;
 using System.Collections.Generic;
@@ -82,17 +81,17 @@ namespace Assets.Scripts.Game.Message.Handler
             // and never reach the bubble cache.
             if (showType == 6)
             {
-                ChatManager.Singleton.AddSystem(content, Assets.Scripts.Game.Moudles.Chat.ChatType.System);
+                ChatManager.Singleton.AddSystem(content, ChatManager.CHAT_SCOPE_SYSTEM);
                 return;
             }
             else if (showType == 7)
             {
-                ChatManager.Singleton.AddSystem(content, Assets.Scripts.Game.Moudles.Chat.ChatType.Guild);
+                ChatManager.Singleton.AddSystem(content, ChatManager.CHAT_SCOPE_FACTIONSYSTEM);
                 return;
             }
             // Any status other than Invalid counts as being in battle, so the message is held for
             // PlayCacheMessage instead of popping up now.
-            if (BattleResult.CurBattleStatus != BattleStatus.Invalid)
+            if (BattleResult.CurBattleStatus != BattleResult.BATTLESTATUS.NONE)
             {
                 battleRewardCacheList.Add(content);
                 return;

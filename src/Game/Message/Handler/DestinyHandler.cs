@@ -2,7 +2,6 @@ using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Net;
-using jalviria.protocol;
 using System;
 
 namespace Assets.Scripts.Game.Message.Handler
@@ -33,7 +32,7 @@ namespace Assets.Scripts.Game.Message.Handler
                 if (HeroManager.Singleton.IsPlayerHero(heroData))
                 {
                     heroData.templateId = templateId;
-                    Message.ModelLocator.PlayerModelLocator.Singleton.SetBindListValue<HeroData>("heros", Message.ModelLocator.PlayerModelLocator.Singleton.heros);
+                    PlayerModelLocator.Singleton.SetBindListValue<Data.HeroData>("heros", PlayerModelLocator.Singleton.heros);
                     break;
                 }
             }

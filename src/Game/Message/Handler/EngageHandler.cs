@@ -6,7 +6,6 @@ using Assets.Scripts.Game.Message.ModelLocator;
 
 using System;
 using System.Collections.Generic;
-using jalviria.msg;
 
 namespace Assets.Scripts.Game.Message.Handler
 {

@@ -2,7 +2,7 @@ namespace Assets.Scripts.Game.Message.Handler
 {
     using Assets.Scripts.Core.Manager;
     using Assets.Scripts.Game;
-    using Assets.Scripts.Game.CSS;
+    using static CSS;
     using Assets.Scripts.Game.Manager;
     using Assets.Scripts.Game.Message.Data;
     using Assets.Scripts.Game.Net;

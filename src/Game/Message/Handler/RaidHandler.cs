@@ -6,7 +6,6 @@ using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles;
 using Assets.Scripts.Game.Moudles.Battle;
-using Assets.Scripts.Game.Moudles.Panel;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Game.Manager;

@@ -3,7 +3,6 @@ using Assets.Scripts.Game.Moudles;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Moudles.Panel.StoreBuy;
 
 namespace Assets.Scripts.Game.Message.Handler
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.C_Shared;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Message.ModelLocator;

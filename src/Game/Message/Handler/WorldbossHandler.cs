@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.C_Shared;
-using Assets.Scripts.Framework.DataTableManager;
-using Assets.Scripts.Framework.DataTableManager.TableData;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;

@@ -1,13 +1,8 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.C_Shared;
-using Assets.Scripts.Framework.DataTableManager;
-using Assets.Scripts.Framework.DataTableManager.TableData;
-using Assets.Scripts.Framework.TableData;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
-using Assets.Scripts.Game.ModelLocator;
 using Assets.Scripts.Game.Net;
 
 namespace Assets.Scripts.Game.Message.Handler

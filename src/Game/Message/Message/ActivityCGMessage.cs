@@ -1,4 +1,3 @@
-using Assets.Scripts.C_Shared;
 using Assets.Scripts.Game.Net;
 
 namespace Assets.Scripts.Game.Message.Message

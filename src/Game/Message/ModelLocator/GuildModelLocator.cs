@@ -4,7 +4,6 @@ using Assets.Scripts.Game.Net;
 using Assets.Scripts.Game.Manager;
 
 using Assets.Scripts.Core.Base;
-using Assets.Scripts.Game.Template.mission;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Constant;

@@ -298,7 +298,7 @@ namespace Assets.Scripts.Game.Message.ModelLocator
 		/// </summary>
 		public void UpdateFactionLevel(string itemUuid, short enhanceLvl)
 		{
-			int key = (int)ItemManager.BagType.Faction;
+			int key = (int)ItemManager.BagType.Fashion;
 			if (itemDict.ContainsKey(key))
 			{
 				List<CommonItemData> items = itemDict[key];

@@ -1,5 +1,3 @@
-using Assets.Scripts.Game.Event;
-using Assets.Scripts.Game.Event.EventArgs;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Net;
 using System.Collections.Generic;

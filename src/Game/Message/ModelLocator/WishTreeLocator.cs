@@ -1,6 +1,4 @@
 using Assets.Scripts.Core.Base;
-using Assets.Scripts.Game.Event;
-using Assets.Scripts.Game.Event.EventArgs;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Net;
 

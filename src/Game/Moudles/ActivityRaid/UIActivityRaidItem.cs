@@ -7,7 +7,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Message.ModelLocator.UI;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
@@ -57,7 +56,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
 
                 if (!isOpen)
                 {
-                    int characterLevel = PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.LEVEL);
+                    int characterLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
                     RaidTemplate raidTemp = RaidManager.Instance.GetRaidTemplate(activityTemplate.RaidId);
                     noOpenTip = Lang.GetValue(MoudleName.raid, "activityTip2", raidTemp.OpenLvl, activityTemplate.OpenVipLimit, activityTemplate.Name);
 
@@ -96,7 +95,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
         /// </summary>
         private void CharLvlChangeHandler(MessageObject eb)
         {
-            int characterLevel = PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.LEVEL);
+            int characterLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
 
             if (raidActivityData != null && !raidActivityData.IsOpen)
             {

@@ -5,13 +5,10 @@ using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Message.ModelLocator.UI;
 using Assets.Scripts.Game.Moudles.Battle;
 using Assets.Scripts.Game.Moudles.Map;
 using Assets.Scripts.Game.Moudles.Mission;
 using Assets.Scripts.Game.Moudles.Shop;
-using Assets.Scripts.Game.Moudles.Story;
-using Assets.Scripts.Game.Moudles.vip;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Game.Template.vip;
 using Assets.Scripts.Game.UI;
@@ -125,7 +122,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
             activetyInfoData = Data as RaidActivityData;
             if (activetyInfoData != null)
             {
-                int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.VIP);
+                int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
                 vipItem.SetVip(vipLevel);
 
                 var vipLevelTmpl = ActivitysManager.Singleton.GetVipLevelTemplate(vipLevel);
@@ -189,7 +186,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
         private void OnBattle(object sender, EventArgs e)
         {
             //检测体力是否足够是否弹出购买体力界面
-            var costEnergy = PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.ENERGY);
+            var costEnergy = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY);
 
             // This reads raidStage before the null check below, so that check never guards this
             // line.
@@ -244,18 +241,18 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
 
                 AddChildMouseClickEvent("VipExtend", OnVip);
 
-                NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)PropertyDefine.VIP, OnVipChanged);
+                NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL, OnVipChanged);
             }
 
             protected override void OnDestroy()
             {
                 base.OnDestroy();
-                NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)PropertyDefine.VIP, OnVipChanged);
+                NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL, OnVipChanged);
             }
 
             private void OnVipChanged(MessageObject eb)
             {
-                vipLbl.text = "VIP " + PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.VIP);
+                vipLbl.text = "VIP " + PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
             }
 
             public void SetVip(int vip)

@@ -1,3 +1,6 @@
+using Assets.Scripts.Game.Config;
+using Assets.Scripts.Game.Moudles.Shop;
+using Assets.Scripts.Game.UI;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
@@ -47,7 +50,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
             AddChildMouseClickEvent("ExtendBtn", OnExtend);
             AddChildMouseClickEvent("IconButton_Close", OnClose);
             AddChildMouseClickEvent("EnergyExtend", OnAddEnergy);
-            restoreItem = new UIRestoreItem(this.FindChildComponent<UILabel>("EnergyLabel"), (int)PropertyDefine.ENERGY, (int)PropertyDefine.ENERGY_TIME);
+            restoreItem = new UIRestoreItem(this.FindChildComponent<UILabel>("EnergyLabel"), (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY, (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY_RECOVER_SECS);
 
             NotificationManager.Instance.Subscribe(NotificationType.GC_RAID_ACTIVITY_UPDATE_TIMES, OnRaidActivityUpdateTimes);
             NotificationManager.Instance.Subscribe(NotificationType.GC_RAID_UPDATE_BUY_TIMES, OnActivityUpdateBuyTimes);
@@ -111,7 +114,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
             // The cost template for the next purchase is looked up by the purchase number, which
             // is the bought count plus 1.
             var rdTempl = RaidManager.Instance.GetBuyTimesTemplate(curBuyTimes + 1);
-            var charVip = PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.VIP);
+            var charVip = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
             var vipTmpl = ActivitysManager.Singleton.GetVipLevelTemplate(charVip);
             int curBuyTimesLim = vipTmpl.DailyRaidBuyTimesLimit;
             // remainTimes is 0 or less once the VIP limit is used up, which sends the player to
@@ -162,8 +165,8 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
                 RaidTemplate rdTempl = RaidManager.Instance.GetRaidTemplate(rdActTempl.RaidId);
                 // Level and VIP are read inside the loop for each template though they do not
                 // change per activity.
-                int characterLevel = PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.LEVEL);
-                int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.VIP);
+                int characterLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+                int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
 
                 RaidActivityData raidActivityData = new RaidActivityData()
                 {

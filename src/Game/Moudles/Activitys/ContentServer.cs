@@ -1,6 +1,6 @@
+using Assets.Scripts.Core.World;
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Core.Loader;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Constant;
@@ -13,7 +13,6 @@ using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Template.reward;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Tools.Logger;
 using static CSS;
 using UnityEngine;
 using BoxCollider = UnityEngine.BoxCollider;
@@ -187,7 +186,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             activityInfoList.Sort(ActivitysManager.Sort);
             itemList.SetDataProvider(activityInfoList);
             //VIP等级
-            int vipLvl = PlayerModelLocator.Singleton.GetProperty((int)PlayerPropertyConstant.PlayerVipLv);
+            int vipLvl = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
             curVipLevelLabel.text = string.Format("VIP{0}",vipLvl.ToString());
            
             var vipOk = false;
@@ -260,7 +259,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
         /// <param name="e"></param>
         private void OnBuy(object sender, EventArgs e)
         {
-            int vipLvl = PlayerModelLocator.Singleton.GetProperty((int)PlayerPropertyConstant.PlayerVipLv);
+            int vipLvl = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
             // The VIP level is checked again at click time, because the player's level may have
             // changed since the last draw.
             if (vipLvl >= this.vipLvl)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Core.Loader;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Constant;
@@ -13,7 +12,6 @@ using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Template.reward;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Tools.Logger;
 using static CSS;
 using UnityEngine;
 using BoxCollider = UnityEngine.BoxCollider;

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Core.Loader;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
@@ -9,8 +8,6 @@ using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Template.reward;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Tools.Logger;
-using Assets.Scripts.Tools.Tasks;
 using static CSS;
 using UnityEngine;
 using BoxCollider = UnityEngine.BoxCollider;

@@ -11,7 +11,6 @@ namespace Assets.Scripts.Game.Moudles.Activitys
     using Assets.Scripts.Game.Template.reward;
     using Assets.Scripts.Game.UI;
     using Assets.Scripts.Game.Widget;
-    using Assets.Scripts.LOGIC;
     using System;
     using UnityEngine;
 

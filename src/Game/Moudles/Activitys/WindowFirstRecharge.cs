@@ -10,7 +10,6 @@ using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Template.character;
 using Assets.Scripts.Game.Template.engage;
 using Assets.Scripts.Game.Template.reward;
 using UnityEngine;

@@ -5,7 +5,6 @@ using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Config.Platform;
-using Assets.Scripts.Game.Config.Platform.DataModel;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Message;
 using UnityEngine;

@@ -163,7 +163,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
         private void OnRecharge(object sender, EventArgs e)
         {
             // The 1 picks the shop tab to open. Its meaning is defined by the shop window.
-            WindowManager.ToggleView(WindowID.Shop, 1);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_SHOP, 1);
         }
         
         private void OnWalfareBuy()

@@ -5,7 +5,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Moudles.CopymapMoudle.Data;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
 
@@ -84,7 +83,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             switch ((ResDoubleType)limitActivityInfoData.activityType)
             {
                 case ResDoubleType.Arena:
-                    JumpUIManager.Singleton.Jump(1, WindowID.Arena, 0);
+                    JumpUIManager.Singleton.Jump(1, Constant.WindowType.WINDOW_ARENA, 0);
                     break;
                 case ResDoubleType.Unique:
                     JumpUIManager.Singleton.Jump(3, WindowID.Special, 0);

@@ -4,7 +4,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Game.Moudles.Widget;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Message;

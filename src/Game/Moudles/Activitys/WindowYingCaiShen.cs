@@ -7,7 +7,6 @@ using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Constant;
-using Game.Actor;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
@@ -286,7 +285,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 
         private void RefreshUi(int totalTimes, int leftTimes, int cdTime)
         {
-            int playerLv = PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.lv);
+            int playerLv = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
 
             // The template depends on the player's level, so it is re-read on every refresh.
             mammonTemplate = ActivitysManager.Singleton.GetMammonTemplate(playerLv);

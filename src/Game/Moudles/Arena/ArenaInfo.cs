@@ -6,24 +6,15 @@ using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using UnityEngine;
 using Assets.Scripts.Game.Constant;
-using Game.Actor;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Moudles.Dynamic.Npc;
 using Assets.Scripts.Game.Moudles.Reward;
-using Assets.Scripts.Game.Moudles.Role;
-using Assets.Scripts.Game.Skill;
-using Assets.Scripts.Game.Story;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Game.Widget.Buff;
-using LuaInterface;
-using ProtoBuf;
 using Assets.Scripts.Game.Template.reward;
 using Assets.Scripts.Game.Utils;
-using Assets.Scripts.Utils;
 
 namespace Assets.Scripts.Game.Moudles.Arena
 {
@@ -56,9 +47,9 @@ namespace Assets.Scripts.Game.Moudles.Arena
 
             // Property notifications are keyed by the event name joined with the numeric property
             // id.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.battlepower, OnChangePower);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER, OnChangePower);
             NotificationManager.Instance.Subscribe(NotificationType.GC_ARENA_CLEAR_RESULT, OnGCArenaClearHander);            
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.power, OnPropertyChanged);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER, OnPropertyChanged);
             NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.honour, CHARACTER_HONOUR_CHANGE);
 
         }
@@ -66,9 +57,9 @@ namespace Assets.Scripts.Game.Moudles.Arena
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.battlepower, OnChangePower); 
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER, OnChangePower); 
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_ARENA_CLEAR_RESULT, OnGCArenaClearHander);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.power, OnPropertyChanged);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER, OnPropertyChanged);
             NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.honour, CHARACTER_HONOUR_CHANGE);
         }
 
@@ -80,7 +71,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
 
         private void OnPropertyChanged(MessageObject eb)
         {
-            int curStamina = PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.power);
+            int curStamina = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER);
             int needStamina = ArenaModelLocator.Instance.AranaNeedCost;
             // Stamina is shown as current over the cost of one fight, for example 8/2.
             curStaminaLbl.text = curStamina + "/" + needStamina;
@@ -88,7 +79,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
 
         private void OnChangePower(MessageObject eb)
         {
-            fightLbl.text = PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.battlepower).ToString();
+            fightLbl.text = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER).ToString();
         }
 
         /// <summary>
@@ -96,7 +87,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
         /// </summary>
         private void OnGCArenaClearHander(MessageObject eb)
         {
-            int curStamina = PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.power);
+            int curStamina = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER);
             int needStamina = ArenaModelLocator.Instance.AranaNeedCost;
             curStaminaLbl.text = curStamina + "/" + needStamina;
         }
@@ -106,7 +97,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
             int rank = rankRewardData.Rank;
             int rewardTemplate = rankRewardData.RewardTemplate;
             
-            int curStamina = PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.power);
+            int curStamina = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER);
             int needStamina = ArenaModelLocator.Instance.AranaNeedCost;
             curStaminaLbl.text = curStamina + "/" + needStamina;
             // -1 means the player is not ranked.
@@ -126,7 +117,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
                 rewardInfos.Add(info);
                 dropInfosDisplay.ShowDrops(rewardInfos);
             }
-            fightLbl.text = PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.battlepower).ToString();
+            fightLbl.text = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER).ToString();
         }
     }
 }

@@ -199,7 +199,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
             nameLbl.text = arenaFighterData.name;
             // The player's own slot shows the current power property instead of the value sent
             // with the fighter data.
-            fightValueLbl.text = DataTypeHelper.formatRound(IsMine ? PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.POWER) : arenaFighterData.power);
+            fightValueLbl.text = DataTypeHelper.formatRound(IsMine ? PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER) : arenaFighterData.power);
 
             // The hero template's model is the default. A nonzero avatar id whose template exists
             // replaces it.

@@ -54,7 +54,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
                     okfuncId = -1;
                     cancelfuncId = FuncId.HERO;
                     break;
-                case BagType.Equip:
+                case (byte)Assets.Scripts.Game.Manager.ItemManager.BagType.Equipment:
                     msg = Lang.GetValue(MoudleName.bag, "bagTip4");
                     leftLabel = Lang.GetValue(MoudleName.bag, "bagSaleEquip");
                     rightLabel = Lang.GetValue(MoudleName.bag, "bagRefineEquip");
@@ -63,7 +63,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
                     okfuncId = -1;
                     cancelfuncId = FuncId.EQUIP;
                     break;
-                case BagType.Treasure:
+                case (byte)Assets.Scripts.Game.Manager.ItemManager.BagType.Treasure:
                     msg = Lang.GetValue(MoudleName.bag, "bagTip5");
                     leftLabel = Lang.GetValue(MoudleName.bag, "bagSaleTreasure");
                     rightLabel = Lang.GetValue(MoudleName.bag, "bagTreasureLevel");

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Game.Config;
-using Assets.Scripts.Game.Event;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Message;
@@ -109,7 +108,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
             }
             else
             {
-                WindowManager.ToggleView(WindowModuleType.UI_ITEM_DETAIL, commonItemData);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_ITEM_DETAIL, commonItemData);
             }
         }
 
@@ -129,7 +128,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
                     case 5:
                         WindowSelectItemReward.Open(usableItemTemplate.RewardId, index =>
                         {
-                            ItemCGMessage.CG_USE_ITEM(BagType.Item, commonItemData.index, (short)index);
+                            ItemCGMessage.CG_USE_ITEM((byte)Assets.Scripts.Game.Manager.ItemManager.BagType.Item, commonItemData.index, (short)index);
                         });
                         break;
                     // Sub type 6 is only used when the ITEM function is open. Otherwise the click
@@ -137,12 +136,12 @@ namespace Assets.Scripts.Game.Moudles.Bag
                     case 6:
                         if (FuncOpenManager.Instance.CheckFun(FuncId.ITEM))
                         {
-                            ItemCGMessage.CG_USE_ITEM(BagType.Item, commonItemData.index, 1);
+                            ItemCGMessage.CG_USE_ITEM((byte)Assets.Scripts.Game.Manager.ItemManager.BagType.Item, commonItemData.index, 1);
                         }
                         break;
                     default:
                         // All other usable items are consumed with the argument 1.
-                        ItemCGMessage.CG_USE_ITEM(BagType.Item, commonItemData.index, 1);
+                        ItemCGMessage.CG_USE_ITEM((byte)Assets.Scripts.Game.Manager.ItemManager.BagType.Item, commonItemData.index, 1);
                         break;
                 }
             }

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Game.Event;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Moudles.Bag.ConstData;
 using Assets.Scripts.Game.Moudles.Guide;
 using Assets.Scripts.Game.Moudles.Hero;
 using Assets.Scripts.Game.Template.item;
@@ -164,7 +162,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
         {
             object[] param = eb.MsgValue as object[];
             byte bagType = (byte)param[0];
-            if(menuGroup.SelectIndex == 0 && bagType == BagType.Item)
+            if(menuGroup.SelectIndex == 0 && bagType == (byte)Assets.Scripts.Game.Manager.ItemManager.BagType.Item)
             {
                 OnChange();
             }
@@ -179,7 +177,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
             object[] param = eb.MsgValue as object[];
             byte bagType = (byte)param[0];
             CommonItemData value = (CommonItemData)param[1];
-            if (bagType != BagType.Item)
+            if (bagType != (byte)Assets.Scripts.Game.Manager.ItemManager.BagType.Item)
             {
                 return;
             }

@@ -1,6 +1,5 @@
 namespace Assets.Scripts.Game.Moudles.Bag
 {
-    using Assets.Scripts.Core.Utils.Debug;
     using Assets.Scripts.Core.World.UI;
     using Assets.Scripts.Game.Config;
     using Assets.Scripts.Game.Manager;

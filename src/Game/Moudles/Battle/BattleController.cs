@@ -1,3 +1,4 @@
+using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Core.Base;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.Utils;
@@ -138,7 +139,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
             SceneManager.Instance.HideLoading();
             BattleResult.EnterBattlePlayMusic();
             Logger.Battle("Loaded SceneBattle");
-            this.CurSceneBattle = (SceneBattle)SceneManager.Instance.GetScene(SceneType.ST_BATTLE);
+            this.CurSceneBattle = (SceneBattle)SceneManager.Instance.GetScene(SceneType.Scene_BATTLE);
             this.CurSceneBattle.InitPowerAndName(this.attackerName,this.attackerPower,this.defancerName,this.defancerPower);
             InitRound(0);
         }
@@ -452,7 +453,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
             BattleResult.CurBattleStatus = BattleResult.BATTLESTATUS.NONE;
             BattleUtils.ClearAllTimer(false);
             BattleStateData.Reset();
-            FaceUIManager.Instance.Hide(FaceUIType.FT_BATTLE_CONTROL);
+            FaceUIManager.Instance.Hide(FaceUIType.BATTLE_FACE);
             BattleResult.ExitBattleStopMusic();
             GameUtils.ClearResource();
             Logger.Battle("ExitBattle");

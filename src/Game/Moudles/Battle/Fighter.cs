@@ -1,11 +1,9 @@
 using Assets.Scripts.Core.Audio;
 using static Assets.Scripts.Core.Audio.EffectAudioDefine;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Core.Math;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.Scene.Element;
-using Assets.Scripts.Game.Constant.Const;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Moudles.Battle.BattleAction;
 using Assets.Scripts.Game.Moudles.Battle.Face;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.World.Scene.Camera;
 using Assets.Scripts.Core.World.Scene.Element;
 using Assets.Scripts.Core.World.Scene.Element.Command;
 using Assets.Scripts.Core.World.UI;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Core.World.Cutscene;
 
 namespace Assets.Scripts.Game.Moudles.Battle
 {

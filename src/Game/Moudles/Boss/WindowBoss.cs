@@ -117,8 +117,8 @@ namespace Assets.Scripts.Game.Moudles.Boss
             NotificationManager.Instance.Subscribe("GC_WORLD_BOSS_BUY_HIT_RE",GC_WORLD_BOSS_BUY_HIT_RE);
             NotificationManager.Instance.Subscribe("GC_WORLD_BOSS_RECIEVE_LIST",GC_WORLD_BOSS_RECIEVE_LIST);
             NotificationManager.Instance.Subscribe("GC_WORLD_BOSS_GAIN_REWARD_SUCC",GC_WORLD_BOSS_RECIEVE_LIST);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + CharacterDefine.ATTR_WORLD_BOSS_RESUME_TIMES,OnBossHitChanged);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + CharacterDefine.ATTR_WORLD_BOSS_RESUME_COUNTDOWN,OnBossTimeChanged);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT,OnBossHitChanged);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_RECOVER_SECS,OnBossTimeChanged);
             NotificationManager.Instance.Subscribe("GC_WORLD_BOSS_RANK_BONUS",GC_WORLD_BOSS_RANK_BONUS);
             // The event times for the countdowns are read once here, from weekly activity 0.
             weeklyfuncion = ActivitysManager.Singleton.getWeeklyFunctionActivityTime(0);
@@ -156,7 +156,7 @@ namespace Assets.Scripts.Game.Moudles.Boss
             WorldbossCGMessage.CG_WORLD_BOSS_RECIEVE_LIST(0);
             // A cooldown started before the window was hidden is still shown when it reopens.
             this.cdLabel.gameObject.SetActive(cdTime>0);
-            this.resumeTimeLabel.Content = PlayerModelLocator.Singleton.GetProperty(CharacterDefine.ATTR_WORLD_BOSS_RESUME_TIMES) + "/" + PlayerModelLocator.Singleton.GetProperty(CharacterDefine.ATTR_WORLD_BOSS_MAX_RESUME_TIMES);
+            this.resumeTimeLabel.Content = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT) + "/" + PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_MAX);
             this.lastTimesLabel.gameObject.SetActive(false);
         }
 
@@ -451,9 +451,9 @@ namespace Assets.Scripts.Game.Moudles.Boss
 
         private void OnBossTimeChanged(MessageObject eb)
         {
-            int num = PlayerModelLocator.Singleton.GetProperty(CharacterDefine.ATTR_WORLD_BOSS_RESUME_TIMES);
-            int num2 = PlayerModelLocator.Singleton.GetProperty(CharacterDefine.ATTR_WORLD_BOSS_MAX_RESUME_TIMES);
-            int num3 = PlayerModelLocator.Singleton.GetProperty(CharacterDefine.ATTR_WORLD_BOSS_RESUME_COUNTDOWN);
+            int num = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT);
+            int num2 = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_MAX);
+            int num3 = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_RECOVER_SECS);
             // The refill countdown only runs while attempts are below the maximum and the server
             // reports a positive countdown. Otherwise the refill label is hidden. The countdown
             // value is passed straight through as seconds.
@@ -483,8 +483,8 @@ namespace Assets.Scripts.Game.Moudles.Boss
 
         private void OnBossHitChanged(MessageObject eb)
         {
-            int num = PlayerModelLocator.Singleton.GetProperty(CharacterDefine.ATTR_WORLD_BOSS_RESUME_TIMES);
-            int num2 = PlayerModelLocator.Singleton.GetProperty(CharacterDefine.ATTR_WORLD_BOSS_MAX_RESUME_TIMES);
+            int num = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT);
+            int num2 = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_MAX);
             if (resumeTimeLabel != null)
             {
                 resumeTimeLabel.Content = num + "/" + num2;
@@ -557,8 +557,8 @@ namespace Assets.Scripts.Game.Moudles.Boss
 		private void OnAddEnergyHandler(object sender, EventArgs e)
 		{
 		    // No more attempts can be bought once the current count reaches the maximum.
-		    if (PlayerModelLocator.Singleton.GetProperty(CharacterDefine.ATTR_WORLD_BOSS_RESUME_TIMES) >=
-		        PlayerModelLocator.Singleton.GetProperty(CharacterDefine.ATTR_WORLD_BOSS_MAX_RESUME_TIMES))
+		    if (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT) >=
+		        PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_MAX))
 		    {
 		        BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.worldboss, "countLimit"));
                 return;
@@ -567,7 +567,7 @@ namespace Assets.Scripts.Game.Moudles.Boss
 			// The price comes from the buy-cost entry for the next purchase, which is the count
 			// bought so far plus 1.
 			int costYuanBao = WorldBossManager.Singleton.GetBuyCostTemplate(num + 1).CostYuanBao;
-			int property = PlayerModelLocator.Singleton.GetProperty(CharacterDefine.ATTR_VIP_LEVEL);
+			int property = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
 			int worldBossBuyHitCount = ActivitysManager.Singleton.GetVipLevelTemplate(property).WorldBossBuyHitCount;
 			// Purchases left at the current VIP level. When this is 0 or less, the upsell dialog
 			// is shown instead.
@@ -629,7 +629,7 @@ namespace Assets.Scripts.Game.Moudles.Boss
 		    // then there must be no cooldown. The attempts check comes first, so bossInfo is only
 		    // read when attempts remain. bossInfo is still null until the first boss message
 		    // arrives.
-		    if (PlayerModelLocator.Singleton.GetProperty(CharacterDefine.ATTR_WORLD_BOSS_RESUME_TIMES) <= 0)
+		    if (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT) <= 0)
 		    {
 		        BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.worldboss, "challageNotEnough"));
 		        return;

@@ -215,7 +215,7 @@ namespace Assets.Scripts.Game.Moudles.Challenge
 
         public void SetData(int openLevel)
         {
-            int level = PlayerModelLocator.Singleton.GetProperty(PlayerPropertyEnum.Level);
+            int level = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
             bool isOpen = level >= openLevel;
             lockObj.SetActive(!isOpen);
             if (isOpen == false)

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Core.Config;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Core.World;

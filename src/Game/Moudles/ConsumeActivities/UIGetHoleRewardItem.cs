@@ -1,3 +1,4 @@
+using Assets.Scripts.Game.Message.Message;
 using System;
 using UnityEngine;
 using Assets.Scripts.Game.Manager;

@@ -4,7 +4,6 @@ using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Moudles.Auction;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Core.World;

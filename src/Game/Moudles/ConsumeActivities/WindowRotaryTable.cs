@@ -1,9 +1,7 @@
-using Assets.Scripts.Body.Character;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Core.World.Utilities;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;

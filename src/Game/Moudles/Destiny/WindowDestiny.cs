@@ -205,19 +205,19 @@ namespace Assets.Scripts.Game.Moudles.Destiny {
             //属性值
             Dictionary<int, double> attrDic = DestinyManager.Singleton.GetAddAttrs(currentTemplate);
 
-            int key = PropertiesType.Atk;
+            int key = Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK;
             double value = attrDic.ContainsKey(key) ? attrDic[key] : 0;
             attackLabel.text = PropertiesType.GetAttrValue(key, value, true);
 
-            key = PropertiesType.Hp;
+            key = Assets.Scripts.Game.Constant.RoleProperties.HERO_HP;
             value = attrDic.ContainsKey(key) ? attrDic[key] : 0;
             hpLabel.text = PropertiesType.GetAttrValue(key, value, true);
 
-            key = PropertiesType.PhyDef;
+            key = Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE;
             value = attrDic.ContainsKey(key) ? attrDic[key] : 0;
             phyDefLabel.text = PropertiesType.GetAttrValue(key, value, true);
 
-            key = PropertiesType.MagicDef;
+            key = Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE;
             value = attrDic.ContainsKey(key) ? attrDic[key] : 0;
             magicDefLabel.text = PropertiesType.GetAttrValue(key, value, true);
             
@@ -231,28 +231,28 @@ namespace Assets.Scripts.Game.Moudles.Destiny {
         void ShowPropertyAddBubble() {
             Dictionary<int, double> attrDicLast = DestinyManager.Singleton.GetAddAttrs(lastTemplate);
             Dictionary<int, double> attrDicCurrent = DestinyManager.Singleton.GetAddAttrs(currentTemplate);
-            int key = PropertiesType.Atk;
+            int key = Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK;
             double lastValue = attrDicLast.ContainsKey(key) ? attrDicLast[key] : 0;
             double currentValue = attrDicCurrent.ContainsKey(key) ? attrDicCurrent[key] : 0;
             if (currentValue > lastValue) {
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.destinyWindow, "tip1", currentValue - lastValue), null, CSS.Styles.STYLE_GREEN_TIP_Label);
             }
 
-            key = PropertiesType.Hp;
+            key = Assets.Scripts.Game.Constant.RoleProperties.HERO_HP;
             lastValue = attrDicLast.ContainsKey(key) ? attrDicLast[key] : 0;
             currentValue = attrDicCurrent.ContainsKey(key) ? attrDicCurrent[key] : 0;
             if (currentValue > lastValue) {
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.destinyWindow, "tip2", currentValue - lastValue), null, CSS.Styles.STYLE_GREEN_TIP_Label);
             }
 
-            key = PropertiesType.PhyDef;
+            key = Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE;
             lastValue = attrDicLast.ContainsKey(key) ? attrDicLast[key] : 0;
             currentValue = attrDicCurrent.ContainsKey(key) ? attrDicCurrent[key] : 0;
             if (currentValue > lastValue) {
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.destinyWindow, "tip3", currentValue - lastValue), null, CSS.Styles.STYLE_GREEN_TIP_Label);
             }
 
-            key = PropertiesType.MagicDef;
+            key = Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE;
             lastValue = attrDicLast.ContainsKey(key) ? attrDicLast[key] : 0;
             currentValue = attrDicCurrent.ContainsKey(key) ? attrDicCurrent[key] : 0;
             if (currentValue > lastValue) {

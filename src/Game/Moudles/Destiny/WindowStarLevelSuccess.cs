@@ -9,7 +9,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Message.Message;
-using Assets.Scripts.Game.Moudles.Main;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.UI;
@@ -47,10 +46,10 @@ namespace Assets.Scripts.Game.Moudles.Destiny {
             attackItem = new StarLevelItem(FindChild("Attr1_Atk"));
             phyDefItem = new StarLevelItem(FindChild("Attr2_PhyDefense"));
             magicDefItem = new StarLevelItem(FindChild("Attr3_MagicDefense"));
-            hpItem.Title = PropertiesType.GetNameByKey(PropertiesType.Hp);
-            attackItem.Title = PropertiesType.GetNameByKey(PropertiesType.Atk);
-            phyDefItem.Title = PropertiesType.GetNameByKey(PropertiesType.PhyDef);
-            magicDefItem.Title = PropertiesType.GetNameByKey(PropertiesType.MagicDef);
+            hpItem.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_HP);
+            attackItem.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK);
+            phyDefItem.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE);
+            magicDefItem.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE);
             body = new TextureModel(FindChildComponent<UITexture>("Body"));
 
             // Both effects hang under the same node; the back and front effects loaded in OnShow
@@ -72,10 +71,10 @@ namespace Assets.Scripts.Game.Moudles.Destiny {
             int currentStar = template.Star;
             currentLabel.text = ColorType.GetColorByStar(currentStar, PlayerModelLocator.Singleton.character.name, false);
 
-            attackItem.SetData(DestinyManager.Singleton.starAtk, HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.Atk));
-            hpItem.SetData(DestinyManager.Singleton.starHp, HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.Hp));
-            phyDefItem.SetData(DestinyManager.Singleton.starPhyDef, HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.PhyDef));
-            magicDefItem.SetData(DestinyManager.Singleton.starMagicDef, HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.MagicDef));
+            attackItem.SetData(DestinyManager.Singleton.starAtk, HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK));
+            hpItem.SetData(DestinyManager.Singleton.starHp, HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_HP));
+            phyDefItem.SetData(DestinyManager.Singleton.starPhyDef, HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE));
+            magicDefItem.SetData(DestinyManager.Singleton.starMagicDef, HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE));
 
 
             // A worn avatar item replaces the hero's own model.

@@ -6,7 +6,6 @@ using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using GameData;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Formation;
 using Assets.Scripts.Game.Message.Message;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Common.Components;
 using Assets.Scripts.Common.Widget;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
@@ -10,12 +9,9 @@ using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Network;
-using Assets.Scripts.Game.Network.Message;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Template.itemconf;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.ResMgr;
 using Assets.Scripts.Game.Widget;
 using UnityEngine;
 

@@ -9,7 +9,6 @@ using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template.guild;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.Uitls;
 using Assets.Scripts.Game.Widget;
 using static CSS;
 using UnityEngine;

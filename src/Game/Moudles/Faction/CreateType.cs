@@ -2,13 +2,9 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.UI;
 
-using Assets.Scripts.Core.Manager.HotUpdate;
-using Assets.Scripts.Core.Manager.Option;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Core.World.DataLoad;
 
-using Assets.Scripts.Game.Template.Guild;
 using Assets.Scripts.Game.Widget;
 
 namespace Assets.Scripts.Game.Moudles.Faction

@@ -72,7 +72,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         private void CHARACTER_GUILD_RAID_HIT(MessageObject eb)
         {
-            this.todayCountLbl.text = ModelLocator.PlayerModelLocator.Singleton.GetProperty(468).ToString();
+            this.todayCountLbl.text = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(468).ToString();
         }
 
         private void CHARACTER_GUILD_RAID_HIT_RECOVER_SECS(MessageObject eb)
@@ -89,11 +89,11 @@ namespace Assets.Scripts.Game.Moudles.Faction
         {
             base.OnShow();
 
-            int rank = ModelLocator.GuildModelLocator.Singleton.GuildRank;
+            int rank = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.GuildRank;
             // Only guild ranks of 2 or below see the reset button.
             bool visible = rank <= 2;
             this.iconButtonReset.gameObject.SetActive(visible);
-            this.todayCountLbl.text = ModelLocator.PlayerModelLocator.Singleton.GetProperty(468).ToString();
+            this.todayCountLbl.text = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(468).ToString();
             this.factionDataList.Clear();
             // Walks raids in the order the dictionary returns them, on the assumption that all
             // open raids come before the first locked one.
@@ -148,7 +148,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// </summary>
         private void ChallengeResetTimer()
         {
-            bool open = ModelLocator.GuildModelLocator.Singleton.openStatus;
+            bool open = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.openStatus;
             if (!open)
             {
                 this.resetTitleLbl.gameObject.SetActive(false);
@@ -156,7 +156,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             }
 
             this.resetTitleLbl.gameObject.SetActive(true);
-            int hitTime = ModelLocator.PlayerModelLocator.Singleton.GetProperty(470);
+            int hitTime = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(470);
 
             if (hitTime > 0)
             {

@@ -1,3 +1,4 @@
+using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
 using System;
 using Assets.Scripts.Game.Manager;
@@ -170,7 +171,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         private void OnAffairs(object sender,EventArgs eventArgs)
         {
             // The member's data is passed so the affairs window acts on this row's member.
-            WindowManager.ToggleView((int)WindowID.FactionAffairs, memberData);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTION_AFFAIRS, memberData);
         }
 
         /// <summary>

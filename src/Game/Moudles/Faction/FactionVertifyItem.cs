@@ -1,3 +1,5 @@
+using Assets.Scripts.Game.Template.Hero;
+using Assets.Scripts.Core.World;
 using System;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;

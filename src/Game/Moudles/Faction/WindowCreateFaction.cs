@@ -5,7 +5,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Message.Modellocator;
 using Assets.Scripts.Game.Template.guild;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
@@ -112,12 +111,12 @@ namespace Assets.Scripts.Game.Moudles.Faction {
                 // hide this window again, so either choice leaves it closed.
                 TipManager.Instance.Alert(-1, text, true, delegate(bool res) {
                     if (res) {
-                        WindowManager.HideWindow(WindowID.WindowCreateFaction);
+                        WindowManager.HideWindow(Assets.Scripts.Game.Constant.WindowType.WINDOW_CREATEFACTION);
                         WindowManager.ShowWindow(WindowID.MyFaction);
                     }
                     else {
                         Hide();
-                        WindowManager.HideWindow(WindowID.WindowCreateFaction);
+                        WindowManager.HideWindow(Assets.Scripts.Game.Constant.WindowType.WINDOW_CREATEFACTION);
                     }
                 }, Lang.GetValue(MoudleName.common, "confirm"), Lang.GetValue(MoudleName.common, "cancel"), string.Empty, string.Empty, false,false);
                 return;
@@ -146,7 +145,7 @@ namespace Assets.Scripts.Game.Moudles.Faction {
 
         private void OnSilverCreate(object sender, EventArgs e) {
             guildTemplate = GuildManager.Singleton.GetGuildTemplate();
-            var mysilver = PlayerModelLocator.Singleton.GetProperty((int)PropertyTypes.HP_T_SILVER);
+            var mysilver = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER);
             var silverneeded = guildTemplate.Silver;
             var hassilver = mysilver >= silverneeded;
             if (hassilver) {
@@ -175,7 +174,7 @@ namespace Assets.Scripts.Game.Moudles.Faction {
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipHaveRequestFaction"));
                 return;
             }
-            var mylevel = PlayerModelLocator.Singleton.GetProperty((int)PropertyTypes.PET_U_LEVEL);
+            var mylevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
             var levelneeded = guildTemplate.CreateGuildNeedLevel;
             // The level check uses the player's level property and the template minimum; equal
             // counts as enough.

@@ -4,7 +4,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Message.Message;
-using Assets.Scripts.Game.Moudles.Forge;
 using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Game.Template.reward;

@@ -3,7 +3,6 @@ using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Message;
-using Assets.Scripts.Game.Template.Faction;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Common.Utils;
 using Assets.Scripts.Common.Widget;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;

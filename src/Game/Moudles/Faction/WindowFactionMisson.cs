@@ -12,18 +12,14 @@ using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Core.Utils.DataStruct;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Template.task;
-using Assets.Scripts.Game.Template.level;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Template.Raid;
-using Assets.Scripts.Game.Template.ActivityTemplate;
-using Assets.Scripts.Game.Template.BuyTimes;
 using Assets.Scripts.Game.Moudles.MainPlayer;
 using Assets.Scripts.Game.Moudles.Battle;
 using Assets.Scripts.Game.Moudles.Mission;
@@ -630,9 +626,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     modifyInfo[3] = pos;
                     // Only equip and treasure bags open a hand-in window. Any other bag type opens
                     // nothing.
-                    if (bagType == (int)IdManager.BagType.EquipBag)
+                    if (bagType == (int)ItemManager.BagType.Equipment)
                         WindowManager.ToggleView((int)WindowType.ModifyGoodsItem, modifyInfo);
-                    else if (bagType == (int)IdManager.BagType.TreasureBag)
+                    else if (bagType == (int)ItemManager.BagType.Treasure)
                         WindowManager.ToggleView((int)WindowType.ModifyTreasureItem, modifyInfo);
                 }
             }
@@ -662,7 +658,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     int raidStageId = guildQuestInfoMsg.destInfos[0].intParam;
                     CurRaidStageTemplate = RaidManager.Instance.GetRaidStageTemplate(raidStageId);
 
-                    int energy = PlayerModelLocator.Singleton.GetProperty(PlayerPropertyType.Energy);
+                    int energy = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY);
                     // If energy is short of the stage cost, the buy window opens and no battle is
                     // requested.
                     if (energy < CurRaidStageTemplate.CostEnergy)
@@ -715,7 +711,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 // up.
                 int BuyCost = RaidManager.Instance.GetBuyTimesTemplate(times + 1).MainLineBuyCost;
 
-                int curVipLvl = PlayerModelLocator.Singleton.GetProperty(PlayerPropertyType.vipLevel);
+                int curVipLvl = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
                 int limitNum = ActivitysManager.Singleton.GetVipLevelTemplate(curVipLvl).MainLineRaidResetLimit;
 
                 // The remaining resets are the VIP limit minus the resets already bought. For
@@ -798,13 +794,13 @@ namespace Assets.Scripts.Game.Moudles.Faction
                         {
                             // bagType here is the value saved by the last AddItem call. RefreshUI
                             // only fills a local variable with the same name.
-                            if (bagType == (int)IdManager.BagType.EquipBag)
+                            if (bagType == (int)ItemManager.BagType.Equipment)
                             {
                                 EquipItemTemplate t = ItemManager.Singleton.GetEquipItemTemplateById(itemData.templateId);
                                 icon.Source = ResourcePath.GetItemImage(t.IconId.ToString());
                                 frameSprite.spriteName = ColorType.GetFrameByStar(t.Star);
                             }
-                            else if (bagType == (int)IdManager.BagType.TreasureBag)
+                            else if (bagType == (int)ItemManager.BagType.Treasure)
                             {
                                 TreasureItemTemplate t = ItemManager.Singleton.GetTreasureTemplateById(itemData.templateId);
                                 icon.Source = ResourcePath.GetItemImage(t.IconId.ToString());
@@ -937,11 +933,11 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     var tmp = Json.Deserialize(s1) as System.Collections.Generic.Dictionary<string, object>;
                     bagType = tmp.ContainsKey("p1") ? Convert.ToInt32(tmp["p1"]) : 0;
                 }
-                if (bagType == (int)IdManager.BagType.EquipBag)
+                if (bagType == (int)ItemManager.BagType.Equipment)
                 {
                     label_MissionTitle.text = Lang.GetValue(MoudleName.faction, "giveEquips");
                 }
-                else if (bagType == (int)IdManager.BagType.TreasureBag)
+                else if (bagType == (int)ItemManager.BagType.Treasure)
                 {
                     label_MissionTitle.text = Lang.GetValue(MoudleName.faction, "giveTreasure");
                 }

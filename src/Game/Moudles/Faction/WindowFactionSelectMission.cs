@@ -120,10 +120,10 @@ namespace Assets.Scripts.Game.Moudles.Faction
             NotificationManager.Instance.Subscribe(FactionRaidEvent.GC_GUILD_UPDATE_INSPIRE_PROP, GC_GUILD_UPDATE_INSPIRE_PROP);
             NotificationManager.Instance.Subscribe(FactionRaidEvent.GC_GUILD_UPDATE_HP, GC_GUILD_UPDATE_HP);
             NotificationManager.Instance.Subscribe(FactionRaidEvent.GC_GUILD_BUY_RANDOM_EVENT_SUCC, GC_GUILD_BUY_RANDOM_EVENT_SUCC);
-            NotificationManager.Instance.Subscribe(GameConstants.GC_CHARACTER_PROPERTY_CHANGED + PropertyType.CHARACTER_GUILD_RAID_HIT, CHARACTER_GUILD_RAID_HIT);
+            NotificationManager.Instance.Subscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT, CHARACTER_GUILD_RAID_HIT);
             // Player property 470 holds the seconds left until raid attacks recover. A change to
             // it restarts the countdown.
-            NotificationManager.Instance.Subscribe(GameConstants.GC_CHARACTER_PROPERTY_CHANGED + 470, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
+            NotificationManager.Instance.Subscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + 470, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
 
         }
 
@@ -143,18 +143,18 @@ namespace Assets.Scripts.Game.Moudles.Faction
         {
             // An HP update re-reads the current raid from the guild model, so the window can
             // switch to another raid template than the one passed in Data.
-            raidTemplate = RaidManager.Instance.GetRaidTemplate(ModelLocator.GuildModelLocator.Singleton.factionRaidInfo.currentRaidId);
+            raidTemplate = RaidManager.Instance.GetRaidTemplate(Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.factionRaidInfo.currentRaidId);
             InitUi();
         }
 
         private static void OnHelp(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(WindowID.WindowFactionHelp, HelpType.factionMission);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_HELP, HelpType.factionMission);
         }
 
         private void CHARACTER_GUILD_RAID_HIT(MessageObject eb)
         {
-            todayCountLbl.text = ModelLocator.PlayerModelLocator.Singleton.GetProperty(PropertyType.CHARACTER_GUILD_RAID_HIT).ToString();
+            todayCountLbl.text = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT).ToString();
 
         }
 
@@ -172,7 +172,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         {
             // The inspire id is read when the player clicks. That same id is sent on confirm, even
             // if the model changes while the alert is open.
-            int inspireId = ModelLocator.GuildModelLocator.Singleton.currentInspireId;
+            int inspireId = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.currentInspireId;
             GuildRaidInspireTemplate guildRaidInspireTemplate = RaidManager.Instance.GetGuildRaidInspireTemplate(inspireId);
             // A null template means no further inspire level is available, so the player sees the
             // limit bubble instead of a purchase prompt.
@@ -227,8 +227,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
             NotificationManager.Instance.UnSubscribe(FactionRaidEvent.GC_GUILD_UPDATE_INSPIRE_PROP, GC_GUILD_UPDATE_INSPIRE_PROP);
             NotificationManager.Instance.UnSubscribe(FactionRaidEvent.GC_GUILD_UPDATE_HP, GC_GUILD_UPDATE_HP);
             NotificationManager.Instance.UnSubscribe(FactionRaidEvent.GC_GUILD_BUY_RANDOM_EVENT_SUCC, GC_GUILD_BUY_RANDOM_EVENT_SUCC);
-            NotificationManager.Instance.UnSubscribe(GameConstants.GC_CHARACTER_PROPERTY_CHANGED + PropertyType.CHARACTER_GUILD_RAID_HIT, CHARACTER_GUILD_RAID_HIT);
-            NotificationManager.Instance.UnSubscribe(GameConstants.GC_CHARACTER_PROPERTY_CHANGED + 470, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
+            NotificationManager.Instance.UnSubscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT, CHARACTER_GUILD_RAID_HIT);
+            NotificationManager.Instance.UnSubscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + 470, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
         }
 
         private void GC_GUILD_UPDATE_BUY_TIMES(MessageObject eb)
@@ -256,8 +256,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         private void ChallengeEventResetTimer()
         {
-            int resetTime = ModelLocator.GuildModelLocator.Singleton.eventResetTime;
-            int eventId = ModelLocator.GuildModelLocator.Singleton.eventId;
+            int resetTime = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.eventResetTime;
+            int eventId = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.eventId;
             // The event icon and countdown appear only when both the time and the id are positive.
             // Otherwise the current state is left unchanged.
             if (resetTime > 0 && eventId > 0)
@@ -306,8 +306,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         private void OnEvent(object sender, EventArgs e)
         {
-            int eventId = ModelLocator.GuildModelLocator.Singleton.eventId;
-            int resetTime = ModelLocator.GuildModelLocator.Singleton.eventResetTime;
+            int eventId = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.eventId;
+            int resetTime = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.eventResetTime;
 
             // This check accepts a reset time of zero and any nonzero id. It is looser than the
             // visibility check in ChallengeEventResetTimer.
@@ -337,7 +337,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         private void ChallengeResetTimer()
         {
             // While the raid is closed, the recovery countdown is hidden and no timer is started.
-            bool currentRaidStatus = ModelLocator.GuildModelLocator.Singleton.openStatus;
+            bool currentRaidStatus = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.openStatus;
             if (!currentRaidStatus)
             {
                 // 不开放.
@@ -345,7 +345,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 return;
             }
 
-            int resetTime = ModelLocator.PlayerModelLocator.Singleton.GetProperty(470);
+            int resetTime = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(470);
             if (resetTime > 0)
             {
                 resetTitleLbl.gameObject.SetActive(true);
@@ -427,7 +427,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             missionNameLbl.text = Lang.GetValue(MoudleName.raid, "mainChapterCount",
                  raidTemplate.Chapter, "  " + raidTemplate.RaidName);
 
-            todayCountLbl.text = ModelLocator.PlayerModelLocator.Singleton.GetProperty(PropertyType.CHARACTER_GUILD_RAID_HIT).ToString();
+            todayCountLbl.text = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT).ToString();
 
             raidItemList.SetData(GetFactionStageInfoDatas(raidTemplate));
             // A MapId of 0 falls back to map "1" for the image. The effects still use the raw
@@ -441,13 +441,13 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
             // The icon is set again here because ChallengeEventResetTimer only turns it on and
             // never hides it.
-            iconButtonEvent.gameObject.SetActive(ModelLocator.GuildModelLocator.Singleton.eventResetTime > 0 && ModelLocator.GuildModelLocator.Singleton.eventId > 0);
+            iconButtonEvent.gameObject.SetActive(Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.eventResetTime > 0 && Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.eventId > 0);
 
         }
 
         private void InitCourage()
         {
-            int inspireId = ModelLocator.GuildModelLocator.Singleton.currentInspireId;
+            int inspireId = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.currentInspireId;
 
             GuildRaidInspireTemplate guildRaidInspireTemplate = RaidManager.Instance.GetGuildRaidInspireTemplate(inspireId);
             if (guildRaidInspireTemplate == null)
@@ -475,8 +475,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// </summary>
         private void InitAttr()
         {
-            List<KeyValuePairFloatData> inspirePropertiesAdd = ModelLocator.GuildModelLocator.Singleton.inspirePropertiesAdd;
-            List<KeyValuePairFloatData> inspirePropertiesPercent = ModelLocator.GuildModelLocator.Singleton.inspirePropertiesPercent;
+            List<KeyValuePairFloatData> inspirePropertiesAdd = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.inspirePropertiesAdd;
+            List<KeyValuePairFloatData> inspirePropertiesPercent = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.inspirePropertiesPercent;
             List<KeyValuePairFloatData> propertyDatas = new List<KeyValuePairFloatData>();
             foreach (KeyValuePairFloatData propertyItem in inspirePropertiesAdd)
             {
@@ -510,7 +510,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 {
                     StageId = stageIds[i],
                     IsClear = RaidManager.Instance.IsStageClear(stageIds[i]),
-                    MonsterMsgInfoDatas = ModelLocator.GuildModelLocator.Singleton.currentStageMonsters
+                    MonsterMsgInfoDatas = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.currentStageMonsters
                 };
                 retList.Add(data);
             }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Message;
-using Assets.Scripts.Game.Message.CG;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.UI;
@@ -11,7 +10,6 @@ using UnityEngine;
 using System;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Message.StateMachine;
 using Assets.Scripts.Game.Template.guild;
 
 namespace Assets.Scripts.Game.Moudles.Faction

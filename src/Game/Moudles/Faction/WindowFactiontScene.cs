@@ -6,16 +6,13 @@ using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.Scene;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Core.World.UI.Widget;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Message.Package;
 using Assets.Scripts.Game.Moudles.Chat;
-using Assets.Scripts.Game.Moudles.Knapsack.User;
 using Assets.Scripts.Game.Moudles.Login;
 using Assets.Scripts.Game.Moudles.Map;
 using Assets.Scripts.Game.Template.guild;
@@ -191,7 +188,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			private bool CheckBuildingOpenShowBtn(int buildingType)
 			{
 				var tip = true;
-				var need_player_level = PlayerModelLocator.Singleton.GetProperty((int) PropertyType.PP_LEVEL); //需要个人等级
+				var need_player_level = PlayerModelLocator.Singleton.GetProperty((int) Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL); //需要个人等级
 				var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Mason); //需要大厅等级
 
 				var need_player_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedPersonalLevel;
@@ -516,7 +513,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 		private void OnOtherFactionClick(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(WindowID.FactionList);
+			WindowManager.ToggleView(Assets.Scripts.Game.Constant.WindowType.WINDOW_FACTIONLIST);
 		}
 
 		private void OnClose(object sender, EventArgs e)
@@ -694,7 +691,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			var tip = true;
 			//获取名称
 			var name = FactionBuildingType.ReturnBuildingName(buildingType);
-			var need_player_level = PlayerModelLocator.Singleton.GetProperty((int) PropertyType.PP_LEVEL); //需要个人等级
+			var need_player_level = PlayerModelLocator.Singleton.GetProperty((int) Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL); //需要个人等级
 			var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Mason); //需要大厅等级
 
 			var need_player_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedPersonalLevel;
@@ -746,7 +743,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			switch (name)
 			{
 				case "01":
-					WindowManager.ToggleView(WindowID.FactionHall, null);
+					WindowManager.ToggleView(Assets.Scripts.Game.Constant.WindowType.WINDOW_FACTIONHALL, null);
 					break;
 				case "02":
 					var tip = CheckBuildingOpen((int) GuildBuildingType.Bank);
@@ -1176,7 +1173,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			if (btnlevel == 1)
 			{
 				TipManager.Instance.Bubble(Lang.GetValue(MoudleName.faction, "tipFactionDismissSuccess"), null, CSS.Styles.STYLE_GREEN_TIP_Label);
-				WindowManager.ShowWindow(WindowID.FactionList);
+				WindowManager.ShowWindow(Assets.Scripts.Game.Constant.WindowType.WINDOW_FACTIONLIST);
 			}
 			else
 			{
@@ -1216,7 +1213,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			if (guildState == 0 && GuildModelLocator.Singleton.IsInFactionScene)
             {
 				WindowManager.HideAllWindow();
-				WindowManager.ShowWindow(WindowID.FactionList);
+				WindowManager.ShowWindow(Assets.Scripts.Game.Constant.WindowType.WINDOW_FACTIONLIST);
 			}
 		}
 
@@ -1287,7 +1284,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 		private void OnOpenChatMsg(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(WindowID.Chat, ChatGroup.faction);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_CHAT, ChatGroup.faction);
 		}
 	}
 }

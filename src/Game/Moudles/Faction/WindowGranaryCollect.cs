@@ -11,7 +11,6 @@ using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Core.World.UI;
 using UnityEngine;
-using Assets.Scripts.Core.Sounds;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Common.Widget;
 

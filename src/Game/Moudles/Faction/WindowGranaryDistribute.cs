@@ -10,7 +10,6 @@ using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Core.World.UI;
 using UnityEngine;
-using Assets.Scripts.Core.Sounds;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template.guild;
 using Assets.Scripts.Common.Widget;
@@ -86,7 +85,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             GuildCGMessage.CG_GUILD_GIVE_PROVISIONS_INFO();
             // Rank values of 2 or lower get the confirm and cancel buttons. Every other rank only
             // gets close and can view but not hand out.
-            if (ModelLocator.GuildModelLocator.Singleton.GuildRank <= 2)
+            if (Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.GuildRank <= 2)
             {
                 closeButton.gameObject.SetActive(false);
                 cancelButton.gameObject.SetActive(true);

@@ -89,7 +89,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             GuildTemplate template = GuildManager.Singleton.GetGuildTemplate();
             // Client-side gold check against the template cost. Shortage shows a prompt, and
             // confirming it opens another view instead of sending the harvest request.
-            if (ModelLocator.PlayerModelLocator.Singleton.TotalGold < template.BigHarvestNeedGold)
+            if (Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.TotalGold < template.BigHarvestNeedGold)
             {
                 TipManager.Instance.GameAlert(-1, Lang.GetValue(MoudleName.shop, "smYuanbaoShort"), ResourcePath.GetCharHalfBody("npc6"), true, delegate(bool isOk)
                 {

@@ -1,25 +1,20 @@
+using Assets.Scripts.Core.World;
 using UnityEngine;
 using Assets.Scripts.Core.World.UI;
 
-using Assets.Scripts.Game.Template.character_property;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Template.engage;
 using Assets.Scripts.Game.Utils;
-using Assets.Scripts.Game.Template.mammonsay;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Core.Configuration;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Moudles.Reward;
-using Assets.Scripts.Core.Interface;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Template.reward;
 using Assets.Scripts.Game.Template.activity;
-using Assets.Scripts.Game.Template.system_alert;
 using Assets.Scripts.Game.Template.guild;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.Template.shop_item;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Game.Moudles.Home;
 using Assets.Scripts.Game.Template.item;

@@ -1,5 +1,3 @@
-using Assets.Scripts.Core.Configuration;
-using Assets.Scripts.Core.Interface;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.RenderUI;

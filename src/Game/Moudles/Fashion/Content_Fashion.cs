@@ -16,7 +16,6 @@ using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Template.Skill;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.UI.Event;
-using Assets.Scripts.Game.UI.Item;
 using Assets.Scripts.Game.Widget;
 using UnityEngine;
 
@@ -119,7 +118,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             // then two trailing placeholders. Other code in this file relies on that order.
             this.contentInfo = contentInfo;
 
-            int sex = ModelLocator.PlayerModelLocator.Singleton.GetProperty(419);
+            int sex = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(419);
             List<AvatarItemTemplate> listTemp = ItemManager.Singleton.GetAvatarListBySex(sex);
 
             // Sort before the sentinel entries are added, so that -1 stays first and the -255
@@ -626,7 +625,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             HeroTemplate heroTemplate = HeroManager.Singleton.GetHeroTemplate(heroData.templateId);
             if (isSelf)
             {
-                nameLabel.Text = ModelLocator.PlayerModelLocator.Singleton.character.name;
+                nameLabel.Text = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.character.name;
                 nameLabel.Color = ColorType.GetColorByStar(heroTemplate.Star);
                 heroColorSprite.spriteName = EquipType.GetEquipColorByStar(heroTemplate.Star);
                 currentBody.Load(heroTemplate.Model);

@@ -1,13 +1,10 @@
 namespace Assets.Scripts.Game.Moudles.Formation
 {
-    using Assets.Scripts.Core.Common.Structs;
     using Assets.Scripts.Core.Manager;
     using Assets.Scripts.Core.World;
     using Assets.Scripts.Core.World.UI;
-    using Assets.Scripts.Core.XmlData;
     using Assets.Scripts.Game.Manager;
     using Assets.Scripts.Game.Message.Data;
-    using Assets.Scripts.Game.Moudles.EquipInfo;
     using Assets.Scripts.Game.Moudles.Hero;
     using static CSS;
     using System;
@@ -109,35 +106,35 @@ namespace Assets.Scripts.Game.Moudles.Formation
             {
                 if (base.ViewRoot.activeInHierarchy)
                 {
-                    int equipEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.EquipTypes.EquipEnhance, equipData.equipUuid);
-                    int equipRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.EquipTypes.EquipRefine, equipData.equipUuid);
-                    int treasureEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.EquipTypes.TreasEnhance, equipData.equipUuid);
-                    int treasureRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.EquipTypes.TreasRefine, equipData.equipUuid);
+                    int equipEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.equip_level, equipData.equipUuid);
+                    int equipRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.equip_refine, equipData.equipUuid);
+                    int treasureEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.treasure_level, equipData.equipUuid);
+                    int treasureRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.treasure_refine, equipData.equipUuid);
                     string tip = string.Empty;
                     // Stacks up to four bubbles: each tip raised is placed 0.1 above the previous
                     // one, e.g. an enhance and a refine rise give y = 0 and y = 0.1.
                     int index = 0;
                     if (equipEnhanceMasterLevel > this.lastEquipEnhanceMasterLevel)
                     {
-                        tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.EquipTypes.EquipEnhance, equipEnhanceMasterLevel);
+                        tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.equip_level, equipEnhanceMasterLevel);
                         TipManager.Instance.Bubble(tip, new Vector3(-0.2f, ((float) index) * 0.1f), Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
                         index++;
                     }
                     if (equipRefineMasterLevel > this.lastEquipRefineMasterLevel)
                     {
-                        tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.EquipTypes.EquipRefine, equipRefineMasterLevel);
+                        tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.equip_refine, equipRefineMasterLevel);
                         TipManager.Instance.Bubble(tip, new Vector3(-0.2f, ((float) index) * 0.1f), Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
                         index++;
                     }
                     if (treasureEnhanceMasterLevel > this.lastTreasureEnhanceMasterLevel)
                     {
-                        tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.EquipTypes.TreasEnhance, treasureEnhanceMasterLevel);
+                        tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.treasure_level, treasureEnhanceMasterLevel);
                         TipManager.Instance.Bubble(tip, new Vector3(-0.2f, ((float) index) * 0.1f), Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
                         index++;
                     }
                     if (treasureRefineMasterLevel > this.lastTreasureRefineMasterLevel)
                     {
-                        tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.EquipTypes.TreasRefine, treasureRefineMasterLevel);
+                        tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.treasure_refine, treasureRefineMasterLevel);
                         TipManager.Instance.Bubble(tip, new Vector3(-0.2f, ((float) index) * 0.1f), Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
                         index++;
                     }
@@ -162,33 +159,33 @@ namespace Assets.Scripts.Game.Moudles.Formation
             string itemUuid = (string) msgValue[2];
             if (base.ViewRoot.activeInHierarchy)
             {
-                int equipEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevelByHero(StrengthMasterManager.EquipTypes.EquipEnhance, this.heroData);
-                int equipRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevelByHero(StrengthMasterManager.EquipTypes.EquipRefine, this.heroData);
-                int treasureEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevelByHero(StrengthMasterManager.EquipTypes.TreasEnhance, this.heroData);
-                int treasureRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevelByHero(StrengthMasterManager.EquipTypes.TreasRefine, this.heroData);
+                int equipEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevelByHero(StrengthMasterManager.equip_level, this.heroData);
+                int equipRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevelByHero(StrengthMasterManager.equip_refine, this.heroData);
+                int treasureEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevelByHero(StrengthMasterManager.treasure_level, this.heroData);
+                int treasureRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevelByHero(StrengthMasterManager.treasure_refine, this.heroData);
                 string tip = string.Empty;
                 int index = 0;
                 if (equipEnhanceMasterLevel > this.lastEquipEnhanceMasterLevel)
                 {
-                    tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.EquipTypes.EquipEnhance, equipEnhanceMasterLevel);
+                    tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.equip_level, equipEnhanceMasterLevel);
                     TipManager.Instance.Bubble(tip, new Vector3(-0.2f, ((float) index) * 0.1f), Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
                     index++;
                 }
                 if (equipRefineMasterLevel > this.lastEquipRefineMasterLevel)
                 {
-                    tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.EquipTypes.EquipRefine, equipRefineMasterLevel);
+                    tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.equip_refine, equipRefineMasterLevel);
                     TipManager.Instance.Bubble(tip, new Vector3(-0.2f, ((float) index) * 0.1f), Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
                     index++;
                 }
                 if (treasureEnhanceMasterLevel > this.lastTreasureEnhanceMasterLevel)
                 {
-                    tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.EquipTypes.TreasEnhance, treasureEnhanceMasterLevel);
+                    tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.treasure_level, treasureEnhanceMasterLevel);
                     TipManager.Instance.Bubble(tip, new Vector3(-0.2f, ((float) index) * 0.1f), Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
                     index++;
                 }
                 if (treasureRefineMasterLevel > this.lastTreasureRefineMasterLevel)
                 {
-                    tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.EquipTypes.TreasRefine, treasureRefineMasterLevel);
+                    tip = StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.treasure_refine, treasureRefineMasterLevel);
                     TipManager.Instance.Bubble(tip, new Vector3(-0.2f, ((float) index) * 0.1f), Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
                     index++;
                 }
@@ -244,10 +241,10 @@ namespace Assets.Scripts.Game.Moudles.Formation
                     this.table.Reposition();
                     this.inited = true;
                 }
-                this.lastEquipEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.EquipTypes.EquipEnhance, data.equipUuid);
-                this.lastEquipRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.EquipTypes.EquipRefine, data.equipUuid);
-                this.lastTreasureEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.EquipTypes.TreasEnhance, data.equipUuid);
-                this.lastTreasureRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.EquipTypes.TreasRefine, data.equipUuid);
+                this.lastEquipEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.equip_level, data.equipUuid);
+                this.lastEquipRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.equip_refine, data.equipUuid);
+                this.lastTreasureEnhanceMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.treasure_level, data.equipUuid);
+                this.lastTreasureRefineMasterLevel = StrengthMasterManager.Singleton.GetMasterLevel(StrengthMasterManager.treasure_refine, data.equipUuid);
             }
         }
 

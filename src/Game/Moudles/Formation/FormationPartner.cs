@@ -1,16 +1,15 @@
+using Assets.Scripts.Game.Constant;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Game.Constant.VIP;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template.awake;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.UIModle;
 using Assets.Scripts.Game.Widget;
 using UnityEngine;
 

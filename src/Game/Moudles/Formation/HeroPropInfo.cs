@@ -7,12 +7,10 @@ using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.UI;
-using SprotoType;
 using UnityEngine;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Manager.HeroAttribution;
 
 namespace Assets.Scripts.Game.Moudles.Formation
 {
@@ -182,15 +180,15 @@ namespace Assets.Scripts.Game.Moudles.Formation
                 // Fresh dictionary every call, so the ContainsKey check below always takes the Add
                 // branch.
                 Dictionary<int, int> tempDictio = new Dictionary<int, int>();
-                if (!tempDictio.ContainsKey((int)PropertyTypes.HP))
+                if (!tempDictio.ContainsKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_HP))
                 {
                     // int.Parse throws if the label does not hold plain integer text, so the value
                     // labels must always hold numbers.
-                    tempDictio.Add((int)PropertyTypes.HP, int.Parse(labelHpValue.text));
+                    tempDictio.Add(Assets.Scripts.Game.Constant.RoleProperties.HERO_HP, int.Parse(labelHpValue.text));
                 }
                 else
                 {
-                    tempDictio[(int)PropertyTypes.HP] = int.Parse(labelHpValue.text);
+                    tempDictio[Assets.Scripts.Game.Constant.RoleProperties.HERO_HP] = int.Parse(labelHpValue.text);
                 }
 
                 if (!heroPro.ContainsKey(hero.templateId))
@@ -206,10 +204,10 @@ namespace Assets.Scripts.Game.Moudles.Formation
                 // RefreshFatterText whether a different hero was selected.
                 isHeadChange = lastHeroTempId != hero.templateId;
 
-                int hpAttr = HeroManager.Singleton.GetHeroProperty(hero, (int)PropertyTypes.HP); 
-                int atkAttr = HeroManager.Singleton.GetHeroProperty(hero, (int)PropertyTypes.SKILLATK);
-                int phyDefAttr = HeroManager.Singleton.GetHeroProperty(hero, (int)PropertyTypes.PHYDEF);
-                int magicDefAttr = HeroManager.Singleton.GetHeroProperty(hero, (int)PropertyTypes.MAGICDEF);
+                int hpAttr = HeroManager.Singleton.GetHeroProperty(hero, Assets.Scripts.Game.Constant.RoleProperties.HERO_HP); 
+                int atkAttr = HeroManager.Singleton.GetHeroProperty(hero, Assets.Scripts.Game.Constant.RoleProperties.HERO_SKILL_ATK);
+                int phyDefAttr = HeroManager.Singleton.GetHeroProperty(hero, Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE);
+                int magicDefAttr = HeroManager.Singleton.GetHeroProperty(hero, Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE);
 
                 // Old bubbles go first so only the bubbles for this change remain.
                 ClearAllBubbles();

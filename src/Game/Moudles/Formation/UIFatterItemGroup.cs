@@ -3,16 +3,12 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Assets.Scripts.Core.WebSprite;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Message.Data;
-using Assets.Scripts.Core.World.Renderer;
 using Assets.Scripts.Game.Template.Hero;
-using Assets.Scripts.Core.Loader;
-using Assets.Scripts.Game.Manager.HeroAttribution;
 using Object = UnityEngine.Object;
 using Assets.Scripts.Core.Manager;
 

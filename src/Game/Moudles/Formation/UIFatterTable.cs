@@ -9,7 +9,6 @@ using UnityEngine;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template.Hero;
-using Assets.Scripts.Game.Manager.HeroAttribution;
 
 namespace Assets.Scripts.Game.Moudles.Formation
 {

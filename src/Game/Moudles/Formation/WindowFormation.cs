@@ -156,7 +156,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
 			}
 			else
 			{
-				WindowManager.ShowWindow(UIConfig.WindowSelectHero, 2);
+				WindowManager.ShowWindow(Assets.Scripts.Game.Constant.WindowType.WINDOW_SELECT_HERO, 2);
 			}
 		}
 	}
@@ -420,7 +420,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
 
 		private void OnSetFormation(object sender, EventArgs e)
 		{
-		    WindowManager.CurrentWindow = UIConfig.WindowSetFormation;
+		    WindowManager.CurrentWindow = Assets.Scripts.Game.Constant.WindowType.WINDOW_SETFORMATION;
 		}
 
 		private void OnStrength()
@@ -436,7 +436,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
 		private void OnSelHero()
 		{
 			Hero.WindowSelectHero.PositionIndex = (byte)CurIndex;
-			WindowManager.ShowWindow(UIConfig.WindowSelectHero, 2);
+			WindowManager.ShowWindow(Assets.Scripts.Game.Constant.WindowType.WINDOW_SELECT_HERO, 2);
 		}
 
 		private void OnLevelUp()
@@ -451,7 +451,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
 
 		private void OnFashion()
         {
-            if (FuncOpenManager.Instance.CheckFun((int)FuncOpenConst.Fashion))
+            if (FuncOpenManager.Instance.CheckFun((int)Assets.Scripts.Game.Manager.FuncType.Avatar))
             {
                 WindowManager.ShowWindow(UIConfig.WindowHeroFashion);
             }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Core.Net;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.UI;
@@ -12,7 +11,6 @@ using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Utils;
 using Assets.Scripts.Game.Widget;
 using UnityEngine;
 

@@ -96,7 +96,7 @@ namespace Assets.Scripts.Game.Moudles.Friend
         public void Show()
         { 
             //功能开启
-            funcOpenView.StartMoniterFuncOpen(new List<int>() { (int)FunctionOpenTemp.Friend }, true);
+            funcOpenView.StartMoniterFuncOpen(new List<int>() { (int)Assets.Scripts.Game.Manager.FuncType.Friend }, true);
 
             // Showing the window always returns the panel to the collapsed position without an
             // animation.
@@ -187,7 +187,7 @@ namespace Assets.Scripts.Game.Moudles.Friend
         {
             // The slide happens only when the friend function is unlocked, but the request below
             // is sent either way.
-            if (FuncOpenManager.Instance.CheckFun((int)FunctionOpenTemp.Friend))
+            if (FuncOpenManager.Instance.CheckFun((int)Assets.Scripts.Game.Manager.FuncType.Friend))
                 Move();
 
             // toOpen is still the state from before the move, which only flips when the tween

@@ -11,18 +11,12 @@ using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Core.World;
-using Assets.Scripts.Game.Message.Notification;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Moudles.Bag;
-using Assets.Scripts.Game.Moudles.PVP;
-using Assets.Scripts.Core.World.UI.Widget;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Famous;
-using Assets.Scripts.Game.Manager.TutorialManager;
 using Assets.Scripts.Game.Utils;
-using Assets.Scripts.Game.Template.Trial;
-using Assets.Scripts.Game.Const;
 using Assets.Scripts.Game.Template.Hero;
 
 namespace Assets.Scripts.Game.Moudles.Friend

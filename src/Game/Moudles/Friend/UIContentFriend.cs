@@ -1,3 +1,4 @@
+using Assets.Scripts.Core.World;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Moudles.Reward;
-using Assets.Scripts.Game.Moudles.RightTopEntrance;
 using Assets.Scripts.Game.Template.reward;
 
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Core.World.Window;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
@@ -280,7 +279,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
         private void OnClickChange(object sender, EventArgs e)
         {
-            WindowManager.ShowWindow(WindowID.WindowSelectHero, 1);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_SELECT_HERO, 1);
         }
         private void OnClickUnload(object sender, EventArgs e)
         {

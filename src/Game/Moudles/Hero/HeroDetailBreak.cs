@@ -9,7 +9,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Moudles.Main;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
@@ -220,8 +219,8 @@ namespace Assets.Scripts.Game.Moudles.Hero
         /// </summary>
         private void Refresh()
         {
-            int currentImproveLevel = HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.HERO_IMPROVE_LV);
-            int currentHeroLevel = HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.LEVEL);
+            int currentImproveLevel = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_IMPROVE_LEVEL);
+            int currentHeroLevel = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
             // The last entry of ImproveAddtionProp is the top rank, so a hero whose rank index
             // reaches Count - 1 has nothing left to raise; a rank past the table's end would throw
             // on the next line.
@@ -424,7 +423,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
         private void OnClickBreak(object sender, EventArgs e)
         {
-            int currentHeroLevel = HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.LEVEL);
+            int currentHeroLevel = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
             // Checks run in order level, materials, cards, and stop at the first one that fails,
             // so the player sees one tip at a time. The level and cost flags come from the last
             // Refresh.

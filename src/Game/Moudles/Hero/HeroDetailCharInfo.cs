@@ -99,9 +99,9 @@ namespace Assets.Scripts.Game.Moudles.Hero
             NotificationManager.Instance.Subscribe("GC_HERO_PROPERTY_CHANGED", GC_HERO_PROPERTY_CHANGED);
             // The plain event and the per-property events for level, rank and destiny all refresh
             // this panel; each subscribe has a matching unsubscribe in OnDestroy.
-            NotificationManager.Instance.Subscribe("GC_HERO_PROPERTY_CHANGED" + PropertiesType.LEVEL, GC_HERO_PROPERTY_CHANGED);
-            NotificationManager.Instance.Subscribe("GC_HERO_PROPERTY_CHANGED" + PropertiesType.HERO_IMPROVE_LV, GC_HERO_PROPERTY_CHANGED);
-            NotificationManager.Instance.Subscribe("GC_HERO_PROPERTY_CHANGED" + PropertiesType.DESTINY_LEVEL, GC_HERO_PROPERTY_CHANGED);
+            NotificationManager.Instance.Subscribe("GC_HERO_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL, GC_HERO_PROPERTY_CHANGED);
+            NotificationManager.Instance.Subscribe("GC_HERO_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.HERO_IMPROVE_LEVEL, GC_HERO_PROPERTY_CHANGED);
+            NotificationManager.Instance.Subscribe("GC_HERO_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.HERO_FATE_LEVEL, GC_HERO_PROPERTY_CHANGED);
             NotificationManager.Instance.Subscribe("GC_HERO_IMPROVE_SUCC", HERO_PLAY_SUCCESS_ANIM);
             NotificationManager.Instance.Subscribe("GC_HERO_STRENGTH_SUCC", HERO_PLAY_SUCCESS_ANIM);
         }
@@ -112,9 +112,9 @@ namespace Assets.Scripts.Game.Moudles.Hero
             currentBody.Clear();
 
             NotificationManager.Instance.UnSubscribe("GC_HERO_PROPERTY_CHANGED", GC_HERO_PROPERTY_CHANGED);
-            NotificationManager.Instance.UnSubscribe("GC_HERO_PROPERTY_CHANGED" + PropertiesType.LEVEL, GC_HERO_PROPERTY_CHANGED);
-            NotificationManager.Instance.UnSubscribe("GC_HERO_PROPERTY_CHANGED" + PropertiesType.HERO_IMPROVE_LV, GC_HERO_PROPERTY_CHANGED);
-            NotificationManager.Instance.UnSubscribe("GC_HERO_PROPERTY_CHANGED" + PropertiesType.DESTINY_LEVEL, GC_HERO_PROPERTY_CHANGED);
+            NotificationManager.Instance.UnSubscribe("GC_HERO_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL, GC_HERO_PROPERTY_CHANGED);
+            NotificationManager.Instance.UnSubscribe("GC_HERO_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.HERO_IMPROVE_LEVEL, GC_HERO_PROPERTY_CHANGED);
+            NotificationManager.Instance.UnSubscribe("GC_HERO_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.HERO_FATE_LEVEL, GC_HERO_PROPERTY_CHANGED);
             NotificationManager.Instance.UnSubscribe("GC_HERO_IMPROVE_SUCC", HERO_PLAY_SUCCESS_ANIM);
             NotificationManager.Instance.UnSubscribe("GC_HERO_STRENGTH_SUCC", HERO_PLAY_SUCCESS_ANIM);
         }
@@ -144,8 +144,8 @@ namespace Assets.Scripts.Game.Moudles.Hero
         {
             // A null hero shows level 1, but the lines below still read heroData and heroTemplate,
             // so Refresh expects both to be set.
-            levelLabel.text = (heroData == null) ? "1" : HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.LEVEL).ToString();
-            destinyLabel.Content = Lang.GetValue(MoudleName.heroWindow, "textLevel", HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.DESTINY_LEVEL));
+            levelLabel.text = (heroData == null) ? "1" : HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL).ToString();
+            destinyLabel.Content = Lang.GetValue(MoudleName.heroWindow, "textLevel", HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_FATE_LEVEL));
             ziZhiLabel.Content = heroTemplate.Quality.ToString();
             if (HeroManager.Singleton.IsCanWake(heroData))
             {
@@ -164,7 +164,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                 wakeStar.gameObject.SetActive(false);
             }
 
-            int improveLv = HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.HERO_IMPROVE_LV);
+            int improveLv = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_IMPROVE_LEVEL);
             bool isPlayerHero = HeroManager.Singleton.IsPlayerHero(heroData);
             string name = HeroManager.Singleton.GetHeroName(improveLv, heroTemplate.Name, isPlayerHero);
 

@@ -8,8 +8,6 @@ using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
-using Assets.Scripts.Game.Moudles.RefineSmelt;
-using Assets.Scripts.Game.Template.Common;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.Template.Skill;
 using Assets.Scripts.Game.UI;
@@ -75,10 +73,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
             phyItem = new UIDestinyAttrItem(FindChild("Attr2_Phy"));
             magicItem = new UIDestinyAttrItem(FindChild("Attr3_Magic"));
 
-            hpItem.Title = PropertiesType.GetNameByKey((int)PropertyDefine.HP);
-            atkItem.Title = PropertiesType.GetNameByKey((int)PropertyDefine.ATTACK);
-            phyItem.Title = PropertiesType.GetNameByKey((int)PropertyDefine.DEFENSE);
-            magicItem.Title = PropertiesType.GetNameByKey((int)PropertyDefine.MAGICDEFENSE);
+            hpItem.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_HP);
+            atkItem.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK);
+            phyItem.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE);
+            magicItem.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE);
 
             skill0 = new UIDestinyAttrItem(FindChild("Skill0"));
             skill1 = new UIDestinyAttrItem(FindChild("Skill1"));

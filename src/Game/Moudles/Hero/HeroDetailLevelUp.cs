@@ -95,10 +95,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
             phyDefAttr = new UIHeroUpAttrItem(FindChild("Attr2_PhyDefense"));
             magicDefAttr = new UIHeroUpAttrItem(FindChild("Attr3_MagicDefense"));
 
-            hpAttr.Title = PropertiesType.GetNameByKey((int)EntityType.FIGHT_PROP_HP);
-            atkAttr.Title = PropertiesType.GetNameByKey((int)EntityType.FIGHT_PROP_ATTACK);
-            phyDefAttr.Title = PropertiesType.GetNameByKey((int)EntityType.FIGHT_PROP_MAGIC_DEFENSE);
-            magicDefAttr.Title = PropertiesType.GetNameByKey((int)EntityType.FIGHT_PROP_DEFENSE);
+            hpAttr.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_HP);
+            atkAttr.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK);
+            phyDefAttr.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE);
+            magicDefAttr.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE);
 
             costItemList = new List<UILevelUpCostItem>();
 
@@ -131,7 +131,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             NotificationManager.Instance.Subscribe(HeroDetailManager.REAL_LEVELUP_RESULT, REAL_LEVELUP_RESULT);
             NotificationManager.Instance.Subscribe("GC_HERO_STRENGTH_SUCC", GC_HERO_STRENGTH_SUCC);
 
-            NotificationManager.Instance.Subscribe(Constants.UPDATE_PROPERTY + Constants.PLAYER_SLIVER, UpdateSilver);
+            NotificationManager.Instance.Subscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateSilver);
 
             UIModelLocator.Singleton.AddUI("btn_herolevelup", new UIPointObject(levelBtn.gameObject, OnLevelUp, 0, false, null, false, false));
         }
@@ -152,7 +152,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
         private void Refresh()
         {
-            int currentLevel = HeroManager.Singleton.GetHeroProperty(heroData, (int)EntityType.FIGHT_PROP_LEVEL);
+            int currentLevel = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
             currentHeroLabel.text = currentLevel.ToString();
 
             double currentValue_hp = 0;
@@ -163,18 +163,18 @@ namespace Assets.Scripts.Game.Moudles.Hero
             int upLevel = 0;
             bool isShowAdd = false;
 
-            haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(Constants.PLAYER_SLIVER), false);
+            haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER), false);
             costGoldItem.SetData(3, false, HeroDetailManager.Singleton.TargetExp, false);
           
             ShowCostHeroList();
 
-            int currentExp = HeroManager.Singleton.GetHeroProperty(heroData, (int)EntityType.FIGHT_PROP_EXP);
+            int currentExp = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_CURRENT_EXP);
             int needExp = HeroManager.Singleton.GetHeroProperty(heroData, (int)EntityType.FIGHT_PROP_EXP_SUMMARY);
             // The add bar is hidden while no experience is pending.
             addProgressBar.gameObject.SetActive(HeroDetailManager.Singleton.TargetExp == 0 ? false : true);//显示进度条 0 不显示
 
             //当前使用的可操作提升的最高teamlever;
-            int playerTeamLever = PlayerModelLocator.Singleton.GetProperty(Constants.PLAYER_TEAM_LEVEL);
+            int playerTeamLever = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
             int targetLevel = HeroDetailManager.Singleton.TargetLevel;
             // The target level is capped at the player's team level, so a hero never previews
             // beyond it; e.g. a target of 25 with team level 20 shows 20.
@@ -204,7 +204,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
           
             targetHeroLabel.text = targetLevel.ToString();
 
-            int improveProp = HeroManager.Singleton.GetHeroProperty(heroData, (int)EntityType.FIGHT_PROP_IMPROVE);
+            int improveProp = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_IMPROVE_LEVEL);
             // The improve tier read from the hero picks the bonus table; it is stored in a field
             // because the success handler reuses it for the stat-gain bubbles.
             improveAddtionTemp = heroTemplate.ImproveAddtionProp[improveProp];
@@ -239,7 +239,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
         private void UpdateSilver(MessageObject eb)
         {
-            haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(Constants.PLAYER_SLIVER), false);
+            haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER), false);
         }
         private void ShowCostHeroList()
         {
@@ -264,7 +264,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         {
             // The hero cannot go past the player's team level, so the request is refused once that
             // level is reached.
-            if (HeroManager.Singleton.GetHeroProperty(heroData, (int)EntityType.FIGHT_PROP_LEVEL) >= PlayerModelLocator.Singleton.GetProperty(Constants.PLAYER_TEAM_LEVEL))
+            if (HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL) >= PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL))
             {
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.heroWindow, "heroLevelFull"), null, CSS.Styles.STYLE_GREEN_TIP_Label);
                 return;
@@ -279,20 +279,20 @@ namespace Assets.Scripts.Game.Moudles.Hero
  
             // The silver check compares against TargetExp, the same value shown as the silver cost
             // in Refresh; when short, the shop opens instead of sending.
-            if (PlayerModelLocator.Singleton.GetProperty(Constants.PLAYER_SLIVER) < HeroDetailManager.Singleton.TargetExp)
+            if (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER) < HeroDetailManager.Singleton.TargetExp)
             {
                 WindowSimpleShop.OpenWindowBuyItem((int)ItemType.SILVER, null, null);
                 return;
             }
             // The level before the request is saved so the success handler can tell a level-up
             // from a plain experience gain.
-            foreLevelCount = HeroManager.Singleton.GetHeroProperty(heroData, (int)EntityType.FIGHT_PROP_LEVEL);
+            foreLevelCount = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
             HeroCGMessage.CG_HERO_STRENGTH(heroData.uuid, 1, HeroDetailManager.Singleton.realCostList, (int)NewModuleType.HEROP);
         }
 
         private void OnAutoAdd(object sender, EventArgs e)
         {
-            if (HeroManager.Singleton.GetHeroProperty(heroData, (int)EntityType.FIGHT_PROP_LEVEL) >= PlayerModelLocator.Singleton.GetProperty(Constants.PLAYER_TEAM_LEVEL))
+            if (HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL) >= PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL))
             {
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.heroWindow, "heroLevelFull"), null, CSS.Styles.STYLE_GREEN_TIP_Label);
                 return;
@@ -338,7 +338,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
                 // The level is read inside the delayed callback, after the server update has had
                 // time to arrive, and compared with the level saved before sending.
-                int currentHeroLevel = HeroManager.Singleton.GetHeroProperty(heroData, (int)EntityType.FIGHT_PROP_LEVEL);
+                int currentHeroLevel = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
                 if (foreLevelCount < currentHeroLevel)//升级
                 {
                     int upLevel = currentHeroLevel - foreLevelCount;
@@ -351,7 +351,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                     double currentValue_defense = upLevel * improveAddtionTemp.LevelAddPhyDef;
                     double currentValue_magic_defense = upLevel * improveAddtionTemp.LevelAddMagDef;
 
-                    string text = PropertiesType.GetNameByKey((int)EntityType.FIGHT_PROP_HP)+"+"+(int)currentValue_hp;
+                    string text = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_HP)+"+"+(int)currentValue_hp;
                     // A zero gain gets no bubble; each bubble is placed a little lower than the
                     // previous one so they do not overlap.
                     if (currentValue_hp != 0)
@@ -360,19 +360,19 @@ namespace Assets.Scripts.Game.Moudles.Hero
                         TipManager.Instance.Bubble(text, new Vector3(0f, -0.1f), CSS.Styles.STYLE_GREEN_TIP_Label);
                     }
 
-                    text = PropertiesType.GetNameByKey((int)EntityType.FIGHT_PROP_ATTACK) + "+" + (int)currentValue_attack;
+                    text = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK) + "+" + (int)currentValue_attack;
                     if (currentValue_attack != 0)
                     {
                         TipManager.Instance.Bubble(text,new Vector3(0f, -0.2f), CSS.Styles.STYLE_GREEN_TIP_Label);
                     }
 
-                    text = PropertiesType.GetNameByKey((int)EntityType.FIGHT_PROP_MAGIC_DEFENSE) + "+" + (int)currentValue_defense;
+                    text = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE) + "+" + (int)currentValue_defense;
                     if (currentValue_defense != 0)
                     {
                         TipManager.Instance.Bubble(text, new Vector3(0f, -0.3f), CSS.Styles.STYLE_GREEN_TIP_Label);
                     }
 
-                    text = PropertiesType.GetNameByKey((int)EntityType.FIGHT_PROP_DEFENSE) + "+" + (int)currentValue_magic_defense;
+                    text = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE) + "+" + (int)currentValue_magic_defense;
                     if (currentValue_magic_defense != 0)
                     {
                         TipManager.Instance.Bubble(text, new Vector3(0f, -0.4f), CSS.Styles.STYLE_GREEN_TIP_Label);
@@ -420,7 +420,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             NotificationManager.Instance.UnSubscribe("GC_HERO_PROPERTY_CHANGED", GC_HERO_PROPERTY_CHANGED);
             NotificationManager.Instance.UnSubscribe("GC_HERO_STRENGTH_SUCC", GC_HERO_STRENGTH_SUCC);
             NotificationManager.Instance.UnSubscribe(HeroDetailManager.REAL_LEVELUP_RESULT, REAL_LEVELUP_RESULT);
-            NotificationManager.Instance.UnSubscribe(Constants.UPDATE_PROPERTY + Constants.PLAYER_SLIVER, UpdateSilver);
+            NotificationManager.Instance.UnSubscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateSilver);
         }
     }
 

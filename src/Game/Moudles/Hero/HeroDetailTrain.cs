@@ -8,23 +8,17 @@ using Assets.Scripts.Game.Constant;
 using System.Resources;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Core.World;
-using Assets.Scripts.Core.World.Behavior;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Chat;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Template.Hero;
-using Assets.Scripts.Game.Event;
-using Assets.Scripts.Core.Math;
 using UnityEngine;
 using Assets.Scripts.Core.Audio;
 using static Assets.Scripts.Core.Audio.EffectAudioDefine;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core;
-using Assets.Scripts.Game.Utils.AppSettings;
-using Assets.Scripts.Game.Message.ModelLocator.UI;
 namespace Assets.Scripts.Game.Moudles.Hero
 {
   class HeroDetailTrain : UIWindow

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Core.Utilty;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.UI;
 using UnityEngine;

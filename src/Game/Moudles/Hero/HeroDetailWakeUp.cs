@@ -8,7 +8,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
-using Assets.Scripts.Game.Message.Message.Sender;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template.awake;
 using Assets.Scripts.Game.Template.Hero;
@@ -159,7 +158,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             NotificationManager.Instance.Subscribe(NotificationType.GC_ITEM_UPDATE, GC_ITEM_UPDATE);
             NotificationManager.Instance.Subscribe(NotificationType.GC_AWAKE_ITEM_UPDATE, GC_AWAKE_ITEM_UPDATE);
             NotificationManager.Instance.Subscribe(NotificationType.GC_AWAKE_ITEM_ADD, GC_AWAKE_ITEM_UPDATE);
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + PropertiesType.SILVER, CHARACTER_SILVER);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, CHARACTER_SILVER);
         }
 
         /// <summary>
@@ -421,9 +420,9 @@ namespace Assets.Scripts.Game.Moudles.Hero
                 costSilver = currentHeroAwakeBaseTemplate.CostCurrencyValue;
             }
 
-            isSilverShort = PlayerModelLocator.Singleton.GetProperty(PropertiesType.SILVER) < costSilver;
+            isSilverShort = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER) < costSilver;
 
-            haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(PropertiesType.SILVER), isSilverShort);
+            haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER), isSilverShort);
             costGoldItem.SetData(3, false, costSilver, false);
         }
 
@@ -493,36 +492,36 @@ namespace Assets.Scripts.Game.Moudles.Hero
                     // Gains are measured against the stats stored after the previous reply.
                     // Example: hp 1200 before, 1350 now gives "+150". Each bubble sits lower than
                     // the previous one (-0.1 to -0.4) so they do not overlap.
-                    double addHp = HeroManager.Singleton.GetHeroProperty(heroData.uuid, PropertiesType.HERO_MAX_HP) -
+                    double addHp = HeroManager.Singleton.GetHeroProperty(heroData.uuid, Assets.Scripts.Game.Constant.RoleProperties.HERO_HP) -
                         HeroDetailManager.Singleton.WakeBeforeHp;
-                    double addAtk = HeroManager.Singleton.GetHeroProperty(heroData.uuid, PropertiesType.HERO_ATTACK) -
+                    double addAtk = HeroManager.Singleton.GetHeroProperty(heroData.uuid, Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK) -
                         HeroDetailManager.Singleton.WakeBeforeAtk;
-                    double addPhy = HeroManager.Singleton.GetHeroProperty(heroData.uuid, PropertiesType.HERO_PHY_DEF) -
+                    double addPhy = HeroManager.Singleton.GetHeroProperty(heroData.uuid, Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE) -
                         HeroDetailManager.Singleton.WakeBeforePhy;
-                    double addMag = HeroManager.Singleton.GetHeroProperty(heroData.uuid, PropertiesType.HERO_MAG_DEF) -
+                    double addMag = HeroManager.Singleton.GetHeroProperty(heroData.uuid, Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE) -
                         HeroDetailManager.Singleton.WakeBeforeMag;
 
                     // The cast to int truncates. A gain between 0 and 1 still shows a bubble, but
                     // it reads "+0".
-                    string desc = PropertiesType.GetNameByKey(PropertiesType.HERO_MAX_HP) + "+" + (int)addHp;
+                    string desc = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_HP) + "+" + (int)addHp;
                     if(addHp != 0)
                     {
                         TipManager.Instance.Bubble(desc, new Vector3(0, -0.1f), CSS.Styles.STYLE_GREEN_TIP_Label);
                     }
 
-                    desc = PropertiesType.GetNameByKey(PropertiesType.HERO_ATTACK) + "+" + (int)addAtk;
+                    desc = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK) + "+" + (int)addAtk;
                     if(addAtk != 0)
                     {
                         TipManager.Instance.Bubble(desc, new Vector3(0, -0.2f), CSS.Styles.STYLE_GREEN_TIP_Label);
                     }
 
-                    desc = PropertiesType.GetNameByKey(PropertiesType.HERO_PHY_DEF) + "+" + (int)addPhy;
+                    desc = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE) + "+" + (int)addPhy;
                     if(addPhy != 0)
                     {
                         TipManager.Instance.Bubble(desc, new Vector3(0, -0.3f), CSS.Styles.STYLE_GREEN_TIP_Label);
                     }
 
-                    desc = PropertiesType.GetNameByKey(PropertiesType.HERO_MAG_DEF) + "+" + (int)addMag;
+                    desc = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE) + "+" + (int)addMag;
                     if(addMag != 0)
                     {
                         TipManager.Instance.Bubble(desc, new Vector3(0, -0.4f), CSS.Styles.STYLE_GREEN_TIP_Label);
@@ -534,10 +533,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
             lastWakeLevel = currentHeroAwakeBaseTemplate.AwakeLevel;
 
             // These are stored on the shared HeroDetailManager rather than on this panel.
-            HeroDetailManager.Singleton.WakeBeforeHp = HeroManager.Singleton.GetHeroProperty(heroData.uuid, PropertiesType.HERO_MAX_HP);
-            HeroDetailManager.Singleton.WakeBeforeAtk = HeroManager.Singleton.GetHeroProperty(heroData.uuid, PropertiesType.HERO_ATTACK);
-            HeroDetailManager.Singleton.WakeBeforePhy = HeroManager.Singleton.GetHeroProperty(heroData.uuid, PropertiesType.HERO_PHY_DEF);
-            HeroDetailManager.Singleton.WakeBeforeMag = HeroManager.Singleton.GetHeroProperty(heroData.uuid, PropertiesType.HERO_MAG_DEF);
+            HeroDetailManager.Singleton.WakeBeforeHp = HeroManager.Singleton.GetHeroProperty(heroData.uuid, Assets.Scripts.Game.Constant.RoleProperties.HERO_HP);
+            HeroDetailManager.Singleton.WakeBeforeAtk = HeroManager.Singleton.GetHeroProperty(heroData.uuid, Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK);
+            HeroDetailManager.Singleton.WakeBeforePhy = HeroManager.Singleton.GetHeroProperty(heroData.uuid, Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE);
+            HeroDetailManager.Singleton.WakeBeforeMag = HeroManager.Singleton.GetHeroProperty(heroData.uuid, Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE);
 
             isFirstShow = false;
         }
@@ -622,7 +621,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_ITEM_UPDATE, GC_ITEM_UPDATE);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_AWAKE_ITEM_UPDATE, GC_AWAKE_ITEM_UPDATE);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_AWAKE_ITEM_ADD, GC_AWAKE_ITEM_UPDATE);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + PropertiesType.SILVER, CHARACTER_SILVER);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, CHARACTER_SILVER);
 
             // Assumes exactly four slots, matching OnInitComponents.
             for(int i = 0;i < 4;++i)

@@ -1,13 +1,9 @@
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Game.Legacy;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
-using Assets.Scripts.Game.Message.Message.Sender;
-using Assets.Scripts.Game.Moudles.EnemySelect;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.Wrapper;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Moudles.Hero
@@ -38,10 +34,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
             phyDefense = new UISelfAttrItem(FindChild("SelfAttr_PhyDefense"));
             magicDefense = new UISelfAttrItem(FindChild("SelfAttr_MagicDefense"));
 
-            hpItem.Name = PropertiesType.GetNameByKey(PropertiesType.HERO_MAX_HP);
-            attackItem.Name = PropertiesType.GetNameByKey(PropertiesType.HERO_ATTACK);
-            phyDefense.Name = PropertiesType.GetNameByKey(PropertiesType.HERO_PHY_DEF);
-            magicDefense.Name = PropertiesType.GetNameByKey(PropertiesType.HERO_MAG_DEF);
+            hpItem.Name = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_HP);
+            attackItem.Name = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK);
+            phyDefense.Name = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE);
+            magicDefense.Name = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE);
         }
 
         /// <summary>
@@ -52,10 +48,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
         public void SetData(HeroData heroData, HeroTemplate heroTemplate)
         {
             bool tempMode = heroData == null;
-            hpItem.Value = tempMode == true ? (int)(heroTemplate == null ? 0 : heroTemplate.InitHp) : HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.HERO_MAX_HP);
-            attackItem.Value = tempMode == true ? (int)(heroTemplate == null ? 0 : heroTemplate.InitAtk) : HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.HERO_ATTACK);
-            phyDefense.Value = tempMode == true ? (int)(heroTemplate == null ? 0 : heroTemplate.InitPhyDef) : HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.HERO_PHY_DEF);
-            magicDefense.Value = tempMode == true ? (int)(heroTemplate == null ? 0 : heroTemplate.InitMagDef) : HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.HERO_MAG_DEF);
+            hpItem.Value = tempMode == true ? (int)(heroTemplate == null ? 0 : heroTemplate.InitHp) : HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_HP);
+            attackItem.Value = tempMode == true ? (int)(heroTemplate == null ? 0 : heroTemplate.InitAtk) : HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK);
+            phyDefense.Value = tempMode == true ? (int)(heroTemplate == null ? 0 : heroTemplate.InitPhyDef) : HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE);
+            magicDefense.Value = tempMode == true ? (int)(heroTemplate == null ? 0 : heroTemplate.InitMagDef) : HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE);
         }
     }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Game.Component;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Game.Component;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.UI;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Game.Component;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;

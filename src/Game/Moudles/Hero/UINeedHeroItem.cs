@@ -3,11 +3,8 @@ using System;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Manager;
-using Assets.Scripts.Game.Message.Notifier;
-using Assets.Scripts.Game.Multiple;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Utils;
 
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Message.ModelLocator.Listener.hero;
 using Assets.Scripts.Game.Moudles.Bag;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;

@@ -6,8 +6,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Message.ModelLocator.Listener.hero;
-using Assets.Scripts.Game.Model;
 using Assets.Scripts.Game.Widget;
 
 using System;
@@ -15,8 +13,6 @@ using System.Collections.Generic;
 
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Moudles.Chat;
-using Assets.Scripts.Game.Network;
-using Assets.Scripts.Game.Message.ModelLocator.Player;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.Template.Skill;

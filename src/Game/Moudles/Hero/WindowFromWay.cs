@@ -4,9 +4,7 @@ using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Moudles.Reward;
-using Assets.Scripts.Game.Template.@base;
 using Assets.Scripts.Game.Template.itemconf;
-using Assets.Scripts.Game.Template.util;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
 namespace Assets.Scripts.Game.Moudles.Hero

@@ -3,7 +3,6 @@ using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
-using Assets.Scripts.Game.Message.Const;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Net;
 using Assets.Scripts.Game.UI;

@@ -50,7 +50,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
 
             funcOpenView = new UIFuncOpenView(this);
-            funcOpenView.StartMoniterFuncOpen(new List<int> { (int)FunctionOpenType.HeroAttackTraining, (int)FunctionOpenType.HeroUpgradeTraining }, false);
+            funcOpenView.StartMoniterFuncOpen(new List<int> { (int)Assets.Scripts.Game.Manager.FuncType.HeroTrain, (int)Assets.Scripts.Game.Manager.FuncType.HeroUpgrade }, false);
 
             UIModelLocator.Singleton.AddUI("btn_herodetailclose", new UIPointObject(button_close.gameObject, OnClickClose));
         }

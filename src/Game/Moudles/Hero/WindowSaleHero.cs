@@ -6,8 +6,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Hermes;
-using Hydra.Message;
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Framework.Database;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Template;

@@ -1,12 +1,9 @@
-using Assets.Scripts.Core.Debug;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Core.World.Misc;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
-using Assets.Scripts.Game.Message.Action;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;

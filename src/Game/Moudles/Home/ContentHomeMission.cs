@@ -1,5 +1,4 @@
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Game.Message.Action;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;

@@ -1,13 +1,9 @@
-using Assets.Scripts.Algorithm;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Core.World.Misc;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
-using Assets.Scripts.Game.Message.Action;
 using Assets.Scripts.Game.Widget;
 using UnityEngine;
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Game.Guide.Helper;
 
 namespace Assets.Scripts.Game.Moudles.Home
 {

@@ -1,14 +1,12 @@
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
-using Assets.Scripts.Game.Message.Action;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Widget;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Core.Debug;
 using Assets.Scripts.Game.Config.Platform;
 using Assets.Scripts.Game.Moudles.Login;
 

@@ -1,6 +1,5 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Core.Message;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Constant;
@@ -14,8 +13,6 @@ using Assets.Scripts.Game.Moudles.Challenge;
 using Assets.Scripts.Game.Moudles.Chat;
 using Assets.Scripts.Game.Moudles.Faction;
 using Assets.Scripts.Game.Moudles.Friend;
-using Assets.Scripts.Game.Moudles.Layer;
-using Assets.Scripts.Game.Moudles.Lucky;
 using Assets.Scripts.Game.Moudles.Map;
 using Assets.Scripts.Game.Moudles.Rolling;
 using Assets.Scripts.Game.Moudles.Shop;
@@ -85,7 +82,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             NotificationManager.Instance.Subscribe("GC_PROPERTY_CHANGE_FLAG", this.OnRemindFlagChanged);
             // The key is the prefix with the level property id appended. OnDestroy must build
             // exactly the same string to unsubscribe.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyType.PRO_LEVEL, this.OnChangeLvl);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL, this.OnChangeLvl);
             NotificationManager.Instance.Subscribe(NotificationType.GC_HOMEFORMATION_FLAG_CHANGE, FormationShowFlag);
 
             NotificationManager.Instance.Subscribe(NotificationType.GC_HERO_BREAK_FLAG_CHANGE, HeroChipsCanCombine);
@@ -132,7 +129,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             base.OnDestroy();
             NotificationManager.Instance.UnSubscribe("GC_PROPERTY_CHANGE_FLAG", this.OnRemindFlagChanged);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_ITEM_UPDATE, GC_ITEM_UPDATE);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyType.PRO_LEVEL, this.OnChangeLvl);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL, this.OnChangeLvl);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_HOMEFORMATION_FLAG_CHANGE, FormationShowFlag);
 
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_HERO_BREAK_FLAG_CHANGE, HeroChipsCanCombine);
@@ -451,7 +448,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                 }
             }
             int canUseCount = 0;
-            int playerLevel = PlayerModelLocator.Singleton.GetProperty(PropertyType.PRO_LEVEL);
+            int playerLevel = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
             // Slot i+1 needs GetTeamNeedLevel(i+1). Counting stops at the first locked slot, so
             // the unlock levels are assumed to be non-decreasing.
             for (int i = 0; i < heroUuids.Count; i++)
@@ -823,18 +820,18 @@ namespace Assets.Scripts.Game.Moudles.Home
         /// </summary>
         private void OnChallengeTowerState()
         {
-            WindowChallengeTower wa = WindowManager.GetWindow(WindowID.WINDOW_CHALLENGE_TOWER) as WindowChallengeTower;
+            WindowChallengeTower wa = WindowManager.GetWindow(Constant.WindowType.WINDOW_CHALLENGE_TOWER) as WindowChallengeTower;
             if (wa != null)
             {
                 wa.OnPropertyChangeToFlagState();
             }
-            Window_Unique wu = WindowManager.GetWindow(WindowID.WINDOW_UNIQUE) as Window_Unique;
+            Window_Unique wu = WindowManager.GetWindow(Constant.WindowType.WINDOW_UNIQUE) as Window_Unique;
             if (wu != null)
             {
                 wu.OnMysteryShopFlagChange();
             }
 
-            WindowUniqueShop wus = WindowManager.GetWindow(WindowID.WINDOW_UNIQUESHOP) as WindowUniqueShop;
+            WindowUniqueShop wus = WindowManager.GetWindow(Constant.WindowType.WINDOW_SHOP_UNIQUE) as WindowUniqueShop;
             if (wus != null)
             {
                 wus.SetRewardRemindFlagState();
@@ -847,7 +844,7 @@ namespace Assets.Scripts.Game.Moudles.Home
         /// </summary>
         public void OnChangeChallengPlunderState(bool state)
         {
-            WindowChallenge window = WindowManager.GetWindow(WindowID.WINDOW_Challenge) as WindowChallenge;
+            WindowChallenge window = WindowManager.GetWindow(Constant.WindowType.WINDOW_CHALLENGE) as WindowChallenge;
             if (window != null)
             {
                 window.SetPlunderFlagState(state);
@@ -861,12 +858,12 @@ namespace Assets.Scripts.Game.Moudles.Home
                     window.SetArenaFlagState(false);
                 }
             }
-            WindowArena wa = WindowManager.GetWindow(WindowID.WINDOW_ARENA) as WindowArena;
+            WindowArena wa = WindowManager.GetWindow(Constant.WindowType.WINDOW_ARENA) as WindowArena;
             if (wa != null)
             {
                 wa.SetArenaShopFlag();
             }
-            WindowArenaShop was = WindowManager.GetWindow(WindowID.WINDOW_ARENASHOP) as WindowArenaShop;
+            WindowArenaShop was = WindowManager.GetWindow(Constant.WindowType.WINDOW_SHOP_ARENA) as WindowArenaShop;
             if (was != null)
             {
                 was.SetRewardRemindFlag();
@@ -875,7 +872,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnChangeSelectMapFlag()
         {
-            WindowSelectMap win = WindowManager.GetWindow(WindowID.WINDOW_SELECTMAP) as WindowSelectMap;
+            WindowSelectMap win = WindowManager.GetWindow(Constant.WindowType.WINDOW_SELECTMAP) as WindowSelectMap;
             if (win != null)
             {
                 win.SetMapRemindFlag();
@@ -884,7 +881,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnChangeCommonShopVipGiftFlag()
         {
-            WindowShop win = WindowManager.GetWindow(WindowID.WINDOW_SHOP) as WindowShop;
+            WindowShop win = WindowManager.GetWindow(Constant.WindowType.WINDOW_SHOP) as WindowShop;
             if (win != null)
             {
                 win.OnSetVIPgiftRemindFlag();
@@ -898,7 +895,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             {
                 win.ShowOrOnChangeFactionItemFlag();
             }
-            WindowFactionMembers winMembers = WindowManager.GetWindow(WindowID.WINDOW_FACTION_MEMBERS) as WindowFactionMembers;
+            WindowFactionMembers winMembers = WindowManager.GetWindow(Constant.WindowType.WINDOW_FACTION_MEMBERS) as WindowFactionMembers;
             if (winMembers != null)
             {
                 winMembers.SetVerifyFlagState();

@@ -8,20 +8,11 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Moudles.Activity;
-using Assets.Scripts.Game.Moudles.Alliance;
 using Assets.Scripts.Game.Moudles.Arena;
 using Assets.Scripts.Game.Moudles.Battle;
-using Assets.Scripts.Game.Moudles.Developer;
-using Assets.Scripts.Game.Moudles.Dungeon.Content;
-using Assets.Scripts.Game.Moudles.Functions;
-using Assets.Scripts.Game.Moudles.Leve;
 using Assets.Scripts.Game.Moudles.Map;
-using Assets.Scripts.Game.Moudles.Market;
-using Assets.Scripts.Game.Moudles.Rank;
 using Assets.Scripts.Game.Moudles.Shop;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Core.Supporting;
 
 namespace Assets.Scripts.Game.Moudles.Home
 {
@@ -161,7 +152,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 
             // Building dots are drawn from current properties only when the player's remind-flag
             // feature is on. OnRemindFlagChanged applies the same switch to later updates.
-            bool openRemindFlag = ModelLocator.PlayerModelLocator.Singleton.OpenRemindFlagFunc();
+            bool openRemindFlag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.OpenRemindFlagFunc();
             if (openRemindFlag)
             {
                 RemindFlagManager.Singleton.PlunderFlagChange();
@@ -180,7 +171,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             // The tap target is the "<model>_center" object under billboard_group, so each
             // building name needs a matching scene object.
             GameObject obj = Core.World.SceneManager.Instance.CurMain3DScene.FindSceneObj("billboard_group/" + modelName + "_center");
-            ModelLocator.UIModelLocator.Singleton.AddUI(uiNameType, new ModelLocator.UIPointObject(
+            Assets.Scripts.Game.Message.ModelLocator.UIModelLocator.Singleton.AddUI(uiNameType, new Assets.Scripts.Game.Message.ModelLocator.UIPointObject(
                 obj,
                 (o, e) =>
                 {
@@ -348,7 +339,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                     {
                         return;
                     }
-                    int state = ModelLocator.PlayerModelLocator.Singleton.GetProperty(454);
+                    int state = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(454);
                     // Property 454 equal to 1 opens one guild window; any other value, including
                     // 0, opens the other.
                     if (1 == state)
@@ -641,7 +632,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private int ActivityStaticFlagShow()//静态活动红点展示  
         {
-            int sevenLands = ModelLocator.PlayerModelLocator.Singleton.GetProperty(910);//七日交易会
+            int sevenLands = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(910);//七日交易会
             // Raw property values are written into ActivityDic before the closed-activity checks
             // below. The dictionary keeps those values even for closed activities; only the
             // returned sum drops them.
@@ -654,7 +645,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                 RemindFlagManager.Singleton.ActivityDic.Add(100, sevenLands);
             }
 
-            int everyDayBarker = ModelLocator.PlayerModelLocator.Singleton.GetProperty(911); //每日特价砍
+            int everyDayBarker = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(911); //每日特价砍
             if (RemindFlagManager.Singleton.ActivityDic.ContainsKey(101))
             {
                 RemindFlagManager.Singleton.ActivityDic[101] = everyDayBarker;
@@ -664,7 +655,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                 RemindFlagManager.Singleton.ActivityDic.Add(101, everyDayBarker);
             }
 
-            int jewelConvertible = ModelLocator.PlayerModelLocator.Singleton.GetProperty(912); //珍宝兑
+            int jewelConvertible = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(912); //珍宝兑
             if (RemindFlagManager.Singleton.ActivityDic.ContainsKey(102))
             {
                 RemindFlagManager.Singleton.ActivityDic[102] = jewelConvertible;
@@ -674,7 +665,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                 RemindFlagManager.Singleton.ActivityDic.Add(102, jewelConvertible);
             }
 
-            int newsevenLands = ModelLocator.PlayerModelLocator.Singleton.GetProperty(915);//七日交易会
+            int newsevenLands = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(915);//七日交易会
             if (RemindFlagManager.Singleton.ActivityDic.ContainsKey(104))
             {
                 RemindFlagManager.Singleton.ActivityDic[104] = newsevenLands;
@@ -684,8 +675,8 @@ namespace Assets.Scripts.Game.Moudles.Home
                 RemindFlagManager.Singleton.ActivityDic.Add(104, newsevenLands);
             }
 
-            int xiYoujourney = ModelLocator.PlayerModelLocator.Singleton.GetProperty(918);//西游之旅
-            int xiYouScene = ModelLocator.PlayerModelLocator.Singleton.GetProperty(936);//赛场西游
+            int xiYoujourney = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(918);//西游之旅
+            int xiYouScene = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(936);//赛场西游
             if (RemindFlagManager.Singleton.ActivityDic.ContainsKey(107))
             {
                 // Key 107 stores the sum of two properties, so its value can exceed 1.
@@ -696,7 +687,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                 RemindFlagManager.Singleton.ActivityDic.Add(107, xiYoujourney + xiYouScene);
             }
 
-            int powerList = ModelLocator.PlayerModelLocator.Singleton.GetProperty(920); //战力赛
+            int powerList = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(920); //战力赛
             if (RemindFlagManager.Singleton.ActivityDic.ContainsKey(8))
             {
                 RemindFlagManager.Singleton.ActivityDic[8] = powerList;
@@ -706,7 +697,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                 RemindFlagManager.Singleton.ActivityDic.Add(8, powerList);
             }
 
-            int chrismasTime = ModelLocator.PlayerModelLocator.Singleton.GetProperty(919);//圣诞节
+            int chrismasTime = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(919);//圣诞节
             if (RemindFlagManager.Singleton.ActivityDic.ContainsKey(103))
             {
                 RemindFlagManager.Singleton.ActivityDic[103] = chrismasTime;
@@ -754,7 +745,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             if (buildingRemind.Count <= 0)
                 return;
 
-            int mallFlag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(901);
+            int mallFlag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(901);
             if (mallFlag > 0)
             {
                 OnChangeBuildingFlag(buildingRemind[HOME_JIU_GUAN], true);
@@ -763,7 +754,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             {
                 OnChangeBuildingFlag(buildingRemind[HOME_JIU_GUAN], false);
             }
-            int tradeFlag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(902);
+            int tradeFlag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(902);
             if (tradeFlag > 0)
             {
                 OnChangeBuildingFlag(buildingRemind[SHANG_REN], true);
@@ -773,13 +764,13 @@ namespace Assets.Scripts.Game.Moudles.Home
                 OnChangeBuildingFlag(buildingRemind[SHANG_REN], false);
             }
             // 试炼判断
-            int tower1Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(903);
+            int tower1Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(903);
 
-            int tower2Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(927);
-            int tower3Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(904);
-            int tower4Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(905);
-            int tower5Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(906);
-            int tower6Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(907);
+            int tower2Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(927);
+            int tower3Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(904);
+            int tower4Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(905);
+            int tower5Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(906);
+            int tower6Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(907);
 
             // Any nonzero flag in the group lights the tower dot. The dot clears only when all six
             // are zero.
@@ -792,8 +783,8 @@ namespace Assets.Scripts.Game.Moudles.Home
                 OnChangeBuildingFlag(buildingRemind[HOME_SHI_LIAN], false);
             }
             // 征战判断
-            int zhenzhan1Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(908);
-            int zhenzhan2Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(909);
+            int zhenzhan1Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(908);
+            int zhenzhan2Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(909);
             bool mapRemindFlag = RemindFlagManager.Singleton.GetMainMapRemindFlag(RaidConstent.PveBattleType.Normal);
             bool isFamousMapOpen = RemindFlagManager.Singleton.GetFamousMapRemindFlagShow();
             // The campaign dot also lights when the main map or famous maps have something
@@ -808,7 +799,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             }
             // 活动
             int staticActivityFlage = ActivityStaticFlagShow();
-            int newYearJuanLian = ModelLocator.PlayerModelLocator.Singleton.GetProperty(914);
+            int newYearJuanLian = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(914);
 
             if ((newYearJuanLian + staticActivityFlage) > 0)
             {
@@ -820,7 +811,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             }
 
             //排行榜 拍脑袋决定在集市
-            int rankFlag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(921);
+            int rankFlag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(921);
             if (rankFlag > 0)
             {
                 OnChangeBuildingFlag(buildingRemind[HOME_HUO_DONG], true);
@@ -831,7 +822,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             }
 
             //四方店铺
-            int shopFlag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(922);
+            int shopFlag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(922);
             if (shopFlag > 0)
             {
                 OnChangeBuildingFlag(buildingRemind[HOME_SHANG_CHEN], true);
@@ -842,12 +833,12 @@ namespace Assets.Scripts.Game.Moudles.Home
             }
 
             // 公会
-            int guildFalg1 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(924); // 公会邀请
-            int guildFalg2 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(925); // 公会申请
-            int guildFalg3 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(926); // 公会活动开启
-            int guildFlag4 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(930);//公会可以升级
-            int guildFlag5 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(931);//公会升级了
-            int guildFlag6 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(935);//公会建设完成
+            int guildFalg1 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(924); // 公会邀请
+            int guildFalg2 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(925); // 公会申请
+            int guildFalg3 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(926); // 公会活动开启
+            int guildFlag4 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(930);//公会可以升级
+            int guildFlag5 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(931);//公会升级了
+            int guildFlag6 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(935);//公会建设完成
             if ((guildFalg1 + guildFalg2 + guildFalg3 + guildFlag4 + guildFlag5 + guildFlag6) > 0)
             {
                 OnChangeBuildingFlag(buildingRemind[HOME_GONG_HUI], true);
@@ -864,7 +855,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             object[] data = msg.MsgValue as object[];
             int flag = (int)data[0];
             int value = (int)data[1];
-            bool openRemindFlag = ModelLocator.PlayerModelLocator.Singleton.OpenRemindFlagFunc();
+            bool openRemindFlag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.OpenRemindFlagFunc();
             if (!openRemindFlag)
             {
                 return;
@@ -900,12 +891,12 @@ namespace Assets.Scripts.Game.Moudles.Home
                     // Grouped flags re-read every property in their group instead of using
                     // newValue. This stops one cleared flag from hiding a dot that another flag
                     // still needs.
-                    int tower1Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(903);
-                    int tower2Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(927);
-                    int tower3Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(904);
-                    int tower4Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(905);
-                    int tower5Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(906);
-                    int tower6Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(907);
+                    int tower1Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(903);
+                    int tower2Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(927);
+                    int tower3Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(904);
+                    int tower4Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(905);
+                    int tower5Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(906);
+                    int tower6Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(907);
                     if ((tower1Flag + tower2Flag + tower3Flag + tower4Flag + tower5Flag + tower6Flag) > 0)
                     {
                         OnChangeBuildingFlag(buildingRemind[HOME_SHI_LIAN], true);
@@ -917,8 +908,8 @@ namespace Assets.Scripts.Game.Moudles.Home
                     break;
                 case 908:
                 case 909:
-                    int zhenzhan1Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(908);
-                    int zhenzhan2Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(909);
+                    int zhenzhan1Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(908);
+                    int zhenzhan2Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(909);
                     bool mapRemindFlag = RemindFlagManager.Singleton.GetMainMapRemindFlag(RaidConstent.PveBattleType.Normal);
                     bool isFamousMapOpen = RemindFlagManager.Singleton.GetFamousMapRemindFlagShow();
 
@@ -943,7 +934,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                     // Any activity flag change recomputes the whole activity total, and with it
                     // rewrites ActivityDic.
                     int activity1Flag = ActivityStaticFlagShow();
-                    int newYearJuanLian = ModelLocator.PlayerModelLocator.Singleton.GetProperty(914);
+                    int newYearJuanLian = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(914);
                     if (newYearJuanLian + activity1Flag > 0)
                     {
                         OnChangeBuildingFlag(buildingRemind[HOME_ZHAO_JIANG], true);
@@ -965,12 +956,12 @@ namespace Assets.Scripts.Game.Moudles.Home
                 case 930:
                 case 931:
                 case 935:
-                    int guildFalg1 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(924); // 公会邀请
-                    int guildFalg2 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(925); // 公会申请
-                    int guildFalg3 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(926); // 公会活动开启
-                    int guildFlag4 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(930);//公会可以升级
-                    int guildFlag5 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(931);//公会升级了
-                    int guildFlag6 = ModelLocator.PlayerModelLocator.Singleton.GetProperty(935);//公会建设完成
+                    int guildFalg1 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(924); // 公会邀请
+                    int guildFalg2 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(925); // 公会申请
+                    int guildFalg3 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(926); // 公会活动开启
+                    int guildFlag4 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(930);//公会可以升级
+                    int guildFlag5 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(931);//公会升级了
+                    int guildFlag6 = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(935);//公会建设完成
                     if ((guildFalg1 + guildFalg2 + guildFalg3 + guildFlag4 + guildFlag5 + guildFlag6) > 0)
                     {
                         OnChangeBuildingFlag(buildingRemind[HOME_GONG_HUI], true);
@@ -1016,8 +1007,8 @@ namespace Assets.Scripts.Game.Moudles.Home
         private void MainMapRemindFlagUpdateHandler(Core.Manager.MessageObject eb)
         {
             // 主地图副本进度标记                          
-            int zhenzhan1Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(908);
-            int zhenzhan2Flag = ModelLocator.PlayerModelLocator.Singleton.GetProperty(909);
+            int zhenzhan1Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(908);
+            int zhenzhan2Flag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(909);
             bool mapRemindFlag = RemindFlagManager.Singleton.GetMainMapRemindFlag(RaidConstent.PveBattleType.Normal);
             bool isFamousMapOpen = RemindFlagManager.Singleton.GetFamousMapRemindFlagShow();
 

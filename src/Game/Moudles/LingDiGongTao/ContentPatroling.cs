@@ -401,7 +401,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
                 rewardInfo.Count = LingDiManager.Singleton.LingdiBaseTemplate.ZhenyaGiveYuanbao;
 
                 string name = PlayerModelLocator.Singleton.character.name;
-                int sex = PlayerModelLocator.Singleton.GetProperty((int)CharacterDefine.PROPERTY_GENDER);
+                int sex = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SEX);
                 string sexTip = sex == 1 ? "boy" : "girl";
                 Moudles.Reward.WindowGoldRewardTip.OpenTip(new List<RewardInfo>() { rewardInfo }, Lang.GetValue(MoudleName.lingdi, "zhenyaRewardTitle"), Lang.GetValue(MoudleName.lingdi, "zhenyaeRewardText"), sexTip, name, false);
             });

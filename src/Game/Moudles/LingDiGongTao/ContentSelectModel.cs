@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.Audio;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.RenderUI;
@@ -9,7 +8,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Moudles.Guild;
 using Assets.Scripts.Game.Moudles.Hero;
 using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Template.Hero;

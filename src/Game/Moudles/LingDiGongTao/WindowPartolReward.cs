@@ -65,7 +65,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         {
             // After a successful claim the territory screen is reopened, which re-requests the
             // slot data through its OnShow.
-            WindowManager.CurrentWindow = WindowID.LingDiGongTao;
+            WindowManager.CurrentWindow = Assets.Scripts.Game.Constant.WindowType.WINDOW_LINGDIGONGTAO;
         }
 
         private void OnClickOk(object sender, System.EventArgs e)

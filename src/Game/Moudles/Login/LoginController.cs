@@ -7,33 +7,18 @@ using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.State;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Core.Audio;
-using Assets.Scripts.Game.Copy.Template;
-using Assets.Scripts.Game.WorldStage.Controller;
-using Assets.Scripts.Game.WorldStage.Model;
-using Assets.Scripts.Game.WorldStage.View;
 using Assets.Scripts.Core.Base;
-using Assets.Scripts.Game.Client.Manager;
 using Assets.Scripts.Core.Load;
 using Assets.Scripts.Core.Utils.Text;
-using Assets.Scripts.Game.Friend.View;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
-using Assets.Scripts.Game.AppConfig;
 using Assets.Scripts.Game.Net;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Activity.FirstRecharge.View;
-using Assets.Scripts.Game.UI.BaoTangGame.View;
-using Assets.Scripts.Game.UI.Common.Dispatch;
 using Assets.Scripts.Game.Moudles.Home;
-using Assets.Scripts.Game.UI.Gametips.FulingGetDate.View;
-using Assets.Scripts.Game.UI.LevelUp.View;
-using Assets.Scripts.Game.UI.Login;
-using Assets.Scripts.Game.UI.Protocol;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Game.Data;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Config.App;
 using Assets.Scripts.Game.Config.Platform;
@@ -254,7 +239,7 @@ namespace Assets.Scripts.Game.Moudles.Login
                     Action<string, LoaderEvent, object> call = (path, eventType, data) =>
                         {
                             Debug.Log("eventType:" + eventType + " path:" + path);
-                            if (eventType == LoaderEvent.Success)
+                            if (eventType == LoaderEvent.Complete)
                             {
                                 string xmlinfo = (string)data;
                                 if (!string.IsNullOrEmpty(xmlinfo))
@@ -502,7 +487,7 @@ namespace Assets.Scripts.Game.Moudles.Login
         {
             LastUserName = m_NormalUserName;
             LastPassword = m_NormalUserPassword;
-            WindowManager.HideWindow((int)WindowName.login_dialog);
+            WindowManager.HideWindow(WindowType.WINDOW_CREATE_ACCOUNT);
             List<RoleInfoData> list = (List<RoleInfoData>)param.MsgValue;
             if (list.Count > 0)
             {
@@ -519,7 +504,7 @@ namespace Assets.Scripts.Game.Moudles.Login
                 InitRoleTemplateData female = new InitRoleTemplateData();
                 female.sex = 1;
                 initList.Add(female);
-                WindowManager.ShowWindow((int)WindowName.login_create_role, initList);
+                WindowManager.ShowWindow(WindowType.WINDOW_CREATE_ROLE, initList);
             }
         }
 
@@ -566,10 +551,10 @@ namespace Assets.Scripts.Game.Moudles.Login
 
         void GC_NOTICE_INFO_LIST(MessageObject eb)
         {
-            if (FuncOpenManager.Instance.IsFuncOpen((int)CommonFunctionData.OpenFuncIds.NOTICE))
+            if (FuncOpenManager.Instance.IsFuncOpen((int)FuncType.Notice))
             {
                 List<Assets.Scripts.Game.Message.Data.NoticeData> list = (List<Assets.Scripts.Game.Message.Data.NoticeData>)eb.MsgValue;
-                WindowManager.ToggleView((int)WindowName.notice, list);
+                WindowManager.ToggleView(WindowType.WINDOW_SYSTEM_TIP, list);
             }
         }
 
@@ -595,9 +580,9 @@ namespace Assets.Scripts.Game.Moudles.Login
                 LastUserName = m_NormalUserName;
                 LastPassword = m_NormalUserPassword;
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.login, "bindSucess"), null, CSS.Styles.STYLE_GREEN_TIP_Label);
-                WindowManager.HideWindow((int)WindowName.login_dialog);
+                WindowManager.HideWindow(WindowType.WINDOW_CREATE_ACCOUNT);
 
-                FaceHome faceHome = (FaceHome)FaceUIManager.Instance.GetUIElement((int)UIType.Face_Type_Hero);
+                FaceHome faceHome = (FaceHome)FaceUIManager.Instance.GetUIElement(FaceUIType.MAIN_FACE);
                 if (faceHome != null)
                 {
                     faceHome.SetQuickState();
@@ -616,7 +601,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             Action<string, LoaderEvent, object> call = (path, eventType, data) =>
                 {
                     Debug.Log("-------eventType:" + eventType + " path:" + path + "data:" + data);
-                    if (eventType == LoaderEvent.Success)
+                    if (eventType == LoaderEvent.Complete)
                     {
                         bool result = AppManager.Instance.ServiceSetting.ParseConfig((string)data);
                         if (!result)

@@ -1,10 +1,7 @@
 using Assets.Scripts.Core.Audio;
-using Assets.Scripts.Core.UI;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config.App;
-using Assets.Scripts.Game.Config.Const;
 using Assets.Scripts.Game.Config.Platform;
-using Assets.Scripts.Game.Data;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;

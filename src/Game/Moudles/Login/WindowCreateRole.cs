@@ -1,3 +1,4 @@
+using Assets.Scripts.Core.World.Scene;
 using System.Collections.Generic;
 using Assets.Scripts.Core.Audio;
 using Assets.Scripts.Core.Manager;
@@ -139,7 +140,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             NotificationManager.Instance.Subscribe("GC_CREATE_ROLE_RESULT", OnCreateComplete);
             NotificationManager.Instance.Subscribe("GC_LOGIN_GET_NAME", OnGetNameComplete);
             SceneManager.Instance.HideWaiting();
-            SceneLogin scene = (SceneLogin) SceneManager.Instance.GetScene(SceneType.SwitchScene);
+            SceneLogin scene = (SceneLogin) SceneManager.Instance.GetScene(SceneType.Scene_LOGIN);
             // The login switch scene is turned off while this window shows and turned back on in
             // OnHide.
             scene.IsActive = false;
@@ -159,7 +160,7 @@ namespace Assets.Scripts.Game.Moudles.Login
         {
             NotificationManager.Instance.UnSubscribe("GC_CREATE_ROLE_RESULT", OnCreateComplete);
             NotificationManager.Instance.UnSubscribe("GC_LOGIN_GET_NAME", OnGetNameComplete);
-            SceneLogin scene = (SceneLogin) SceneManager.Instance.GetScene(SceneType.SwitchScene);
+            SceneLogin scene = (SceneLogin) SceneManager.Instance.GetScene(SceneType.Scene_LOGIN);
             scene.IsActive = true;
         }
 
@@ -176,7 +177,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             {
                 Debug.Log("创建角色成功!{name：" + inputName.value + "}");
 
-                WindowManager.HideWindow(WindowID.WindowCreateRole, true);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_CREATE_ROLE, true);
 
                 // On success the 3D scene and cached resources are cleared after the window is
                 // hidden, before the game scene loads.

@@ -1,3 +1,4 @@
+using Assets.Scripts.Game.Constant;
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core.Audio;
@@ -68,7 +69,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             this.roleTemplateList = (List<InitRoleTemplateData>)Data;
 
             SceneManager.Instance.HideWaiting();
-            SceneLogin scene = (SceneLogin)SceneManager.Instance.GetScene(SceneType.SwitchScene);
+            SceneLogin scene = (SceneLogin)SceneManager.Instance.GetScene(SceneType.Scene_LOGIN);
             scene.IsActive = false;
 
             this.ShowList = GuideManager.Singleton.ShowTemplates;
@@ -172,7 +173,7 @@ namespace Assets.Scripts.Game.Moudles.Login
 
         void End()
         {
-            WindowManager.ShowWindow(WindowID.WindowCreateRole, roleTemplateList);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_CREATE_ROLE, roleTemplateList);
             // This window is destroyed, not hidden, so the intro plays only once for each time the
             // window is shown.
             Destroy();

@@ -5,12 +5,10 @@ using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config.Platform;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Moudles.Guide;
-using Assets.Scripts.Game.Moudles.IAP;
 using Assets.Scripts.Game.Net;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
 using static CSS;
-using DG.Tweening;
 using System;
 using UnityEngine;
 
@@ -216,11 +214,11 @@ namespace Assets.Scripts.Game.Moudles.Login
 
         private void OnClickQuickLogin(object sender, EventArgs e)
         {
-            PlatformManager.Instance.CurPlatform.LoginByType((int)PlatformLoginType.NOMAL);
+            PlatformManager.Instance.CurPlatform.LoginByType((int)BasePlatform.LoginType.NORMAL);
         }
         private void OnClickFacebookLogin(object sender, EventArgs e)
         {
-            PlatformManager.Instance.CurPlatform.LoginByType((int)PlatformLoginType.FACEBOOK);
+            PlatformManager.Instance.CurPlatform.LoginByType((int)BasePlatform.LoginType.FACEBOOK);
         }
 
         private void OnClickOpenRegsist(object sender, EventArgs e)
@@ -304,7 +302,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             System.Action<string, LoaderEvent, System.Object> callBack = (resPath, eventType, data) =>
             {
                 Debug.Log("eventType:" + eventType + " resPath:" + resPath);
-                if (eventType == LoaderEvent.SUCCESS)
+                if (eventType == LoaderEvent.Complete)
                 {
                     OnCheckComplete((string)data);
                 }
@@ -378,7 +376,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             System.Action<string, LoaderEvent, System.Object> callBack = (resPath, eventType, data) =>
             {
                 Debug.Log("eventType:" + eventType + " resPath:" + resPath + " data:" + data);
-                if (eventType == LoaderEvent.SUCCESS)
+                if (eventType == LoaderEvent.Complete)
                 {
                     OnCreateComplete((string)data);
                 }

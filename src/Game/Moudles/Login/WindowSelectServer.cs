@@ -6,7 +6,6 @@ using Assets.Scripts.Game.Config.App;
 using Assets.Scripts.Game.Net;
 using Assets.Scripts.Game.Widget;
 using static CSS;
-using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -59,10 +59,10 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
             base.OnShow();
             // Gold uses TotalGold rather than a single property value.
             goldLbl.text = PlayerModelLocator.Singleton.TotalGold.ToString();
-            swLbl.text = PlayerModelLocator.Singleton.GetProperty(PropertyType.SHENG_WANG).ToString();
-            sliverLbl.text = PlayerModelLocator.Singleton.GetProperty(PropertyType.SILVER).ToString();
-            zhangongLbl.text = PlayerModelLocator.Singleton.GetProperty(PropertyType.ZHAN_GONG).ToString();
-            jiangHunLbl.text = PlayerModelLocator.Singleton.GetProperty(PropertyType.JIANG_HUN).ToString();
+            swLbl.text = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_PRESTIGE).ToString();
+            sliverLbl.text = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER).ToString();
+            zhangongLbl.text = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_FEAT).ToString();
+            jiangHunLbl.text = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_JIANG_SPIRIT).ToString();
             wmLbl.text = PlayerModelLocator.Singleton.GetProperty(PropertyType.WEI_MING).ToString();
         }
     }

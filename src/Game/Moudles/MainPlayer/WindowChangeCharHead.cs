@@ -103,7 +103,7 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
         {
             // The main item is preselected only when the current icon equals the template of team
             // slot 0; teamHeroUuids must have at least one entry.
-            int curIconId = PlayerModelLocator.Singleton.GetProperty(PropertyType.ICON);
+            int curIconId = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ICON);
 
             int heroId = HeroManager.Singleton.GetHerosById(PlayerModelLocator.Singleton.teamHeroUuids[0]).templateId;
             var isSel = curIconId == heroId;
@@ -199,8 +199,8 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
                 this.headDatas = new List<List<UICharImageItem.ChangeHeadData>>();
             }
             this.headDatas.Clear();
-            var level = PlayerModelLocator.Singleton.GetProperty(PropertyType.LEVEL);
-            int curIconId = PlayerModelLocator.Singleton.GetProperty(PropertyType.ICON);
+            var level = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+            int curIconId = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ICON);
             for (int i = 0; i < WindowChangeCharHead.CountryCount; i++)
             {
                 var heroTempsByCounty = HeroManager.Singleton.GetHeroTempsByCounty((sbyte) (i + 1));
@@ -285,7 +285,7 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
                     UICharImageItem.ChangeHeadData headData = datas[i];
                     // Selection is re-read from the player's current icon here, overriding the
                     // IsSel set when the list was built.
-                    headData.IsSel = headData.TemplateId== PlayerModelLocator.Singleton.GetProperty(PropertyType.ICON);
+                    headData.IsSel = headData.TemplateId== PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ICON);
                     if ( headData.IsSel)
                     {
                         WindowChangeCharHead.CurCharImageItem = imageItem;

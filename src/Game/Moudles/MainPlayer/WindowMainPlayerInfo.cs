@@ -187,13 +187,13 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
             RecoverBaseTemplate baseTemplate = LevelUpManager.Instance.GetRecoverBaseTemplate();
 
 
-            int eMax = PlayerModelLocator.Singleton.GetProperty((PropertyType.ENERGY_MAX));
-            int sMax = PlayerModelLocator.Singleton.GetProperty((PropertyType.ENDURANCE_MAX));
-            int aMax = PlayerModelLocator.Singleton.GetProperty((PropertyType.ATK_FLAG_MAX));
+            int eMax = PlayerModelLocator.Singleton.GetProperty((Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY_MAX));
+            int sMax = PlayerModelLocator.Singleton.GetProperty((Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDUR_MAX));
+            int aMax = PlayerModelLocator.Singleton.GetProperty((Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ATTACK_FLAG_MAX));
 
-            int eCur = PlayerModelLocator.Singleton.GetProperty((PropertyType.ENERGY));
-            int sCur = PlayerModelLocator.Singleton.GetProperty((PropertyType.ENDURANCE));
-            int aCur = PlayerModelLocator.Singleton.GetProperty((PropertyType.ATK_FLAG));
+            int eCur = PlayerModelLocator.Singleton.GetProperty((Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY));
+            int sCur = PlayerModelLocator.Singleton.GetProperty((Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE));
+            int aCur = PlayerModelLocator.Singleton.GetProperty((Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ATTACK_FLAG));
 
             int eTime = RestoreManager.Instance.EnergyNextRestoreSeconds;
             int sTime = RestoreManager.Instance.StaminaNextRestoreSeconds;

@@ -8,7 +8,6 @@ using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Model;
 using Assets.Scripts.Game.Template.Raid;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.Game.Moudles.Camp;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Message;
@@ -10,7 +9,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.RenderUI;
-using Assets.Scripts.Game.Backup;
 using Assets.Scripts.Core.Manager;
 
 namespace Assets.Scripts.Game.Moudles.Map

@@ -1,3 +1,4 @@
+using Assets.Scripts.Game.Constant;
 namespace Assets.Scripts.Game.Moudles.Map
 {
     using Assets.Scripts.Core.Audio;

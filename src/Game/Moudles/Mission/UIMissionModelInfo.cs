@@ -1,4 +1,3 @@
-using Assets.Scripts.Game.Audio;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Battle;
 using Assets.Scripts.Game.Template.Raid;

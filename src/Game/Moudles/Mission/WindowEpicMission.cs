@@ -2,19 +2,16 @@ using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Battle;
 using Assets.Scripts.Game.Moudles.MainPlayer;
 using Assets.Scripts.Game.Moudles.Reward;
-using Assets.Scripts.Game.Template.Item;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;
 using System;
 using UnityEngine;
-using Assets.Scripts.Core.Web;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Core.World.Windows;
 using Assets.Scripts.Game.UI;
 
 namespace Assets.Scripts.Game.Moudles.Mission

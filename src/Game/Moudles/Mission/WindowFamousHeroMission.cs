@@ -1,4 +1,3 @@
-using Assets.Scripts.Game.Audio;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Manager;
@@ -10,10 +9,7 @@ using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Core.World.Windows.AttackSword;
-using Assets.Scripts.Game.Stage;
 using Assets.Scripts.Game.UI;
-using Message.Id;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Moudles.Mission
@@ -81,7 +77,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
         /// </summary>
         private void OnChanllenge(object sender, System.EventArgs e)
         {
-            int curEnergy = PlayerModelLocator.Singleton.GetProperty((int)UIPropertyEnum.UIE_ENERGY);
+            int curEnergy = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY);
             // Too little energy opens the energy shop instead of starting the battle.
             if (curEnergy < stageTemplate.CostEnergy) 
             {

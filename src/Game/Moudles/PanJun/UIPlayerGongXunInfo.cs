@@ -30,7 +30,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
             NotificationManager.Instance.Subscribe(NotificationType.GC_PANJUN, OnGCPanJunHander);
             // The event name is built from a prefix plus the property id, so both parts must match
             // the publisher and the unsubscribe in OnDestroy.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + EntityConstant.PLAYER_DBC_FEATS, UpdateFeat);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_FEAT, UpdateFeat);
         }
 
 
@@ -38,7 +38,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
         {
             base.OnDestroy();
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_PANJUN, OnGCPanJunHander);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + EntityConstant.PLAYER_DBC_FEATS, UpdateFeat);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_FEAT, UpdateFeat);
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
 
         private void UpdateFeat(MessageObject eb)
         {
-            zhanGongLbl.text = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(EntityConstant.PLAYER_DBC_FEATS));
+            zhanGongLbl.text = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_FEAT));
         }
     }
 }

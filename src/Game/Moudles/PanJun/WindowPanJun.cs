@@ -14,7 +14,6 @@ using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
 using UnityEngine;
-using EventDelegate = Assets.Scripts.Core.World.UI.EventDelegate;
 using UIView = Assets.Scripts.Core.World.UI.UIView;
 
 namespace Assets.Scripts.Game.Moudles.PanJun
@@ -46,7 +45,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
         public static void OpenPanjun(bool refresh)
         {
             listRefresh = refresh;
-            WindowManager.CurrentWindow = (int)WindowID.WindowPanJun;
+            WindowManager.CurrentWindow = (int)Constant.WindowType.WINDOW_PANJUN;
         }
 
         protected override void OnInitComponents()
@@ -196,7 +195,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
 
         private void OnRank(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)WindowID.WindowPanJunRank, null);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_PANJUN_RANK, null);
         }
 
         private void OnShop(object sender, EventArgs e)

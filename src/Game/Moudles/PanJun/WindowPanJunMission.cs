@@ -8,7 +8,6 @@ using Assets.Scripts.Game.Moudles.Mission;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
 using UnityEngine;
-using EventDelegate = Assets.Scripts.Core.World.UI.EventDelegate;
 using UIView = Assets.Scripts.Core.World.UI.UIView;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Constant;
@@ -82,7 +81,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
                 return;
             }
             Hide();
-            WindowManager.HideWindow((int)WindowID.WindowPanJun);
+            WindowManager.HideWindow((int)Constant.WindowType.WINDOW_PANJUN);
             BattleResult.SetBattleTypeViaPveType(RaidConstent.PveBattleType.PanJun);
             // Uses the rebel stored by OnData; an attack before any data is bound has no rebel to
             // send.
@@ -103,7 +102,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
             // Both this window and the main event window are hidden before the battle request is
             // sent.
             Hide();
-            WindowManager.HideWindow((int) WindowID.WindowPanJun);
+            WindowManager.HideWindow((int) Constant.WindowType.WINDOW_PANJUN);
             BattleResult.SetBattleTypeViaPveType(RaidConstent.PveBattleType.PanJun);
             BattleResult.RequsetPanjunBattle(panjunInfoData.panjunUuid, BattleResult.PanjunAtkType.FullAtk);
         }

@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using WndSystem;
 
 namespace Assets.Scripts.Game.Moudles.PanJun
 {

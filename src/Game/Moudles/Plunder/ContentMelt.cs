@@ -11,7 +11,6 @@ using Assets.Scripts.Game.Widget;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using WndSystem;
 namespace Assets.Scripts.Game.Moudles.Plunder
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using Assets.Scripts.Core.World;
 using System;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;

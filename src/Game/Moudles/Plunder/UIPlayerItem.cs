@@ -110,8 +110,8 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             }
 
             // Guide hook for each row, keyed by list index.
-            ModelLocator.UIModelLocator.Singleton.AddUI("btn_plundergo" + ItemIndex,
-                                                        new ModelLocator.UIPointObject(plunderBtn.gameObject, OnPlunderOne, 0.2f));
+            Assets.Scripts.Game.Message.ModelLocator.UIModelLocator.Singleton.AddUI("btn_plundergo" + ItemIndex,
+                                                        new Assets.Scripts.Game.Message.ModelLocator.UIPointObject(plunderBtn.gameObject, OnPlunderOne, 0.2f));
         }
 
         void OnPlunderOne(object sender, EventArgs e)
@@ -122,7 +122,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             aviodClock = TimerManager.Instance.Get("PLUNDER_AVOID_CLOCK");
 
             // Running short on stamina opens the shop without raiding.
-            if (PlunderManager.Singleton.PlunderNeedCost > ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris))
+            if (PlunderManager.Singleton.PlunderNeedCost > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris))
             {
                 WindowSimpleShop.OpenWindowBuyItem((int)WindowSimpleShop.BuyType.PLUNDER_DEBRIS);
                 return;
@@ -140,8 +140,8 @@ namespace Assets.Scripts.Game.Moudles.Plunder
                     {
 
                         //close normal
-                        WindowManager.HideWindow(WindowID.Plunder);
-                        WindowManager.HideWindow(WindowID.PlunderList);
+                        WindowManager.HideWindow(Constant.WindowType.WINDOW_PLUNDER);
+                        WindowManager.HideWindow(Constant.WindowType.WINDOW_PLUNDER_LIST);
 
                         // PvP type 2 is the plunder battle; the type is set before the battle
                         // request.
@@ -155,8 +155,8 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             {
 
                 //close normal
-                WindowManager.HideWindow(WindowID.Plunder);
-                WindowManager.HideWindow(WindowID.PlunderList);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_PLUNDER);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_PLUNDER_LIST);
 
                 BattleResult.SetBattleTypeViaPvPType(2);
                 WindowMainPlayerLevelUp.StartCacheData();
@@ -169,15 +169,15 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             // Does nothing when the feature is locked.
             if (FuncOpenManager.Instance.CheckFun(FunctionOpenTemplate.FunctionOpen.PLUNDER_ONEKEY))
             {
-                if (PlunderManager.Singleton.PlunderNeedCost > ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris))
+                if (PlunderManager.Singleton.PlunderNeedCost > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris))
                 {
                     WindowSimpleShop.OpenWindowBuyItem((int)WindowSimpleShop.BuyType.PLUNDER_DEBRIS);
                     return;
                 }
 
-                WindowManager.HideWindow(WindowID.PlunderList);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_PLUNDER_LIST);
                 // The result window receives the opponent role id and runs the repeated raids.
-                WindowManager.ToggleView(WindowID.PlunderResult, (int)roleInfoData.roleId);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_PLUNDER_RESULT, (int)roleInfoData.roleId);
             }
         }
     }

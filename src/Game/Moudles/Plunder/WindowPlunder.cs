@@ -70,7 +70,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.HonourDebris, OnUpdateEnergy);
             NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.CompoundDebris, this.CheckMeltFunc);
 
-            ModelLocator.UIModelLocator.Singleton.AddUI("btn_plunderclose", new ModelLocator.UIPointObject(btnClose.gameObject, OnClose));
+            Assets.Scripts.Game.Message.ModelLocator.UIModelLocator.Singleton.AddUI("btn_plunderclose", new Assets.Scripts.Game.Message.ModelLocator.UIPointObject(btnClose.gameObject, OnClose));
 
             // Starts with both panels hidden until OnShow picks a menu.
             Switch(0);
@@ -206,8 +206,8 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             RemindFlagManager.Singleton.PlunderFlagChange();
             // Guide hook: the guide passes a treasure template id, the matching row is selected
             // and the guide ends; an unknown id does nothing.
-            ModelLocator.UIModelLocator.Singleton.AddUI("btn_plunderitem",
-                                                        new ModelLocator.UIPointObject(plunderList.gameObject, null, 0f,
+            Assets.Scripts.Game.Message.ModelLocator.UIModelLocator.Singleton.AddUI("btn_plunderitem",
+                                                        new Assets.Scripts.Game.Message.ModelLocator.UIPointObject(plunderList.gameObject, null, 0f,
                                                                                        false, o =>
                                                                                               {
                                                                                                   var templateId = (int)o;
@@ -278,7 +278,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
         void OnUpdateEnergy(MessageObject eb = null)
         {
             // Shown as current over maximum raid stamina, e.g. 12/30.
-            energyLabel.text = string.Format("{0}/{1}", ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris), ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.MaxHonourDebris));
+            energyLabel.text = string.Format("{0}/{1}", Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris), Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.MaxHonourDebris));
         }
 
         void OnAddStamina(object sender, EventArgs e)

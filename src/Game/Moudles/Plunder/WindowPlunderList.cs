@@ -6,7 +6,6 @@ namespace Assets.Scripts.Game.Moudles.Plunder
     using Assets.Scripts.Core.World;
     using Assets.Scripts.Core.World.UI;
     using Assets.Scripts.Game.Constant;
-    using Assets.Scripts.Game.CSS;
     using Assets.Scripts.Game.Manager;
     using Assets.Scripts.Game.Message;
     using Assets.Scripts.Game.Message.Data;
@@ -94,7 +93,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             playerList.gameObject.SetActive(false);
             PlunderCGMessage.CG_LOOT_DEBRIS(templateId);
 
-            haveLabel.Content = ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris).ToString();
+            haveLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris).ToString();
             costLabel.Content = PlunderManager.Singleton.PlunderNeedCost.ToString();
             aviodClock = TimerManager.Instance.Get("PLUNDER_AVOID_CLOCK");
             
@@ -134,7 +133,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
         {
             base.OnShow();
 
-            haveLabel.Content = ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris).ToString();
+            haveLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris).ToString();
         }
 
         void OnUpdateHandler(float obj)

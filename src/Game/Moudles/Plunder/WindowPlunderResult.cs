@@ -17,7 +17,6 @@ namespace Assets.Scripts.Game.Moudles.Plunder
     using Assets.Scripts.Game.Moudles.Shop;
     using Assets.Scripts.Game.Template;
     using Assets.Scripts.Game.Template.item;
-    using Assets.Scripts.Game.Template.monster;
     using Assets.Scripts.Game.UI;
     using Assets.Scripts.Game.Widget;
     using System;
@@ -158,7 +157,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             WindowMainPlayerLevelUp.ShowLevelUp(true, delegate {
                 if (!this.isGetChip)
                 {
-                    WindowManager.ToggleView(WindowID.WindowTreasure, null);
+                    WindowManager.ToggleView(Constant.WindowType.WINDOW_TREASURE, null);
                 }
             });
         }

@@ -231,7 +231,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
                     TipManager.Instance.Bubble(Lang.GetValue(MoudleName.pub, "jxTimesMax"), null);
                     return;
                 }
-                if (zhenyingTemplate.CostGold > ModelLocator.PlayerModelLocator.Singleton.TotalGold)
+                if (zhenyingTemplate.CostGold > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.TotalGold)
                 {
                     BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipNoGold"));
                     return;
@@ -244,7 +244,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
                 });
             // Luck is sampled after the request is sent and before the result returns; OneResult
             // subtracts it to show how much luck this summon added.
-            callForeLucky = ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE);
+            callForeLucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE);
 
         }
 
@@ -257,7 +257,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.pub, "jxLessTenTimes"), null);
                 return;
             }
-            if (zhenyingTemplate.TenCostGold > ModelLocator.PlayerModelLocator.Singleton.TotalGold)
+            if (zhenyingTemplate.TenCostGold > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.TotalGold)
             {
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipNoGold"));
                 return;
@@ -338,7 +338,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
                         BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.pub, "jxCallSucc"));
                         BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.pub, "jxGetSilver", zhenyingTemplate.GiveSilver));
                         BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.pub, "jxGetHeroFrag", heroTemp.Name, count));
-                        int getLucky = ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE) - callForeLucky;
+                        int getLucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE) - callForeLucky;
                         if (getLucky > 0)
                         {
                             BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.pub, "jxGetLucky", getLucky));
@@ -431,7 +431,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 
                 // Luck is read again when a hero is picked, because it may change while the
                 // selection window is open.
-                int lucky = ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE);
+                int lucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE);
                 int luckyLimit = PubManager.Singleton.GetLotteryBaseTemplate.CostLuckyBuyHero;
                 if (lucky < luckyLimit)
                 {
@@ -480,7 +480,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 
         void UpdateLucky(MessageObject eb = null)
         {
-            int lucky = ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE);
+            int lucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE);
             int luckyLimit = PubManager.Singleton.GetLotteryBaseTemplate.CostLuckyBuyHero;
             progressLabel.text = Lang.GetValue(MoudleName.pub, "jxXingYun", lucky, luckyLimit);
             // A luck limit of 0 gives a float division by zero, which yields infinity or NaN
@@ -527,7 +527,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
         void UpdateGold(MessageObject eb = null)
         {
             moneyLabel.IconName = MoneyType.GetMoneySpriteName(2);
-            moneyLabel.Content = DataTypeHelper.formatRound(ModelLocator.PlayerModelLocator.Singleton.TotalGold);
+            moneyLabel.Content = DataTypeHelper.formatRound(Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.TotalGold);
         }
 
         private void OnClickHelp(object sender, EventArgs e)

@@ -145,7 +145,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
             }
             // When this function's view state is set, the faction button is hidden and the other
             // two are spread to ±260; otherwise all three sit at -385, 0 and the faction slot.
-            if (FuncOpenManager.Instance.CheckFunViewState((int)FunctionType.FUNC_BULLETIN))
+            if (FuncOpenManager.Instance.CheckFunViewState((int)Assets.Scripts.Game.Manager.FuncType.Notice))
             {
                 zhenyingObj.SetActive(false);
                 zhanjiangObj.transform.localPosition = new Vector3(-260, 0, 0);
@@ -570,7 +570,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
         void OnZhenyingCall(object sender, EventArgs e)
         {
             // The faction draw does nothing unless that function is open.
-            if (!FuncOpenManager.Instance.CheckFun((int)FunctionType.FUNC_BULLETIN))
+            if (!FuncOpenManager.Instance.CheckFun((int)Assets.Scripts.Game.Manager.FuncType.Notice))
                 return;
             LotteryCountryTemplate lotteryCountryTemplate = PubManager.Singleton.GetLotteryCountryTemplate(PubManager.Singleton.zhenyingCountry);
             PubManager.Singleton.CurrenCallType = PubManager.CallType.zhenying;

@@ -102,7 +102,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 409, new NotificationManager.MsgCallback(this.UpdateGold));
 			NotificationManager.Instance.Subscribe("GC_ITEM_UPDATE", new NotificationManager.MsgCallback(this.UpdateItemOrder));
 			NotificationManager.Instance.Subscribe("GC_REMOVE_ITEM", new NotificationManager.MsgCallback(this.RemoveItemOrder));
-			ModelLocator.UIModelLocator.Singleton.AddUI("btn_callreturn", new UIPointObject(this.closeBtn.gameObject, new Action<object, EventArgs>(this.OnClose), 0f, false, null, false, false));
+			Assets.Scripts.Game.Message.ModelLocator.UIModelLocator.Singleton.AddUI("btn_callreturn", new UIPointObject(this.closeBtn.gameObject, new Action<object, EventArgs>(this.OnClose), 0f, false, null, false, false));
 		}
 
 		protected override void OnShow()

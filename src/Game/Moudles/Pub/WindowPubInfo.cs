@@ -4,28 +4,14 @@ using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config.Platform;
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Game.Dynamic;
-using Assets.Scripts.Game.Event;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Model.Gain;
-using Assets.Scripts.Game.Models.vo.game;
 using Assets.Scripts.Game.Template.Lottery;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.LogicModuleWindow;
-using Assets.Scripts.Game.Uiswitch;
-using Assets.Scripts.Game.UiSwitch;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Game.World.GameProcedure;
-using Assets.Scripts.Game.World.SceneResourceManager;
-using Assets.Scripts.Game.WorldEditor.LogicMgr;
-using Assets.Scripts.Game.World_Models.Character.View;
-using Assets.Scripts.haiwai.udp;
-using Assets.Scripts.tx.channel;
-using Common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -417,7 +403,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
         }
         void OnCharge(object sender,EventArgs e)
         {
-            WindowManager.ToggleView((int)WindowID.WindowRecharge, 1);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_RECHARGE, 1);
             // The main 3D scene is turned off while the recharge view is opened on tab 1.
             SceneManager.Instance.CurMain3DScene.SetEnable(false);
         }

@@ -1,25 +1,20 @@
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Core.Manager.Audio;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Config.App;
 using Assets.Scripts.Game.Config.Platform;
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Game.GlobalVariable;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Login;
 using Assets.Scripts.Game.Template.item;
-using Assets.Scripts.Game.Template.Recharge;
 using Assets.Scripts.Game.Template.vip;
 using Assets.Scripts.Game.Widget;
 using static CSS;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.Game.Message.Packet;
-using Assets.Scripts.Game.Platform;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.UI;
 

@@ -1,16 +1,13 @@
-using Assets.Scripts.Core.Manager.Audio;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Template.item;
-using Assets.Scripts.Game.Template.Recharge;
 using Assets.Scripts.Game.Widget;
 using static CSS;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Game.Platform;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Message.ModelLocator;
@@ -19,7 +16,6 @@ using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Template.vip;
 using static Assets.Scripts.Core.Manager.DelayManager;
 using Assets.Scripts.Game.Template.Shop;
-using Assets.Scripts.Game.Template.Task;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Game.Moudles.Login;
 

@@ -5,24 +5,14 @@ using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config.Platform;
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Game.Dynamic;
-using Assets.Scripts.Game.Event;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Model.Gain;
-using Assets.Scripts.Game.Models.vo.game;
 using Assets.Scripts.Game.Template.vip;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.LogicModuleWindow;
-using Assets.Scripts.Game.Uiswitch;
-using Assets.Scripts.Game.UiSwitch;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.haiwai.udp;
-using Assets.Scripts.tx.channel;
-using Common;
 using System;
 using System.Timers;
 using UnityEngine;
@@ -94,7 +84,7 @@ namespace Assets.Scripts.Game.Moudles.Recharge
             }
             // OnClose also unsubscribes these handlers. Calling UnSubscribe again here covers the
             // window being destroyed without being closed.
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_VIP, RefreshUi);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL, RefreshUi);
             NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_CUR_TOTAL, RefreshUi);
             NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_NEED_TOTAL, RefreshUi);
         }
@@ -116,7 +106,7 @@ namespace Assets.Scripts.Game.Moudles.Recharge
             base.OnShow();
             // Subscribed on every show and removed in OnClose, so refreshes only happen while the
             // window is open through that path.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_VIP, RefreshUi);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL, RefreshUi);
             NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_CUR_TOTAL, RefreshUi);
             NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_NEED_TOTAL, RefreshUi);
             ChangeView(defaultSelectIndex);
@@ -125,7 +115,7 @@ namespace Assets.Scripts.Game.Moudles.Recharge
         void OnClose(object sender, EventArgs e)
         {
             Hide();
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_VIP, RefreshUi);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL, RefreshUi);
             NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_CUR_TOTAL, RefreshUi);
             NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_NEED_TOTAL, RefreshUi);
             // Resets the tab so the next open without data starts on the VIP tab.
@@ -161,7 +151,7 @@ namespace Assets.Scripts.Game.Moudles.Recharge
         /// </summary>
         public void RefreshUi(MessageObject eb = null)
         {
-            int curLevel = PlayerModelLocator.Singleton.GetProperty(PropertyConstant.PROPERTY_VIP);
+            int curLevel = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
             // If no template comes back, both VIP panels are hidden and the VIP content is
             // cleared.
             VipLevelTemplate vipLevelTemplate = ActivitysManager.Singleton.GetMaxVipTemplate(curLevel);

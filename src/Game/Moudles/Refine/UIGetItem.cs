@@ -11,7 +11,6 @@ using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Game.Widget.Tween;
 
 namespace Assets.Scripts.Game.Moudles.Refine
 {

@@ -6,7 +6,6 @@ using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Moudles.Equipment;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.TipSystem;
 using System;
 using System.Collections.Generic;
 
@@ -29,7 +28,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
         public UIRefineSelEquipItem()
             : base()
         {
-            this.Load("Refine/UIRefineSelEquipItem", (AssetLoadCallback)null);
+            this.Load("Refine/UIRefineSelEquipItem", null);
         }
 
         protected override void OnInitComponents()

@@ -6,7 +6,6 @@ using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Hero;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.TipSystem;
 using System;
 
 namespace Assets.Scripts.Game.Moudles.Refine
@@ -33,7 +32,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
         public UIRefineSelHeroItem()
             : base()
         {
-            this.Load("Refine/UIRefineSelHeroItem", (AssetLoadCallback)null);
+            this.Load("Refine/UIRefineSelHeroItem", null);
         }
 
         protected override void OnInitComponents()

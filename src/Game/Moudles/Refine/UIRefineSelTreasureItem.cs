@@ -5,7 +5,6 @@ using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Moudles.Treasure;
 using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.TipSystem;
 using System;
 using System.Collections.Generic;
 

@@ -11,8 +11,6 @@ using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Guide;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
-using ModelCommand;
-using UnityEngine.Profiling;
 using Object = System.Object;
 
 namespace Assets.Scripts.Game.Moudles.Refine

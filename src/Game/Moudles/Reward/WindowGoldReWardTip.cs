@@ -1,3 +1,4 @@
+using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;

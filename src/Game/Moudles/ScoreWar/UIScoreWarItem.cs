@@ -41,7 +41,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
         {
             // Challenges are checked on the client before the battle request is sent. At zero or
             // below, only a bubble is shown.
-            if (ModelLocator.CrossScoreWarModelLocator.Instance.leftChallengeTimes <= 0)
+            if (Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.leftChallengeTimes <= 0)
             {
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.worldboss, "challageNotEnough", new object[0]));
             }
@@ -90,7 +90,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
                 }
             }
             this.bodyModel.Load(model, 0f, 1.5f, 0f, 1f, null, false, TextureLevelEnum.DEFAULT);
-            ConsumeActivityInfoData consumeActivityInfoData = ModelLocator.CrossScoreWarModelLocator.Instance.consumeActivityInfoData;
+            ConsumeActivityInfoData consumeActivityInfoData = Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.consumeActivityInfoData;
             bool flag = (consumeActivityInfoData != null) && (consumeActivityInfoData.state == 1);
             if (flag)
             {

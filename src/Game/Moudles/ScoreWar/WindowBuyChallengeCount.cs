@@ -124,7 +124,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
         private void ShowPrice()
         {
             var buyTimes = CrossScoreWarModelLocator.Instance.totalBuyChallengeTimes;
-            var vipLevel = PlayerModelLocator.Singleton.GetProperty((int)ActorPropertyDefine.Vip);
+            var vipLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
             // Allowance comes from the VIP template for the player's current VIP level.
             var vip = ActivitysManager.Singleton.GetVipLevelTemplate(vipLevel);
             var totalCount = vip.CrossBattleAttackBuytTimes;

@@ -43,7 +43,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             int num2 = (int) objArray[1];
             if (num == 4)
             {
-                ModelLocator.CrossScoreWarModelLocator.Instance.myRank = num2;
+                Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.myRank = num2;
                 // A negative rank means the player is not ranked yet, so a localized text is shown
                 // in place of the number.
                 this.selfRankLabel.Content = (num2 >= 0) ? num2.ToString() : Lang.GetValue(MoudleName.arena, "arenaWeiShangBang", new object[0]);
@@ -70,12 +70,12 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             this.currScoreLabel.Content = num.ToString();
             this.selfRankLabel.Content = (num2 >= 0) ? num2.ToString() : Lang.GetValue(MoudleName.arena, "arenaWeiShangBang", new object[0]);
             this.UpdateChallengePlayer(challengeList);
-            ConsumeActivityInfoData consumeActivityInfoData = ModelLocator.CrossScoreWarModelLocator.Instance.consumeActivityInfoData;
+            ConsumeActivityInfoData consumeActivityInfoData = Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.consumeActivityInfoData;
             if (this.leftClock != null)
             {
                 // The clock id is shared, so an old clock is removed before a new one is added.
                 // Otherwise repeated score info replies would stack timers on the same id.
-                TimerManager.Instance.Remove(ModelLocator.CrossScoreWarModelLocator.Instance.scoreWarClockId);
+                TimerManager.Instance.Remove(Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.scoreWarClockId);
             }
             // Opponents can be challenged and the countdown runs only while the activity state is
             // 1. Any other state, or no activity data, clears the time and hides the EndHide
@@ -84,11 +84,11 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             if (flag)
             {
                 this.endHideObj.SetActive(true);
-                long num3 = ModelLocator.CrossScoreWarModelLocator.Instance.activityEndTime - TimeUtils.GetServerTimeStampNow;
+                long num3 = Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.activityEndTime - TimeUtils.GetServerTimeStampNow;
                 // The end time and server time are in milliseconds, so the gap is scaled to
                 // seconds. For example, 90000 ms left gives a 90 second clock that ticks every
                 // 1000 ms.
-                this.leftClock = TimerManager.Instance.Add(ModelLocator.CrossScoreWarModelLocator.Instance.scoreWarClockId, (double) (((float) num3) * 0.001f), -1.0, 1, 0x3e8);
+                this.leftClock = TimerManager.Instance.Add(Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.scoreWarClockId, (double) (((float) num3) * 0.001f), -1.0, 1, 0x3e8);
                 this.leftClock.OnUpdate += new Action<float>(this.UpdateClock);
                 this.leftClock.OnComplete += new Action(this.CompleteClock);
                 // This fills the label at once instead of waiting for the first tick.
@@ -105,8 +105,8 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             // Extra challenges left are the VIP level's purchase cap minus what was already
             // bought. When it reaches zero or below, a bubble is shown and the buy window is not
             // opened.
-            int totalBuyChallengeTimes = ModelLocator.CrossScoreWarModelLocator.Instance.totalBuyChallengeTimes;
-            int property = ModelLocator.PlayerModelLocator.Singleton.GetProperty(0x1a2);
+            int totalBuyChallengeTimes = Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.totalBuyChallengeTimes;
+            int property = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(0x1a2);
             VipLevelTemplate vipLevelTemplate = ActivitysManager.Singleton.GetVipLevelTemplate(property);
             int crossBattleAttackBuytTimes = vipLevelTemplate.CrossBattleAttackBuytTimes;
             int num4 = crossBattleAttackBuytTimes - totalBuyChallengeTimes;
@@ -164,7 +164,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             // window.
             if (this.leftClock != null)
             {
-                TimerManager.Instance.Remove(ModelLocator.CrossScoreWarModelLocator.Instance.scoreWarClockId);
+                TimerManager.Instance.Remove(Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.scoreWarClockId);
             }
         }
 
@@ -233,7 +233,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             this.rewardFlagSprite.gameObject.SetActive(false);
             this.endHideObj.SetActive(false);
             this.UpdateHonor(null);
-            this.selfPowerLabel.Content = ModelLocator.PlayerModelLocator.Singleton.GetProperty(0x1c1).ToString();
+            this.selfPowerLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(0x1c1).ToString();
         }
 
         protected override void OnAttachEvent()
@@ -253,14 +253,14 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
         {
             // Free refreshes are used first. After that, each paid refresh costs the template at
             // index totalBuyRefreshTimes.
-            if (ModelLocator.CrossScoreWarModelLocator.Instance.leftRefreshTimes > 0)
+            if (Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.leftRefreshTimes > 0)
             {
                 CrossCGMessage.CG_CROSS_SCORE_REFRESH();
             }
             else
             {
                 List<CrossRefreshCostTemplate> crossRefreshCostTemplates = CrossScoreWarManager.Singleton.GetCrossRefreshCostTemplates();
-                int totalBuyRefreshTimes = ModelLocator.CrossScoreWarModelLocator.Instance.totalBuyRefreshTimes;
+                int totalBuyRefreshTimes = Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.totalBuyRefreshTimes;
                 // When every paid step is used, the click does nothing. UpdateRefreshCount also
                 // disables the button in that case.
                 if (totalBuyRefreshTimes < crossRefreshCostTemplates.Count)
@@ -276,7 +276,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
 
         private void UpdateChallengeCount(MessageObject eb = null)
         {
-            this.challengeCountLabel.text = Lang.GetValue(MoudleName.scoreWar, "todayChallengeCount", new object[] { ModelLocator.CrossScoreWarModelLocator.Instance.leftChallengeTimes });
+            this.challengeCountLabel.text = Lang.GetValue(MoudleName.scoreWar, "todayChallengeCount", new object[] { Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.leftChallengeTimes });
         }
 
         private void UpdateChallengePlayer(List<CrossScoreCharMsgInfoData> challengeList)
@@ -318,12 +318,12 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
 
         private void UpdateHonor(MessageObject eb = null)
         {
-            this.selfHonorLabel.Content = ModelLocator.PlayerModelLocator.Singleton.GetProperty(0x1dc).ToString();
+            this.selfHonorLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(0x1dc).ToString();
         }
 
         private void UpdateRefreshCount(MessageObject eb = null)
         {
-            int leftRefreshTimes = ModelLocator.CrossScoreWarModelLocator.Instance.leftRefreshTimes;
+            int leftRefreshTimes = Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.leftRefreshTimes;
             // The button stays enabled while free refreshes remain or a paid step is still
             // available. Otherwise it is disabled and grayed.
             bool flag = true;
@@ -337,7 +337,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             {
                 this.refreshCountLabel.IsActive = false;
                 List<CrossRefreshCostTemplate> crossRefreshCostTemplates = CrossScoreWarManager.Singleton.GetCrossRefreshCostTemplates();
-                int totalBuyRefreshTimes = ModelLocator.CrossScoreWarModelLocator.Instance.totalBuyRefreshTimes;
+                int totalBuyRefreshTimes = Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.totalBuyRefreshTimes;
                 // A null template list is treated the same as an exhausted one. OnRefresh has no
                 // such null check.
                 if ((crossRefreshCostTemplates != null) && (totalBuyRefreshTimes < crossRefreshCostTemplates.Count))
@@ -361,14 +361,14 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             // Achievements already claimed are removed from the list. The flag shows if any
             // unclaimed achievement has its win threshold met.
             List<int> crossScoreAchievementList = CrossScoreWarManager.Singleton.GetCrossScoreAchievementList();
-            foreach (int num in ModelLocator.CrossScoreWarModelLocator.Instance.getRewardIds)
+            foreach (int num in Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.getRewardIds)
             {
                 crossScoreAchievementList.Remove(num);
             }
             foreach (int num2 in crossScoreAchievementList)
             {
                 CrossScoreAchievementTemplate crossScoreAchievementTemplate = CrossScoreWarManager.Singleton.GetCrossScoreAchievementTemplate(num2);
-                if ((crossScoreAchievementTemplate != null) && (ModelLocator.CrossScoreWarModelLocator.Instance.curWinCount >= crossScoreAchievementTemplate.AchievementVal))
+                if ((crossScoreAchievementTemplate != null) && (Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.curWinCount >= crossScoreAchievementTemplate.AchievementVal))
                 {
                     flag = true;
                     break;

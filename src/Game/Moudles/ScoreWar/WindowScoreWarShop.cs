@@ -83,7 +83,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             NotificationManager.Instance.Subscribe(NotificationType.GC_ITEM_UPDATE, UpdateItemCost);
             NotificationManager.Instance.Subscribe(NotificationType.GC_REMOVE_ITEM, UpdateItemCost);
             NotificationManager.Instance.Subscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)RolePropertyIndex.silver, UpdateSilver);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateSilver);
             NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)RolePropertyIndex.pvpHonor, UpdateHonor);
         }
 
@@ -98,7 +98,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_ITEM_UPDATE, UpdateItemCost);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_REMOVE_ITEM, UpdateItemCost);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)RolePropertyIndex.silver, UpdateSilver);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateSilver);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)RolePropertyIndex.pvpHonor, UpdateHonor);
         }
 
@@ -162,7 +162,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
                 }
 
                 //没达到等级就滤掉
-                if (PlayerModelLocator.Singleton.GetProperty(RolePropertyIndex.level) < item.minLevel)
+                if (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) < item.minLevel)
                 {
                     continue;
                 }
@@ -174,7 +174,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
 
         private void UpdateSilver(MessageObject eb = null) 
         {
-            silverLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(RolePropertyIndex.silver));
+            silverLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER));
         }
 
         private void UpdateHonor(MessageObject eb = null) 

@@ -10,7 +10,6 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Moudles.Common;
 using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;

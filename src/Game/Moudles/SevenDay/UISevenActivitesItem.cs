@@ -1,3 +1,4 @@
+using Assets.Scripts.Core.World.UI;
 using System;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Manager;

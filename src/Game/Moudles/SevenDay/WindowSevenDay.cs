@@ -404,7 +404,7 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
 
         private void OnClickHelp(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(WindowID.WindowSevenHelp);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_SEVEN_DAY_HELP);
         }
 
         private void OnClickClose(object sender, EventArgs e)

@@ -1,3 +1,5 @@
+using Assets.Scripts.Game.Constant;
+using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;
@@ -136,7 +138,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 costCountLabel.text = goodsItemData.costItemCount.ToString();
             }
             // The key uses the row index, so reusing a row overwrites its registration.
-            ModelLocator.UIModelLocator.Singleton.AddUI("btn_arenashopbuy" + ItemIndex, new Message.ModelLocator.UIPointObject(m_SimpleButtonBuy, OnBuy, 0.2f));
+            Assets.Scripts.Game.Message.ModelLocator.UIModelLocator.Singleton.AddUI("btn_arenashopbuy" + ItemIndex, new Message.ModelLocator.UIPointObject(m_SimpleButtonBuy, OnBuy, 0.2f));
 
             // Rows are reused for different goods, so the previous subscriptions are removed
             // before new ones are added. This keeps at most one refresh subscription per row.

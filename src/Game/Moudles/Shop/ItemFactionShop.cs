@@ -1,6 +1,5 @@
 using Assets.Scripts.Core.Audio;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Core.Net;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;
@@ -12,10 +11,8 @@ using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Template.Shop;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Garden;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
-using SysUtils;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -178,15 +175,15 @@ namespace Assets.Scripts.Game.Moudles.Shop
                     {
                         switch (goodsItemData.buyLimitType)
                         {
-                            case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_NO):
+                            case (int)(Assets.Scripts.Game.Manager.BuyLimitType.None):
                                 break;
-                            case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_DAY):
+                            case (int)(Assets.Scripts.Game.Manager.BuyLimitType.Daily):
                                 buyCountContent = Lang.GetValue(MoudleName.shop, "selfCanBuyCount", goodsItemData.buyLimitCount - goodsItemData.buyCount);
                                 break;
-                            case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_WEEK):
+                            case (int)(Assets.Scripts.Game.Manager.BuyLimitType.Weekly):
                                 buyCountContent = Lang.GetValue(MoudleName.shop, "selfCanBuyCountWeek", goodsItemData.buyLimitCount - goodsItemData.buyCount);
                                 break;
-                            case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_COUNT):
+                            case (int)(Assets.Scripts.Game.Manager.BuyLimitType.Forever):
                                 buyCountContent = Lang.GetValue(MoudleName.shop, "selfCanBuyCountTotal", goodsItemData.buyLimitCount - goodsItemData.buyCount);
                                 break;
                         }
@@ -198,15 +195,15 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 case ShopType.Fashion:
                     switch (goodsItemData.buyLimitType)
                     {
-                        case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_NO):
+                        case (int)(Assets.Scripts.Game.Manager.BuyLimitType.None):
                             break;
-                        case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_DAY):
+                        case (int)(Assets.Scripts.Game.Manager.BuyLimitType.Daily):
                             buyCountContent = Lang.GetValue(MoudleName.shop, "selfCanBuyCount", goodsItemData.buyLimitCount - goodsItemData.buyCount);
                             break;
-                        case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_WEEK):
+                        case (int)(Assets.Scripts.Game.Manager.BuyLimitType.Weekly):
                             buyCountContent = Lang.GetValue(MoudleName.shop, "selfCanBuyCountWeek", goodsItemData.buyLimitCount - goodsItemData.buyCount);
                             break;
-                        case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_COUNT):
+                        case (int)(Assets.Scripts.Game.Manager.BuyLimitType.Forever):
                             buyCountContent = Lang.GetValue(MoudleName.shop, "selfCanBuyCountTotal", goodsItemData.buyLimitCount - goodsItemData.buyCount);
                             break;
                     }

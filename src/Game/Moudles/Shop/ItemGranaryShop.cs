@@ -1,6 +1,5 @@
 using Assets.Scripts.Core.Audio;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Core.Net;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;
@@ -14,7 +13,6 @@ using Assets.Scripts.Game.Template.Shop;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
-using SysUtils;
 using System;
 using UnityEngine;
 
@@ -113,15 +111,15 @@ namespace Assets.Scripts.Game.Moudles.Shop
             string buyCountContent = string.Empty;
             switch (goodsItemData.buyLimitType)
             {
-                case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_NO):
+                case (int)(Assets.Scripts.Game.Manager.BuyLimitType.None):
                     break;
-                case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_DAY):
+                case (int)(Assets.Scripts.Game.Manager.BuyLimitType.Daily):
                     buyCountContent = Lang.GetValue(MoudleName.shop, "selfCanBuyCount", goodsItemData.buyLimitCount - goodsItemData.buyCount);
                     break;
-                case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_WEEK):
+                case (int)(Assets.Scripts.Game.Manager.BuyLimitType.Weekly):
                     buyCountContent = Lang.GetValue(MoudleName.shop, "selfCanBuyCountWeek", goodsItemData.buyLimitCount - goodsItemData.buyCount);
                     break;
-                case (int)(RewardConstent.ShopBuyLimitType.BUY_LIMIT_COUNT):
+                case (int)(Assets.Scripts.Game.Manager.BuyLimitType.Forever):
                     buyCountContent = Lang.GetValue(MoudleName.shop, "selfCanBuyCountTotal", goodsItemData.buyLimitCount - goodsItemData.buyCount);
                     break;
             }

@@ -13,7 +13,6 @@ using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
 using System;
 using UnityEngine;
-using Game.UI.UIPlus;
 namespace Assets.Scripts.Game.Moudles.Shop
 {
     /// <summary>
@@ -238,8 +237,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 string desc = data.Desc;
                 descLabel.text = string.IsNullOrEmpty(desc) ? goodTempalte.Desc : desc;
 //------------------------- 限购等级控件-------------------------
-                bool isVipLevelOk = (PlayerModelLocator.Singleton.GetProperty(EntityPropertyType.SYS_ATTR_VIP_LEVEL) >= goodsItemData.minVipLevel);
-                bool isLevelOk = (PlayerModelLocator.Singleton.GetProperty(EntityPropertyType.SYS_ATTR_LEVEL) >= goodsItemData.minLevel);
+                bool isVipLevelOk = (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL) >= goodsItemData.minVipLevel);
+                bool isLevelOk = (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) >= goodsItemData.minLevel);
                 if (goodTempalte.SubType == ItemId.ITEM_VIP_LIMITED)
              {
                 // VIP goods can be bought once only: the button shows while buyCount is 0, and the

@@ -1,3 +1,5 @@
+using Assets.Scripts.Game.Message.Message;
+using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Constant;
@@ -74,14 +76,14 @@ namespace Assets.Scripts.Game.Moudles.Shop
             NotificationManager.Instance.Subscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
             // The attribute-change notification key is the base type plus the property id, so this
             // subscribes to copper changes only; OnDestroy must unsubscribe with the same sum.
-            NotificationManager.Instance.Subscribe(NotificationType.CHARACTER_ATTRIBUTE_CHANG+(int)RoleProperty.ROLE_PROP_COPPER, UpdateGold);
+            NotificationManager.Instance.Subscribe(NotificationType.CHARACTER_ATTRIBUTE_CHANG+(int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateGold);
 
             isfrist = true;
             goodsList = null;
             itemList = new List<GoodsItemData>();
             rewardList = new List<GoodsItemData>();
 
-            ModelLocator.UIModelLocator.Singleton.AddUI("btn_arenashopclose",new Message.ModelLocator.UIPointObject(closeButton.gameObject,OnClose));
+            Assets.Scripts.Game.Message.ModelLocator.UIModelLocator.Singleton.AddUI("btn_arenashopclose",new Message.ModelLocator.UIPointObject(closeButton.gameObject,OnClose));
             // Registers the rewards tab button, index 1, as a UI point that selects that tab when
             // triggered.
             AddUI("btn_arenatabreward", 1);
@@ -95,7 +97,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             },0.2f);
             // Moves the UI point 40 units below the button.
             uiobject.offset = new UnityEngine.Vector3(0, -40f, 0);
-            ModelLocator.UIModelLocator.Singleton.AddUI(uiname, uiobject);
+            Assets.Scripts.Game.Message.ModelLocator.UIModelLocator.Singleton.AddUI(uiname, uiobject);
 
         }        
 
@@ -218,7 +220,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 GoodsTemplate template = ShopManager.Singleton.GetItemTemplateById(data.goodsId);
                 // Goods with no template, or with a level requirement above the player's level,
                 // are left out of both tabs.
-                if (template == null || PlayerModelLocator.Singleton.GetProperty(RoleProperty.ROLE_PROP_LEVEL) < data.minLevel)
+                if (template == null || PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) < data.minLevel)
                 {
                     continue;
                 }
@@ -338,7 +340,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 
         void UpdateGold(MessageObject eb = null)
         {
-            swLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(RoleProperty.ROLE_PROP_COPPER));
+            swLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER));
         }
         void UpdateJinghua()
         {
@@ -375,7 +377,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_REMOVE_ITEM, UpdateItemCost);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GOODS_LIST_RESULT, OnUpdateShopList);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
-            NotificationManager.Instance.UnSubscribe(NotificationType.CHARACTER_ATTRIBUTE_CHANG + (int)RoleProperty.ROLE_PROP_COPPER, UpdateGold);
+            NotificationManager.Instance.UnSubscribe(NotificationType.CHARACTER_ATTRIBUTE_CHANG + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateGold);
 
         }
     }

@@ -11,7 +11,6 @@ using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Template.Shop;
-using Assets.Scripts.Typedef;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Message.Message;

@@ -10,7 +10,6 @@ using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Template.guild;
 using Assets.Scripts.Game.Template.Shop;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Effect;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
 
@@ -98,8 +97,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
             NotificationManager.Instance.Subscribe(NotificationType.GC_UPDATE_GUILD_PROP, GC_UPDATE_GUILD_PROP);
 
             // Both gold and bound gold changes refresh the one gold label, which shows TotalGold.
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)CharacterPropertyType.BIND_GOLD, UpdateGold);
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)CharacterPropertyType.GOLD, UpdateGold);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
 
             // These lists are created once and cleared on each refresh, never replaced. The buy
             // handler searches them by goodsId.
@@ -320,7 +319,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                         // Goods with no template, or with minLevel above the player's level, are
                         // hidden. For example, a player at level 30 does not see a minLevel 40
                         // item.
-                        if (temp == null || PlayerModelLocator.Singleton.GetProperty((int)CharacterPropertyType.LEVEL) < data.minLevel)
+                        if (temp == null || PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) < data.minLevel)
                         {
                             continue;
                         }
@@ -340,7 +339,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                     foreach (GoodsItemData data in goodsList)
                     {
                         GoodsTemplate temp = ShopManager.Singleton.GetItemTemplateById(data.goodsId);
-                        if (temp == null || PlayerModelLocator.Singleton.GetProperty((int)CharacterPropertyType.LEVEL) < data.minLevel)
+                        if (temp == null || PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) < data.minLevel)
                         {
                             continue;
                         }
@@ -360,7 +359,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                     foreach (GoodsItemData data in goodsList)
                     {
                         GoodsTemplate temp = ShopManager.Singleton.GetItemTemplateById(data.goodsId);
-                        if (temp == null || PlayerModelLocator.Singleton.GetProperty((int)CharacterPropertyType.LEVEL) < data.minLevel)
+                        if (temp == null || PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) < data.minLevel)
                         {
                             continue;
                         }
@@ -397,8 +396,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_UPDATE_GUILD_PROP, GC_UPDATE_GUILD_PROP);
 
             //元宝和绑定金币角色属性发生变化时
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)CharacterPropertyType.BIND_GOLD, UpdateGold);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)CharacterPropertyType.GOLD, UpdateGold);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
         }
              
     }

@@ -1,6 +1,5 @@
 using Assets.Scripts.Core.Audio;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Core.Net;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Constant;

@@ -14,8 +14,6 @@ using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Template.Shop;
-using Assets.Scripts.Game.Widget.Material;
-using Game.UI.UIPlus;
 namespace Assets.Scripts.Game.Moudles.Shop
 {
     /// <summary>
@@ -204,7 +202,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 if (template == null) {
                     continue;
                 }
-                if (PlayerModelLocator.Singleton.GetProperty(EntityPropertyType.SYS_ATTR_LEVEL) < itemData.minLevel) {
+                if (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) < itemData.minLevel) {
                     continue;
                 }
                 if (template.SubType == ItemId.ITEM_NORMAL_LIMITED)
@@ -265,8 +263,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 return 0;
             }
             bool isCanBuy = false;
-            bool isVipLevelOK = (PlayerModelLocator.Singleton.GetProperty(EntityPropertyType.SYS_ATTR_VIP_LEVEL) >= goodsItemData.minVipLevel);
-            bool isLevelOK = (PlayerModelLocator.Singleton.GetProperty(EntityPropertyType.SYS_ATTR_LEVEL) >= goodsItemData.minLevel);
+            bool isVipLevelOK = (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL) >= goodsItemData.minVipLevel);
+            bool isLevelOK = (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) >= goodsItemData.minLevel);
             if (template.SubType == ItemId.ITEM_VIP_LIMITED)
             {
                 // For VIP goods, buyCount above zero is counted as buyable here.

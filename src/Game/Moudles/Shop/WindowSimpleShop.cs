@@ -57,7 +57,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
         public static void OpenWindowBuyItem(int buyType, Action onBuyCallback = null, Action onUseCallback = null)
         {
             object[] paramArr = new object[] { buyType, onBuyCallback, onUseCallback };
-            WindowManager.ToggleView(WindowID.WindowBuyItem, paramArr);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_BUY_ITEM, paramArr);
         }
 
         protected override void OnInitComponents()
@@ -360,7 +360,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             // When no purchases remain, the click suggests the next VIP level instead of buying.
             if (canBuyCount <= 0)
             {
-                int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)PlayerConstant.VIPLEVEL);
+                int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
                 int nextVipLevel = vipLevel + 1;
                 // BuyVipLimitCounts is indexed by VIP level. If there is no entry for the next
                 // level, only the top-limit bubble is shown and no recharge prompt is offered.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using static CSS;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Core.VFS;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Message;
@@ -15,7 +14,6 @@ using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Template;
-using Assets.Scripts.Game.Game;
 using Assets.Scripts.Game.Template.Shop;
 using Assets.Scripts.Game.Message.Data;
 

@@ -165,7 +165,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             foreach (GoodsItemData item in goodsList)
             {
                 GoodsTemplate temp = ShopManager.Singleton.GetItemTemplateById(item.goodsId);
-                if (temp == null || PlayerModelLocator.Singleton.GetProperty(PropertyConstent.PROPERTY_LEVEL) < item.minLevel)
+                if (temp == null || PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) < item.minLevel)
                 {
                     continue;
                 }

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.Moudles.Role.Data;
 using Assets.Scripts.Game.Moudles.Chat;
 
 namespace Assets.Scripts.Game.Moudles.SystemTip

@@ -1,6 +1,7 @@
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Game.Manager;
+using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Moudles.Formation;
 using Assets.Scripts.Game.Template.item;

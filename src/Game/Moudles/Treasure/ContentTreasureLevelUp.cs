@@ -5,7 +5,6 @@ using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Game.CSS;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Data;

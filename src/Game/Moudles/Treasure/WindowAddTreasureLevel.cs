@@ -1,7 +1,6 @@
 using Assets.Scripts.Core.Audio;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
-using Assets.Scripts.Core.World.Item;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;

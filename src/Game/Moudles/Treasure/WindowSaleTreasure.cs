@@ -1,8 +1,6 @@
 using Assets.Scripts.Core.Audio;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
-using Assets.Scripts.Core.World.Item;
-using Assets.Scripts.Core.World.Net;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Constant;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.Core.World;
-using Assets.Scripts.Core.World.Sound;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Manager;
@@ -158,7 +157,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
 
             // 初始化功能开启组件
             funcOpenView = new UIFuncOpenView(this);
-            List<int> menuIds = new List<int> { (int)SystemFunctionType.Unique };
+            List<int> menuIds = new List<int> { (int)Assets.Scripts.Game.Manager.FuncType.Unique };
             funcOpenView.StartMoniterFuncOpen(menuIds, false);
 
             RaidUIManager.Instance.Init();
@@ -675,7 +674,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
             freeResetCount = freeResetCount < 0 ? 0 : freeResetCount;
 
             // 功能是否开启
-            bool isOneShot = FuncOpenManager.Instance.IsFuncOpen((int)SystemFunctionType.UniqueOneSweep);
+            bool isOneShot = FuncOpenManager.Instance.IsFuncOpen((int)Assets.Scripts.Game.Manager.FuncType.UniqueSweep);
 
             if (isOneShot)
             {

@@ -1,5 +1,4 @@
 using Assets.Scripts.Game.Moudles.Reward;
-using ClientDataModel;
 using Assets.Scripts.Game.Widget;
 using System.Collections.Generic;
 using UnityEngine;

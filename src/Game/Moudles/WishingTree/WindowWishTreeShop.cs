@@ -8,7 +8,6 @@ using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Message.Data;
-using Assets.Scripts.Game.Template.Item;
 using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Utils;

@@ -73,8 +73,8 @@ namespace  Assets.Scripts.Game.Moudles.WishingTree{
 
              // A null list or a refresh flag triggers a request, and the loading overlay stays up
              // until OnUpdateShopList clears it. The cached list is still drawn in the meantime.
-             goodsList = ModelLocator.ShopModelLocator.Instance.GetGoodsDataList((int)StoreCGID.STORE_WISH_TREE);
-            if (goodsList == null || ModelLocator.ShopModelLocator.Instance.NeedRefresh((int)StoreCGID.STORE_WISH_TREE))
+             goodsList = Assets.Scripts.Game.Message.ModelLocator.ShopModelLocator.Instance.GetGoodsDataList((int)StoreCGID.STORE_WISH_TREE);
+            if (goodsList == null || Assets.Scripts.Game.Message.ModelLocator.ShopModelLocator.Instance.NeedRefresh((int)StoreCGID.STORE_WISH_TREE))
             {
                 StoreCGMessage.CG_GOODS_LIST((int)StoreCGID.STORE_WISH_TREE);
                 SetLoading(true, 5, true);
@@ -148,7 +148,7 @@ namespace  Assets.Scripts.Game.Moudles.WishingTree{
             foreach (GoodsItemData goods in goodsList)
             {
                 GoodsTemplate template = ShopManager.Singleton.GetItemTemplateById(goods.goodsId);
-                if(template==null||PlayerModelLocator.Singleton.GetProperty((int)AttributeType.atLevel)<goods.minLevel)
+                if(template==null||PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL)<goods.minLevel)
                 {
                     continue;
                 }
@@ -177,7 +177,7 @@ namespace  Assets.Scripts.Game.Moudles.WishingTree{
             {
                 if (goodsItemData.goodsId == goodId)
                 {
-                    data = ModelLocator.ShopModelLocator.Instance.GetGoodsData(shopType, goodId);
+                    data = Assets.Scripts.Game.Message.ModelLocator.ShopModelLocator.Instance.GetGoodsData(shopType, goodId);
                     shopList.UpdateItemData(i, data);
                     break;
                 }

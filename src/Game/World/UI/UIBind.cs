@@ -5,7 +5,6 @@ using Assets.Scripts.Core.Load;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Core.World.View;
-using Assets.Scripts.Core.World.Wait;
 using Assets.Scripts.Game.Net;
 using Assets.Scripts.Game.UI.Event;
 using UnityEngine;

@@ -4,7 +4,6 @@ using UnityEngine;
 using Assets.Scripts.Core.Load;
 using Assets.Scripts.Core.Base;
 using Assets.Scripts.Core.World;
-using Assets.Scripts.Game.Moudles.Battle.BattleNet;
 using Assets.Scripts.Game.Moudles.Battle.BattleAction;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Core.Manager;

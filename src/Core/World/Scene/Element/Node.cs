@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Base;
-using Assets.Scripts.Game.Moudles.Battle.BattleNet;
 using Assets.Scripts.Game.Moudles.Battle.BattleAction;
 
 namespace Assets.Scripts.Core.World.Scene.Element

@@ -1,7 +1,5 @@
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Message.Data;
-using Assets.Scripts.Network.ProtoBase;
-using ProtoBuf;
 
 namespace Assets.Scripts.Game.Config.Device.AnySDK
 {

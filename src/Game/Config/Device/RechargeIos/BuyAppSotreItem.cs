@@ -1,8 +1,6 @@
 using Assets.Scripts.Core.Base;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Message.Data;
-using Assets.Scripts.Network.ProtoBase;
-using ProtoBuf;
 
 namespace Assets.Scripts.Game.Config.Device.RechargeIos
 {

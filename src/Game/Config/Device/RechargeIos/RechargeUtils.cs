@@ -1,9 +1,6 @@
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.UI.Page;
-using ProtoBuf;
 using UnityEngine;
 using Assets.Scripts.Core.Base;
-using Facebook.Unity;
 
 namespace Assets.Scripts.Game.Config.Device.RechargeIos
 {

@@ -5,7 +5,6 @@ using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Config.Platform;
-using Assets.Scripts.Game.Moudles.Character;
 using Assets.Scripts.Game.Moudles.Login;
 using Assets.Scripts.Game.UI;
 using UnityEngine;

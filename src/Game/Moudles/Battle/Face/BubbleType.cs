@@ -46,5 +46,9 @@ namespace Assets.Scripts.Game.Moudles.Battle.Face
         /// 自定义
         /// </summary>
         FIGHT_CUSTOM = 9,
+        /// <summary>
+        /// 击飞 (knock-up); a zero value shows no bubble
+        /// </summary>
+        FIGHT_ATK_FLY = 10,
     }
 }

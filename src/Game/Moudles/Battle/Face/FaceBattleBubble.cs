@@ -1,3 +1,4 @@
+using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Moudles.Battle.BattleAction;
@@ -84,7 +85,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Face
 
 			labelBubble = FindChildComponent<UILabel> ("ContentLabel");
 
-			FaceBattle face = (FaceBattle)FaceUIManager.Instance.GetUIElement (FaceUIType.FaceBattle);
+			FaceBattle face = (FaceBattle)FaceUIManager.Instance.GetUIElement (FaceUIType.BATTLE_FACE);
 			Show (face.ViewRoot.transform);
 			IsActive = false;
 		}

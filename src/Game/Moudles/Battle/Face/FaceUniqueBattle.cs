@@ -2,7 +2,6 @@ using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Game.UI;
-using ConfigData;
 using Assets.Scripts.Core.Manager;
 using UnityEngine;
 using System;

@@ -5,7 +5,6 @@ using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.Scene.Element;
 using Assets.Scripts.Game.Config.App;
 using Assets.Scripts.Game.Constant;
-using Assets.Scripts.Game.Constant.Const;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Moudles.Battle.Face;
 using Assets.Scripts.Game.Template;

@@ -18,7 +18,6 @@ using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
 
 using Logger   = Assets.Scripts.Core.Utils.Logger;
-using Assets.Scripts.Core.World.RenderSence;
 using Assets.Scripts.Game.Message.ModelLocator;
 
 namespace Assets.Scripts.Game.Moudles.Battle.Windows

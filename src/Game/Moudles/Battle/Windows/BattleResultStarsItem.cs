@@ -1,8 +1,6 @@
 using UnityEngine;
 using static Assets.Scripts.Core.Audio.EffectAudioDefine;
 using Assets.Scripts.Game.Message.Data;
-using Assets.Scripts.Core.World.RenderSence;
-using Assets.Scripts.Game.Modules.RenderHelpers;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Core.Audio;

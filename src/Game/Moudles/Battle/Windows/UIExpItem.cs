@@ -9,7 +9,6 @@ using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Template.Level;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Core.World.RenderSence;
 using Assets.Scripts.Game.Message.Handler;
 using Assets.Scripts.Core.Utils;
 

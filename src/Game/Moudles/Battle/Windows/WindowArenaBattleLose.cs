@@ -10,7 +10,6 @@ using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.Template.Repeat;
 using Assets.Scripts.Game.Message.Handler;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Game.Moudles.MainPlayer;

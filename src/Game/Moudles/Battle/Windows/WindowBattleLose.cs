@@ -44,8 +44,8 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             RaidConstent.BattleResultNeedData data = RaidModelLocator.Instance.BattleResultNeed;
             // The old level and exp are refreshed from the player's live properties, because a
             // loss grants nothing.
-            data.OldLevel = PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.FLV);
-            data.OldExp = PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.FEXP);
+            data.OldLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+            data.OldExp = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_CURRENT_EXP);
 
             // A gain of 0 only animates correctly while the current exp is below the level
             // requirement, because of the divide by expAdd.
@@ -75,7 +75,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             if (t != null)
             {
                 //明将伏影
-                if (t.RaidType == (int)RaidConstent.SceneType.Minjiang)
+                if (t.RaidType == (int)RaidConstent.PveBattleType.FamousHero)
                 {
                     RaidManager.Instance.EnterMissionScene(RaidConstent.SelMapType.MingJiangRaid);
                     base.OnClose(sender, e);

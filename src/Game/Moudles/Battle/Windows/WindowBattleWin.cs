@@ -3,19 +3,15 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Assets.Scripts.Core.World;
-using Assets.Scripts.Core.World.RenderSence;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Message.Net;
-using Assets.Scripts.Game.Modules.RenderHelpers;
 using Assets.Scripts.Game.Moudles.MainPlayer;
 using Assets.Scripts.Game.Moudles.Mission;
 using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Template.Raid;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Service;
 using Assets.Scripts.Game.Constant;
 using Assets.Scripts.Core.Manager;
 
@@ -153,7 +149,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             if (t != null)
             {
                 //明将伏影
-                if (t.RaidType == (int)RaidConstent.SceneType.Minjiang)
+                if (t.RaidType == (int)RaidConstent.PveBattleType.FamousHero)
                 {
                     MainPlayer.WindowMainPlayerLevelUp.ShowLevelUp(true, () =>
                     {

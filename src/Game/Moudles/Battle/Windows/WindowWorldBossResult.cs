@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Core.Log;
-using Assets.Scripts.Core.Resource;
-using Assets.Scripts.Core.RKM;
-using Assets.Scripts.Core.UIModel;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Game.Manager;
@@ -12,17 +8,12 @@ using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Reward;
-using Assets.Scripts.Game.Moudles.Role;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Template.WorldBoss;
-using Assets.Scripts.Game.Template.Items;
-using Assets.Scripts.Game.UI.Tips;
 using UnityEngine;
 using Assets.Scripts.Game.Widget;
 using Assets.Scripts.Game.Utils;
-using Assets.Scripts.Game.Message.ModelItem;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Tip;
 
 namespace Assets.Scripts.Game.Moudles.Battle.Windows
 {

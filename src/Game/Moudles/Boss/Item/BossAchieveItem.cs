@@ -1,8 +1,5 @@
 using System;
 using System.Collections;
-using Assets.Scripts.Core.Log;
-using Assets.Scripts.Core.Resource;
-using Assets.Scripts.Core.UIModel;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
@@ -10,18 +7,11 @@ using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Reward;
-using Assets.Scripts.Game.Moudles.Role;
 using Assets.Scripts.Game.Template;
-using Assets.Scripts.Game.Template.Items;
 using Assets.Scripts.Game.Template.WorldBoss;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Tips;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Game.Widget.Tools;
-using Assets.Scripts.Game.Widget.Tween;
-using Assets.Scripts.Game.Wish.Data;
 using UnityEngine;
-using UnityEngine.Events;
 using Component = UnityEngine.Component;
 
 

@@ -1,27 +1,17 @@
-using ProtoBuf;
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Core.Log;
-using Assets.Scripts.Core.Resource;
-using Assets.Scripts.Core.UIModel;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
-using Assets.Scripts.Game.Message.ModelItem;
 using Assets.Scripts.Game.Moudles.Reward;
-using Assets.Scripts.Game.Moudles.Shop.ShopItem;
 using Assets.Scripts.Game.Template;
-using Assets.Scripts.Game.Template.Items;
 using Assets.Scripts.Game.Template.WorldBoss;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Tips;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Game.Widget.Tools;
-using Assets.Scripts.Game.Widget.Tween;
 using UnityEngine;
 using Component = UnityEngine.Component;
 

@@ -1,17 +1,10 @@
-using ProtoBuf;
-using Assets.Scripts.Core.Log;
-using Assets.Scripts.Core.Resource;
-using Assets.Scripts.Core.UIModel;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
-using Assets.Scripts.Game.Moudles.Shop.ShopItem;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Game.Widget.Tools;
-using Assets.Scripts.Game.Widget.Tween;
 using UnityEngine;
 using Component = UnityEngine.Component;
 

@@ -1,22 +1,13 @@
-using ProtoBuf;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Core.Log;
-using Assets.Scripts.Core.Resource;
-using Assets.Scripts.Core.UIModel;
 using Assets.Scripts.Core.Utils;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
-using Assets.Scripts.Game.Moudles.Assemble;
 using Assets.Scripts.Game.Moudles.Reward;
-using Assets.Scripts.Game.Moudles.Shop.ShopItem;
 using Assets.Scripts.Game.Template.WorldBoss;
-using Assets.Scripts.Game.UI.Tips;
 using Assets.Scripts.Game.Utils;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Game.Widget.Tools;
-using Assets.Scripts.Game.Widget.Tween;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Moudles.Boss.Item

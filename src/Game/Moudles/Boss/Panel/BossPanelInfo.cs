@@ -1,3 +1,4 @@
+using Assets.Scripts.Game.Template.item;
 using UnityEngine;
 using System.Collections.Generic;
 using Object = UnityEngine.Object;

@@ -130,7 +130,7 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
         {
             // The qualification block and the current-round block are mutually exclusive: exactly
             // one is active for any state value.
-            int currentStae = ModelLocator.GuildModelLocator.Singleton.FactionWarCurrentState;
+            int currentStae = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarCurrentState;
             this.theQualification.SetActive(currentStae == (int)FactionWarStateType.PrepareHaveSignUp);
             this.currentRound.SetActive(currentStae != (int)FactionWarStateType.PrepareHaveSignUp);
 
@@ -139,9 +139,9 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
             this.timeTipLabel.text = currentStae == (int)FactionWarStateType.PrepareHaveSignUp ?
                 Lang.GetValue(MoudleName.factionWar, "timeTip1") : Lang.GetValue(MoudleName.factionWar, "timeTip2");
             this.guildConditionLab.text = Lang.GetValue(MoudleName.factionWar,"conditionTip",
-                ModelLocator.GuildModelLocator.Singleton.FactionWarNeedGuildLevel,
-                ModelLocator.GuildModelLocator.Singleton.FactionWarNeedGuildMembers,
-                ModelLocator.GuildModelLocator.Singleton.FactionWarNeedGuildWeekContrib);
+                Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarNeedGuildLevel,
+                Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarNeedGuildMembers,
+                Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarNeedGuildWeekContrib);
         }
 
         private void SetSignUpState(bool isBattleCancel,bool isMyGuildCanJoin)
@@ -268,12 +268,12 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
 
         void OnRankGuild(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(WindowID.FactionWarRank, FactionWarRankType.Guild);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONWAR_RANK, FactionWarRankType.Guild);
         }
 
         void OnRankPersonal(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(WindowID.FactionWarRank, FactionWarRankType.Personal);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONWAR_RANK, FactionWarRankType.Personal);
         }
 
     }

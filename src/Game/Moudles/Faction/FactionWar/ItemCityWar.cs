@@ -5,7 +5,6 @@ using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Widget;
 using UnityEngine;
-using Assets.Scripts.Game.PlayerDetail;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Utils;
 
@@ -70,7 +69,7 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
         {
             // The city data object itself becomes the window's Data, which the defender window
             // reads back as GuildBattleCityData.
-            WindowManager.ToggleView(WindowID.FactionWarDefensive, currentCityData);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONWAR_DEFENSIVE, currentCityData);
         }
     }
 }

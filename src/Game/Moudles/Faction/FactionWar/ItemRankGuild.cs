@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;
-using Assets.Scripts.Game.Controller.Forgie;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Moudles;
 using Assets.Scripts.Game.Template.guild;
 using Assets.Scripts.Game.Template.Hero;
-using Assets.Scripts.Game.Template.Task;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Tips;
 using Assets.Scripts.Game.Widget;
 
 namespace Assets.Scripts.Game.Moudles.Faction.FactionWar

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Game.Log;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
@@ -108,7 +107,7 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
 
         private void OnClickChallenge(object sender, EventArgs e)
         {
-            int leftTimes = ModelLocator.GuildModelLocator.Singleton.FactionWarAttackTimes;
+            int leftTimes = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarAttackTimes;
             // With attempts left, the related windows are hidden and a PvP guild battle against
             // the city owner is requested; with none left, buying more is offered.
             if (leftTimes > 0)
@@ -116,8 +115,8 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
                 // The battle type is set before the request so the battle result is handled as a
                 // guild battle.
                 WindowManager.HideWindow(WindowID.SelectCharacter, false, false);
-                WindowManager.HideWindow(WindowID.FactionWarDefensive, false, false);
-                WindowManager.HideWindow(WindowID.FactionWar, false, false);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_FACTIONWAR_DEFENSIVE, false, false);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_FACTIONWAR, false, false);
                 BattleResult.SetBattleTypeViaPvPType(BattleType.PvpGuildBattle);
                 BattleResult.RequestPvpBattle(this.cityData.charId, BattleType.PvpGuildBattle);
             }
@@ -130,13 +129,13 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
 
         private void OnBuyChallengeTimes()
         {
-            int leftBuyTimes = ModelLocator.GuildModelLocator.Singleton.FactionWarLeftBuyTimes;
-            int cost = ModelLocator.GuildModelLocator.Singleton.FactionWarBuyCost;
+            int leftBuyTimes = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarLeftBuyTimes;
+            int cost = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarBuyCost;
             // A purchase is only offered while buy attempts remain; otherwise a bubble reports the
             // limit.
             if (leftBuyTimes > 0)
             {
-                TipManager.Instance.Alert(-1, Lang.GetValue(MoudleName.raid, "activityTip4",ModelLocator.GuildModelLocator.Singleton.FactionWarBuyCost), true,
+                TipManager.Instance.Alert(-1, Lang.GetValue(MoudleName.raid, "activityTip4",Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarBuyCost), true,
                     (bool isSure) =>
                     {
                         if (isSure)
@@ -144,7 +143,7 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
                             // Gold is checked on the client against the cost read when the dialog
                             // opened; when it falls short, the player is offered the screen for
                             // getting more instead of sending the request.
-                            if (ModelLocator.PlayerModelLocator.Singleton.TotalGold < cost)
+                            if (Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.TotalGold < cost)
                             {
                                 TipManager.Instance.GameAlert(-1, Lang.GetValue(MoudleName.shop, "smYuanbaoShort"), ResourcePath.GetCharHalfBody("npc6"), true, (bool isOk) =>
                                 {

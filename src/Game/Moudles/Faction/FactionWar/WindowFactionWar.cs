@@ -357,16 +357,16 @@ namespace Assets.Scripts.Game.Moudles.Faction.FactionWar
         private void OnExtend(object sender, EventArgs e)
         {
 
-            int leftTimes = ModelLocator.GuildModelLocator.Singleton.FactionWarLeftBuyTimes;
-            int cost = ModelLocator.GuildModelLocator.Singleton.FactionWarBuyCost;
+            int leftTimes = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarLeftBuyTimes;
+            int cost = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarBuyCost;
 
             if (leftTimes > 0)//可以买
             {
-                TipManager.Instance.Alert(-1, Lang.GetValue(MoudleName.raid, "activityTip4", ModelLocator.GuildModelLocator.Singleton.FactionWarBuyCost), true, (bool isSure) =>
+                TipManager.Instance.Alert(-1, Lang.GetValue(MoudleName.raid, "activityTip4", Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarBuyCost), true, (bool isSure) =>
                 {
                     if (isSure)
                     {
-                        if (ModelLocator.PlayerModelLocator.Singleton.TotalGold < cost)
+                        if (Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.TotalGold < cost)
                         {
                             TipManager.Instance.GameAlert(-1, Lang.GetValue(MoudleName.shop, "smYuanbaoShort"), ResourcePath.GetCharHalfBody("npc6"), true, isOk =>
                             {

@@ -1,17 +1,14 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core.Manager;
-using Assets.Scripts.Core.Network;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Config;
-using Assets.Scripts.Game.Controller.Forgie;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Moudles;
 using Assets.Scripts.Game.Template.Hero;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Tips;
 using Assets.Scripts.Game.Widget;
 
 namespace Assets.Scripts.Game.Moudles.Faction.FactionWar

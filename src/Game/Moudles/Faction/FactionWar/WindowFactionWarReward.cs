@@ -7,7 +7,6 @@ using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UI.Tips;
 using Assets.Scripts.Game.Widget;
 
 namespace Assets.Scripts.Game.Moudles.Faction.FactionWar

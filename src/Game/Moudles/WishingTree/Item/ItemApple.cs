@@ -1,12 +1,9 @@
 using System;
-using Assets.Scripts.Core.AssetManager;
-using Assets.Scripts.Core.GameConfig;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
-using Assets.Scripts.Game.Message.GamePacket;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.Reward;
@@ -14,10 +11,7 @@ using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Template.WishTree;
 using Assets.Scripts.Game.Template.reward;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UIMessageBox;
 using Assets.Scripts.Game.Widget;
-using Assets.Scripts.Game.Widget.Effect;
-using NSpeex;
 using UnityEngine;
 using Object = System.Object;
 

@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Core.AssetManager;
 using Assets.Scripts.Core.World;
 using Assets.Scripts.Core.World.RenderUI;
 using Assets.Scripts.Core.World.UI;
-using Assets.Scripts.Game.Enum;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
@@ -14,9 +12,7 @@ using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Moudles.WishingTree.Item;
 using Assets.Scripts.Game.Template.WishTree;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.Game.UIMessageBox;
 using Assets.Scripts.Game.Widget;
-using LuaInterface;
 using UnityEngine;
 using Object = System.Object;
 

@@ -5,7 +5,6 @@ using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.WishingTree.Item;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
-using NSpeex;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.Moudles.WishingTree.Panel

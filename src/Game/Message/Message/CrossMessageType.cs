@@ -1,0 +1,23 @@
+namespace Assets.Scripts.Game.Message.Message
+{
+    /// <summary>
+    /// Ids of the cross-server score war messages; values from MessageType.
+    /// </summary>
+    public enum CrossMessageType
+    {
+        CG_CROSS_SCORE_BUY_CHALLENGE = MessageType.CG_CROSS_SCORE_BUY_CHALLENGE,
+        CG_CROSS_SCORE_CHALLENGE = MessageType.CG_CROSS_SCORE_CHALLENGE,
+        CG_CROSS_SCORE_GAIN_BONUS = MessageType.CG_CROSS_SCORE_GAIN_BONUS,
+        CG_CROSS_SCORE_INFO = MessageType.CG_CROSS_SCORE_INFO,
+        CG_CROSS_SCORE_REFRESH = MessageType.CG_CROSS_SCORE_REFRESH,
+        CG_CROSS_SCORE_WIN_BONUS = MessageType.CG_CROSS_SCORE_WIN_BONUS,
+        GC_CROSS_ACTIVITY_OVER_TIME = MessageType.GC_CROSS_ACTIVITY_OVER_TIME,
+        GC_CROSS_REFRESH_CHALLENGE_TIMES = MessageType.GC_CROSS_REFRESH_CHALLENGE_TIMES,
+        GC_CROSS_SCORE_BATTLE_RESULT = MessageType.GC_CROSS_SCORE_BATTLE_RESULT,
+        GC_CROSS_SCORE_CHALLENGE_LIST = MessageType.GC_CROSS_SCORE_CHALLENGE_LIST,
+        GC_CROSS_SCORE_GAIN_BONUS_SUCC = MessageType.GC_CROSS_SCORE_GAIN_BONUS_SUCC,
+        GC_CROSS_SCORE_INFO = MessageType.GC_CROSS_SCORE_INFO,
+        GC_CROSS_SCORE_WIN_BONUS = MessageType.GC_CROSS_SCORE_WIN_BONUS,
+        GC_CROSS_UPDATE_REFRESH_TIMES = MessageType.GC_CROSS_UPDATE_REFRESH_TIMES,
+    }
+}

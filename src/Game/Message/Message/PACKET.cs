@@ -1,0 +1,51 @@
+namespace Assets.Scripts.Game.Message.Message
+{
+    /// <summary>
+    /// Message ids by name for the player, plunder, panjun and prize messages; each value is the wire code in MessageType.
+    /// </summary>
+    public enum PACKET
+    {
+        CG_CREATE_ROLE = MessageType.CG_CREATE_ROLE,
+        CG_GENERATE_TREASURE = MessageType.CG_GENERATE_TREASURE,
+        CG_INITROLE_TEMPLATE = MessageType.CG_INITROLE_TEMPLATE,
+        CG_IOS_PUSH_TOKEN = MessageType.CG_IOS_PUSH_TOKEN,
+        CG_LOGIN_GET_NAME = MessageType.CG_LOGIN_GET_NAME,
+        CG_LOOT_DEBRIS = MessageType.CG_LOOT_DEBRIS,
+        CG_PLAYER_LOGIN = MessageType.CG_PLAYER_LOGIN,
+        CG_PLAYER_LOGIN_V2 = MessageType.CG_PLAYER_LOGIN_V2,
+        CG_PRIZES = MessageType.CG_PRIZES,
+        CG_QUICKER_BIND = MessageType.CG_QUICKER_BIND,
+        CG_RECIEVE_PRIZE = MessageType.CG_RECIEVE_PRIZE,
+        CG_REPORT_DEVICE = MessageType.CG_REPORT_DEVICE,
+        CG_REQUEST_VIP_PRIORITIES = MessageType.CG_REQUEST_VIP_PRIORITIES,
+        CG_REQ_PLUNDER_INFO = MessageType.CG_REQ_PLUNDER_INFO,
+        CG_ROLE_ENTER = MessageType.CG_ROLE_ENTER,
+        CG_START_PLUNDERING = MessageType.CG_START_PLUNDERING,
+        CG_THIRD_PLATFORM_SID_CHECK = MessageType.CG_THIRD_PLATFORM_SID_CHECK,
+        GC_CANLOOT_ROLELIST = MessageType.GC_CANLOOT_ROLELIST,
+        GC_CHANGE_PLUNDER_INFO = MessageType.GC_CHANGE_PLUNDER_INFO,
+        GC_CREATE_ROLE_RESULT = MessageType.GC_CREATE_ROLE_RESULT,
+        GC_FAILED_MSG = MessageType.GC_FAILED_MSG,
+        GC_GENERATE_RESULT = MessageType.GC_GENERATE_RESULT,
+        GC_LOGIN_FAILED = MessageType.GC_LOGIN_FAILED,
+        GC_LOGIN_GET_NAME = MessageType.GC_LOGIN_GET_NAME,
+        GC_LOGIN_SUCCESS = MessageType.GC_LOGIN_SUCCESS,
+        GC_PANJUN = MessageType.GC_PANJUN,
+        GC_PANJUN_ALERT_SHARE = MessageType.GC_PANJUN_ALERT_SHARE,
+        GC_PANJUN_BATTLE_RESULT = MessageType.GC_PANJUN_BATTLE_RESULT,
+        GC_PANJUN_DISCOVER = MessageType.GC_PANJUN_DISCOVER,
+        GC_PANJUN_RANK = MessageType.GC_PANJUN_RANK,
+        GC_PANJUN_RECIEVE_LIST = MessageType.GC_PANJUN_RECIEVE_LIST,
+        GC_PANJUN_RECIEVE_REWARD_SUCC = MessageType.GC_PANJUN_RECIEVE_REWARD_SUCC,
+        GC_PANJUN_UPDATE_HP = MessageType.GC_PANJUN_UPDATE_HP,
+        GC_PANJUN_UPDATE_STATE = MessageType.GC_PANJUN_UPDATE_STATE,
+        GC_PLUNDER_FANPAI_RESULT = MessageType.GC_PLUNDER_FANPAI_RESULT,
+        GC_PLUNDER_MORE_RESULT = MessageType.GC_PLUNDER_MORE_RESULT,
+        GC_PLUNDER_RESULT = MessageType.GC_PLUNDER_RESULT,
+        GC_QUICKER_BIND_RESULT = MessageType.GC_QUICKER_BIND_RESULT,
+        GC_RECONNECTION_FAILURE = MessageType.GC_RECONNECTION_FAILURE,
+        GC_RECONNECTION_SUCCESS = MessageType.GC_RECONNECTION_SUCCESS,
+        GC_REQ_PLUNDER_INFO = MessageType.GC_REQ_PLUNDER_INFO,
+        GC_ROLE_LIST = MessageType.GC_ROLE_LIST,
+    }
+}
