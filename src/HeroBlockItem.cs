@@ -158,7 +158,7 @@ public class HeroBlockItem : UIView
         {
             // Name and colours change only when a template is found; otherwise the previous values
             // stay.
-            var heroProp = HeroManager.Singleton.GetHeroProperty(heroData, Prop.GIFT);
+            var heroProp = HeroManager.Singleton.GetHeroProperty(heroData, (int)HeroProperty.IMPROVE_LEVEL);
             string heroname = HeroManager.Singleton.GetHeroName(heroProp, heroTemplate.Name, isPlayerHero);
 
             nameLabel.Text = heroname;

@@ -54,7 +54,7 @@ public class HeroBodyItem : UIView
             // Empty slots never reach this, so their model texture is left unloaded.
             body.Load(heroTemplate.Model, 240, 1, 0);
       
-            var heroProp = HeroManager.Singleton.GetHeroProperty(heroData, Prop.GIFT);
+            var heroProp = HeroManager.Singleton.GetHeroProperty(heroData, (int)HeroProperty.IMPROVE_LEVEL);
             string heroname = HeroManager.Singleton.GetHeroName(heroProp, heroTemplate.Name, isPlayerHero);
 
             nameLabel.Text = heroname;

@@ -71,7 +71,7 @@ public class UIDailyRewardItem : UIView
             // The frame is kept square at iconSize, 91 by default.
             int num = this.frameSprite.width = iconSize;
             frameSprite.height = num;
-        }, null, false);
+        });
     }
 
     /// <summary>

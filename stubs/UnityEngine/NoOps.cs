@@ -27,7 +27,8 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
-        public float aspect => (float)Screen.width / Screen.height;
+        float? aspectSet;
+        public float aspect { get => aspectSet ?? (float)Screen.width / Screen.height; set => aspectSet = value; }
         public int cullingMask { get; set; } = -1;
         public int eventMask { get; set; } = -1;
         public Color backgroundColor { get; set; }
@@ -199,6 +200,8 @@ namespace UnityEngine
         public int frequency => 44100;
     }
 
+    public class AudioListener : Behaviour { }
+
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
@@ -235,14 +238,18 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
     }
 
+    public class AnimationClip : Object { public float length => 0f; }
+
     /// <summary>Answers a state for any clip name; nothing plays.</summary>
     public class Animation : Behaviour, IEnumerable
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public bool playAutomatically { get; set; } = true;
+        public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
         public bool isPlaying => false;
         public int GetClipCount() => states.Count;
+        public AnimationClip GetClip(string name) => null;
         public AnimationState this[string name]
         {
             get
@@ -324,6 +331,12 @@ namespace UnityEngine
             }
             return keys[keys.Length - 1].value;
         }
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+        public float lengthScale { get; set; } = 2f;
+        public float velocityScale { get; set; }
     }
 
     public class ParticleSystem : Component

@@ -653,9 +653,9 @@ namespace Assets.Scripts.Game.Manager {
             switch (funcId)
             {
 
-                case (int)Functions.ENUM.CONSUME_ACTIVITY:
+                case (int)FuncType.LuckyDice:
                     {
-                        activityType = (int)Functions.COST_ACTIVITY_TYPE.COST_ACTIVITY_TYPE_2;
+                        activityType = (int)Moudles.WishingTree.ConsumeActivityType.treasureHole;
                         break;
                     }
             }

@@ -164,56 +164,56 @@ namespace Assets.Scripts.Game.Manager
                 case ConditionType.PlayerLevel://角色达到x级
                 case ConditionType.RaidFinish://扫荡次数达到x次
                 case ConditionType.ChapterFinish://通过第x章
-                    menuId = (int)JumpUIManager.UITotal.BattleUI;
+                    menuId = (int)WindowType.WINDOW_MAINRAID;
                     page = 37;
                     break;
                 case ConditionType.ArenaRank://竞技场排名已达x名
-                    menuId = (int)JumpUIManager.UITotal.ArenaUI;
+                    menuId = (int)WindowType.WINDOW_ARENA;
                     page = 1;
                     break;
                 case ConditionType.BuyItemCount://购买道具x次
-                    menuId = (int)JumpUIManager.UITotal.StrongholdManagementUI;
+                    menuId = (int)WindowType.WINDOW_SHOP;
                     page = 15;
                     break;
                 case ConditionType.EquipRefineLevel://任意装备洗练等级达到x级
-                    menuId = (int)JumpUIManager.UITotal.EquipRefineMaterial;
+                    menuId = (int)WindowType.WINDOW_EQUIPMENT;
                     break;
                 case ConditionType.ComposeTreasure://合成X个紫色宝物
-                    menuId = (int)JumpUIManager.UITotal.StorageReserve;
+                    menuId = (int)WindowType.WINDOW_PLUNDER;
                     page = 2;
                     break;
                 case ConditionType.HeroFateLevel://任意武将缘分达到x级
-                    menuId = (int)JumpUIManager.UITotal.HeroFatedUI;
+                    menuId = (int)WindowType.WINDOW_HERO;
                     break;
                 case ConditionType.SpecialShopBuyCount:
                 case ConditionType.SpecialShopRefreshCount:
-                    menuId = (int)JumpUIManager.UITotal.Store;
+                    menuId = (int)WindowType.WINDOW_SPECIAL_SHOP;
                     page = 17;
                     break;
                 case ConditionType.PanjunDamage://叛军伤害达到X
                 case ConditionType.PanjunDayExploit://叛军日贡献达到X
-                    menuId = (int)JumpUIManager.UITotal.PanJunUI;
+                    menuId = (int)WindowType.WINDOW_PANJUN;
                     page = 5;
                     break;
                 case ConditionType.TeamAllEquipStar:
                 case ConditionType.TeamAllEquipLevel:
                 case ConditionType.TeamAllEquipRefine:
                 case ConditionType.TeamAllHeroFate:
-                    menuId = (int)JumpUIManager.UITotal.HeroMainInfoUI;
+                    menuId = (int)WindowType.WINDOW_FORMATION;
                     page = 39;
                     break;
                 case ConditionType.UniqueRank://阵营战积分达到X
                 case ConditionType.UniqueRestCount://阵营福利达到X
                 case ConditionType.UniqueStar://阵营主城升级
-                    menuId = (int)JumpUIManager.UITotal.UniqueActivity;
+                    menuId = (int)WindowType.WINDOW_UNIQUE;
                     page = 3;
                     break;
                 case ConditionType.TeamAllTreasureRefine://全队洗练
-                    menuId = (int)JumpUIManager.UITotal.HeroMainInfoUI;
+                    menuId = (int)WindowType.WINDOW_FORMATION;
                     page = 39;
                     break;
                 case ConditionType.PlayerPower://角色战力达到x
-                    menuId = (int)JumpUIManager.UITotal.HeroMainInfoUI;
+                    menuId = (int)WindowType.WINDOW_FORMATION;
                     page = 39;
                     break;
 
@@ -222,24 +222,24 @@ namespace Assets.Scripts.Game.Manager
                 case ConditionType.ContinuousLogin://连续登录x天
                     break;
                 case ConditionType.PlunderCount://掠夺次数达到X
-                    menuId = (int)JumpUIManager.UITotal.StorageReserve;
+                    menuId = (int)WindowType.WINDOW_PLUNDER;
                     page = 2;
                     break;
 
                 case ConditionType.BuyFundReached:
                 case ConditionType.BuyFundAndLevlReached:
-                    menuId = (int)JumpUIManager.UITotal.WelfareFundUI;
+                    menuId = (int)WindowType.WINDOW_ACTIVITYS;
                     break;
 
                 case ConditionType.OnceCharge://首次充值X
                 case ConditionType.TotalCharge://累计充值X
                 case ConditionType.OnceChargeCycle://单笔充值X
                 case ConditionType.TotalCharge2://累计充值X
-                    menuId = (int)JumpUIManager.UITotal.WelfareFundUI;
+                    menuId = (int)WindowType.WINDOW_ACTIVITYS;
                     break;
 
                 case ConditionType.GetHeroByStar://获得X个X星以上的英雄
-                    menuId = (int)JumpUIManager.UITotal.DrawCardUI;
+                    menuId = (int)WindowType.WINDOW_PUB;
                     break;
             }
 

@@ -584,7 +584,7 @@ namespace Assets.Scripts.Game.Manager
             {
                 faceAtlas = obj;
                 action(faceAtlas);
-            }, GOHelper.ParentType.ViewPanel);
+            }, AssetsManager.COMMON);
         }
 
         public void GetFillAtlas(Action<UIAtlas> action)
@@ -599,7 +599,7 @@ namespace Assets.Scripts.Game.Manager
             {
                 commonAtlas = obj;
                 action(commonAtlas);
-            }, GOHelper.ParentType.ViewPanel);
+            }, AssetsManager.COMMON);
         }
 
         private UIAtlas faceAtlas;

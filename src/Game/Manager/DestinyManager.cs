@@ -4,6 +4,7 @@ using Assets.Scripts.Game.Template.Destiny;
 using Assets.Scripts.Game.Config;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.ModelLocator;
+using Assets.Scripts.Game.Constant;
 
 namespace Assets.Scripts.Game.Manager
 {
@@ -364,10 +365,10 @@ namespace Assets.Scripts.Game.Manager
             // until this is called again.
             HeroData hero = HeroManager.Singleton.GetPlayerHero();
             starCount = HeroManager.Singleton.GetHeroTemplate(hero.templateId).Star;
-            starAtk = HeroManager.Singleton.GetHeroProperty(hero, (int)HeroPropertyType.MAX_PHYSICAL_ATTACK);
-            starHp = HeroManager.Singleton.GetHeroProperty(hero, (int)HeroPropertyType.MAX_HP);
-            starPhyDef = HeroManager.Singleton.GetHeroProperty(hero, (int)HeroPropertyType.PHYSICAL_DEFENCE);
-            starMagicDef = HeroManager.Singleton.GetHeroProperty(hero, (int)HeroPropertyType.MAGICAL_DEFENCE);
+            starAtk = HeroManager.Singleton.GetHeroProperty(hero, RoleProperties.HERO_PHY_ATK);
+            starHp = HeroManager.Singleton.GetHeroProperty(hero, RoleProperties.HERO_HP);
+            starPhyDef = HeroManager.Singleton.GetHeroProperty(hero, RoleProperties.HERO_PHY_DEFENCE);
+            starMagicDef = HeroManager.Singleton.GetHeroProperty(hero, RoleProperties.HERO_MAGIC_DEFENCE);
         }
     }
 }

@@ -61,7 +61,7 @@ namespace Assets.Scripts.Game.Manager
         /// </summary>
         public void CheckFiveStar()
         {
-            if ((this.isCanShow && !GuideManager.Singleton.IsRunning) && (!GuideManager.Singleton.isExistNotice && (BattleResult.CurBattleStatus == BattleResult.BattleStatus.NONE)))
+            if ((this.isCanShow && !GuideManager.Singleton.IsRunning) && (!GuideManager.Singleton.isExistNotice && (BattleResult.CurBattleStatus == BattleResult.BATTLESTATUS.NONE)))
             {
                 WindowManager.ToggleView(0x131d, null);
             }

@@ -14,6 +14,7 @@ using Assets.Scripts.Game.Moudles.Battle;
 using Assets.Scripts.Game.Moudles.Reward;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Core.World;
+using Assets.Scripts.Game.Constant;
 using Logger = Assets.Scripts.Core.Utils.Logger;
 
 namespace Assets.Scripts.Game.Manager
@@ -447,7 +448,7 @@ namespace Assets.Scripts.Game.Manager
                     string effect = currentStepTemplate.Parameters[4];
                     if (string.IsNullOrEmpty(effect) || int.Parse(effect) == 0)
                     {
-                        TopManager.Instance.ShowTop(TopWindowType.LockScreen);
+                        TopManager.Instance.ShowTop(TopUIType.TOP_GUIDE_STAGELOCK, null);
                     }
                 }
 
@@ -476,7 +477,7 @@ namespace Assets.Scripts.Game.Manager
 
         private void CompleteGuide()
         {
-            TopManager.Instance.HideTop(TopWindowType.LockScreen);
+            TopManager.Instance.HideTop(TopUIType.TOP_GUIDE_STAGELOCK);
            
             IsRunning = false;
 
@@ -536,7 +537,7 @@ namespace Assets.Scripts.Game.Manager
         {
             if (IsRunning)
             {
-                TopManager.Instance.ShowTop(TopWindowType.LockScreen);
+                TopManager.Instance.ShowTop(TopUIType.TOP_GUIDE_STAGELOCK, null);
             }
         }
 
@@ -552,11 +553,11 @@ namespace Assets.Scripts.Game.Manager
             {
                 if (state)
                 {
-                    TopManager.Instance.ShowTop(TopWindowType.LockScreen);
+                    TopManager.Instance.ShowTop(TopUIType.TOP_GUIDE_STAGELOCK, null);
                 }
                 else
                 {
-                    TopManager.Instance.HideTop(TopWindowType.LockScreen);
+                    TopManager.Instance.HideTop(TopUIType.TOP_GUIDE_STAGELOCK);
                 }
             }
         }
@@ -693,13 +694,13 @@ namespace Assets.Scripts.Game.Manager
                 List<int> triggers = changingGuideTemplate.Triggers;
                 int triggerType = triggers[0];
 
-                if (triggerType == (int)GuideTrigger.Trigger_OpenService)
+                if (triggerType == (int)GuideTrigger.Trigger_BattleSpeed)
                 {
-                    if (triggers[1] == (int)FunctionOpenTemp.ModuleFunction.TWO_SPEED)
+                    if (triggers[1] == (int)FuncType.BattleTwoSpeed)
                     {
                         battleTwoSpeedGuideId = id;
                     }
-                    else if (triggers[1] == (int)FunctionOpenTemp.ModuleFunction.THREE_SPEED)
+                    else if (triggers[1] == (int)FuncType.BattleThreeSpeed)
                     {
                         battleThreeSpeedGuideId = id;
                     }
@@ -785,7 +786,7 @@ namespace Assets.Scripts.Game.Manager
             if (isGuideBattleSpeed)
             {
                 isGuideBattleSpeed = false;
-                TopManager.Instance.HideTop(TopWindowType.PointGuide);
+                TopManager.Instance.HideTop(TopUIType.TOP_GUIDE_POINT);
             }
         }
 
@@ -808,7 +809,7 @@ namespace Assets.Scripts.Game.Manager
                 List<int> triggers = changingGuideTemplate.Triggers;
                 int triggerType = triggers[0];
 
-                if (triggerType == (int)GuideTrigger.Trigger_BattleFail)
+                if (triggerType == (int)GuideTrigger.Trigger_MissionFail)
                 {
                     if (triggers[1] == raidStageId)
                     {
@@ -909,13 +910,13 @@ namespace Assets.Scripts.Game.Manager
             GameUtils.DelayExcute(0.2f, () =>
             {
                 // After a 0.2s delay, nothing is shown if the mission board has closed.
-                if (!WindowManager.IsActive((int)WindowID.MissionGuidCheckBoard))
+                if (!WindowManager.IsActive(WindowType.WINDOW_SELECT_MISSION))
                 {
                     return;
                 }
                 // While the refresh button window is current, the call retries every 0.1s, each
                 // time after the same 0.2s delay.
-                if (WindowManager.CurrentWindow == (int)WindowID.MissionReflashBtn)
+                if (WindowManager.CurrentWindow == WindowType.WINDOW_ENTERANDFINISHMISSON)
                 {
                     GameUtils.DelayExcute(0.1f, () =>
                     {
@@ -934,7 +935,7 @@ namespace Assets.Scripts.Game.Manager
                             List<int> triggers = changingGuideTemplate.Triggers;
                             int triggerType = triggers[0];
 
-                            if (triggerType == (int)GuideTrigger.Trigger_StartMission)
+                            if (triggerType == (int)GuideTrigger.Trigger_MissionTip)
                             {
                                 if (triggers[1] == missionId)
                                 {
@@ -974,7 +975,7 @@ namespace Assets.Scripts.Game.Manager
             {
                 OtherEnd = onEnd;
             }
-            TopManager.Instance.ShowTop(TopWindowType.GameGuide, new List<object> { taskId, isGuide });
+            TopManager.Instance.ShowTop(TopUIType.TOP_GUIDE_TALK, new List<object> { taskId, isGuide });
         }
 
         internal void ShowPoint(UIPointObject uiInstance, int pos, string tip, bool hasModel, int itemId, System.Action onEnd,bool isGuide = true)
@@ -987,7 +988,7 @@ namespace Assets.Scripts.Game.Manager
             {
                 OtherEnd = onEnd;
             }
-            TopManager.Instance.ShowTop(TopWindowType.PointGuide, new List<object> { uiInstance, pos, tip, hasModel, itemId,isGuide });
+            TopManager.Instance.ShowTop(TopUIType.TOP_GUIDE_POINT, new List<object> { uiInstance, pos, tip, hasModel, itemId,isGuide });
         }
 
         internal void ShowReward(int rewardId, System.Action onEnd, bool isGuide = true)
@@ -1000,7 +1001,7 @@ namespace Assets.Scripts.Game.Manager
             {
                 OtherEnd = onEnd;
             }
-            TopManager.Instance.ShowTop(TopWindowType.GuideReward, new List<object> { rewardId, isGuide });
+            TopManager.Instance.ShowTop(TopUIType.TOP_GUIDE_REWARD, new List<object> { rewardId, isGuide });
         }
         internal void ShowBattle(System.Action onEnd, bool isGuide = true)
         {

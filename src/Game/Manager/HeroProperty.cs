@@ -23,5 +23,9 @@ namespace Assets.Scripts.Game.Manager
         /// Fate (tianming) level, which rebirth gives back together with level and improve level.
         /// </summary>
         COMPOSE_COUNT = RoleProperties.HERO_FATE_LEVEL,
+        /// <summary>
+        /// Read on the player by FaceBattle: at 2 or less the battle camera does not rotate.
+        /// </summary>
+        SPECIAL_SPEED,
     }
 }

@@ -184,13 +184,13 @@ namespace Assets.Scripts.Game.Manager
             {
                 // For valuable heroes the player first chooses between going on to the
                 // confirmation step and opening refining instead.
-                TipManager.Instance.Alert(-1, Lang.GetValue(MoudleName.heroWindow, "saleTip2"), onClick: (bool isOk) =>
+                TipManager.Instance.Alert(-1, Lang.GetValue(MoudleName.heroWindow, "saleTip2"), callback: (bool isOk) =>
                 {
                     if (isOk)
                         CommitSale();
                     else
                         RefineManager.Singleton.OpenRefine();
-                }, stylebtn1: Lang.GetValue(MoudleName.heroWindow, "saleContinue"), stylebtn2: Lang.GetValue(MoudleName.heroWindow, "saleBtnRefine"), isMask: false);
+                }, labelOk: Lang.GetValue(MoudleName.heroWindow, "saleContinue"), labelCancle: Lang.GetValue(MoudleName.heroWindow, "saleBtnRefine"));
             }
             else
             {
@@ -202,7 +202,7 @@ namespace Assets.Scripts.Game.Manager
         {
             // Second, final confirmation showing the count and total price; only after OK is the
             // sell request sent with the current selection.
-            TipManager.Instance.Alert(-1, Lang.GetValue(MoudleName.heroWindow, "saleTip3", TotalSelectCount, TotalPrice), onClick: (bool isOk) =>
+            TipManager.Instance.Alert(-1, Lang.GetValue(MoudleName.heroWindow, "saleTip3", TotalSelectCount, TotalPrice), callback: (bool isOk) =>
             {
                 if (isOk)
                     HeroCGMessage.CG_HERO_SELL(selectHeros);

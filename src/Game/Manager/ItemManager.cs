@@ -28,6 +28,7 @@ namespace Assets.Scripts.Game.Manager
             Equipment = 3,
             Treasure = 4,
             Fashion = 5,
+            Fragment = 6,
         }
 
         public enum UseItemType

@@ -98,11 +98,11 @@ namespace Assets.Scripts.Game.Manager
                     // pointer step still runs.
                     if (raidTemplate.RaidType == 1 || raidTemplate.RaidType == 2)
                     {
-                        WindowManager.ShowWindow((int)UIConfig.RaidActiveWindow, raidInfoData);
+                        WindowManager.ShowWindow((int)WindowType.WINDOW_SELECT_MISSION, raidInfoData);
                     }
                     else if (raidTemplate.RaidType == 3)
                     {
-                        WindowManager.ShowWindow((int)UIConfig.RaidActiveWindow, raidTemplate);
+                        WindowManager.ShowWindow((int)WindowType.WINDOW_SELECT_MISSION, raidTemplate);
                     }
                     //定位调用
                     int index = 0;
@@ -132,7 +132,7 @@ namespace Assets.Scripts.Game.Manager
         /// A funcId of 0 or less skips the unlock check. Otherwise a locked or service-closed
         /// function makes the whole jump do nothing.
         /// </summary>
-        public void Jump(int funcId, int windowId, int windowParam)
+        public void Jump(int funcId, int windowId, int windowParam = -1)
         {
             if (funcId > 0)
             {
@@ -156,33 +156,33 @@ namespace Assets.Scripts.Game.Manager
         {
             switch (windowId)
             {
-                case (int)UIConfig.FriendWindow:
-                case (int)UIConfig.GuildWindow:
+                case (int)WindowType.WINDOW_FRIEND:
+                case (int)WindowType.WINDOW_RECOMMEND_FRIEND:
                     {
                         WindowManager.HideAllWindow(false, false);
                         NotificationManager.Instance.Notify(NotificationType.OPEN_FRIEND_WINDOW);
                     }
                     break;
-                case (int)UIConfig.SkillWindow:
+                case (int)WindowType.WINDOW_FORMATION:
                     {
                         WindowManager.HideAllWindow(false, false);
-                        WindowManager.ShowWindow((int)UIConfig.SkillWindow, true);
+                        WindowManager.ShowWindow((int)WindowType.WINDOW_FORMATION, true);
                     }
                     break;
-                case (int)UIConfig.HeroFashionWindow:
+                case (int)WindowType.WINDOW_FORMATION_PARTNER:
                     {
                         WindowManager.HideAllWindow(false, false);
                         // The fashion jump opens the skill window with this flag raised.
                         JumpUIManager.Singleton.isJumpPartner = true;
-                        WindowManager.ShowWindow((int)UIConfig.SkillWindow, true);
+                        WindowManager.ShowWindow((int)WindowType.WINDOW_FORMATION, true);
                     }
                     break;
-                case (int)UIConfig.SellEquipWindow:
+                case (int)WindowType.WINDOW_EQUIPMENT_SALE:
                     {
-                        WindowManager.ToggleView((int)UIConfig.SellEquipWindow, (int)1);
+                        WindowManager.ToggleView((int)WindowType.WINDOW_EQUIPMENT_SALE, (int)1);
                     }
                     break;
-                case (int)UIConfig.RaidWindow://主线
+                case (int)WindowType.WINDOW_MAINRAID://主线
                     {
                         WindowManager.HideAllWindow(false, false);
                         // windowParam selects the map type: 0 normal, 1 MingJiang, 2 activity, 3
@@ -210,45 +210,45 @@ namespace Assets.Scripts.Game.Manager
 
                     }
                     break;
-                case (int)UIConfig.KaLuLiWindow://卡路里
+                case (int)WindowType.WINDOW_MISSION://卡路里
                     {
                         WindowManager.HideAllWindow(false, false);
                         RaidManager.Instance.EnterMissionScene(RaidConstent.SelMapType.NormalRaid);
                     }
                     break;
-                case (int)UIConfig.ChallengeWindow://存在上层明降挑战和挑战
-                case (int)UIConfig.MingJiangRaidWindow:
+                case (int)WindowType.WINDOW_CHALLENGE://存在上层明降挑战和挑战
+                case (int)WindowType.WINDOW_MINGJIANGRAID:
                     {
                         WindowManager.HideAllWindow(false, false);
                         RaidManager.Instance.EnterMissionScene(RaidConstent.SelMapType.MingJiangRaid);
                     }
                     break;
-                case (int)UIConfig.RaidActiveWindow://副本活动存在2个界面
-                case (int)UIConfig.ActiveRaidWindow:
+                case (int)WindowType.WINDOW_SELECT_MISSION://副本活动存在2个界面
+                case (int)WindowType.WINDOW_ACTIVITYRAID:
                     {
                         WindowManager.HideAllWindow(false, false);
                         RaidManager.Instance.EnterMissionScene(RaidConstent.SelMapType.ActivityRaid);
                     }
                     break;
-                case (int)UIConfig.RaidEliteWindow:
+                case (int)WindowType.WINDOW_ELITERAID:
                     {
                         WindowManager.HideAllWindow(false, false);
                         RaidManager.Instance.EnterMissionScene(RaidConstent.SelMapType.EliteRaid);
                     }
                     break;
-                case (int)UIConfig.SpecialRaidWindow:
+                case (int)WindowType.WINDOW_FAMOUS:
                     {
                         WindowManager.HideAllWindow(false, false);
-                        WindowManager.ShowWindow((int)UIConfig.SpecialRaidWindow, true);
+                        WindowManager.ShowWindow((int)WindowType.WINDOW_FAMOUS, true);
                     }
                     break;
-                case (int)UIConfig.RefineWindow:
+                case (int)WindowType.WINDOW_REFINE:
                     {
                         WindowManager.HideAllWindow(false, false);
                         RefineManager.Singleton.OpenRefine();
                     }
                     break;
-                case (int)UIConfig.EquipStrengToRefineWindow:
+                case (int)WindowType.WINDOW_EQUIPMENT:
                     {
                         WindowManager.HideAllWindow(false, false);
                         // A NEW_ART_MODULE property of 1 routes to window 6706 instead of the
@@ -260,12 +260,12 @@ namespace Assets.Scripts.Game.Manager
                         }
                         else
                         {
-                            WindowManager.CurrentWindow = (int)UIConfig.EquipStrengToRefineWindow;
+                            WindowManager.CurrentWindow = (int)WindowType.WINDOW_EQUIPMENT;
                         }
                     }
                     break;
-                case (int)UIConfig.GemWindow:
-                case (int)UIConfig.EquipEnhanceWindow:
+                case (int)WindowType.WINDOW_EQUIPMENT_DETAIL:
+                case (int)WindowType.WINDOW_STRENGTHEN_MASTER:
                     {
                         WindowManager.HideAllWindow(false, false);
                         var oldArtProVal = PlayerModelLocator.Singleton.GetProperty((int)PropertyTypeData.NEW_ART_MODULE);
@@ -275,31 +275,31 @@ namespace Assets.Scripts.Game.Manager
                         if (oldArtProVal == 1)
                         {
                             int tab = 0;
-                            if (windowId == (int)UIConfig.EquipEnhanceWindow)
+                            if (windowId == (int)WindowType.WINDOW_STRENGTHEN_MASTER)
                             {
                                 tab = 2;
                             }
-                            WindowManager.ShowWindow((int)UIConfig.GemWindow, tab);
+                            WindowManager.ShowWindow((int)WindowType.WINDOW_EQUIPMENT_DETAIL, tab);
                         }
                         else
                         {
-                            WindowManager.CurrentWindow = (int)UIConfig.EquipStrengToRefineWindow;
+                            WindowManager.CurrentWindow = (int)WindowType.WINDOW_EQUIPMENT;
                         }
                     }
                     break;
-                case (int)UIConfig.ZenvalorStoreIntensifyWindow:
+                case (int)WindowType.WINDOW_EQUIPMENT_INTENSIFY:
                     {
                         // The strengthen window is opened with windowParam as its argument, so the
                         // caller's -1 default reaches it unchanged.
-                        WindowManager.ToggleView((int)UIConfig.StrengthenWindow, (int)windowParam);
+                        WindowManager.ToggleView((int)WindowType.WINDOW_EQUIPMENT_INTENSIFY, (int)windowParam);
                     }
                     break;
-                case (int)UIConfig.AttributeGetWindow:
+                case (int)WindowType.WINDOW_EQUIP_STAR_PREVIEW:
                     {
-                        WindowManager.ToggleView((int)UIConfig.AttributeGetWindow, null);
+                        WindowManager.ToggleView((int)WindowType.WINDOW_EQUIP_STAR_PREVIEW, null);
                     }
                     break;
-                case (int)UIConfig.TeamAddHeroWindow:
+                case (int)WindowType.WINDOW_SELECT_HERO:
                     {
                         // Opens window 5501 with argument 2.
                         WindowManager.ShowWindow(5501, (int)2);

@@ -529,8 +529,8 @@ namespace Assets.Scripts.Game.Manager
                 }
                 else
                 {
-                    int lPower = HeroManager.Singleton.GetHeroProperty(left, (int)PropertyTypeData.POWER);
-                    int rPower = HeroManager.Singleton.GetHeroProperty(right, (int)PropertyTypeData.POWER);
+                    int lPower = HeroManager.Singleton.GetHeroProperty(left, Constant.RoleProperties.CHARACTER_POWER);
+                    int rPower = HeroManager.Singleton.GetHeroProperty(right, Constant.RoleProperties.CHARACTER_POWER);
 
                     if (lPower > rPower)
                     {

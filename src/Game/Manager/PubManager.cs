@@ -9,6 +9,7 @@ using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Core.Utils.Text;
 using Assets.Scripts.Game.Template;
 using Assets.Scripts.Game.Template.Hero;
+using Assets.Scripts.Game.Constant;
 /// <summary>
 /// 抽卡界面
 /// </summary>
@@ -260,16 +261,16 @@ namespace Assets.Scripts.Game.Manager
             string callName=string.Empty;
             switch (country)
             {
-                case (int)COUNTRY.WEI:
+                case CountryType.COUNTRY_WEI:
                     callName = Lang.GetValue(MoudleName.pub,"weiCountryCall");
                     break;
-                case (int)COUNTRY.SHU:
+                case CountryType.COUNTRY_SHU:
                     callName = Lang.GetValue(MoudleName.pub,"shuCountryCall");
                     break;
-                case (int)COUNTRY.WU:
+                case CountryType.COUNTRY_WU:
                     callName = Lang.GetValue(MoudleName.pub,"wuCountryCall");
                     break;
-                case (int)COUNTRY.GROUP:
+                case CountryType.COUNTRY_QUN:
                     callName = Lang.GetValue(MoudleName.pub,"qunCountryCall");
                     break;
             }
@@ -281,16 +282,16 @@ namespace Assets.Scripts.Game.Manager
             string spriteName=string.Empty;
             switch (country)
             {
-                case (int)COUNTRY.WEI:
+                case CountryType.COUNTRY_WEI:
                     spriteName = "title_wei";
                     break;
-                case (int)COUNTRY.SHU:
+                case CountryType.COUNTRY_SHU:
                     spriteName = "title_shu";
                     break;
-                case (int)COUNTRY.WU:
+                case CountryType.COUNTRY_WU:
                     spriteName = "title_wu";
                     break;
-                case (int)COUNTRY.GROUP:
+                case CountryType.COUNTRY_QUN:
                     spriteName = "title_group";
                     break;
             }

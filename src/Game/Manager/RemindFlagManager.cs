@@ -369,7 +369,7 @@ namespace Assets.Scripts.Game.Manager
 				int index = g1+1;
 				// A chest that is not yet received becomes claimable once the earned stars reach
 				// stageCount*(g1+1).
-				UIRewardBox.ReceiveState state = rewardInfo[g1]?UIRewardBox.ReceiveState.Received:(planGetStar<starCount*index?UIRewardBox.ReceiveState.NotReachGoal:UIRewardBox.ReceiveState.CanReceive);
+				UIRewardBox.ReceiveState state = rewardInfo[g1]?UIRewardBox.ReceiveState.Received:(planGetStar<starCount*index?UIRewardBox.ReceiveState.CanNotReceive:UIRewardBox.ReceiveState.CanReceive);
 				if(state == UIRewardBox.ReceiveState.CanReceive)
 				{
 					isGet = true;

@@ -144,9 +144,9 @@ namespace Assets.Scripts.Game.Manager
                     return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER;
                 case RewardConstent.CurrencyRewardType.Energy:
                     return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY;
-                // SpecialToken is stored under the SPIRIT property.
+                // SpecialToken is stored under the SPECIALTOKEN property.
                 case RewardConstent.CurrencyRewardType.SpecialToken:
-                    return (int)PlayerModelLocator.roleProperty.SPIRIT;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SPECIALTOKEN;
                 case RewardConstent.CurrencyRewardType.Coupon:
                     return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_COUPON;
                 case RewardConstent.CurrencyRewardType.HeroSprit:
@@ -156,7 +156,7 @@ namespace Assets.Scripts.Game.Manager
                 case RewardConstent.CurrencyRewardType.RaidStar:
                     return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_RAID_STAR;
                 case RewardConstent.CurrencyRewardType.Prestige:
-                    return (int)PlayerModelLocator.roleProperty.WEIMING;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR;
                 case RewardConstent.CurrencyRewardType.Reputation:
                     return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_PRESTIGE;
                 case RewardConstent.CurrencyRewardType.Feat:
@@ -166,7 +166,7 @@ namespace Assets.Scripts.Game.Manager
                 case RewardConstent.CurrencyRewardType.Stamina:
                     return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE;
                 case RewardConstent.CurrencyRewardType.Score:
-                    return (int)PlayerModelLocator.roleProperty.SCORE_POINT;
+                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOR;
                 case RewardConstent.CurrencyRewardType.EliteRaidStar:
                     return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ELITE_STAR;
                 case RewardConstent.CurrencyRewardType.Medal:

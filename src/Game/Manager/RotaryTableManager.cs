@@ -72,7 +72,7 @@ namespace Assets.Scripts.Game.Manager
             foreach (var item in LuckyWheelTemplate.LuckyWheelBonusConfig)
             {
                 LuckyWheelBonusConfig config = item.Value;
-                if (config.WheelType == (int)LuckyWheelName.LuckType)
+                if (config.WheelType == (int)RotaryType.Nomal)
                 {
                     normalBonusList.Add(config);
                 }
@@ -94,7 +94,7 @@ namespace Assets.Scripts.Game.Manager
             foreach (var item in LuckyWheelTemplate.LuckyWheelBonusConfig)
             {
                 LuckyWheelBonusConfig config = item.Value;
-                if (config.WheelType == (int)LuckyWheelName.DeluxeType)
+                if (config.WheelType == (int)RotaryType.Luxury)
                 {
                     luxuryBonusList.Add(config);
                 }

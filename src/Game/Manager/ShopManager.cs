@@ -85,7 +85,7 @@ namespace Assets.Scripts.Game.Manager
         //打开限时抢购商店
         public void OpenSpeicalShop()
         {
-            if (FuncOpenManager.Instance.CheckFun(FunctionList.LimitShop))
+            if (FuncOpenManager.Instance.CheckFun((int)FuncType.MysteryShop))
             {
                 PreviousSpeicalShopView = WindowManager.CurrentWindow;
                 WindowManager.CurrentWindow = Constant.WindowType.WINDOW_SPECIAL_SHOP;
@@ -98,7 +98,7 @@ namespace Assets.Scripts.Game.Manager
         public int GetBuyLimitCount(GoodsItemData itemData, GoodsTemplate template)
         {
             int count = itemData.buyLimitCount;
-            if (itemData.buyLimitType == (int)GoodsLimitType.LimitType_PlayerVip)
+            if (itemData.buyLimitType == (int)BuyLimitType.VIPDaily)
             {
                 int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
                 count = template.BuyVipLimitCounts[vipLevel];
@@ -142,7 +142,7 @@ namespace Assets.Scripts.Game.Manager
         {
             switch (shopItemType)
             {
-                case (int)ShopAdvertisementType.ItemShop:
+                case (int)RewardConstent.RewardType.Item:
                     ItemManager.ItemType itemType = ItemManager.Singleton.GetItemTypeByTemplateId(templateId);
                     switch(itemType)
                     {
@@ -153,11 +153,11 @@ namespace Assets.Scripts.Game.Manager
                             // package instead of the item info.
                             if (item != null && item.SubType == 3) //礼包
                             {
-                                WindowManager.ToggleView(WindowID.ItemPackageInfo, item.RewardId);
+                                WindowManager.ToggleView(Constant.WindowType.WINDOW_VIP_PACK_INFO, item.RewardId);
                             }
                             else
                             {
-                                WindowManager.ToggleView(WindowID.ItemInfo, templateId);
+                                WindowManager.ToggleView(Constant.WindowType.WINDOW_ITEM_DETAIL, templateId);
                             }
                             break;
                         case ItemManager.ItemType.Equipment:
@@ -170,34 +170,34 @@ namespace Assets.Scripts.Game.Manager
                             break;
                         case ItemManager.ItemType.Fashion:
                             AvatarItemTemplate item1 = ItemManager.Singleton.GetAvatarItemTemplate(templateId);
-                            WindowManager.ToggleView(WindowID.FashionInfoWidget, item1);
+                            WindowManager.ToggleView(Constant.WindowType.WINDOW_FASHION_DETAIL, item1);
                             break;
                     }
                     break;
-                case (int)ShopAdvertisementType.EquipmentShop:
+                case (int)RewardConstent.RewardType.ItemFragment:
                     EquipDetailManager.Singleton.OpenEquipDetail(null, ItemManager.Singleton.GetEquipItemTemplateById(templateId),
                                                                 0,false,false);
                     break;
-                case (int)ShopAdvertisementType.HeroShop:
+                case (int)RewardConstent.RewardType.Hero:
                     HeroDetailManager.Singleton.OpenHeroDetail(null,templateId, 0,
                                                            false,false,false);
                     break;
-                case (int)ShopAdvertisementType.BuyFragment:
+                case (int)RewardConstent.RewardType.HeroFragmet:
                     HeroDetailManager.Singleton.OpenHeroDetail(null, templateId, 0, false, false, true);
                     break;
-                case (int)ShopAdvertisementType.TreasureDebrisItemShop:
+                case (int)RewardConstent.RewardType.TreasureFragment:
                     TreasureDebrisTemplate debrisTemp = ItemManager.Singleton.GetTreasureDebrisTemplate(templateId);
-                    WindowManager.ToggleView(WindowID.TreasureFragment, debrisTemp);
+                    WindowManager.ToggleView(Constant.WindowType.WINDOW_FRAG_DETAIL, debrisTemp);
                     break;
-                case (int)ShopAdvertisementType.WakeItemShop:
+                case (int)RewardConstent.RewardType.AwakeItem:
                     AwakeItemTemplate equipAwakeStoneTemp = ItemManager.Singleton.GetAwakeItemTemplate(templateId);
                     WindowWakeItemInfo.ShowInfo(equipAwakeStoneTemp,0,0,0);
                     break;
-                case (int)ShopAdvertisementType.FashionItemShop:
+                case (int)RewardConstent.RewardType.FashionGoods:
                     // Fashion entries are resolved for the player's current hero template.
                     int heroTemID = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_TEMPLATE_ID);
                     AvatarItemTemplate shopAvatarItem = FashionManager.Singleton.GetShopAvatarItemTemplate(templateId,heroTemID);
-                    WindowManager.ToggleView(WindowID.FashionInfoWidget, shopAvatarItem);
+                    WindowManager.ToggleView(Constant.WindowType.WINDOW_FASHION_DETAIL, shopAvatarItem);
                     break;
             }
         }
@@ -222,7 +222,7 @@ namespace Assets.Scripts.Game.Manager
 						if(isOk)
 						{
 	                        {
-	                            WindowManager.ToggleView(WindowID.LackMoney, 1);
+	                            WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
 	                        }
 						}
                     });
@@ -253,7 +253,7 @@ namespace Assets.Scripts.Game.Manager
                     return;
                 }
             }
-            WindowManager.ToggleView(WindowID.ShopBuyOnce, goodsItemData);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_SHOP_BUY, goodsItemData);
         }
 
 

@@ -256,7 +256,7 @@ namespace Assets.Scripts.Game.Manager
                 {
                     // Sends only after the player confirms the alert.
                     GuildCGMessage.CG_GUILD_FINISH_QUEST(factionId, selectTreasures);
-                    WindowManager.HideWindow((int)WINDOW_ID.WINDOWTREASUREFACTIONSELECT);
+                    WindowManager.HideWindow(Constant.WindowType.WINDOW_FACTIONSELECTTREASURE);
                 }
             });
         }

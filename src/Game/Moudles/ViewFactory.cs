@@ -108,7 +108,7 @@ namespace Assets.Scripts.Game.Moudles
         /// </summary>
         private static void RegTop()
         {
-            // Overlay entries all live in the Guide folder and are keyed by TopTypeDefine.
+            // Overlay entries all live in the Guide folder and are keyed by TopUIType.
             TopManager.Instance.RegistTop<TopGuidePoint>(TopUIType.TOP_GUIDE_POINT, "Guide/Top_GuidePoint");
             TopManager.Instance.RegistTop<TopGuideTalk>(TopUIType.TOP_GUIDE_TALK, "Guide/Top_GuideTalk");
             TopManager.Instance.RegistTop<TopGuideReward>(TopUIType.TOP_GUIDE_REWARD, "Guide/Top_GuideReward");

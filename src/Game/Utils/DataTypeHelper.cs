@@ -10,7 +10,7 @@ using Assets.Scripts.Game.Utils;
 
 namespace Assets.Scripts.Game.Utils
 {
-    public class DataTypeHelper
+    public static class DataTypeHelper
     {
 
 
@@ -21,7 +21,7 @@ namespace Assets.Scripts.Game.Utils
         /// "123" plus textWan, and 999,999 stays as digits. Smaller and negative values print in
         /// full.
         /// </summary>
-        public static string formatRound(int v)
+        public static string formatRound(this int v)
         {
             LocaleInfo.Language language = AppManager.Instance.AppSetting.Language;
             int val = v;

@@ -117,7 +117,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
                     BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.raid, "activityTip1"));
                     return;
                 }
-                WindowManager.ToggleView(WindowID.ID_Window_ActivityMission, raidActivityData);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_ACTIVITYMISSION, raidActivityData);
             }
             else
             {
@@ -128,7 +128,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
         private void OnDesc(object sender, EventArgs e)
         {
             if (IsOpen)
-                WindowManager.ToggleView(WindowID.ID_Windwo_ActivityRaidDesc, activityTemplate.Desc);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_ACTIVITYRAIDDESC, activityTemplate.Desc);
             else
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.raid, "activityTip3"));
         }

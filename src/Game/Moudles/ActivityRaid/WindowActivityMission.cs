@@ -110,7 +110,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
 
             RaidConstent.DropMode dropmode = (RaidConstent.DropMode)mode;
             // Any mode other than the damage mode is treated as the round mode.
-            BattleResult.FACESTATUS faceState = dropmode == RaidConstent.DropMode.DamageMode ? BattleResult.FACESTATUS.DamageAct : BattleResult.FACESTATUS.RoundAct;
+            BattleResult.FACESTATUS faceState = dropmode == RaidConstent.DropMode.DamageMode ? BattleResult.FACESTATUS.DAMAGE_DAILY_BATTLE : BattleResult.FACESTATUS.ROUND_DAILY_BATTLE;
 
             BattleResult.SetFaceData(faceState, activetyInfoData);
         }
@@ -207,16 +207,16 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
                 BattleResult.SetBattleTypeViaRaidId(raidId, raidStage.Id);
                 // All three windows are hidden before the battle request so the battle does not
                 // start under open menus.
-                WindowManager.HideWindow((int)WindowID.ID_Window_ActivityMission);
-                WindowManager.HideWindow((int)WindowID.ID_Window_SelectMap);  //关闭底图界面
-                WindowManager.HideWindow((int)WindowID.ID_Window_ActivityMenu);
+                WindowManager.HideWindow((int)Constant.WindowType.WINDOW_ACTIVITYMISSION);
+                WindowManager.HideWindow((int)Constant.WindowType.WINDOW_SELECTMAP);  //关闭底图界面
+                WindowManager.HideWindow((int)Constant.WindowType.WINDOW_ACTIVITYRAID);
                 BattleResult.RequestPveBattle(raidStage.Id, 1);
             }
         }
 
         private void OnSetFormation(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = (int)WindowID.ID_Window_Formation;
+            WindowManager.CurrentWindow = (int)Constant.WindowType.WINDOW_SETFORMATION;
         }
 
         private void OnClose(object sender, EventArgs e)
@@ -262,7 +262,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
 
             private void OnVip(object sender, EventArgs e)
             {
-                WindowManager.ToggleView(WindowID.ID_Window_VipExt, 0);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 0);
             }
         }
     }

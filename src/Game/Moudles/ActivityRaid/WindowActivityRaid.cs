@@ -70,9 +70,9 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
         private void OnClose(object sender, EventArgs e)
         {
             Hide();
-            if (WindowManager.IsOpen((int)WindowID.ID_Window_SelectMap))
+            if (WindowManager.IsOpen((int)Constant.WindowType.WINDOW_SELECTMAP))
             {
-                WindowSelectMap windowSelectMap = WindowManager.GetWindow((int)WindowID.ID_Window_SelectMap) as WindowSelectMap;
+                WindowSelectMap windowSelectMap = WindowManager.GetWindow((int)Constant.WindowType.WINDOW_SELECTMAP) as WindowSelectMap;
                 if (windowSelectMap != null)
                 {
                     windowSelectMap.OnMenuChange(RaidConstent.SelMapType.NormalRaid);
@@ -148,7 +148,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
                    {
                        if (isOk)
                        {
-                           WindowManager.ToggleView(WindowID.ID_Window_VipExt, 1);
+                           WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
                        }
                    });
             }

@@ -117,7 +117,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             // The flag marks a claim started from a row, and GC_ACTIVITYL_UPDATE resets it once
             // the reply comes back.
             RemindFlagManager.Singleton.ActivityTaskRecvBtnDown = true;
-            ActivityCGMessage.CG_ACTIVITYL_RECEIVE(activityDestMsgData.activityId,activityDestMsgData.destId);
+            ActivityCGMessage.CG_ACTIVITYL_RECEIVE(activityDestMsgData.activityId,activityDestMsgData.destId, -1);
         }
     }
 }

@@ -71,7 +71,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
         private void OnShare(object sender, EventArgs e)
         {
             // Opens the confirmation window with this row's task as its data.
-            WindowManager.ToggleView(EUI.WindowShareGetReward, this.activityMsgData);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_SHARE_GET_REWARD, this.activityMsgData);
         }
 
         protected override void OnInitComponents()

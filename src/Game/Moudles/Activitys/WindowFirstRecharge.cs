@@ -114,7 +114,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 		private void OnRecharge(object sender, EventArgs e)
 		{
 			if (state == 1) { // 未充值
-				WindowManager.ToggleView((int)WindowId.Charge, (int)ChargePageId.RechargeCard);
+				WindowManager.ToggleView((int)WindowType.WINDOW_RECHARGE, (int)ChargePageId.RechargeCard);
 			} else if (state == 2) {
 				// 已充值，未领取  领取
 				EngageCGMessage.CG_FIRST_CHARGE_PRIZE();

@@ -41,7 +41,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 		/// <summary>
 		/// A fixed id keeps the same TimerManager entry for every refresh of this window.
 		/// </summary>
-		private string activityClockId = "LuckyMoneyActivity" + (int)ActivityGroupId.Sysconst;
+		private string activityClockId = "LuckyMoneyActivity" + (int)ActivityType.luckyMoney;
 		
 		private int costMoney;
 		private int maxMoney;
@@ -95,7 +95,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 			// With no purchases left the group's remind flag is cleared.
 			if(leftBuyCount <= 0)
 			{
-				RemindFlagManager.Singleton.ActivityFlagChange((int)ActivityGroupId.Sysconst, 0);
+				RemindFlagManager.Singleton.ActivityFlagChange((int)ActivityType.luckyMoney, 0);
 			}
 		}
 		
@@ -103,7 +103,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 		{
 			base.OnShow();
 			// The label texts are set after the request is sent but do not depend on the reply.
-			ActivityCGMessage.CG_SPECIAL_ACTIVITYINFO((int)ActivityGroupId.Sysconst);
+			ActivityCGMessage.CG_SPECIAL_ACTIVITYINFO((int)ActivityType.luckyMoney);
 			
 			labelCost.text = Lang.GetValue(MoudleName.activity, "luckyMoneyTip1");
 			labelGet.text = Lang.GetValue(MoudleName.activity, "luckyMoneyTip2");
@@ -172,7 +172,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 			{
 				TipManager.Instance.GameAlert(-1,Lang.GetValue(MoudleName.shop, "smYuanbaoShort"), ResourcePath.GetCharHalfBody("npc6"), true, isOk =>
 				{
-					if(isOk) WindowManager.ToggleView((int)WindowId.Charge, (int)ChargePageId.RechargeCard);
+					if(isOk) WindowManager.ToggleView((int)WindowType.WINDOW_RECHARGE, (int)ChargePageId.RechargeCard);
 				});
 			}
 		}

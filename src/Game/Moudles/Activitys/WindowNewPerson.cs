@@ -62,7 +62,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 			getBtn.IsActive = false;
 			stateObj.SetActive(false);
 			EngageCGMessage.CG_NEWGIFT_INFO();
-			ActivityCGMessage.CG_SPECIAL_ACTIVITYINFO((int)ActivityGroupId.NewReward);
+			ActivityCGMessage.CG_SPECIAL_ACTIVITYINFO((int)ActivityType.newPerson);
 		}
 		
 		private void GC_NEWGIFT_INFO(MessageObject eb)
@@ -89,7 +89,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 		
 		private void OnClickWrite(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView((int)WindowId.NewPersonWrite);
+			WindowManager.ToggleView((int)WindowType.WINDOW_WRITE_ID);
 		}
 		
 		private void OnClickGet(object sender, EventArgs e)

@@ -108,14 +108,14 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             {
                 contentServer.IsActive = true;
                 contentWelfare.IsActive = false;
-                ActivityGroupInfoData data = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityID.OpenServerAim);
+                ActivityGroupInfoData data = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.openServer);
                 contentServer.SetData(data);
             }
             else
             {
                 contentServer.IsActive = false;
                 contentWelfare.IsActive = true;
-                ActivityGroupInfoData data = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityID.FestivalServerAim);
+                ActivityGroupInfoData data = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.welfare);
                 // The welfare buy button only switches back to tab 0, where the fund is actually
                 // bought.
                 contentWelfare.SetData(data, OnWalfareBuy);
@@ -132,10 +132,10 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                 return;
             }
             //开服竞赛红点
-            ActivityGroupInfoData updateData1 = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityID.OpenServerAim);
+            ActivityGroupInfoData updateData1 = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.openServer);
             // This extra count is added only to the race dot. For example, receiveCount 0 and
             // kefuGain 1 still show the dot.
-            int kefuGain = PlayerModelLocator.Singleton.GetProperty((int)PlayerPropertyConstant.PlayerAliOpenServerGain);//客服额外操作增加的可领取奖励次数
+            int kefuGain = PlayerModelLocator.Singleton.GetProperty((int)RoleProperties.PROMPT_BUY_FUND_STATE);//客服额外操作增加的可领取奖励次数
             if (updateData1 != null && updateData1.receiveCount + kefuGain > 0)
             {
                 flag_openServer.gameObject.SetActive(true);
@@ -145,7 +145,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                 flag_openServer.gameObject.SetActive(false);
             }
             //开服福利红点
-            ActivityGroupInfoData updateData2 = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityID.FestivalServerAim);
+            ActivityGroupInfoData updateData2 = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.welfare);
             if (updateData2 != null && updateData2.receiveCount > 0)
             {
                 flag_welfare.gameObject.SetActive(true);

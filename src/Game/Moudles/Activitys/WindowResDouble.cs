@@ -86,17 +86,17 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                     JumpUIManager.Singleton.Jump(1, Constant.WindowType.WINDOW_ARENA, 0);
                     break;
                 case ResDoubleType.Unique:
-                    JumpUIManager.Singleton.Jump(3, WindowID.Special, 0);
+                    JumpUIManager.Singleton.Jump(3, Constant.WindowType.WINDOW_UNIQUE, 0);
                     break;
                 case ResDoubleType.Mission:
                     //5-6转到战役剧情的中的最新关卡
-                    JumpUIManager.Singleton.Jump(-1, WindowID.Battle, 0);
+                    JumpUIManager.Singleton.Jump(-1, Constant.WindowType.WINDOW_MAINRAID, 0);
                     break;
                 case ResDoubleType.Panjun:
-                    JumpUIManager.Singleton.Jump(5, WindowID.Seige, 0);
+                    JumpUIManager.Singleton.Jump(5, Constant.WindowType.WINDOW_PANJUN, 0);
                     break;
                 case ResDoubleType.Shijie:
-                    JumpUIManager.Singleton.Jump(-1, WindowID.Battle, 0);   //5-12转到世界副本
+                    JumpUIManager.Singleton.Jump(-1, Constant.WindowType.WINDOW_MAINRAID, 0);   //5-12转到世界副本
                     break;
 
             }

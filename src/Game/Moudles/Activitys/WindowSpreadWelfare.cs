@@ -75,7 +75,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             NotificationManager.Instance.Subscribe(NotificationType.GC_EXPAND_INFO, GC_EXPAND_INFO);
             // Score changes arrive under a notification name built from the property id, so only
             // the points field triggers a refresh.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)PlayerModelLocator.CharacterFields.CHAR_SCORE, UpdateScore);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)RoleProperties.CHARACTER_EXPAND_POINTS, UpdateScore);
         }
 
         protected override void OnDestroy()
@@ -88,7 +88,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GOODS_LIST_RESULT, OnUpdateShopList);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_EXPAND_INFO, GC_EXPAND_INFO);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)PlayerModelLocator.CharacterFields.CHAR_SCORE, UpdateScore);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)RoleProperties.CHARACTER_EXPAND_POINTS, UpdateScore);
         }
 
         protected override void OnShow()
@@ -255,22 +255,22 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 
         private void UpdateScore(MessageObject eb = null)
         {
-            scoreLabel.Content = PlayerModelLocator.Singleton.GetProperty((int)PlayerModelLocator.CharacterFields.CHAR_SCORE).ToString();
+            scoreLabel.Content = PlayerModelLocator.Singleton.GetProperty((int)RoleProperties.CHARACTER_EXPAND_POINTS).ToString();
         }
 
         private void OnSpread(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(WindowDialogId.Activity, expandId);
+            WindowManager.ToggleView(WindowType.WINDOW_SPREAD_PARTNER, expandId);
         }
 
         private void OnAddScore(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(WindowDialogId.AddScore);
+            WindowManager.ToggleView(WindowType.WINDOW_SPREAD_GET_SCORE);
         }
 
         private void OnHelp(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(WindowDialogId.Help, HelpType.spread);
+            WindowManager.ToggleView(WindowType.WINDOW_COMMON_HELP, HelpType.spread);
         }
     }
 
@@ -303,8 +303,9 @@ namespace Assets.Scripts.Game.Moudles.Activitys
         }
 
         /// <summary>
-        /// Button states: hidden once the goal is FINISH, enabled and shown in colour only while
-        /// DONE, and greyed in every other state. The finished marker shows only for FINISH.
+        /// Button states: hidden once the reward is RecvedPrize, enabled and shown in colour only
+        /// while UnRecvPrize, and greyed in every other state. The finished marker shows only for
+        /// RecvedPrize.
         /// </summary>
         protected override void OnData()
         {
@@ -319,10 +320,10 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                 rewardDisplay.ShowDrops(rewardTemplate.Rewards);
             }
             progressLabel.Content = string.Format("{0}/{1}", destInfo.destGotNum, destInfo.destReqNum);
-            getBtn.IsActive = !(activityMsgData.status == (int)ActivityStatus.FINISH);
-            getBtn.isEnabled = activityMsgData.status == (int)ActivityStatus.DONE;
-            StyleManager.Singleton.SetObjectGray(getBtn.gameObject, !(activityMsgData.status == (int)ActivityStatus.DONE));
-            stateObj.SetActive(activityMsgData.status == (int)ActivityStatus.FINISH);
+            getBtn.IsActive = !(activityMsgData.status == (int)DestinationStatus.RecvedPrize);
+            getBtn.isEnabled = activityMsgData.status == (int)DestinationStatus.UnRecvPrize;
+            StyleManager.Singleton.SetObjectGray(getBtn.gameObject, !(activityMsgData.status == (int)DestinationStatus.UnRecvPrize));
+            stateObj.SetActive(activityMsgData.status == (int)DestinationStatus.RecvedPrize);
         }
         
         private void OnGet(object sender, System.EventArgs e)

@@ -110,9 +110,9 @@ namespace Assets.Scripts.Game.Moudles.Arena
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.arena, "arenaTweenty"));
                 return;
             }
-            else if (ArenaModelLocator.Instance.AranaNeedCost > PlayerModelLocator.Singleton.GetProperty((int)PropertyDefine.BUY_ARENA_WEAPON))
+            else if (ArenaModelLocator.Instance.AranaNeedCost > PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.CHARACTER_ENDURANCE))
             {
-                WindowSimpleShop.OpenWindowBuyItem((int)ItemType.ARENA_WEAPON);
+                WindowSimpleShop.OpenWindowBuyItem(WindowSimpleShop.StaminaBuyType);
             }
             else
             {
@@ -123,11 +123,11 @@ namespace Assets.Scripts.Game.Moudles.Arena
                 ArenaModelLocator.Instance.CacheRank = ArenaModelLocator.Instance.Rank;
                 
                 // The arena window is hidden and the battle type set before the request is sent.
-                WindowManager.HideWindow((int)UIConst.ArenaMainWin);
-                BattleResult.SetBattleTypeViaPvPType(PvpBattle.PVP_ARENA);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_ARENA);
+                BattleResult.SetBattleTypeViaPvPType((int)RaidConstent.PvpBattleType.Arena);
                 WindowMainPlayerLevelUp.StartCacheData();
 
-                BattleResult.RequestPvpBattle(arenaFighterData.uuid, (int)PvpBattle.PVP_ARENA);
+                BattleResult.RequestPvpBattle(arenaFighterData.uuid, (int)RaidConstent.PvpBattleType.Arena);
 
 
             }
@@ -135,16 +135,16 @@ namespace Assets.Scripts.Game.Moudles.Arena
 
         private void OnFightFiveTimes(object sender, EventArgs e)
         {
-            if (FuncOpenManager.Instance.CheckFun(FuncOpen.Quick_Battle))
+            if (FuncOpenManager.Instance.CheckFun(FuncType.AreanFiveCount))
             {
-                if (ArenaModelLocator.Instance.AranaNeedCost > PlayerModelLocator.Singleton.GetProperty((int) PropertyDefine.BUY_ARENA_WEAPON))
+                if (ArenaModelLocator.Instance.AranaNeedCost > PlayerModelLocator.Singleton.GetProperty((int) Constant.RoleProperties.CHARACTER_ENDURANCE))
                 {
-                    WindowSimpleShop.OpenWindowBuyItem((int) ItemType.ARENA_WEAPON);
+                    WindowSimpleShop.OpenWindowBuyItem(WindowSimpleShop.StaminaBuyType);
                     return;
                 }
                 // Opens the repeated-fight result view for this opponent. The cost check above is
                 // the same one the single fight uses.
-                WindowManager.ToggleView((int) UIConst.ArenaResultTreble, arenaFighterData.uuid);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_ARENA_RECORD, arenaFighterData.uuid);
             }
         }
 
@@ -162,7 +162,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
                 // The repeated-fight button is hidden while the feature is only in view state or
                 // the player is unranked. Otherwise it shows only for opponents ranked below the
                 // player (a larger rank number).
-                if (FuncOpenManager.Instance.CheckFunViewState(FuncOpen.Quick_Battle) || ArenaModelLocator.Instance.Rank == -1)
+                if (FuncOpenManager.Instance.CheckFunViewState((int)FuncType.AreanFiveCount) || ArenaModelLocator.Instance.Rank == -1)
                 {
                     fightFiveTimesBtn.gameObject.SetActive(false);
                 }

@@ -19,17 +19,16 @@ namespace Assets.Scripts.Game.Moudles.Bag
         }
 
         /// <summary>
-        /// The message value is cast straight to byte, so the sender must box a byte-compatible
-        /// value or the unboxing cast throws.
+        /// The message value is the object[] { bagId } that ItemHandler sends.
         /// </summary>
         private static void OnBagCheckSizeHandler(MessageObject eb)
         {
-            byte bagType = (byte)(eb.MsgValue);
+            byte bagType = (byte)((object[])eb.MsgValue)[0];
             BagCheckSize(bagType);
         }
 
         /// <summary>
-        /// Any bag type other than Wake, Equip or Treasure falls through with empty text and
+        /// Any bag type other than Hero, Equip or Treasure falls through with empty text and
         /// labels, and both jump ids stay 0.
         /// </summary>
         public static void BagCheckSize(byte bagType)
@@ -45,12 +44,12 @@ namespace Assets.Scripts.Game.Moudles.Bag
             int cancelfuncId = -1;
             switch (bagType)
             {
-                case BagType.Wake:
+                case (byte)Assets.Scripts.Game.Manager.ItemManager.BagType.Hero:
                     msg = Lang.GetValue(MoudleName.bag, "bagTip3");
                     leftLabel = Lang.GetValue(MoudleName.bag, "bagHeroRefine");
                     rightLabel = Lang.GetValue(MoudleName.bag, "bagHeroLevel");
-                    okJump = (int)WindowModuleType.UI_HUDU;
-                    cancelJump = (int)WindowModuleType.UI_BINGFA;
+                    okJump = WindowType.WINDOW_REFINE;
+                    cancelJump = WindowType.WINDOW_HERO;
                     okfuncId = -1;
                     cancelfuncId = FuncId.HERO;
                     break;
@@ -58,8 +57,8 @@ namespace Assets.Scripts.Game.Moudles.Bag
                     msg = Lang.GetValue(MoudleName.bag, "bagTip4");
                     leftLabel = Lang.GetValue(MoudleName.bag, "bagSaleEquip");
                     rightLabel = Lang.GetValue(MoudleName.bag, "bagRefineEquip");
-                    okJump = (int)WindowModuleType.UI_DUANZAO;
-                    cancelJump = (int)WindowModuleType.UI_HUDU;
+                    okJump = WindowType.WINDOW_EQUIPMENT_SALE;
+                    cancelJump = WindowType.WINDOW_REFINE;
                     okfuncId = -1;
                     cancelfuncId = FuncId.EQUIP;
                     break;
@@ -67,8 +66,8 @@ namespace Assets.Scripts.Game.Moudles.Bag
                     msg = Lang.GetValue(MoudleName.bag, "bagTip5");
                     leftLabel = Lang.GetValue(MoudleName.bag, "bagSaleTreasure");
                     rightLabel = Lang.GetValue(MoudleName.bag, "bagTreasureLevel");
-                    okJump = (int)WindowModuleType.UI_APPLYING_TREASURE;
-                    cancelJump = (int)WindowModuleType.UI_BINGFA_TREASUER;
+                    okJump = WindowType.WINDOW_SALE_TREASURE;
+                    cancelJump = WindowType.WINDOW_TREASURE;
                     okfuncId = -1;
                     cancelfuncId = -1;
                     break;
@@ -80,7 +79,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
                     WindowManager.HideAllWindow(false, false);
                     // The ok button uses the ok pair and the cancel button uses the cancel pair;
                     // each pair is a func id plus a window id.
-                    JumpUIManager.Singleton.Jump(isOk ? okfuncId : cancelfuncId, isOk ? okJump : cancelJump);
+                    JumpUIManager.Singleton.Jump(isOk ? okfuncId : cancelfuncId, isOk ? okJump : cancelJump, -1);
                 }, leftLabel, rightLabel, string.Empty);
         }
     }

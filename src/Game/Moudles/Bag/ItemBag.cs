@@ -96,7 +96,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
         }
 
         /// <summary>
-        /// Usable items of sub type 3 open the reward selection view instead of the detail window.
+        /// Usable items of sub type 3 open the pack contents view instead of the detail window.
         /// </summary>
         private void OnClickItem(object sender, System.EventArgs e)
         {
@@ -104,7 +104,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
             // to short-circuit before its SubType is read.
             if (commonItemData.itemType == (int)ItemManager.ItemType.UseItem&& usableItemTemplate.SubType==3)
             {
-                WindowManager.ToggleView(WindowModuleType.UI_Select, usableItemTemplate.RewardId);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_VIP_PACK_INFO, usableItemTemplate.RewardId);
             }
             else
             {
@@ -117,7 +117,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
             if (commonItemData.itemType == (int)ItemManager.ItemType.NormalItem)
             {
                 // A normal item's button jumps to its linked menu rather than consuming the item.
-                JumpUIManager.Singleton.Jump(commonItemTemplate.FuncId, commonItemTemplate.LinkMenu);
+                JumpUIManager.Singleton.Jump(commonItemTemplate.FuncId, commonItemTemplate.LinkMenu, -1);
             }
             else if (commonItemData.itemType == (int)ItemManager.ItemType.UseItem)
             {

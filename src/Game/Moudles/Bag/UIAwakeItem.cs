@@ -68,7 +68,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
 
         private void OnClickBreak(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(WindowModuleType.UI_BAG_WAKE,awakeItemMsgInfo.templateId);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_WAKEITEM_BREAK,awakeItemMsgInfo.templateId);
         }
     }
 }

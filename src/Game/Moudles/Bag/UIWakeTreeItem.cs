@@ -63,7 +63,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
             // red, and owning 5 of 5 shows it in white.
             int count = ItemManager.Singleton.GetAwakeItemCountByTemplateId(costItem.ItemId);
             countLabel.Text = string.Format("{0}/{1}",count,costItem.ItemCount);
-            countLabel.Color = count < costItem.ItemCount ? Styles.Red : Styles.White;
+            countLabel.Color = count < costItem.ItemCount ? Styles.STYLE_RED_Label : Styles.STYLE_WHITE_Label;
         }
 
         /// <summary>

@@ -229,7 +229,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
 
         private void OnCheck(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(WindowModuleType.UI_BAG_QUICK_USE);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_WAKEITEM_CHECK);
         }
 
         private void OnClose(object sender, EventArgs e)

@@ -309,28 +309,28 @@ namespace Assets.Scripts.Game.Moudles.Battle
 			{
 				if (CurPveBattleType == RaidConstent.PveBattleType.Daily)
 				{
-					WindowManager.ShowWindow((uint)3115, null, null, 0);
+					WindowManager.ShowWindow((int)3115, null, null, 0);
 
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Unique)
 				{
-					WindowManager.ShowWindow((uint)5810, null, null, 0);
+					WindowManager.ShowWindow((int)5810, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.PanJun)
 				{
-					WindowManager.ShowWindow((uint)5906, null, null, 0);
+					WindowManager.ShowWindow((int)5906, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Lingdi)
 				{
-					WindowManager.ShowWindow((uint)6208, null, null, 0);
+					WindowManager.ShowWindow((int)6208, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.WorldBoss)
 				{
-					WindowManager.ShowWindow((uint)6807, null, null, 0);
+					WindowManager.ShowWindow((int)6807, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Faction)
 				{
-					WindowManager.ShowWindow((uint)6745, null, null, 0);
+					WindowManager.ShowWindow((int)6745, null, null, 0);
 				}
 				else
 				{
@@ -342,15 +342,15 @@ namespace Assets.Scripts.Game.Moudles.Battle
 			{
 				// Arena and Challenge only set CurrentWindow, and they use a different id for a
 				// win than for a loss (5706/5705 and 6701/6702).
-				WindowManager.CurrentWindow = (uint)5706;
+				WindowManager.CurrentWindow = (int)5706;
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Plunder)
 			{
-				WindowManager.ShowWindow((uint)5506, null, null, 0);
+				WindowManager.ShowWindow((int)5506, null, null, 0);
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Challenge)
 			{
-				WindowManager.CurrentWindow = (uint)6701;
+				WindowManager.CurrentWindow = (int)6701;
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Guide)
 			{
@@ -379,45 +379,45 @@ namespace Assets.Scripts.Game.Moudles.Battle
 			{
 				if (CurPveBattleType == RaidConstent.PveBattleType.Daily)
 				{
-					WindowManager.ShowWindow((uint)3115, null, null, 0);
+					WindowManager.ShowWindow((int)3115, null, null, 0);
 
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Unique)
 				{
-					WindowManager.ShowWindow((uint)5809, null, null, 0);
+					WindowManager.ShowWindow((int)5809, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.PanJun)
 				{
-					WindowManager.ShowWindow((uint)5906, null, null, 0);
+					WindowManager.ShowWindow((int)5906, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Lingdi)
 				{
-					WindowManager.ShowWindow((uint)6208, null, null, 0);
+					WindowManager.ShowWindow((int)6208, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.WorldBoss)
 				{
-					WindowManager.ShowWindow((uint)6807, null, null, 0);
+					WindowManager.ShowWindow((int)6807, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Faction)
 				{
-					WindowManager.ShowWindow((uint)6745, null, null, 0);
+					WindowManager.ShowWindow((int)6745, null, null, 0);
 				}
 				else
 				{
-					WindowManager.ShowWindow((uint)3111, null, null, 0);
+					WindowManager.ShowWindow((int)3111, null, null, 0);
 				}
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Arena)
 			{
-				WindowManager.CurrentWindow = (uint)5705;
+				WindowManager.CurrentWindow = (int)5705;
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Plunder)
 			{
-				WindowManager.ShowWindow((uint)5506, null, null, 0);
+				WindowManager.ShowWindow((int)5506, null, null, 0);
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Challenge)
 			{
-				WindowManager.CurrentWindow = (uint)6702;
+				WindowManager.CurrentWindow = (int)6702;
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Guide)
 			{
@@ -442,7 +442,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
 			}
 			else
 			{
-				AudioManager.Instance.PlayEffectSound((!win) ? AudioEffectSoundType.OnFailed : AudioEffectSoundType.OnVictory);
+				AudioManager.Instance.PlayEffectSound((!win) ? AudioEffectSoundType.OnBattleLose : AudioEffectSoundType.OnBattleWin);
 			}
 		}
 		
@@ -458,7 +458,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
 			CommonHandler.PlayCacheMessage();
 			BattleResult.Reset();
 			ExitBattlePanelPlayMusic();
-			WindowManager.ShowWindow((uint)3118, RaidConstent.SelMapType.NormalRaid, null, 0);
+			WindowManager.ShowWindow((int)3118, RaidConstent.SelMapType.NormalRaid, null, 0);
 			Assets.Scripts.Game.Manager.GuideManager.Singleton.End(true);
 		}
 		

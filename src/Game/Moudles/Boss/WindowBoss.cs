@@ -424,7 +424,7 @@ namespace Assets.Scripts.Game.Moudles.Boss
             // ranks 3 and below count. For other rank types, every entry counts except those with
             // rankIndex int.MaxValue.
             List<RankBonusMsgInfoData> list = WorldBossLocator.Instance.rankBonusInfo.FindAll(s => {
-                if (s.rankType == (int)worldBossAchievementType.KillBossCnt)
+                if (s.rankType == WorldBossRankType.KILL_COUNT)
                 {
                     return s.rankIndex <= 3 && s.gainState == 0;
                 }

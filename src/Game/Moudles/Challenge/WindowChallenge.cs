@@ -87,7 +87,7 @@ namespace Assets.Scripts.Game.Moudles.Challenge
             {
                 SetPlunderFlagState(false);
             }
-            int val = PlayerModelLocator.Singleton.GetProperty((int)PlayerPropertyEnum.ArenaBattleRewardFlag);
+            int val = PlayerModelLocator.Singleton.GetProperty(PlayerPropertyType.PRO_ARENASHOPTICKET_FLAG);
             if (val > 0)
             {
                 SetArenaFlagState(true);

@@ -80,7 +80,7 @@ namespace Assets.Scripts.Game.Moudles.Challenge
             openLevel = LevelUpManager.Instance.GetFuncOpenLevel(FuncType.WorldBoss);
             worldBossItem.SetData(openLevel);
 
-            activity = ActivitysManager.Singleton.getWeeklyFunctionActivityTime(FunctionActivityType.WorldBoss);
+            activity = ActivitysManager.Singleton.getWeeklyFunctionActivityTime(FuncActType.WORLD_BOSS);
             worldBossItem.SetBossData(activity.ActDesc);
             OnPropertyChangeToFlagState();
         }
@@ -97,8 +97,8 @@ namespace Assets.Scripts.Game.Moudles.Challenge
                 return;
             }
 
-            int cosSilverFlag = PlayerModelLocator.Singleton.GetProperty((int)PlayerPropertyEnum.CosSilverToUniqueFlag);
-            int cosBindSilverFlag = PlayerModelLocator.Singleton.GetProperty((int)PlayerPropertyEnum.CosBindSilverToUniqueFlag);
+            int cosSilverFlag = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_WUSHUANG_PROMPT);
+            int cosBindSilverFlag = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_WUSHUANG_SHOP_PROMPT);
             if (cosSilverFlag + cosBindSilverFlag > 0)
             {
                 wuShuangFlag.gameObject.SetActive(true);
@@ -108,8 +108,8 @@ namespace Assets.Scripts.Game.Moudles.Challenge
                 wuShuangFlag.gameObject.SetActive(false);
             }
 
-            int enterFlag = PlayerModelLocator.Singleton.GetProperty((int) PlayerPropertyEnum.EnterPanjunContendFlag);
-            int rewardFlag = PlayerModelLocator.Singleton.GetProperty((int) PlayerPropertyEnum.PanjunContendRewardFlag);
+            int enterFlag = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_PANJUN_PROMPT);
+            int rewardFlag = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_PANJUN_GONGXUN_PROMPT);
             if (enterFlag + rewardFlag > 0)
             {
                 supressFlag.gameObject.SetActive(true);
@@ -120,8 +120,8 @@ namespace Assets.Scripts.Game.Moudles.Challenge
             }
 
 
-            int lingdirewardFlag = PlayerModelLocator.Singleton.GetProperty((int)PlayerPropertyEnum.GongtaozhanRewardFlag);
-            int lingdiEnterFlag = PlayerModelLocator.Singleton.GetProperty((int)PlayerPropertyEnum.EnterGongTaozhanFlag);
+            int lingdirewardFlag = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_LINGDI_PATRAL_FINISH_PROMPT);
+            int lingdiEnterFlag = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_LINGDI_PATRAL_PROMPT);
             if (lingdirewardFlag + lingdiEnterFlag > 0)
             {
                 lingDiFlag.gameObject.SetActive(true);

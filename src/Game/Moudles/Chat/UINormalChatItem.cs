@@ -216,7 +216,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
                     //替换img，先计算再替换，不然影响其他地方的img显示
                     string str = ChatUtil.ConvertImage(msgData.Content, true, 40, 40);
                     //处理表情、web链接和物品链接
-                    string outStr = ChatUtil.FormatMessageHtml(str, msgData.FromRoleName, msgData.FromRoleUuid, msgData.ToRoleName, msgData.ToRoleUuid, msgData.Scope, size:24, isVoiceMsg: false);
+                    string outStr = ChatUtil.FormatMessageHtml(str, msgData.FromRoleName, msgData.FromRoleUuid, msgData.ToRoleName, msgData.ToRoleUuid, msgData.Scope, fontSize:24, isTitle: false);
                     voiceTimeLabel.text = string.Empty;
                     outHtml.html = outStr;
                 }
@@ -279,7 +279,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
             {
                 return;
             }
-            WindowManager.ToggleView((int)eViewId.CharacterInfo, msgData.FromRoleUuid);
+            WindowManager.ToggleView((int)WindowType.WINDOW_PLAYER_INFO, msgData.FromRoleUuid);
         }
 
         /// <summary>

@@ -68,7 +68,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
             titleNameLabel.gameObject.SetActive(rotaryRewardType == (int)LuckyWheelBonusType.PoolBonus);
             if (rotaryRewardType == (int)LuckyWheelBonusType.PoolBonus)
             {
-                moneySprite.spriteName = MoneyType.GetMoneySpriteName((int)MoneyType.TMoneyType.TMT_BGold);
+                moneySprite.spriteName = MoneyType.GetMoneySpriteName((int)RewardConstent.CurrencyRewardType.GivenCoins);
                 iconImage.gameObject.SetActive(false);
                 fragSprite.gameObject.SetActive(false);
                 // The pool tile shows a fixed percentage label instead of a count, and returns
@@ -107,7 +107,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
         public void SetPoolGoldData(int gold)
         {
             titleNameLabel.gameObject.SetActive(true);
-            moneySprite.spriteName = MoneyType.GetMoneySpriteName((int)MoneyType.TMoneyType.TMT_BGold);
+            moneySprite.spriteName = MoneyType.GetMoneySpriteName((int)RewardConstent.CurrencyRewardType.GivenCoins);
             iconImage.gameObject.SetActive(false);
             fragSprite.gameObject.SetActive(false);
             countLbl.text = gold.ToString();
@@ -148,11 +148,11 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
             if (rotaryRewardType == (int)LuckyWheelBonusType.PoolBonus)
             {
-                WindowManager.ToggleView(WindowID.LUCKYWHEEL_REWARDPOOL);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_BONUSPOOL);
             }
             else
             {
-                WindowManager.ToggleView(WindowID.LUCKYWHEEL_SINGLEREWARD, bonusData.RewardId);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_BONUSITEMINFO, bonusData.RewardId);
             }
         }
     }

@@ -57,9 +57,9 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
                 return;
             }
             titleLabel.text = GetTitleFromGridType(gridTemplate.GridType);
-            rewardObj.SetActive(gridTemplate.GridType == (int)GridType.GetReward);
-            descObj.SetActive(!(gridTemplate.GridType == (int)GridType.GetReward));
-            if (gridTemplate.GridType == (int)GridType.GetReward)
+            rewardObj.SetActive(gridTemplate.GridType == (int)GridType.Item);
+            descObj.SetActive(!(gridTemplate.GridType == (int)GridType.Item));
+            if (gridTemplate.GridType == (int)GridType.Item)
             {
                 // For reward tiles, GridParams[0] is used as the reward id for the display.
                 rewardDisplay.Data = gridTemplate.GridParams[0];
@@ -81,16 +81,16 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
             string typeTitle = string.Empty;
             switch (type)
             {
-                case (int)GridType.GetReward:
+                case (int)GridType.Item:
                     typeTitle = Lang.GetValue(MoudleName.treasureHole, "holeItem");
                     break;
                 case (int)GridType.Double:
                     typeTitle = Lang.GetValue(MoudleName.treasureHole, "holeDouble");
                     break;
-                case (int)GridType.Moving:
+                case (int)GridType.Move:
                     typeTitle = Lang.GetValue(MoudleName.treasureHole, "holeMove");
                     break;
-                case (int)GridType.DicesWay:
+                case (int)GridType.Random:
                     typeTitle = Lang.GetValue(MoudleName.treasureHole, "holeRandom");
                     break;
                 case (int)GridType.Shop:
@@ -112,10 +112,10 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
                     // exist.
                     typeDesc = Lang.GetValue(MoudleName.treasureHole, "holeDoubleTip", gridTemplate.GridParams[0], gridTemplate.GridParams[1]);
                     break;
-                case (int)GridType.Moving:
+                case (int)GridType.Move:
                     typeDesc = Lang.GetValue(MoudleName.treasureHole, "holeMoveTip");
                     break;
-                case (int)GridType.DicesWay:
+                case (int)GridType.Random:
                     typeDesc = Lang.GetValue(MoudleName.treasureHole, "holeRandomTip");
                     break;
                 case (int)GridType.Shop:

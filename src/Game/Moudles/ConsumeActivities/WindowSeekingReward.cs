@@ -85,7 +85,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
             base.OnHide();
             if (openStoreWhenClose)
             {
-                WindowManager.ToggleView(WindowID.TREASURE_SHOP);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_TREASUREHOLE_SHOP);
             }
         }
     }

@@ -281,7 +281,7 @@ namespace Assets.Scripts.Game.Moudles.Destiny {
             } else {
                 canLightObj.SetActive(true);
                 attrAddLabel.Content = nextTemplate.Desc;
-                int hasCount = ItemManager.Singleton.GetItemCountByTemplateId(baseTemplate.ItemId);
+                int hasCount = ItemManager.Singleton.GetItemCountByTemplateId(baseTemplate.ItemId, ItemManager.ItemType.NormalItem);
                 costLabel.text = Lang.GetValue(MoudleName.destinyWindow, "textCost");
                 // Shows owned/required; green when enough items are held, red otherwise, for
                 // example 3/5 in red.
@@ -294,7 +294,7 @@ namespace Assets.Scripts.Game.Moudles.Destiny {
             }
 
             // Arrows are recomputed on every switch so a dead end hides its arrow.
-            theLastSuperId = DestinyManager.Singleton.GetSuperStarId(SuperId);
+            theLastSuperId = DestinyManager.Singleton.GetSuperStarId(SuperId, false);
             theNextSuperId = DestinyManager.Singleton.GetSuperStarId(SuperId, true);
             leftArrow.gameObject.SetActive(theLastSuperId != -1);
             rightArrow.gameObject.SetActive(theNextSuperId != -1);

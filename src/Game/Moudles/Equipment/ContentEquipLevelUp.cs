@@ -178,18 +178,18 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			List<int> costMoneys = equipEnhanceConfTemplate.CostMoneys;
 			// Costs are indexed by currentLevel - 1, so level 1 costs CostMoneys[0]; a level of 0
 			// or one past the table's end would throw.
-			costItem.SetData(3, bNumberType: false, isMax ? 0 : costMoneys[currentLevel - 1], bIsShowIcon: false);
+			costItem.SetData(3, isHave: false, isMax ? 0 : costMoneys[currentLevel - 1], isRed: false);
 			currentMoney = PlayerModelLocator.Singleton.GetProperty(412);
 			// needMoney and currentMoney are cached here and checked later by LevelUp, so this
 			// must run after Refresh whenever the level or money changes.
 			needMoney = costMoneys[currentLevel - 1];
 			if (currentMoney < needMoney && !isMax)
 			{
-				haveItem.SetData(3, bNumberType: true, PlayerModelLocator.Singleton.GetProperty(412), bIsShowIcon: true);
+				haveItem.SetData(3, isHave: true, PlayerModelLocator.Singleton.GetProperty(412), isRed: true);
 			}
 			else
 			{
-				haveItem.SetData(3, bNumberType: true, PlayerModelLocator.Singleton.GetProperty(412));
+				haveItem.SetData(3, isHave: true, PlayerModelLocator.Singleton.GetProperty(412));
 			}
 		}
 
@@ -236,7 +236,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 				// Growth of the shown attribute is measured against currentPair, so this must come
 				// before Refresh replaces it; a missing key counts as 0.
 				double num5 = (equipLevelAttrs.ContainsKey(currentPair.Key) ? equipLevelAttrs[currentPair.Key] : 0.0);
-				TipManager.Instance.Bubble(PropertiesType.GetNameByKey(currentPair.Key) + PropertiesType.GetAttrValue(currentPair.Key, num5 - currentPair.Value, isAdd: true), new Vector3(0f, 0f), CSS.Styles.STYLE_GREEN_TIP_Label);
+				TipManager.Instance.Bubble(PropertiesType.GetNameByKey(currentPair.Key) + PropertiesType.GetAttrValue(currentPair.Key, num5 - currentPair.Value, isSymbol: true), new Vector3(0f, 0f), CSS.Styles.STYLE_GREEN_TIP_Label);
 				Refresh();
 				uiEffect.IsActive = true;
 				uiEffect.Load("eff_513_zbqianghua", UIEffect.EffectLayerType.TransparentFX);
@@ -274,7 +274,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			// through to the max tip.
 			if (currentMoney < needMoney && !isMax)
 			{
-				haveItem.SetData(3, bNumberType: true, PlayerModelLocator.Singleton.GetProperty(412), bIsShowIcon: true);
+				haveItem.SetData(3, isHave: true, PlayerModelLocator.Singleton.GetProperty(412), isRed: true);
 				WindowSimpleShop.OpenWindowBuyItem(6);
 			}
 			else if (isMax)

@@ -210,12 +210,12 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 				int num6 = 0;
 				if (key1 != 0)
 				{
-					TipManager.Instance.Bubble(PropertiesType.GetNameByKey(key1) + PropertiesType.GetAttrValue(key1, num4 - currentValue1, isAdd: true), new Vector3(0f, 0f), CSS.Styles.STYLE_GREEN_TIP_Label);
+					TipManager.Instance.Bubble(PropertiesType.GetNameByKey(key1) + PropertiesType.GetAttrValue(key1, num4 - currentValue1, isSymbol: true), new Vector3(0f, 0f), CSS.Styles.STYLE_GREEN_TIP_Label);
 					num6++;
 				}
 				if (key2 != 0)
 				{
-					TipManager.Instance.Bubble(PropertiesType.GetNameByKey(key2) + PropertiesType.GetAttrValue(key2, num5 - currentValue2, isAdd: true), new Vector3(0f, 0.1f), CSS.Styles.STYLE_GREEN_TIP_Label);
+					TipManager.Instance.Bubble(PropertiesType.GetNameByKey(key2) + PropertiesType.GetAttrValue(key2, num5 - currentValue2, isSymbol: true), new Vector3(0f, 0.1f), CSS.Styles.STYLE_GREEN_TIP_Label);
 					num6++;
 				}
 				// The success tip is placed above however many attribute tips were shown, 0.1

@@ -39,8 +39,8 @@ namespace Assets.Scripts.Game.Moudles.Equipment
                 index++;
             }
             descLabel.Text = str;
-            descLabel.Color = isFinish ? CSS.Styles.L_Orange : CSS.Styles.L_Gray;
-            nameLabel.Color = isFinish ? CSS.Styles.L_Green : CSS.Styles.L_Gray;
+            descLabel.Color = isFinish ? CSS.Styles.STYLE_LIGHTORANGE_Label : CSS.Styles.STYLE_LIGHT_GRAY_TEXT_Label;
+            nameLabel.Color = isFinish ? CSS.Styles.STYLE_LIGHTGREEN_Label : CSS.Styles.STYLE_LIGHT_GRAY_TEXT_Label;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
             // shortage label and the get button instead.
             bool isCompose = equipChipData.count >= equipItemTemplate.ComposeNeedCount; //合成
             fragCountLabel.Content = string.Format("{0}/{1}", equipChipData.count, equipItemTemplate.ComposeNeedCount);
-            fragPlus.Color = isCompose ? CSS.Styles.C_Green : CSS.Styles.C_Gray;
+            fragPlus.Color = isCompose ? CSS.Styles.STYLE_GREEN_Label : CSS.Styles.STYLE_GRAY_Label;
             fragShortLabel.gameObject.SetActive(!isCompose);
             combineBtn.IsActive = isCompose;
             getBtn.IsActive = !isCompose; 

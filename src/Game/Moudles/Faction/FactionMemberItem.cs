@@ -119,7 +119,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 {
                     // A silver donation shows a fixed text; any other type shows the amount
                     // donated.
-                    if (memberData.contriType == (int)ResourceType.MONEY)
+                    if (memberData.contriType == (int)RewardConstent.CurrencyRewardType.Siliver)
                     {                      
                         tipLabel.text = Lang.GetValue(MoudleName.faction, "todaySilver");
                     }
@@ -201,7 +201,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     leaderTempateId = memberData.leaderTempateId,
                     armyName = GuildModelLocator.Singleton.guidData.name,
                 };
-                WindowManager.ToggleView((int)WindowID.FriendInfo, data);
+                WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FRIEND, data);
             }
         }
     }

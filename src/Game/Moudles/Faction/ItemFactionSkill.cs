@@ -180,14 +180,14 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     // An early return here leaves the research button and the up-button gray state
                     // unchanged from the previous data.
                     if (skillTemplateResearch == null) return;
-                    int factionTechLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int)BuildingId.FactionTech);
+                    int factionTechLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall);
                     GuildSkillTemplate nextResearchSkillTemplate = GuildManager.Singleton.GetGuildSkillTemplateByIdAndLevel(skillInfoData.skillId, skillInfoData.guildSkillLv + 1);
                     // Research is offered only if a next guild level exists, the rank value is at
-                    // most Deputy_Chairman (smaller values are higher ranks), the guild's total
-                    // contribution covers the cost, and the FactionTech building reaches the
-                    // required level.
+                    // most Deputy (smaller values are higher ranks), the guild's total
+                    // contribution covers the cost, and the hall reaches the required guild
+                    // level.
                     if (nextResearchSkillTemplate != null
-                        && GuildModelLocator.Singleton.GuildRank <= (int)GuildRank.Deputy_Chairman
+                        && GuildModelLocator.Singleton.GuildRank <= (int)GuildRankLevel.Deputy
                         && GuildModelLocator.Singleton.curTotalContirb >= skillTemplateResearch.NeedGuildContrib
                         && factionTechLevel >= skillTemplateResearch.NeedGuildLevel)
                     {
@@ -255,7 +255,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             string content = string.Empty;
             content = Lang.GetValue(MoudleName.faction, "researchTip", skillTemplateResearch.NeedGuildContrib,
                                     skillInfoData.guildSkillLv + 1);
-            TipManager.Instance.Alert((int)Confirm.Close, content, true,
+            TipManager.Instance.Alert(-1, content, true,
                                       OnResearchCallBack, Lang.GetValue(MoudleName.common, "confirm"),
                                       Lang.GetValue(MoudleName.common, "cancel"),
                                       Lang.GetValue(MoudleName.faction, "researchTitle"));
@@ -281,8 +281,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
             {
                 // The faction window is hidden before the raid window opens so the two are not
                 // stacked.
-                WindowManager.HideWindow((int)WindowID.Faction);
-                WindowManager.ShowWindow((int)WindowID.FactionRaid);
+                WindowManager.HideWindow((int)Constant.WindowType.WINDOW_FACTIONSKILL);
+                WindowManager.ShowWindow((int)Constant.WindowType.WINDOW_FACTION_SELECT_MAP);
             }
             else
             {

@@ -131,7 +131,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 List<GuildMemberRecieveBoxRecordData> applyList = GuildModelLocator.Singleton.dicFactionBoxInfo[raidStageTemplate.Id];
                 foreach (GuildMemberRecieveBoxRecordData info in applyList)
                 {
-                    string roleUUId = PlayerModelLocator.Singleton.GetStringProperty((int)ActorAttribute.ACTOR_ATTRIBUTE_ROLEGUID);
+                    string roleUUId = PlayerModelLocator.Singleton.character.roleUUID.ToString();
                     if (info.reciever == roleUUId)
                     {
                         Apply = true;
@@ -174,7 +174,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             {
                 return;
             }
-            WindowManager.ToggleView(WindowID.WINDOW_FACTIONRAID_BOXINFO, factionStageInfoData.StageId);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_BOX_REWARD, factionStageInfoData.StageId);
         }
 
         void OnClick(object sender, EventArgs e)
@@ -190,7 +190,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             if (factionStageInfoData.StageId == GuildModelLocator.Singleton.currentStageId)
             {
                 GuildModelLocator.Singleton.isKiller = false;
-                WindowManager.ToggleView(WindowID.WINDOW_MONSTERINFO, factionStageInfoData);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_MISSION_DETAIL, factionStageInfoData);
             }
             else
             {

@@ -153,12 +153,12 @@ namespace Assets.Scripts.Game.Moudles.Faction
 		{
 			
 			ChatManager.Singleton.AddPrivatePlayer(chatPrivateData);
-			WindowManager.ShowWindow(WindowID.WINDOW_FACTION_MYTABLECHAT, 1);
+			WindowManager.ShowWindow(Constant.WindowType.WINDOW_CHAT, 1);
 		}
 
 		void OnPromote(object sender, System.EventArgs e)
 		{
-			WindowManager.ShowWindow(WindowID.WINDOW_FACTION_EXCHANGEPOSTION, this.MemberData);
+			WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_DISSOLVE, this.MemberData);
 		}
 
 		void OnPromoteDeputy(object sender, System.EventArgs e)

@@ -54,7 +54,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             tipLabel.text = Lang.GetValue(MoudleName.faction, "inputNewName");
             inputName.defaultText = Lang.GetValue(MoudleName.faction, "inputNewName");
             costTipLabel.Title = Lang.GetValue(MoudleName.common, "costMoney");
-            costTipLabel.IconName = MoneyType.GetMoneySpriteName(MoneyType.GOLD_BIND);
+            costTipLabel.IconName = MoneyType.GetMoneySpriteName((int)RewardConstent.CurrencyRewardType.GivenCoins);
 
 
             var factionTemplate = GuildManager.Singleton.GetGuildTemplate();

@@ -112,7 +112,7 @@ namespace Assets.Scripts.Game.Moudles.Faction {
                 TipManager.Instance.Alert(-1, text, true, delegate(bool res) {
                     if (res) {
                         WindowManager.HideWindow(Assets.Scripts.Game.Constant.WindowType.WINDOW_CREATEFACTION);
-                        WindowManager.ShowWindow(WindowID.MyFaction);
+                        WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTIONSCENE);
                     }
                     else {
                         Hide();
@@ -167,7 +167,7 @@ namespace Assets.Scripts.Game.Moudles.Faction {
                 return;
             }
 
-            var falg = PlayerModelLocator.Singleton.GetProperty((int)PropertyTypes.GUILD_REQUEST_FLAG);
+            var falg = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
             // A flag value of 2 blocks creation. Only that value is rejected here; any other value
             // lets creation go on.
             if (falg == 2) {

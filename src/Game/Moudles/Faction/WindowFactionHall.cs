@@ -343,7 +343,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         private void OnAddGolden()
         {
-            WindowManager.ToggleView((int)WindowOpen.RechargeView, 1);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_RECHARGE, 1);
         }
 
         private void OnAddCoin()
@@ -453,7 +453,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 {
                     // Tiers paid in Gold send right away; other currencies first ask for
                     // confirmation, and send only if it is accepted.
-                    if (guildConstructionTemplate.CurrencyType == (byte)RewardConstent.SysCurrencyType.Gold)
+                    if (guildConstructionTemplate.CurrencyType == (byte)RewardConstent.CurrencyRewardType.ChargeCoins)
                     {
                         GuildCGMessage.CG_CONTRIB_GOLD(guildConstructionTemplate.Id);
                     }

@@ -143,7 +143,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// </summary>
         void UpdateAvoidTiem()
         {
-            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.guild);
+            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.AVOID_FACTION_REQUEST);
             var interimLeftTime = firedData != null ? firedData.deadLine - TimeUtils.GetServerTimeStampNow : 0;
             coldTimeTrans.gameObject.SetActive(interimLeftTime > 0);
             // Handlers are detached from the old clock first, so a rebuilt clock does not fire
@@ -173,7 +173,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// </summary>
         void UpdateAvoidTime(MessageObject eb)
         {
-            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.guild);
+            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.AVOID_FACTION_REQUEST);
             var interimLeftTime = firedData != null ? firedData.deadLine - TimeUtils.GetServerTimeStampNow : 0;
             coldTimeTrans.gameObject.SetActive(interimLeftTime > 0);
             if (aviodClock != null)
@@ -240,27 +240,27 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         void OnRank(object sender,EventArgs e)
         {
-            WindowManager.ToggleView((int)WindowScene.faction_rank);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTIONRANK);
         }
 
         void OnCreate(object sender,EventArgs e)
         {
             // Creating a guild is blocked while the leave cooldown runs.
-            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.guild);
+            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.AVOID_FACTION_REQUEST);
             var interimLeftTime = firedData != null ? firedData.deadLine - TimeUtils.GetServerTimeStampNow : 0;
             if (interimLeftTime > 0)
             {
                 Widget.BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipColdCreateTime"));
                 return;
             }
-            var type = PlayerModelLocator.Singleton.GetProperty((int)PlayerProperty.GUILD_JOIN_TYPE);
+            var type = PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
             // Join type 2 blocks creation and shows the pending-request tip.
             if (type == 2)
             {
                 Widget.BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipHaveRequestFaction"));
                 return;
             }
-            WindowManager.ToggleView((int)WindowScene.faction_create);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_CREATEFACTION);
         }
 
         void RefreshUI(List<GuildData> datalist)
@@ -482,16 +482,17 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
             void RefreshButtonStatus()
             {
-                var type = PlayerModelLocator.Singleton.GetProperty((int)PlayerProperty.GUILD_JOIN_TYPE);
-                // With the auto-join apply type the request button is hidden on every row.
-                var value = type != (int)GuildApplyType.AUTO_JOIN;
+                var type = PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
+                // A player already in a guild (member state 1) has the request button hidden on
+                // every row.
+                var value = type != 1;
                 requestBtn.gameObject.SetActive(value);
             }
 
             void OnRequestClick(object sender,EventArgs e)
             {
                 // Requests and withdrawals are both blocked while the leave cooldown runs.
-                var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.guild);
+                var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.AVOID_FACTION_REQUEST);
                 var interimLeftTime = firedData != null ? firedData.deadLine - TimeUtils.GetServerTimeStampNow : 0;
                 if (interimLeftTime > 0)
                 {

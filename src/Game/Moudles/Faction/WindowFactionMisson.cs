@@ -68,8 +68,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
             AddMouseClickEvent(simpleButton_Refresh.gameObject, OnRefresh);
 
             //物品信息
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + ((int)Constant.PlayerPropertyType.BindGold), OnGoldenChanged);
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + ((int)Constant.PlayerPropertyType.Gold), OnGoldenChanged);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + ((int)Constant.RoleProperties.CHARACTER_GOLDOFGIFT), OnGoldenChanged);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + ((int)Constant.RoleProperties.CHARACTER_GOLDOFCHARGE), OnGoldenChanged);
 
             NotificationManager.Instance.Subscribe(NotificationType.GC_GUILD_QUESTINFO, GC_GUILD_QUESTINFO);
 
@@ -126,8 +126,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GUILD_QUESTINFO, GC_GUILD_QUESTINFO);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_UPDATE_GUILD_QUESTINFO, GC_UPDATE_GUILD_QUESTINFO);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GUILD_UPDATEQUEST, GC_GUILD_UPDATEQUEST);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + ((int)Constant.PlayerPropertyType.BindGold), OnGoldenChanged);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + ((int)Constant.PlayerPropertyType.Gold), OnGoldenChanged);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + ((int)Constant.RoleProperties.CHARACTER_GOLDOFGIFT), OnGoldenChanged);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + ((int)Constant.RoleProperties.CHARACTER_GOLDOFCHARGE), OnGoldenChanged);
         }
 
         private void ShowOrHidRefreshBtn()
@@ -220,7 +220,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         private void OnAddGolden()
         {
-            WindowManager.ToggleView((int)WindowType.WindowExchange, 1);
+            WindowManager.ToggleView((int)WindowType.WINDOW_RECHARGE, 1);
         }
 
         private void OnClose(object sender, EventArgs e)
@@ -603,7 +603,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 int targetStatus = guildQuestInfoMsg.destInfos[0].intParam;
                 List<int> modifyInfo = new List<int>() { missionId, targetStatus, itemCount, pos };
                 int type = guildQuestInfoMsg.destInfos[0].destType;
-                if (type == (int)guildMissionType.GiveElement)
+                if (type == (int)MissionType.Item)
                 {
                     string s = guildQuestInfoMsg.destInfos[0].extraInfo;
                     bagType = 0;
@@ -627,9 +627,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     // Only equip and treasure bags open a hand-in window. Any other bag type opens
                     // nothing.
                     if (bagType == (int)ItemManager.BagType.Equipment)
-                        WindowManager.ToggleView((int)WindowType.ModifyGoodsItem, modifyInfo);
+                        WindowManager.ToggleView((int)WindowType.WINDOW_FACTIONSELECTEQUIP, modifyInfo);
                     else if (bagType == (int)ItemManager.BagType.Treasure)
-                        WindowManager.ToggleView((int)WindowType.ModifyTreasureItem, modifyInfo);
+                        WindowManager.ToggleView((int)WindowType.WINDOW_FACTIONSELECTTREASURE, modifyInfo);
                 }
             }
 
@@ -652,7 +652,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             {
                 int type = guildQuestInfoMsg.destInfos[0].destType;
                 // Only stage-clear quests can start a fight from here.
-                if (type == (int)guildMissionType.PassWordLevel)
+                if (type == (int)MissionType.Fight)
                 {
                     //进行副本挑战
                     int raidStageId = guildQuestInfoMsg.destInfos[0].intParam;
@@ -687,8 +687,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
                                 // These windows are closed and player level data is cached before
                                 // the battle request, so the result screens can compare against
                                 // them afterwards.
-                                WindowManager.HideWindow((int)WindowType.WindowInfo);
-                                WindowManager.HideWindow((int)WindowType.WindowEquip);
+                                WindowManager.HideWindow((int)WindowType.WINDOW_FACTIONMISSION);
+                                WindowManager.HideWindow((int)WindowType.WINDOW_FACTIONSELECTEQUIP);
                                 WindowMainPlayerLevelUp.StartCacheData();
                                 //新版副本完成后有结算过场面，结算界面会暂存副本相关数据，所以需要先设置战斗类型
                                 BattleResult.SetBattleTypeViaRaidId(CurRaidStageTemplate.RaidId, CurRaidStageTemplate.Id);
@@ -746,7 +746,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                                 if (isOk)
                                 {
                                     //前往VIP界面
-                                    WindowManager.ToggleView((int)WindowType.WindowExchange, 1);
+                                    WindowManager.ToggleView((int)WindowType.WINDOW_RECHARGE, 1);
                                 }
                             }, Lang.GetValue(MoudleName.raid, "gotoVip"),
                             Lang.GetValue(MoudleName.raid, "thinkDesc"));
@@ -862,14 +862,14 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 simpleButton_AcceptMission.SetPressedSkinSprite("btn_green");
                 ShowAddAnim(false);
 
-                if (missionStatus == (int)missionStatusType.MissionInit)
+                if (missionStatus == (int)Missionstatus.UnGet)
                 {
                     simpleButton_Finish.gameObject.SetActive(false);
                 }
                 // An in-progress hand-in quest shows the pulsing add slot and the gold finish
                 // button. An in-progress stage quest shows fight and finish instead.
-                if (missionStatus == (int)missionStatusType.MissionFinishing &&
-                        guildQuestInfoMsg.destInfos[0].destType == (int)guildMissionType.GiveElement)
+                if (missionStatus == (int)Missionstatus.DoingNow &&
+                        guildQuestInfoMsg.destInfos[0].destType == (int)MissionType.Item)
                 {
                     icon.Source = string.Empty;
                     frameSprite.spriteName = "frame_gold";
@@ -881,8 +881,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     simpleButton_AcceptMission.SetNormalSkinSprite("btn_red");
                     simpleButton_AcceptMission.SetPressedSkinSprite("btn_red");
                 }
-                else if (missionStatus == (int)missionStatusType.MissionFinishing &&
-                        guildQuestInfoMsg.destInfos[0].destType == (int)guildMissionType.PassWordLevel)
+                else if (missionStatus == (int)Missionstatus.DoingNow &&
+                        guildQuestInfoMsg.destInfos[0].destType == (int)MissionType.Fight)
                 {
                     simpleButton_Finish.gameObject.SetActive(true);
                     simpleButton_Fight.gameObject.SetActive(true);
@@ -890,19 +890,19 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     simpleButton_AcceptMission.SetNormalSkinSprite("btn_red");
                     simpleButton_AcceptMission.SetPressedSkinSprite("btn_red");
                 }
-                else if (missionStatus == (int)missionStatusType.MissionInit)
+                else if (missionStatus == (int)Missionstatus.UnGet)
                 {
                     simpleButton_Fight.gameObject.SetActive(false);
                     uiFactoionAddTransform.gameObject.SetActive(false);
                 }
-                else if (missionStatus == (int)missionStatusType.MissionFinished && 
-                            guildQuestInfoMsg.destInfos[0].destType == (int)guildMissionType.PassWordLevel)
+                else if (missionStatus == (int)Missionstatus.Complete && 
+                            guildQuestInfoMsg.destInfos[0].destType == (int)MissionType.Fight)
                 {
                     simpleButton_Finish.gameObject.SetActive(false);
                     uiFactoionAddTransform.gameObject.SetActive(false);
                 }
-                else if (missionStatus == (int)missionStatusType.MissionFinished &&
-                         guildQuestInfoMsg.destInfos[0].destType == (int)guildMissionType.GiveElement)
+                else if (missionStatus == (int)Missionstatus.Complete &&
+                         guildQuestInfoMsg.destInfos[0].destType == (int)MissionType.Item)
                 {
                     simpleButton_Finish.gameObject.SetActive(false);
                     uiFactoionAddTransform.gameObject.SetActive(false);
@@ -953,7 +953,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 label_MissionStarNum.text = guildQuestInfoMsg.star.ToString();
                 this.guildQuestInfoMsg = guildQuestInfoMsg;
                 // Finished quests show full progress whatever count the message holds.
-                if (guildQuestInfoMsg.status == (int)missionStatusType.MissionFinished)
+                if (guildQuestInfoMsg.status == (int)Missionstatus.Complete)
                 {
                     label_MissonProgress.text = guildQuestInfoMsg.destInfos[0].destReqNum + "/" + guildQuestInfoMsg.destInfos[0].destReqNum;
                 }
@@ -999,7 +999,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 simpleButton_AcceptMission.Label = Missionstatus.ReturnButtonStatusName(missionStatus);
                 // An untaken quest can be accepted only when no other quest is active and at least
                 // one finish remains today.
-                if (missionStatus == (int)missionStatusType.MissionInit)
+                if (missionStatus == (int)Missionstatus.UnGet)
                 {
                     if (isCanGet)
                         BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction,"tipSureAbandon"));
@@ -1018,15 +1018,15 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     }
                         
                 }
-                else if (missionStatus == (int)missionStatusType.MissionFinishing)
+                else if (missionStatus == (int)Missionstatus.DoingNow)
                 {
                     Message.Message.GuildCGMessage.CG_GUILD_QUEST_OPERATE(guildQuestInfoMsg.id, 3);
                 }
-                else if (missionStatus == (int)missionStatusType.MissionFinished)
+                else if (missionStatus == (int)Missionstatus.Complete)
                 {
                     // Claiming opens the reward window with the quest id, the contribution amount
                     // and the silver amount, in that order.
-                    WindowManager.ToggleView((int)WindowType.WindowContriSilver,
+                    WindowManager.ToggleView((int)WindowType.WINDOW_FACTION_TASKREWARD,
                         new List<int>() { guildQuestInfoMsg.id, guildQuestInfoMsg.dropInfos[0].dropCount, guildQuestInfoMsg.dropInfos[1].dropCount});
                 }
             }
@@ -1034,7 +1034,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             void FinishNow(object sender, EventArgs e)
             {
                 //可上交的显示领取按钮
-                if (missionStatus == (int)missionStatusType.MissionFinishing)
+                if (missionStatus == (int)Missionstatus.DoingNow)
                 {
                     GameUtils.CostGoldConfirmDelegate call_func = () =>
                     {

@@ -78,7 +78,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             {
                 if (firstClearReward.Raid.Id == raidId)
                 {
-                    rewards[i].Status = (int)FirstReward.Recieved;
+                    rewards[i].Status = (int)UIRewardBox.ReceiveState.Received;
                     bindId = firstClearReward.Raid.FristFinishReward;
                     break;
                 }
@@ -148,7 +148,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 RaidTemplate raidTemplate = RaidManager.Instance.GetRaidTemplate(raidId);
                 FirstClearReward fCR = new FirstClearReward()
                 {
-                    Status = (int)FirstReward.CannotGet,
+                    Status = (int)UIRewardBox.ReceiveState.CanNotReceive,
                     Raid = raidTemplate
                 };
                 rewards.Add(fCR);
@@ -162,7 +162,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 {
                     if (fCR.Raid.Id == finishedRaidId)
                     {
-                        rewards[i].Status = (int)FirstReward.CanGet;
+                        rewards[i].Status = (int)UIRewardBox.ReceiveState.CanReceive;
                         break;
                     }
                     ++i;
@@ -177,7 +177,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 {
                     if (fCR.Raid.Id == recievedFristClearRewardId)
                     {
-                        rewards[j].Status = (int)FirstReward.Recieved;
+                        rewards[j].Status = (int)UIRewardBox.ReceiveState.Received;
                         break;
                     }
                     ++j;
@@ -263,14 +263,14 @@ namespace Assets.Scripts.Game.Moudles.Faction
         }
         /// <summary>
         /// Exactly one of the button, undone marker and finished marker is visible for any
-        /// FirstReward status.
+        /// ReceiveState status.
         /// </summary>
         private void InitStatus()
         {
 
-            getBtn.gameObject.SetActive(firstClearReward.Status == (int)FirstReward.CanGet);
-            unDoneTransform.gameObject.SetActive(firstClearReward.Status == (int)FirstReward.CannotGet);
-            transformFinished.gameObject.SetActive(firstClearReward.Status == (int)FirstReward.Recieved);
+            getBtn.gameObject.SetActive(firstClearReward.Status == (int)UIRewardBox.ReceiveState.CanReceive);
+            unDoneTransform.gameObject.SetActive(firstClearReward.Status == (int)UIRewardBox.ReceiveState.CanNotReceive);
+            transformFinished.gameObject.SetActive(firstClearReward.Status == (int)UIRewardBox.ReceiveState.Received);
         }
 
         /// <summary>

@@ -115,11 +115,11 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
             // These subscriptions stay alive for the window's whole lifetime and are removed only
             // in OnDestroy. The buy-times subscription is handled separately in attach and detach.
-            NotificationManager.Instance.Subscribe(FactionRaidEvent.GC_GUILD_UPDATE_RANDOM_EVENT, GC_GUILD_UPDATE_RANDOM_EVENT);
-            NotificationManager.Instance.Subscribe(FactionRaidEvent.GC_GUILD_UPDATE_INSPIRE, GC_GUILD_UPDATE_INSPIRE);
-            NotificationManager.Instance.Subscribe(FactionRaidEvent.GC_GUILD_UPDATE_INSPIRE_PROP, GC_GUILD_UPDATE_INSPIRE_PROP);
-            NotificationManager.Instance.Subscribe(FactionRaidEvent.GC_GUILD_UPDATE_HP, GC_GUILD_UPDATE_HP);
-            NotificationManager.Instance.Subscribe(FactionRaidEvent.GC_GUILD_BUY_RANDOM_EVENT_SUCC, GC_GUILD_BUY_RANDOM_EVENT_SUCC);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_GUILD_UPDATE_RANDOM_EVENT, GC_GUILD_UPDATE_RANDOM_EVENT);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_GUILD_UPDATE_INSPIRE, GC_GUILD_UPDATE_INSPIRE);
+            NotificationManager.Instance.Subscribe("GC_GUILD_UPDATE_INSPIRE_PROP", GC_GUILD_UPDATE_INSPIRE_PROP);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_GUILD_UPDATE_HP, GC_GUILD_UPDATE_HP);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_GUILD_BUY_RANDOM_EVENT_SUCC, GC_GUILD_BUY_RANDOM_EVENT_SUCC);
             NotificationManager.Instance.Subscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT, CHARACTER_GUILD_RAID_HIT);
             // Player property 470 holds the seconds left until raid attacks recover. A change to
             // it restarts the countdown.
@@ -130,13 +130,13 @@ namespace Assets.Scripts.Game.Moudles.Faction
         protected override void OnAttachEvent()
         {
             base.OnAttachEvent();
-            NotificationManager.Instance.Subscribe(FactionRaidEvent.GC_GUILD_UPDATE_BUY_TIMES, GC_GUILD_UPDATE_BUY_TIMES);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_GUILD_UPDATE_BUY_TIMES, GC_GUILD_UPDATE_BUY_TIMES);
         }
 
         protected override void OnDetachEvent()
         {
             base.OnDetachEvent();
-            NotificationManager.Instance.UnSubscribe(FactionRaidEvent.GC_GUILD_UPDATE_BUY_TIMES, GC_GUILD_UPDATE_BUY_TIMES);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_GUILD_UPDATE_BUY_TIMES, GC_GUILD_UPDATE_BUY_TIMES);
         }
 
         private void GC_GUILD_UPDATE_HP(MessageObject eb)
@@ -222,11 +222,11 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 TimerManager.Instance.Remove(ResetTimerId);
             }
 
-            NotificationManager.Instance.UnSubscribe(FactionRaidEvent.GC_GUILD_UPDATE_RANDOM_EVENT, GC_GUILD_UPDATE_RANDOM_EVENT);
-            NotificationManager.Instance.UnSubscribe(FactionRaidEvent.GC_GUILD_UPDATE_INSPIRE, GC_GUILD_UPDATE_INSPIRE);
-            NotificationManager.Instance.UnSubscribe(FactionRaidEvent.GC_GUILD_UPDATE_INSPIRE_PROP, GC_GUILD_UPDATE_INSPIRE_PROP);
-            NotificationManager.Instance.UnSubscribe(FactionRaidEvent.GC_GUILD_UPDATE_HP, GC_GUILD_UPDATE_HP);
-            NotificationManager.Instance.UnSubscribe(FactionRaidEvent.GC_GUILD_BUY_RANDOM_EVENT_SUCC, GC_GUILD_BUY_RANDOM_EVENT_SUCC);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_GUILD_UPDATE_RANDOM_EVENT, GC_GUILD_UPDATE_RANDOM_EVENT);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_GUILD_UPDATE_INSPIRE, GC_GUILD_UPDATE_INSPIRE);
+            NotificationManager.Instance.UnSubscribe("GC_GUILD_UPDATE_INSPIRE_PROP", GC_GUILD_UPDATE_INSPIRE_PROP);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_GUILD_UPDATE_HP, GC_GUILD_UPDATE_HP);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_GUILD_BUY_RANDOM_EVENT_SUCC, GC_GUILD_BUY_RANDOM_EVENT_SUCC);
             NotificationManager.Instance.UnSubscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT, CHARACTER_GUILD_RAID_HIT);
             NotificationManager.Instance.UnSubscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + 470, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
         }
@@ -313,7 +313,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             // visibility check in ChallengeEventResetTimer.
             if (resetTime >= 0 && eventId != 0)
             {
-                WindowManager.ToggleView(WindowID.WindowFactionEvent, eventId);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_BUYEVENTITEM, eventId);
             }
         }
 
@@ -402,7 +402,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             Hide();
             // Closing goes back to the faction map window, not just back to whatever view was open
             // before.
-            WindowManager.ShowWindow(WindowID.WindowFactionMap);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_SELECT_MAP);
         }
 
         protected override void OnData()

@@ -93,7 +93,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         {
             // Only the stored mission id is sent; the window stays open until the server's
             // quest-info update closes it.
-            GuildCGMessage.CG_GUILD_QUEST_OPERATE(missionId, (int)GuildTaskOperType.DRAW_REWARD);
+            GuildCGMessage.CG_GUILD_QUEST_OPERATE(missionId, (int)OperateMissonStatus.GetReward);
         }
 
         private void OnClose(object sender, EventArgs e)

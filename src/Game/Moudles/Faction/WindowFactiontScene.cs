@@ -111,7 +111,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				// were.
 				if (result == 1)
 				{
-					if (buildingId == (int) GuildBuildingType.Mason)
+					if (buildingId == (int) FactionBuildingType.Faction_Hall)
 					{
 						factionHallCurLevel = (byte) buildingLevel;
 					}
@@ -128,9 +128,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			{
 				// Cached levels are only raised toward the manager's values, never lowered. A
 				// level-up message that arrived before the manager updated therefore still wins.
-				if (factionHallCurLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Mason))
+				if (factionHallCurLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall))
 				{
-					factionHallCurLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Mason);
+					factionHallCurLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall);
 				}
 
 				if (curBuildingLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId(thisguildBuildingData.buildingId))
@@ -140,13 +140,13 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 				// A non-hall building may not reach the hall's level. Example: hall at 3 and bank
 				// at 3 means the bank is refused and the player is told to upgrade the hall first.
-				if (curBuildingLevel == factionHallCurLevel && thisguildBuildingData.buildingId != (int) GuildBuildingType.Mason)
+				if (curBuildingLevel == factionHallCurLevel && thisguildBuildingData.buildingId != (int) FactionBuildingType.Faction_Hall)
 				{
 					BubbleManager.Instance.ShowBubble(
 						string.Format(
 							Lang.GetValue(MoudleName.faction, "tipLevelUpHallFirst"),
 							FactionBuildingType.ReturnBuildingName(thisguildBuildingData.buildingId),
-							FactionBuildingType.ReturnBuildingName((int) GuildBuildingType.Mason)));
+							FactionBuildingType.ReturnBuildingName((int) FactionBuildingType.Faction_Hall)));
 					return;
 				}
 
@@ -163,7 +163,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 				// The equal case has already returned above, so this branch only catches a
 				// building that is above the hall level.
-				if (curBuildingLevel >= factionHallCurLevel && thisguildBuildingData.buildingId != (int) GuildBuildingType.Mason)
+				if (curBuildingLevel >= factionHallCurLevel && thisguildBuildingData.buildingId != (int) FactionBuildingType.Faction_Hall)
 				{
 					BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipLevelUpHallFirst"));
 				}
@@ -189,7 +189,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			{
 				var tip = true;
 				var need_player_level = PlayerModelLocator.Singleton.GetProperty((int) Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL); //需要个人等级
-				var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Mason); //需要大厅等级
+				var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall); //需要大厅等级
 
 				var need_player_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedPersonalLevel;
 				var need_hall_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedGuildLevel;
@@ -207,11 +207,11 @@ namespace Assets.Scripts.Game.Moudles.Faction
 					tip = false;
 				}
 
-				if (buildingType == (int) GuildBuildingType.Granary)
+				if (buildingType == (int) FactionBuildingType.Faction_Granary)
 				{
-					var Xiulian_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Bank);//银行
-                    var Bangpai_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Trainingroom);//修炼室
-                    var Juntuan_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Supermarket);//商店
+					var Xiulian_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Shop);//银行
+                    var Bangpai_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_GuanGongDian);//修炼室
+                    var Juntuan_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Misson);//商店
                     // If the guild template is missing this stays 0, so every level passes and the
                     // granary counts as open.
                     var granaryOpenNeedLevel = 0;
@@ -241,9 +241,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			public void SetFactionData(GuildBuildingData guildBuildingData)
 			{
 				//避免所有公会建筑基础等级为0的数据行为不一致问题。添加条件约束
-				if (factionHallCurLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Mason))
+				if (factionHallCurLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall))
 				{
-					factionHallCurLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Mason);
+					factionHallCurLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall);
 				}
 
 				if (curBuildingLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId(guildBuildingData.buildingId))
@@ -267,7 +267,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				var needContribLevelUp = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(guildBuildingData.buildingId, buildingCurLevel)
 					                                   .BuildingLevelUpNeedContrib;
 
-				if (guildBuildingData.buildingId != (int) GuildBuildingType.Mason)
+				if (guildBuildingData.buildingId != (int) FactionBuildingType.Faction_Hall)
 				{
 					canLevelUp = totalContirb >= needContribLevelUp;
 				}
@@ -456,18 +456,18 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			NotificationManager.Instance.Subscribe("GC_GUILD_FLAG_CHANGE", GC_GUILD_FLAG_CHANGE);
 			// The property-change name has the property id appended, so this listens only to
 			// guild-state changes.
-			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int) PropertyType.PP_GUILD_STATE, OnChangeGuildState);
+			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int) RoleProperties.CHARACTER_GUILD_MEMBER_STATE, OnChangeGuildState);
 			NotificationManager.Instance.Subscribe("GC_GUILD_BATTLE_STATE", GC_GUILD_BATTLE_STATE);
 		}
 
 		private void OnHelp(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(WindowID.Help, HelpType.faction);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_COMMON_HELP, HelpType.faction);
 		}
 
 		private void OnEditBroadCast(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(WindowID.FactionChangeInfos, FactionWindowType.announce);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_ANNOUNCE, FactionWindowType.announce);
 		}
 
 		/// <summary>
@@ -478,7 +478,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 		{
 			if (GuildModelLocator.Singleton.OpenSkill)
 			{
-				var xiulianLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int)GuildBuildingType.Mason);
+				var xiulianLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int)FactionBuildingType.Faction_Hall);
 				var OpenNeedLevel = GuildManager.Singleton.GetGuildTemplate().GuildSkillOpenLv;
 				if (xiulianLevel < OpenNeedLevel)
 				{
@@ -487,7 +487,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				}
 				else
 				{
-					WindowManager.ToggleView(WindowID.FationSkill);
+					WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONSKILL);
 				}
 			}
 			else
@@ -498,17 +498,17 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 		private void OnManagerClick(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(WindowID.FactionManager);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_MANAGE);
 		}
 
 		private void OnMemebersClick(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(WindowID.FactionMemberList, GuildMemberCommand.single);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_MEMBERS, 0);
 		}
 
 		private void OnDynimacClick(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(WindowID.FactionEvents);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_DYNAMIC);
 		}
 
 		private void OnOtherFactionClick(object sender, EventArgs e)
@@ -537,7 +537,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			NotificationManager.Instance.UnSubscribe("GC_GUILD_MEMBER_KICK", GC_GUILD_MEMBER_Reduce);
 			NotificationManager.Instance.UnSubscribe("GC_GUILD_QUIT", GC_GUILD_MEMBER_Reduce);
 			NotificationManager.Instance.UnSubscribe("GC_GUILD_FLAG_CHANGE", GC_GUILD_FLAG_CHANGE);
-			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int) PropertyType.PP_GUILD_STATE, OnChangeGuildState);
+			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int) RoleProperties.CHARACTER_GUILD_MEMBER_STATE, OnChangeGuildState);
 			NotificationManager.Instance.UnSubscribe("GC_GUILD_BATTLE_STATE", GC_GUILD_BATTLE_STATE);
 		}
 
@@ -652,21 +652,21 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			{
 				switch (data.buildingId)
 				{
-					case (int)GuildBuildingType.Mason:
+					case (int)FactionBuildingType.Faction_Hall:
 						factionItem0.SetFactionData(data);
 						break;
-					case (int)GuildBuildingType.Bank:
+					case (int)FactionBuildingType.Faction_Shop:
 						factionItem1.SetFactionData(data);
 						break;
-					case (int)GuildBuildingType.Trainingroom:
+					case (int)FactionBuildingType.Faction_GuanGongDian:
 						factionItem2.SetFactionData(data);
 						break;
-					case (int)GuildBuildingType.Supermarket:
+					case (int)FactionBuildingType.Faction_Misson:
 						factionItem3.SetFactionData(data);
 						break;
 					// Granary data is skipped when the feature is off, because factionItem5 is
 					// null in that case.
-					case (int)GuildBuildingType.Granary:
+					case (int)FactionBuildingType.Faction_Granary:
 						if (GuildModelLocator.Singleton.OpenGranary)
 						{
 							factionItem5.SetFactionData(data);
@@ -674,9 +674,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
 						break;
 					// Training center has no card; only the raid lock icon tracks whether the hall
 					// reaches the center's required guild level.
-					case (int)GuildBuildingType.Trainingcenter:
-						var building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int)GuildBuildingType.Mason);
-						var need_guild_level = GuildManager.Singleton.GuildBuildingConfigTemplates((int)GuildBuildingType.Trainingcenter).NeedGuildLevel;
+					case (int)FactionBuildingType.Faction_Raid:
+						var building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int)FactionBuildingType.Faction_Hall);
+						var need_guild_level = GuildManager.Singleton.GuildBuildingConfigTemplates((int)FactionBuildingType.Faction_Raid).NeedGuildLevel;
 						var tip = building_level < need_guild_level;
 						spriteLockFactionRaid.gameObject.SetActive(tip);
 						break;
@@ -692,7 +692,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			//获取名称
 			var name = FactionBuildingType.ReturnBuildingName(buildingType);
 			var need_player_level = PlayerModelLocator.Singleton.GetProperty((int) Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL); //需要个人等级
-			var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Mason); //需要大厅等级
+			var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall); //需要大厅等级
 
 			var need_player_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedPersonalLevel;
 			var need_hall_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedGuildLevel;
@@ -706,11 +706,11 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				return tip;
 			}
 
-			if (buildingType == (int) GuildBuildingType.Granary)
+			if (buildingType == (int) FactionBuildingType.Faction_Granary)
 			{
-				var Xiulian_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Bank);//银行
-                var Bangpai_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Trainingroom);//修炼室
-                var Juntuan_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) GuildBuildingType.Supermarket);//商店
+				var Xiulian_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Shop);//银行
+                var Bangpai_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_GuanGongDian);//修炼室
+                var Juntuan_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Misson);//商店
 
                 var granaryOpenNeedLevel = 0;
 				var guildtemplate = GuildManager.Singleton.GetGuildTemplate();
@@ -746,24 +746,24 @@ namespace Assets.Scripts.Game.Moudles.Faction
 					WindowManager.ToggleView(Assets.Scripts.Game.Constant.WindowType.WINDOW_FACTIONHALL, null);
 					break;
 				case "02":
-					var tip = CheckBuildingOpen((int) GuildBuildingType.Bank);
+					var tip = CheckBuildingOpen((int) FactionBuildingType.Faction_Shop);
 					if (tip)
 					{
-						WindowManager.ToggleView(WindowID.FactionDepot);
+						WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_SHOP);
 					}
 					break;
 				case "03":
-					tip = CheckBuildingOpen((int) GuildBuildingType.Trainingroom);
+					tip = CheckBuildingOpen((int) FactionBuildingType.Faction_GuanGongDian);
 					if (tip)
 					{
-						WindowManager.ToggleView(WindowID.FactionMarket);
+						WindowManager.ToggleView(Constant.WindowType.WINDOW_GUANGONGDIAN);
 					}
 					break;
 				case "04":
-					tip = CheckBuildingOpen((int) GuildBuildingType.Supermarket);
+					tip = CheckBuildingOpen((int) FactionBuildingType.Faction_Misson);
 					if (tip)
 					{
-						WindowManager.ToggleView(WindowID.FactionLeadership);
+						WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONMISSION);
 					}
 					break;
 				case "05":
@@ -777,19 +777,19 @@ namespace Assets.Scripts.Game.Moudles.Faction
 						return;
 					}
 
-					tip = CheckBuildingOpen((int) GuildBuildingType.Trainingcenter);
+					tip = CheckBuildingOpen((int) FactionBuildingType.Faction_Raid);
 					if (tip)
 					{
-						WindowManager.ShowWindow(WindowID.FactionRaid2, null);
+						WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_SELECT_MAP, null);
 					}
 					break;
 				case "06":
 					if (GuildModelLocator.Singleton.OpenGranary)
 					{
-						tip = CheckBuildingOpen((int) GuildBuildingType.Granary);
+						tip = CheckBuildingOpen((int) FactionBuildingType.Faction_Granary);
 						if (tip)
 						{
-							WindowManager.ToggleView(WindowID.FactionRestore);
+							WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_GRANARY);
 						}
 					}
 					else
@@ -890,7 +890,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				return;
 			}
 			//入会验证图标提示
-			var tipFlag = PlayerModelLocator.Singleton.GetProperty((int) PropertyType.PP_GUILD_ASK_JOIN_STAT);
+			var tipFlag = PlayerModelLocator.Singleton.GetProperty((int) RoleProperties.PROMPT_GUILD_APPLICANT_PROMPT);
 			if (tipFlag > 0)
 			{
 				this.memberVerifyFlag.gameObject.SetActive(true);
@@ -915,7 +915,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			}
 
 			//军演
-			var Factionwar = PlayerModelLocator.Singleton.GetProperty((int) PropertyType.PP_GUILD_MILITARY_STAT);
+			var Factionwar = PlayerModelLocator.Singleton.GetProperty((int) RoleProperties.PROMPT_GUILD_RAID_PROMPT);
 			if (Factionwar > 0)
 			{
 				factionRaidRemindflag.gameObject.SetActive(true);
@@ -1094,8 +1094,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				RefreshLevelUp(buildingLevel, buildingId);
 				BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipLevelUpSuccess"));
 
-				var xiulianLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int)GuildBuildingType.Mason);
-				var tip = xiulianLevel < GuildManager.Singleton.GuildBuildingConfigTemplates((int)GuildBuildingType.Trainingcenter).NeedGuildLevel;
+				var xiulianLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int)FactionBuildingType.Faction_Hall);
+				var tip = xiulianLevel < GuildManager.Singleton.GuildBuildingConfigTemplates((int)FactionBuildingType.Faction_Raid).NeedGuildLevel;
 				spriteLockFactionRaid.gameObject.SetActive(tip);
 			}
 			else
@@ -1207,7 +1207,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 		private void OnChangeGuildState(MessageObject obj)
 		{
-			var guildState = PlayerModelLocator.Singleton.GetProperty((int)PropertyType.PP_GUILD_STATE);
+			var guildState = PlayerModelLocator.Singleton.GetProperty((int)RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
 			// Guild state 0 means the player left or lost the guild while in the scene, so every
 			// window closes and they go to the guild list.
 			if (guildState == 0 && GuildModelLocator.Singleton.IsInFactionScene)
@@ -1251,7 +1251,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 			if (isOpen != 0)
 			{
-				WindowManager.ToggleView(WindowID.FactionWarEnter);
+				WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONWAR);
 			}
 			else
 			{
@@ -1284,7 +1284,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 		private void OnOpenChatMsg(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(Constant.WindowType.WINDOW_CHAT, ChatGroup.faction);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_CHAT, 2);
 		}
 	}
 }

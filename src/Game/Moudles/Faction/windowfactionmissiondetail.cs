@@ -89,13 +89,13 @@ namespace Assets.Scripts.Game.Moudles.Faction
             UIView.AddMouseClickEvent(chanllengeBtn.gameObject, OnChanllenge);
 
             AddChildMouseClickEvent("Close", OnClose);
-            dropInfos = new DropInfosDisplay(FindChild("Drops"),true, true, Assets.Scripts.Game.Moudles.Reward.RewardStyle.Normal, spacing: 90, decreaseLeftSpace: true, showTitle:false);
+            dropInfos = new DropInfosDisplay(FindChild("Drops"),true, true, Assets.Scripts.Game.Moudles.Reward.RewardStyle.Normal);
             hpBar = FindChildComponent<UISlider>("HpBar");
             hpLbl = FindChildComponent<UILabel>("HpLbl");
             monsterNameLbl = FindChildComponent<UILabel>("MonsterName");
             monsterList = FindChildComponent<UIList>("MonsterList");
             // The list is set up with room for 10 MonsterItem rows.
-            monsterList.Initialize<MonsterItem>(10U);
+            monsterList.Initialize<MonsterItem>(10);
 
             killCountLbl = FindChildComponent<UILabel>("KillCount");
             FightCountLbl = FindChildComponent<UILabel>("FightCount");
@@ -163,7 +163,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         {
             // Attempts are read from the player's properties at click time; with none left only a
             // bubble shows.
-            remainTimes = PlayerModelLocator.Singleton.GetProperty(PropertyId.FACTION_RAID_TIMES);
+            remainTimes = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT);
             if (remainTimes<=0)
             {
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.factionraid, "challengeLimit"));
@@ -191,7 +191,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         }
         private void OnSetFormation(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = (int)WindowID.RaidOfflineExpChallenge;
+            WindowManager.CurrentWindow = (int)Constant.WindowType.WINDOW_FORMATION;
         }
     }
 

@@ -91,7 +91,7 @@ namespace Assets.Scripts.Game.Moudles.Famous
         private int GetRankValue(List<FamousRankInfoData> dataList, int index, bool isPower)
         {
             if (index == -1)
-                return isPower ? PlayerModelLocator.Singleton.GetProperty((int)pb.PropertyTypePb.field_pwoer) : PlayerModelLocator.Singleton.GetProperty((int)pb.PropertyTypePb.field_action3);
+                return isPower ? PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_POWER) : PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_LEVEL);
             return isPower ? dataList[index].pwoer : dataList[index].level;
         }
 

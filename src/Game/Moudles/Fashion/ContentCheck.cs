@@ -71,11 +71,11 @@ namespace Assets.Scripts.Game.Moudles.Fashion
 
         internal void Show()
         {
-            int suitID = PlayerModelLocator.Singleton.GetProperty((int)pb.PropertyTypePb.field_action5);
+            int suitID = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SEX);
             List<AvatarSuitTemplate> list = new List<AvatarSuitTemplate>(FashionManager.Singleton.GetAvatarSuitTemplateList(suitID));
             // Extra placeholder entry with no equipment and ambiguous sex; UISuitItem recognises
             // this combination and draws it as the unknown next outfit set.
-            AvatarSuitTemplate template = new AvatarSuitTemplate() { EquipIds = null, SexType = (int)SexType.Ambiguity };
+            AvatarSuitTemplate template = new AvatarSuitTemplate() { EquipIds = null, SexType = SexType.other };
             list.Add(template);
             this.suitList.SetDataProvider(list);
 
@@ -161,7 +161,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             suitTemplate = this.Data as AvatarSuitTemplate;
             // Matches only the placeholder added in ContentCheck.Show; real templates must carry
             // EquipIds.
-            if (suitTemplate.EquipIds == null && suitTemplate.SexType == (int)SexType.Ambiguity)//展示开启新穿搭
+            if (suitTemplate.EquipIds == null && suitTemplate.SexType == SexType.other)//展示开启新穿搭
             {
                 suitNameLabel.text = attr2Label.text = attr1Label.text = "???";
                 // Id 0 is passed to draw empty slots; SetData takes the no-template branch when
@@ -227,7 +227,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             // The third skill sprite is always hidden; only two are toggled in SetData.
             this.skill3Sprite.gameObject.SetActive(false);
 
-            this.AddMouseClickEvent(this.iconImage.gameObject, this.OnClickInfo);
+            UIView.AddMouseClickEvent(this.iconImage.gameObject, this.OnClickInfo);
         }
 
         public void SetData(int equipId)
@@ -260,7 +260,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
         {
             // The current template is passed even when null, since the slot stays clickable when
             // empty.
-            WindowManager.ToggleView((int)WindowID.WindowFashionInfo, this.avatarItemTemplate);
+            WindowManager.ToggleView(WindowType.WINDOW_FASHION_DETAIL, this.avatarItemTemplate);
         }
     }
 

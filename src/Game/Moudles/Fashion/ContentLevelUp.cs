@@ -214,10 +214,10 @@ namespace Assets.Scripts.Game.Moudles.Fashion
                 // sit alone in the row.
                 currentLabel.transform.localPosition = new Vector3(-10, 152);
                 targetLabel.gameObject.SetActive(false);
-                hpAttr.SetAddValue(0);
-                atkAttr.SetAddValue(0);
-                phyDefAttr.SetAddValue(0);
-                magicDefAttr.SetAddValue(0);
+                hpAttr.SetAddValue(0, false);
+                atkAttr.SetAddValue(0, false);
+                phyDefAttr.SetAddValue(0, false);
+                magicDefAttr.SetAddValue(0, false);
                 skillNameLabel.text = string.Empty;
                 skillDescLabel.text = string.Empty;
                 costItem.IsActive = false;
@@ -250,7 +250,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             // Each stat bubble sits 0.1 further down: the first at y -0.1, the second at -0.2, and
             // so on under the success bubble.
             int index1 = 1;
-            foreach (Assets.Scripts.Game.Template.avatar.AmendTemplate temp in avatarEnhanceTemplate.EnhanceProps)
+            foreach (Assets.Scripts.Game.Template.item.AmendTemplate temp in avatarEnhanceTemplate.EnhanceProps)
             {
                 string str = PropertiesType.GetContentByAmendKey(temp.AmendKey, temp.AmendValue);
                 TipManager.Instance.Bubble(str, new Vector3(0, -0.1f * index1), Styles.STYLE_GREEN_TIP_Label);
@@ -331,7 +331,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             countLabel.Text = string.Format("{0}/{1}", currentCount, needCount);
             // The count turns the warning style only when owned is strictly below needed. For
             // example, "3/5" is warned and "5/5" is normal.
-            countLabel.Color = currentCount < needCount ? Styles.STYLE_INVALID_SOLDIER_LABEL : Styles.STYLE_NAME;
+            countLabel.Color = currentCount < needCount ? Styles.STYLE_RED_Label : Styles.STYLE_WHITE_Label;
         }
     }
 }

@@ -154,10 +154,10 @@ namespace Assets.Scripts.Game.Moudles.Fashion
                 // upgrade tab but at y 143.
                 currentLabel.transform.localPosition = new Vector3(-10, 143);
                 targetLabel.gameObject.SetActive(false);
-                hpAttr.SetAddValue(0);
-                atkAttr.SetAddValue(0);
-                phyDefAttr.SetAddValue(0);
-                magicDefAttr.SetAddValue(0);
+                hpAttr.SetAddValue(0, false);
+                atkAttr.SetAddValue(0, false);
+                phyDefAttr.SetAddValue(0, false);
+                magicDefAttr.SetAddValue(0, false);
             }
             goldLabel.Content = FashionManager.Singleton.RecastGold.ToString();
             euqipLeveLabel.text = Lang.GetValue(MoudleName.fashion, "currentEquipLevel", level);
@@ -283,12 +283,12 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             }
             addLabel.Text = addTempValue;
 
-            // This needs at least two EquipIds. The bonus takes the STYLE_INVALID_SUIT_ADD style
+            // This needs at least two EquipIds. The bonus takes the STYLE_GREEN_TIP_Label style
             // only when both pieces are owned, and the break style otherwise.
             bool containEquip = FashionManager.Singleton.IsContainEquips(avatarSuitTemplate.EquipIds[0]);
             bool containEquip1 = FashionManager.Singleton.IsContainEquips(avatarSuitTemplate.EquipIds[1]);
             bool isDouble = containEquip && containEquip1;
-            addLabel.Color = isDouble ? Styles.STYLE_INVALID_SUIT_ADD : Styles.STYLE_INVALID_SUIT_ADD_BREAK;
+            addLabel.Color = isDouble ? Styles.STYLE_GREEN_TIP_Label : Styles.STYLE_LIGHT_GRAY_TEXT_Label;
             suitItem1.SetData(avatarSuitTemplate.EquipIds[0], containEquip);
             suitItem2.SetData(avatarSuitTemplate.EquipIds[1], containEquip1);
         }

@@ -47,7 +47,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             skillNameLabel.Title = string.Format("[{0}]", skillTemplate.Name);
             skillNameLabel.Content = skillTemplate.Desc + Lang.GetValue(MoudleName.fashion, "openLevelTip", avatarEnhanceTemplate.EnhanceLevel);
             // Open talents are yellow and locked ones gray.
-            descLabel.Color = isOpen ? CSS.Styles.yellow : CSS.Styles.gray;
+            descLabel.Color = isOpen ? CSS.Styles.STYLE_YELLOW_TEXT1_Label : CSS.Styles.STYLE_GRAY_Label;
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
         {
             skillNameLabel.Title = name;
             skillNameLabel.Content = desc;
-            descLabel.Color = isOpen ? CSS.Styles.yellow : CSS.Styles.gray;
+            descLabel.Color = isOpen ? CSS.Styles.STYLE_YELLOW_TEXT1_Label : CSS.Styles.STYLE_GRAY_Label;
         }
     }
 }

@@ -46,7 +46,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
                 descLabel.Text = skillTemplate.Desc + Lang.GetValue(MoudleName.fashion, "openLevelTip", avatarEnhanceTemplate.EnhanceLevel);
                 // Yellow marks talents already unlocked at the current level, gray marks locked
                 // ones.
-                descLabel.Color = isOpen ? CSS.Styles.yellow : CSS.Styles.gray;
+                descLabel.Color = isOpen ? CSS.Styles.STYLE_YELLOW_TEXT1_Label : CSS.Styles.STYLE_GRAY_Label;
             }
         }
     }

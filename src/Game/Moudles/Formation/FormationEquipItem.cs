@@ -182,7 +182,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
         {
             // The payload is the equipment index and new level, both boxed shorts; any other boxed
             // type would fail the cast.
-            if (itemData != null && itemData.itemType == ItemType.equipment)
+            if (itemData != null && itemData.itemType == (byte)ItemManager.ItemType.Equipment)
             {
                 object[] arr = (object[])eb.MsgValue;
                 short equipIndex = (short)arr[0];
@@ -197,7 +197,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
 
         private void EnhanceTreasureSuccHandler(MessageObject eb)
         {
-            if (itemData != null && itemData.itemType == ItemType.treasure)
+            if (itemData != null && itemData.itemType == (byte)ItemManager.ItemType.Treasure)
             {
                 object[] arr = (object[])eb.MsgValue;
                 short trueTreasureIndex = (short)arr[0];
@@ -217,7 +217,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
         /// <param name="eb"></param>
         void EquipStarUpSuccHandler(MessageObject eb)
         {
-            if (itemData != null && itemData.itemType == ItemType.equipment)
+            if (itemData != null && itemData.itemType == (byte)ItemManager.ItemType.Equipment)
             {
                 //装备位置， 星级
                 object[] retobj = (object[])eb.MsgValue;
@@ -278,7 +278,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                 {
                     // Empty equipment slots open equipment selection filtered by this slot's
                     // subtype.
-                    WindowEquipmentSelect.OpenSelectEquipment(WindowEquipmentSelect.PopType.Hero, curTeamPos, FormationEquipTable.IndexSubTypePairs[index]);
+                    WindowEquipmentSelect.OpenSelectEquipment(0, curTeamPos, FormationEquipTable.IndexSubTypePairs[index]);
                 }
                 else
                 {
@@ -286,7 +286,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                     // nothing on click.
                     if (!FuncOpenManager.Instance.CheckFun(FuncType.TresurePosOpen))
                         return;
-                    WindowSelectTreasure.OpenSelectTreasure(WindowSelectTreasure.PopType.BagManager, curTeamPos, FormationEquipTable.IndexSubTypePairs[index]);
+                    WindowSelectTreasure.OpenSelectTreasure(0, curTeamPos, FormationEquipTable.IndexSubTypePairs[index]);
                 }
             }
             else if (index < 4)
@@ -384,7 +384,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                 itemData = ItemManager.Singleton.GetItemDataByuuID(equipUuid);
                 // An item found but worn in the backpack counts as not equipped and is drawn as an
                 // empty slot.
-                if (itemData != null && itemData.wearIndex != (int)ItemWearableType.Backpack)
+                if (itemData != null && itemData.wearIndex != 255)
                 {
                     Lvl = itemData.level;
                     RefreshTempUi(itemData.templateId);
@@ -423,7 +423,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
         public void SetIndex(int i)
         {
 
-            UIPointObject guideEquipmentPhase = new UIPointObject(spBg, OnEquipClicked, 0.2f,isNeedMask: false, clickCB: o =>
+            UIPointObject guideEquipmentPhase = new UIPointObject(spBg, OnEquipClicked, 0.2f,isModel: false, onShow: o =>
                 {
 
                     // The guide flag is the step to jump to. A filled slot with a nonzero flag

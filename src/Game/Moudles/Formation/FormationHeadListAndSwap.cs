@@ -52,7 +52,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
             this.mFormationHeadList = base.FindChildComponent<UIList>("HeadList", null);
             // Eight item views: the six team slots, the trailing entry, and a spare.
             this.mFormationHeadList.Initialize<HeadItem>(8);
-            this.mFormationHeadList.onChange = (Action) Delegate.Combine(this.mFormationHeadList.onChange, new Action(this.OnHeadIndexChanged));
+            this.mFormationHeadList.onChange += new Action(this.OnHeadIndexChanged);
             this.formationSwapControl = new FormationSwapControl(base.FindChild("SwapScrollView", null));
             this.formationSwapControl.OnSwapPageChanged = new FormationSwapControl.SwapPageChanged(this.OnSwapPageChanged);
             NotificationManager.Instance.Subscribe("GC_TEAM_CHANGE_HERO_SUCC", new NotificationManager.MsgCallback(this.TeamChangeHeroSuccHandler));

@@ -81,7 +81,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
             NotificationManager.Instance.Subscribe(NotificationType.GC_HERO_IMPROVE_SUCC, GC_HERO_IMPROVE_SUCC);
             // The notification key is the change prefix joined with the awaken-item flag name, so
             // only that flag's changes reach this panel. Unsubscribe must build the same key.
-            NotificationManager.Instance.Subscribe(NotificationType.ON_CHANGE_FLAG + RemindFlagManager.FLAG_TEAM_AWAKE_ITEM, ON_CHANGE_FLAG);
+            NotificationManager.Instance.Subscribe(NotificationType.ON_CHANGE_FLAG + "FLAG_TEAM_AWAKE_ITEM", ON_CHANGE_FLAG);
         }
 
         protected override void OnDestroy()
@@ -91,7 +91,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
             // OnInitComponents, or the handler stays registered after destroy.
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_HERO_PROPERTY_CHANGED, HeroPropertyChangedHandler);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_HERO_IMPROVE_SUCC, GC_HERO_IMPROVE_SUCC);
-            NotificationManager.Instance.UnSubscribe(NotificationType.ON_CHANGE_FLAG + RemindFlagManager.FLAG_TEAM_AWAKE_ITEM, ON_CHANGE_FLAG);
+            NotificationManager.Instance.UnSubscribe(NotificationType.ON_CHANGE_FLAG + "FLAG_TEAM_AWAKE_ITEM", ON_CHANGE_FLAG);
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
             if (HeroManager.Singleton.IsCanWake(heroData))
             {
                 var heroId = HeroManager.Singleton.GetHeroProperty(heroData, 605);
-                remindFlag.gameObject.SetActive(RemindFlagManager.Singleton.IsRemindFlag(RemindFlagManager.FLAG_TEAM_AWAKE_ITEM + heroId));
+                remindFlag.gameObject.SetActive(RemindFlagManager.Singleton.IsRemindFlag("FLAG_TEAM_AWAKE_ITEM" + heroId));
             }
         }
     }

@@ -95,8 +95,8 @@ namespace Assets.Scripts.Game.Moudles.Formation
                                                         new UIPointObject(ViewRoot,
                                                                           this.OnHead,
                                                                           0.2F,
-                                                                          checkWindow: false,
-                                                                          validateHandler: null));
+                                                                          isModel: false,
+                                                                          onShow: null));
         }
 
         protected override void OnInitComponents()
@@ -165,7 +165,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
             if (heroData == null)
             {
                 Moudles.Hero.WindowSelectHero.PositionIndex = (byte)ItemIndex;
-                WindowManager.ShowWindow((int)WinID.HeroSelectWindow,
+                WindowManager.ShowWindow(WindowType.WINDOW_SELECT_HERO,
                                          (int)Moudles.Hero.WindowSelectHero.ShowState.PositionChange);
             }
         }
@@ -231,7 +231,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                 // will dereference null.
                 namePlus.Text = HeroManager.Singleton.GetHeroName(
                     HeroManager.Singleton.GetHeroProperty(heroData,
-                                                          (int)ePropID.gayFlag),
+                                                          RoleProperties.HERO_IMPROVE_LEVEL),
                     heroTemplate.Name);
                 lvlLbl.text = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL).ToString();
 
@@ -256,8 +256,8 @@ namespace Assets.Scripts.Game.Moudles.Formation
                                                                 new UIPointObject(ViewRoot,
                                                                                   this.OnHead,
                                                                                   0.2F,
-                                                                                  checkWindow: false,
-                                                                                  validateHandler: null));
+                                                                                  isModel: false,
+                                                                                  onShow: null));
                 }
                 else
                 {
@@ -265,9 +265,9 @@ namespace Assets.Scripts.Game.Moudles.Formation
                                                                 new UIPointObject(ViewRoot,
                                                                                   this.OnHead,
                                                                                   0.0F,
-                                                                                  checkWindow: false,
-                                                                                  validateHandler: null,
-                                                                                  isShowEffect: true));
+                                                                                  isModel: false,
+                                                                                  onShow: null,
+                                                                                  isDrag: false));
                 }
             }
 
@@ -384,7 +384,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                     // further down.
                     namePlus.Text = HeroManager.Singleton.GetHeroName(
                         HeroManager.Singleton.GetHeroProperty(heroData.HeroData,
-                                                              (int)ePropID.gayFlag),
+                                                              RoleProperties.HERO_IMPROVE_LEVEL),
                         heroTemplate.Name);
                     namePlus.Color = ColorType.GetColorByStar(heroTemplate.Star);
                     lvlLbl.gameObject.SetActive(true);

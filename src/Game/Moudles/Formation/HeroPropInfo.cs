@@ -115,7 +115,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
         {
             // The property is read before heroData is null-checked, so a null heroData still
             // reaches GetHeroProperty here.
-            int tigormaId = HeroManager.Singleton.GetHeroProperty(heroData, (int)PropertyIds.AreaNumber);
+            int tigormaId = HeroManager.Singleton.GetHeroProperty(heroData, Constant.RoleProperties.HERO_TEAM_POSITION);
             if (heroData != null && heroData.uuid == (long)messageObject.MsgValue && tigormaId != -1)
             {
                 // Re-fetches the hero by uuid so the refresh reads current property values.
@@ -174,7 +174,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
         private void RefreshUi(HeroData hero, bool isChangeHero = false)
         {
             bool isHeadChange = false;
-            int tigormaId = HeroManager.Singleton.GetHeroProperty(hero, (int)PropertyIds.AreaNumber);
+            int tigormaId = HeroManager.Singleton.GetHeroProperty(hero, Constant.RoleProperties.HERO_TEAM_POSITION);
             if (hero != null && tigormaId != -1)
             {
                 // Fresh dictionary every call, so the ContainsKey check below always takes the Add
@@ -295,7 +295,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                 // refresh.
                 lastHeroTempId = hero.templateId;
                 // Reads the bond bits from the heroData field rather than from the hero parameter.
-                int tFetters = HeroManager.Singleton.GetHeroProperty(heroData, (int)PropertyIds.Fetter);
+                int tFetters = HeroManager.Singleton.GetHeroProperty(heroData, Constant.RoleProperties.HERO_FETTERS);
                 RefreshFatterText(hero.templateId, tFetters, isChangeHero,isHeadChange);
             }
         }

@@ -65,7 +65,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                 {
                     HeroData hero = heroDatas[i];
 
-                    int tFetters = HeroManager.Singleton.GetHeroProperty(hero, (int)PropertyIds.Fetter);
+                    int tFetters = HeroManager.Singleton.GetHeroProperty(hero, Constant.RoleProperties.HERO_FETTERS);
                     HeroTemplate heroTempLate = HeroManager.Singleton.GetHeroTemplate(hero.templateId);
 
                     UIFatterItemGroup itemGroup;
@@ -82,7 +82,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                         fatterItemGroups.Add(itemGroup);
                     }
 
-                    int tigerMaskId = HeroManager.Singleton.GetHeroProperty(hero, (int)PropertyIds.TigerMask);
+                    int tigerMaskId = HeroManager.Singleton.GetHeroProperty(hero, Constant.RoleProperties.HERO_IMPROVE_LEVEL);
                     bool isPlayerHero = HeroManager.Singleton.IsPlayerHero(hero);
                     string name = HeroManager.Singleton.GetHeroName(tigerMaskId, heroTempLate.Name, isPlayerHero);
 

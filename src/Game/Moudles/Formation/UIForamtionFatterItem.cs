@@ -39,7 +39,7 @@ namespace Assets.Scripts.Game.Moudles.Formation {
 			addLabel.text = fetterTemplate.Desc;
 			spriteLine.gameObject.SetActive(isLast);
 			if (plus != null) {
-				plus.Color = isShow ? CSS.Styles.STYLE_GREEN_TIP_Label : CSS.Styles.STYLE_GREEN_RED_Label;
+				plus.Color = isShow ? CSS.Styles.STYLE_GREEN_TIP_Label : CSS.Styles.STYLE_RED_Label;
 			}
 			// Snapshot of the pooled head items, ordered as they were added; index i here matches
 			// the i-th non-zero parameter on every call.

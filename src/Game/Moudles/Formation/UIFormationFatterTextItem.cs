@@ -42,7 +42,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
         {
             if (plus != null)
             {
-                plus.Color = highLight ? CSS.Styles.base_green : CSS.Styles.base_dark_shallow;
+                plus.Color = highLight ? CSS.Styles.STYLE_GREEN_Label : CSS.Styles.STYLE_LIGHTBLACK_Label;
                 if (highLight && isChangeEquipOrHero)
                 {
                     tweenScale.enabled = true;

@@ -41,7 +41,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
         {
             // Zero would read as "0" in red; callers only create bubbles for non-zero changes.
             textUiLabel.Text = plus > 0 ? ("+" + plus) : plus.ToString();
-            textUiLabel.Color = plus > 0 ? CSS.Styles.base_green : CSS.Styles.base_red;
+            textUiLabel.Color = plus > 0 ? CSS.Styles.STYLE_GREEN_Label : CSS.Styles.STYLE_RED_Label;
             uiTweenPosition.from = fPos;
             uiTweenPosition.to = tPos;
             uiTweenPosition.PlayForward();

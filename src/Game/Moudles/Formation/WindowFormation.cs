@@ -103,17 +103,17 @@ namespace Assets.Scripts.Game.Moudles.Formation
 		{
 			base.OnInitComponents();
 			table = ViewRoot.GetComponent<UIGrid>();
-			NotificationManager.Instance.Subscribe(TeamUpgradeMessage.GC_TEAM_CHANGE_HERO_SUCC, TeamChangeHeroSuccHandler);
-			NotificationManager.Instance.Subscribe(HeroMessage.GC_HERO_STRENGTH_SUCC, GC_HERO_STRENGTH_SUCC);
-			NotificationManager.Instance.Subscribe(HeroMessage.GC_HERO_IMPROVE_SUCC, GC_HERO_IMPROVE_SUCC);
+			NotificationManager.Instance.Subscribe(Constant.NotificationType.GC_TEAM_CHANGE_HERO_SUCC, TeamChangeHeroSuccHandler);
+			NotificationManager.Instance.Subscribe(Constant.NotificationType.GC_HERO_STRENGTH_SUCC, GC_HERO_STRENGTH_SUCC);
+			NotificationManager.Instance.Subscribe(Constant.NotificationType.GC_HERO_IMPROVE_SUCC, GC_HERO_IMPROVE_SUCC);
 		}
 
 		protected override void OnDestroy()
 		{
 			base.OnDestroy();
-			NotificationManager.Instance.UnSubscribe(TeamUpgradeMessage.GC_TEAM_CHANGE_HERO_SUCC, TeamChangeHeroSuccHandler);
-			NotificationManager.Instance.UnSubscribe(HeroMessage.GC_HERO_STRENGTH_SUCC, GC_HERO_STRENGTH_SUCC);
-			NotificationManager.Instance.UnSubscribe(HeroMessage.GC_HERO_IMPROVE_SUCC, GC_HERO_IMPROVE_SUCC);
+			NotificationManager.Instance.UnSubscribe(Constant.NotificationType.GC_TEAM_CHANGE_HERO_SUCC, TeamChangeHeroSuccHandler);
+			NotificationManager.Instance.UnSubscribe(Constant.NotificationType.GC_HERO_STRENGTH_SUCC, GC_HERO_STRENGTH_SUCC);
+			NotificationManager.Instance.UnSubscribe(Constant.NotificationType.GC_HERO_IMPROVE_SUCC, GC_HERO_IMPROVE_SUCC);
 		}
 
 		private void TeamChangeHeroSuccHandler(MessageObject eb)
@@ -203,9 +203,9 @@ namespace Assets.Scripts.Game.Moudles.Formation
 			formationBtnCtr = new FormationBtnControl(FindChild("LayerButtons"));
 			formationHeroBaseInfo = new FormationHeroBaseInfo(FindChild("FormationBaseInfo"));
 			formationEquipTable = new FormationEquipTable(FindChild("FormationEquipTable"));
-			NotificationManager.Instance.Subscribe(TeamUpgradeMessage.GC_TEAM_CHANGE_HERO_SUCC, TeamChangeHeroSuccHandler);
+			NotificationManager.Instance.Subscribe(Constant.NotificationType.GC_TEAM_CHANGE_HERO_SUCC, TeamChangeHeroSuccHandler);
 			/*------------------下方代码为外部UI点对点注册信息----------------------*/
-			UIModelLocator.Singleton.AddUI(button_info.btn_formationreturn.ToString(), new UIPointObject(closeButton, OnClose));
+			UIModelLocator.Singleton.AddUI(Assets.Scripts.Common.Constant.UINameType.BUTTON_FORMATION_RETURN, new UIPointObject(closeButton, OnClose));
 			/*------------------上方代码为外部UI点对点注册信息----------------------*/
 		}
 
@@ -224,7 +224,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
 				formationHeroBaseInfo.Destroy();
 			if (formationEquipTable != null)
 				formationEquipTable.Destroy();
-			NotificationManager.Instance.UnSubscribe(TeamUpgradeMessage.GC_TEAM_CHANGE_HERO_SUCC, TeamChangeHeroSuccHandler);
+			NotificationManager.Instance.UnSubscribe(Constant.NotificationType.GC_TEAM_CHANGE_HERO_SUCC, TeamChangeHeroSuccHandler);
 		}
 
 		private void TeamChangeHeroSuccHandler(MessageObject eb)
@@ -349,7 +349,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
 			// The last page of the head list is the partner page.
 			bool showParter = HeroDatas.Count - 1 == index;
 
-			if (showParter && !FuncOpenManager.Instance.CheckFun((int)FuncOpenConst.Partner))
+			if (showParter && !FuncOpenManager.Instance.CheckFun((int)Assets.Scripts.Game.Manager.FuncType.Troops))
 			{
 				// While partners are locked the swap falls back to the previous index, and the
 				// equality check below then skips the refresh.
@@ -414,7 +414,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
 			Hide();
 			SceneManager.Instance.CurMain3DScene.SetEnable(true);
             // Model resources are cleared only when no other window still needs them.
-            if (!WindowManager.Instance.IsHasActiveWindow() && !WindowManager.IsActive(UIConfig.WindowHeroUpgradeSys))
+            if (!WindowManager.Instance.IsHasActiveWindow() && !WindowManager.IsActive(Constant.WindowType.WINDOW_HERO_DETAIL))
                 GameUtils.ClearModelResource();
 		}
 
@@ -453,7 +453,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
         {
             if (FuncOpenManager.Instance.CheckFun((int)Assets.Scripts.Game.Manager.FuncType.Avatar))
             {
-                WindowManager.ShowWindow(UIConfig.WindowHeroFashion);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_FASHION);
             }
         }
 	}

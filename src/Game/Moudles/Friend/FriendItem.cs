@@ -168,7 +168,7 @@ namespace Assets.Scripts.Game.Moudles.Friend
             recommendObj.SetActive(MenuIndex == FriendManager.FriendType.Recommend);
 
             statusLabel.Text = TimeUtils.GetOnLineState(friendInfoData.isOnline, friendInfoData.lastLogoutTime);
-            statusLabel.Color = friendInfoData.isOnline ? CSS.Styles.Green : CSS.Styles.Gray;
+            statusLabel.Color = friendInfoData.isOnline ? CSS.Styles.STYLE_GREEN_Label : CSS.Styles.STYLE_GRAY_Label;
             // The VIP text label is always blanked. Only the VIP sprite reflects vipLevel.
             vipLabel.text = string.Empty;
 
@@ -197,7 +197,7 @@ namespace Assets.Scripts.Game.Moudles.Friend
             if (friendInfoData != null)
             {
                 FriendManager.Singleton.ListType = MenuIndex;
-                WindowManager.ToggleView((int)MoudleID.UIFriendInfo, friendInfoData);
+                WindowManager.ToggleView(WindowType.WINDOW_FRIEND, friendInfoData);
             }
         }
 
@@ -226,8 +226,8 @@ namespace Assets.Scripts.Game.Moudles.Friend
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.friend, "canGetMaxTip"));
                 return;
             }
-            if (PlayerModelLocator.Singleton.GetProperty((int)PlayerModelLocator.PlayerProperty.ENERGY) >=
-                PlayerModelLocator.Singleton.GetProperty((int)PlayerModelLocator.PlayerProperty.MAX_ENERGY))
+            if (PlayerModelLocator.Singleton.GetProperty((int)RoleProperties.CHARACTER_ENERGY) >=
+                PlayerModelLocator.Singleton.GetProperty((int)RoleProperties.CHARACTER_ENERGY_MAX))
             {
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.friend, "canntGet"));
                 return;
@@ -237,7 +237,7 @@ namespace Assets.Scripts.Game.Moudles.Friend
                 return;
 
             isCanClick = false;
-            FriendCGMessage.CG_GET_ENERGY(friendInfoData.roleUUID);
+            FriendCGMessage.CG_GET_ENERGY(friendInfoData.roleUUID, 0);
         }
 
         /// <summary>

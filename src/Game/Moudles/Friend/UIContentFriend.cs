@@ -73,7 +73,7 @@ namespace Assets.Scripts.Game.Moudles.Friend
 
         private void OnClickRecommend(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)MoudleID.UIFriendRecommend,null);
+            WindowManager.ToggleView(WindowType.WINDOW_RECOMMEND_FRIEND,null);
         }
 
         private void UpdateListResult(MessageObject eb)

@@ -226,7 +226,7 @@ namespace Assets.Scripts.Game.Moudles.Friend
                 // ListType is set before the info window opens so the friend manager records that
                 // the popup came from the suggested list.
                 FriendManager.Singleton.ListType = FriendManager.FriendType.Recommend;
-                WindowManager.ToggleView((int)WinID.WindowFriendInfo, friendInfoData);
+                WindowManager.ToggleView(WindowType.WINDOW_FRIEND, friendInfoData);
             }
         }
 

@@ -32,7 +32,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         {
             int index = 0;
             //复合条件激活
-            int actived = HeroManager.Singleton.GetHeroProperty(heroData, EffectType.Collect);
+            int actived = HeroManager.Singleton.GetHeroProperty(heroData, Constant.RoleProperties.HERO_FETTERS);
             //第几个属性值
             int j = 1;
             foreach (int id in heroTemplate.Fetters)

@@ -168,10 +168,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
             skillNameLabel = FindChildComponent<UILabel>("Label_AddSkillName");
             skillDescLabel = FindChildComponent<UILabel>("Label_AddSkillDesc");
 
-            hpAttr.Title = PropertiesType.GetNameByKey(PropertiesType.MAX_HP);
-            atkAttr.Title = PropertiesType.GetNameByKey(PropertiesType.ATK);
-            phyDefAttr.Title = PropertiesType.GetNameByKey(PropertiesType.PHY_DEFEND);
-            magicDefAttr.Title = PropertiesType.GetNameByKey(PropertiesType.MAGIC_DEFEND);
+            hpAttr.Title = PropertiesType.GetNameByKey(RoleProperties.HERO_HP);
+            atkAttr.Title = PropertiesType.GetNameByKey(RoleProperties.HERO_ATK);
+            phyDefAttr.Title = PropertiesType.GetNameByKey(RoleProperties.HERO_PHY_DEFENCE);
+            magicDefAttr.Title = PropertiesType.GetNameByKey(RoleProperties.HERO_MAGIC_DEFENCE);
 
             costItemList = new List<UIHeroUpCostItem>();
             for (int i = 1; i <= 2; i++)
@@ -413,10 +413,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
                     uiEffect1.IsActive = false;
                     uiEffect2.IsActive = false;
                     Refresh();
-                    // After the refresh the break window is closed and the hero detail view is
-                    // toggled back.
-                    WindowManager.HideWindow((int)PaneIdEnum.Hero_Break);
-                    WindowManager.ToggleView((int)PaneIdEnum.MainHeroDetail);
+                    // After the refresh the hero detail window is hidden and the break success
+                    // window opens; closing that window reopens the detail.
+                    WindowManager.HideWindow(WindowType.WINDOW_HERO_DETAIL);
+                    WindowManager.ToggleView(WindowType.WINDOW_BREAK_SUCCESS);
                 });
             }
         }

@@ -154,7 +154,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                 // awake base template the hero's awake level points to.
                 wakeStar.MaxCount = 5;
                 wakeStar.ItemWidth = 55;
-                int lv = HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.HERO_AWAKE_LV);
+                int lv = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_AWAKE_ID);
                 var template = HeroAwakeManager.Singleton.GetHeroAwakeTemplate(lv);
                 var t1 = HeroAwakeManager.Singleton.GetHeroAwakeBaseTemplate(template.AwakeBaseId);
                 wakeStar.Count = t1.AwakeStar;

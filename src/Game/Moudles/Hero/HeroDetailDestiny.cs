@@ -128,8 +128,8 @@ namespace Assets.Scripts.Game.Moudles.Hero
             // one shown are ignored.
             if (uuid != heroData.uuid) { return; }
 
-            int currentValue = HeroManager.Singleton.GetHeroProperty(heroData, (int)HeroPropertyType.HERO_FATE_VALUE);
-            int fateLevel = HeroManager.Singleton.GetHeroProperty(heroData, (int)HeroPropertyType.HERO_FATE_LEVEL);
+            int currentValue = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_FATE_VALUE);
+            int fateLevel = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_FATE_LEVEL);
             // Counts as max once the level reaches FateMaxLevel or goes past it.
             bool isMax = HeroManager.Singleton.GetHeroConfigTemplate.FateMaxLevel <= fateLevel;
             heroFateTemplate = HeroManager.Singleton.GetHeroFateTemplate(fateLevel);
@@ -247,8 +247,8 @@ namespace Assets.Scripts.Game.Moudles.Hero
 					UIView.RemoveMouseLongPressEvent(upBtn.gameObject, OnLongPress);
 					UIView.AddMouseLongPressEvent(upBtn.gameObject, OnLongPress);
 
-                    WindowManager.HideWindow((int)WindowID.WindowID_HeroUpDestinySucceed,false,false);
-                    WindowManager.ToggleView((int)WindowID.WindowID_HeroUpDestiny);
+                    WindowManager.HideWindow(WindowType.WINDOW_HERO_DETAIL,false,false);
+                    WindowManager.ToggleView(WindowType.WINDOW_DESTINY_SUCCESS);
 					
                     isClickFate = false;
                 }
@@ -294,7 +294,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         void OnDestinyUp() {
             // The level is taken before the use request goes out, so the reply can compare against
             // it.
-            clickFateLevel = HeroManager.Singleton.GetHeroProperty(heroData, (int)HeroPropertyType.HERO_FATE_LEVEL);
+            clickFateLevel = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_FATE_LEVEL);
             // haveCount and needCostCount come from the last info reply. With no fate template the
             // cost is 0, so this check always passes.
             if (haveCount < needCostCount)

@@ -169,7 +169,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             ShowCostHeroList();
 
             int currentExp = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_CURRENT_EXP);
-            int needExp = HeroManager.Singleton.GetHeroProperty(heroData, (int)EntityType.FIGHT_PROP_EXP_SUMMARY);
+            int needExp = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_EXP_MAX);
             // The add bar is hidden while no experience is pending.
             addProgressBar.gameObject.SetActive(HeroDetailManager.Singleton.TargetExp == 0 ? false : true);//显示进度条 0 不显示
 
@@ -281,13 +281,13 @@ namespace Assets.Scripts.Game.Moudles.Hero
             // in Refresh; when short, the shop opens instead of sending.
             if (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER) < HeroDetailManager.Singleton.TargetExp)
             {
-                WindowSimpleShop.OpenWindowBuyItem((int)ItemType.SILVER, null, null);
+                WindowSimpleShop.OpenWindowBuyItem(WindowSimpleShop.silverBuyType, null, null);
                 return;
             }
             // The level before the request is saved so the success handler can tell a level-up
             // from a plain experience gain.
             foreLevelCount = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
-            HeroCGMessage.CG_HERO_STRENGTH(heroData.uuid, 1, HeroDetailManager.Singleton.realCostList, (int)NewModuleType.HEROP);
+            HeroCGMessage.CG_HERO_STRENGTH(heroData.uuid, 1, HeroDetailManager.Singleton.realCostList, 0);
         }
 
         private void OnAutoAdd(object sender, EventArgs e)
@@ -508,18 +508,18 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
 
         /// <summary>
-        /// Clicking a filled slot passes its hero to the manager; clicking an empty slot opens the
-        /// hero selection window.
+        /// Clicking a filled slot takes its hero out of the cost list; clicking an empty slot opens
+        /// the level-up hero selection window.
         /// </summary>
         private void OnClickItemHandler(object sender, EventArgs e)
         {
             if (herouuid!=0)
             {
-                HeroDetailManager.Singleton.SetRealSelectHandler(herouuid);
+                HeroDetailManager.Singleton.SetRealSelectHandler(herouuid, false);
             }
             else
             {
-                WindowManager.ToggleView((UInt32)UiWinType.HeroDetailSelectSuper);
+                WindowManager.ToggleView(Assets.Scripts.Game.Constant.WindowType.WINDOW_ADD_HERO_LEVEL);
             }
         }
 

@@ -438,11 +438,11 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
         private int HeroCompare(HeroData left, HeroData right)
         {
-            var leftTalentPoint = HeroManager.Singleton.GetHeroProperty(left, (int)FormulaEnum.PropType.TRAINING); // 可用潜力点数
-            var rightTalentPoint = HeroManager.Singleton.GetHeroProperty(right, (int)FormulaEnum.PropType.TRAINING);
+            var leftTalentPoint = HeroManager.Singleton.GetHeroProperty(left, Constant.RoleProperties.HERO_TEAM_POSITION); // 阵位
+            var rightTalentPoint = HeroManager.Singleton.GetHeroProperty(right, Constant.RoleProperties.HERO_TEAM_POSITION);
 
-            // Heroes are sorted by spare training points, lowest first, and a value of -1 always
-            // sorts after every real value. Example: points 5, -1 and 2 come out as 2, 5, -1. Two
+            // Heroes are sorted by team position, lowest first, and a value of -1 always sorts
+            // after every real value. Example: positions 5, -1 and 2 come out as 2, 5, -1. Two
             // heroes with -1 compare as equal.
             if (leftTalentPoint != -1 && (leftTalentPoint < rightTalentPoint || rightTalentPoint == -1))
             {

@@ -269,7 +269,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         /// </summary>
         private void UpdateAddAttrs()
         {
-            if(HeroManager.Singleton.GetHeroProperty(heroData, PropertiesType.HERO_LEVEL) >= currentHeroAwakeBaseTemplate.AwakeHeroLevel)
+            if(HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_LEVEL) >= currentHeroAwakeBaseTemplate.AwakeHeroLevel)
             {
                 int attAddType;
                 HeroAwakeTemplate nextTemplate = HeroAwakeManager.Singleton.GetNextAttrAdd(awakeId, out attAddType);
@@ -440,7 +440,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                 {
                     //觉醒成功
                     WindowManager.HideWindow(3402);
-                    WindowManager.ToggleView(UI.ID.HERO_AWAKE_UP_SUCCESS_WINDOW);
+                    WindowManager.ToggleView(WindowType.WINDOW_WAKE_SUCCESS);
                 }
                 else
                 {
@@ -605,12 +605,12 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
         private void OnClickPreview(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(UI.ID.HERO_AWAKE_PREVIEW_WINDOW, heroData);
+            WindowManager.ToggleView(WindowType.WINDOW_WAKEITEM_PREVIEW, heroData);
         }
 
         private void OnClickShop(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(UI.ID.SHOP_WINDOW);
+            WindowManager.ToggleView(WindowType.WINDOW_SHOP);
         }
 
         protected override void OnDestroy()

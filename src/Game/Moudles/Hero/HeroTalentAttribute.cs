@@ -93,7 +93,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             }
             skillNameLabel.Title = string.Format("[{0}]", passiveSkillTemplate.Name);
             skillNameLabel.Content = passiveSkillTemplate.Desc+Lang.GetValue(MoudleName.heroWindow, "talentActive", talentSkillTemp.OpenLevel);
-            descLabel.Color = isOpen ? CSS.Styles.GREEN : CSS.Styles.DARKGRAY;
+            descLabel.Color = isOpen ? CSS.Styles.STYLE_GREEN_Label : CSS.Styles.STYLE_GRAY_Label;
             
         }
 
@@ -101,7 +101,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         {
             skillNameLabel.Title = name;
             skillNameLabel.Content = desc;
-            descLabel.Color = isOpen ? CSS.Styles.GREEN : CSS.Styles.DARKGRAY;
+            descLabel.Color = isOpen ? CSS.Styles.STYLE_GREEN_Label : CSS.Styles.STYLE_GRAY_Label;
         }
     }
 }

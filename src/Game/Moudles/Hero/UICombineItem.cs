@@ -61,7 +61,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             nameLabel.text = fetterTemplate.Name;
             addLabel.text = fetterTemplate.Desc;
             if (plus != null)
-                plus.Color = isShow ? CSS.Styles.STYLE_Collect_Label : CSS.Styles.STYLE_GRAY_Label;
+                plus.Color = isShow ? CSS.Styles.STYLE_GREEN_Label : CSS.Styles.STYLE_GRAY_Label;
         }
 
     }

@@ -56,8 +56,8 @@ namespace Assets.Scripts.Game.Moudles.Hero
             this.heroTemplate = HeroManager.Singleton.GetHeroTemplate(this.heroData.templateId);
 
             base.SetData(this.heroData, this.heroTemplate, false);
-            this.levelLabel.text = HeroManager.Singleton.GetHeroProperty(this.heroData, (int)PropertiesCGType.LEVEL).ToString();
-            this.destinyLabel.text = Lang.GetValue(MoudleName.heroWindow, "textLevel", new object[] { HeroManager.Singleton.GetHeroProperty(this.heroData, (int)PropertiesCGType.EFFECT_LEVEL) });
+            this.levelLabel.text = HeroManager.Singleton.GetHeroProperty(this.heroData, Constant.RoleProperties.HERO_LEVEL).ToString();
+            this.destinyLabel.text = Lang.GetValue(MoudleName.heroWindow, "textLevel", new object[] { HeroManager.Singleton.GetHeroProperty(this.heroData, Constant.RoleProperties.HERO_FATE_LEVEL) });
             ziZhiLabel.text = heroTemplate.Quality.ToString();
             expLabel.Content = HeroDetailManager.Singleton.GetHeroBeEatExp(this.heroData).ToString();
 

@@ -74,9 +74,9 @@ namespace Assets.Scripts.Game.Moudles.Hero
             SetData(heroData, heroTemplate, false);
             // The label is reset before CheckFatter so a recycled row never shows the previous
             // hero's text.
-            levelLabel.text = HeroManager.Singleton.GetHeroProperty(heroData, (int)ItemComposition.HeroLevel).ToString();
+            levelLabel.text = HeroManager.Singleton.GetHeroProperty(heroData, Constant.RoleProperties.HERO_LEVEL).ToString();
             destinyLabel.text = Lang.GetValue(MoudleName.heroWindow, "textLevel",
-                HeroManager.Singleton.GetHeroProperty(heroData, (int)ItemComposition.HeroDestiny));
+                HeroManager.Singleton.GetHeroProperty(heroData, Constant.RoleProperties.HERO_FATE_LEVEL));
             ziZhiLabel.text = heroTemplate.Quality.ToString();
             
             int fetterCount = 0;

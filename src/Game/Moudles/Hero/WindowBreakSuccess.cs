@@ -57,10 +57,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
             this.phyDefItem = new WakeSuccessItem(this.FindChild("Attr2_PhyDefense"));
             this.magicDefItem = new WakeSuccessItem(this.FindChild("Attr3_MagicDefense"));
 
-            this.hpItem.Title = PropertiesType.GetNameByKey((int)PropertiesCGType.HP);
-            this.atkItem.Title = PropertiesType.GetNameByKey((int)PropertiesCGType.ATK);
-            this.phyDefItem.Title = PropertiesType.GetNameByKey((int)PropertiesCGType.PHY_DEF);
-            this.magicDefItem.Title = PropertiesType.GetNameByKey((int)PropertiesCGType.MAG_DEF);
+            this.hpItem.Title = PropertiesType.GetNameByKey(RoleProperties.HERO_HP);
+            this.atkItem.Title = PropertiesType.GetNameByKey(RoleProperties.HERO_ATK);
+            this.phyDefItem.Title = PropertiesType.GetNameByKey(RoleProperties.HERO_PHY_DEFENCE);
+            this.magicDefItem.Title = PropertiesType.GetNameByKey(RoleProperties.HERO_MAGIC_DEFENCE);
 
             this.skillTitleLabel = this.FindChildComponent<UILabel>("Label_Skill", null);
             this.skillLabel = this.FindChildComponent<SimpleLabel>("SimpleLabel_Skill", null);
@@ -106,8 +106,8 @@ namespace Assets.Scripts.Game.Moudles.Hero
             // TALENT_LEVEL is read after the breakthrough, so it is the new level. At level 3,
             // entry [1] gives the old stats and entry [2] gives the new ones. It must be at least
             // 1 and below the table length.
-            int currentImproveLvl = HeroManager.Singleton.GetHeroProperty(heroData, (int)PropertiesCGType.TALENT_LEVEL);
-            int heroLvl = HeroManager.Singleton.GetHeroProperty(heroData, (int)PropertiesCGType.LEVEL);
+            int currentImproveLvl = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_IMPROVE_LEVEL);
+            int heroLvl = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_LEVEL);
 
 
             ImproveAddtionTemp currentLevel = template.ImproveAddtionProp[currentImproveLvl - 1];
@@ -227,7 +227,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             // The hero is looked up again by uuid so the detail screen shows the latest data, not
             // the snapshot taken when the window opened.
             HeroData heroData = HeroManager.Singleton.GetHerosById(HeroDetailManager.Singleton.currentHeroData.uuid);
-            HeroDetailManager.Singleton.OpenHeroDetail(heroData, 0, WindowHero.ChildWindowsEnum.HeroProperties, false, false, false);
+            HeroDetailManager.Singleton.OpenHeroDetail(heroData, 0, 0, false, false, false);
 
             this.Hide();
         }

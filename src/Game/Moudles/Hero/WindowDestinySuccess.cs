@@ -232,7 +232,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                         this.bigSkillItem.TargetActive = isBigSkill;
                         this.combineSkillItem.TargetActive = isCombineSkill;
                         this.isSkip = true;
-                        this.AddMouseClickEvent(this.bgImage.gameObject, this.OnClose);
+                        UIView.AddMouseClickEvent(this.bgImage.gameObject, this.OnClose);
                     });
                 }));
             return;
@@ -242,7 +242,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         {
             // Clicks during the reveal are ignored.
             if (!this.isSkip) return;
-            this.RemoveMouseClickEvent(this.bgImage.gameObject, this.OnClose);
+            UIView.RemoveMouseClickEvent(this.bgImage.gameObject, this.OnClose);
             // Looks the hero up again by uuid, so the detail window opens with the refreshed data
             // rather than the cached instance.
             HeroData cur = HeroManager.Singleton.GetHerosById(HeroDetailManager.Singleton.currentHeroData.uuid);

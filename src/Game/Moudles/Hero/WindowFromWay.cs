@@ -128,7 +128,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             this.gotoBtn.Label = Lang.GetValue(MoudleName.fromway, "btnGoto");
             this.noOpenLabel.text = Lang.GetValue(MoudleName.fromway, "noOpen");
 
-            this.AddMouseClickEvent(this.gotoBtn.gameObject, this.OnClickGoto);
+            UIView.AddMouseClickEvent(this.gotoBtn.gameObject, this.OnClickGoto);
             return;
         }
 
@@ -155,7 +155,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                 return;
             // Shop activities also need their own level check before jumping; when it fails the
             // click does nothing.
-            if (this.productWay.OpenType == (int) JumpGroup.EventType.ConsumerActivity)
+            if (this.productWay.OpenType == 3)
             {//商店活动
                 if (!ActivitysManager.Singleton.IsConsumeActivityLevelOpen(this.productWay.FuncId))
                     return;

@@ -65,9 +65,9 @@ namespace Assets.Scripts.Game.Moudles.Hero
             this.saleBtn = this.FindChildComponent<IconButton>("IconButton_Sale");
             IconButton closeBtn = this.FindChildComponent<IconButton>("IconButton_Close");
 
-            this.AddMouseClickEvent(closeBtn.gameObject, this.OnClickClose);
-            this.AddMouseClickEvent(this.breakBtn.gameObject, this.OnClickBreak);
-            this.AddMouseClickEvent(this.saleBtn.gameObject, this.OnClickSale);
+            UIView.AddMouseClickEvent(closeBtn.gameObject, this.OnClickClose);
+            UIView.AddMouseClickEvent(this.breakBtn.gameObject, this.OnClickBreak);
+            UIView.AddMouseClickEvent(this.saleBtn.gameObject, this.OnClickSale);
 
             // The property-change topic for bag capacity is keyed by property id 417, the same id
             // read in OnChangeBagSize. Every subscription here is removed in OnDestroy.

@@ -91,7 +91,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                 bool flag;
                 // A hero counts only when AtlasDisplay is non-zero and the player grade has
                 // reached it; zero means never shown.
-                int playerLv = PlayerModelLocator.Singleton.GetProperty((int) AttributeEnumDefine.Grade);
+                int playerLv = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
                 foreach (HeroTemplate template in heroTemplates)
                 {
                     flag = playerLv >= template.AtlasDisplay && template.AtlasDisplay != 0;
@@ -240,7 +240,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             List<int> hTempIds = PlayerModelLocator.Singleton.templateIds;
             int count = hTempIds.Count;
             int lightCount = 0;
-            int playerLv = PlayerModelLocator.Singleton.GetProperty((int)AttributeEnumDefine.Grade);
+            int playerLv = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             for (int i = 0; i < count; i++)
             {
                 HeroTemplate temp = HeroManager.Singleton.GetHeroTemplate(hTempIds[i]);

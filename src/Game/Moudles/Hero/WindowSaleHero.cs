@@ -103,7 +103,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             // clears heroes of that star.
             WindowSelectSaleStar.Select(new System.Action<int, bool>((int star, bool isSelect) => {
                 HeroSaleManager.Singleton.OnSelectSaleHero(star, isSelect);
-            }));
+            }), WindowSelectSaleStar.SALE_HERO);
         }
 
         void OnSale(object sender, System.EventArgs e)
@@ -115,7 +115,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         {
             heroList.ClearAllItem();
             // Closing switches back to the hero main window rather than calling Hide.
-            WindowManager.CurrentWindow = (int)WindowName.HeroMain;
+            WindowManager.CurrentWindow = Constant.WindowType.WINDOW_HERO;
         }
 
         protected override void OnDestroy()

@@ -17,6 +17,16 @@ namespace Assets.Scripts.Game.Moudles.Hero
 {
     internal class WindowSelectHero : UIWindow
     {
+        /// <summary>
+        /// Who opened the window (the window's Data): a formation slot, or the hero detail's change
+        /// button (1), which returns to the view open before the detail on hide.
+        /// </summary>
+        public enum ShowState
+        {
+            PositionChange = 0,
+            Dynasty = 1,
+        }
+
         UIList heroList;
         public static byte PositionIndex = 0;
         int openType = 0;
@@ -69,7 +79,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             if(Data != null)
             {
                 openType = (int)Data;
-                if (openType == (int)OpenHeroFromType.Dynasty)
+                if (openType == (int)ShowState.Dynasty)
                 {
                     preViewId = HeroDetailManager.Singleton.PreviousView;
                 }
@@ -82,7 +92,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             base.OnHide();
             // On hide, focus returns to the view that opened this window when it came from
             // Dynasty, otherwise to the formation window.
-            WindowManager.CurrentWindow = openType == (int)OpenHeroFromType.Dynasty ? preViewId : (int)WindowID.FormationWindow;
+            WindowManager.CurrentWindow = openType == (int)ShowState.Dynasty ? preViewId : Constant.WindowType.WINDOW_FORMATION;
         }
         private void OnClose(object sender, EventArgs e)
         {
@@ -108,7 +118,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             {
                 // The hero already at the slot being chosen is skipped, since the candidate
                 // replaces it.
-                var position = HeroManager.Singleton.GetHeroProperty(hero, (int)ItemComposition.HeroPosition);
+                var position = HeroManager.Singleton.GetHeroProperty(hero, Constant.RoleProperties.HERO_TEAM_POSITION);
                 if (position == PositionIndex)
                     continue;
                 var ht = HeroManager.Singleton.GetHeroTemplate(hero.templateId);
@@ -124,7 +134,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                         // A missing fetter template stops scanning this hero's remaining fetters,
                         // not just the one entry.
                         if (fetterTemp == null) break;
-                        if (fetterTemp.FettersType == (int)HeroFetterType.FormationFetter)
+                        if (fetterTemp.FettersType == Constant.FettersType.hero)
                         {
                             // Only formation fetters that involve the candidate, as owner or as a
                             // parameter, are kept; the same fetter can be added once per team hero
@@ -253,22 +263,22 @@ namespace Assets.Scripts.Game.Moudles.Hero
             if (leftQuality < rightQuality)
                 return 1;
 
-            var leftScore = HeroManager.Singleton.GetHeroProperty(left, (int)ItemComposition.HeroAbility);
-            var rightScore = HeroManager.Singleton.GetHeroProperty(right, (int)ItemComposition.HeroAbility);
+            var leftScore = HeroManager.Singleton.GetHeroProperty(left, Constant.RoleProperties.CHARACTER_POWER);
+            var rightScore = HeroManager.Singleton.GetHeroProperty(right, Constant.RoleProperties.CHARACTER_POWER);
             if (leftScore > rightScore)
                 return -1;
             if (leftScore < rightScore)
                 return 1;
 
-            var leftLevel = HeroManager.Singleton.GetHeroProperty(left, (int)ItemComposition.HeroLevel);
-            var rightLevel = HeroManager.Singleton.GetHeroProperty(right, (int)ItemComposition.HeroLevel);
+            var leftLevel = HeroManager.Singleton.GetHeroProperty(left, Constant.RoleProperties.HERO_LEVEL);
+            var rightLevel = HeroManager.Singleton.GetHeroProperty(right, Constant.RoleProperties.HERO_LEVEL);
             if (leftLevel > rightLevel)
                 return -1;
             if (leftLevel < rightLevel)
                 return 1;
 
-            var leftDestiny = HeroManager.Singleton.GetHeroProperty(left, (int)ItemComposition.HeroDestiny);
-            var rightDestiny = HeroManager.Singleton.GetHeroProperty(right, (int)ItemComposition.HeroDestiny);
+            var leftDestiny = HeroManager.Singleton.GetHeroProperty(left, Constant.RoleProperties.HERO_FATE_LEVEL);
+            var rightDestiny = HeroManager.Singleton.GetHeroProperty(right, Constant.RoleProperties.HERO_FATE_LEVEL);
             if (leftDestiny > rightDestiny)
                 return -1;
             if (leftDestiny < rightDestiny)

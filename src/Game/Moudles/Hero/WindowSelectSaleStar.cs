@@ -154,7 +154,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         {
             SelectQuality = OnSelectQuality;
             SaleType = saleType;
-            WindowManager.ToggleView((int)WindowID.SelectSaleQuality);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_SELECT_SALE_STAR);
         }
     }
 }

@@ -66,7 +66,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             
             // Gates are recomputed on each show so a VIP change takes effect the next time the
             // window opens.
-            var level = PlayerModelLocator.Singleton.GetProperty((int) ItemComposition.PlayerVipLevel);
+            var level = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_VIP_LEVEL);
             isFive = level >= vip4;
             fiveOpenLabel.Color = isFive ? Styles.STYLE_GREEN_Label : Styles.STYLE_RED_Label;
             // Unlocked counts show a green "select" label; locked ones show in red the VIP level

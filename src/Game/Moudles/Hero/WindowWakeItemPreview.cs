@@ -35,7 +35,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             var heroData = (HeroData) Data;
             // The preview list is chosen by the hero's current awake value, so it reflects that
             // hero's next awakening items.
-            var awake = HeroManager.Singleton.GetHeroProperty(heroData, (int) ItemComposition.AvatarAwake);
+            var awake = HeroManager.Singleton.GetHeroProperty(heroData, Constant.RoleProperties.HERO_AWAKE_ID);
             var preview = HeroAwakeManager.Singleton.GetAwakePreviewList(awake);
             list.SetDataProvider(preview, true, true);
         }

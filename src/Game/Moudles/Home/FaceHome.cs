@@ -338,7 +338,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                     }//天命道具
                 }
             }
-            if (type == 2 && commonItemData != null && commonItemData.itemType == ItemType.EQUIP_CHIP)
+            if (type == 2 && commonItemData != null && commonItemData.itemType == (int)Refine.GetItemType.EQUIPFRAG)
             {
                 bool isShowFlag = RemindFlagManager.Singleton.CanEquipBreak();
                 if (isShowFlag)
@@ -807,7 +807,7 @@ namespace Assets.Scripts.Game.Moudles.Home
         /// </summary>
         private void OnPropertyChangeToActivityFlag(int prop, int count)
         {
-            WindowActivitys wa = WindowManager.GetWindow(WindowID.WINDOW_ACTIVITY_MAIN) as WindowActivitys;
+            WindowActivitys wa = WindowManager.GetWindow(Constant.WindowType.WINDOW_ACTIVITYS) as WindowActivitys;
             if (wa != null)
             {
                 wa.OnPropertyChangeToChangeFlag(prop, count);
@@ -890,7 +890,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnChangeFactionSceneFlag()
         {
-            WindowFactiontScene win = WindowManager.GetWindow(WindowID.WINDOW_FACTION_SEEN) as WindowFactiontScene;
+            WindowFactiontScene win = WindowManager.GetWindow(Constant.WindowType.WINDOW_FACTIONSCENE) as WindowFactiontScene;
             if (win != null)
             {
                 win.ShowOrOnChangeFactionItemFlag();

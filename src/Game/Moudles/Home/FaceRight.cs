@@ -40,12 +40,12 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnTask(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = Windows.Task;
+            WindowManager.CurrentWindow = WindowType.WINDOW_TASK;
         }
 
         private void OnMail()
         {
-            WindowManager.CurrentWindow = Windows.Mail;
+            WindowManager.CurrentWindow = WindowType.WINDOW_MAIL;
             // Opening mail clears the new marker until the next new-mail notification.
             this.mailItem.ShowNewFlag(false);
         }
@@ -69,7 +69,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             remindFlagTask.gameObject.SetActive(task_daily || task_achievement);
 
             // When no task window is returned, only this panel's marker is updated.
-            WindowTask windowTask = (WindowTask)WindowManager.GetWindow(Windows.Task);
+            WindowTask windowTask = (WindowTask)WindowManager.GetWindow(WindowType.WINDOW_TASK);
             if (windowTask != null)
             {
                 windowTask.SetTaskTabFlagState(index, state);

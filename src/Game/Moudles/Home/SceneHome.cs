@@ -357,8 +357,8 @@ namespace Assets.Scripts.Game.Moudles.Home
         }
         private void UpdateCamera()
         {
-            // Panning and picking are frozen unless the battle status is EBS_END.
-            if (cameraGroup == null || uiCamera == null || BattleResult.CurBattleStatus != BattleConstant.BattleStatus.EBS_END)
+            // Panning and picking are frozen unless the battle status is NONE (no battle running).
+            if (cameraGroup == null || uiCamera == null || BattleResult.CurBattleStatus != BattleResult.BATTLESTATUS.NONE)
             {
                 return;
             }

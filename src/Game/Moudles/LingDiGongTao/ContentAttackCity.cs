@@ -65,7 +65,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
             {
                 // The previous model is passed in so the manager can reuse or replace it instead
                 // of leaking one per SetData.
-                modelChar = LingDiManager.CreateModel(modelChar, model.Model, bodyTexture);
+                modelChar = LingDiManager.CreateModel(modelChar, model.Model, bodyTexture, "stand");
                 modelTipLabel.text = stageTemplate.Cry;
                 modelNameLabel.Text = model.Name;
                 modelNameLabel.Color = ColorType.GetColorByStar(model.Star);

@@ -121,12 +121,12 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
             // The get button is visible only on the player's own territory. It is clickable only
             // once the patrol is completed, and is greyed out otherwise.
             getBtn.IsActive = LingDiManager.Singleton.currentType == LingDiManager.LingdiType.self;
-            getBtn.isEnabled = lingdiInfoData.status == (int)UILingdiStatus.COMPLETED;
+            getBtn.isEnabled = lingdiInfoData.status == (int)LingDiManager.LingdiStatus.patrolFinish;
             StyleManager.Singleton.SetObjectGray(getBtn.gameObject, !getBtn.isEnabled);
 
             patrolEffect.IsActive = false;
             heroEffect.IsActive = false;
-            if (lingdiInfoData.status == (int)UILingdiStatus.UNDERWAY)
+            if (lingdiInfoData.status == (int)LingDiManager.LingdiStatus.patroling)
             {
                bool isRioting = LingDiManager.Singleton.IsCityRioting(lingdiInfoData);
                // Only a visiting friend can put down a riot. The owner sees the riot effect but
@@ -152,7 +152,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
                    SetPartolEffect();
                }
             }
-            else if (lingdiInfoData.status == (int)UILingdiStatus.COMPLETED)
+            else if (lingdiInfoData.status == (int)LingDiManager.LingdiStatus.patrolFinish)
             {
                 stateLabel.text = Lang.GetValue(MoudleName.lingdi, "patrolSuccTip");
                 nextTimeLabel.Title = string.Empty;
@@ -171,7 +171,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         private void CompletedPartolClock()
         {
             stateLabel.text = Lang.GetValue(MoudleName.lingdi, "patrolSuccTip");
-            // The value 3 is assumed to match UILingdiStatus.COMPLETED. SetData is then re-run so
+            // The value 3 is assumed to match LingdiStatus.patrolFinish. SetData is then re-run so
             // the screen rebuilds in its completed layout: the get button is enabled, the reward
             // model is shown and the final log line is added.
             lingdiInfoData.status = 3;
@@ -261,7 +261,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
                 }
             }
 
-            if (lingdiInfoData.status == (int)UILingdiStatus.COMPLETED)
+            if (lingdiInfoData.status == (int)LingDiManager.LingdiStatus.patrolFinish)
             {
                 string timeString = TimeUtils.GET_H_M_S(LingDiManager.Singleton.GetDropTimeByIndex(lingdiInfoData, currentIndex));
                 // The total patrol time is taken to be in seconds and is shown as whole hours
@@ -274,7 +274,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
             // The hero chip entry is always appended last, even when dropChipCount is zero, so the
             // display and the claim window both include it.
             RewardInfo drainInfo = new RewardInfo();
-            drainInfo.RewardType = (int)RewardTypeColor.RewardType.YIHUN;
+            drainInfo.RewardType = (int)RewardConstent.RewardType.HeroFragmet;
             drainInfo.Id = heroTemplate.Id;
             drainInfo.Count = lingdiInfoData.dropChipCount;
             rewardInfos.Add(drainInfo);
@@ -354,7 +354,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         private void OnClickGet(object sender, EventArgs e)
         {
             // The aggregated rewards from the last SetDrop call are passed to the treasure window.
-            Assets.Scripts.Core.World.WindowManager.ToggleView((int)WindowID.LINGDIGONGTAO_TREASURE_TROVE, rewardInfos);
+            Assets.Scripts.Core.World.WindowManager.ToggleView((int)Constant.WindowType.WINDOW_PARTOL_REWARD, rewardInfos);
         }
 
         private void OnClickRoit(object sender, EventArgs e)
@@ -396,8 +396,8 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
                 SetData(lingdiInfoData, lingdiTemplate);
 
                 RewardInfo rewardInfo = new RewardInfo();
-                rewardInfo.RewardType = (int)RewardTypeColor.RewardType.YUANBAO;
-                rewardInfo.Id = (int)NumericType.YuanBaoID;
+                rewardInfo.RewardType = (int)RewardConstent.RewardType.Currency;
+                rewardInfo.Id = (int)RewardConstent.CurrencyRewardType.GivenCoins;
                 rewardInfo.Count = LingDiManager.Singleton.LingdiBaseTemplate.ZhenyaGiveYuanbao;
 
                 string name = PlayerModelLocator.Singleton.character.name;

@@ -241,9 +241,9 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         /// <param name="e"></param>
         private void OnClickStart(object sender, EventArgs e)
         {
-            // Cost key 14 is checked against the OT_Jifen property; when that is too low, the shop
+            // Cost key 14 is checked against the endurance property; when that is too low, the shop
             // opens and no request is sent.
-            if (patrolCost.CostKey == 14 && patrolCost.CostVal > PlayerModelLocator.Singleton.GetProperty((int)Operate_Type.OT_Jifen))
+            if (patrolCost.CostKey == 14 && patrolCost.CostVal > PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_ENDURANCE))
             {
                 // 如果提示进入积分商店
                 Moudles.Shop.WindowSimpleShop.OpenWindowBuyItem(2);
@@ -268,7 +268,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
 
                         GameUtils.DelayExcute(1, () => { heroEffect.IsActive = false; });
                     }
-                }, spriteName: spriteName);
+                }, moneySpriteName: spriteName);
         }
 
     }

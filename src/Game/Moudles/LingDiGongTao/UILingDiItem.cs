@@ -178,7 +178,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
                     if (lingdiInfoData.status == 2)
                     {
                         LingDiManager.Singleton.currentLingdiInfoData = lingdiInfoData;
-                        WindowManager.ShowWindow(WindowID.LingDiBuSheng, lingdiInfoData);
+                        WindowManager.ShowWindow(Constant.WindowType.WINDOW_CITY_INFO, lingdiInfoData);
                     }
                     else
                     {
@@ -210,14 +210,14 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
 
                     // An empty slot passes the template, while an occupied one passes its info
                     // data; the detail window receives either type.
-                    WindowManager.ShowWindow(WindowID.LingDiBuSheng, lingdiTemplate);
+                    WindowManager.ShowWindow(Constant.WindowType.WINDOW_CITY_INFO, lingdiTemplate);
                 }
                 else
                 {
                     LingDiManager.Singleton.selectHeroTemplateId = 0;
                     LingDiManager.Singleton.currentLingdiInfoData = lingdiInfoData;
 
-                    WindowManager.ShowWindow(WindowID.LingDiBuSheng, lingdiInfoData);
+                    WindowManager.ShowWindow(Constant.WindowType.WINDOW_CITY_INFO, lingdiInfoData);
                 }
                
             }

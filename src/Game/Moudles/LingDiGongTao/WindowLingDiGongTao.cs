@@ -163,7 +163,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         {
             List<LingdiFriendInfoData> lingdiFriendInfos = (List<LingdiFriendInfoData>)eb.MsgValue;
 
-            WindowManager.ToggleView(WindowID.LingDiGongTaoFriend, lingdiFriendInfos);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FRIEND_LINGDI, lingdiFriendInfos);
         }
 
         private void GC_LINGDI_FRIEND(MessageObject eb)
@@ -241,7 +241,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         private void OnClose(object sender, System.EventArgs e)
         {
             // Closing switches the current window to the main building instead of just hiding.
-            WindowManager.CurrentWindow = WindowID.MainBuild;
+            WindowManager.CurrentWindow = Constant.WindowType.WINDOW_CHALLENGE_TOWER;
         }
 
         protected override void OnHide()

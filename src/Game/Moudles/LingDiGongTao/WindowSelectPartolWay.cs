@@ -35,7 +35,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
             SelectCompleted = selectCompleted;
             // ToggleView is called with no check, so calling Open while the window is already
             // shown may close it instead of showing it again.
-            WindowManager.ToggleView(WindowID.WindowSelectPatrolWay);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_SELECT_PARTOL_WAY);
         }
 
         bool isVipNormal = false;

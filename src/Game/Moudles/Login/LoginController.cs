@@ -293,7 +293,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             IsFristCreateRoleSuccess = false;
             if (!reConnect)
             {
-                SceneManager.Instance.ShowWaiting(AppManager.Instance.DeviceType == (int)DeviceTypes.IPAD ? 30 : 10, (arg) =>
+                SceneManager.Instance.ShowWaiting(AppManager.Instance.DeviceType == (int)AppConstant.DeviceType.IOS ? 30 : 10, (arg) =>
                 {
                     TipManager.Instance.Bubble(Lang.GetValue(MoudleName.login, "linkServerTimeout"), null, CSS.Styles.STYLE_GREEN_TIP_Label);
                     GameConnection.Singleton.Close();
@@ -538,7 +538,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             if (IsFristCreateRoleSuccess && !GuideManager.Singleton.SkipGuide)
             {
                 IsFristCreateRoleSuccess = false;
-                SceneManager.Instance.CurrentScene = (int)SceneType.Town;
+                SceneManager.Instance.CurrentScene = (int)SceneType.Scene_HOME;
             }
             else
             {

@@ -63,7 +63,7 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
             sliverLbl.text = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER).ToString();
             zhangongLbl.text = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_FEAT).ToString();
             jiangHunLbl.text = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_JIANG_SPIRIT).ToString();
-            wmLbl.text = PlayerModelLocator.Singleton.GetProperty(PropertyType.WEI_MING).ToString();
+            wmLbl.text = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR).ToString();
         }
     }
 }

@@ -109,7 +109,7 @@ namespace Assets.Scripts.Game.Moudles.Map
         {
             // Clicking again while the epic window is open does nothing, so ToggleView cannot
             // close it from here.
-            if (WindowManager.IsOpen((int)(UiModelEnum.WindowEpicStage)))
+            if (WindowManager.IsOpen((int)(WindowType.WINDOWE_PIC_MISSION)))
             {
                 return;
             }
@@ -121,7 +121,7 @@ namespace Assets.Scripts.Game.Moudles.Map
             FamousMissonData data = new FamousMissonData();
             data.MapData = famousMapData;
             data.EpicState = CurEpicState;
-            WindowManager.ToggleView((int)(UiModelEnum.WindowEpicStage), data);
+            WindowManager.ToggleView((int)(WindowType.WINDOWE_PIC_MISSION), data);
         }
     }
 }

@@ -231,18 +231,18 @@ namespace Assets.Scripts.Game.Moudles.Map
 			if(!MissonEnterLocator.Instance.isClick && finishedCount > 0)
 			{
 				GuideManager.Singleton.CheckStageLock();
-				WindowManager.ShowWindow(WindowID.MissonEnter, raidInfoData);	
+				WindowManager.ShowWindow(Constant.WindowType.WINDOW_SELECT_MISSION, raidInfoData);	
 				return;	
 			}
 			else if(!MissonEnterLocator.Instance.isClick)
 			{
 				MissonEnterLocator.Instance.isClick = true;
-				WindowManager.ShowWindow(WindowID.MissonPassWindow, raidInfoData);
+				WindowManager.ShowWindow(Constant.WindowType.WINDOW_ENTERANDFINISHMISSON, raidInfoData);
 				return;
 			}
 			else
 			{
-				WindowManager.ShowWindow(WindowID.MissonEnter, raidInfoData);
+				WindowManager.ShowWindow(Constant.WindowType.WINDOW_SELECT_MISSION, raidInfoData);
 				return;
 			}
 

@@ -304,7 +304,7 @@ namespace Assets.Scripts.Game.Moudles.Map
             UIModelLocator.Singleton.AddUI("btn_missionbox" + index, new UIPointObject(treasureChest.gameObject, OnTreasureChestClicked, 0, false, null, false));
 
             mapLastType = mapType;
-            if (mapLastType == RaidConstent.SelMapType.Raid)
+            if (mapLastType == RaidConstent.SelMapType.NormalRaid)
             {
                 RaidStageInfoData raidStageInfoData = data as RaidStageInfoData;
                 if (raidStageInfoData == null)
@@ -485,7 +485,7 @@ namespace Assets.Scripts.Game.Moudles.Map
         {
             if (raidStageTemplate != null)
             {
-                if(mapType == RaidConstent.SelMapType.Raid)
+                if(mapType == RaidConstent.SelMapType.NormalRaid)
                 {
                     //显示Icon或模型
                     if (raidStageTemplate.StageType == 0)

@@ -29,14 +29,14 @@ namespace Assets.Scripts.Game.Moudles.Mission
         }
 
         /// <summary>
-        /// The render queue is taken from the HeroTrain window id, so the effect sorts with that
-        /// window's layer. The scale only applies when isCustomScale is true.
+        /// Render queue 3100, as the faction map copy of this class uses, draws the effect after the
+        /// map texture. The scale only applies when isCustomScale is true.
         /// </summary>
         public void SetData(Vector3 effectPos,string effectName, bool isCustomScale = false, float customScale = 0.44f)
         {
             this.ViewRoot.transform.localPosition = effectPos;
             this.uiEffect.Load(effectName, UIEffect.EffectLayerType.UI, isCustomScale, customScale);
-            uiEffect.SetShaderRenderQueue(WindowID.HeroTrain);
+            uiEffect.SetShaderRenderQueue(3100);
         }
 
 

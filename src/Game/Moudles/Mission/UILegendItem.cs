@@ -40,7 +40,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
             // Reset the tween to its start position so every SetData begins from the closed state.
             this.tweenPosition.tweenFactor = 0f;
             this.tweenPosition.transform.localPosition = this.tweenPosition.from;
-            bool b = WindowManager.PreviousView == WindowID.Hang;
+            bool b = WindowManager.PreviousView == Constant.WindowType.WINDOW_ENTERANDFINISHMISSON;
 
             // It only auto-plays when the previous view was Hang. Otherwise the tween stays
             // disabled until the player clicks.

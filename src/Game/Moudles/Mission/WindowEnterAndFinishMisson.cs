@@ -224,7 +224,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
                 if (!string.IsNullOrEmpty(raidTemplate.TheySayWhat))
                 {
                     // TheySayWhat must hold an integer talk id, or int.Parse throws.
-                    GuideManager.Singleton.ShowTalk(int.Parse(raidTemplate.TheySayWhat));
+                    GuideManager.Singleton.ShowTalk(int.Parse(raidTemplate.TheySayWhat), null);
                 }
             }
             // The window is destroyed after hiding, so it is rebuilt on its next use.

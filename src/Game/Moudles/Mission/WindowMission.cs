@@ -281,7 +281,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 			int normalResetTimes = RaidModelLocator.Instance.GetNormalResetTimes(this.stageTemplate.Id);
 			// The price comes from the next purchase tier: after 2 resets, tier 3's
 			// MainLineBuyCost is used.
-			BuyTimesTemplate buyTimesTemplate = RaidManager.Instance.GetBuyTimesTemplate(normalResetTimes + 1);
+			RaidBuyTimesTemplate buyTimesTemplate = RaidManager.Instance.GetBuyTimesTemplate(normalResetTimes + 1);
 			int mainLineBuyCost = buyTimesTemplate.MainLineBuyCost;
 			int property = PlayerModelLocator.Singleton.GetProperty(418);
 			VipLevelTemplate vipLevelTemplate = ActivitysManager.Singleton.GetVipLevelTemplate(property);

@@ -276,7 +276,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 		private void InitMissionEffect()
 		{
 			// Effects are skipped on devices below the 4G memory mode and on low-end devices.
-			if (AppManager.Instance.MemMode < MemMode.MEM_MODE_4G_NOT_IOS || AppManager.Instance.IsPubLowDevice)
+			if (AppManager.Instance.MemMode < AppConstant.SettingLevelEnum.SUPER || AppManager.Instance.IsPubLowDevice)
 			{
 				return;
 			}

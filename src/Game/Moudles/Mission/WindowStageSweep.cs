@@ -351,7 +351,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
                     {
                         if (isOk)
                         {
-                            WindowManager.ToggleView(WindowID.Vip, 1);
+                            WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
                         }
                     }, Lang.GetValue(MoudleName.raid, "gotoVip"), Lang.GetValue(MoudleName.raid, "thinkDesc"), string.Empty);
                 }

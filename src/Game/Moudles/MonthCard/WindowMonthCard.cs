@@ -137,7 +137,7 @@ namespace Assets.Scripts.Game.Moudles.MonthCard
         void OnClickBuy(object sender, EventArgs e)
         {
             // Buying goes to the VIP pay page instead of sending a purchase here.
-            Core.World.WindowManager.ToggleView((int)PageEnum.VipPayEveyday, 1);
+            Core.World.WindowManager.ToggleView((int)Constant.WindowType.WINDOW_RECHARGE, 1);
         }
 
         void OnClickGet(object sender, EventArgs e)

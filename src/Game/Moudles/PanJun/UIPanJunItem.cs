@@ -74,7 +74,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
             switch (status)
             {
                 case (int)State.NOT_FIND:
-                    Core.World.WindowManager.ToggleView((int)PageEnum.PanjunInfo, panjunInfo);
+                    Core.World.WindowManager.ToggleView(Constant.WindowType.WINDOW_PANJUN_MISSION, panjunInfo);
                     break;
                 case (int)State.DIED:
                     break;

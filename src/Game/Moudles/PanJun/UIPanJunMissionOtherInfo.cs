@@ -67,8 +67,8 @@ namespace Assets.Scripts.Game.Moudles.PanJun
             hpLbl.text = currentHp + "/" + maxHp;
 
             // The token count and cap come from the player's defense medal properties.
-            curZhengtaoling = PlayerModelLocator.Singleton.GetProperty((int)CharacterPropertyType.DEFENSE_MEDAL);
-            maxZhengtaoling = PlayerModelLocator.Singleton.GetProperty((int)CharacterPropertyType.MAX_DEFENSE_MEDAL);
+            curZhengtaoling = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_ATTACK_FLAG);
+            maxZhengtaoling = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_ATTACK_FLAG_MAX);
             zhengtaolingValue.text = curZhengtaoling +"/"+ maxZhengtaoling;
         }
 

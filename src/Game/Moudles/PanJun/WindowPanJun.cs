@@ -66,8 +66,8 @@ namespace Assets.Scripts.Game.Moudles.PanJun
             triggerPanjunItem.Hide();
             NotificationManager.Instance.Subscribe(NotificationType.GC_PANJUN, OnGCPanJunHander);
             funcOpenView = new UIFuncOpenView(this);
-            funcOpenView.StartMoniterFuncOpen(new List<int> { (int)FunctionOpenDefine.FunctionOpenEnum.PANJUN }, false);
-            UIModelLocator.Singleton.AddUI(UI_POINT_IDS._btn_panjunallchallage,new UIPointObject(FindChild("SimpleButton_ZhanGongShop"),OnShop));
+            funcOpenView.StartMoniterFuncOpen(new List<int> { (int)FuncType.Panjun }, false);
+            UIModelLocator.Singleton.AddUI(Common.Constant.UINameType.BUTTON_PANJUN_ALLCHALLAGE,new UIPointObject(FindChild("SimpleButton_ZhanGongShop"),OnShop));
         }
 
         protected override void OnDestroy()
@@ -92,7 +92,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
                 return;
             }
 
-            int totalProperty = PlayerModelLocator.Singleton.GetProperty((int) EntityConstant.PLAYER_DBC_PROPERTYLIST_EXTRA_TODAY_PANJUN_OPENDROP);
+            int totalProperty = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_PANJUN_GONGXUN_PROMPT);
             // The remind flag shows whenever today's drop property is above zero.
             if(totalProperty >0 )
             {
@@ -190,7 +190,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
 
         private void OnMerit(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)WindowID.WindowPanJunRankReward, null);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_PANJUN_REWARD, null);
         }
 
         private void OnRank(object sender, EventArgs e)
@@ -200,23 +200,23 @@ namespace Assets.Scripts.Game.Moudles.PanJun
 
         private void OnShop(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)WindowID.Mall, null);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_ZHANGONG_SHOP, null);
         }
 
         private void OnFriend(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)WindowID.FriendRecommend, null);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_RECOMMEND_FRIEND, null);
         }
 
 
         private void OnClose(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = (int)WindowID.WindowHuoDong;
+            WindowManager.CurrentWindow = (int)Constant.WindowType.WINDOW_CHALLENGE_TOWER;
         }
 
         private void OnHelp(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)WindowID.WindowHelp, HelpType.panjun);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_PANJUN_HELP, HelpType.panjun);
         }
 
         protected override void OnHide()

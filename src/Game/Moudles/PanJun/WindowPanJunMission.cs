@@ -50,7 +50,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
             AddChildMouseClickEvent("NormalAtkBtn", OnNormalAtk);
             AddChildMouseClickEvent("LargeAtkBtn", OnLargeAtk);
             AddChildMouseClickEvent("Close", OnClose);
-            UIModelLocator.Singleton.AddUI(UI_POINT_IDS._btn_panjunallchallage, new UIPointObject(FindChild("LargeAtkBtn"), OnLargeAtk));
+            UIModelLocator.Singleton.AddUI(Common.Constant.UINameType.BUTTON_PANJUN_ALLCHALLAGE, new UIPointObject(FindChild("LargeAtkBtn"), OnLargeAtk));
         }
 
 
@@ -71,7 +71,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
 
         private void OnNormalAtk(object sender, EventArgs e)
         {
-            int totalProperty = PlayerModelLocator.Singleton.GetProperty((int)EntityConstant.PLAYER_DBC_PROPERTYLIST_PANJUN_NUM);
+            int totalProperty = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ATTACK_FLAG);
             // A normal attack needs one token. With none, a message shows and the buy panel opens
             // instead of a battle.
             if (totalProperty < 1)
@@ -90,7 +90,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
 
         private void OnLargeAtk(object sender, EventArgs e)
         {
-            int totalProperty = PlayerModelLocator.Singleton.GetProperty((int)EntityConstant.PLAYER_DBC_PROPERTYLIST_PANJUN_NUM);
+            int totalProperty = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ATTACK_FLAG);
             // A full attack costs two tokens, or one while the half cost bonus is active.
             int needNum = PanjunManager.Instance.IsCostHalf ? 1 : 2;
             if (totalProperty < needNum)
@@ -109,7 +109,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
 
         private void OnSetFormation(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = (int) WindowID.WindowFormationEditor;
+            WindowManager.CurrentWindow = (int) Constant.WindowType.WINDOW_SETFORMATION;
         }
 
 

@@ -80,7 +80,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             // This sorts the manager's list in place, not a copy.
             itemTemplates.Sort(PlunderManager.TreasureCompare);
             meltList.SetDataProvider(itemTemplates);
-            addItem.SetData();
+            addItem.SetData(null);
             addItemEffect.IsActive = false;
             meltSuccEffect.IsActive = false;
             // The parent panel's depth is stored so the effects render in its render queue.

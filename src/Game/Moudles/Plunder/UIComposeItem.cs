@@ -70,12 +70,12 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             if (isNone)
             {
                 // 宝物碎片来源
-                WindowManager.ToggleView((int)WindowID.window_plunder_frag_get, treasureDebrisTemplate.Id);
+                WindowManager.ToggleView((int)Constant.WindowType.WINDOW_PLUNDER_LIST, treasureDebrisTemplate.Id);
             }
             else
             {
                 // 宝物碎片详情
-                WindowManager.ToggleView((int)WindowID.window_plunder_frag_detail, treasureDebrisTemplate);
+                WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FRAG_DETAIL, treasureDebrisTemplate);
             }
         }
 

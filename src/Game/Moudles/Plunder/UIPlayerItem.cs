@@ -122,9 +122,9 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             aviodClock = TimerManager.Instance.Get("PLUNDER_AVOID_CLOCK");
 
             // Running short on stamina opens the shop without raiding.
-            if (PlunderManager.Singleton.PlunderNeedCost > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris))
+            if (PlunderManager.Singleton.PlunderNeedCost > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.CHARACTER_ENDURANCE))
             {
-                WindowSimpleShop.OpenWindowBuyItem((int)WindowSimpleShop.BuyType.PLUNDER_DEBRIS);
+                WindowSimpleShop.OpenWindowBuyItem(WindowSimpleShop.StaminaBuyType);
                 return;
             }
 
@@ -169,9 +169,9 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             // Does nothing when the feature is locked.
             if (FuncOpenManager.Instance.CheckFun(FunctionOpenTemplate.FunctionOpen.PLUNDER_ONEKEY))
             {
-                if (PlunderManager.Singleton.PlunderNeedCost > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris))
+                if (PlunderManager.Singleton.PlunderNeedCost > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.CHARACTER_ENDURANCE))
                 {
-                    WindowSimpleShop.OpenWindowBuyItem((int)WindowSimpleShop.BuyType.PLUNDER_DEBRIS);
+                    WindowSimpleShop.OpenWindowBuyItem(WindowSimpleShop.StaminaBuyType);
                     return;
                 }
 

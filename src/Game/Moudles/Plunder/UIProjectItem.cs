@@ -71,7 +71,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
                 // Uses a single item by its bag index and closes the window without waiting for a
                 // server reply.
                 ItemCGMessage.CG_USE_ITEM(1, this.conItemData.index, 1);
-                WindowManager.HideWindow(WindowID.ProtectItem, false, false);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_PLUNDER_PROTECT, false, false);
             }
         }
     }

@@ -90,7 +90,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
                 WindowSelectMeltTreasure.OnMeltCommit(this.treasureData);
             }
             // The picker closes on every selection, whether or not a callback is set.
-            WindowManager.HideWindow(WindowID.SelectAddTreasure, false, false);
+            WindowManager.HideWindow(WindowType.WINDOW_SELECT_MELT_TREATURE, false, false);
         }
 
         private void OnDetail(object sender, EventArgs e)

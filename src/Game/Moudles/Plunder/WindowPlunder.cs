@@ -67,8 +67,8 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             NotificationManager.Instance.Subscribe(NotificationType.GC_REQ_PLUNDER_INFO, GC_REQ_PLUNDER_INFO);
             // The property id is appended to the event name, so each property change arrives on
             // its own channel and needs the same string when unsubscribing.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.HonourDebris, OnUpdateEnergy);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.CompoundDebris, this.CheckMeltFunc);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_ENDURANCE, OnUpdateEnergy);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_LEVEL, this.CheckMeltFunc);
 
             Assets.Scripts.Game.Message.ModelLocator.UIModelLocator.Singleton.AddUI("btn_plunderclose", new Assets.Scripts.Game.Message.ModelLocator.UIPointObject(btnClose.gameObject, OnClose));
 
@@ -217,7 +217,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
                                                                                                       if (treasureData.Id == templateId)
                                                                                                       {
                                                                                                           this.plunderList.SelectedIndex = index;
-                                                                                                          GuideManager.Singleton.End();
+                                                                                                          GuideManager.Singleton.End(true);
                                                                                                           break;
                                                                                                       }
                                                                                                       index++;
@@ -278,17 +278,17 @@ namespace Assets.Scripts.Game.Moudles.Plunder
         void OnUpdateEnergy(MessageObject eb = null)
         {
             // Shown as current over maximum raid stamina, e.g. 12/30.
-            energyLabel.text = string.Format("{0}/{1}", Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris), Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.MaxHonourDebris));
+            energyLabel.text = string.Format("{0}/{1}", Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDURANCE), Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDUR_MAX));
         }
 
         void OnAddStamina(object sender, EventArgs e)
         {
-            WindowSimpleShop.OpenWindowBuyItem((int)WindowSimpleShop.BuyType.PLUNDER_DEBRIS);
+            WindowSimpleShop.OpenWindowBuyItem(WindowSimpleShop.StaminaBuyType);
         }
 
         void OnClose(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = WindowID.Battle;
+            WindowManager.CurrentWindow = WindowType.WINDOW_CHALLENGE;
         }
 
         protected override void OnDestroy()
@@ -298,8 +298,8 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             contentMelt.Destroy();
             contentPlunder.Destroy();
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_REQ_PLUNDER_INFO, GC_REQ_PLUNDER_INFO);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.HonourDebris, OnUpdateEnergy);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)ePropertyID.CompoundDebris, this.CheckMeltFunc);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_ENDURANCE, OnUpdateEnergy);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_LEVEL, this.CheckMeltFunc);
             plunderList.Clear();
         }
     }

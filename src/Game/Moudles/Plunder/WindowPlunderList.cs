@@ -14,6 +14,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
     using Assets.Scripts.Game.Moudles.Shop;
     using Assets.Scripts.Game.UI;
     using Assets.Scripts.Game.Widget;
+    using static CSS;
 
     using UnityEngine;
 
@@ -93,7 +94,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             playerList.gameObject.SetActive(false);
             PlunderCGMessage.CG_LOOT_DEBRIS(templateId);
 
-            haveLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris).ToString();
+            haveLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDURANCE).ToString();
             costLabel.Content = PlunderManager.Singleton.PlunderNeedCost.ToString();
             aviodClock = TimerManager.Instance.Get("PLUNDER_AVOID_CLOCK");
             
@@ -133,7 +134,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
         {
             base.OnShow();
 
-            haveLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)ePropertyID.HonourDebris).ToString();
+            haveLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDURANCE).ToString();
         }
 
         void OnUpdateHandler(float obj)

@@ -56,7 +56,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             }
             else
             {
-                WindowManager.ToggleView(WindowID.SelectAddTreasure, getCanMeltTreasure);
+                WindowManager.ToggleView(WindowType.WINDOW_SELECT_MELT_TREATURE, getCanMeltTreasure);
             }
         }
 

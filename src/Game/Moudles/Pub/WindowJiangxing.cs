@@ -80,8 +80,8 @@ namespace Assets.Scripts.Game.Moudles.Pub
             NotificationManager.Instance.Subscribe(NotificationType.GC_LOTTERY_LUCKY_BUY_SUCC, GC_LOTTERY_LUCKY_BUY_SUCC);
             NotificationManager.Instance.Subscribe(NotificationType.GC_LOTTERY_COUNTRY_TIMES, GC_LOTTERY_COUNTRY_TIMES);
 
-            NotificationManager.Instance.Subscribe(CharacterNotifys.GetChangedNotifyName(HeroProperty.GOLD), UpdateGold);
-            NotificationManager.Instance.Subscribe(CharacterNotifys.GetChangedNotifyName(HeroProperty.DIAMOND), UpdateGold);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
 
         }
 
@@ -244,7 +244,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
                 });
             // Luck is sampled after the request is sent and before the result returns; OneResult
             // subtracts it to show how much luck this summon added.
-            callForeLucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE);
+            callForeLucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LUCKY);
 
         }
 
@@ -338,7 +338,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
                         BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.pub, "jxCallSucc"));
                         BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.pub, "jxGetSilver", zhenyingTemplate.GiveSilver));
                         BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.pub, "jxGetHeroFrag", heroTemp.Name, count));
-                        int getLucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE) - callForeLucky;
+                        int getLucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LUCKY) - callForeLucky;
                         if (getLucky > 0)
                         {
                             BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.pub, "jxGetLucky", getLucky));
@@ -398,7 +398,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
                             {
                                 Assets.Scripts.Game.Template.reward.RewardInfo temp = new Assets.Scripts.Game.Template.reward.RewardInfo()
                                 {
-                                    RewardType = (int)RewardType.HEROFRAG,
+                                    RewardType = (int)RewardConstent.RewardType.HeroFragmet,
                                     Id = heroTempId,
                                     Count = count[j],
                                 };
@@ -406,7 +406,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
                             }
                             j++;
                         }
-                        WindowManager.ToggleView((int)UIWindowType.REWARD_SHOW, rewards);
+                        WindowManager.ToggleView(WindowType.WINDOW_JIANGXING_REWARD, rewards);
                         GuideManager.Singleton.EffectStageLock(false);
                     });
                     
@@ -420,7 +420,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
             {
                 rewardList.Add(new Assets.Scripts.Game.Template.reward.RewardInfo()
                 {
-                    RewardType = (int)RewardType.HERO,
+                    RewardType = (int)RewardConstent.RewardType.Hero,
                     Id = heroTemId,
                     Count = 1,
                 });
@@ -431,7 +431,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 
                 // Luck is read again when a hero is picked, because it may change while the
                 // selection window is open.
-                int lucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE);
+                int lucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LUCKY);
                 int luckyLimit = PubManager.Singleton.GetLotteryBaseTemplate.CostLuckyBuyHero;
                 if (lucky < luckyLimit)
                 {
@@ -453,7 +453,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 
             // The selected index indexes the same LuckyBuyHeroIds list used to build the
             // selection, so the two must keep the same order.
-            WindowManager.ToggleView((int)UIWindowType.PUB_LUCKY_GET, countryTemplate.LuckyBuyHeroIds[selectIndex]);
+            WindowManager.ToggleView(WindowType.Window_RECRUITHEROSUCCESS, countryTemplate.LuckyBuyHeroIds[selectIndex]);
             UpdateLucky();
         }
 
@@ -480,7 +480,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 
         void UpdateLucky(MessageObject eb = null)
         {
-            int lucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(HeroProperty.LUCKYDEGREE);
+            int lucky = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LUCKY);
             int luckyLimit = PubManager.Singleton.GetLotteryBaseTemplate.CostLuckyBuyHero;
             progressLabel.text = Lang.GetValue(MoudleName.pub, "jxXingYun", lucky, luckyLimit);
             // A luck limit of 0 gives a float division by zero, which yields infinity or NaN
@@ -514,12 +514,12 @@ namespace Assets.Scripts.Game.Moudles.Pub
             else
             {
                 oneCostLabel.IsActive = true;
-                oneCostLabel.IconName = MoneyType.GetMoneySpriteName((int)MoneyType.GOLD);
+                oneCostLabel.IconName = MoneyType.GetMoneySpriteName((int)RewardConstent.CurrencyRewardType.ChargeCoins);
                 oneCostLabel.Content = "x" + zhenyingTemplate.CostGold;
                 oneFreeTipLabel.text = string.Empty;
             }
 
-            tenCostLabel.IconName = MoneyType.GetMoneySpriteName((int)MoneyType.GOLD);
+            tenCostLabel.IconName = MoneyType.GetMoneySpriteName((int)RewardConstent.CurrencyRewardType.ChargeCoins);
             tenCostLabel.Content = "x" + zhenyingTemplate.TenCostGold;
         }
 
@@ -564,8 +564,8 @@ namespace Assets.Scripts.Game.Moudles.Pub
             base.OnDestroy();
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_LOTTERY_LUCKY_BUY_SUCC, GC_LOTTERY_LUCKY_BUY_SUCC);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_LOTTERY_COUNTRY_TIMES, GC_LOTTERY_COUNTRY_TIMES);
-            NotificationManager.Instance.UnSubscribe(CharacterNotifys.GetChangedNotifyName(HeroProperty.GOLD), UpdateGold);
-            NotificationManager.Instance.UnSubscribe(CharacterNotifys.GetChangedNotifyName(HeroProperty.DIAMOND), UpdateGold);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
 
         }
 

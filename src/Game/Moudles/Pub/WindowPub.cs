@@ -202,10 +202,10 @@ namespace Assets.Scripts.Game.Moudles.Pub
             
             // The shared 3D scene and windows are torn down only if no draw window opened from
             // here is active, since those windows keep using the tavern scene.
-            if (!WindowManager.IsActive((int)WindowID.WINDOW_SPEEDZHAOMU)
-                && !WindowManager.IsActive((int)WindowID.WINDOW_SPEEDSHIJIAN)
-                && !WindowManager.IsActive((int)WindowID.WINDOW_SPEEDSHENGYAN)
-                && !WindowManager.IsActive((int)WindowID.WINDOW_SPEECHLOTTERY))
+            if (!WindowManager.IsActive((int)WindowType.WINDOW_PUB_INFO)
+                && !WindowManager.IsActive((int)WindowType.WINDOW_PUB_CALLING)
+                && !WindowManager.IsActive((int)WindowType.WINDOW_PUB)
+                && !WindowManager.IsActive((int)WindowType.WINDOW_PUB_JIANGXING))
             {
                 SceneManager.Instance.CurUI3DScene.Clear();
                 WindowManager.ClearAllWindow();
@@ -243,9 +243,9 @@ namespace Assets.Scripts.Game.Moudles.Pub
             PubManager.Singleton.get5StarHeroRestTimes = get5StarHeroRestTimes;
             PubManager.Singleton.countryLotteryFreeTimes = countryLotteryFreeTimes;
 
-            UpdateClock((int)LotteryManager.LOTTERY_WARRANT, zhanjiangTime);
-            UpdateClock((int)LotteryManager.LOTTERY_WARRANT_RED, shenjiangTime);
-            UpdateClock((int)LotteryManager.LOTTERY_COUNTRY, zhenyingTime);
+            UpdateClock((int)PubManager.CallType.zhanjiang, zhanjiangTime);
+            UpdateClock((int)PubManager.CallType.shenjiang, shenjiangTime);
+            UpdateClock((int)PubManager.CallType.zhenying, zhenyingTime);
             ShenjiangTip();
 
             zhanSilverLabel.text = Lang.GetValue(MoudleName.pub, "buySilverCount", PubManager.Singleton.zhanjiangTemplate.GiveSilver);
@@ -285,7 +285,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 
         void UpdateClock(int id, long freeTime)
         {
-            if (id == (int)LotteryManager.LOTTERY_WARRANT)
+            if (id == (int)PubManager.CallType.zhanjiang)
             {
                 // With no free draws left today, any running countdown is dropped and its label
                 // fixed to "none", so a clock that later reaches zero cannot wrongly flip
@@ -331,7 +331,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
                 }
             }
 
-            else if (id == (int)LotteryManager.LOTTERY_WARRANT_RED)
+            else if (id == (int)PubManager.CallType.shenjiang)
             {
                 // The shenjiang draw has no daily limit here: zero or negative remaining time
                 // always means free now.
@@ -350,7 +350,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
                 }
             }
 
-            else if (id == (int)LotteryManager.LOTTERY_COUNTRY)
+            else if (id == (int)PubManager.CallType.zhenying)
             {
                 // The faction countdown shows the time until the pool refreshes, not a free draw,
                 // so it sets no free flag.
@@ -557,14 +557,14 @@ namespace Assets.Scripts.Game.Moudles.Pub
         {
             PubManager.Singleton.CurrenCallType = PubManager.CallType.zhanjiang;
             PubManager.Singleton.CurrentlotteryId = PubManager.Singleton.zhanjiangTemplate.Id;
-            WindowManager.CurrentWindow = WindowID.WINDOW_SPEEDZHAOMU;
+            WindowManager.CurrentWindow = WindowType.WINDOW_PUB_INFO;
         }
 
         void OnShenjiangCall(object sender, EventArgs e)
         {
             PubManager.Singleton.CurrenCallType = PubManager.CallType.shenjiang;
             PubManager.Singleton.CurrentlotteryId = PubManager.Singleton.shenjiangTemplate.Id;
-            WindowManager.CurrentWindow = WindowID.WINDOW_SPEEDZHAOMU;
+            WindowManager.CurrentWindow = WindowType.WINDOW_PUB_INFO;
         }
 
         void OnZhenyingCall(object sender, EventArgs e)
@@ -575,17 +575,17 @@ namespace Assets.Scripts.Game.Moudles.Pub
             LotteryCountryTemplate lotteryCountryTemplate = PubManager.Singleton.GetLotteryCountryTemplate(PubManager.Singleton.zhenyingCountry);
             PubManager.Singleton.CurrenCallType = PubManager.CallType.zhenying;
             PubManager.Singleton.CurrentlotteryId = lotteryCountryTemplate.LotteryId;
-            WindowManager.CurrentWindow = WindowID.WINDOW_SPEECHLOTTERY;
+            WindowManager.CurrentWindow = WindowType.WINDOW_PUB_JIANGXING;
         }
 
         void OnZhenyingInfo(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(WindowID.WINDOW_ZHENYING_INTRODUCE);
+            WindowManager.ToggleView(WindowType.WINDOW_PUB_ZHENYING_INFO);
         }
 
         void OnCharge(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(WindowID.WINDOW_CHARGE, 1);
+            WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
             // The main 3D scene is disabled while the top-up view is shown.
             SceneManager.Instance.CurMain3DScene.SetEnable(false);
         }

@@ -306,7 +306,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
             base.OnHide();
             // The shared 3D UI scene is cleared only when none of the related pub windows are
             // still open, since they may still be using it.
-            if(WindowManager.IsActive((int)WindowID.WindowPubMain)==false && WindowManager.IsActive((int)WindowID.WindowPubZhenying) == false && WindowManager.IsActive((int)WindowID.WindowPubGetNewHero) == false && WindowManager.IsActive((int)WindowID.WindowPubHeroShow) == false)
+            if(WindowManager.IsActive((int)WindowType.WINDOW_PUB)==false && WindowManager.IsActive((int)WindowType.WINDOW_PUB_JIANGXING) == false && WindowManager.IsActive((int)WindowType.WINDOW_PUB_CALLING) == false && WindowManager.IsActive((int)WindowType.WINDOW_PUB_INFO) == false)
                 SceneManager.Instance.CurUI3DScene.Clear();
             if (timerClock != null && timerClock.IsRunning)
             {
@@ -341,7 +341,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
             // The mask stays up until DoShowWindow hides it after its delay, which blocks clicks
             // while the result is pending.
             maskSprite.gameObject.SetActive(true);
-            if (WindowManager.CurrentWindow == (int)WindowID.WindowPubZhenying)
+            if (WindowManager.CurrentWindow == (int)WindowType.WINDOW_PUB_JIANGXING)
             {
                 uiEffect.Load("eff_518_juneng", UIEffect.EffectLayerType.TransparentFX, false, 0.44f);
             }
@@ -365,7 +365,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
             yield return new WaitForSeconds(time);
             GuideManager.Singleton.EffectStageLock(false);
             maskSprite.gameObject.SetActive(false);
-            WindowManager.ShowWindow((int)WindowID.WindowPubGetNewHero, heroTempList);
+            WindowManager.ShowWindow((int)WindowType.WINDOW_PUB_CALLING, heroTempList);
             UpdateStarTimes();
         }
         
@@ -386,11 +386,11 @@ namespace Assets.Scripts.Game.Moudles.Pub
             // A non-shenjiang draw type opens the hero list without a faction argument.
             if (callType == PubManager.CallType.zhenying)
             {
-                WindowManager.ToggleView((int)WindowID.WindowPubHero, PubManager.Singleton.zhenyingCountry);
+                WindowManager.ToggleView((int)WindowType.WINDOW_PUB_HERO_LIST, PubManager.Singleton.zhenyingCountry);
             }
             else
             {
-                WindowManager.ToggleView((int)WindowID.WindowPubHero);
+                WindowManager.ToggleView((int)WindowType.WINDOW_PUB_HERO_LIST);
             }
             
         }
@@ -399,7 +399,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
         {
             // Closing works by switching the current window back to the pub main window, not by
             // calling Hide.
-            WindowManager.CurrentWindow = (int)WindowID.WindowPubMain;
+            WindowManager.CurrentWindow = (int)WindowType.WINDOW_PUB;
         }
         void OnCharge(object sender,EventArgs e)
         {

@@ -85,8 +85,8 @@ namespace Assets.Scripts.Game.Moudles.Recharge
             // OnClose also unsubscribes these handlers. Calling UnSubscribe again here covers the
             // window being destroyed without being closed.
             NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL, RefreshUi);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_CUR_TOTAL, RefreshUi);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_NEED_TOTAL, RefreshUi);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_TOTAL_CHARGE_POINT, RefreshUi);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_VIP_UP_POINT, RefreshUi);
         }
 
         protected override void OnData()
@@ -107,8 +107,8 @@ namespace Assets.Scripts.Game.Moudles.Recharge
             // Subscribed on every show and removed in OnClose, so refreshes only happen while the
             // window is open through that path.
             NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL, RefreshUi);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_CUR_TOTAL, RefreshUi);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_NEED_TOTAL, RefreshUi);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_TOTAL_CHARGE_POINT, RefreshUi);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_VIP_UP_POINT, RefreshUi);
             ChangeView(defaultSelectIndex);
         }
 
@@ -116,8 +116,8 @@ namespace Assets.Scripts.Game.Moudles.Recharge
         {
             Hide();
             NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL, RefreshUi);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_CUR_TOTAL, RefreshUi);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + PropertyConstant.PROPERTY_NEED_TOTAL, RefreshUi);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_TOTAL_CHARGE_POINT, RefreshUi);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_VIP_UP_POINT, RefreshUi);
             // Resets the tab so the next open without data starts on the VIP tab.
             defaultSelectIndex = 0;
         }
@@ -179,8 +179,8 @@ namespace Assets.Scripts.Game.Moudles.Recharge
                     VipLevelTemplate nextTemplate = ActivitysManager.Singleton.GetVipLevelTemplate(nextLevel);
                     if (nextTemplate != null)
                     {
-                        int needTota = PlayerModelLocator.Singleton.GetProperty(PropertyConstant.PROPERTY_NEED_TOTAL);
-                        int curTota = PlayerModelLocator.Singleton.GetProperty(PropertyConstant.PROPERTY_CUR_TOTAL);
+                        int needTota = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_VIP_UP_POINT);
+                        int curTota = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_TOTAL_CHARGE_POINT);
 
                         // Shows the amount still needed, needTota minus curTota. For example, 500
                         // needed with 320 recharged shows 180.

@@ -394,11 +394,11 @@ namespace Assets.Scripts.Game.Moudles.Refine
 
                 if (i < length)
                 {
-                    item.SetData(list[i]);
+                    item.SetData(list[i], null);
                 }
                 else
                 {
-                    item.SetData(null);
+                    item.SetData(null, null);
                 }
             }
 

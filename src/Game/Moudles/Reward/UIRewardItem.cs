@@ -24,17 +24,21 @@ namespace Assets.Scripts.Game.Moudles.Reward
         private readonly bool showName;
         private readonly bool showCount;
         private readonly bool showIcon;
+        private readonly bool isIconClickEnabled;
+        private readonly bool hasDrag;
         private readonly RewardStyle rewardStyle;
         private RewardConstent.RewardType rewardType;
         private readonly int rewardCount;
         private int rewardId;
 
-        public UIRewardItem(Transform parent, bool showName = true, bool showCount = true, RewardStyle style = RewardStyle.Normal, bool showIcon = true)
+        public UIRewardItem(Transform parent, bool showName = true, bool showCount = true, RewardStyle style = RewardStyle.Normal, bool showIcon = true, bool isIconClickEnabled = true, bool hasDrag = false)
         {
             this.showName = showName;
             this.showCount = showCount;
             this.rewardStyle = style;
             this.showIcon = showIcon;
+            this.isIconClickEnabled = isIconClickEnabled;
+            this.hasDrag = hasDrag;
             string path = "Reward/";
             path = path + ((style == RewardStyle.Normal) ? "UIRewardItem" : "UIHRewardItem");
             base.Load(path, delegate (GameObject o) {
@@ -42,7 +46,7 @@ namespace Assets.Scripts.Game.Moudles.Reward
                 // it.
                 NGUITools.SetLayer(o, parent.gameObject.layer);
                 GameUtils.MoveToParent(parent, o.transform);
-            }, null, false);
+            });
         }
 
         protected override void OnInitComponents()
@@ -55,10 +59,15 @@ namespace Assets.Scripts.Game.Moudles.Reward
             this.bgSprite = base.FindChildComponent<UISprite>("Frame");
             this.moneySprite = base.FindChildComponent<UISprite>("Money");
             this.fragSprite = base.FindChildComponent<UISprite>("Frag");
-            // Only Normal tiles open item info on click.
-            if (this.rewardStyle == RewardStyle.Normal)
+            // Only Normal tiles open item info on click, unless the caller turned clicks off.
+            if (this.rewardStyle == RewardStyle.Normal && this.isIconClickEnabled)
             {
                 AddMouseClickEvent(base.ViewRoot, new EventHandler<EventArgs>(this.OnItemClicked));
+            }
+            // A tile inside a scroll view passes drags on to it.
+            if (this.hasDrag)
+            {
+                base.ViewRoot.AddComponent<UIDragScrollView>();
             }
             if (this.nameLbl)
             {

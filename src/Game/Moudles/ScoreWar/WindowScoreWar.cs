@@ -122,12 +122,12 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
 
         private void OnClickClose(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = WindowType.WINDOW_MAINCITY;
+            WindowManager.CurrentWindow = WindowType.WINDOW_CHALLENGE;
         }
 
         private void OnClickHelp(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(WindowType.WINDOW_HELP, HelpType.scoreWar);
+            WindowManager.ToggleView(WindowType.WINDOW_COMMON_HELP, HelpType.scoreWar);
         }
 
         private void OnClickRank(object sender, EventArgs e)

@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             NotificationManager.Instance.Subscribe(NotificationType.GC_REMOVE_ITEM, UpdateItemCost);
             NotificationManager.Instance.Subscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
             NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateSilver);
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)RolePropertyIndex.pvpHonor, UpdateHonor);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOR, UpdateHonor);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_REMOVE_ITEM, UpdateItemCost);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateSilver);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)RolePropertyIndex.pvpHonor, UpdateHonor);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOR, UpdateHonor);
         }
 
         private void GC_GOODS_LIST_RESULT(MessageObject eb)
@@ -179,13 +179,13 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
 
         private void UpdateHonor(MessageObject eb = null) 
         {
-            honorLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(RolePropertyIndex.pvpHonor));
+            honorLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOR));
         }
 
 
         /// <summary>
-        /// Item notifications only count when values[0] is OT_ADD, so other operation types leave
-        /// the cost labels as they are. A null message, such as the call from OnShow, always
+        /// Item notifications only count when values[0], the bag id, is the item bag, so other bags
+        /// leave the cost labels as they are. A null message, such as the call from OnShow, always
         /// refreshes.
         /// </summary>
         private void UpdateItemCost(MessageObject eb = null)
@@ -194,14 +194,14 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             {
                 object[] values = (object[])eb.MsgValue;
                 byte type = (byte)values[0];
-                if (type != (byte)OperationType.OT_ADD)
+                if (type != (byte)ItemManager.BagType.Item)
                 {
                     return;
                 }
             }
 
-            goldHeroItem.SetData((int)ScoreWarCurrency.GoldHero);
-            goldEquipItem.SetData((int)ScoreWarCurrency.GoodEquip);
+            goldHeroItem.SetData(ShopManager.GoldHeroOrder);
+            goldEquipItem.SetData(ShopManager.GoldEquipOrder);
         }
 
         private void OnClose(object sender, System.EventArgs e)

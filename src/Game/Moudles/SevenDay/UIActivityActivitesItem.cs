@@ -157,8 +157,8 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
                     {
                         new DropInfoData()
                         {
-                            dropType = (int)DropType.ATTR,
-                            dropTemplateId = (int)AttrType.YuanBao,
+                            dropType = (int)RewardConstent.RewardType.Currency,
+                            dropTemplateId = (int)RewardConstent.CurrencyRewardType.GivenCoins,
                             dropCount = destInfo.intParam
                         }
                     };
@@ -180,7 +180,7 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
                                 int itemCount = int.Parse(kvp.Value.ToString());
                                 leftItems.Add(new RewardInfo()
                                 {
-                                    RewardType = (int)DropType.ITEM,
+                                    RewardType = (int)RewardConstent.RewardType.Item,
                                     Id = itemId,
                                     Count = itemCount,
                                 });

@@ -48,7 +48,7 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
         {
             base.OnState();
             bgSprite.spriteName = IsSelected ? "tab_left_focus" : "tab_left_grey";
-            itemNameLabel.Color = IsSelected ? CSS.Styles.color_9_B3DF : CSS.Styles.color_7_EED4;
+            itemNameLabel.Color = IsSelected ? CSS.Styles.STYLE_TABDOWN_Label : CSS.Styles.STYLE_TABUP_Label;
         }
     }
 }

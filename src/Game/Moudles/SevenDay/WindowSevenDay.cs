@@ -240,7 +240,7 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
                     info.destInfos[0].destGotNum = carnivalValue;
                     info.carnivalStatus = status;
                     taskList.UpdateItemData(index, info);
-                    if (status == (short)CarnivalStatus.Got)
+                    if (status == (short)CarnivalManager.STATE_FINISH)
                     {
                         WindowPrizeTip.OpenPrizeTip(info.carnivalRewardId);
                     }
@@ -293,7 +293,7 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
                 bool hasFlag = false;
                 foreach (CarnivalInfo info in carnivalList)
                 {
-                    if(info.carnivalStatus == (short)CarnivalStatus.Finish)
+                    if(info.carnivalStatus == (short)CarnivalManager.STATE_RECIVE)
                     {
                         hasFlag = true;
                         break;

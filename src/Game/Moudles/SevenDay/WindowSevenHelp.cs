@@ -59,7 +59,7 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
             foreach (string str in strs)
             {
                 RewardInfo info = new RewardInfo();
-                info.RewardType = (int)DropType.spirite;
+                info.RewardType = (int)RewardConstent.RewardType.Hero;
                 info.Id = int.Parse(str);
                 info.Count = 1;
                 rewards.Add(info);
@@ -74,7 +74,7 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
             foreach (string str in strs)
             {
                 RewardInfo info = new RewardInfo();
-                info.RewardType = (int)DropType.spirite;
+                info.RewardType = (int)RewardConstent.RewardType.Hero;
                 info.Id = int.Parse(str);
                 info.Count = 1;
                 rewards.Add(info);

@@ -100,7 +100,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 			}
 			// Goods priced in either gold type ask for confirmation before sending the buy
 			// request; other currencies buy at once.
-			if (goodTempalte.CurrencyType == (int)MoneyType.JinBi || goodTempalte.CurrencyType == (int)MoneyType.BindingJinBi)
+			if (goodTempalte.CurrencyType == (int)RewardConstent.CurrencyRewardType.ChargeCoins || goodTempalte.CurrencyType == (int)RewardConstent.CurrencyRewardType.GivenCoins)
 			{
 				TipManager.Instance.Alert(-1, Lang.GetValue(MoudleName.shop, "smBuyTip", goodsItemData.primPrice, rewardData.Name, rewardData.Count), true, delegate(bool isOk)
 				{

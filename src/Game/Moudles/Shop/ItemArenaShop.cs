@@ -103,11 +103,11 @@ namespace Assets.Scripts.Game.Moudles.Shop
                     break;
             }
             bool canBuy = leftCount > 0;
-            if (goodTempalte.SubType == GoodsType.Reward && goodsItemData.minRank != 0)
+            if (goodTempalte.SubType == (int)ProductType.ArenaReward && goodsItemData.minRank != 0)
             {
                 // For rank-gated rewards the rank requirement replaces the purchase-limit text.
                 remindText = Lang.GetValue(MoudleName.shop, "swRankLimit", goodsItemData.minRank);
-                int rank = PlayerModelLocator.Singleton.GetProperty(RoleProperty.ROLE_PROP_RANK);
+                int rank = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ARENA_TOP);
                 // Same rule as the window's sorting: rank 0 means unranked, and lower rank numbers
                 // qualify up to minRank.
                 canBuy = canBuy && rank != 0 && rank <= goodsItemData.minRank;

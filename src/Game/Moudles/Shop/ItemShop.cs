@@ -118,12 +118,12 @@ namespace Assets.Scripts.Game.Moudles.Shop
             //无限时优惠活动/判断时间赋正确的Status---------修改包括了伪折扣判定，或限时活动判定，折扣优先---------------
             if (isInDiscountTime || isDownFrame)
             {
-                saleState = ShopConstent.SaleState.ON_DISCOUNT;
+                saleState = (int)SaleType.Discount;
                 duringTime = isInDiscountTime ? (long)((goodsItemData.discountEndTime - TimeUtils.GetServerTimeStampNow) * 0.001f) : 0;
             }
             else if (isInSaleTime || isSaleIdle)
             {
-                saleState = ShopConstent.SaleState.ON_FATEFUL;
+                saleState = (int)SaleType.Limit;
                 duringTime = isInSaleTime ? (long)((goodsItemData.saleEndTime - TimeUtils.GetServerTimeStampNow) * 0.001f) : 0;
             }
             else
@@ -131,19 +131,19 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 //错误状态归一化
                 //非活动时间或者状态无效时为正常状态
                 saleState = goodsItemData.saleStat;
-                if (saleState == ShopConstent.SaleState.ON_DISCOUNT)
+                if (saleState == (int)SaleType.Discount)
                 {
-                    saleState = ShopConstent.SaleState.NORMAL;
+                    saleState = (int)SaleType.Normal;
                 }
-                else if (saleState==ShopConstent.SaleState.ON_FATEFUL)
+                else if (saleState==(int)SaleType.Limit)
                 {
-                    saleState = ShopConstent.SaleState.NORMAL;
+                    saleState = (int)SaleType.Normal;
                 }
             }
                         
-            limitStateSprite.gameObject.SetActive(saleState == ShopConstent.SaleState.ON_FATEFUL);
-            discountStateSprite.gameObject.SetActive(saleState == ShopConstent.SaleState.ON_DISCOUNT);
-            if (saleState == ShopConstent.SaleState.ON_DISCOUNT)
+            limitStateSprite.gameObject.SetActive(saleState == (int)SaleType.Limit);
+            discountStateSprite.gameObject.SetActive(saleState == (int)SaleType.Discount);
+            if (saleState == (int)SaleType.Discount)
             {
                 // For Korean the shown number is 10 minus discount; for example a discount of 8
                 // shows as 2.
@@ -166,7 +166,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             timeObj.SetActive(duringTime > 0);
             if (duringTime > 0)
             {
-                timeLabel.Title = saleState == ShopConstent.SaleState.ON_DISCOUNT ? Lang.GetValue(MoudleName.shop, "ptDiscountTime") : Lang.GetValue(MoudleName.shop, "ptLimitTime");
+                timeLabel.Title = saleState == (int)SaleType.Discount ? Lang.GetValue(MoudleName.shop, "ptDiscountTime") : Lang.GetValue(MoudleName.shop, "ptLimitTime");
                 timeLabel.Content = string.Empty;
                 // The clock id is per goods id; OnDestroy removes only the last one this row used.
                 clockId = "Shop_Item" + goodsItemData.goodsId;
@@ -183,7 +183,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
            // For these limit types the price grows with purchases: the buyCount-th entry of
            // Prices, held at the last entry once buyCount passes the end. For example Prices
            // [10,20,50] and buyCount 5 gives 50.
-           if (goodsItemData.buyLimitType == ShopConstent.ShopLimitType.EntityLimit || goodsItemData.buyLimitType==ShopConstent.ShopLimitType.EquipLimit)
+           if (goodsItemData.buyLimitType == (int)BuyLimitType.Daily || goodsItemData.buyLimitType==(int)BuyLimitType.VIPDaily)
                 {
                     if (goodTempalte.Prices != null && goodTempalte.Prices.Count > 0)
                     {
@@ -193,7 +193,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 }
                 // discount is in tenths; for example primPrice 200 and discount 8 gives 160. A
                 // current price of 0 means no second price, so the original price is charged.
-                curPrice = saleState == ShopConstent.SaleState.ON_DISCOUNT ? (int)(primPrice * goodsItemData.discount * 0.1f) : goodsItemData.curPrice;
+                curPrice = saleState == (int)SaleType.Discount ? (int)(primPrice * goodsItemData.discount * 0.1f) : goodsItemData.curPrice;
                 bool isDiscount = curPrice != 0;
                 preMoneyLabel.IconName = MoneyType.GetMoneySpriteName(goodTempalte.CurrencyType);
                 preMoneyLabel.Content = primPrice.ToString();
@@ -217,29 +217,29 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 int localBuyCount = maxLimit - goodsItemData.buyCount;
                 switch (goodsItemData.buyLimitType)
                 {
-                    case ShopConstent.ShopLimitType.NoLimit:
+                    case (int)BuyLimitType.None:
                         break;
-                    case ShopConstent.ShopLimitType.EntityLimit:
-                    case ShopConstent.ShopLimitType.EquipLimit:
+                    case (int)BuyLimitType.Daily:
+                    case (int)BuyLimitType.VIPDaily:
                         content = Lang.GetValue(MoudleName.shop, "ptTodayLimitTip", localBuyCount);
                         break;
-                    case ShopConstent.ShopLimitType.WeekLimit:
+                    case (int)BuyLimitType.Weekly:
                         //物品限购
                         content = Lang.GetValue(MoudleName.shop, "ptWeekLimitTip", localBuyCount);
                         break;
-                    case ShopConstent.ShopLimitType.TotalLimit:
+                    case (int)BuyLimitType.Forever:
                         content = Lang.GetValue(MoudleName.shop, "ptTotalLimitTip", localBuyCount);
                         break;
                 }
                 buyLimitDescLabel.text = content;
 //------------------------购买按钮-----------------------
-                buyBtn.isEnabled = (goodsItemData.buyLimitType == ShopConstent.ShopLimitType.NoLimit || localBuyCount > 0);
+                buyBtn.isEnabled = (goodsItemData.buyLimitType == (int)BuyLimitType.None || localBuyCount > 0);
                 string desc = data.Desc;
                 descLabel.text = string.IsNullOrEmpty(desc) ? goodTempalte.Desc : desc;
 //------------------------- 限购等级控件-------------------------
                 bool isVipLevelOk = (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL) >= goodsItemData.minVipLevel);
                 bool isLevelOk = (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) >= goodsItemData.minLevel);
-                if (goodTempalte.SubType == ItemId.ITEM_VIP_LIMITED)
+                if (goodTempalte.SubType == (int)ProductType.Vip)
              {
                 // VIP goods can be bought once only: the button shows while buyCount is 0, and the
                 // bought marker replaces it once the requirements are met.
@@ -276,15 +276,15 @@ namespace Assets.Scripts.Game.Moudles.Shop
         void OnBuy(object sender, EventArgs e)
         {
             int localBuyCount = ShopManager.Singleton.GetBuyLimitCount(goodsItemData, goodTempalte) - goodsItemData.buyCount;
-            if (localBuyCount <= 0 && (goodsItemData.buyLimitType == ShopConstent.ShopLimitType.EntityLimit|| goodsItemData.buyLimitType == ShopConstent.ShopLimitType.EquipLimit))
+            if (localBuyCount <= 0 && (goodsItemData.buyLimitType == (int)BuyLimitType.Daily|| goodsItemData.buyLimitType == (int)BuyLimitType.VIPDaily))
             {
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.shop, "ptTodayMaxTip"));
             }
-            else if (localBuyCount <= 0 && goodsItemData.buyLimitType == ShopConstent.ShopLimitType.WeekLimit)
+            else if (localBuyCount <= 0 && goodsItemData.buyLimitType == (int)BuyLimitType.Weekly)
             {
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.shop, "ptWeekMaxTip"));
             }
-            else if (localBuyCount <= 0 && goodsItemData.buyLimitType == ShopConstent.ShopLimitType.TotalLimit)
+            else if (localBuyCount <= 0 && goodsItemData.buyLimitType == (int)BuyLimitType.Forever)
             {
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.shop, "ptTotalMaxTip"));
             }

@@ -128,16 +128,16 @@ namespace Assets.Scripts.Game.Moudles.Shop
             int num = buyCountLimit - goodsItemData.buyCount;
             switch (goodsItemData.buyLimitType)
             {
-                case GoodsItemData.LIMIT_TYPE_FOREVER:
+                case (int)BuyLimitType.None:
                     break;
-                case GoodsItemData.LIMIT_TYPE_PERDAY:
-                case GoodsItemData.LIMIT_TYPE_RANK_PERDAY:
+                case (int)BuyLimitType.Daily:
+                case (int)BuyLimitType.VIPDaily:
                     text = Lang.GetValue(MoudleName.shop, "ptTodayLimitTip", num);
                     break;
-                case GoodsItemData.LIMIT_TYPE_PERWEEK:
+                case (int)BuyLimitType.Weekly:
                     text = Lang.GetValue(MoudleName.shop, "ptWeekLimitTip", num);
                     break;
-                case GoodsItemData.LIMIT_TYPE_TOTAL:
+                case (int)BuyLimitType.Forever:
                     text = Lang.GetValue(MoudleName.shop, "ptTotalLimitTip", num);
                     break;
             }

@@ -138,7 +138,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             {
                 object[] objarr = (object[])eb.MsgValue;
                 byte packBagType = (byte)objarr[0];
-                if (packBagType != (byte)EquipBagType.BagItem)
+                if (packBagType != (byte)ItemManager.BagType.Item)
                     return;
             }
             // The header always shows the owned count of template 46011001; the 1 is only the
@@ -224,11 +224,11 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 {
                     continue;
                 }
-                if(template.SubType == GoodsType.Item)
+                if(template.SubType == (int)ProductType.ArenaItem)
                 {
                     itemList.Add(data);
                 }
-                else if(template.SubType == GoodsType.Reward)
+                else if(template.SubType == (int)ProductType.ArenaReward)
                 {
                     rewardList.Add(data);
                 }
@@ -314,9 +314,9 @@ namespace Assets.Scripts.Game.Moudles.Shop
             int limitCount = ShopManager.Singleton.GetBuyLimitCount(goodData, goodTempalte);
             int leftCount = limitCount - goodData.buyCount;
             bool canBuy = leftCount > 0;
-            if (goodTempalte.SubType == GoodsType.Reward && goodData.minRank != 0)
+            if (goodTempalte.SubType == (int)ProductType.ArenaReward && goodData.minRank != 0)
             {
-                int rank = PlayerModelLocator.Singleton.GetProperty(RoleProperty.ROLE_PROP_RANK);
+                int rank = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ARENA_TOP);
                 // A rank of 0 counts as unranked and never qualifies. Otherwise the player's rank
                 // number must be at most minRank, so rank 5 qualifies for minRank 10.
                 canBuy = canBuy && rank != 0 && rank <= goodData.minRank;
@@ -353,7 +353,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 return;
             }
             // Any positive value of the arena rank reward type shows the reminder flag.
-            int flag = PlayerModelLocator.Singleton.GetProperty(RoleProperty.ROLE_PROP_ARENA_RANK_REWARD_TYPE);
+            int flag = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_ARENA_SHOP_PROMPT);
             if (flag > 0)
             {
                 rewardFlag.gameObject.SetActive(true);

@@ -110,7 +110,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 			ShopManager.Singleton.CurrentShopType = ShopType.AwakeShop;
 			// The second argument is the request mode: requestShop only fetches the current stock,
 			// while refreshShop asks for a new stock.
-			StoreCGMessage.CG_REFRESH_SHOP((int)ECashShopType.CASH_SHOP_TYPE_GUILD_JUEXING, requestShop);
+			StoreCGMessage.CG_REFRESH_SHOP((int)ShopType.AwakeShop, requestShop);
 			UpdateGold(null);
 			UpdateJiangHun(null);
 		}
@@ -133,7 +133,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 			long refreshTime = (long)param[3];
 			string param1 = param[4].ToString();
 			int shopType = ShopManager.Singleton.GetShopType(param1);
-			if (shopType != (int)Assets.Scripts.Game.Constant.ECashShopType.CASH_SHOP_TYPE_GUILD_JUEXING)
+			if (shopType != (int)ShopType.AwakeShop)
 			{
 				return;
 			}
@@ -187,7 +187,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 		{
 			object[] msgValue = (object[])eb.MsgValue;
 			int shopType = (int)msgValue[0];
-			if (shopType != (int)Assets.Scripts.Game.Constant.ECashShopType.CASH_SHOP_TYPE_GUILD_JUEXING)
+			if (shopType != (int)ShopType.AwakeShop)
 			{
 				return;
 			}
@@ -240,7 +240,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 		/// </summary>
 		private void CompleteHandler()
 		{
-			StoreCGMessage.CG_REFRESH_SHOP((int)ECashShopType.CASH_SHOP_TYPE_GUILD_JUEXING, requestShop);
+			StoreCGMessage.CG_REFRESH_SHOP((int)ShopType.AwakeShop, requestShop);
 		}
 
 		/// <summary>
@@ -283,22 +283,22 @@ namespace Assets.Scripts.Game.Moudles.Shop
 				{
 					if (isOk)
 					{
-						WindowManager.ToggleView((int)ViewID.WindowRechargeView, 1);
+						WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
 					}
 			    });
 				return;
 			}
-			StoreCGMessage.CG_REFRESH_SHOP((int)ECashShopType.CASH_SHOP_TYPE_GUILD_JUEXING, refreshShop);
+			StoreCGMessage.CG_REFRESH_SHOP((int)ShopType.AwakeShop, refreshShop);
 		}
 
 		private void OnGetWay(object sender, EventArgs e)
 		{
-			JumpUIManager.Singleton.Jump(-1, (int)ViewID.WindowTaskAccess, 1);
+			JumpUIManager.Singleton.Jump(-1, WindowType.WINDOW_REFINE, 1);
 		}
 
 		private void OnClickSelect(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView((int)ViewID.WindowAwakeShopSelect);
+			WindowManager.ToggleView(WindowType.WINDOW_WAKEITEM_SELECT);
 		}
 
 		/// <summary>

@@ -125,17 +125,17 @@ namespace Assets.Scripts.Game.Moudles.Shop
             base.OnShow();
             // The fashion tab is shown only when its function is open. defaultSelectIndex can
             // still be 2 while it is hidden.
-            btns[2].IsActive = FuncOpenManager.Instance.IsFuncOpen((int)FuncOpenConstant.ShengJiTuo);
+            btns[2].IsActive = FuncOpenManager.Instance.IsFuncOpen((int)FuncType.AvatarShop);
             zjsdLabel.Content = DataTypeHelper.formatRound(GuildModelLocator.Singleton.curTotalContirb);
             FactionShopLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(2);
-            GuildBuildingLevelUpTemplate temp = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel((int)FactionBuilding.FactionShop, FactionShopLevel);
+            GuildBuildingLevelUpTemplate temp = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(Faction.FactionBuildingType.Faction_Shop, FactionShopLevel);
 
             // A null template means no next level exists, so the label shows the "yiman" text
             // instead of a cost.
             if (temp!=null)
             {
                 // One level below levelUpLimit also shows "--" rather than a cost.
-                if (GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int)FactionBuilding.FactionShop) 
+                if (GuildManager.Singleton.GetBuildingCurLevelByBuildingId(Faction.FactionBuildingType.Faction_Shop) 
             == GuildModelLocator.Singleton.levelUpLimit - 1)
                 {
                     sjsxLabel.Content = "--";

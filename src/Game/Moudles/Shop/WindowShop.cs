@@ -62,13 +62,13 @@ namespace Assets.Scripts.Game.Moudles.Shop
             NotificationManager.Instance.Subscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
             // Both currency properties feed the same balance label, so a change to either one
             // redraws the total.
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + EntityPropertyType.SCRIPT_ITEM_2, UpdateGold); //非绑定铜币
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + EntityPropertyType.SYS_BIND_MONEY, UpdateGold); //绑定铜币
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold); //非绑定铜币
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold); //绑定铜币
         }
         protected override void OnShow()
         {            
             base.OnShow();
-            goldLabel.IconName = MoneyType.GetMoneySpriteName(MoneyType.Diamond);
+            goldLabel.IconName = MoneyType.GetMoneySpriteName((int)RewardConstent.CurrencyRewardType.ChargeCoins);
             UpdateGold();
             // The window always works on the common shop; the list and buy result handlers ignore
             // every other store type.
@@ -107,7 +107,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             if (vipGiftFlag != null)
             {
                 // Any positive value shows the VIP gift marker; zero or below hides it.
-                int giftIsHaved = PlayerModelLocator.Singleton.GetProperty(EntityPropertyType.SYS_ATTR_59);//vip礼包数据
+                int giftIsHaved = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_CAN_BUY_VIP_PACKAGE_PROMPT);//vip礼包数据
                 if (giftIsHaved > 0)
                 {
                     vipGiftFlag.gameObject.SetActive(true);
@@ -205,11 +205,11 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 if (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) < itemData.minLevel) {
                     continue;
                 }
-                if (template.SubType == ItemId.ITEM_NORMAL_LIMITED)
+                if (template.SubType == (int)ProductType.Item)
                 {
                     itemList.Add(itemData);
                 }
-                else if (template.SubType == ItemId.ITEM_VIP_LIMITED)
+                else if (template.SubType == (int)ProductType.Vip)
                 {
                     vipList.Add(itemData);
                 }
@@ -265,7 +265,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             bool isCanBuy = false;
             bool isVipLevelOK = (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL) >= goodsItemData.minVipLevel);
             bool isLevelOK = (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL) >= goodsItemData.minLevel);
-            if (template.SubType == ItemId.ITEM_VIP_LIMITED)
+            if (template.SubType == (int)ProductType.Vip)
             {
                 // For VIP goods, buyCount above zero is counted as buyable here.
                 isCanBuy = isVipLevelOK && isLevelOK && goodsItemData.buyCount > 0;
@@ -294,8 +294,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
             shopList.Clear();
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GOODS_LIST_RESULT, OnUpdateShopList);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + EntityPropertyType.SCRIPT_ITEM_2, UpdateGold); // 非绑定铜币
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + EntityPropertyType.SYS_BIND_MONEY, UpdateGold); // 绑定铜币
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold); // 非绑定铜币
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold); // 绑定铜币
         }
     }
 }

@@ -276,7 +276,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             restBuyTimesLbl.gameObject.SetActive(!(currentGoodsItemData.buyLimitType == 1));
             restBuyTimesLbl.text = Lang.GetValue(MoudleName.shop, "childTip10", canBuyCount);
 
-            rewardData = new RewardData((RewardConstent.RewardType)currenGoodsTemplate.ItemType, currenGoodsTemplate.ItemId);
+            rewardData = new RewardData((RewardConstent.RewardType)currenGoodsTemplate.ItemType, currenGoodsTemplate.ItemId, currentGoodsItemData.itemCount);
             // ownCountCached must be refreshed here on every update, because OnItemUpdateHandler
             // compares it against the incoming count to detect that an item was used.
             ownCountCached = rewardData.HaveCount;
@@ -378,7 +378,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                     if (isOk)
                     {
                         //充值
-                        WindowManager.ToggleView((int)WindowID.money, 1);
+                        WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
                         return;
                     }
                 }, null, null, string.Empty);

@@ -76,10 +76,10 @@ namespace Assets.Scripts.Game.Moudles.Shop
             // Every Subscribe here has a matching UnSubscribe in OnDestroy; add or remove them in
             // pairs.
             NotificationManager.Instance.Subscribe(NotificationType.GC_GOODS_LIST_RESULT, OnUpdateShopList);
-            NotificationManager.Instance.Subscribe(MsgKey.GC_ITEM_UPDATE, UpdateItemCost);
-            NotificationManager.Instance.Subscribe(MsgKey.GC_REMOVE_ITEM, UpdateItemCost);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_ITEM_UPDATE, UpdateItemCost);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_REMOVE_ITEM, UpdateItemCost);
             NotificationManager.Instance.Subscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
-            NotificationManager.Instance.Subscribe(MsgKey.GC_CHARACTER_PROPERTY_CHANGED + PropertyConstent.PROPERTY_WM, UpdatePrestige);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_HONOUR, UpdatePrestige);
 
             uniqueItemList = new List<GoodsItemData>();
             purpleList = new List<GoodsItemData>();
@@ -106,10 +106,10 @@ namespace Assets.Scripts.Game.Moudles.Shop
             m_ShopList.Clear();
 
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GOODS_LIST_RESULT, OnUpdateShopList);
-            NotificationManager.Instance.UnSubscribe(MsgKey.GC_ITEM_UPDATE, UpdateItemCost);
-            NotificationManager.Instance.UnSubscribe(MsgKey.GC_REMOVE_ITEM, UpdateItemCost);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_ITEM_UPDATE, UpdateItemCost);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_REMOVE_ITEM, UpdateItemCost);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
-            NotificationManager.Instance.UnSubscribe(MsgKey.GC_CHARACTER_PROPERTY_CHANGED + PropertyConstent.PROPERTY_WM, UpdatePrestige);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_HONOUR, UpdatePrestige);
         }
 
         protected override void OnShow()
@@ -169,19 +169,19 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 {
                     continue;
                 }
-                if (temp.SubType == (int)ShopClassType.SubType_UniqueItem)
+                if (temp.SubType == (int)ProductType.UniqueItem)
                 {
                     uniqueItemList.Add(item);
                 }
-                else if (temp.SubType == (int)ShopClassType.SubType_Purple)
+                else if (temp.SubType == (int)ProductType.Purple)
                 {
                     purpleList.Add(item);
                 }
-                else if (temp.SubType == (int)ShopClassType.SubType_Red)
+                else if (temp.SubType == (int)ProductType.Red)
                 {
                     redList.Add(item);
                 }
-                else if (temp.SubType == (int)ShopClassType.SubType_Gift)
+                else if (temp.SubType == (int)ProductType.Gift)
                 {
                     giftList.Add(item);
                 }
@@ -256,7 +256,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 }
                 else
                 {
-                    int property = PlayerModelLocator.Singleton.GetProperty(PropertyConstent.PROPERTY_LONGYUAN);
+                    int property = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_UNIQUE_STAR_PROMPT);
                     unlockCondition = property >= goodsItemData.needStar;
                 }
 
@@ -272,7 +272,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             {
                 int totalLimit = goodsItemData.buyLimitCount;
                 int limitCount = totalLimit - goodsItemData.buyCount;
-                if (goodsItemData.buyLimitType == GoodsItemData.LIMIT_TYPE_FOREVER)
+                if (goodsItemData.buyLimitType == (int)BuyLimitType.None)
                 {
                     canBuy = true;
                 }
@@ -295,7 +295,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 return;
             }
 
-            int uiRewardReceived = PlayerModelLocator.Singleton.GetProperty(PropertyConstent.PROPERTY_UNIQUESHOP_PASSREWARD);
+            int uiRewardReceived = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_WUSHUANG_SHOP_PROMPT);
 
             // Any positive value of the pass-reward property turns the indicator on.
             if (uiRewardReceived > 0)
@@ -350,16 +350,16 @@ namespace Assets.Scripts.Game.Moudles.Shop
             List<GoodsItemData> allList = null;
             switch(type)
             {
-                case (int)ShopClassType.SubType_UniqueItem:
+                case (int)ProductType.UniqueItem:
                     allList = uniqueItemList;
                     break;
-                case (int)ShopClassType.SubType_Purple:
+                case (int)ProductType.Purple:
                     allList = purpleList;
                     break;
-                case (int)ShopClassType.SubType_Red:
+                case (int)ProductType.Red:
                     allList = redList;
                     break;
-                case (int)ShopClassType.SubType_Gift:
+                case (int)ProductType.Gift:
                     allList = giftList;
                     break;
             }
@@ -396,7 +396,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 // unconditionally.
                 object[] value = eb.MsgValue as object[];
                 byte type = (byte)value[0];
-                if (type != ItemModelLocator.ITEM)
+                if (type != (byte)ItemManager.BagType.Item)
                 {
                     return;
                 }
@@ -411,7 +411,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 
         void UpdatePrestige(MessageObject eb = null)
         {
-            prestigeLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(PropertyConstent.PROPERTY_WM));
+            prestigeLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_HONOUR));
         }
         void OnClose(object sender, System.EventArgs e)
         {

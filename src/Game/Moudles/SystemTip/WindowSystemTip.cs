@@ -27,7 +27,7 @@ namespace Assets.Scripts.Game.Moudles.SystemTip
 		{
 			base.OnInitComponents();
 			tipList = FindChildComponent<UIList>("TipList");
-			tipList.Initialize<UITipItem>();
+			tipList.Initialize<UITipItem>(10);
 			tipList.onChange += OnChange;
 			noticeTitleLabel = FindChildComponent<UILabel>("Label_ChildTitle");
 			contentLabel = FindChildComponent<UILabel>("Label_Content");

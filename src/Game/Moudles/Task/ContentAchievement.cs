@@ -33,7 +33,7 @@ namespace Assets.Scripts.Game.Moudles.Task
 		{
 			base.OnInitComponents();
 			list = FindChildComponent<UIList>("AchieveList");
-			list.Initialize<UITaskItem>();
+			list.Initialize<UITaskItem>(10);
 			SetLoading(true);
 		}
 
@@ -67,7 +67,7 @@ namespace Assets.Scripts.Game.Moudles.Task
 					if(data.taskType != taskType)
 						continue;
 					if (data.phase != 1
-					    && data.phase != TaskConstant.TaskPhaseType.NoShow)
+					    && data.phase != TaskManager.TaskPhase_close)
 					{
 						tasks.Add(data);
 					}
@@ -92,7 +92,7 @@ namespace Assets.Scripts.Game.Moudles.Task
 							isExist = true;
 							// A known achievement turning NoShow means its reward was claimed, so
 							// the prize tip opens and the row is removed.
-							if(taskAttrInfo.phase == TaskConstant.TaskPhaseType.NoShow)
+							if(taskAttrInfo.phase == TaskManager.TaskPhase_close)
 							{
 								TaskTemplate taskTemplate = TaskManager.Singleton.GetTaskTemplate(taskAttrInfo.templateId);
 								WindowPrizeTip.OpenPrizeTip(taskTemplate.RewardId, string.Empty, Lang.GetValue(MoudleName.task, "rewardGet"));
@@ -113,7 +113,7 @@ namespace Assets.Scripts.Game.Moudles.Task
 					// full refresh.
 					if (!isExist) 
 					{
-						if (taskAttrInfo.phase != TaskConstant.TaskPhaseType.NoShow && taskAttrInfo.phase != 1) 
+						if (taskAttrInfo.phase != TaskManager.TaskPhase_close && taskAttrInfo.phase != 1) 
 						{
 							tasks.Add(taskAttrInfo);
 						}

@@ -53,7 +53,7 @@ namespace Assets.Scripts.Game.Moudles.Task
 
 			pointLabel = FindChildComponent<UILabel>("ContentLabel");
 			taskList = FindChildComponent<UIList>("TaskList");
-			taskList.Initialize<UITaskItem>();
+			taskList.Initialize<UITaskItem>(10);
 			SetLoading(true);
 		}
 
@@ -87,7 +87,7 @@ namespace Assets.Scripts.Game.Moudles.Task
 					if(data.taskType != taskType)
 						continue;
 					if (data.phase != 1
-					    && data.phase != TaskConstant.TaskPhaseType.NoShow)
+					    && data.phase != TaskManager.TaskPhase_close)
 					{
 						tasks.Add(data);
 					}
@@ -109,14 +109,14 @@ namespace Assets.Scripts.Game.Moudles.Task
 							isExist = true;
 							// Unlike achievements, a claimed daily task stays listed in the
 							// Finish_Received phase and only shows the prize tip.
-							if (taskInfo.phase == TaskConstant.TaskPhaseType.Finish_Received)
+							if (taskInfo.phase == TaskManager.TaskPhase_finish)
 							{
 								//领取
 								tasks[j] = taskInfo;
 								TaskTemplate taskTemplate = TaskManager.Singleton.GetTaskTemplate (taskInfo.templateId);
 								WindowPrizeTip.OpenPrizeTip(taskTemplate.RewardId, string.Empty, Lang.GetValue(MoudleName.task, "rewardGet"));
 							}
-							else if(taskInfo.phase == TaskConstant.TaskPhaseType.NoShow)
+							else if(taskInfo.phase == TaskManager.TaskPhase_close)
 							{
 								TaskTemplate taskTemplate = TaskManager.Singleton.GetTaskTemplate (taskInfo.templateId);
 								WindowPrizeTip.OpenPrizeTip(taskTemplate.RewardId, string.Empty, Lang.GetValue(MoudleName.task, "rewardGet"));
@@ -135,7 +135,7 @@ namespace Assets.Scripts.Game.Moudles.Task
 
 					if (!isExist) 
 					{
-						if (taskInfo.phase != TaskConstant.TaskPhaseType.NoShow && taskInfo.phase != 1) 
+						if (taskInfo.phase != TaskManager.TaskPhase_close && taskInfo.phase != 1) 
 						{
 							tasks.Add(taskInfo);
 						}
@@ -267,9 +267,9 @@ namespace Assets.Scripts.Game.Moudles.Task
 				proLabel.text = string.Format("{0}/{1}", taskInfoData.doneCount, taskTemplate.TotalCount);
 			}
 			// At most one of Go, Get or Finish shows, chosen by phase.
-			goBtn.IsActive = taskInfoData.phase == TaskConstant.TaskPhaseType.Doing;
-			getBtn.IsActive = taskInfoData.phase == TaskConstant.TaskPhaseType.Finish_Doing_Reward;
-			finishObj.SetActive(taskInfoData.phase == TaskConstant.TaskPhaseType.Finish_Received);
+			goBtn.IsActive = taskInfoData.phase == TaskManager.TaskPhase_opening;
+			getBtn.IsActive = taskInfoData.phase == TaskManager.TaskPhase_reward;
+			finishObj.SetActive(taskInfoData.phase == TaskManager.TaskPhase_finish);
 			if (getBtn.IsActive)
 			{
 				animationGet.gameObject.SetActive(true);
@@ -369,7 +369,7 @@ namespace Assets.Scripts.Game.Moudles.Task
 			// The template and both state flags are passed so the box window can show the right
 			// claim state.
 			object[] parms = new object[] { dailyTaskScoreRewardTemplate, isFinish, isCanGet};
-			WindowManager.ToggleView((int) TaskConstant.WindowID.TaskBarBox, parms);
+			WindowManager.ToggleView((int) WindowType.WINDOW_TASK_REWARD, parms);
 		}
 	}
 }

@@ -32,7 +32,7 @@ namespace Assets.Scripts.Game.Moudles.Task
         {
             base.OnInitComponents();
             tipLabel = this.FindChildComponent<UILabel>("Label_Tip");
-            rewarDisplay = new DropInfosDisplay(FindChild("RewardsDisplay"), true, true, RewardStyle.Normal, headWidth: 108,showDropCountText:true,showDropNumOne:true);
+            rewarDisplay = new DropInfosDisplay(FindChild("RewardsDisplay"), true, true, RewardStyle.Normal, 108, true, true);
             getBtn = this.FindChildComponent<SimpleButton>("SimpleButton_Get");
             finishObj = FindChild("Finish");
 

@@ -15,6 +15,7 @@ using Assets.Scripts.Game.Template.item;
 using Assets.Scripts.Game.UI;
 using Assets.Scripts.Game.Widget;
 using System.Collections.Generic;
+using static CSS;
 
 namespace Assets.Scripts.Game.Moudles.Treasure
 {
@@ -121,7 +122,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
             Refresh();
             // Read after Refresh, from the same itemData, so it reflects the level before any new
             // enhancement.
-            lastMasterLevel = StrengthMasterManager.Singleton.GetMasterLevelByEquip(ProfessionItemType.Treasure, itemData);
+            lastMasterLevel = StrengthMasterManager.Singleton.GetMasterLevelByEquip(StrengthMasterManager.treasure_level, itemData);
         }
 
         private void Refresh()
@@ -275,13 +276,13 @@ namespace Assets.Scripts.Game.Moudles.Treasure
                 itemData = ItemManager.Singleton.GetTreasureDataByIndex(itemData.index);
                 TreasureDetailManager.Singleton.currentTreasureData = itemData;
                 Refresh();
-                int lvl = StrengthMasterManager.Singleton.GetMasterLevelByEquip(ProfessionItemType.Treasure, itemData);
+                int lvl = StrengthMasterManager.Singleton.GetMasterLevelByEquip(StrengthMasterManager.treasure_level, itemData);
                 if (lvl > lastMasterLevel)
                 {
                     lastMasterLevel = lvl;
                     // Placed below the other tips at -0.1 so the mastery message does not overlap
                     // them.
-                    TipManager.Instance.Bubble(StrengthMasterManager.Singleton.GetChangeTip(ProfessionItemType.Treasure, lvl), new UnityEngine.Vector3(0, -0.1f), Styles.STYLE_GREEN_TIP_Label);
+                    TipManager.Instance.Bubble(StrengthMasterManager.Singleton.GetChangeTip(StrengthMasterManager.treasure_level, lvl), new UnityEngine.Vector3(0, -0.1f), Styles.STYLE_GREEN_TIP_Label);
                 }
             });
         }

@@ -51,12 +51,12 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 		protected override void OnInitComponents()
 		{
 			base.OnInitComponents();
-			this.currentRefineLabel = base.FindChildComponent<UILabel>("Label_CurrentLevel", string.Empty);
-			this.nextRefineLabel = base.FindChildComponent<UILabel>("Label_TargetLevel", string.Empty);
+			this.currentRefineLabel = base.FindChildComponent<UILabel>("Label_CurrentLevel", null);
+			this.nextRefineLabel = base.FindChildComponent<UILabel>("Label_TargetLevel", null);
 			this.currentRefineLabel.text = string.Empty;
 			this.nextRefineLabel.text = string.Empty;
-			this.labelCurrentTitle = base.FindChildComponent<UILabel>("Label_CurrentTitle", string.Empty);
-			this.labelTargetTitle = base.FindChildComponent<UILabel>("Label_TargetTitle", string.Empty);
+			this.labelCurrentTitle = base.FindChildComponent<UILabel>("Label_CurrentTitle", null);
+			this.labelTargetTitle = base.FindChildComponent<UILabel>("Label_TargetTitle", null);
 			this.attrItem1 = new UITreasureRefineItem(base.FindChild("AttrItem0_Skill", null));
 			this.attrItem2 = new UITreasureRefineItem(base.FindChild("AttrItem1_Skill", null));
 			this.costItemList = new List<UIHeroUpCostItem>();
@@ -67,7 +67,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 			}
 			this.costGoldItem = new UIHeroUpProductItem(base.FindChild("Cost_Gold", null));
 			this.haveGoldItem = new UIHeroUpProductItem(base.FindChild("Have_Gold", null));
-			this.refineBtn = base.FindChildComponent<SimpleButton>("SimpleButton_Refine", string.Empty);
+			this.refineBtn = base.FindChildComponent<SimpleButton>("SimpleButton_Refine", null);
 			this.refineBtn.Label = Lang.GetValue(MoudleName.equipWindow, "btnRefine");
 			this.uiEffect1 = new UIEffect(base.FindChild("UIEffect1", null).transform);
 			this.uiEffect2 = new UIEffect(base.FindChild("UIEffect2", null).transform);

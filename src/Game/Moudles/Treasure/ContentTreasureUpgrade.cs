@@ -31,7 +31,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 		protected override void OnInitComponents()
 		{
 			base.OnInitComponents();
-			this.menuGroup = base.FindChildComponent<ToggleGroup>("MenuGroup", string.Empty);
+			this.menuGroup = base.FindChildComponent<ToggleGroup>("MenuGroup", null);
 			this.menuGroup.OnChange += new Action(this.OnChange);
 			// Assumes at least three buttons under MenuGroup, in tab order.
 			SimpleButton[] componentsInChildren = this.menuGroup.GetComponentsInChildren<SimpleButton>();

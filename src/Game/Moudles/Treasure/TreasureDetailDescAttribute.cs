@@ -18,7 +18,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 		{
 			base.OnInitComponents();
 			this.titleLabel.text = Lang.GetValue(MoudleName.treasureWindow, "descTitle");
-			this.descLabel = base.FindChildComponent<UILabel>("Label_Desc", string.Empty);
+			this.descLabel = base.FindChildComponent<UILabel>("Label_Desc", null);
 		}
 		public void SetData(TreasureItemTemplate itemTemplate)
 		{

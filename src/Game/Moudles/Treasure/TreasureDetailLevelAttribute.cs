@@ -24,8 +24,8 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 		{
 			base.OnInitComponents();
 			this.titleLabel.text = Lang.GetValue(MoudleName.equipWindow, "levelTitle");
-			this.levelTitleLabel = base.FindChildComponent<UILabel>("Label_LevelTitle", string.Empty);
-			this.leveLabel = base.FindChildComponent<UILabel>("Label_Level", string.Empty);
+			this.levelTitleLabel = base.FindChildComponent<UILabel>("Label_LevelTitle", null);
+			this.leveLabel = base.FindChildComponent<UILabel>("Label_Level", null);
 			this.levelTitleLabel.text = Lang.GetValue(MoudleName.equipWindow, "upTitle");
 			this.itemList = new List<TreasureLevelAttrItem>();
 			for (int i = 1; i <= 2; i++)

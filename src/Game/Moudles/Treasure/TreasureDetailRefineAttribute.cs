@@ -24,9 +24,9 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 		{
 			base.OnInitComponents();
 			this.titleLabel.text = Lang.GetValue(MoudleName.equipWindow, "refineTitle");
-			this.refineTitleLabel = base.FindChildComponent<UILabel>("Label_RefineTitle", string.Empty);
+			this.refineTitleLabel = base.FindChildComponent<UILabel>("Label_RefineTitle", null);
 			this.refineTitleLabel.text = Lang.GetValue(MoudleName.equipWindow, "refineLevelTitle");
-			this.leveLabel = base.FindChildComponent<UILabel>("Label_RefineLevel", string.Empty);
+			this.leveLabel = base.FindChildComponent<UILabel>("Label_RefineLevel", null);
 			this.itemList = new List<TreasureRefineAttrItem>();
 			for (int i = 1; i <= 2; i++)
 			{

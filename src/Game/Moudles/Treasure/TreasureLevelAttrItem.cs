@@ -17,8 +17,8 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 		protected override void OnInitComponents()
 		{
 			base.OnInitComponents();
-			this.nameLabel = base.FindChildComponent<UILabel>("Label_AttrName", string.Empty);
-			this.valueLabel = base.FindChildComponent<UILabel>("Label_AttrValue", string.Empty);
+			this.nameLabel = base.FindChildComponent<UILabel>("Label_AttrName", null);
+			this.valueLabel = base.FindChildComponent<UILabel>("Label_AttrValue", null);
 		}
 		public void SetData(string attrName, string attrValue)
 		{

@@ -28,12 +28,12 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 		protected override void OnInitComponents()
 		{
 			base.OnInitComponents();
-			this.newSprite = base.FindChildComponent<UISprite>("Sprite_NewIcon", string.Empty);
-			this.nameLabel = base.FindChildComponent<UIPlus>("Label_Name", string.Empty);
-			this.equipTypeLabel = base.FindChildComponent<UIPlus>("Label_EquipType", string.Empty);
-			this.qualityLabel = base.FindChildComponent<UILabel>("Label_Quality", string.Empty);
-			this.iconImage = base.FindChildComponent<Image>("Image_Icon", string.Empty);
-			this.frameSprite = base.FindChildComponent<UISprite>("Sprite_Frame", string.Empty);
+			this.newSprite = base.FindChildComponent<UISprite>("Sprite_NewIcon", null);
+			this.nameLabel = base.FindChildComponent<UIPlus>("Label_Name", null);
+			this.equipTypeLabel = base.FindChildComponent<UIPlus>("Label_EquipType", null);
+			this.qualityLabel = base.FindChildComponent<UILabel>("Label_Quality", null);
+			this.iconImage = base.FindChildComponent<Image>("Image_Icon", null);
+			this.frameSprite = base.FindChildComponent<UISprite>("Sprite_Frame", null);
 		}
 		public void SetData(TreasureItemTemplate itemTemplate)
 		{

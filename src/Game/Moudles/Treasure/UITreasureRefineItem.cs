@@ -20,9 +20,9 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 		protected override void OnInitComponents()
 		{
 			base.OnInitComponents();
-			this.titlelLabel = base.FindChildComponent<UILabel>("Label_Title", string.Empty);
-			this.currentLabel = base.FindChildComponent<UILabel>("Label_CurrentValue", string.Empty);
-			this.targetLabel = base.FindChildComponent<UILabel>("Label_TargetValue", string.Empty);
+			this.titlelLabel = base.FindChildComponent<UILabel>("Label_Title", null);
+			this.currentLabel = base.FindChildComponent<UILabel>("Label_CurrentValue", null);
+			this.targetLabel = base.FindChildComponent<UILabel>("Label_TargetValue", null);
 			this.targetPlus = this.targetLabel.GetComponent<UIPlus>();
 			this.targetObj = base.FindChild("Target", null);
 		}

@@ -101,7 +101,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
             }
             else
             {
-                WindowManager.CurrentWindow = WindowID.TreasureDetailWindow;
+                WindowManager.CurrentWindow = Constant.WindowType.WINDOW_TREASURE_DETAIL;
             }
         }
     }

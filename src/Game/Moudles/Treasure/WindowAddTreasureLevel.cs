@@ -82,14 +82,14 @@ namespace Assets.Scripts.Game.Moudles.Treasure
                     if (isOk)
                     {
                         Hide();
-                        WindowManager.ToggleView(WindowID.InLayWindow, 1);
+                        WindowManager.ToggleView(WindowType.WINDOW_TREASURE_DETAIL, 1);
                     }
                 });
             }
             else
             {
                 Hide();
-                WindowManager.ToggleView(WindowID.InLayWindow, 1);
+                WindowManager.ToggleView(WindowType.WINDOW_TREASURE_DETAIL, 1);
             }
         }
 
@@ -101,7 +101,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
         {
             Hide();
             TreasureDetailManager.Singleton.ResetData();
-            WindowManager.ToggleView(WindowID.InLayWindow, 1);
+            WindowManager.ToggleView(WindowType.WINDOW_TREASURE_DETAIL, 1);
         }
 
         private void Refresh(MessageObject eb)

@@ -169,7 +169,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
             CurrentLevel = currentLevel;
             CurrentRefine = currentRefine;
 
-            WindowManager.ToggleView(WindowID.TreasureCastSucceedWindow, null);
+            WindowManager.ToggleView(WindowType.WINDOW_CAST_SUCCESS, null);
         }
     }
 }

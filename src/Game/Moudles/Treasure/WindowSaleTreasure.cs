@@ -245,11 +245,11 @@ namespace Assets.Scripts.Game.Moudles.Treasure
             // Type 1 always shows the window; other types toggle it.
             if (openType == 1)
             {
-                WindowManager.ShowWindow(WindowID.TreasureSelectWindow, treasuresList);
+                WindowManager.ShowWindow(WindowType.WINDOW_SELECT_TREATURE, treasuresList);
             }
             else
             {
-                WindowManager.ToggleView(WindowID.TreasureSelectWindow, treasuresList);       
+                WindowManager.ToggleView(WindowType.WINDOW_SELECT_TREATURE, treasuresList);       
             }
         }
 

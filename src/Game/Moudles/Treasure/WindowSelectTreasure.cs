@@ -210,7 +210,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
             NotificationManager.Instance.Subscribe("REFINE_RFRESHVIW", RefreshView);
             // The notification key is the property-changed type joined with the bag-size property,
             // so only bag-size changes reach this handler.
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + CharacterType.CHARACTER_PROPERTY_BAG_EQUIP_SIZE, OnChangeBagSize);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_TREASURE_BAG_SIZE, OnChangeBagSize);
             NotificationManager.Instance.Subscribe(NotificationType.GC_ITEM_UPDATE, GC_ITEM_UPDATE);
             NotificationManager.Instance.Subscribe(NotificationType.GC_REMOVE_ITEM, GC_REMOVE_ITEM);
         }
@@ -240,14 +240,14 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 
         private void OnClickSale(object sender, System.EventArgs e)
         {
-            WindowManager.CurrentWindow = (int)MoudleName.treasureSaleWindow;
+            WindowManager.CurrentWindow = WindowType.WINDOW_SALE_TREASURE;
         }
 
         private void OnChangeBagSize(MessageObject eb)
         {
             // The label reads "owned/capacity", for example 12 treasures with a capacity of 50
             // shows "12/50".
-            int capacity = PlayerModelLocator.Singleton.GetProperty(CharacterType.CHARACTER_PROPERTY_BAG_EQUIP_SIZE);
+            int capacity = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_TREASURE_BAG_SIZE);
             capacityLabel.Content = TreasureManager.Singleton.AllTreasureList.Count + "/" + capacity;
         }
 
@@ -259,7 +259,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
             object[] objs = (object[])eb.MsgValue;
             byte bagType = (byte)objs[0];
             Message.Data.CommonItemData itemData = objs[1] as Message.Data.CommonItemData;
-            if (bagType == BagType.BAG_TYPE_EQUIP)
+            if (bagType == (byte)ItemManager.BagType.Treasure)
             {
                 int i = 0;
                 // Only the row whose index matches the updated item is refreshed. Updates for
@@ -283,7 +283,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
         {
             object[] objs = (object[])eb.MsgValue;
             byte bagType = (byte)objs[0];
-            if (bagType == BagType.BAG_TYPE_EQUIP)
+            if (bagType == (byte)ItemManager.BagType.Treasure)
             {
                 // Removal rebuilds the whole list, because row positions shift.
                 UpdateList();
@@ -315,7 +315,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
             base.OnDestroy();
             treasureList.Clear();
             NotificationManager.Instance.UnSubscribe("REFINE_RFRESHVIW", RefreshView);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + CharacterType.CHARACTER_PROPERTY_BAG_EQUIP_SIZE, OnChangeBagSize);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_TREASURE_BAG_SIZE, OnChangeBagSize);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_ITEM_UPDATE, GC_ITEM_UPDATE);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_REMOVE_ITEM, GC_REMOVE_ITEM);
         }
@@ -411,7 +411,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
             {
                 HeroTemplate wearInHeroTemplate = HeroManager.Singleton.GetHeroTemplate(wearInHeroData.templateId);
                 bool isPlayerHero = HeroManager.Singleton.IsPlayerHero(wearInHeroData);
-                int heroNameId = HeroManager.Singleton.GetHeroProperty(wearInHeroData, CharacterType.HERO_PROPERTY_NAME);
+                int heroNameId = HeroManager.Singleton.GetHeroProperty(wearInHeroData, RoleProperties.HERO_IMPROVE_LEVEL);
                 heroNameLabel.text = Lang.GetValue(MoudleName.equipWindow, "clothing", ColorType.GetColorByStar(wearInHeroTemplate.Star, HeroManager.Singleton.GetHeroName(heroNameId, wearInHeroTemplate.Name, isPlayerHero), false));
             }
             attrLeftLabel.text = string.Empty;

@@ -204,7 +204,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
             // battle.
             WindowManager.HideWindow(5801);
             WindowManager.HideWindow(5804);
-            BattleResult.SetFaceData(BattleResult.FACESTATUS.UNIQUE_BATTLE);
+            BattleResult.SetFaceData(BattleResult.FACESTATUS.UNIQUE_BATTLE, null);
 
             BattleResult.SetBattleTypeViaRaidId(stageTemplate.RaidId, stageTemplate.Id);
 

@@ -265,7 +265,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
 
             // Prestige changes come on the property-changed notification, offset by the prestige
             // type id.
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Moudles.Role.PropertyTemplate.PropType.PT_PRESTIGE, UpdatePrestige);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_PRESTIGE, UpdatePrestige);
             // The view stays empty until GC_UNIQUE_INFO arrives, because most handlers return
             // early while uniqueInfo is null.
             RaidCGMessage.CG_REQ_UNIQUE_INFO();
@@ -320,14 +320,14 @@ namespace Assets.Scripts.Game.Moudles.Unique
                 {
                     // A sweep is refused while the player's total CE is below the highest
                     // recommended power of the three stages.
-                    if (MaxBattlePower > PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Moudles.Role.PropertyTemplate.PropType.PT_TOTAL_CE))
+                    if (MaxBattlePower > PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_POWER))
                     {
                         BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.unique, "bubbleTip"));
                         return;
                     }
                 }
                 if (uniqueInfo != null) {
-                    WindowManager.ToggleView((int)EWindow.WINDOW_UNIQUE_REST, uniqueInfo);
+                    WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUESTAR, uniqueInfo);
                 }
             }
         }
@@ -336,19 +336,19 @@ namespace Assets.Scripts.Game.Moudles.Unique
         {
             if (uniqueInfo != null)
             {
-                WindowManager.ToggleView((int)EWindow.WINDOW_UNIQUE_BOX, uniqueInfo);
+                WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUEREWARDLIST, uniqueInfo);
             }
         }
 
         private void OnClickRank(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView((int)EWindow.WINDOW_UNIQUE_RANK, 2);
+            WindowManager.ToggleView((int)WindowType.WINDOW_STARRANKING, 2);
         }
 
         private void OnClickShop(object sender, System.EventArgs e)
         {
             //go shop
-            WindowManager.ToggleView((int)EWindow.WINDOW_MYSHOP, null);
+            WindowManager.ToggleView((int)WindowType.WINDOW_SHOP_UNIQUE, null);
 
         }
 
@@ -356,7 +356,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
         {
             if (uniqueInfo != null)
             {
-                WindowManager.ToggleView((int)EWindow.WINDOW_UNIQUE_ITEM, uniqueInfo);
+                WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUEGOODS, uniqueInfo);
             }
         }
 
@@ -430,7 +430,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
                     RaidModelLocator.Instance.isUniqueBattleLose = false;
                     DelayManager.Callback cb = new DelayManager.Callback(()=>
                     {
-                        WindowManager.ToggleView((int)EWindow.WINDOW_UNIQUE_ITEM, uniqueInfo);
+                        WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUEGOODS, uniqueInfo);
                     });
                     // Timers are kept so that OnHide can cancel any callback that has not run yet.
                     timerList.Add(GameUtils.DelayExcute(1f, cb));
@@ -441,7 +441,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
 
         private void OpenUniqueReward()
         {
-            WindowManager.ToggleView((int)EWindow.WINDOW_UNIQUE_REWARD, data);
+            WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUEGETREWARD, data);
             // Puts the box button back at a fixed spot after the tween has moved it.
             iconButton_Box.transform.localPosition = new Vector3(-68, -116, 0);
         }
@@ -451,7 +451,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
         /// </summary>
         private void UpdateBattleEndView()
         {
-            if (uniqueInfo == null || BattleResult.CurBattleStatus != BattleResult.BattleStatus.End)
+            if (uniqueInfo == null || BattleResult.CurBattleStatus != BattleResult.BATTLESTATUS.NONE)
                 return;
 
             // rewardData comes from GC_GET_REWARD_OPENPANEL. objs[0] is the star count and objs[1]
@@ -496,10 +496,10 @@ namespace Assets.Scripts.Game.Moudles.Unique
                 // object, and the check on the rest window keeps it from opening over the sweep
                 // window.
                 if (stat == (int)UniqueStatus.Add &&
-                    !WindowManager.IsOpen((int)EWindow.WINDOW_UNIQUE_REST) &&
-                    WindowManager.GetWindow((int)EWindow.WINDOW_UNIQUE_RESULT).Data != uniqueInfo) // 重打当前关卡
+                    !WindowManager.IsOpen((int)WindowType.WINDOW_UNIQUESTAR) &&
+                    WindowManager.GetWindow((int)WindowType.WINDOW_UNIQUESELECTBUFF).Data != uniqueInfo) // 重打当前关卡
                 {
-                    WindowManager.ToggleView((int)EWindow.WINDOW_UNIQUE_RESULT, uniqueInfo);
+                    WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUESELECTBUFF, uniqueInfo);
                 }
             }
         }
@@ -512,12 +512,12 @@ namespace Assets.Scripts.Game.Moudles.Unique
             currentStarLabel.text = uniqueInfo.totalStarNum.ToString();
             currentLeftStarLabel.text = uniqueInfo.curStarNum.ToString();
             historyStarLabel.text = uniqueInfo.topStarNum.ToString();
-            prestigeLabel.text = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Moudles.Role.PropertyTemplate.PropType.PT_PRESTIGE).ToString();
+            prestigeLabel.text = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_PRESTIGE).ToString();
         }
 
         private void UpdatePrestige(MessageObject eb)
         {
-            prestigeLabel.text = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Moudles.Role.PropertyTemplate.PropType.PT_PRESTIGE));
+            prestigeLabel.text = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_PRESTIGE));
         }
 
         /// <summary>
@@ -767,7 +767,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
 
                     itemCountLabel.text = uniqueInfo.treasureItemCount.ToString();
 
-                    RewardData data = new RewardData((Assets.Scripts.Game.Moudles.Reward.RewardConstent.RewardType)template.ItemType, template.ItemId, 0);
+                    RewardData data = new RewardData((RewardConstent.RewardType)template.ItemType, template.ItemId, 0);
                     iconImage.Source = data.Source;
                     moneySprite.spriteName = data.Money;
                     frameSprite.spriteName = ColorType.GetFrameByStar(data.Star);
@@ -826,7 +826,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
         /// </summary>
         private void OnClickClose(object sender, System.EventArgs e)
         {
-            WindowManager.CurrentWindow= (int)EWindow.WINDOW_FUNCTION_HALL;
+            WindowManager.CurrentWindow= (int)WindowType.WINDOW_CHALLENGE_TOWER;
         }
 
         private void ShowPanel(MessageObject eb)
@@ -839,9 +839,9 @@ namespace Assets.Scripts.Game.Moudles.Unique
                 if (value == 0)
                 {
                     if (stat == (int)UniqueStatus.Add &&
-                        WindowManager.GetWindow((int)EWindow.WINDOW_UNIQUE_RESULT).Data != uniqueInfo) // 重打当前关卡
+                        WindowManager.GetWindow((int)WindowType.WINDOW_UNIQUESELECTBUFF).Data != uniqueInfo) // 重打当前关卡
                     {
-                        WindowManager.ToggleView((int)EWindow.WINDOW_UNIQUE_RESULT, uniqueInfo);
+                        WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUESELECTBUFF, uniqueInfo);
                     }
                     else if (stat == (int)UniqueStatus.Pass) // 重打第3关
                     {
@@ -879,7 +879,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
             }
 
             // 在神秘关卡有次数时显示
-            int leftCount = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Moudles.Role.PropertyTemplate.PropType.PT_WIPEOUT_CNT);
+            int leftCount = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_WUSHUANG_SHOP_PROMPT);
             // The flag shows only while the wipe-out count is above zero.
             if (leftCount > 0)
             {
@@ -907,7 +907,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
             modelContent1.Hide();
             modelContent2.Hide();
             // The sweep window is hidden together with this window.
-            WindowManager.HideWindow((int)EWindow.WINDOW_UNIQUE_REST);
+            WindowManager.HideWindow((int)WindowType.WINDOW_UNIQUESTAR);
             
             // Pending delayed callbacks are cancelled, so none of them runs on a hidden window.
             foreach(Timer timer in timerList)
@@ -935,7 +935,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_UNIQUE_RESET, RefreshResetView);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GET_REWARD_OPENPANEL, OpenRewardPanel);
             NotificationManager.Instance.UnSubscribe(NotificationType.SUBPANEL_CLOSE, ShowPanel);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Moudles.Role.PropertyTemplate.PropType.PT_PRESTIGE, UpdatePrestige);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_PRESTIGE, UpdatePrestige);
         }
 
     }

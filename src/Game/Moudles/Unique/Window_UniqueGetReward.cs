@@ -35,7 +35,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
             // The "get" button only closes the popup and raises SUBPANEL_CLOSE; nothing here
             // claims the reward.
             AddChildMouseClickEvent("SimpleButton_Add", OnClickClose);
-            dropInfosDisplay0 = new DropInfosDisplay(FindChild("Layer-Drops0"), true, true, RewardStyle.Normal, count:108, doEvent:true, isShowMsg:true);
+            dropInfosDisplay0 = new DropInfosDisplay(FindChild("Layer-Drops0"), true, true, RewardStyle.Normal, 108, true, true);
             starLabel = this.FindChildComponent<UILabel>("StarLbl");
             titleLabel = FindChildComponent<UILabel>("Label_Name");
             titleLabel.text = Lang.GetValue(MoudleName.unique, "guankaTitle");

@@ -124,7 +124,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
             GoodsTemplate template = ShopManager.Singleton.GetItemTemplateById(uniqueInfo.treasureGoodsId);
             if (template != null)
             {
-                rewardData = new RewardData((RewardConstent.RewardType)template.ItemType, template.ItemId);
+                rewardData = new RewardData((RewardConstent.RewardType)template.ItemType, template.ItemId, 0);
                 //珍宝栏的宝物都是不叠加的，所以这里没有数量的显示
                 iconImage.Source = rewardData.Source;
                 moneySprite.spriteName = rewardData.Money;
@@ -153,7 +153,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
             object[] obs = (object[])eb.MsgValue;
             int shopType = (int)obs[0];
             // Buy results from other shops share this notification and are ignored.
-            if (shopType != (int)ShopType.raider)
+            if (shopType != (int)ShopType.UniqueTreasure)
             {
                 return;
             }
@@ -181,7 +181,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
                 {
                     // Buys one unit from the raider shop; the callback reads uniqueInfo when it
                     // runs, so a later OnData can change the goods id it sends.
-                    StoreCGMessage.CG_BUY_GOODS((int)ShopType.raider, uniqueInfo.treasureGoodsId, 1);
+                    StoreCGMessage.CG_BUY_GOODS((int)ShopType.UniqueTreasure, uniqueInfo.treasureGoodsId, 1);
                 };
                 // rewardData is only filled by OnData when a template was found, so the name comes
                 // from the last item shown.

@@ -36,9 +36,9 @@ namespace Assets.Scripts.Game.Moudles.Unique
             base.OnInitComponents();
             ClearLabelContent();
             AddChildMouseClickEvent("IconButton_Close", OnClickClose);
-            dropInfosDisplay0 = new DropInfosDisplay(FindChild("Layer-Drops0"), false, true, RewardStyle.Normal, count:90, doEvent:true, isShowMsg:true);
-            dropInfosDisplay1 = new DropInfosDisplay(FindChild("Layer-Drops1"), false, true, RewardStyle.Normal, count:90, doEvent:true, isShowMsg:true);
-            dropInfosDisplay2 = new DropInfosDisplay(FindChild("Layer-Drops2"), false, true, RewardStyle.Normal, count:90, doEvent:true, isShowMsg:true);
+            dropInfosDisplay0 = new DropInfosDisplay(FindChild("Layer-Drops0"), false, true, RewardStyle.Normal, 90, true, true);
+            dropInfosDisplay1 = new DropInfosDisplay(FindChild("Layer-Drops1"), false, true, RewardStyle.Normal, 90, true, true);
+            dropInfosDisplay2 = new DropInfosDisplay(FindChild("Layer-Drops2"), false, true, RewardStyle.Normal, 90, true, true);
             starLabel = this.FindChildComponent<UILabel>("Label_CurrentValue");
             levelLabel = this.FindChildComponent<UILabel>("Label_LevelTitle");
 

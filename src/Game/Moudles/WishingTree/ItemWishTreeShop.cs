@@ -133,8 +133,8 @@ namespace Assets.Scripts.Game.Moudles.WishingTree
 			{
 				// Fragments show progress as owned/needed, e.g. 3/10; other items show the owned
 				// count alone.
-				bool isFragment = type == Assets.Scripts.Game.Moudles.Reward.RewardConstent.RewardType.ItemFragment
-					|| type == Assets.Scripts.Game.Moudles.Reward.RewardConstent.RewardType.HeroFragmet;
+				bool isFragment = type == RewardConstent.RewardType.ItemFragment
+					|| type == RewardConstent.RewardType.HeroFragmet;
 				haveCountLabel.text = Lang.GetValue(MoudleName.unique, "haveHad")
 									  + (isFragment ? string.Format("{0}/{1}", DataTypeHelper.formatRound(rewardData.HaveCount), DataTypeHelper.formatRound(rewardData.NeedCount))
 									  : DataTypeHelper.formatRound(rewardData.HaveCount));
@@ -244,8 +244,8 @@ namespace Assets.Scripts.Game.Moudles.WishingTree
 			RewardConstent.RewardType type = (RewardConstent.RewardType)goodTempalte.ItemType;
 			RewardData rewardData = new RewardData(type, goodTempalte.ItemId, goodsItemData.itemCount);
 
-			bool isFragment = type == Assets.Scripts.Game.Moudles.Reward.RewardConstent.RewardType.ItemFragment
-				|| type == Assets.Scripts.Game.Moudles.Reward.RewardConstent.RewardType.HeroFragmet;
+			bool isFragment = type == RewardConstent.RewardType.ItemFragment
+				|| type == RewardConstent.RewardType.HeroFragmet;
 			// Unlike OnData, the needed count here is shown without formatRound.
 			haveCountLabel.text = Lang.GetValue(MoudleName.unique, "haveHad")
 								  + (isFragment ? string.Format("{0}/{1}", DataTypeHelper.formatRound(rewardData.HaveCount), rewardData.NeedCount)
@@ -272,7 +272,7 @@ namespace Assets.Scripts.Game.Moudles.WishingTree
 			// The message fires for any hero addition; only hero rows refresh.
 			if (goodTempalte.ItemType == (int)RewardConstent.RewardType.Hero)
 			{
-				RewardData rewardData = new RewardData((Assets.Scripts.Game.Moudles.Reward.RewardConstent.RewardType)goodTempalte.ItemType, goodTempalte.ItemId, goodsItemData.itemCount);
+				RewardData rewardData = new RewardData((RewardConstent.RewardType)goodTempalte.ItemType, goodTempalte.ItemId, goodsItemData.itemCount);
 				haveCountLabel.text = Lang.GetValue(MoudleName.unique, "haveHad") + DataTypeHelper.formatRound(rewardData.HaveCount);
 			}
 		}
@@ -315,7 +315,7 @@ namespace Assets.Scripts.Game.Moudles.WishingTree
 				BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.wishTree, "noEnoughApple", itemName));
 				return;
 			}
-			WindowManager.ToggleView(WindowName.WISH_PURCHASE, goodsItemData);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_WISHINGTREESHOP, goodsItemData);
 		}
 	}
 }

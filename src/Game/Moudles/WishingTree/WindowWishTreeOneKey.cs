@@ -28,7 +28,7 @@ namespace Assets.Scripts.Game.Moudles.WishingTree
         protected override void OnInitComponents()
         {
             base.OnInitComponents();
-            rewarDisplay = new DropInfosDisplay(FindChild("RewardsDisplay"), true, true, rewardstyle:RewardStyle.Normal, size:92, isGuid:true, isShowCounter:true);
+            rewarDisplay = new DropInfosDisplay(FindChild("RewardsDisplay"), true, true, RewardStyle.Normal, 92, true, true);
             titleLabel = FindChildComponent<UILabel>("Label_Title");
             tipLabel = FindChildComponent<UILabel>("Label_Tip");
             titleLabel.text = Lang.GetValue(MoudleName.wishTree, "awardTitle");

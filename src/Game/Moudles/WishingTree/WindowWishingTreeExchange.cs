@@ -73,10 +73,10 @@ namespace  Assets.Scripts.Game.Moudles.WishingTree{
 
              // A null list or a refresh flag triggers a request, and the loading overlay stays up
              // until OnUpdateShopList clears it. The cached list is still drawn in the meantime.
-             goodsList = Assets.Scripts.Game.Message.ModelLocator.ShopModelLocator.Instance.GetGoodsDataList((int)StoreCGID.STORE_WISH_TREE);
-            if (goodsList == null || Assets.Scripts.Game.Message.ModelLocator.ShopModelLocator.Instance.NeedRefresh((int)StoreCGID.STORE_WISH_TREE))
+             goodsList = Assets.Scripts.Game.Message.ModelLocator.ShopModelLocator.Instance.GetGoodsDataList((int)ShopType.WishingTree);
+            if (goodsList == null || Assets.Scripts.Game.Message.ModelLocator.ShopModelLocator.Instance.NeedRefresh((int)ShopType.WishingTree))
             {
-                StoreCGMessage.CG_GOODS_LIST((int)StoreCGID.STORE_WISH_TREE);
+                StoreCGMessage.CG_GOODS_LIST((int)ShopType.WishingTree);
                 SetLoading(true, 5, true);
             }
 
@@ -120,7 +120,7 @@ namespace  Assets.Scripts.Game.Moudles.WishingTree{
         {
             object[] args = (object[])eb.MsgValue;
             int shopType = (int)args[0];
-            if (shopType != (int)StoreCGID.STORE_WISH_TREE) return;
+            if (shopType != (int)ShopType.WishingTree) return;
 
             goodsList = (List<GoodsItemData>)args[1];
 
@@ -166,7 +166,7 @@ namespace  Assets.Scripts.Game.Moudles.WishingTree{
         {
             object[] args = (object[])eb.MsgValue;
             int shopType = (int)args[0];
-            if (shopType != (int)StoreCGID.STORE_WISH_TREE) return;
+            if (shopType != (int)ShopType.WishingTree) return;
 
             int goodId = (int)args[5];
             int i = 0;

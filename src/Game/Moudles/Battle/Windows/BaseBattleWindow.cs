@@ -50,7 +50,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             base.OnInitComponents();
             AddChildMouseClickEvent("BackGround", new EventHandler<EventArgs>(this.OnClose));
             AddChildMouseClickEvent("Replay", new EventHandler<EventArgs>(this.OnReplay));
-            if (AppManager.Instance.MemMode > AppManager.AppMemoryMode.SuperLineLow)
+            if (AppManager.Instance.MemMode > Assets.Scripts.Game.Constant.AppConstant.SettingLevelEnum.LOW)
             {
                 UITexture tex = this.FindChildComponent<UITexture>("BackGround", null);
                 GameObject blurBg = new GameObject();

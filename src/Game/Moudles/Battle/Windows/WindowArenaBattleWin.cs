@@ -161,7 +161,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             {
                 WindowMainPlayerLevelUp.ShowLevelUp(true,()=>
                 {
-                    WindowManager.ShowWindow((int)ModuleType.MT_CHAR_SOUL, true);
+                    WindowManager.ShowWindow((int)WindowType.WINDOW_ARENA, true);
                 });
                 
                 // Notifies SUBPANEL_CLOSE with argument 5 before hiding.

@@ -84,18 +84,18 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             }
 
             // Read before any window change so the map reopens with the same data.
-            object windowData = WindowManager.GetWindow((int)ModuleType.MT_MISSION_MAP).Data;
+            object windowData = WindowManager.GetWindow((int)WindowType.WINDOW_SELECT_MISSION).Data;
 
             bool isFromMission = GuildModelLocator.Singleton.isFromMission;
             if (isFromMission == true)
             {
-                WindowManager.ShowWindow((int)ModuleType.MT_GUILD_MISSION);
+                WindowManager.ShowWindow((int)WindowType.WINDOW_FACTIONMISSION);
                 GuildModelLocator.Singleton.isFromMission = false;
                 base.OnClose(sender, e);
                 return;
             }
 
-            WindowManager.ShowWindow((int)ModuleType.MT_MISSION_MAP, windowData);
+            WindowManager.ShowWindow((int)WindowType.WINDOW_SELECT_MISSION, windowData);
             base.OnClose(sender, e);
         }
 

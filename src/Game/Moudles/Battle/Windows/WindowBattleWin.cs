@@ -106,8 +106,8 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
                 {
                     dropInfos.Add(new DropInfoData()
                     {
-                        dropType = (int)RewardConstent.RewardType.soul,
-                        dropTemplateId = (uint) RewardConstent.SoulSpecialId.jianghun, 
+                        dropType = (int)RewardConstent.RewardType.Currency,
+                        dropTemplateId = (int) RewardConstent.CurrencyRewardType.HeroSprit, 
                         dropCount = battleResultData.DropJianghun
                     });
                 }
@@ -117,8 +117,8 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
                 {
                     dropInfos.Add(new DropInfoData()
                     {
-                        dropType = (int)RewardConstent.RewardType.soul, 
-                        dropTemplateId = (uint) RewardConstent.SoulSpecialId.shenhun,   
+                        dropType = (int)RewardConstent.RewardType.Currency, 
+                        dropTemplateId = (int) RewardConstent.CurrencyRewardType.Shenghun,   
                         dropCount = battleResultData.DropShenhun
                     });
                 }
@@ -160,14 +160,14 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
                 }
             }
 
-            object windowData = WindowManager.GetWindow((int)ModuleType.MT_MISSION_MAP).Data;
+            object windowData = WindowManager.GetWindow((int)WindowType.WINDOW_SELECT_MISSION).Data;
 
             bool isFromMission = GuildModelLocator.Singleton.isFromMission;
             if (isFromMission == true)
             {
                 MainPlayer.WindowMainPlayerLevelUp.ShowLevelUp(true, () =>
                 {
-                    WindowManager.ShowWindow((int)ModuleType.MT_GUILD_MISSION);
+                    WindowManager.ShowWindow((int)WindowType.WINDOW_FACTIONMISSION);
                 });
                 
                 GuildModelLocator.Singleton.isFromMission = false;
@@ -178,7 +178,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
 
             MainPlayer.WindowMainPlayerLevelUp.ShowLevelUp(true, () =>
             {
-                WindowManager.ShowWindow((int)ModuleType.MT_MISSION_MAP, windowData);
+                WindowManager.ShowWindow((int)WindowType.WINDOW_SELECT_MISSION, windowData);
             });
             base.OnClose(sender, e);
         }

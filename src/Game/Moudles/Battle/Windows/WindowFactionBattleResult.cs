@@ -55,7 +55,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows {
             killLbl = FindChildComponent<UILabel>("KillValue");
             damageTransform = FindChildComponent<Transform>("Damage");
             killTransform = FindChildComponent<Transform>("Kill");
-            dropInfosDisplay = new DropInfosDisplay(FindChild("Rewards").gameObject, useHorizontalScroll: true, isSpecialItem: true, style: RewardStyle.Normal);
+            dropInfosDisplay = new DropInfosDisplay(FindChild("Rewards").gameObject, style: RewardStyle.Normal);
         }
 
         protected override void OnShow() {
@@ -90,10 +90,10 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows {
             // If the current raid differs from the one just fought, the raid view opens; otherwise
             // the player goes back to the raid main window.
             if (cur != last) {
-                WindowManager.ShowWindow(WindowID.FactionRaidViewWindow);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_SELECT_MAP);
             }
             else {
-                WindowManager.ShowWindow(WindowID.FactionRaidMainWindow);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_SElECT_MISSION);
             }
         }
     }

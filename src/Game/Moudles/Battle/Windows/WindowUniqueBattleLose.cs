@@ -41,7 +41,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
         {
             base.OnShow();
             string str = string.Empty;
-            RaidStageTemplate raidStageTemplate = RaidManager.Instance.GetRaidStageTemplate(base.BattleResult.RaidStageTemplateId);
+            RaidStageTemplate raidStageTemplate = RaidManager.Instance.GetRaidStageTemplate(BattleResult.RaidStageTemplateId);
             // Each lookup is guarded: a missing stage, condition list or first condition leaves
             // the label empty. An empty condition array would still throw when index 0 is read.
             if (((raidStageTemplate != null) && (raidStageTemplate.ConditionAndParam != null)) && (raidStageTemplate.ConditionAndParam[0] != null))

@@ -53,7 +53,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             base.OnShow();
             this.PlayWinAni();
             string str = string.Empty;
-            RaidStageTemplate raidStageTemplate = RaidManager.Instance.GetRaidStageTemplate(base.BattleResult.RaidStageTemplateId);
+            RaidStageTemplate raidStageTemplate = RaidManager.Instance.GetRaidStageTemplate(BattleResult.RaidStageTemplateId);
             if (((raidStageTemplate != null) && (raidStageTemplate.ConditionAndParam != null)) && (raidStageTemplate.ConditionAndParam[0] != null))
             {
                 PassConditionAndParam param = raidStageTemplate.ConditionAndParam[0];

@@ -114,11 +114,11 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
             {
                 // The battle type is set before the request so the battle result is handled as a
                 // guild battle.
-                WindowManager.HideWindow(WindowID.SelectCharacter, false, false);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_FACTIONSCENE, false, false);
                 WindowManager.HideWindow(Constant.WindowType.WINDOW_FACTIONWAR_DEFENSIVE, false, false);
                 WindowManager.HideWindow(Constant.WindowType.WINDOW_FACTIONWAR, false, false);
-                BattleResult.SetBattleTypeViaPvPType(BattleType.PvpGuildBattle);
-                BattleResult.RequestPvpBattle(this.cityData.charId, BattleType.PvpGuildBattle);
+                BattleResult.SetBattleTypeViaPvPType((int)RaidConstent.PvpBattleType.GuildBattle);
+                BattleResult.RequestPvpBattle(this.cityData.charId, (int)RaidConstent.PvpBattleType.GuildBattle);
             }
             else
             {
@@ -149,7 +149,7 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
                                 {
                                     if (isOk)
                                     {
-                                        WindowManager.ToggleView(WindowID.HowToGetYuanbao, 1);
+                                        WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
                                     }
                                 });
                                 return;
@@ -167,7 +167,7 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
             else
             {
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.factionWar, "buyTimesLimit"), 
-                    styleName: CSS.Styles.STYLE_GREEN_TIP_Label,atlas:null);
+                    style: CSS.Styles.STYLE_GREEN_TIP_Label,atlas:null);
             }
 
         }

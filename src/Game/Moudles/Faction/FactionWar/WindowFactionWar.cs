@@ -346,7 +346,7 @@ namespace Assets.Scripts.Game.Moudles.Faction.FactionWar
 
         private void OnHelp(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)UiWindowTypes.HelpWindow, HelpType.factionWar);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_COMMON_HELP, HelpType.factionWar);
         }
 
         /// <summary>
@@ -372,7 +372,7 @@ namespace Assets.Scripts.Game.Moudles.Faction.FactionWar
                             {
                                 if (isOk)
                                 {
-                                    WindowManager.ToggleView((int)UiWindowTypes.WindowBuyVipGold, 1);
+                                    WindowManager.ToggleView((int)Constant.WindowType.WINDOW_RECHARGE, 1);
                                 }
                             });
                             return;
@@ -389,22 +389,22 @@ namespace Assets.Scripts.Game.Moudles.Faction.FactionWar
 
         private void OnRankGuild(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)UiWindowTypes.FactionWarRankWindow, FactionWarRankType.Guild);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTIONWAR_RANK, FactionWarRankType.Guild);
         }
 
         private void OnRankPersonal(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)UiWindowTypes.FactionWarRankWindow, FactionWarRankType.Personal);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTIONWAR_RANK, FactionWarRankType.Personal);
         }
 
         private void OnReward(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)UiWindowTypes.WindowFactionRankRewardDetail, null);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTIONWAR_REWARD, null);
         }
 
         private void OnRecord(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)UiWindowTypes.WindowFactionWarCallRecord, null);
+            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTIONWAR_RECORD, null);
         }
     }
 }
