@@ -14,25 +14,40 @@ namespace Player
 
         public static void Main(string[] args)
         {
+            StartScene();
             new GameObject("Main").AddComponent<Assets.Scripts.Game.Main>();
             Frames(FramesBetweenCommands);
             string line;
             while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
             {
-                string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-                if (words.Length == 0) continue;
-                switch (words[0])
+                string command = line.Trim();
+                string rest = command.Contains(' ') ? command.Substring(command.IndexOf(' ') + 1) : string.Empty;
+                switch (command.Split(' ')[0])
                 {
+                    case "": continue;
                     case "screen": Console.Write(Screen()); break;
-                    case "frames": Frames(words.Length > 1 ? int.Parse(words[1]) : 1); continue;
-                    case "click": Report(words.Length > 1 && UICamera.Click(Find(words[1])), line); break;
-                    case "type": Report(words.Length > 2 && UICamera.Type(Find(words[1]), words[2]), line); break;
+                    case "frames": Frames(rest.Length > 0 ? int.Parse(rest) : 1); continue;
+                    case "click": Report(UICamera.Click(Find(rest)), line); break;
+                    case "type": Report(Type(rest), line); break;
                     case "quit": Application.Quit(); break;
                     default: Console.WriteLine("commands: screen | click <path> | type <path> <text> | frames <n> | quit"); continue;
                 }
                 Frames(FramesBetweenCommands);
             }
             EngineLoop.Shutdown();
+        }
+
+        /// <summary>
+        /// The engine opens the start scene before Main runs: each view under Resources/Scenes is one of
+        /// its root objects, named as the code finds it.
+        /// </summary>
+        public static void StartScene()
+        {
+            foreach (string file in System.IO.Directory.GetFiles(System.IO.Path.Combine(Resources.RootFolder, "Scenes"), "*.prefab"))
+            {
+                string name = System.IO.Path.GetFileNameWithoutExtension(file);
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/" + name)).name = name;
+            }
         }
 
         static void Frames(int count)
@@ -47,6 +62,17 @@ namespace Player
         static void Report(bool hit, string command)
         {
             if (!hit) Console.WriteLine("nothing there: " + command);
+        }
+
+        /// <summary>Paths may hold spaces: the text starts after the shortest prefix that names an object.</summary>
+        static bool Type(string pathAndText)
+        {
+            for (int i = pathAndText.IndexOf(' '); i > 0; i = pathAndText.IndexOf(' ', i + 1))
+            {
+                GameObject target = Find(pathAndText.Substring(0, i));
+                if (target != null) return UICamera.Type(target, pathAndText.Substring(i + 1));
+            }
+            return false;
         }
 
         /// <summary>Finds an active object by its path from a root, e.g. UIRoot/WindowLayer/WindowReg/BtnLogin.</summary>
