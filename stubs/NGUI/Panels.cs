@@ -355,19 +355,15 @@ public class SpringPanel : MonoBehaviour
 /// Lays out its (active) children in cells of cellWidth x cellHeight, maxPerLine to a line (0: one line),
 /// from the top-left; at Start, on Reposition, and on the next Update after repositionNow is set.
 /// </summary>
-public class UIGrid : UIWidgetContainer
+/// <summary>What grids and tables share: which children they lay out, in what order, and when.</summary>
+public abstract class UILayout : UIWidgetContainer
 {
-    public enum Arrangement { Horizontal, Vertical }
     public enum Sorting { None, Alphabetic, Horizontal, Vertical }
 
     public delegate void OnReposition();
 
-    public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
-    public int maxPerLine;
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
     public bool hideInactive = true;
     public bool keepWithinPanel;
     public bool repositionNow;
@@ -396,13 +392,25 @@ public class UIGrid : UIWidgetContainer
         return list;
     }
 
+    public abstract void Reposition();
+}
+
+public class UIGrid : UILayout
+{
+    public enum Arrangement { Horizontal, Vertical }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
+    public int maxPerLine;
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+
     public Transform GetChild(int index)
     {
         List<Transform> list = GetChildList();
         return index >= 0 && index < list.Count ? list[index] : null;
     }
 
-    public virtual void Reposition()
+    public override void Reposition()
     {
         List<Transform> list = GetChildList();
         int maxX = 0, maxY = 0;
@@ -433,47 +441,15 @@ public class UIGrid : UIWidgetContainer
 /// Lays out its (active) children by their widget bounds, columns to a row (0: one row), rows going down
 /// (or up), each cell padded; at Start, on Reposition, and on the next Update after repositionNow is set.
 /// </summary>
-public class UITable : UIWidgetContainer
+public class UITable : UILayout
 {
     public enum Direction { Down, Up }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical }
-
-    public delegate void OnReposition();
 
     public int columns;
     public Direction direction = Direction.Down;
-    public Sorting sorting = Sorting.None;
-    public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
-    public bool hideInactive = true;
-    public bool keepWithinPanel;
     public Vector2 padding = Vector2.zero;
-    public bool repositionNow;
-    public OnReposition onReposition;
 
-    protected virtual void Start() { Reposition(); }
-
-    protected virtual void Update()
-    {
-        if (!repositionNow) return;
-        repositionNow = false;
-        Reposition();
-    }
-
-    public List<Transform> GetChildList()
-    {
-        List<Transform> list = new List<Transform>();
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        }
-        if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-        else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
-        return list;
-    }
-
-    public virtual void Reposition()
+    public override void Reposition()
     {
         List<Transform> list = GetChildList();
         int n = list.Count, cols = columns > 0 ? columns : Mathf.Max(1, n), rows = (n + cols - 1) / cols;

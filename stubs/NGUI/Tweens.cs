@@ -263,6 +263,19 @@ public abstract class UITweener : MonoBehaviour
 
     public virtual void SetEndToCurrentValue() { }
 
+    /// <summary>Begin, then set the tween's ends; a zero duration jumps straight to the end.</summary>
+    protected static T Begin<T>(GameObject go, float duration, System.Action<T> setEnds) where T : UITweener
+    {
+        T comp = Begin<T>(go, duration);
+        setEnds(comp);
+        if (duration <= 0f)
+        {
+            comp.Sample(1f, true);
+            comp.enabled = false;
+        }
+        return comp;
+    }
+
     /// <summary>Reuses the T on the object (its onFinished kept) or adds one, and starts it forward, once, over duration.</summary>
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
@@ -302,16 +315,12 @@ public class TweenPosition : UITweener
 
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos, bool worldSpace)
     {
-        TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
-        comp.worldSpace = worldSpace;
-        comp.from = comp.value;
-        comp.to = pos;
-        if (duration <= 0f)
+        return Begin<TweenPosition>(go, duration, c =>
         {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+            c.worldSpace = worldSpace;
+            c.from = c.value;
+            c.to = pos;
+        });
     }
 
     public override void SetStartToCurrentValue() { from = value; }
@@ -330,15 +339,11 @@ public class TweenScale : UITweener
 
     public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
     {
-        TweenScale comp = UITweener.Begin<TweenScale>(go, duration);
-        comp.from = comp.value;
-        comp.to = scale;
-        if (duration <= 0f)
+        return Begin<TweenScale>(go, duration, c =>
         {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+            c.from = c.value;
+            c.to = scale;
+        });
     }
 
     public override void SetStartToCurrentValue() { from = value; }
@@ -377,15 +382,11 @@ public class TweenAlpha : UITweener
 
     public static TweenAlpha Begin(GameObject go, float duration, float alpha)
     {
-        TweenAlpha comp = UITweener.Begin<TweenAlpha>(go, duration);
-        comp.from = comp.value;
-        comp.to = alpha;
-        if (duration <= 0f)
+        return Begin<TweenAlpha>(go, duration, c =>
         {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+            c.from = c.value;
+            c.to = alpha;
+        });
     }
 
     public override void SetStartToCurrentValue() { from = value; }
@@ -407,15 +408,11 @@ public class TweenRotation : UITweener
 
     public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
     {
-        TweenRotation comp = UITweener.Begin<TweenRotation>(go, duration);
-        comp.from = comp.value.eulerAngles;
-        comp.to = rot.eulerAngles;
-        if (duration <= 0f)
+        return Begin<TweenRotation>(go, duration, c =>
         {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+            c.from = c.value.eulerAngles;
+            c.to = rot.eulerAngles;
+        });
     }
 
     public override void SetStartToCurrentValue() { from = value.eulerAngles; }
@@ -442,15 +439,11 @@ public class TweenHeight : UITweener
 
     public static TweenHeight Begin(UIWidget widget, float duration, int height)
     {
-        TweenHeight comp = UITweener.Begin<TweenHeight>(widget.gameObject, duration);
-        comp.from = widget.height;
-        comp.to = height;
-        if (duration <= 0f)
+        return Begin<TweenHeight>(widget.gameObject, duration, c =>
         {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
+            c.from = widget.height;
+            c.to = height;
+        });
     }
 
     public override void SetStartToCurrentValue() { from = value; }
