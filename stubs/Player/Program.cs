@@ -64,7 +64,8 @@ namespace Player
             if (!hit) Console.WriteLine("nothing there: " + command);
         }
 
-        /// <summary>Paths may hold spaces: the text starts after the shortest prefix that names an object.</summary>
+        /// <summary>Paths may hold spaces: the text starts after the shortest prefix that names an object;
+        /// a path with no text after it empties the field.</summary>
         static bool Type(string pathAndText)
         {
             for (int i = pathAndText.IndexOf(' '); i > 0; i = pathAndText.IndexOf(' ', i + 1))
@@ -72,7 +73,7 @@ namespace Player
                 GameObject target = Find(pathAndText.Substring(0, i));
                 if (target != null) return UICamera.Type(target, pathAndText.Substring(i + 1));
             }
-            return false;
+            return UICamera.Type(Find(pathAndText), string.Empty);
         }
 
         /// <summary>Finds an active object by its path from a root, e.g. UIRoot/WindowLayer/WindowReg/BtnLogin.</summary>
