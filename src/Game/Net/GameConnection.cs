@@ -259,7 +259,7 @@ namespace Assets.Scripts.Game.Net
             {
                 // Every receive fills the same fixed buffer; TryReadMessage copies the bytes out
                 // before it starts the next receive.
-                socket.BeginReceive(byteBuffers, 0, MaxLength, SocketFlags.None, new AsyncCallback(TryReadMessage), null);
+                socket.BeginReceive(byteBuffers, 0, MaxLength, SocketFlags.None, new AsyncCallback(TryReadMessage), socket);
 
             }
             catch (System.Exception e)
@@ -335,7 +335,7 @@ namespace Assets.Scripts.Game.Net
         /// </summary>
         private void TryReadMessage( System.IAsyncResult ar )
         {
-            if (socket == null || !socket.Connected)
+            if (socket == null || !socket.Connected || ar.AsyncState != socket)
             {
                 return;
             }
