@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The start as a user goes through it: the game-server stand-in runs, the player opens the start
+    /// scene and Main, and the login, role creation and home screens are driven by clicks and typing.
+    /// </summary>
+    [Collection("Game")]
+    public class StartTests
+    {
+        static string Text(GameObject go)
+        {
+            var input = go.GetComponent<UIInput>();
+            return input != null ? input.value : go.GetComponent<UILabel>().text;
+        }
+
+        static GameObject Find(string path)
+        {
+            string[] names = path.Split('/');
+            GameObject root = EngineLoop.Roots.FirstOrDefault(r => r && r.name == names[0]);
+            Transform found = root == null ? null : root.transform.Find(string.Join("/", names.Skip(1)));
+            return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
+        }
+
+        /// <summary>Runs frames until the object shows, as the player does between commands.</summary>
+        static GameObject WaitFor(string path)
+        {
+            for (int i = 0; i < 1500; i++)
+            {
+                GameObject go = Find(path);
+                if (go != null) return go;
+                EngineLoop.RunFrame();
+                Thread.Sleep(2);
+            }
+            throw new Xunit.Sdk.XunitException("never shown: " + path);
+        }
+
+        /// <summary>The frames the player runs after each command.</summary>
+        static void Frames()
+        {
+            for (int i = 0; i < 30; i++)
+            {
+                EngineLoop.RunFrame();
+                Thread.Sleep(10);
+            }
+        }
+
+        static void Click(string path)
+        {
+            Assert.True(UICamera.Click(WaitFor(path)), path);
+            Frames();
+        }
+
+        static void Type(string path, string text)
+        {
+            Assert.True(UICamera.Type(WaitFor(path), text), path);
+            Frames();
+        }
+
+        [Fact]
+        public void LoginCreateRoleAndHomeShowTheRoleTheServerSent()
+        {
+            // A game-server stand-in already listening (started from the README) serves the test as well.
+            var server = new Thread(() => { try { GameServer.Program.Main(new string[0]); } catch (System.Net.Sockets.SocketException) { } }) { IsBackground = true };
+            server.Start();
+            if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
+            Player.Program.StartScene();
+            new GameObject("Main").AddComponent<Assets.Scripts.Game.Main>();
+            try
+            {
+                Frames();
+                LoginAndCreateRole();
+            }
+            finally
+            {
+                // Closing the app (OnDestroy of Main) drops the world, so the other tests start clean.
+                EngineLoop.Shutdown();
+            }
+        }
+
+        static void LoginAndCreateRole()
+        {
+            const string login = "UI Root/SceneLayer/Scene_Login(Clone)/";
+            const string reg = "UI Root/WindowLayer/Window_Reg(Clone)/LoginContent/";
+            const string role = "UI Root/WindowLayer/Window_CreateRole(Clone)/";
+            Assert.Equal("Local", Text(WaitFor(login + "ServerText")));
+            Click(login + "SelectBox");
+            Click(login + "StartButton");
+            Type(reg + "Input_LoginAccount", "start-test");
+            Type(reg + "Input_LoginPassword", "secret");
+            Click(reg + "SimpleButton_Login");
+
+            Type(role + "UserNameInput", string.Empty);
+            Click(role + "StartGameButton");
+            Assert.Equal("Please enter a name.", Text(WaitFor("UI Root/TipLayer/CommonBubble/UILabel")));
+            Type(role + "UserNameInput", "Guan Ping");
+            Click(role + "StartGameButton");
+
+            const string head = "UI Root/FaceLayer/Face_Home(Clone)/content_top/layer_Head/";
+            Assert.Equal("Guan Ping", Text(WaitFor(head + "label_name")));
+            Assert.Equal("1", Text(WaitFor(head + "label_lvl")));
+        }
+    }
+}
