@@ -86,24 +86,26 @@ namespace Game.Tests
 
         static void LoginAndCreateRole()
         {
+            // New names each run, so a game-server stand-in that is already running takes them too.
+            string run = (DateTime.Now.Ticks % 100000).ToString();
             const string login = "UI Root/SceneLayer/Scene_Login(Clone)/";
             const string reg = "UI Root/WindowLayer/Window_Reg(Clone)/LoginContent/";
             const string role = "UI Root/WindowLayer/Window_CreateRole(Clone)/";
             Assert.Equal("Local", Text(WaitFor(login + "ServerText")));
             Click(login + "SelectBox");
             Click(login + "StartButton");
-            Type(reg + "Input_LoginAccount", "start-test");
+            Type(reg + "Input_LoginAccount", "start" + run);
             Type(reg + "Input_LoginPassword", "secret");
             Click(reg + "SimpleButton_Login");
 
             Type(role + "UserNameInput", string.Empty);
             Click(role + "StartGameButton");
             Assert.Equal("Please enter a name.", Text(WaitFor("UI Root/TipLayer/CommonBubble/UILabel")));
-            Type(role + "UserNameInput", "Guan Ping");
+            Type(role + "UserNameInput", "Guan Ping " + run);
             Click(role + "StartGameButton");
 
             const string head = "UI Root/FaceLayer/Face_Home(Clone)/content_top/layer_Head/";
-            Assert.Equal("Guan Ping", Text(WaitFor(head + "label_name")));
+            Assert.Equal("Guan Ping " + run, Text(WaitFor(head + "label_name")));
             Assert.Equal("1", Text(WaitFor(head + "label_lvl")));
         }
     }
