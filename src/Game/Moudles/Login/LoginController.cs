@@ -378,7 +378,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             ClearView();
             ClearData();
             GameUtils.ClearResource();
-            GameConnection.Singleton.Close();
+            GameConnection.Singleton.Close(false);
             if (isShowLoading)
             {
                 SceneManager.Instance.ShowLoading(true, string.Empty, 0.9f, false, 1f, true);
