@@ -892,7 +892,7 @@ namespace Assets.Scripts.Game.Manager
                     {
                         // While the treasure feature is closed the answer is always false, so no
                         // upgrade hint shows for treasures.
-                        if(!FuncOpenManager.Instance.IsFuncOpen((int)FunctionOpenTemplate.FunctionOpenType.TREASURE_HERO))
+                        if(!FuncOpenManager.Instance.IsFuncOpen((int)FuncType.TresurePosOpen))
                         {
                             return result;
                         }
@@ -952,7 +952,7 @@ namespace Assets.Scripts.Game.Manager
                     }
                 }
             }
-            if (!FuncOpenManager.Instance.IsFuncOpen((int)FunctionOpenTemplate.FunctionOpenType.TREASURE_HERO))
+            if (!FuncOpenManager.Instance.IsFuncOpen((int)FuncType.TresurePosOpen))
             {
                 return result;
             }

@@ -100,7 +100,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
 
             // Hides the multi-raid button while the feature is in its view state; otherwise it
             // shows only when more than one attempt remains.
-            if (FuncOpenManager.Instance.CheckFunViewState((int)FunctionOpenTemplate.FunctionOpen.PLUNDER_ONEKEY))
+            if (FuncOpenManager.Instance.CheckFunViewState((int)FuncType.PlunderFiveCount))
             {
                 fiveBtn.IsActive = false;
             }
@@ -167,7 +167,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
         void OnPlunderFive(object sender, EventArgs e)
         {
             // Does nothing when the feature is locked.
-            if (FuncOpenManager.Instance.CheckFun(FunctionOpenTemplate.FunctionOpen.PLUNDER_ONEKEY))
+            if (FuncOpenManager.Instance.CheckFun(FuncType.PlunderFiveCount))
             {
                 if (PlunderManager.Singleton.PlunderNeedCost > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.CHARACTER_ENDURANCE))
                 {

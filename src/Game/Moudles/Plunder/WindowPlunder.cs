@@ -255,7 +255,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
         {
             // Uses the same server shutdown check as CheckMeltFunc, so the button and the action
             // agree.
-            if (FuncOpenManager.Instance.CheckFun(FunctionOpenTemplate.FunctionOpen.PLUNDER_COMPOUND) &&
+            if (FuncOpenManager.Instance.CheckFun(FuncType.TreasureMelt) &&
                 !FuncOpenManager.Instance.IsCloseFuncByService(62))
             {
                 Switch(2);
