@@ -158,7 +158,7 @@ public class HeroBlockItem : UIView
         {
             // Name and colours change only when a template is found; otherwise the previous values
             // stay.
-            var heroProp = HeroManager.Singleton.GetHeroProperty(heroData, (int)HeroProperty.IMPROVE_LEVEL);
+            var heroProp = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_IMPROVE_LEVEL);
             string heroname = HeroManager.Singleton.GetHeroName(heroProp, heroTemplate.Name, isPlayerHero);
 
             nameLabel.Text = heroname;

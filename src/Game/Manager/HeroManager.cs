@@ -242,10 +242,10 @@ namespace Assets.Scripts.Game.Manager
                 // Dereferenced below without a null check, so every owned hero must have a
                 // template.
                 HeroTemplate template = GetHeroTemplate(heroData.templateId);
-                int locateType = GetHeroProperty(heroData, (int)HeroProperty.LOCATE_TYPE);
+                int locateType = GetHeroProperty(heroData, RoleProperties.HERO_TEAM_POSITION);
                 if (locateType == -1 || locateType == 255)  //武将没有加入武将队列
                 {
-                    if (GetHeroProperty(heroData, (int)HeroProperty.REFINE_STATE) == 0 &&
+                    if (GetHeroProperty(heroData, RoleProperties.HERO_LOCK_STATUS) == 0 &&
                         template.Star >= HeroDefine.REFINE_MIN_STAR)
                     {
                         if (isContainPurple)
@@ -277,15 +277,15 @@ namespace Assets.Scripts.Game.Manager
             foreach (HeroData heroData in PlayerModelLocator.Singleton.heros)
             {
                 HeroTemplate template = GetHeroTemplate(heroData.templateId);
-                int locateType = GetHeroProperty(heroData, (int)HeroProperty.LOCATE_TYPE);
+                int locateType = GetHeroProperty(heroData, RoleProperties.HERO_TEAM_POSITION);
                 if (locateType == -1 || locateType == 255)  //武将没有加入武将队列
                 {
-                    if (GetHeroProperty(heroData, (int)HeroProperty.REFINE_STATE) == 0 &&
+                    if (GetHeroProperty(heroData, RoleProperties.HERO_LOCK_STATUS) == 0 &&
                         template.Star >= HeroDefine.REFINE_MIN_STAR)
                     {
-                        if (GetHeroProperty(heroData, (int)HeroProperty.LEVEL) > 1
-                            || GetHeroProperty(heroData, (int)HeroProperty.IMPROVE_LEVEL) > 1
-                            || GetHeroProperty(heroData, (int)HeroProperty.COMPOSE_COUNT) > 1)
+                        if (GetHeroProperty(heroData, RoleProperties.HERO_LEVEL) > 1
+                            || GetHeroProperty(heroData, RoleProperties.HERO_IMPROVE_LEVEL) > 1
+                            || GetHeroProperty(heroData, RoleProperties.HERO_FATE_LEVEL) > 1)
                         {
                             refineHeros.Add(heroData);
                         }
@@ -307,7 +307,7 @@ namespace Assets.Scripts.Game.Manager
             List<HeroData> selectHeros = new List<HeroData>();
             foreach (HeroData heroData in PlayerModelLocator.Singleton.heros)
             {
-                int locateType = GetHeroProperty(heroData, (int)HeroProperty.LOCATE_TYPE);
+                int locateType = GetHeroProperty(heroData, RoleProperties.HERO_TEAM_POSITION);
                 if (locateType == -1 || locateType == 255)  //武将没有加入武将队列
                     selectHeros.Add(heroData);
             }
@@ -453,7 +453,7 @@ namespace Assets.Scripts.Game.Manager
 
             // Partner positions are LOCATE_TYPE 6 and up; 255 is excluded because it also marks a
             // hero outside the team.
-            int locateType = Singleton.GetHeroProperty(heroData, (int)HeroProperty.LOCATE_TYPE);
+            int locateType = Singleton.GetHeroProperty(heroData, RoleProperties.HERO_TEAM_POSITION);
 
             return locateType >= 6 && locateType != 255;
         }
@@ -466,7 +466,7 @@ namespace Assets.Scripts.Game.Manager
                 return false;
             }
 
-            int locateType = Singleton.GetHeroProperty(heroData, (int)HeroProperty.LOCATE_TYPE);
+            int locateType = Singleton.GetHeroProperty(heroData, RoleProperties.HERO_TEAM_POSITION);
 
             // LOCATE_TYPE 0 is the player's own character.
             return locateType == 0;
@@ -484,7 +484,7 @@ namespace Assets.Scripts.Game.Manager
 
             // Formation covers every non-negative LOCATE_TYPE except 255, so it includes both the
             // player (0) and partners (6 and up); -1 and 255 mean not in the team.
-            int locateType = Singleton.GetHeroProperty(heroData, (int)HeroProperty.LOCATE_TYPE);
+            int locateType = Singleton.GetHeroProperty(heroData, RoleProperties.HERO_TEAM_POSITION);
 
             return locateType >= 0 && locateType != 255;
         }
@@ -569,7 +569,7 @@ namespace Assets.Scripts.Game.Manager
         {
             if (heroData == null)
                 return false;
-            int level = GetHeroProperty(heroData, (int)HeroProperty.LEVEL);
+            int level = GetHeroProperty(heroData, RoleProperties.HERO_LEVEL);
             HeroConfigTemplate heroConfigTemplate = Singleton.GetHeroConfigTemplate;
             HeroTemplate template = Singleton.GetHeroTemplate(heroData.templateId);
             // The level is compared against the config's AwakeStartLevel; a missing LEVEL property
@@ -792,8 +792,8 @@ namespace Assets.Scripts.Game.Manager
                     }
                     else
                     {
-                        int leftCompose = HeroManager.Singleton.GetHeroProperty(left, (int)HeroProperty.COMPOSE_COUNT);
-                        int rightCompose = HeroManager.Singleton.GetHeroProperty(right, (int)HeroProperty.COMPOSE_COUNT);
+                        int leftCompose = HeroManager.Singleton.GetHeroProperty(left, RoleProperties.HERO_FATE_LEVEL);
+                        int rightCompose = HeroManager.Singleton.GetHeroProperty(right, RoleProperties.HERO_FATE_LEVEL);
 
                         if (leftCompose > rightCompose)
                         {
@@ -805,8 +805,8 @@ namespace Assets.Scripts.Game.Manager
                         }
                         else
                         {
-                            int leftLevel = HeroManager.Singleton.GetHeroProperty(left, (int)HeroProperty.LEVEL);
-                            int rightLevel = HeroManager.Singleton.GetHeroProperty(right, (int)HeroProperty.LEVEL);
+                            int leftLevel = HeroManager.Singleton.GetHeroProperty(left, RoleProperties.HERO_LEVEL);
+                            int rightLevel = HeroManager.Singleton.GetHeroProperty(right, RoleProperties.HERO_LEVEL);
 
                             if (leftLevel > rightLevel)
                             {
@@ -818,8 +818,8 @@ namespace Assets.Scripts.Game.Manager
                             }
                             else
                             {
-                                int leftImprove = HeroManager.Singleton.GetHeroProperty(left, (int)HeroProperty.IMPROVE_LEVEL);
-                                int rightImprove = HeroManager.Singleton.GetHeroProperty(right, (int)HeroProperty.IMPROVE_LEVEL);
+                                int leftImprove = HeroManager.Singleton.GetHeroProperty(left, RoleProperties.HERO_IMPROVE_LEVEL);
+                                int rightImprove = HeroManager.Singleton.GetHeroProperty(right, RoleProperties.HERO_IMPROVE_LEVEL);
 
                                 if (leftImprove > rightImprove)
                                 {

@@ -219,13 +219,13 @@ namespace Assets.Scripts.Game.Manager
             HeroData heroData = HeroManager.Singleton.GetHerosById(uuid);
             HeroTemplate template = HeroManager.Singleton.GetHeroTemplate(heroData.templateId);
             int silver = template.InitSellPrice;
-            for (int i = 1; i < HeroManager.Singleton.GetHeroProperty(heroData.uuid, (int)HeroProperty.LEVEL); i++)
+            for (int i = 1; i < HeroManager.Singleton.GetHeroProperty(heroData.uuid, Constant.RoleProperties.HERO_LEVEL); i++)
             {
                 // NeedExp is indexed by Star - 1, so stars start at 1; a missing level-up template
                 // or an out-of-range star throws.
                 silver += HeroManager.Singleton.GetHeroLevelUpTemplate(i).NeedExp[template.Star - 1];
             }
-            silver += HeroManager.Singleton.GetHeroProperty(heroData.uuid, (int)HeroProperty.EXP);
+            silver += HeroManager.Singleton.GetHeroProperty(heroData.uuid, Constant.RoleProperties.HERO_CURRENT_EXP);
             return silver;
         }
 
@@ -251,8 +251,8 @@ namespace Assets.Scripts.Game.Manager
             }
             else
             {
-                int leftLevel = HeroManager.Singleton.GetHeroProperty(left, (int)HeroProperty.LEVEL);
-                int rightLevel = HeroManager.Singleton.GetHeroProperty(right, (int)HeroProperty.LEVEL);
+                int leftLevel = HeroManager.Singleton.GetHeroProperty(left, Constant.RoleProperties.HERO_LEVEL);
+                int rightLevel = HeroManager.Singleton.GetHeroProperty(right, Constant.RoleProperties.HERO_LEVEL);
 
                 if (leftLevel < rightLevel)
                 {
@@ -264,8 +264,8 @@ namespace Assets.Scripts.Game.Manager
                 }
                 else
                 {
-                    int leftImprove = HeroManager.Singleton.GetHeroProperty(left, (int)HeroProperty.IMPROVE_LEVEL);
-                    int rightImprove = HeroManager.Singleton.GetHeroProperty(right, (int)HeroProperty.IMPROVE_LEVEL);
+                    int leftImprove = HeroManager.Singleton.GetHeroProperty(left, Constant.RoleProperties.HERO_IMPROVE_LEVEL);
+                    int rightImprove = HeroManager.Singleton.GetHeroProperty(right, Constant.RoleProperties.HERO_IMPROVE_LEVEL);
 
                     if (leftImprove < rightImprove)
                     {

@@ -1,13 +1,14 @@
 namespace Assets.Scripts.Game.Moudles.Battle
 {
     /// <summary>
-    /// Battle sides as the battle records give them (BattleActionData.camp): 1 is the player's
-    /// side on the left, 2 the enemy on the right.
+    /// Battle sides as the battle records give them (BattleActionData.camp): 0 is the attacking
+    /// side on the left, 1 the defending side on the right (FaceBattle.PlaySkillNameAnimation,
+    /// PreViewUtils).
     /// </summary>
     public static class Camp
     {
-        public const byte LEFT = 1;
-        public const byte RIGHT = 2;
+        public const byte LEFT = 0;
+        public const byte RIGHT = 1;
     }
 
     public static class BattleDefine

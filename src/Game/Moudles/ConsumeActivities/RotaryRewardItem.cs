@@ -65,8 +65,8 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
             rotaryRewardType = dataConfig.BonusType;
             // Only the pool tile shows the title; any other bonus type hides it, so a recycled
             // tile never keeps the pool heading.
-            titleNameLabel.gameObject.SetActive(rotaryRewardType == (int)LuckyWheelBonusType.PoolBonus);
-            if (rotaryRewardType == (int)LuckyWheelBonusType.PoolBonus)
+            titleNameLabel.gameObject.SetActive(rotaryRewardType == (int)RotaryRewardType.BonusPool);
+            if (rotaryRewardType == (int)RotaryRewardType.BonusPool)
             {
                 moneySprite.spriteName = MoneyType.GetMoneySpriteName((int)RewardConstent.CurrencyRewardType.GivenCoins);
                 iconImage.gameObject.SetActive(false);
@@ -146,7 +146,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
                 return;
             }
 
-            if (rotaryRewardType == (int)LuckyWheelBonusType.PoolBonus)
+            if (rotaryRewardType == (int)RotaryRewardType.BonusPool)
             {
                 WindowManager.ToggleView(Constant.WindowType.WINDOW_BONUSPOOL);
             }
