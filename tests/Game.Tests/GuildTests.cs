@@ -17,32 +17,30 @@ namespace Game.Tests
             PlayerModelLocator.Singleton.Reset();
         }
 
-        static void Guild(SocialGcBody b, long uuid, string name, int level)
+        static Body Guild(Body b, long uuid, string name, int level)
         {
-            b.Long(uuid); b.Int((int)uuid); b.Str(name); b.Short(level); b.Int(500); b.Str("Boss"); b.Short(8); b.Short(20);
-            b.Str("join us"); b.Long(9000); b.Int(30); b.Int(1); b.Str("");
+            return b.N(uuid).N((int)uuid).S(name).N(level).N(500).S("Boss").N(8).N(20)
+                .S("join us").N(9000).N(30).N(1).S("");
         }
 
-        static void Info(SocialGcBody b, string extra)
+        static Body Info(string extra)
         {
-            b.Str(""); Guild(b, 77, "Mine", 2);
-            b.Int(120); b.Int(4);
-            b.Short(2); b.Short(1); b.Short(2); b.Str(""); b.Short(3); b.Short(1); b.Str("");
-            b.Str(extra);
+            return Guild(new Body().S(""), 77, "Mine", 2).N(120).N(4)
+                .N(2).N(1).N(2).S("").N(3).N(1).S("")
+                .S(extra);
         }
 
         [Fact]
         public void GuildPanelRequestIsAnsweredWithTheGuildList()
         {
-            using var wire = new SocialWire();
+            using var wire = new Wire(true);
             var opened = wire.Listen("GC_OPEN_GUILD_PANEL");
             GuildCGMessage.CG_OPEN_GUILD_PANEL();
             var ask = wire.Read();
             Assert.Equal(15232, ask.Id);
-            Assert.Equal(0, ask.Body.Left);
+            Assert.Empty(ask.Body);
 
-            wire.Send(15233, b => { b.Bool(false); b.Short(2); Guild(b, 5, "Red", 3); Guild(b, 6, "Blue", 1); b.Str(""); });
-            wire.Flush();
+            wire.Send(15233, Guild(Guild(new Body().B(0).N(2), 5, "Red", 3), 6, "Blue", 1).S(""));
             var args = (object[])Assert.Single(opened);
             Assert.Equal(false, args[0]);
             var guilds = GuildModelLocator.Singleton.guildDatas;
@@ -56,10 +54,9 @@ namespace Game.Tests
         [Fact]
         public void GuildInformationSetsSwitchesAndBuildingLevelsFollowTheNewestLevelUp()
         {
-            using var wire = new SocialWire();
+            using var wire = new Wire(true);
             var info = wire.Listen("GC_GUILD_INFORMATION");
-            wire.Send(15235, b => Info(b, "{\"g\":true,\"gb\":true,\"gc\":12}"));
-            wire.Flush();
+            wire.Send(15235, Info("{\"g\":true,\"gb\":true,\"gc\":12}"));
             var model = GuildModelLocator.Singleton;
             Assert.Single(info);
             Assert.Equal("Mine", model.guidData.name);
@@ -70,9 +67,8 @@ namespace Game.Tests
             Assert.True(model.OpenFactionWar);
             Assert.Equal(12, model.curWeekContrib);
 
-            wire.Send(15263, b => { b.Byte(0); b.Str(""); b.Int(1); b.Byte(3); b.Str(""); });
-            wire.Send(15235, b => Info(b, ""));
-            wire.Flush();
+            wire.Send(15263, new Body().B(0).S("").N(1).B(3).S(""));
+            wire.Send(15235, Info(""));
             Assert.True(model.OpenGranary);
             Assert.Equal(12, model.curWeekContrib);
             Assert.Equal(3, GuildManager.Singleton.GetBuildingCurLevelByBuildingId(1));
@@ -83,16 +79,13 @@ namespace Game.Tests
         [Fact]
         public void GuildQuestBoardLeavesTheDailyCapMinusFinishedQuests()
         {
-            using var wire = new SocialWire();
-            wire.Send(15269, b =>
-            {
-                b.Int(1); b.Short(1);
-                b.Int(301); b.Int(0); b.Int(20); b.Str("m1"); b.Int(5); b.Int(3); b.Str("Escort"); b.Str("Go");
-                b.Short(1); b.Short(2); b.Str("win"); b.Long(3); b.Long(1); b.Int(0); b.Str("");
-                b.Short(1); b.Int(1); b.Int(2); b.Int(50); b.Str("");
-                b.Str(""); b.Str("");
-            });
-            wire.Flush();
+            using var wire = new Wire(true);
+            wire.Send(15269, new Body()
+                .N(1).N(1)
+                .N(301).N(0).N(20).S("m1").N(5).N(3).S("Escort").S("Go")
+                .N(1).N(2).S("win").N(3).N(1).N(0).S("")
+                .N(1).N(1).N(2).N(50).S("")
+                .S("").S(""));
             var model = GuildModelLocator.Singleton;
             Assert.Equal(3 - 1, model.canFinishCount);
             var quest = Assert.Single(model.guildQuestInfoMsgs);
@@ -143,22 +136,24 @@ namespace Game.Tests
         [Fact]
         public void FactionWarBattlingStateAndBoughtAttacksReachTheModel()
         {
-            using var wire = new SocialWire();
+            using var wire = new Wire(true);
             var battling = wire.Listen("GC_GUILD_BATTLE_BATTLING");
             GuildbattleCGMessage.CG_GUILD_BATTLE_RANK(2);
             var ask = wire.Read();
             Assert.Equal(16291, ask.Id);
-            Assert.Equal(2, ask.Body.Int());
+            Assert.Equal(new byte[] { 0, 0, 0, 2 }, ask.Body[..4]);
 
-            wire.Send(16287, b =>
-            {
-                b.Bool(true); b.Bool(true); b.Bool(false); b.Str("Mine"); b.Int(100); b.Str("Them"); b.Int(80); b.Int(7);
-                b.Int(2); b.Int(3); b.Int(1); b.Int(40);
-                b.Short(1); b.Long(55); b.Int(9); b.Str("Gate"); b.Int(1200);
-                b.Short(1); b.Int(30); b.Int(4); b.Int(0); b.Str(""); b.Str("");
-                b.Str("{\"t\":123456}");
-            });
-            wire.Flush();
+            wire.Send(16287, new Body()
+
+                .B(1).B(1).B(0).S("Mine").N(100).S("Them").N(80).N(7)
+
+                .N(2).N(3).N(1).N(40)
+
+                .N(1).N(55).N(9).S("Gate").N(1200)
+
+                .N(1).N(30).N(4).N(0).S("").S("")
+
+                .S("{\"t\":123456}"));
             var model = GuildModelLocator.Singleton;
             Assert.Equal(3, model.FactionWarCurrentState);
             Assert.Equal(2, model.FactionWarCurrentStar);
@@ -169,9 +164,8 @@ namespace Game.Tests
             Assert.Equal(30, Assert.Single(city.defendHero).level);
             Assert.Equal(123456L, args[13]);
 
-            wire.Send(16289, b => { b.Byte(0); b.Int(5); b.Int(0); b.Int(60); b.Str(""); });
-            wire.Send(16285, b => { b.Bool(false); b.Long(0); b.Bool(true); b.Bool(false); b.Str(""); });
-            wire.Flush();
+            wire.Send(16289, new Body().B(0).N(5).N(0).N(60).S(""));
+            wire.Send(16285, new Body().B(0).N(0).B(1).B(0).S(""));
             Assert.Equal(5, model.FactionWarAttackTimes);
             Assert.Equal(60, model.FactionWarBuyCost);
             Assert.Equal(1, model.FactionWarCurrentState);

@@ -1,101 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Game.Manager;
 using Assets.Scripts.Game.Message;
 using Assets.Scripts.Game.Message.Data;
 using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
-using Assets.Scripts.Game.Net;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>
-    /// A server body as the game server writes it (varint numbers, varint-length strings), handed to the
-    /// GameMessage that MessageController.InitAll() registered for its id, as GameConnection does.
-    /// </summary>
-    internal class HeroBagGc
-    {
-        private readonly List<byte> bytes = new List<byte>();
-
-        private HeroBagGc Var(ulong v)
-        {
-            do { bytes.Add((byte)(v & 0x7F | (v > 0x7F ? 0x80UL : 0))); v >>= 7; } while (v != 0);
-            return this;
-        }
-
-        public HeroBagGc Byte(int v) { bytes.Add((byte)v); return this; }
-        public HeroBagGc Bool(bool v) { return Byte(v ? 1 : 0); }
-        public HeroBagGc Int(int v) { return Var((uint)v); }
-        public HeroBagGc Long(long v) { return Var((ulong)v); }
-        public HeroBagGc Str(string s) { byte[] x = Encoding.UTF8.GetBytes(s); Var((uint)x.Length); bytes.AddRange(x); return this; }
-
-        public void Dispatch(int msgId)
-        {
-            new MessageController().InitAll();
-            GameMessageMapper.Singleton.GetGameMessage(msgId).InvokeCallback(msgId, new MsgBuffer(bytes.ToArray(), msgId));
-        }
-
-        /// <summary>Runs a CG send over GameConnection's socket on a loopback link; returns the bytes sent, as hex.</summary>
-        public static string Sent(Action send)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            client.Connect((IPEndPoint)listener.LocalEndpoint);
-            Socket old = GameConnection.Singleton.socket;
-            using (Socket server = listener.AcceptSocket())
-            {
-                try
-                {
-                    GameConnection.Singleton.socket = client;
-                    send();
-                }
-                finally
-                {
-                    GameConnection.Singleton.socket = old;
-                    client.Close();
-                    listener.Stop();
-                }
-                MemoryStream got = new MemoryStream();
-                new NetworkStream(server).CopyTo(got);
-                return Convert.ToHexString(got.ToArray());
-            }
-        }
-    }
-
-    /// <summary>Collects the notices raised under the given names (on this thread, so delivered at once).</summary>
-    internal sealed class HeroBagNotices : IDisposable
-    {
-        private readonly Dictionary<string, NotificationManager.MsgCallback> callbacks = new Dictionary<string, NotificationManager.MsgCallback>();
-        public readonly Dictionary<string, List<object>> Got = new Dictionary<string, List<object>>();
-
-        public HeroBagNotices(params string[] names)
-        {
-            NotificationManager.Instance.Init();
-            foreach (string name in names)
-            {
-                List<object> list = Got[name] = new List<object>();
-                callbacks[name] = eb => list.Add(eb.MsgValue);
-                NotificationManager.Instance.Subscribe(name, callbacks[name]);
-            }
-        }
-
-        public void Dispose()
-        {
-            foreach (KeyValuePair<string, NotificationManager.MsgCallback> kv in callbacks)
-            {
-                NotificationManager.Instance.UnSubscribe(kv.Key, kv.Value);
-            }
-        }
-    }
-
     [Collection("Game")]
     public class HeroTests : IDisposable
     {
@@ -105,20 +19,20 @@ namespace Game.Tests
             ItemModelLocator.Singleton.Reset();
         }
 
-        private static HeroBagGc Hero(HeroBagGc b, long uuid, int tid, byte teamPosition, string extra)
+        private static Body Hero(Body b, long uuid, int tid, byte teamPosition, string extra)
         {
             // uuid, template, improve, level, exp, fate, locked, position, awake flags, int properties, extraInfo
-            return b.Long(uuid).Int(tid).Int(1).Int(30).Int(5).Int(0).Bool(false).Byte(teamPosition)
-                .Int(1).Bool(true).Int(1).Int(601).Int(30).Str("").Str(extra);
+            return b.N(uuid).N(tid).N(1).N(30).N(5).N(0).B(0).B(teamPosition)
+                .N(1).B(1).N(1).N(601).N(30).S("").S(extra);
         }
 
         [Fact]
         public void RosterFromServerFillsHeroesAndSpirits()
         {
-            HeroBagGc body = new HeroBagGc().Int(2);
+            Body body = new Body().N(2);
             Hero(body, 1, 10001, 0, "lord");
             Hero(body, 300, 11002, 255, "h2");
-            body.Int(1).Int(11005).Int(12).Str("").Str("").Dispatch(1977);
+            Wire.Dispatch(1977, body.N(1).N(11005).N(12).S("").S(""));
 
             List<HeroData> heros = PlayerModelLocator.Singleton.heros;
             Assert.Equal(new long[] { 1, 300 }, heros.Select(h => h.uuid));
@@ -134,18 +48,19 @@ namespace Game.Tests
         public void AddedHeroesKeepAtlasIdsUniqueAndDeleteRemovesByUuid()
         {
             PlayerModelLocator.Singleton.templateIds = new List<int> { 11002 };
-            using (HeroBagNotices notices = new HeroBagNotices("GC_HERO_BREAK_FLAG_CHANGE"))
+            using (Wire wire = new Wire())
             {
-                HeroBagGc add = new HeroBagGc().Int(3);
+                List<object> notices = wire.Listen("GC_HERO_BREAK_FLAG_CHANGE");
+                Body add = new Body().N(3);
                 Hero(add, 7, 11002, 255, "");
                 Hero(add, 8, 11003, 255, "");
                 Hero(add, 9, 11003, 255, "");
-                add.Str("").Dispatch(1984);
-                new HeroBagGc().Int(2).Long(8).Long(99).Str("").Dispatch(1985);
+                Wire.Dispatch(1984, add.S(""));
+                Wire.Dispatch(1985, new Body().N(2).N(8).N(99).S(""));
 
                 Assert.Equal(new[] { 11002, 11003 }, PlayerModelLocator.Singleton.templateIds);
                 Assert.Equal(new long[] { 7, 9 }, PlayerModelLocator.Singleton.heros.Select(h => h.uuid));
-                Assert.Equal(2, notices.Got["GC_HERO_BREAK_FLAG_CHANGE"].Count);
+                Assert.Equal(2, notices.Count);
             }
         }
 
@@ -156,20 +71,21 @@ namespace Game.Tests
             {
                 new HeroSpiritInfoData { templateId = 11005, count = 60 }, new HeroSpiritInfoData { templateId = 11006, count = 50 }
             };
-            using (HeroBagNotices notices = new HeroBagNotices("GC_HERO_COMPOSE_SUCC"))
+            using (Wire wire = new Wire())
             {
-                new HeroBagGc().Long(20).Int(11005).Int(10).Str("").Dispatch(1987);
-                new HeroBagGc().Long(21).Int(11006).Int(0).Str("").Dispatch(1987);
+                List<object> notices = wire.Listen("GC_HERO_COMPOSE_SUCC");
+                Wire.Dispatch(1987, new Body().N(20).N(11005).N(10).S(""));
+                Wire.Dispatch(1987, new Body().N(21).N(11006).N(0).S(""));
                 Assert.Equal(10, PlayerModelLocator.Singleton.heroSpirits.Single().count);
-                Assert.Equal(2, notices.Got["GC_HERO_COMPOSE_SUCC"].Count);
+                Assert.Equal(2, notices.Count);
             }
-            Assert.Equal("000807C2" + "00002AFD", HeroBagGc.Sent(() => HeroCGMessage.CG_HERO_COMPOSE(11005)));
+            Assert.Equal("000807C2" + "00002AFD", Wire.Sent(() => HeroCGMessage.CG_HERO_COMPOSE(11005)));
         }
 
         [Fact]
         public void StrengthenRequestWritesHeroTypeCardsAndTimes()
         {
-            string sent = HeroBagGc.Sent(() => HeroCGMessage.CG_HERO_STRENGTH(5, 1, new List<long> { 7, 8 }, 2));
+            string sent = Wire.Sent(() => HeroCGMessage.CG_HERO_STRENGTH(5, 1, new List<long> { 7, 8 }, 2));
             // length 32, id 1978, uuid, type, count 2, the two card uuids, times
             Assert.Equal("002007BA" + "0000000000000005" + "01" + "0002" + "0000000000000007" + "0000000000000008" + "02", sent);
         }
@@ -196,20 +112,20 @@ namespace Game.Tests
                 new HeroData { uuid = 1, teamPosition = 0 }, new HeroData { uuid = 2, teamPosition = 1 }, new HeroData { uuid = 3, teamPosition = 255 }
             };
             // hero uuids, one member gear block (2 equip uuids, 1 zhanhun), view order, result
-            new HeroBagGc().Int(2).Long(1).Long(2).Int(1).Int(2).Str("e1").Str("").Int(1).Long(0).Str("").Int(2).Byte(1).Byte(0).Str("")
-                .Dispatch(10068);
+            Wire.Dispatch(10068, new Body().N(2).N(1).N(2).N(1).N(2).S("e1").S("").N(1).N(0).S("").N(2).B(1).B(0).S(""));
             Assert.Equal(new long[] { 1, 2 }, PlayerModelLocator.Singleton.teamHeroUuids);
             Assert.Equal(new[] { "e1", "" }, PlayerModelLocator.Singleton.equips.Single().equipUuid);
             Assert.Equal(new byte[] { 1, 0 }, PlayerModelLocator.Singleton.teamView);
 
-            using (HeroBagNotices notices = new HeroBagNotices("GC_TEAM_CHANGE_HERO_SUCC"))
+            using (Wire wire = new Wire())
             {
-                new HeroBagGc().Byte(1).Long(3).Str("").Dispatch(10072);
+                List<object> notices = wire.Listen("GC_TEAM_CHANGE_HERO_SUCC");
+                Wire.Dispatch(10072, new Body().B(1).N(3).S(""));
                 Assert.Equal(new long[] { 1, 3 }, PlayerModelLocator.Singleton.teamHeroUuids);
                 Assert.Equal(new byte[] { 0, 255, 1 }, PlayerModelLocator.Singleton.heros.Select(h => h.teamPosition));
-                Assert.Equal(new object[] { (byte)1, 3L }, (object[])notices.Got["GC_TEAM_CHANGE_HERO_SUCC"].Single());
+                Assert.Equal(new object[] { (byte)1, 3L }, (object[])notices.Single());
             }
-            Assert.Equal("000D2757" + "01" + "0000000000000003", HeroBagGc.Sent(() => TeamCGMessage.CG_TEAM_CHANGE_HERO(1, 3)));
+            Assert.Equal("000D2757" + "01" + "0000000000000003", Wire.Sent(() => TeamCGMessage.CG_TEAM_CHANGE_HERO(1, 3)));
         }
 
         [Fact]
@@ -219,14 +135,15 @@ namespace Game.Tests
             {
                 new CommonItemData { uuid = "a1", level = 1 }, new CommonItemData { uuid = "a2", level = 1 }
             });
-            using (HeroBagNotices notices = new HeroBagNotices("GC_ENHANCE_AVATAR"))
+            using (Wire wire = new Wire())
             {
-                new HeroBagGc().Str("a2").Int(3).Str("").Dispatch(3030);
+                List<object> notices = wire.Listen("GC_ENHANCE_AVATAR");
+                Wire.Dispatch(3030, new Body().S("a2").N(3).S(""));
                 Assert.Equal(new short[] { 1, 3 }, ItemModelLocator.Singleton.GetBagItemData(ItemManager.BagType.Fashion).Select(i => i.level));
-                Assert.Equal(new object[] { "a2", (short)3 }, (object[])notices.Got["GC_ENHANCE_AVATAR"].Single());
+                Assert.Equal(new object[] { "a2", (short)3 }, (object[])notices.Single());
             }
             // length 8, id 3029, the uuid as a 2-byte length and its UTF-8 bytes
-            Assert.Equal("00080BD5" + "0002" + "6132", HeroBagGc.Sent(() => ItemCGMessage.CG_ENHANCE_AVATAR("a2")));
+            Assert.Equal("00080BD5" + "0002" + "6132", Wire.Sent(() => ItemCGMessage.CG_ENHANCE_AVATAR("a2")));
         }
     }
 }

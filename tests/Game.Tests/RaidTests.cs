@@ -13,15 +13,17 @@ namespace Game.Tests
     [Collection("Game")]
     public class RaidTests : System.IDisposable
     {
+        readonly Wire wire = new Wire();
+
         public RaidTests()
         {
-            BattleWire.Init();
             RaidModelLocator.Instance.Reset();
             RaidManager.Instance.Reset();
         }
 
         public void Dispose()
         {
+            wire.Dispose();
             RaidModelLocator.Instance.Reset();
             RaidManager.Instance.Reset();
         }
@@ -29,14 +31,15 @@ namespace Game.Tests
         [Fact]
         public void RaidSnapshotFillsTheMapAndTheExplicitFinishCountWins()
         {
-            var body = BattleWire.New().V(1).V(101).V(1).V(2)
-                .V(10101).B(3).V(2).S("").V(10102).B(1).V(1).S("").S("")
-                .V(0).V(0)
-                .V(1).V(10101).V(5).S("")
-                .V(1).V(20001).V(4).V(1).V(10103).V(6).S("");
-            var msg = BattleWire.Catch(NotificationType.GC_RAID, () => BattleWire.Receive(MessageType.GC_RAID, body));
+            var body = new Body().N(1).N(101).N(1).N(2)
+                .N(10101).B(3).N(2).S("").N(10102).B(1).N(1).S("").S("")
+                .N(0).N(0)
+                .N(1).N(10101).N(5).S("")
+                .N(1).N(20001).N(4).N(1).N(10103).N(6).S("");
+            var msg = wire.Listen(NotificationType.GC_RAID);
+            Wire.Dispatch(MessageType.GC_RAID, body);
             var raid = RaidModelLocator.Instance;
-            Assert.NotNull(msg);
+            Assert.NotEmpty(msg);
             Assert.Equal(1, raid.NormalRaidInfos[0].recieveReward);
             Assert.Equal(new byte[] { 3, 1 }, raid.NormalRaidInfos[0].stageInfo.ConvertAll(s => s.star));
             Assert.Equal(5, raid.GetFinishedTimes(10101));
@@ -63,7 +66,7 @@ namespace Game.Tests
             RaidModelLocator.Instance.NormalRaidInfos = new List<RaidInfoData> { new RaidInfoData { raidTemplateId = 101, stageInfo = stages } };
             RaidManager.Instance.CurMissionId = 10101;
 
-            BattleWire.Receive(MessageType.GC_RAID_UPDATE_STAGE_STAR, BattleWire.New().V(10101).V(star).S(""));
+            Wire.Dispatch(MessageType.GC_RAID_UPDATE_STAGE_STAR, new Body().N(10101).N(star).S(""));
 
             Assert.Equal(expectStar, RaidModelLocator.Instance.NormalRaidInfos[0].stageInfo.Find(s => s.stageTempId == 10101).star);
             Assert.Equal(star, RaidModelLocator.Instance.BattleResultNeed.Star);  // the result screen shows this run's stars
@@ -95,19 +98,21 @@ namespace Game.Tests
         [Fact]
         public void FamousStageFinishMovesTheFamousPointer()
         {
-            var msg = BattleWire.Catch(NotificationType.CUR_FAMOUS_STAGE_CHANGED, () => BattleWire.Receive(MessageType.GC_RAID_UPDATE_MINGJIANG_FINISH, BattleWire.New().V(10102).S("")));
+            var msg = wire.Listen(NotificationType.CUR_FAMOUS_STAGE_CHANGED);
+            Wire.Dispatch(MessageType.GC_RAID_UPDATE_MINGJIANG_FINISH, new Body().N(10102).S(""));
             Assert.Contains(10102, RaidModelLocator.Instance.FamousClearId);
-            Assert.Equal(10103, msg.MsgValue);
+            Assert.Equal(10103, msg[^1]);
         }
 
         [Fact]
         public void FamousRankListReachesTheWindow()
         {
-            var body = BattleWire.New().V(5).V(1).V(2)
-                .V(9000000001L).S("Cao Cao").V(1001).V(3).V(88000).V(7).S("hi").S("")
-                .V(9000000002L).S("Liu Bei").V(1002).V(0).V(70000).V(2).S("").S("").S("");
-            var msg = BattleWire.Catch(NotificationType.GC_FAMOUS, () => BattleWire.Receive(MessageType.GC_FAMOUS, body));
-            object[] v = (object[])msg.MsgValue;
+            var body = new Body().N(5).N(1).N(2)
+                .N(9000000001L).S("Cao Cao").N(1001).N(3).N(88000).N(7).S("hi").S("")
+                .N(9000000002L).S("Liu Bei").N(1002).N(0).N(70000).N(2).S("").S("").S("");
+            var msg = wire.Listen(NotificationType.GC_FAMOUS);
+            Wire.Dispatch(MessageType.GC_FAMOUS, body);
+            object[] v = (object[])msg[^1];
             Assert.Equal(5, v[0]);
             Assert.Equal(1, v[1]);
             var list = (List<FamousInfoData>)v[2];
@@ -126,7 +131,7 @@ namespace Game.Tests
             NotificationManager.MsgCallback sweep = m => got.Add(NotificationType.GC_UNIQUE_SWEEP), panel = m => got.Add(NotificationType.GC_GET_REWARD_OPENPANEL);
             NotificationManager.Instance.Subscribe(NotificationType.GC_UNIQUE_SWEEP, sweep);
             NotificationManager.Instance.Subscribe(NotificationType.GC_GET_REWARD_OPENPANEL, panel);
-            BattleWire.Receive(MessageType.GC_UNIQUE_COMBAT, BattleWire.New().B(operType).B(win ? 1 : 0).V(9).B(1).V(1).V(10101).V(200).V(2).V(30).V(1).S("").S(""));
+            Wire.Dispatch(MessageType.GC_UNIQUE_COMBAT, new Body().B(operType).B(win ? 1 : 0).N(9).B(1).N(1).N(10101).N(200).N(2).N(30).N(1).S("").S(""));
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_UNIQUE_SWEEP, sweep);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GET_REWARD_OPENPANEL, panel);
 
@@ -138,23 +143,25 @@ namespace Game.Tests
         [Fact]
         public void BuyingActivityTimesAddsOneAttempt()
         {
-            BattleWire.Receive(MessageType.GC_RAID_ACTIVITY, BattleWire.New().V(1).V(3).B(1).V(2).S("").S(""));
-            BattleWire.Receive(MessageType.GC_RAID_ACTIVITY_UPDATE_TIMES, BattleWire.New().V(2).S(""));
-            var msg = BattleWire.Catch(NotificationType.GC_RAID_UPDATE_BUY_TIMES, () => BattleWire.Receive(MessageType.GC_RAID_UPDATE_BUY_TIMES, BattleWire.New().V(1).S("")));
+            Wire.Dispatch(MessageType.GC_RAID_ACTIVITY, new Body().N(1).N(3).B(1).N(2).S("").S(""));
+            Wire.Dispatch(MessageType.GC_RAID_ACTIVITY_UPDATE_TIMES, new Body().N(2).S(""));
+            var msg = wire.Listen(NotificationType.GC_RAID_UPDATE_BUY_TIMES);
+            Wire.Dispatch(MessageType.GC_RAID_UPDATE_BUY_TIMES, new Body().N(1).S(""));
             Assert.True(Assert.Single(RaidModelLocator.Instance.ActivityInfoDatas).isOpen);
             Assert.Equal(3, RaidModelLocator.Instance.ActivityRestTimes);
             Assert.Equal(1, RaidModelLocator.Instance.ActivityBuyTimes);
-            Assert.Equal(1, msg.MsgValue);
+            Assert.Equal(1, msg[^1]);
         }
 
         [Fact]
         public void TerritoryListReachesTheWindow()
         {
-            var body = BattleWire.New().V(4).V(1)
-                .V(601).V(1001).B(1).V(1700000000000L).V(3600).V(1).V(2).V(2).V(31).V(32).V(5)
-                .V(1).V(2).V(1700000100000L).S("Zhang Fei").S("").S("").S("");
-            var msg = BattleWire.Catch(NotificationType.GC_LINGDI, () => BattleWire.Receive(MessageType.GC_LINGDI, body));
-            object[] v = (object[])msg.MsgValue;
+            var body = new Body().N(4).N(1)
+                .N(601).N(1001).B(1).N(1700000000000L).N(3600).N(1).N(2).N(2).N(31).N(32).N(5)
+                .N(1).N(2).N(1700000100000L).S("Zhang Fei").S("").S("").S("");
+            var msg = wire.Listen(NotificationType.GC_LINGDI);
+            Wire.Dispatch(MessageType.GC_LINGDI, body);
+            object[] v = (object[])msg[^1];
             Assert.Equal(4, v[0]);
             var land = Assert.Single((List<LingdiInfoData>)v[1]);
             Assert.Equal((byte)1, land.status);
@@ -167,14 +174,15 @@ namespace Game.Tests
         [Fact]
         public void TaskListArrivesAndSortsRewardableFirstThenOpenThenDone()
         {
-            var body = BattleWire.New().V(1).V(1).V(4)
-                .V(40).V(1).V(1).V(TaskManager.TaskPhase_finish).S("")
-                .V(30).V(1).V(0).V(TaskManager.TaskPhase_opening).S("")
-                .V(20).V(1).V(3).V(TaskManager.TaskPhase_reward).S("")
-                .V(10).V(1).V(0).V(TaskManager.TaskPhase_opening).S("")
-                .V(1700000000L).V(60).V(1).V(1).S("");
-            var msg = BattleWire.Catch(NotificationType.GC_TASK_INFO_LIST, () => BattleWire.Receive(MessageType.GC_TASK_INFO_LIST, body));
-            object[] v = (object[])msg.MsgValue;
+            var body = new Body().N(1).N(1).N(4)
+                .N(40).N(1).N(1).N(TaskManager.TaskPhase_finish).S("")
+                .N(30).N(1).N(0).N(TaskManager.TaskPhase_opening).S("")
+                .N(20).N(1).N(3).N(TaskManager.TaskPhase_reward).S("")
+                .N(10).N(1).N(0).N(TaskManager.TaskPhase_opening).S("")
+                .N(1700000000L).N(60).N(1).N(1).S("");
+            var msg = wire.Listen(NotificationType.GC_TASK_INFO_LIST);
+            Wire.Dispatch(MessageType.GC_TASK_INFO_LIST, body);
+            object[] v = (object[])msg[^1];
             Assert.Equal((short)1, v[1]);
             Assert.Equal(60, v[4]);
             var tasks = (List<TaskInfoData>)v[2];
@@ -185,8 +193,9 @@ namespace Game.Tests
         [Fact]
         public void DestinyStepIsRememberedForTheHomeBadge()
         {
-            var msg = BattleWire.Catch(NotificationType.GC_DESTINY, () => BattleWire.Receive(MessageType.GC_DESTINY, BattleWire.New().V(2).S("")));
-            Assert.Equal(2, msg.MsgValue);
+            var msg = wire.Listen(NotificationType.GC_DESTINY);
+            Wire.Dispatch(MessageType.GC_DESTINY, new Body().N(2).S(""));
+            Assert.Equal(2, msg[^1]);
             Assert.Equal(2, RemindFlagManager.Singleton.DestinyCurrentId);
             RemindFlagManager.Singleton.DestinyCurrentId = 0;
         }

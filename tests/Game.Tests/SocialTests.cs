@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Assets.Scripts.Core.Manager;
 using Assets.Scripts.Core.World.UI;
 using Assets.Scripts.Game.Constant;
@@ -13,7 +10,6 @@ using Assets.Scripts.Game.Message.Message;
 using Assets.Scripts.Game.Message.ModelLocator;
 using Assets.Scripts.Game.Moudles.EMail;
 using Assets.Scripts.Game.Moudles.MainPlayer;
-using Assets.Scripts.Game.Net;
 using Xunit;
 
 namespace Game.Tests
@@ -31,25 +27,24 @@ namespace Game.Tests
             SettingManager.Singleton.Reset();
         }
 
-        static void ChatBody(SocialGcBody b, string content, long from, int scope, long to)
+        static Body ChatBody(Body b, string content, long from, int scope, long to)
         {
-            b.Str(content); b.Str("Ann"); b.Long(from); b.Int(3); b.Int(2); b.Int(scope);
-            b.Str("Bob"); b.Long(to); b.Long(0); b.Int(0); b.Long(0); b.Int(0); b.Str("");
+            return b.S(content).S("Ann").N(from).N(3).N(2).N(scope)
+                .S("Bob").N(to).N(0).N(0).N(0).N(0).S("");
         }
 
-        static void FriendEntry(SocialGcBody b, long uuid, bool canGet)
+        static Body FriendEntry(Body b, long uuid, bool canGet)
         {
-            b.Long(uuid); b.Str("F" + uuid); b.Short(20); b.Int(1); b.Bool(canGet); b.Bool(true);
-            b.Bool(true); b.Int(900); b.Byte(1); b.Str(""); b.Long(0); b.Int(0); b.Str("");
+            return b.N(uuid).S("F" + uuid).N(20).N(1).B(canGet ? 1 : 0).B(1)
+                .B(1).N(900).B(1).S("").N(0).N(0).S("");
         }
 
         [Fact]
         public void ChatLineFromServerIsStoredAndShownAndTheSentLineKeepsItsLayout()
         {
-            using var wire = new SocialWire();
+            using var wire = new Wire(true);
             var shown = wire.Listen(NotificationType.GC_CHAT_MSG);
-            wire.Send(2254, b => ChatBody(b, "hello all", 7, ChatManager.CHAT_SCOPE_WORLD, 0));
-            wire.Flush();
+            wire.Send(2254, ChatBody(new Body(), "hello all", 7, ChatManager.CHAT_SCOPE_WORLD, 0));
             var line = Assert.IsType<ChatMessageData>(Assert.Single(shown));
             Assert.Equal("hello all", line.Content);
             Assert.Equal(7, line.FromRoleUuid);
@@ -58,17 +53,9 @@ namespace Game.Tests
             ChatCGMessage.CG_CHAT_MSG(false, "hi Bob", "Bob", 9, "Me", 1, new List<byte>(), 0L, 0, ChatManager.CHAT_SCOPE_PRIVATE);
             var sent = wire.Read();
             Assert.Equal(2253, sent.Id);
-            Assert.False(sent.Body.Bool());
-            Assert.Equal("hi Bob", sent.Body.Str());
-            Assert.Equal("Bob", sent.Body.Str());
-            Assert.Equal(9, sent.Body.Long());
-            Assert.Equal("Me", sent.Body.Str());
-            Assert.Equal(1, sent.Body.Long());
-            Assert.Equal(0, sent.Body.Short());
-            Assert.Equal(0, sent.Body.Long());
-            Assert.Equal(0, sent.Body.Int());
-            Assert.Equal(ChatManager.CHAT_SCOPE_PRIVATE, sent.Body.Int());
-            Assert.Equal(0, sent.Body.Left);
+            // false, "hi Bob", "Bob", 9, "Me", 1, no voice (short 0), 0L, 0, private scope (1): fixed big-endian, 2-byte string lengths
+            Assert.Equal("00" + "0006686920426F62" + "0003426F62" + "0000000000000009" + "00024D65" + "0000000000000001" + "0000"
+                + "0000000000000000" + "00000000" + "00000001", Convert.ToHexString(sent.Body));
         }
 
         [Fact]
@@ -98,23 +85,19 @@ namespace Game.Tests
         [Fact]
         public void MailListIsRequestedThenUpdatedInPlaceAndDeleted()
         {
-            using var wire = new SocialWire();
+            using var wire = new Wire(true);
             var lists = wire.Listen(NotificationType.GC_MAIL_LIST);
             var deleted = wire.Listen(NotificationType.GC_DEL_MAIL_SUCCESS);
             MailCGMessage.CG_MAIL_LIST();
             var ask = wire.Read();
             Assert.Equal(7279, ask.Id);
-            Assert.Equal(0, ask.Body.Left);
+            Assert.Empty(ask.Body);
 
-            Action<SocialGcBody, string, int, long, int> mail = (b, id, type, time, status) =>
-            {
-                b.Str(id); b.Str("t" + id); b.Str("sys"); b.Str("c" + id); b.Int(type); b.Int(status);
-                b.Long(time); b.Long(time); b.Int(0); b.Str("");
-            };
-            wire.Send(7283, b => { b.Short(3); mail(b, "a", 3, 100, 0); mail(b, "b", 2, 300, 0); mail(b, "c", 3, 200, 0); b.Str(""); });
-            wire.Send(7284, b => { mail(b, "b", 2, 300, 1); b.Str(""); });
-            wire.Send(7286, b => { b.Short(1); b.Str("c"); b.Str(""); });
-            wire.Flush();
+            Func<Body, string, int, long, int, Body> mail = (b, id, type, time, status) =>
+                b.S(id).S("t" + id).S("sys").S("c" + id).N(type).N(status).N(time).N(time).N(0).S("");
+            wire.Send(7283, mail(mail(mail(new Body().N(3), "a", 3, 100, 0), "b", 2, 300, 0), "c", 3, 200, 0).S(""));
+            wire.Send(7284, mail(new Body(), "b", 2, 300, 1).S(""));
+            wire.Send(7286, new Body().N(1).S("c").S(""));
 
             Assert.Single(lists);
             Assert.Single(deleted);
@@ -142,23 +125,19 @@ namespace Game.Tests
         [Fact]
         public void FriendListRequestFillsFriendClaimAndBlockLists()
         {
-            using var wire = new SocialWire();
+            using var wire = new Wire(true);
             var friends = wire.Listen(NotificationType.FRIEND_LIST_UPDATE);
             var claims = wire.Listen(NotificationType.GET_LIST_UPDATE);
             var blocked = wire.Listen(NotificationType.BLACK_LIST_UPDATE);
             FriendManager.Singleton.RequestList(FriendManager.FriendType.MyFriend);
             var ask = wire.Read();
             Assert.Equal(10979, ask.Id);
-            Assert.Equal(0, ask.Body.Byte());
+            Assert.Equal(0, ask.Body[0]);
 
-            wire.Send(10980, b =>
-            {
-                b.Byte(0);
-                b.Short(2); FriendEntry(b, 11, true); FriendEntry(b, 12, false);
-                b.Short(1); FriendEntry(b, 13, false);
-                b.Int(4); b.Int(30); b.Str("");
-            });
-            wire.Flush();
+            var body = new Body().B(0);
+            body.N(2); FriendEntry(body, 11, true); FriendEntry(body, 12, false);
+            body.N(1); FriendEntry(body, 13, false);
+            wire.Send(10980, body.N(4).N(30).S(""));
 
             var f = (object[])Assert.Single(friends);
             Assert.Equal(2, ((List<FriendInfoData>)f[0]).Count);
@@ -199,14 +178,10 @@ namespace Game.Tests
         [Fact]
         public void LevelUpWindowOpensOnlyWhenTheServerRaisedTheLevel()
         {
-            using var wire = new SocialWire();
-            Action<int> level = lv => wire.Send(1552, b =>
-            {
-                b.Short(1); b.Long(1); b.Short(1); b.Int(RoleProperties.CHARACTER_LEVEL); b.Int(lv); b.Str(""); b.Str("");
-            });
+            using var wire = new Wire(true);
+            Action<int> level = lv => wire.Send(1552, new Body().N(1).N(1).N(1).N(RoleProperties.CHARACTER_LEVEL).N(lv).S("").S(""));
             var changed = wire.Listen("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_LEVEL);
             level(5);
-            wire.Flush();
             Assert.Equal(5, PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL));
             Assert.Single(changed);
 
@@ -216,7 +191,6 @@ namespace Game.Tests
             {
                 WindowMainPlayerLevelUp.StartCacheData();
                 level(6);
-                wire.Flush();
                 WindowMainPlayerLevelUp.ShowLevelUp(false, () => called = true);
                 Assert.True(called);
                 Assert.False(cachedShown);
@@ -258,14 +232,10 @@ namespace Game.Tests
         [InlineData(0, false)]
         public void NoticeListReachesTheTipWindowOnlyWhileTheNoticeFunctionIsOpen(int state, bool shown)
         {
-            using var wire = new SocialWire();
+            using var wire = new Wire(true);
             PlayerModelLocator.Singleton.CharFuncOpenList = new List<ConditionCharFuncInfoData> { new ConditionCharFuncInfoData { funcId = 52, state = state } };
             var notices = wire.Listen(NotificationType.GC_NOTICE_INFO_LIST);
-            wire.Send(13080, b =>
-            {
-                b.Short(1); b.Byte(1); b.Byte(1); b.Str("News"); b.Str("Title"); b.Str("Body"); b.Str(""); b.Str("");
-            });
-            wire.Flush();
+            wire.Send(13080, new Body().N(1).B(1).B(1).S("News").S("Title").S("Body").S("").S(""));
             Assert.Equal(shown, GuideManager.Singleton.isExistNotice);
             Assert.Equal(shown ? 1 : 0, notices.Count);
             if (shown)
@@ -276,7 +246,7 @@ namespace Game.Tests
             [Fact]
         public void SystemNoticeScrollsAfterThreeSecondsAndABurstKeepsTheLastFive()
         {
-            using var wire = new SocialWire();
+            using var wire = new Wire(true);
             var type = typeof(WindowMail).Assembly.GetType("Assets.Scripts.Game.Moudles.Rolling.FaceRollingSubtitles");
             var face = (UIView)Activator.CreateInstance(type, true);
             var label = face.ViewRoot.transform.Find("Label_Content").GetComponent<UILabel>();
@@ -285,9 +255,8 @@ namespace Game.Tests
             {
                 for (int i = 1; i <= 7; i++)
                 {
-                    wire.Send(509, b => { b.Str("n" + i); b.Int(0); b.Short(0); b.Str(""); });
+                    wire.Send(509, new Body().S("n" + i).N(0).N(0).S(""));
                 }
-                wire.Flush();
                 for (int s = 0; s < 3; s++)
                 {
                     Assert.False(label.gameObject.activeSelf && label.text == "n3");
@@ -303,141 +272,4 @@ namespace Game.Tests
                 face.ViewRoot.SetActive(false);
             }
         }
-    }
-
-    /// <summary>
-    /// A loopback game server for one test: GameConnection connects to it, GC frames go out the way the
-    /// server sends them and the client's CG frames are read back. Notices raised on the socket thread
-    /// are delivered on the test thread by Flush.
-    /// </summary>
-    /// <summary>A server body as the client reads it: shorts, ints, longs and string lengths are varints
-    /// (7 bits a byte, low group first); bytes and booleans are one byte.</summary>
-    sealed class SocialGcBody
-    {
-        public readonly ByteArray B = new ByteArray(64);
-        void Var(ulong v) { do { B.WriteByte((int)(v & 0x7F | (v > 0x7F ? 0x80UL : 0))); v >>= 7; } while (v != 0); }
-        public void Byte(int v) { B.WriteByte(v); }
-        public void Bool(bool v) { B.WriteBoolean(v); }
-        public void Short(int v) { Var((uint)(short)v); }
-        public void Int(int v) { Var((uint)v); }
-        public void Long(long v) { Var((ulong)v); }
-        public void Str(string s) { var x = System.Text.Encoding.UTF8.GetBytes(s ?? ""); Var((uint)x.Length); B.WriteBytes(x); }
-    }
-
-    /// <summary>A client body as ByteArray writes it: fixed big-endian numbers, 2-byte string lengths.</summary>
-    sealed class SocialCgBody
-    {
-        readonly byte[] d; int p;
-        public SocialCgBody(byte[] d) { this.d = d; }
-        public int Left { get { return d.Length - p; } }
-        long Num(int n) { long v = 0; for (int i = 0; i < n; i++) v = (v << 8) | d[p++]; return v; }
-        public byte Byte() { return d[p++]; }
-        public bool Bool() { return d[p++] != 0; }
-        public short Short() { return (short)Num(2); }
-        public int Int() { return (int)Num(4); }
-        public long Long() { return Num(8); }
-        public string Str() { int n = (int)Num(2); p += n; return System.Text.Encoding.UTF8.GetString(d, p - n, n); }
-    }
-
-    sealed class SocialWire : IDisposable
-    {
-        const int ProbeId = 32001;
-        static readonly AutoResetEvent probed = new AutoResetEvent(false);
-        static bool registered;
-        readonly TcpListener listener;
-        readonly Socket server;
-        readonly List<IDisposable> subs = new List<IDisposable>();
-
-        sealed class Probe : GameMessage
-        {
-            public override void RegisterActions() { Register(ProbeId, _ => probed.Set()); }
-        }
-
-        sealed class Sub : IDisposable
-        {
-            public string Name; public NotificationManager.MsgCallback Cb;
-            public void Dispose() { NotificationManager.Instance.UnSubscribe(Name, Cb); }
-        }
-
-        public SocialWire()
-        {
-            NotificationManager.Instance.Init();
-            NotificationManager.Instance.Reset();
-            if (!registered)
-            {
-                new MessageController().InitAll();
-                new Probe();
-                registered = true;
-            }
-            listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            GameConnection.Singleton.StartConnect(new IPEndPoint(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port));
-            server = listener.AcceptSocket();
-            server.ReceiveTimeout = 5000;
-            var hello = Read();
-            if (hello.Id != 510) throw new InvalidOperationException("no handshake");
-        }
-
-        /// <summary>Records every notice of that name delivered while the wire is open.</summary>
-        public List<object> Listen(string name)
-        {
-            var got = new List<object>();
-            NotificationManager.MsgCallback cb = m => got.Add(m.MsgValue);
-            NotificationManager.Instance.Subscribe(name, cb);
-            subs.Add(new Sub { Name = name, Cb = cb });
-            return got;
-        }
-
-        /// <summary>Sends one GC frame: 2-byte length with header, 2-byte id, body.</summary>
-        public void Send(int msgId, Action<SocialGcBody> body)
-        {
-            var g = new SocialGcBody();
-            if (body != null) body(g);
-            var b = g.B;
-            var frame = new ByteArray(b.Length() + 4);
-            frame.WriteShort(b.Length() + 4);
-            frame.WriteShort(msgId);
-            if (b.Length() > 0) frame.WriteByteBuffer(b);
-            server.Send(frame.GetBytes());
-        }
-
-        /// <summary>Waits until every frame sent so far has been handled, then delivers their notices.</summary>
-        public void Flush()
-        {
-            Send(ProbeId, null);
-            if (!probed.WaitOne(5000)) throw new TimeoutException("client did not handle the frames");
-            NotificationManager.Instance.Update();
-        }
-
-        public struct Frame { public int Id; public SocialCgBody Body; }
-
-        /// <summary>Reads the next frame the client sent.</summary>
-        public Frame Read()
-        {
-            byte[] head = Take(4);
-            int len = (head[0] << 8) | head[1];
-            return new Frame { Id = (head[2] << 8) | head[3], Body = new SocialCgBody(Take(len - 4)) };
-        }
-
-        byte[] Take(int n)
-        {
-            var buf = new byte[n];
-            for (int got = 0; got < n;)
-            {
-                int r = server.Receive(buf, got, n - got, SocketFlags.None);
-                if (r <= 0) throw new InvalidOperationException("client closed");
-                got += r;
-            }
-            return buf;
-        }
-
-        public void Dispose()
-        {
-            foreach (var s in subs) s.Dispose();
-            GameConnection.Singleton.Close(false);
-            server.Close();
-            listener.Stop();
-            NotificationManager.Instance.Reset();
-        }
-    }
-}
+    }}
