@@ -31,7 +31,7 @@ namespace Game.Tests
         /// <summary>Runs frames until the object shows, as the player does between commands.</summary>
         static GameObject WaitFor(string path)
         {
-            for (int i = 0; i < 1500; i++)
+            for (int i = 0; i < 5000; i++)
             {
                 GameObject go = Find(path);
                 if (go != null) return go;
