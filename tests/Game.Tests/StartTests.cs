@@ -98,8 +98,17 @@ namespace Game.Tests
             Type(reg + "Input_LoginPassword", "secret");
             Click(reg + "SimpleButton_Login");
 
+            // The window asks the server for random names first; the field is emptied after they came.
+            for (int i = 0; i < 5000 && Text(WaitFor(role + "UserNameInput")) == string.Empty; i++)
+            {
+                EngineLoop.RunFrame();
+                Thread.Sleep(2);
+            }
+            Frames();
+            Frames();
             Type(role + "UserNameInput", string.Empty);
-            Click(role + "StartGameButton");
+            // The bubble fades after a while, so it is read right after the click.
+            Assert.True(UICamera.Click(WaitFor(role + "StartGameButton")));
             Assert.Equal("Please enter a name.", Text(WaitFor("UI Root/TipLayer/CommonBubble/UILabel")));
             Type(role + "UserNameInput", "Guan Ping " + run);
             Click(role + "StartGameButton");
