@@ -182,14 +182,6 @@ public static class GameUtils
     public static string GetTimeUntilNow(DateTime time)
     {
         TimeSpan span = TimeUtils.GET_DATETIME(TimeUtils.GetServerTimeStampNow) - time;
-        if (span.TotalDays >= 1)
-        {
-            return Lang.GetValue(MoudleName.common, "daysAgo", (int)span.TotalDays);
-        }
-        if (span.TotalHours >= 1)
-        {
-            return Lang.GetValue(MoudleName.common, "hoursAgo", (int)span.TotalHours);
-        }
-        return Lang.GetValue(MoudleName.common, "minutesAgo", Math.Max(1, (int)span.TotalMinutes));
+        return TimeUtils.InLargestUnit(span, "daysAgo", "hoursAgo", "minutesAgo");
     }
 }

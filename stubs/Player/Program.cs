@@ -10,7 +10,7 @@ namespace Player
 {
     public static class Program
     {
-        const int FramesBetweenCommands = 30;
+        public const int FramesBetweenCommands = 30;
 
         public static void Main(string[] args)
         {
@@ -50,7 +50,7 @@ namespace Player
             }
         }
 
-        static void Frames(int count)
+        public static void Frames(int count)
         {
             for (int i = 0; i < count && !EngineLoop.QuitRequested; i++)
             {
@@ -77,7 +77,7 @@ namespace Player
         }
 
         /// <summary>Finds an active object by its path from a root, e.g. UIRoot/WindowLayer/WindowReg/BtnLogin.</summary>
-        static GameObject Find(string path)
+        public static GameObject Find(string path)
         {
             string[] names = path.Trim('/').Split('/');
             foreach (GameObject root in EngineLoop.Roots.Where(r => r && r.activeInHierarchy && r.name == names[0]))

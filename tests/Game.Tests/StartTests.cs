@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using Xunit;
 using UnityEngine;
@@ -20,20 +19,12 @@ namespace Game.Tests
             return input != null ? input.value : go.GetComponent<UILabel>().text;
         }
 
-        static GameObject Find(string path)
-        {
-            string[] names = path.Split('/');
-            GameObject root = EngineLoop.Roots.FirstOrDefault(r => r && r.name == names[0]);
-            Transform found = root == null ? null : root.transform.Find(string.Join("/", names.Skip(1)));
-            return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
-        }
-
         /// <summary>Runs frames until the object shows, as the player does between commands.</summary>
         static GameObject WaitFor(string path)
         {
             for (int i = 0; i < 5000; i++)
             {
-                GameObject go = Find(path);
+                GameObject go = Player.Program.Find(path);
                 if (go != null) return go;
                 EngineLoop.RunFrame();
                 Thread.Sleep(2);
@@ -42,14 +33,7 @@ namespace Game.Tests
         }
 
         /// <summary>The frames the player runs after each command.</summary>
-        static void Frames()
-        {
-            for (int i = 0; i < 30; i++)
-            {
-                EngineLoop.RunFrame();
-                Thread.Sleep(10);
-            }
-        }
+        static void Frames() => Player.Program.Frames(Player.Program.FramesBetweenCommands);
 
         static void Click(string path)
         {

@@ -87,15 +87,24 @@ namespace Assets.Scripts.Game.Manager
                 return Lang.GetValue(MoudleName.common, "online");
             }
             TimeSpan span = TimeSpan.FromMilliseconds(Math.Max(0L, GetServerTimeStampNow - lastLogoutTime));
+            return InLargestUnit(span, "offlineDays", "offlineHours", "offlineMinutes");
+        }
+
+        /// <summary>
+        /// The span in its largest whole unit (days, hours, else at least one minute), as the common
+        /// text of that unit.
+        /// </summary>
+        public static string InLargestUnit(TimeSpan span, string daysKey, string hoursKey, string minutesKey)
+        {
             if (span.TotalDays >= 1)
             {
-                return Lang.GetValue(MoudleName.common, "offlineDays", (int)span.TotalDays);
+                return Lang.GetValue(MoudleName.common, daysKey, (int)span.TotalDays);
             }
             if (span.TotalHours >= 1)
             {
-                return Lang.GetValue(MoudleName.common, "offlineHours", (int)span.TotalHours);
+                return Lang.GetValue(MoudleName.common, hoursKey, (int)span.TotalHours);
             }
-            return Lang.GetValue(MoudleName.common, "offlineMinutes", Math.Max(1, (int)span.TotalMinutes));
+            return Lang.GetValue(MoudleName.common, minutesKey, Math.Max(1, (int)span.TotalMinutes));
         }
     }
 }
