@@ -55,23 +55,13 @@ public class UIPanel : UIRect
     public float height { get { return finalClipRegion.w; } }
 
     /// <summary>Corners of the visible region in the panel's space: bottom-left, top-left, top-right, bottom-right.</summary>
-    public Vector3[] localCorners
+    public override Vector3[] localCorners
     {
         get
         {
             Vector4 c = finalClipRegion;
             float x0 = c.x - c.z * 0.5f, y0 = c.y - c.w * 0.5f, x1 = c.x + c.z * 0.5f, y1 = c.y + c.w * 0.5f;
             return new Vector3[] { new Vector3(x0, y0), new Vector3(x0, y1), new Vector3(x1, y1), new Vector3(x1, y0) };
-        }
-    }
-
-    public Vector3[] worldCorners
-    {
-        get
-        {
-            Vector3[] c = localCorners;
-            for (int i = 0; i < 4; i++) c[i] = transform.TransformPoint(c[i]);
-            return c;
         }
     }
 

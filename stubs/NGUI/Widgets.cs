@@ -22,6 +22,19 @@ public abstract class UIRect : MonoBehaviour
     public AnchorPoint topAnchor = new AnchorPoint(1f);
 
     public abstract float alpha { get; set; }
+
+    /// <summary>Corners in the object's own space: bottom-left, top-left, top-right, bottom-right.</summary>
+    public abstract Vector3[] localCorners { get; }
+
+    public Vector3[] worldCorners
+    {
+        get
+        {
+            Vector3[] c = localCorners;
+            for (int i = 0; i < 4; i++) c[i] = transform.TransformPoint(c[i]);
+            return c;
+        }
+    }
 }
 
 public class UIWidget : UIRect
@@ -42,24 +55,13 @@ public class UIWidget : UIRect
     public Vector2 localSize { get { return new Vector2(width, height); } }
     public Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(pivot); } }
 
-    /// <summary>Corners in the widget's own space: bottom-left, top-left, top-right, bottom-right.</summary>
-    public Vector3[] localCorners
+    public override Vector3[] localCorners
     {
         get
         {
             Vector2 po = pivotOffset;
             float x0 = -po.x * width, y0 = -po.y * height, x1 = x0 + width, y1 = y0 + height;
             return new Vector3[] { new Vector3(x0, y0), new Vector3(x0, y1), new Vector3(x1, y1), new Vector3(x1, y0) };
-        }
-    }
-
-    public Vector3[] worldCorners
-    {
-        get
-        {
-            Vector3[] c = localCorners;
-            for (int i = 0; i < 4; i++) c[i] = transform.TransformPoint(c[i]);
-            return c;
         }
     }
 
