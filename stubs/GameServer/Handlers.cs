@@ -8,13 +8,30 @@ using static Assets.Scripts.Game.Message.MessageType;
 
 namespace GameServer
 {
-    /// <summary>One client link: who is logged in and which role is playing.</summary>
-    public class Session
+    /// <summary>Marks a Session method (void M(In r)) as the answer to a CG message; each module's answers
+    /// stand in their own file, stubs/GameServer/&lt;Module&gt;.cs, as a part of this class.</summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public class OnAttribute : Attribute
     {
+        public readonly int Id;
+        public OnAttribute(int id) { Id = id; }
+    }
+
+    /// <summary>One client link: who is logged in and which role is playing.</summary>
+    public partial class Session
+    {
+        static readonly Dictionary<int, System.Reflection.MethodInfo> answers = typeof(Session)
+            .GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
+            .SelectMany(m => m.GetCustomAttributes(typeof(OnAttribute), false).Select(a => (((OnAttribute)a).Id, m)))
+            .ToDictionary(x => x.Id, x => x.m);
+
         readonly Stream stream;
         readonly State state;
         Account account;
         Role role;
+        public Stream Stream => stream;
+        /// <summary>The role playing on this link (null before a role is entered).</summary>
+        public Role Role => role;
 
         public Session(Stream stream, State state)
         {
@@ -54,7 +71,10 @@ namespace GameServer
                     case CG_REQUEST_NOTICE_LIST: Send(GC_NOTICE_INFO_LIST, new Out().Short(0).Str("")); break;
                     case CG_REPORT_DEVICE:
                     case CG_IOS_PUSH_TOKEN: break;
-                    default: Console.WriteLine("   (not handled yet)"); break;
+                    default:
+                        if (role != null && answers.TryGetValue(id, out var answer)) answer.Invoke(this, new object[] { r });
+                        else Console.WriteLine("   (not handled yet)");
+                        break;
                 }
             }
         }

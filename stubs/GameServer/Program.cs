@@ -15,6 +15,8 @@ namespace GameServer
     {
         public static string ResourcesDir;
         public static int Port;
+        /// <summary>The server's one state, for tests that run the server in their own process.</summary>
+        public static State State;
 
         /// <summary>Usage: GameServer [Resources folder]. Without it, the first Resources/Configs/ios_service.xml
         /// found from the working folder (then the program folder) upward is used.</summary>
@@ -31,7 +33,7 @@ namespace GameServer
             var server = XDocument.Load(Path.Combine(ResourcesDir, "Configs", "ios_service.xml")).Root.Element("servers").Elements("server")
                 .Select(e => new Uri(e.Attribute("url").Value)).First(u => u.IsLoopback);
             Port = server.Port;
-            var state = new State(Path.Combine(ResourcesDir, "Data", "Templates"));
+            var state = State = new State(Path.Combine(ResourcesDir, "Data", "Templates"));
             var listener = new TcpListener(IPAddress.Loopback, Port);
             listener.Start();
             Console.WriteLine("GameServer listening on 127.0.0.1:" + Port + " (Resources: " + ResourcesDir + ")");
@@ -79,6 +81,7 @@ namespace GameServer
                             return;
                         }
                         var session = new Session(stream, state);
+                        lock (state) state.Online.Add(session);
                         // Frames: 2-byte big-endian length (header included), 2-byte id, body.
                         while (true)
                         {
@@ -104,6 +107,7 @@ namespace GameServer
                 }
                 catch (IOException) { }
                 catch (ObjectDisposedException) { }
+                finally { lock (state) state.Online.RemoveAll(s => s.Stream == stream); }
             }
         }
     }

@@ -7,20 +7,20 @@ using System.Text.Json;
 
 namespace GameServer
 {
-    public class Hero
+    public partial class Hero
     {
         public long Uuid;
         public int TemplateId, Level = 1, Exp, ExpMax, Star, TeamPosition = 255;
     }
 
-    public class Item
+    public partial class Item
     {
         public string Uuid;
         public int TemplateId, Count = 1;
         public byte BagId, ItemType;
     }
 
-    public class Role
+    public partial class Role
     {
         public long Uuid;
         public string Name, Token;
@@ -34,16 +34,18 @@ namespace GameServer
         public int TemplateId => Heroes[0].TemplateId;
     }
 
-    public class Account
+    public partial class Account
     {
         public string Name, Password;
         public List<Role> Roles = new List<Role>();
     }
 
     /// <summary>All accounts and roles, and the template rows the server needs.</summary>
-    public class State
+    public partial class State
     {
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
+        /// <summary>The links open now, for answers that reach other players (chat, friends, guild).</summary>
+        public readonly List<Session> Online = new List<Session>();
         readonly JsonElement heroRoot, heroTmpls, heroLvlUp, levelUp, funcTmpls, recover, itemCfg;
         readonly Random random = new Random();
         long nextId = DateTimeOffset.UtcNow.ToUnixTimeSeconds() * 1000;

@@ -1,8 +1,8 @@
 using System;
-using System.IO;
 using System.Threading;
 using Xunit;
 using UnityEngine;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -13,59 +13,11 @@ namespace Game.Tests
     [Collection("Game")]
     public class StartTests
     {
-        static string Text(GameObject go)
-        {
-            var input = go.GetComponent<UIInput>();
-            return input != null ? input.value : go.GetComponent<UILabel>().text;
-        }
-
-        /// <summary>Runs frames until the object shows, as the player does between commands.</summary>
-        static GameObject WaitFor(string path)
-        {
-            for (int i = 0; i < 5000; i++)
-            {
-                GameObject go = Player.Program.Find(path);
-                if (go != null) return go;
-                EngineLoop.RunFrame();
-                Thread.Sleep(2);
-            }
-            throw new Xunit.Sdk.XunitException("never shown: " + path);
-        }
-
-        /// <summary>The frames the player runs after each command.</summary>
-        static void Frames() => Player.Program.Frames(Player.Program.FramesBetweenCommands);
-
-        static void Click(string path)
-        {
-            Assert.True(UICamera.Click(WaitFor(path)), path);
-            Frames();
-        }
-
-        static void Type(string path, string text)
-        {
-            Assert.True(UICamera.Type(WaitFor(path), text), path);
-            Frames();
-        }
-
         [Fact]
         public void LoginCreateRoleAndHomeShowTheRoleTheServerSent()
         {
             // A game-server stand-in already listening (started from the README) serves the test as well.
-            var server = new Thread(() => { try { GameServer.Program.Main(new string[0]); } catch (System.Net.Sockets.SocketException) { } }) { IsBackground = true };
-            server.Start();
-            if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
-            Player.Program.StartScene();
-            new GameObject("Main").AddComponent<Assets.Scripts.Game.Main>();
-            try
-            {
-                Frames();
-                LoginAndCreateRole();
-            }
-            finally
-            {
-                // Closing the app (OnDestroy of Main) drops the world, so the other tests start clean.
-                EngineLoop.Shutdown();
-            }
+            using (new Play()) LoginAndCreateRole();
         }
 
         static void LoginAndCreateRole()
