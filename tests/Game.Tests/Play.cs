@@ -1,76 +1,117 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Threading;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// A user at the player: the game-server stand-in runs in this process, the player opens the start scene
-    /// and Main, and the test clicks and types on paths as the player's commands do. Start() logs in and
-    /// creates a role (the guide skipped) and returns at home; Dispose closes the app as quitting does.
+    /// A user at the player: the game-server stand-in runs in this process; each Play runs the player
+    /// (stubs/Player) as its own process in a fresh working folder, as the README starts it, and sends it the
+    /// user's commands (screen, click, type, frames, quit). Start() logs in with a new account, creates a role
+    /// (the guide skipped) and returns at home; Dispose quits the player.
     /// </summary>
     internal sealed class Play : IDisposable
     {
         public const string Home = "UI Root/FaceLayer/Face_Home(Clone)/";
+        const string Usage = "commands:";
 
-        /// <summary>The server's state (the role's items, level, other accounts), shared with the stand-in.</summary>
+        static Play current;
+        readonly Process player;
+        readonly string folder;
+
+        /// <summary>The server's state (roles, items, levels, other accounts), shared with the stand-in.</summary>
         public static GameServer.State Server => GameServer.Program.State;
 
-        public static string Text(GameObject go)
+        /// <summary>Starts the server (one already listening serves as well) and a player at the start scene.</summary>
+        public Play()
         {
-            var input = go.GetComponent<UIInput>();
-            return input != null ? input.value : go.GetComponent<UILabel>().text;
+            if (GameServer.Program.State == null)
+            {
+                new Thread(() => { try { GameServer.Program.Main(new string[0]); } catch (System.Net.Sockets.SocketException) { } }) { IsBackground = true }.Start();
+                for (int i = 0; i < 500 && GameServer.Program.State == null; i++) Thread.Sleep(10);
+            }
+            folder = Directory.CreateTempSubdirectory("player").FullName;
+            var start = new ProcessStartInfo("dotnet", "\"" + typeof(Player.Program).Assembly.Location + "\"")
+            {
+                WorkingDirectory = folder,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                StandardOutputEncoding = Encoding.UTF8,
+            };
+            start.Environment["RESOURCES_DIR"] = UnityEngine.Resources.RootFolder;
+            player = Process.Start(start);
+            player.ErrorDataReceived += (s, e) => { };
+            player.BeginErrorReadLine();
+            current = this;
+            Command(null);
         }
 
-        public static string Text(string path) => Text(WaitFor(path));
-
-        /// <summary>Runs frames until the object shows, as the player does between commands.</summary>
-        public static GameObject WaitFor(string path)
+        /// <summary>Sends one command and returns what the player printed for it (an unknown command after it
+        /// prints the usage line, which marks the end).</summary>
+        static string Command(string command)
         {
-            for (int i = 0; i < 5000; i++)
+            var input = current.player.StandardInput;
+            if (command != null) input.WriteLine(command);
+            input.WriteLine("?");
+            input.Flush();
+            var text = new StringBuilder();
+            string line;
+            while ((line = current.player.StandardOutput.ReadLine()) != null && !line.StartsWith(Usage)) text.AppendLine(line);
+            if (line == null) throw new Xunit.Sdk.XunitException("the player ended: " + text);
+            return text.ToString();
+        }
+
+        /// <summary>The screen as the player's `screen` command prints it.</summary>
+        public static string Screen() => Command("screen");
+
+        /// <summary>The shown line of an active object, "path" or "path \"text\"", or null.</summary>
+        static string Line(string screen, string path) =>
+            screen.Split('\n').Select(l => l.TrimEnd('\r')).FirstOrDefault(l => l == path || l.StartsWith(path + " \""));
+
+        /// <summary>Runs frames until the object shows and returns its text ("" for one with no label or input).</summary>
+        public static string WaitFor(string path)
+        {
+            for (int i = 0; i < 100; i++)
             {
-                GameObject go = Player.Program.Find(path);
-                if (go != null) return go;
-                EngineLoop.RunFrame();
-                Thread.Sleep(2);
+                string line = Line(Screen(), path);
+                if (line != null) return line.Length == path.Length ? string.Empty : line.Substring(path.Length + 2, line.Length - path.Length - 3);
+                Command("frames 10");
             }
             throw new Xunit.Sdk.XunitException("never shown: " + path);
         }
 
-        /// <summary>The frames the player runs after each command.</summary>
-        public static void Frames() => Player.Program.Frames(Player.Program.FramesBetweenCommands);
+        public static string Text(string path) => WaitFor(path);
+
+        /// <summary>True when the object is shown now (no frames run).</summary>
+        public static bool Shown(string path) => Line(Screen(), path) != null;
+
+        public static void Frames(int count = 30) => Command("frames " + count);
 
         public static void Click(string path)
         {
-            Assert.True(UICamera.Click(WaitFor(path)), path);
-            Frames();
+            WaitFor(path);
+            string said = Command("click " + path);
+            Assert.DoesNotContain("nothing there", said);
         }
 
+        /// <summary>Types text into a UIInput; an empty text empties it.</summary>
         public static void Type(string path, string text)
         {
-            Assert.True(UICamera.Type(WaitFor(path), text), path);
-            Frames();
+            WaitFor(path);
+            string said = Command("type " + path + (text.Length > 0 ? " " + text : string.Empty));
+            Assert.DoesNotContain("nothing there", said);
         }
 
-        /// <summary>Starts the server (one already listening serves as well), the start scene and Main.</summary>
-        public Play()
-        {
-            var server = new Thread(() => { try { GameServer.Program.Main(new string[0]); } catch (System.Net.Sockets.SocketException) { } }) { IsBackground = true };
-            server.Start();
-            for (int i = 0; i < 500 && GameServer.Program.State == null; i++) Thread.Sleep(10);
-            if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
-            Player.Program.StartScene();
-            new GameObject("Main").AddComponent<Assets.Scripts.Game.Main>();
-            Frames();
-        }
-
-        /// <summary>New account names each run, so a server that is already running takes them too.</summary>
+        /// <summary>New names each run, so a server that is already running takes them too.</summary>
         public static string NewName(string prefix) => prefix + (DateTime.Now.Ticks % 1000000);
 
         /// <summary>Logs in with a new account, skips the guide, creates the role and waits for home.</summary>
-        public static Play Start(string roleName = null)
+        public static Play Start(string roleName = null, string account = null)
         {
             var play = new Play();
             const string login = "UI Root/SceneLayer/Scene_Login(Clone)/";
@@ -78,23 +119,36 @@ namespace Game.Tests
             const string create = "UI Root/WindowLayer/Window_CreateRole(Clone)/";
             Click(login + "SelectBox");
             Click(login + "StartButton");
-            Type(reg + "Input_LoginAccount", NewName("acct"));
+            Type(reg + "Input_LoginAccount", account ?? NewName("acct"));
             Type(reg + "Input_LoginPassword", "secret");
             Click(reg + "SimpleButton_Login");
             // The window asks the server for random names first; the name is typed after they came.
-            for (int i = 0; i < 5000 && Text(create + "UserNameInput") == string.Empty; i++)
-            {
-                EngineLoop.RunFrame();
-                Thread.Sleep(2);
-            }
-            Frames();
+            for (int i = 0; i < 100 && WaitFor(create + "UserNameInput") == string.Empty; i++) Frames(10);
             Type(create + "UserNameInput", roleName ?? NewName("Role "));
             Click(create + "StartGameButton");
             WaitFor(Home + "content_top/layer_Head/label_name");
             return play;
         }
 
-        // Closing the app (OnDestroy of Main) drops the world, so the other tests start clean.
-        public void Dispose() => EngineLoop.Shutdown();
+        /// <summary>The role this player plays, in the server's state.</summary>
+        public static GameServer.Role Role(string roleName)
+        {
+            lock (Server) return Server.Accounts.Values.SelectMany(a => a.Roles).First(r => r.Name == roleName);
+        }
+
+        /// <summary>Quits as closing the app does, and removes the player's folder.</summary>
+        public void Dispose()
+        {
+            try
+            {
+                player.StandardInput.WriteLine("quit");
+                player.StandardInput.Close();
+                if (!player.WaitForExit(10000)) player.Kill(true);
+            }
+            catch (InvalidOperationException) { }
+            catch (IOException) { }
+            if (current == this) current = null;
+            try { Directory.Delete(folder, true); } catch (IOException) { }
+        }
     }
 }

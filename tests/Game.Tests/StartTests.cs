@@ -1,7 +1,4 @@
-using System;
-using System.Threading;
 using Xunit;
-using UnityEngine;
 using static Game.Tests.Play;
 
 namespace Game.Tests
@@ -22,36 +19,28 @@ namespace Game.Tests
 
         static void LoginAndCreateRole()
         {
-            // New names each run, so a game-server stand-in that is already running takes them too.
-            string run = (DateTime.Now.Ticks % 100000).ToString();
+            string name = NewName("Guan Ping ");
             const string login = "UI Root/SceneLayer/Scene_Login(Clone)/";
             const string reg = "UI Root/WindowLayer/Window_Reg(Clone)/LoginContent/";
             const string role = "UI Root/WindowLayer/Window_CreateRole(Clone)/";
-            Assert.Equal("Local", Text(WaitFor(login + "ServerText")));
+            Assert.Equal("Local", Text(login + "ServerText"));
             Click(login + "SelectBox");
             Click(login + "StartButton");
-            Type(reg + "Input_LoginAccount", "start" + run);
+            Type(reg + "Input_LoginAccount", NewName("start"));
             Type(reg + "Input_LoginPassword", "secret");
             Click(reg + "SimpleButton_Login");
 
             // The window asks the server for random names first; the field is emptied after they came.
-            for (int i = 0; i < 5000 && Text(WaitFor(role + "UserNameInput")) == string.Empty; i++)
-            {
-                EngineLoop.RunFrame();
-                Thread.Sleep(2);
-            }
-            Frames();
-            Frames();
+            for (int i = 0; i < 100 && Text(role + "UserNameInput") == string.Empty; i++) Frames(10);
             Type(role + "UserNameInput", string.Empty);
-            // The bubble fades after a while, so it is read right after the click.
-            Assert.True(UICamera.Click(WaitFor(role + "StartGameButton")));
-            Assert.Equal("Please enter a name.", Text(WaitFor("UI Root/TipLayer/CommonBubble/UILabel")));
-            Type(role + "UserNameInput", "Guan Ping " + run);
+            Click(role + "StartGameButton");
+            Assert.Equal("Please enter a name.", Text("UI Root/TipLayer/CommonBubble/UILabel"));
+            Type(role + "UserNameInput", name);
             Click(role + "StartGameButton");
 
-            const string head = "UI Root/FaceLayer/Face_Home(Clone)/content_top/layer_Head/";
-            Assert.Equal("Guan Ping " + run, Text(WaitFor(head + "label_name")));
-            Assert.Equal("1", Text(WaitFor(head + "label_lvl")));
+            const string head = Home + "content_top/layer_Head/label_name";
+            Assert.Equal(name, Text(head));
+            Assert.Equal("1", Text(Home + "content_top/layer_Head/label_lvl"));
         }
     }
 }
