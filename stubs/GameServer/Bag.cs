@@ -1,0 +1,224 @@
+// Stand-in for the game server's bag: item use, boxes, awakening items, and the shared give/take of currency,
+// items and heroes that every module's answers use (Pay, Has, Take, Give, SendProps).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Assets.Scripts.Game.Net;
+using static Assets.Scripts.Game.Message.MessageType;
+
+namespace GameServer
+{
+    public partial class Role
+    {
+        /// <summary>Awakening items by template id (they live outside the bags).</summary>
+        public Dictionary<int, int> AwakeItems = new Dictionary<int, int>();
+    }
+
+    public partial class State
+    {
+        readonly Dictionary<string, JsonElement> tables = new Dictionary<string, JsonElement>();
+
+        /// <summary>A template file's root (Resources/Data/Templates/&lt;file&gt;.json), read once.</summary>
+        public JsonElement Table(string file)
+        {
+            if (!tables.TryGetValue(file, out var root))
+                tables[file] = root = JsonDocument.Parse(File.ReadAllText(Path.Combine(Program.ResourcesDir, "Data", "Templates", file + ".json"))).RootElement;
+            return root;
+        }
+
+        /// <summary>A row of a table of a template file, e.g. Row("Item", "UsableItemTmpls", 31001); null when missing.</summary>
+        public JsonElement? Row(string file, string table, object id) =>
+            Table(file).TryGetProperty(table, out var t) && t.TryGetProperty(id.ToString(), out var row) ? row : (JsonElement?)null;
+
+        /// <summary>Bag (1 items, 2 equipment, 3 treasures) and item type (ItemManager.ItemType) of an item template; bag 0 if unknown.</summary>
+        public (byte Bag, byte Type) ItemKind(int templateId)
+        {
+            foreach (var (table, bag, type) in new[] { ("CommonItemTmpls", 1, 1), ("UsableItemTmpls", 1, 2), ("EquipItemTmpls", 2, 3), ("TreasureItemTmpls", 3, 4) })
+                if (Row("Item", table, templateId) != null) return ((byte)bag, (byte)type);
+            return (0, 0);
+        }
+
+        /// <summary>A new hero of a template, out of the team.</summary>
+        public Hero NewHero(int templateId) => NewHero(heroTmpls.GetProperty(templateId.ToString()), 255);
+    }
+
+    public partial class Session
+    {
+        /// <summary>Reward types (RewardConstent.RewardType) the helpers know.</summary>
+        public const int RewardItem = 1, RewardHero = 2, RewardAwakeItem = 6, RewardCurrency = 99;
+
+        /// <summary>The role property holding a currency (RewardConstent.CurrencyRewardType), as the client's
+        /// RewardManager.GetCurrencyRoleProperty maps it; gold (1 given, 2 charged) is spent as one purse.</summary>
+        static readonly Dictionary<int, int> purses = new Dictionary<int, int>
+        {
+            [1] = 409, [2] = 410, [3] = 412, [4] = 404, [5] = 414, [6] = 429, [7] = 432, [8] = 435, [9] = 433, [10] = 440,
+            [11] = 439, [12] = 441, [13] = 442, [14] = 406, [15] = 460, [16] = 456, [27] = 476,
+        };
+
+        int Prop(int key) => role.Props.TryGetValue(key, out var v) ? v : 0;
+
+        /// <summary>What the role holds of a currency; gold counts given and charged together.</summary>
+        public int Purse(int currency) => currency == 1 || currency == 2 ? Prop(409) + Prop(410) : purses.TryGetValue(currency, out var p) ? Prop(p) : 0;
+
+        /// <summary>What the role holds of a reward (currency, item, awakening item, hero).</summary>
+        public int Has(int rewardType, int id) => rewardType switch
+        {
+            RewardCurrency => Purse(id),
+            RewardItem => role.Items.Where(i => i.TemplateId == id).Sum(i => i.Count),
+            RewardAwakeItem => role.AwakeItems.TryGetValue(id, out var n) ? n : 0,
+            RewardHero => role.Heroes.Count(h => h.TemplateId == id),
+            _ => 0,
+        };
+
+        /// <summary>Takes a price in a currency and sends the changed properties; false (nothing taken) when short.
+        /// Gold takes the given gold first, then the charged.</summary>
+        public bool Pay(int currency, int amount) => Take(RewardCurrency, currency, amount);
+
+        /// <summary>Takes count of a currency or an item (any stacks of the template) and sends the changes;
+        /// false, with nothing taken, when the role has less.</summary>
+        public bool Take(int rewardType, int id, int count)
+        {
+            if (count <= 0) return true;
+            if (Has(rewardType, id) < count) return false;
+            if (rewardType == RewardCurrency)
+            {
+                if (id == 1 || id == 2)
+                {
+                    int fromGift = Math.Min(count, Prop(409));
+                    role.Props[409] = Prop(409) - fromGift;
+                    role.Props[410] = Prop(410) - (count - fromGift);
+                    SendProps(409, 410);
+                }
+                else
+                {
+                    role.Props[purses[id]] -= count;
+                    SendProps(purses[id]);
+                }
+            }
+            else if (rewardType == RewardItem)
+            {
+                foreach (var it in role.Items.Where(i => i.TemplateId == id).ToList())
+                {
+                    int n = Math.Min(count, it.Count);
+                    it.Count -= n;
+                    count -= n;
+                    if (it.Count == 0) RemoveItem(it); else SendItem(it);
+                    if (count == 0) break;
+                }
+            }
+            else if (rewardType == RewardAwakeItem)
+            {
+                role.AwakeItems[id] -= count;
+                SendAwakeItems(id);
+                if (role.AwakeItems[id] == 0) role.AwakeItems.Remove(id);
+            }
+            else return false;
+            return true;
+        }
+
+        /// <summary>Gives count of a reward and sends the changes as the client expects them: currency as changed
+        /// properties, items into their bag (stacked for common and usable items, one each for equipment and
+        /// treasures) by GC_ITEM_UPDATE, awakening items by GC_AWAKE_ITEM_UPDATE, heroes by GC_HERO_ADD.</summary>
+        public void Give(int rewardType, int id, int count)
+        {
+            if (count <= 0) return;
+            switch (rewardType)
+            {
+                case RewardCurrency:
+                    if (!purses.TryGetValue(id, out var key)) return;
+                    role.Props[key] = Prop(key) + count;
+                    SendProps(key);
+                    break;
+                case RewardItem:
+                    var (bag, type) = state.ItemKind(id);
+                    if (bag == 0) return;
+                    var stack = bag == 1 ? role.Items.FirstOrDefault(i => i.TemplateId == id) : null;
+                    if (stack != null)
+                    {
+                        stack.Count += count;
+                        SendItem(stack);
+                        break;
+                    }
+                    for (int n = 0; n < (bag == 1 ? 1 : count); n++)
+                    {
+                        var it = new Item { Uuid = state.NewId().ToString(), TemplateId = id, BagId = bag, ItemType = type, Count = bag == 1 ? count : 1 };
+                        role.Items.Add(it);
+                        SendItem(it);
+                    }
+                    break;
+                case RewardAwakeItem:
+                    role.AwakeItems[id] = Has(RewardAwakeItem, id) + count;
+                    SendAwakeItems(id);
+                    break;
+                case RewardHero:
+                    var heroes = new Out().Short(count);
+                    for (int n = 0; n < count; n++)
+                    {
+                        var h = state.NewHero(id);
+                        role.Heroes.Add(h);
+                        var props = new[] { (601, h.Exp), (602, h.ExpMax), (603, h.Level), (604, h.Star), (605, h.TeamPosition), (606, 0), (607, 0), (610, 0) };
+                        heroes.Long(h.Uuid).Int(h.TemplateId).Int(0).Int(h.Level).Int(h.Exp).Int(0).Bool(false).Byte(h.TeamPosition).Short(0).Short(props.Length);
+                        foreach (var (k, v) in props) heroes.Int(k).Int(v).Str("");
+                        heroes.Str("");
+                    }
+                    Send(GC_HERO_ADD, heroes.Str(""));
+                    break;
+            }
+        }
+
+        /// <summary>Gives every reward of a Reward.json row (RewardTmpls); for a choose-one row only the one at index choice.</summary>
+        public void GiveReward(int rewardId, int choice = -1)
+        {
+            var row = state.Row("Reward", "RewardTmpls", rewardId);
+            if (row == null) return;
+            int i = 0;
+            foreach (var r in row.Value.GetProperty("Rewards").EnumerateArray())
+            {
+                if (choice < 0 || i == choice) Give(r.GetProperty("RewardType").GetInt32(), r.GetProperty("Id").GetInt32(), r.GetProperty("Count").GetInt32());
+                i++;
+            }
+        }
+
+        /// <summary>Sends the role's properties named (GC_PROPERTY_CHANGED_NUMBER, one role entry).</summary>
+        public void SendProps(params int[] keys)
+        {
+            var o = new Out().Short(1).Long(role.Uuid).Short(keys.Length);
+            foreach (int k in keys) o.Int(k).Int(Prop(k)).Str("");
+            Send(GC_PROPERTY_CHANGED_NUMBER, o.Str(""));
+        }
+
+        /// <summary>An item's slot is its place among the items of its bag, as GC_BAG_UPDATE sent them.</summary>
+        int Slot(Item it) => role.Items.Where(i => i.BagId == it.BagId).ToList().IndexOf(it);
+
+        void SendItem(Item it) => Send(GC_ITEM_UPDATE, ItemRecord(new Out().Byte(it.BagId), it).Str(""));
+
+        Out ItemRecord(Out o, Item it) => o.Str(it.Uuid).Short(Slot(it)).Int(it.TemplateId).Byte(it.ItemType).Short(it.Count).Short(1).Int(0).Short(0).Int(0).Int(0).Short(0)
+            .Byte(0).Byte(0).Short(0).Short(0).Short(0).Str("");
+
+        /// <summary>Removes an item; the bag's last item takes its slot, so the client's slots stay its places.</summary>
+        void RemoveItem(Item it)
+        {
+            var bag = role.Items.Where(i => i.BagId == it.BagId).ToList();
+            var last = bag[bag.Count - 1];
+            Send(GC_REMOVE_ITEM, new Out().Byte(it.BagId).Short(bag.Count - 1).Str(""));
+            if (last != it)
+            {
+                role.Items[role.Items.IndexOf(it)] = last;
+                role.Items.RemoveAt(role.Items.LastIndexOf(last));
+                SendItem(last);
+            }
+            else role.Items.Remove(it);
+        }
+
+        /// <summary>The awakening items named (all when none are) with their counts now; a count of 0 removes one.</summary>
+        void SendAwakeItems(params int[] ids)
+        {
+            var list = ids.Length == 0 ? role.AwakeItems.Keys.ToArray() : ids;
+            var o = new Out().Short(list.Length);
+            foreach (int id in list) o.Int(id).Int(Has(RewardAwakeItem, id)).Str("");
+            Send(ids.Length == 0 ? GC_AWAKE_ITEM_INFO : GC_AWAKE_ITEM_UPDATE, o.Str(""));
+        }
+    }
+}
