@@ -9,7 +9,7 @@
 //   var o = Fight(mapId, mine, "Zhang Jiao", them); // computes, sends both GC messages, returns the outcome
 //   o.Win, o.Stars (3 none of mine fell, 2 one, 1 more; 0 lost), o.Damage (all damage mine dealt), o.Rounds
 // A fighter's Hp may be set below HpMax before the fight (a wounded boss); after it, the lists hold the hp left.
-// State.Rows(file, table) / State.Row(file, table, id) read any template table (Resources/Data/Templates/<file>.json).
+// State.Rows(file, table) lists a template table's rows with their ids (State.Row and State.Table, Bag.cs, read one).
 //
 // The rule, plainly: round by round (at most MaxRounds, the client's GetBattleTotalAction), the living fighters act
 // in turn, alternating sides by position; each hits the living enemy with the lowest position with its normal skill,
@@ -43,20 +43,9 @@ namespace GameServer
 
     public partial class State
     {
-        readonly Dictionary<string, JsonElement> tables = new Dictionary<string, JsonElement>();
-
         /// <summary>The rows of a template table with their keys, e.g. Rows("Raid", "RaidStageTmpls").</summary>
-        public IEnumerable<(int Id, JsonElement Row)> Rows(string file, string table)
-        {
-            if (!tables.TryGetValue(file, out var root))
-            {
-                root = tables[file] = JsonDocument.Parse(File.ReadAllText(Path.Combine(Program.ResourcesDir, "Data", "Templates", file + ".json"))).RootElement;
-            }
-            return root.TryGetProperty(table, out var t) ? t.EnumerateObject().Select(p => (int.Parse(p.Name), p.Value)) : Enumerable.Empty<(int, JsonElement)>();
-        }
-
-        /// <summary>A row by its key, or null.</summary>
-        public JsonElement? Row(string file, string table, int id) => Rows(file, table).Where(r => r.Id == id).Select(r => (JsonElement?)r.Row).FirstOrDefault();
+        public IEnumerable<(int Id, JsonElement Row)> Rows(string file, string table) => Table(file).TryGetProperty(table, out var t)
+            ? t.EnumerateObject().Select(p => (int.Parse(p.Name), p.Value)) : Enumerable.Empty<(int, JsonElement)>();
 
         /// <summary>A hero's fighter: the hero row's base values plus its improve row's additions and per-level gains.</summary>
         public Fighter HeroFighter(Hero h, int position)
