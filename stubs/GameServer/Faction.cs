@@ -62,6 +62,17 @@ namespace GameServer
         public int GuildConst(string name) => GuildTable.GetProperty("GuildTemplate").GetProperty(name).GetInt32();
         public IEnumerable<JsonElement> GuildRows(string table) => GuildTable.GetProperty(table).EnumerateObject().Select(p => p.Value);
 
+        /// <summary>Runs on a server started with GAMESERVER_START_PROPS="408=10,409=1000" (property=value, comma
+        /// separated): new roles start with those values, so a player run reaches what a level or a purse gates.</summary>
+        public void StartProps(Role r)
+        {
+            foreach (var pair in (Environment.GetEnvironmentVariable("GAMESERVER_START_PROPS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var kv = pair.Split('=');
+                r.Props[int.Parse(kv[0])] = int.Parse(kv[1]);
+            }
+        }
+
         public Guild GuildOf(Role r) => Guilds.FirstOrDefault(g => g.Member(r) != null);
 
         /// <summary>The contribution a building needs to leave its level (GuildBuildingLevelUpTemplates); 0 at the top.</summary>

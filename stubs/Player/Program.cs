@@ -27,7 +27,7 @@ namespace Player
                     case "": continue;
                     case "screen": Console.Write(Screen()); break;
                     case "frames": Frames(rest.Length > 0 ? int.Parse(rest) : 1); continue;
-                    case "click": Report(UICamera.Click(Find(rest)), line); break;
+                    case "click": Report(Touch(Find(rest)), line); break;
                     case "type": Report(Type(rest), line); break;
                     case "quit": Application.Quit(); break;
                     default: Console.WriteLine("commands: screen | click <path> | type <path> <text> | frames <n> | quit"); continue;
@@ -57,6 +57,25 @@ namespace Player
                 EngineLoop.RunFrame();
                 Thread.Sleep(10);
             }
+        }
+
+        /// <summary>A touch: through NGUI's event path on the UI; on a scene object that a 3D camera shows (a building's
+        /// collider) the pointer goes down and up over it, one frame each, where that camera shows it.</summary>
+        public static bool Touch(GameObject target)
+        {
+            Camera camera = null;
+            for (Transform t = target != null ? target.transform.parent : null; t != null && camera == null; t = t.parent)
+            {
+                camera = t.GetComponentsInChildren<Camera>().FirstOrDefault(c => c.isActiveAndEnabled);
+            }
+            Collider collider = target != null ? target.GetComponentInChildren<Collider>() : null;
+            if (camera == null || camera.GetComponent<UICamera>() != null || collider == null) return UICamera.Click(target);
+            Input.mousePosition = camera.WorldToScreenPoint(collider.bounds.center);
+            Input.SetMouseButton(0, true);
+            EngineLoop.RunFrame();
+            Input.SetMouseButton(0, false);
+            EngineLoop.RunFrame();
+            return true;
         }
 
         static void Report(bool hit, string command)

@@ -378,14 +378,22 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+        /// <summary>A box collider's box moved and scaled with its transform (rotation left out); other kinds are a point.</summary>
+        public Bounds bounds => this is BoxCollider box ? new Bounds(transform.TransformPoint(box.center), Vector3.Scale(box.size, transform.lossyScale))
+            : new Bounds(transform.position, Vector3.zero);
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            if (!enabled || !gameObject.activeInHierarchy || !bounds.IntersectRay(ray, out float distance) || distance > maxDistance) return false;
+            hitInfo = new RaycastHit { collider = this, point = ray.GetPoint(distance), distance = distance };
+            return true;
+        }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; }
-        public Vector3 size { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
     }
 
     public struct RaycastHit
