@@ -73,22 +73,24 @@ namespace GameServer
         public List<Fighter> LineUp(Role who, bool defender = false) => who.Heroes.Where(h => h.TeamPosition < 6).OrderBy(h => h.TeamPosition)
             .Select(h => state.HeroFighter(h, h.TeamPosition + (defender ? 6 : 0))).ToList();
 
-        /// <summary>A raid stage's monsters: the monster of the stage's model leads, joined by those of the raid's earlier
-        /// stages. The difficulty group's recommended power is shared among them, each shaped as the lord's base row
-        /// (a third to attack, a sixth to each defence, ten thirds as hp).</summary>
+        /// <summary>A raid stage's monsters, as many as a new role fields (Hero TeamPositionTmpls open at level 1): the
+        /// monster of the stage's model leads, joined by those of the raid's other stages. The difficulty group's
+        /// recommended power is shared among them (see MonsterFighters), so a team of that power is an even match.</summary>
         public List<Fighter> Monsters(int stageId, int difficulty = 1)
         {
             var stage = state.Row("Raid", "RaidStageTmpls", stageId).Value;
             int raidId = stage.GetProperty("RaidId").GetInt32();
-            var models = state.Rows("Raid", "RaidStageTmpls").Select(s => s.Row).Where(s => s.GetProperty("RaidId").GetInt32() == raidId && s.GetProperty("Id").GetInt32() <= stageId)
-                .OrderByDescending(s => s.GetProperty("Id").GetInt32()).Select(s => s.GetProperty("ModelId").GetString()).Take(6).ToList();
+            var others = state.Rows("Raid", "RaidStageTmpls").Where(s => s.Row.GetProperty("RaidId").GetInt32() == raidId && s.Id != stageId).Select(s => s.Row.GetProperty("ModelId").GetString());
+            int count = state.Rows("Hero", "TeamPositionTmpls").Count(p => p.Row.GetProperty("OpenLevel").GetInt32() <= 1);
+            var models = new[] { stage.GetProperty("ModelId").GetString() }.Concat(others).Take(count).ToList();
             var groups = stage.GetProperty("DifficultyGroup");
             int power = groups[Math.Clamp(difficulty - 1, 0, groups.GetArrayLength() - 1)].GetProperty("RecomPower").GetInt32() / models.Count;
             var monsters = state.Rows("Monster", "MonsterTmpls").ToList();
             return MonsterFighters(models.Select(m => monsters.First(x => x.Row.GetProperty("ModelId").GetString() == m).Id), power, stage.GetProperty("StageName").GetString());
         }
 
-        /// <summary>Monsters (MonsterTmpls ids) at positions 6.., each of the given power (see Monsters), with the first ordinary skill.</summary>
+        /// <summary>Monsters (MonsterTmpls ids) at positions 6.., each of the given power shaped as the lord's base row
+        /// (a third to attack, a sixth to each defence, ten thirds as hp), with the first ordinary skill.</summary>
         public List<Fighter> MonsterFighters(IEnumerable<int> monsterIds, int power, string name)
         {
             int skill = state.Rows("Skill", "SkillTmpls").Where(s => s.Row.GetProperty("SkillType").GetInt32() == 1).Min(s => s.Id);
