@@ -8,6 +8,8 @@
 //   var them = Monsters(stageId, difficulty);      // a raid stage's monsters, positions 6..11
 //   var o = Fight(mapId, mine, "Zhang Jiao", them); // computes, sends both GC messages, returns the outcome
 //   o.Win, o.Stars (3 none of mine fell, 2 one, 1 more; 0 lost), o.Damage (all damage mine dealt), o.Rounds
+// PvP (CG_START_PVP_BATTLE, uuid and kind): a module answers its kind (RaidConstent.PvpBattleType) by a Session method
+// marked [OnPvp(kind)] void X(long defenderUuid); a kind no module answers is a plain fight of the two line-ups.
 // A fighter's Hp may be set below HpMax before the fight (a wounded boss); after it, the lists hold the hp left.
 // State.Rows(file, table) lists a template table's rows with their ids (State.Row and State.Table, Bag.cs, read one).
 //
@@ -33,6 +35,14 @@ namespace GameServer
         public bool Alive => Hp > 0;
         /// <summary>The same power the role's team power counts: attack, defences and a tenth of the hp.</summary>
         public int Power => Atk + HpMax / 10 + PhyDef + MagDef;
+    }
+
+    /// <summary>Marks a Session method (void M(long defenderUuid)) as the answer to CG_START_PVP_BATTLE of one kind.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public class OnPvpAttribute : Attribute
+    {
+        public readonly int Kind;
+        public OnPvpAttribute(int kind) { Kind = kind; }
     }
 
     public class BattleOutcome
@@ -68,6 +78,31 @@ namespace GameServer
         /// <summary>The client plays at most this many rounds (BattleResult.GetBattleTotalAction).</summary>
         public const int MaxRounds = 20;
         const byte HitAction = 0, BeHitAction = 3;
+
+        static readonly Dictionary<int, System.Reflection.MethodInfo> pvpAnswers = typeof(Session)
+            .GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
+            .SelectMany(m => m.GetCustomAttributes(typeof(OnPvpAttribute), false).Select(a => (((OnPvpAttribute)a).Kind, m)))
+            .ToDictionary(x => x.Kind, x => x.m);
+
+        /// <summary>A PvP battle: the kind's module answers it; any other kind fights the two roles' line-ups.</summary>
+        [On(CG_START_PVP_BATTLE)]
+        void PvpBattle(In r)
+        {
+            long uuid = r.Long();
+            int kind = r.Int();
+            if (pvpAnswers.TryGetValue(kind, out var answer))
+            {
+                answer.Invoke(this, new object[] { uuid });
+                return;
+            }
+            var other = state.FindRole(uuid);
+            if (other == null || other == role)
+            {
+                Send(GC_FAILED_MSG, new Out().Str("No such opponent.").Str(""));
+                return;
+            }
+            Fight(0, LineUp(role), other.Name, LineUp(other, true));
+        }
 
         /// <summary>A role's team heroes by team position; as the defender they stand at 6..11.</summary>
         public List<Fighter> LineUp(Role who, bool defender = false) => who.Heroes.Where(h => h.TeamPosition < 6).OrderBy(h => h.TeamPosition)
