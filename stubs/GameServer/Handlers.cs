@@ -158,12 +158,12 @@ namespace GameServer
             foreach (var h in role.Heroes)
             {
                 // Hero properties (RoleProperties 601..): exp, exp max, level, star, team position, improve, lock, fate.
-                var props = new[] { (601, h.Exp), (602, h.ExpMax), (603, h.Level), (604, h.Star), (605, h.TeamPosition), (606, 0), (607, 0), (610, 0) };
+                var props = state.HeroProps(h);
                 heroes.Long(h.Uuid).Int(h.TemplateId).Int(0).Int(h.Level).Int(h.Exp).Int(0).Bool(false).Byte(h.TeamPosition).Short(0).Short(props.Length);
                 foreach (var (k, v) in props) heroes.Int(k).Int(v).Str("");
                 heroes.Str("");
             }
-            Send(GC_HEROS, heroes.Short(0).Str(""));
+            Send(GC_HEROS, HeroSpirits(heroes).Str(""));
 
             // Bags 1 items, 2 equipment, 3 treasures.
             for (byte bag = 1; bag <= 3; bag++)

@@ -111,6 +111,7 @@ namespace GameServer
                 [446] = rec.GetProperty("EnduranceRecoverTimeSecs").GetInt32(), [444] = rec.GetProperty("AtkFlagRecoverTimeSecs").GetInt32(),
                 [447] = role.Heroes[0].TemplateId, [457] = role.Heroes[0].TemplateId,
             };
+            SeedHeroJobs(role);
             role.Props[449] = Power(role);
             account.Roles.Add(role);
             return role;
