@@ -14,6 +14,7 @@ namespace Assets.Scripts.Game.Template.Newbie
         public Dictionary<int, NewBieShowTemplate> NewBieShowTmpls = new Dictionary<int, NewBieShowTemplate>();
     }
 
+    [System.Serializable]
     public class NewbieGuideTemplate
     {
         public int CloseLvl;
