@@ -120,6 +120,7 @@ namespace GameServer
         long Num(int n) { long v = 0; foreach (var x in b.ReadBytes(n)) v = (v << 8) | x; return v; }
         public byte Byte() => b.ReadByte();
         public bool Bool() => b.ReadBoolean();
+        public short Short() => (short)Num(2);
         public int Int() => (int)Num(4);
         public long Long() => Num(8);
         public string Str() => Encoding.UTF8.GetString(b.ReadBytes(b.ReadNormalUnsignedShort()));
