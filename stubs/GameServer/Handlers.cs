@@ -178,6 +178,7 @@ namespace GameServer
                 }
                 Send(GC_BAG_UPDATE, o.Str(""));
             }
+            SendEquipment();
         }
 
         /// <summary>A reconnect names the role and the token handed out with GC_CHARACTER_DETAIL_INFO.</summary>

@@ -112,6 +112,7 @@ namespace GameServer
                 [447] = role.Heroes[0].TemplateId, [457] = role.Heroes[0].TemplateId,
             };
             role.Props[449] = Power(role);
+            SeedEquipment(role);
             account.Roles.Add(role);
             return role;
         }
