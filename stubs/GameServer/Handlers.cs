@@ -66,6 +66,7 @@ namespace GameServer
                     case CG_ROLE_ENTER: EnterRole(r.Long()); break;
                     case CG_ENTER_GAME:
                         if (role != null) Send(GC_ENTER_GAME, new Out().Str(""));
+                        if (role != null) SendBossActivity();
                         break;
                     case CG_RECONNECTION: Reconnect(r.Long(), r.Str()); break;
                     case CG_REQUEST_NOTICE_LIST: Send(GC_NOTICE_INFO_LIST, new Out().Short(0).Str("")); break;
