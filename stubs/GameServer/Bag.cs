@@ -189,27 +189,34 @@ namespace GameServer
             Send(GC_PROPERTY_CHANGED_NUMBER, o.Str(""));
         }
 
-        /// <summary>An item's slot is its place among the items of its bag, as GC_BAG_UPDATE sent them.</summary>
-        int Slot(Item it) => role.Items.Where(i => i.BagId == it.BagId).ToList().IndexOf(it);
+        /// <summary>Gives an item that has none yet the lowest slot of its bag that is free (kept while it lives).</summary>
+        void AssignSlot(Item it)
+        {
+            if (it.Slot >= 0) return;
+            var used = role.Items.Where(i => i.BagId == it.BagId && i != it).Select(i => i.Slot).ToHashSet();
+            short next = 0;
+            while (used.Contains(next)) next++;
+            it.Slot = next;
+        }
 
         void SendItem(Item it) => Send(GC_ITEM_UPDATE, ItemRecord(new Out().Byte(it.BagId), it).Str(""));
 
-        Out ItemRecord(Out o, Item it) => o.Str(it.Uuid).Short(Slot(it)).Int(it.TemplateId).Byte(it.ItemType).Short(it.Count).Short(1).Int(0).Short(0).Int(0).Int(0).Short(0)
-            .Byte(0).Byte(0).Short(0).Short(0).Short(0).Str("");
+        /// <summary>An item as GC_BAG_UPDATE and GC_ITEM_UPDATE write it: its slot, levels, refine, wash and wearer;
+        /// equipment carries its star and star exp in the extra info.</summary>
+        Out ItemRecord(Out o, Item it)
+        {
+            AssignSlot(it);
+            string extra = it.ItemType == 3 ? "{\"STAR\":" + it.Star + ",\"EXP\":" + it.StarExp + "}" : "";
+            return o.Str(it.Uuid).Short(it.Slot).Int(it.TemplateId).Byte(it.ItemType).Short(it.Count).Short(it.Level).Int(it.Exp)
+                .Short(it.RefineLevel).Int(it.RefineExp).Int(it.EnhanceCost).Short(it.WashLevel).Byte(it.WearIndex).Byte(0)
+                .Short(0).Short(0).Short(0).Str(extra);
+        }
 
-        /// <summary>Removes an item; the bag's last item takes its slot, so the client's slots stay its places.</summary>
+        /// <summary>Removes an item from its bag and its slot.</summary>
         void RemoveItem(Item it)
         {
-            var bag = role.Items.Where(i => i.BagId == it.BagId).ToList();
-            var last = bag[bag.Count - 1];
-            Send(GC_REMOVE_ITEM, new Out().Byte(it.BagId).Short(bag.Count - 1).Str(""));
-            if (last != it)
-            {
-                role.Items[role.Items.IndexOf(it)] = last;
-                role.Items.RemoveAt(role.Items.LastIndexOf(last));
-                SendItem(last);
-            }
-            else role.Items.Remove(it);
+            role.Items.Remove(it);
+            Send(GC_REMOVE_ITEM, new Out().Byte(it.BagId).Short(it.Slot).Str(""));
         }
 
         /// <summary>The awakening items named (all when none are) with their counts now; a count of 0 removes one.</summary>

@@ -69,18 +69,6 @@ namespace GameServer
 
     public partial class Session
     {
-        static short ShortOf(In r) => (short)((r.Byte() << 8) | r.Byte());
-
-        Out WriteItem(Out o, Item it)
-        {
-            string extra = it.ItemType == 3 ? "{\"STAR\":" + it.Star + ",\"EXP\":" + it.StarExp + "}" : "";
-            return o.Str(it.Uuid).Short(it.Slot).Int(it.TemplateId).Byte(it.ItemType).Short(it.Count).Short(it.Level).Int(it.Exp)
-                .Short(it.RefineLevel).Int(it.RefineExp).Int(it.EnhanceCost).Short(it.WashLevel).Byte(it.WearIndex).Byte(0)
-                .Short(0).Short(0).Short(0).Str(extra);
-        }
-
-        void SendItem(Item it) => Send(GC_ITEM_UPDATE, WriteItem(new Out().Byte(it.BagId), it).Str(""));
-
         /// <summary>Adds an item to a bag at the lowest free slot and tells the client.</summary>
         Item GiveItem(int templateId, byte bag, byte type, int count = 1)
         {
@@ -97,42 +85,15 @@ namespace GameServer
         {
             it.Count -= count;
             if (it.Count > 0) SendItem(it);
-            else
-            {
-                role.Items.Remove(it);
-                Send(GC_REMOVE_ITEM, new Out().Byte(it.BagId).Short(it.Slot).Str(""));
-            }
+            else RemoveItem(it);
         }
 
         Item ItemAt(byte bag, int slot) => role.Items.FirstOrDefault(i => i.BagId == bag && i.Slot == slot);
 
-        void Refuse(string text) => Send(GC_FAILED_MSG, new Out().Str(text).Str(""));
-
-        void SendProps(params int[] keys)
-        {
-            var o = new Out().Short(1).Long(role.Uuid).Short(keys.Length);
-            foreach (int k in keys) o.Int(k).Int(role.Props[k]).Str("");
-            Send(GC_PROPERTY_CHANGED_NUMBER, o.Str(""));
-        }
-
-        /// <summary>Sent after the role's data on entering: the bags with their slots, levels and wearers, the
-        /// equipment fragments and the team (members and their worn equipment).</summary>
+        /// <summary>Sent after the role's data on entering: the equipment fragments and the team (members and their
+        /// worn equipment).</summary>
         void SendEquipment()
         {
-            for (byte bag = 1; bag <= 3; bag++)
-            {
-                var items = role.Items.Where(i => i.BagId == bag).ToList();
-                var used = items.Select(i => i.Slot).ToHashSet();
-                short next = 0;
-                foreach (var it in items.Where(i => i.Slot < 0))
-                {
-                    while (used.Contains(next)) next++;
-                    it.Slot = next++;
-                }
-                var o = new Out().Byte(bag).Short(items.Count);
-                foreach (var it in items) WriteItem(o, it);
-                Send(GC_BAG_UPDATE, o.Str(""));
-            }
             var chips = new Out().Short(role.EquipChips.Count);
             foreach (var c in role.EquipChips) chips.Int(c.Key).Int(c.Value).Str("");
             Send(GC_EQUIP_CHIPS, chips.Str(""));
@@ -191,7 +152,7 @@ namespace GameServer
         [On(CG_ENHANCE_EQUIP)]
         void EnhanceEquip(In r)
         {
-            short slot = ShortOf(r), times = ShortOf(r);
+            short slot = r.Short(), times = r.Short();
             var it = ItemAt(2, slot);
             if (it == null)
             {
@@ -265,7 +226,7 @@ namespace GameServer
         [On(CG_EQUIP_STAR_ADD_EXP)]
         void EquipStarAddExp(In r)
         {
-            short slot = ShortOf(r);
+            short slot = r.Short();
             int way = r.Int();
             var it = ItemAt(2, slot);
             var row = it == null ? null : StarRow(it, it.Star);
@@ -303,7 +264,7 @@ namespace GameServer
         [On(CG_EQUIP_STAR_UP)]
         void EquipStarUp(In r)
         {
-            var it = ItemAt(2, ShortOf(r));
+            var it = ItemAt(2, r.Short());
             var row = it == null ? null : StarRow(it, it.Star);
             if (row == null || StarRow(it, it.Star + 1) == null || it.StarExp < row.Value.GetProperty("MaxExp").GetInt32())
             {
@@ -348,7 +309,7 @@ namespace GameServer
         [On(CG_SELL_EQUIP)]
         void SellEquip(In r)
         {
-            int n = ShortOf(r);
+            int n = r.Short();
             var items = Enumerable.Range(0, n).Select(_ => ItemAt(2, r.Int())).ToList();
             if (n == 0 || items.Any(i => i == null || i.WearIndex != 255))
             {

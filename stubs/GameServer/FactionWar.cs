@@ -42,7 +42,6 @@ namespace GameServer
         int GuildConst(string name) => state.GuildConst(name);
         static IEnumerable<Role> Mates(Guild g) => g.Members.Select(m => m.Role);
         int RankOf(Role r) => state.GuildOf(r).Member(r).Rank;
-        static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
         // ---- Granary ----
 

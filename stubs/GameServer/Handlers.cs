@@ -39,6 +39,12 @@ namespace GameServer
             this.state = state;
         }
 
+        /// <summary>The game's failure message (shown as a bubble).</summary>
+        void Refuse(string text) => Send(GC_FAILED_MSG, new Out().Str(text).Str(""));
+
+        /// <summary>Now in unix milliseconds, as the client's times are.</summary>
+        static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
         void Send(int id, Out body)
         {
             var frame = new ByteArray(body.B.Length() + 4);
@@ -172,12 +178,7 @@ namespace GameServer
             {
                 var items = role.Items.Where(i => i.BagId == bag).ToList();
                 var o = new Out().Byte(bag).Short(items.Count);
-                for (int i = 0; i < items.Count; i++)
-                {
-                    var it = items[i];
-                    o.Str(it.Uuid).Short(i).Int(it.TemplateId).Byte(it.ItemType).Short(it.Count).Short(1).Int(0).Short(0).Int(0).Int(0).Short(0)
-                        .Byte(0).Byte(0).Short(0).Short(0).Short(0).Str("");
-                }
+                foreach (var it in items) ItemRecord(o, it);
                 Send(GC_BAG_UPDATE, o.Str(""));
             }
             SendAwakeItems();

@@ -151,7 +151,6 @@ namespace GameServer
             }
         }
 
-        void Refuse(string text) => Send(GC_FAILED_MSG, new Out().Str(text).Str(""));
 
         Hero FindHero(long uuid) => role.Heroes.FirstOrDefault(h => h.Uuid == uuid);
 

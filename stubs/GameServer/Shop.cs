@@ -81,7 +81,6 @@ namespace GameServer
             return shelf.Select(id => all.FirstOrDefault(g => g.Id == id)).Where(g => g != null).ToList();
         }
 
-        static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         static long NextMidnight => new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1)).ToUnixTimeMilliseconds();
         static DateTime Day(long ms) => DateTimeOffset.FromUnixTimeMilliseconds(ms).UtcDateTime.Date;
         static DateTime WeekStart(long ms) => Day(ms).AddDays(-(((int)Day(ms).DayOfWeek + 6) % 7));
