@@ -54,6 +54,14 @@ namespace GameServer
             Send(GC_REQUEST_CURRENTNEWBIE, new Out().Int(step).Int(clicks).Str(""));
         }
 
+        /// <summary>The guide's battle (PvpBattleType.Guide): the role's team against the monsters of the first stage.</summary>
+        [OnPvp(4)]
+        void GuideBattle(long target)
+        {
+            var monsters = Monsters(state.Rows("Raid", "RaidStageTmpls").Min(s => s.Id));
+            Fight(0, LineUp(role), monsters[0].Name, monsters);
+        }
+
         /// <summary>The reward of a guide's reward step (Newbie NewBieGuideStepTmpls RewardId), given once.</summary>
         [On(CG_REQUEST_NEWBIE_REWARD)]
         void GuideReward(In r)
