@@ -23,7 +23,9 @@ namespace GameServer
         static readonly Dictionary<int, System.Reflection.MethodInfo> answers = typeof(Session)
             .GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
             .SelectMany(m => m.GetCustomAttributes(typeof(OnAttribute), false).Select(a => (((OnAttribute)a).Id, m)))
-            .ToDictionary(x => x.Id, x => x.m);
+            .GroupBy(x => x.Id)
+            .ToDictionary(g => g.Key, g => g.Count() == 1 ? g.First().m
+                : throw new InvalidOperationException("message " + g.Key + " has two answers: " + string.Join(", ", g.Select(x => x.m.Name))));
 
         readonly Stream stream;
         readonly State state;
@@ -80,7 +82,11 @@ namespace GameServer
                     case CG_REPORT_DEVICE:
                     case CG_IOS_PUSH_TOKEN: break;
                     default:
-                        if (role != null && answers.TryGetValue(id, out var answer)) answer.Invoke(this, new object[] { r });
+                        if (role != null && answers.TryGetValue(id, out var answer))
+                        {
+                            try { answer.Invoke(this, new object[] { r }); }
+                            catch (System.Reflection.TargetInvocationException e) { Console.WriteLine("   failed: " + e.InnerException); }
+                        }
                         else Console.WriteLine("   (not handled yet)");
                         break;
                 }

@@ -33,6 +33,8 @@ namespace GameServer
             var server = XDocument.Load(Path.Combine(ResourcesDir, "Configs", "ios_service.xml")).Root.Element("servers").Elements("server")
                 .Select(e => new Uri(e.Attribute("url").Value)).First(u => u.IsLoopback);
             Port = server.Port;
+            // The answer table is built now, so that a message with two answers stops the start.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Session).TypeHandle);
             var state = State = new State(Path.Combine(ResourcesDir, "Data", "Templates"));
             var listener = new TcpListener(IPAddress.Loopback, Port);
             listener.Start();
@@ -107,6 +109,7 @@ namespace GameServer
                 }
                 catch (IOException) { }
                 catch (ObjectDisposedException) { }
+                catch (Exception e) { Console.WriteLine("link failed: " + e); }
                 finally { lock (state) state.Online.RemoveAll(s => s.Stream == stream); }
             }
         }
