@@ -62,6 +62,7 @@ namespace GameServer
             return null;
         }
 
+
         /// <summary>GC_RAID: normal and elite maps with their stages, resets, stage boxes taken (famous-hero and activity
         /// parts as the client reads them).</summary>
         [On(CG_RAID)]
