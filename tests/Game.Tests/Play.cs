@@ -110,23 +110,29 @@ namespace Game.Tests
         /// <summary>New names each run, so a server that is already running takes them too.</summary>
         public static string NewName(string prefix) => prefix + (DateTime.Now.Ticks % 1000000);
 
-        /// <summary>Logs in with a new account, skips the guide, creates the role and waits for home.</summary>
-        public static Play Start(string roleName = null, string account = null)
+        /// <summary>Logs in with a new account (the guide skipped unless asked for), creates the role and waits for home.</summary>
+        public static Play Start(string roleName = null, string account = null, bool skipGuide = true)
         {
-            var play = new Play();
-            const string login = "UI Root/SceneLayer/Scene_Login(Clone)/";
-            const string reg = "UI Root/WindowLayer/Window_Reg(Clone)/LoginContent/";
+            var play = Login(account ?? NewName("acct"), skipGuide);
             const string create = "UI Root/WindowLayer/Window_CreateRole(Clone)/";
-            Click(login + "SelectBox");
-            Click(login + "StartButton");
-            Type(reg + "Input_LoginAccount", account ?? NewName("acct"));
-            Type(reg + "Input_LoginPassword", "secret");
-            Click(reg + "SimpleButton_Login");
             // The window asks the server for random names first; the name is typed after they came.
             for (int i = 0; i < 100 && WaitFor(create + "UserNameInput") == string.Empty; i++) Frames(10);
             Type(create + "UserNameInput", roleName ?? NewName("Role "));
             Click(create + "StartGameButton");
-            WaitFor(Home + "content_top/layer_Head/label_name");
+            return play;
+        }
+
+        /// <summary>A new player logs in with an account (a new one is registered); a role it has is entered.</summary>
+        public static Play Login(string account, bool skipGuide = true)
+        {
+            var play = new Play();
+            const string login = "UI Root/SceneLayer/Scene_Login(Clone)/";
+            const string reg = "UI Root/WindowLayer/Window_Reg(Clone)/LoginContent/";
+            if (skipGuide) Click(login + "SelectBox");
+            Click(login + "StartButton");
+            Type(reg + "Input_LoginAccount", account);
+            Type(reg + "Input_LoginPassword", "secret");
+            Click(reg + "SimpleButton_Login");
             return play;
         }
 

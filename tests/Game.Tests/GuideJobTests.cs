@@ -1,0 +1,41 @@
+using System.Linq;
+using Xunit;
+using static Game.Tests.Play;
+
+namespace Game.Tests
+{
+    /// <summary>The newbie guide of a new role that leaves the login scene's skip box as it is.</summary>
+    [Collection("Game")]
+    public class GuideJobTests
+    {
+        const string Talk = "UI Root/TopLayer/Top_GuideTalk(Clone)/";
+        const string Point = "UI Root/TopLayer/Top_GuidePoint(Clone)/";
+        const string Reward = "UI Root/TopLayer/Top_GuideReward(Clone)/";
+
+        /// <summary>Two clicks end the opening talk; the guide's battle follows.</summary>
+        static void EndOpeningTalk(string roleName)
+        {
+            Assert.Contains(roleName, Text(Talk + "Label_Content"));
+            Click(Talk + "Bg");
+            Click(Talk + "Bg");
+        }
+
+        [Fact]
+        public void RestartInTheMiddleGoesOnFromTheStepReached()
+        {
+            string account = NewName("resume"), name = NewName("Resumed ");
+            using (Start(name, account, skipGuide: false))
+            {
+                EndOpeningTalk(name);
+                WaitFor("UI Root/LoadingLayer/Scene_Loading(Clone)");
+            }
+            Assert.Equal(102, Role(name).GuideStep);
+            using (Login(account, skipGuide: false))
+            {
+                // The guide goes on at its battle step: the battle loads, and the opening talk does not come again.
+                WaitFor("UI Root/LoadingLayer/Scene_Loading(Clone)");
+                Assert.False(Shown(Talk + "Label_Content"));
+            }
+        }
+    }
+}
