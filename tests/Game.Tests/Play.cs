@@ -119,6 +119,8 @@ namespace Game.Tests
             for (int i = 0; i < 100 && WaitFor(create + "UserNameInput") == string.Empty; i++) Frames(10);
             Type(create + "UserNameInput", roleName ?? NewName("Role "));
             Click(create + "StartGameButton");
+            // A new role that leaves the guide on goes to the guide's battle before home.
+            if (skipGuide) WaitFor(Home + "content_top/layer_Head/label_name");
             return play;
         }
 
