@@ -27,7 +27,8 @@ namespace Game.Tests
             using (Start(name, account, skipGuide: false))
             {
                 EndOpeningTalk(name);
-                WaitFor("UI Root/LoadingLayer/Scene_Loading(Clone)");
+                // The server records the battle step as it starts.
+                for (int i = 0; i < 100 && Role(name).GuideStep != 102; i++) Frames(10);
             }
             Assert.Equal(102, Role(name).GuideStep);
             using (Login(account, skipGuide: false))
