@@ -1,6 +1,7 @@
 // Stand-in for the Unity player: creates the Main GameObject, runs the frame loop, and reads the user's
 // screen and touches as text commands: screen, click <path>, type <path> <text>, frames <n>, quit.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -95,13 +96,24 @@ namespace Player
             return UICamera.Type(Find(pathAndText), string.Empty);
         }
 
-        /// <summary>Finds an active object by its path from a root, e.g. UIRoot/WindowLayer/WindowReg/BtnLogin.</summary>
+        /// <summary>Finds an active object by its path from a root, e.g. UIRoot/WindowLayer/WindowReg/BtnLogin; among active
+        /// siblings of one name (a list's items) "Name#2" is the second, as the screen shows it.</summary>
         public static GameObject Find(string path)
         {
             string[] names = path.Trim('/').Split('/');
             foreach (GameObject root in EngineLoop.Roots.Where(r => r && r.activeInHierarchy && r.name == names[0]))
             {
-                Transform found = names.Length == 1 ? root.transform : root.transform.Find(string.Join("/", names.Skip(1)));
+                Transform found = root.transform;
+                foreach (string part in names.Skip(1))
+                {
+                    int mark = part.LastIndexOf('#'), nth = 1;
+                    bool numbered = mark > 0 && int.TryParse(part.Substring(mark + 1), out nth);
+                    string name = numbered ? part.Substring(0, mark) : part;
+                    if (!numbered) nth = 1;
+                    found = Enumerable.Range(0, found.childCount).Select(found.GetChild)
+                        .Where(c => c.name == name && c.gameObject.activeSelf).Skip(nth - 1).FirstOrDefault();
+                    if (found == null) break;
+                }
                 if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
             }
             return null;
@@ -124,10 +136,13 @@ namespace Player
             UILabel label = node.GetComponent<UILabel>();
             string shown = input != null ? input.value : label != null ? label.text : null;
             text.AppendLine(shown == null ? path : path + " \"" + shown.Replace("\n", "\\n") + "\"");
+            var seen = new Dictionary<string, int>();
             for (int i = 0; i < node.childCount; i++)
             {
                 Transform child = node.GetChild(i);
-                if (child.gameObject.activeSelf) Print(child, path + "/" + child.name, text);
+                if (!child.gameObject.activeSelf) continue;
+                seen[child.name] = seen.TryGetValue(child.name, out int n) ? n + 1 : 1;
+                Print(child, path + "/" + child.name + (seen[child.name] > 1 ? "#" + seen[child.name] : ""), text);
             }
         }
     }
