@@ -16,7 +16,8 @@ namespace Player
         public static void Main(string[] args)
         {
             StartScene();
-            new GameObject("Main").AddComponent<Assets.Scripts.Game.Main>();
+            // The start scene's Main plays the game, not the battle preview (its IsPreview is off).
+            new GameObject("Main").AddComponent<Assets.Scripts.Game.Main>().IsPreview = false;
             Frames(FramesBetweenCommands);
             string line;
             while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)

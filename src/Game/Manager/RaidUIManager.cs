@@ -43,11 +43,12 @@ namespace Assets.Scripts.Game.Manager
         }
 
         /// <summary>
-        /// Called after a raid win. Nothing in the client hands this manager a chronicle reward to
-        /// show, so there is nothing to open.
+        /// Called after a raid win: opens the win window. Nothing in the client hands this manager a
+        /// chronicle reward, which WindowGetSanGuoZhi would show first before opening the same window.
         /// </summary>
         public void OpenSanGuoZhi()
         {
+            Assets.Scripts.Core.World.WindowManager.ShowWindow(Assets.Scripts.Game.Constant.WindowType.WINDOW_BATTLEWIN, null, null, 0);
         }
 
         /// <summary>
