@@ -159,7 +159,7 @@ namespace GameServer
             rec.Star = Math.Max(rec.Star, o.Stars);
             Send(GC_RAID_UPDATE_STAGE_STAR, new Out().Int(stageId).Int(o.Stars).Str(""));
             Send(GC_RAID_UPDATE_FINISH_TIMES, new Out().Int(stageId).Int(rec.Today).Str(""));
-            GiveStage(drops, exp);
+            GiveStage(stageId, drops, exp);
             if (first) Give(RewardCurrency, CurrencyGold, I(stage, "FirstFinishGiveYuanbao"));
         }
 
@@ -174,7 +174,7 @@ namespace GameServer
             StageWon(stageId, difficulty, out var drops, out int exp);
             Send(GC_RAID_CLEAR_REWARDS, Drops(new Out(), drops).Short(1).Int(drops.Count).Int(exp).Str(""));
             Send(GC_RAID_UPDATE_FINISH_TIMES, new Out().Int(stageId).Int(Record(stageId).Today).Str(""));
-            GiveStage(drops, exp);
+            GiveStage(stageId, drops, exp);
         }
 
         /// <summary>Resets a stage's count for the day, for gold (RaidBuyTimesTmpls by the reset's number), as often as
@@ -194,7 +194,7 @@ namespace GameServer
             Send(GC_RAID_NORMAL_RESET_TIMES, new Out().Int(stageId).Int(rec.Resets).Str(""));
         }
 
-        /// <summary>A won stage's count and rewards: exp is the level times ExpMultiply (RaidManager.GetExpDropCount),
+        /// <summary>A won stage's count and what it gives: exp is the level times ExpMultiply (RaidManager.GetExpDropCount),
         /// silver the level's RaidDropBaseSilver times the difficulty's DropSilver plus the stage's DropSilver
         /// (RaidManager.GetSliverDropCount), and one of the first item of the stage's shown drop.</summary>
         void StageWon(int stageId, int difficulty, out List<(int Type, int Id, int Count)> drops, out int exp)
@@ -209,7 +209,6 @@ namespace GameServer
             var shown = state.Row("Reward", "RewardTmpls", I(stage, "DisplayDrop"));
             var item = shown?.GetProperty("Rewards").EnumerateArray().FirstOrDefault(x => I(x, "RewardType") == RewardItem);
             if (item is JsonElement it && it.ValueKind == JsonValueKind.Object) drops.Add((RewardItem, I(it, "Id"), 1));
-            Take(RewardCurrency, CurrencyEnergy, I(stage, "CostEnergy"));
         }
 
         static Out Drops(Out o, List<(int Type, int Id, int Count)> drops)
@@ -219,8 +218,11 @@ namespace GameServer
             return o;
         }
 
-        void GiveStage(List<(int Type, int Id, int Count)> drops, int exp)
+        /// <summary>Takes the stage's energy and gives what StageWon counted (after GC_RAID_DROP_INFO, which the client
+        /// reads with the level and exp from before).</summary>
+        void GiveStage(int stageId, List<(int Type, int Id, int Count)> drops, int exp)
         {
+            Take(RewardCurrency, CurrencyEnergy, I(Stage(stageId), "CostEnergy"));
             foreach (var d in drops) Give(d.Type, d.Id, d.Count);
             GiveExp(exp);
         }

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Assets.Scripts.Game.Net;
+using GameServer;
+using Xunit;
+using static Assets.Scripts.Game.Message.MessageType;
+using static Game.Tests.Play;
+
+namespace Game.Tests
+{
+    /// <summary>Maps, stages and their battles: from home through the player, and the stand-in's answers through its CG/GC path.</summary>
+    [Collection("Game")]
+    public class MissionJobTests
+    {
+        const string Map = "UI Root/WindowLayer/WindowSelectMap(Clone)/";
+        const string Stages = "UI Root/WindowLayer/WindowSelectMission(Clone)/";
+        const string Stage = "UI Root/WindowLayer/WindowMission(Clone)/";
+        const string Win = "UI Root/WindowLayer/WindowBattleWin(Clone)/";
+
+        /// <summary>Runs frames until the object shows, as long as a battle replays.</summary>
+        static void AwaitBattleEnd(string path)
+        {
+            for (int i = 0; i < 40 && !Shown(path); i++) Frames(300);
+            Assert.True(Shown(path), "battle did not end: " + path);
+        }
+
+        [Fact]
+        public void FirstStageIsFoughtFromHomeAndWonWithItsRewardsAtHome()
+        {
+            using (Start())
+            {
+                Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
+                Assert.Equal("Chapter 1 Yellow Turbans", Text(Map + "MapMainHero/ItemList/UIMainMapItem(Clone)/Chapter"));
+                Click(Map + "MapMainHero/ItemList/UIMainMapItem(Clone)");
+                Click("UI Root/WindowLayer/Window_EnterAndFinishMisson(Clone)/TextureBg");
+                Click(Stages + "MapItem/UIRaidItem(Clone)");
+                Assert.Equal("100", Text(Stage + "Infos/ExpCount"));
+                Click(Stage + "ChanllengeBtn");
+                AwaitBattleEnd(Win + "MoneyGet/Value");
+                Assert.Equal("210", Text(Win + "MoneyGet/Value"));
+                Assert.Equal("Flawless victory", Text(Win + "StarEvaluateItem/StarEvaluateValue"));
+                Click(Win + "BackGround");
+                Assert.Equal("2", Text(Home + "content_top/layer_Head/label_lvl"));
+                Assert.Equal("10210", Text(Home + "content_top/layer_coin/Label"));
+                Assert.Equal("94/100", Text(Home + "content_top/EnergyLabel"));
+            }
+        }
+
+        /// <summary>A session of the stand-in driven by CG bodies; the GC frames it wrote are read back.</summary>
+        sealed class Server
+        {
+            readonly MemoryStream written = new MemoryStream();
+            public readonly Session Session;
+            public readonly State State;
+            long read;
+
+            public Server()
+            {
+                Program.ResourcesDir ??= UnityEngine.Resources.RootFolder;
+                State = new State(Path.Combine(Program.ResourcesDir, "Data", "Templates"));
+                Session = new Session(written, State);
+                Send(CG_PLAYER_LOGIN, w => { w.WriteUTF(NewName("acct")); w.WriteUTF("secret"); });
+                Send(CG_CREATE_ROLE, w => { w.WriteByte(0); w.WriteUTF(NewName("Lord ")); });
+                Frames();
+            }
+
+            public Role Role => Session.Role;
+
+            public void Send(int id, Action<ByteArray> body)
+            {
+                var b = new ByteArray(64);
+                body(b);
+                Session.Handle(id, new ByteArray(b.GetBytes()));
+            }
+
+            public void Stage(int id, int stageId) => Send(id, w => { w.WriteInt(stageId); w.WriteInt(1); });
+
+            /// <summary>The ids and bodies of the frames written since the last call.</summary>
+            public List<(int Id, byte[] Body)> Frames()
+            {
+                var got = new List<(int, byte[])>();
+                byte[] all = written.ToArray();
+                while (read + 4 <= all.Length)
+                {
+                    int len = (all[read] << 8) | all[read + 1], id = (all[read + 2] << 8) | all[read + 3];
+                    got.Add((id, all.Skip((int)read + 4).Take(len - 4).ToArray()));
+                    read += len;
+                }
+                return got;
+            }
+
+            /// <summary>The first string of a body (varint length, UTF-8), as GC_FAILED_MSG starts.</summary>
+            public static string Text(byte[] body)
+            {
+                int len = 0, shift = 0, i = 0;
+                for (; ; shift += 7) { int x = body[i++]; len |= (x & 0x7F) << shift; if (x < 0x80) break; }
+                return Encoding.UTF8.GetString(body, i, len);
+            }
+
+            public string Refusal() => Frames().Where(f => f.Id == GC_FAILED_MSG).Select(f => Text(f.Body)).SingleOrDefault();
+        }
+
+        [Fact]
+        public void StageFightsTakeEnergyOnlyWhenWonAndRefuseLockedOrTiredRoles()
+        {
+            var s = new Server();
+            var role = s.Role;
+            s.Stage(CG_START_PVE_BATTLE, 10102);
+            Assert.Equal("Clear the stage before this one first.", s.Refusal());
+            s.Stage(CG_START_PVE_BATTLE, 10201);
+            Assert.Equal("This map opens at level 6.", s.Refusal());
+            role.Props[404] = 5;
+            s.Stage(CG_START_PVE_BATTLE, 10101);
+            Assert.Equal("Not enough energy.", s.Refusal());
+
+            role.Props[404] = 100;
+            s.Stage(CG_START_PVE_BATTLE, 10101);
+            var ids = s.Frames().Select(f => f.Id).ToList();
+            Assert.Equal(new[] { GC_BATTLE_ROLE_DATA, GC_BATTLE_RECORD, GC_RAID_DROP_INFO, GC_RAID_UPDATE_STAGE_STAR }, ids.Take(4));
+            Assert.Contains(GC_OPEN_NEW_FUNC_LIST, ids);
+            Assert.Equal((94, 2, 10210, 3), (role.Props[404], role.Level, role.Props[412], role.Stages[10101].Star));
+
+            // 1-3's monsters outmatch the new team: the battle is lost, and nothing is taken or given.
+            role.Stages[10102] = new StageRecord { Star = 3 };
+            s.Stage(CG_START_PVE_BATTLE, 10103);
+            Assert.Equal(new[] { GC_BATTLE_ROLE_DATA, GC_BATTLE_RECORD }, s.Frames().Select(f => f.Id));
+            Assert.Equal((94, 0), (role.Props[404], role.Stages[10103].Star));
+        }
+
+        [Fact]
+        public void SweepsCountTheDayAndAResetForGoldStartsItAgainOnce()
+        {
+            var s = new Server();
+            var role = s.Role;
+            s.Stage(CG_RAID_CLEAR, 10101);
+            Assert.Equal("Only a three-star stage can be swept.", s.Refusal());
+            role.Stages[10101] = new StageRecord { Star = 3, Today = 4 };
+            s.Stage(CG_RAID_CLEAR, 10101);
+            Assert.Contains(GC_RAID_CLEAR_REWARDS, s.Frames().Select(f => f.Id));
+            Assert.Equal((5, 94), (role.Stages[10101].Today, role.Props[404]));
+            s.Stage(CG_RAID_CLEAR, 10101);
+            Assert.Equal("No more tries today; reset the stage.", s.Refusal());
+
+            s.Send(CG_RAID_RESET_NORMAL_TIMES, w => w.WriteInt(10101));
+            Assert.Contains(GC_RAID_NORMAL_RESET_TIMES, s.Frames().Select(f => f.Id));
+            Assert.Equal((0, 50), (role.Stages[10101].Today, role.Props[409]));
+            s.Send(CG_RAID_RESET_NORMAL_TIMES, w => w.WriteInt(10101));
+            Assert.Equal("No more resets today.", s.Refusal());
+        }
+
+        [Fact]
+        public void StarBoxesOpenOnceWhenTheMapHasTheStars()
+        {
+            var s = new Server();
+            var role = s.Role;
+            s.Send(CG_RAID_RECEIVE_REWARDS, w => { w.WriteInt(101); w.WriteInt(1); });
+            Assert.Equal("Not enough stars yet.", s.Refusal());
+            foreach (int id in new[] { 10101, 10102, 10103 }) role.Stages[id] = new StageRecord { Star = 1 };
+            s.Send(CG_RAID_RECEIVE_REWARDS, w => { w.WriteInt(101); w.WriteInt(1); });
+            Assert.Contains(GC_RAID_RECEIVE_REWARDS_SUCC, s.Frames().Select(f => f.Id));
+            Assert.Equal(20000, role.Props[412]);
+            s.Send(CG_RAID_RECEIVE_REWARDS, w => { w.WriteInt(101); w.WriteInt(1); });
+            Assert.Equal("This box is already open.", s.Refusal());
+
+            s.Send(CG_RAID_RECEIVE_STAGE_REWARDS, w => w.WriteInt(10103));
+            Assert.Contains(GC_RAID_RECEIVE_STAGE_REWARDS_SUCC, s.Frames().Select(f => f.Id));
+            Assert.Equal(110, role.Props[404]);
+        }
+    }
+}
