@@ -163,7 +163,7 @@ namespace GameServer
                 foreach (var (k, v) in props) heroes.Int(k).Int(v).Str("");
                 heroes.Str("");
             }
-            Send(GC_HEROS, HeroSpirits(heroes).Str(""));
+            SendHeroesAndTeam(heroes);
 
             // Bags 1 items, 2 equipment, 3 treasures.
             for (byte bag = 1; bag <= 3; bag++)

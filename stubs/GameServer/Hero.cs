@@ -113,44 +113,6 @@ namespace GameServer
             Send(GC_PROPERTY_CHANGED_NUMBER, o.Str(""));
         }
 
-        /// <summary>Sends the named role properties (role type 1).</summary>
-        void SendRolePropsOf(params int[] keys)
-        {
-            var o = new Out().Short(1).Long(role.Uuid).Short(keys.Length);
-            foreach (int k in keys) o.Int(k).Int(role.Props.GetValueOrDefault(k)).Str("");
-            Send(GC_PROPERTY_CHANGED_NUMBER, o.Str(""));
-        }
-
-        /// <summary>Sends a whole bag again (GC_BAG_UPDATE replaces the client's bag).</summary>
-        void SendBagOf(byte bag)
-        {
-            var items = role.Items.Where(i => i.BagId == bag).ToList();
-            var o = new Out().Byte(bag).Short(items.Count);
-            for (int i = 0; i < items.Count; i++)
-            {
-                var it = items[i];
-                o.Str(it.Uuid).Short(i).Int(it.TemplateId).Byte(it.ItemType).Short(it.Count).Short(1).Int(0).Short(0).Int(0).Int(0).Short(0)
-                    .Byte(0).Byte(0).Short(0).Short(0).Short(0).Str("");
-            }
-            Send(GC_BAG_UPDATE, o.Str(""));
-        }
-
-        int ItemCount(int templateId) => role.Items.Where(i => i.TemplateId == templateId).Sum(i => i.Count);
-
-        /// <summary>Takes count of an item from the bags (emptied stacks go); the caller checked there are enough.</summary>
-        void TakeItem(int templateId, int count)
-        {
-            foreach (var it in role.Items.Where(i => i.TemplateId == templateId).ToList())
-            {
-                int n = Math.Min(count, it.Count);
-                it.Count -= n;
-                count -= n;
-                if (it.Count == 0) role.Items.Remove(it);
-                SendBagOf(it.BagId);
-                if (count == 0) break;
-            }
-        }
-
         void Refuse(string text) => Send(GC_FAILED_MSG, new Out().Str(text).Str(""));
 
         Hero FindHero(long uuid) => role.Heroes.FirstOrDefault(h => h.Uuid == uuid);
@@ -173,7 +135,7 @@ namespace GameServer
                 return;
             }
             int exp = eaten.Sum(state.BeEatExp);
-            if (role.Props[412] < exp)
+            if (Purse(3) < exp)
             {
                 Refuse("Not enough silver.");
                 return;
@@ -183,7 +145,6 @@ namespace GameServer
                 Refuse("A hero cannot pass the lord's level.");
                 return;
             }
-            role.Props[412] -= exp;
             int max = Math.Min(state.HeroConfig.GetProperty("MaxLevel").GetInt32(), role.Level);
             hero.Exp += exp;
             while (hero.Level < max && hero.Exp >= state.HeroNeedExp(hero.Level, hero.Star))
@@ -191,12 +152,13 @@ namespace GameServer
                 hero.Exp -= state.HeroNeedExp(hero.Level, hero.Star);
                 hero.Level++;
             }
+            Pay(3, exp);
             role.Heroes.RemoveAll(eaten.Contains);
             var del = new Out().Short(cards.Count);
             foreach (long c in cards) del.Long(c);
             Send(GC_HERO_DEL, del.Str(""));
             SendHeroProps(hero);
-            SendRolePropsOf(412);
+            
             var o = new Out().Long(uuid).Byte(type).Short(cards.Count);
             foreach (long c in cards) o.Long(c);
             Send(GC_HERO_STRENGTH_SUCC, o.Str(""));

@@ -16,7 +16,7 @@ namespace GameServer
                 return;
             }
             role.Props[403] = role.Props[447] = id;
-            SendRolePropsOf(403, 447);
+            SendProps(403, 447);
         }
     }
 }

@@ -82,8 +82,22 @@ namespace Player
             string[] names = path.Trim('/').Split('/');
             foreach (GameObject root in EngineLoop.Roots.Where(r => r && r.activeInHierarchy && r.name == names[0]))
             {
-                Transform found = names.Length == 1 ? root.transform : root.transform.Find(string.Join("/", names.Skip(1)));
+                Transform found = root.transform;
+                foreach (string name in names.Skip(1)) if (found != null) found = Child(found, name);
                 if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
+            }
+            return null;
+        }
+
+        /// <summary>The child of that name; "Name#2" is the second shown child of that name (the rows of a list share one).</summary>
+        static Transform Child(Transform parent, string name)
+        {
+            int hash = name.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out int n)) return parent.Find(name);
+            for (int i = 0; i < parent.childCount; i++)
+            {
+                Transform child = parent.GetChild(i);
+                if (child.name == name.Substring(0, hash) && child.gameObject.activeSelf && --n == 0) return child;
             }
             return null;
         }
