@@ -69,9 +69,22 @@ namespace Game.Tests
         /// <summary>The screen as the player's `screen` command prints it.</summary>
         public static string Screen() => Command("screen");
 
-        /// <summary>The shown line of an active object, "path" or "path \"text\"", or null.</summary>
-        static string Line(string screen, string path) =>
-            screen.Split('\n').Select(l => l.TrimEnd('\r')).FirstOrDefault(l => l == path || l.StartsWith(path + " \""));
+        /// <summary>The shown line of an active object, "path" or "path \"text\"", or null. "Row#2" in a path is the second
+        /// shown object of that name (the rows of a list share one), as the player reads it.</summary>
+        static string Line(string screen, string path)
+        {
+            var lines = screen.Split('\n').Select(l => l.TrimEnd('\r'));
+            var row = System.Text.RegularExpressions.Regex.Match(path, @"^(.*?)#(\d+)(/.*)?$");
+            if (row.Success)
+            {
+                // The lines after the n-th row's own line, up to the next row of that name, are that row's.
+                string rowPath = row.Groups[1].Value;
+                int n = int.Parse(row.Groups[2].Value);
+                lines = lines.SkipWhile(l => l != rowPath || --n > 0).TakeWhile((l, i) => i == 0 || l != rowPath)
+                    .Select(l => l == rowPath || l.StartsWith(rowPath + "/") || l.StartsWith(rowPath + " \"") ? row.Groups[1].Value + "#" + row.Groups[2].Value + l.Substring(rowPath.Length) : l);
+            }
+            return lines.FirstOrDefault(l => l == path || l.StartsWith(path + " \""));
+        }
 
         /// <summary>Runs frames until the object shows and returns its text ("" for one with no label or input).</summary>
         public static string WaitFor(string path)
