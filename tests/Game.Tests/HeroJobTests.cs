@@ -53,5 +53,26 @@ namespace Game.Tests
                 }
             }
         }
+        [Fact]
+        public void ChangingTheHeadSetsTheIconToAnOwnedHero()
+        {
+            string name = NewName("Header ");
+            const string info = "UI Root/WindowLayer/WindowMainPlayerInfo(Clone)/";
+            const string heads = "UI Root/WindowLayer/WindowChangeCharHead(Clone)/";
+            using (Start(name))
+            {
+                Click(Home + "content_top/layer_Head/head_image");
+                Assert.Equal("10000", Text(info + "LayerProperties/SliverCount"));
+                Click(info + "HeadChangeBtn");
+                // The lord's own head (first of the first country) is chosen; tapping it again leaves nothing chosen.
+                Click(heads + "Scroll View/Table/Heads1/HeadItems/head0");
+                Click(heads + "OkBtn");
+                Assert.Equal("Choose a head first.", Text("UI Root/TipLayer/UIBubbleItem(Clone)/Text"));
+                // The third country's first hero (Hua Tuo) is in the team.
+                Click(heads + "Scroll View/Table/Heads3/HeadItems/head0");
+                Click(heads + "OkBtn");
+                lock (Server) Assert.Equal(11005, Role(name).Props[447]);
+            }
+        }
     }
 }
