@@ -33,6 +33,9 @@ namespace GameServer
         public JsonElement HeroTmpl(int id) => heroTmpls.GetProperty(id.ToString());
         public JsonElement HeroConfig => Hero("ConfigTmpls").First();
 
+        /// <summary>The rows of a table of Hero.json, in file order.</summary>
+        public IEnumerable<JsonElement> HeroRows(string table) => Hero(table);
+
         /// <summary>Exp to go from a level to the next for a star (Hero LvlUpTmpls NeedExp by star - 1); 0 past the table.</summary>
         public int HeroNeedExp(int level, int star) =>
             heroLvlUp.TryGetProperty(level.ToString(), out var row) ? row.GetProperty("NeedExp")[Math.Clamp(star - 1, 0, 5)].GetInt32() : 0;
@@ -105,7 +108,7 @@ namespace GameServer
         }
 
         /// <summary>Sends a hero's properties again (role type 2 of GC_PROPERTY_CHANGED_NUMBER).</summary>
-        void SendHeroProps(Hero h)
+        public void SendHeroProps(Hero h)
         {
             var props = state.HeroProps(h);
             var o = new Out().Short(2).Long(h.Uuid).Short(props.Length);
@@ -162,6 +165,182 @@ namespace GameServer
             var o = new Out().Long(uuid).Byte(type).Short(cards.Count);
             foreach (long c in cards) o.Long(c);
             Send(GC_HERO_STRENGTH_SUCC, o.Str(""));
+        }
+
+        /// <summary>Break through: the Hero ImproveTmpls row of the hero's star and next break level (LeaderImproveTmpls for the
+        /// lord) names the hero level needed, the silver, the items and the copies of the hero spent.</summary>
+        [On(CG_HERO_IMPROVE)]
+        void HeroImprove(In r)
+        {
+            var hero = FindHero(r.Long());
+            bool lord = hero == role.Heroes[0];
+            var row = hero == null ? (JsonElement?)null : state.HeroRows(lord ? "LeaderImproveTmpls" : "ImproveTmpls")
+                .Where(t => t.GetProperty("Star").GetInt32() == hero.Star && t.GetProperty("ImproveLevel").GetInt32() == hero.Improve + 1).Cast<JsonElement?>().FirstOrDefault();
+            if (row == null)
+            {
+                Refuse("This hero cannot break through further.");
+                return;
+            }
+            var t = row.Value;
+            int needLevel = lord ? t.GetProperty("MinLeaderLevel").GetInt32() : t.GetProperty("MinHeroLevel").GetInt32();
+            var items = t.GetProperty("CostTemp").EnumerateArray().Select(c => (Id: c.GetProperty("CostItemId").GetInt32(), Count: c.GetProperty("CostCount").GetInt32())).ToList();
+            var cards = lord ? new List<Hero>() : role.Heroes.Where(h => h != hero && h.TemplateId == hero.TemplateId && h.TeamPosition == 255)
+                .Take(t.GetProperty("CostCardsCount").GetInt32()).ToList();
+            int silver = t.GetProperty("CostSilver").GetInt32();
+            string error = hero.Level < needLevel ? "Needs level " + needLevel + "."
+                : !lord && cards.Count < t.GetProperty("CostCardsCount").GetInt32() ? "Not enough copies of this hero."
+                : items.Any(i => Has(RewardItem, i.Id) < i.Count) ? "Not enough break stones."
+                : Purse(3) < silver ? "Not enough silver." : null;
+            if (error != null)
+            {
+                Refuse(error);
+                return;
+            }
+            Pay(3, silver);
+            foreach (var i in items) Take(RewardItem, i.Id, i.Count);
+            if (cards.Count > 0)
+            {
+                role.Heroes.RemoveAll(cards.Contains);
+                var del = new Out().Short(cards.Count);
+                foreach (var c in cards) del.Long(c.Uuid);
+                Send(GC_HERO_DEL, del.Str(""));
+            }
+            hero.Improve++;
+            SendHeroProps(hero);
+            Send(GC_HERO_IMPROVE_SUCC, new Out().Long(hero.Uuid).Str(""));
+        }
+
+        /// <summary>Compose: a hero's whole set of fragments (its ComposeCount) becomes the hero.</summary>
+        [On(CG_HERO_COMPOSE)]
+        void HeroCompose(In r)
+        {
+            int id = r.Int();
+            int need = role.Spirits.ContainsKey(id) ? state.HeroTmpl(id).GetProperty("ComposeCount").GetInt32() : 0;
+            if (need == 0 || role.Spirits[id] < need || !state.HeroTmpl(id).GetProperty("CanCompose").GetBoolean())
+            {
+                Refuse("Not enough fragments.");
+                return;
+            }
+            int rest = role.Spirits[id] -= need;
+            if (rest == 0) role.Spirits.Remove(id);
+            var hero = state.NewHero(id);
+            role.Heroes.Add(hero);
+            role.Atlas.Add(id);
+            Send(GC_HERO_ADD, WriteHero(new Out().Short(1), hero).Str(""));
+            Send(GC_HERO_COMPOSE_SUCC, new Out().Long(hero.Uuid).Int(id).Int(rest).Str(""));
+        }
+
+        /// <summary>The fate row (Hero FateTmpls) of a hero's fate level.</summary>
+        JsonElement? FateRow(Hero h) => state.HeroRows("FateTmpls").Skip(h.Fate - 1).Cast<JsonElement?>().FirstOrDefault();
+
+        [On(CG_REQ_HERO_FATE)]
+        void HeroFate(In r)
+        {
+            var hero = FindHero(r.Long());
+            if (hero != null) Send(GC_HERO_FATE_INFO, new Out().Long(hero.Uuid).Int(0).Str(""));
+        }
+
+        /// <summary>Raise fate: PerCostCount fate jade add a tenth of the level's MaxFateValue; a full bar is the next level.</summary>
+        [On(CG_USE_FATE_ITEM)]
+        void UseFateItem(In r)
+        {
+            var hero = FindHero(r.Long());
+            var cfg = state.HeroConfig;
+            var row = hero == null ? null : FateRow(hero);
+            int item = cfg.GetProperty("FateItemId").GetInt32();
+            string error = row == null || hero.Fate >= cfg.GetProperty("FateMaxLevel").GetInt32() || hero.Star < cfg.GetProperty("FateMinStar").GetInt32()
+                ? "This hero's fate cannot rise." : !Take(RewardItem, item, row.Value.GetProperty("PerCostCount").GetInt32()) ? "Not enough fate jade." : null;
+            if (error != null)
+            {
+                Refuse(error);
+                return;
+            }
+            int max = row.Value.GetProperty("MaxFateValue").GetInt32(), add = max / 10;
+            hero.FateValue += add;
+            if (hero.FateValue >= max)
+            {
+                hero.FateValue -= max;
+                hero.Fate++;
+            }
+            SendHeroProps(hero);
+            Send(GC_HERO_FATE_INFO, new Out().Long(hero.Uuid).Int(add).Str(""));
+        }
+
+        static readonly int[] TrainKeys = { 301, 302, 304, 306 };
+
+        /// <summary>GC_TRAIN_HERO_INFO: whether a result waits to be kept, and per attribute the trained value, its cap
+        /// (a tenth of the hero's value per level) and the pending change.</summary>
+        void SendTrainInfo(Hero h)
+        {
+            var props = state.HeroProps(h).ToDictionary(p => p.Item1, p => p.Item2);
+            var o = new Out().Long(h.Uuid).Byte(h.PendingTrain == null ? 0 : 1).Short(TrainKeys.Length);
+            foreach (int k in TrainKeys)
+            {
+                o.Short(k).Int(h.Trained.GetValueOrDefault(k)).Int(props[k] / 10 * h.Level).Int(h.PendingTrain?.GetValueOrDefault(k) ?? 0).Str("");
+            }
+            Send(GC_TRAIN_HERO_INFO, o.Str(""));
+        }
+
+        [On(CG_REQ_TRAIN_HERO_INFO)]
+        void TrainInfo(In r)
+        {
+            var hero = FindHero(r.Long());
+            if (hero != null) SendTrainInfo(hero);
+        }
+
+        /// <summary>Train: the Hero TrainTmpls row of the type costs its train pills, silver and gold per time; each time
+        /// moves every attribute by a random step within its cap (the kind with gold never falls).</summary>
+        [On(CG_START_TRAIN_HERO)]
+        void StartTrain(In r)
+        {
+            var hero = FindHero(r.Long());
+            int type = r.Byte(), times = Math.Max(1, (int)r.Byte());
+            var row = state.HeroRows("TrainTmpls").Skip(type - 1).Cast<JsonElement?>().FirstOrDefault();
+            if (hero == null || row == null)
+            {
+                Refuse("No such training.");
+                return;
+            }
+            var costs = row.Value.GetProperty("Costs");
+            int pills = costs.GetProperty("ItemCount").GetInt32() * times, silver = costs.GetProperty("Silver").GetInt32() * times,
+                gold = costs.GetProperty("Gold").GetInt32() * times, pill = state.HeroConfig.GetProperty("TrainItemId").GetInt32();
+            string error = Has(RewardItem, pill) < pills ? "Not enough train pills." : Purse(3) < silver ? "Not enough silver." : Purse(1) < gold ? "Not enough gold." : null;
+            if (error != null)
+            {
+                Refuse(error);
+                return;
+            }
+            Take(RewardItem, pill, pills);
+            Pay(3, silver);
+            Pay(1, gold);
+            var props = state.HeroProps(hero).ToDictionary(p => p.Item1, p => p.Item2);
+            var rnd = new Random();
+            hero.PendingTrain = new Dictionary<int, int>();
+            foreach (int k in TrainKeys)
+            {
+                int cap = props[k] / 10 * hero.Level, step = Math.Max(1, cap / 20) * times;
+                int change = rnd.Next(gold > 0 ? 0 : -step, step + 1);
+                hero.PendingTrain[k] = Math.Clamp(hero.Trained.GetValueOrDefault(k) + change, 0, cap) - hero.Trained.GetValueOrDefault(k);
+            }
+            SendTrainInfo(hero);
+        }
+
+        /// <summary>Keeps the pending training result: the attributes and the team's power change.</summary>
+        [On(CG_SAVE_TRAIN_RESULT)]
+        void SaveTrain(In r)
+        {
+            var hero = FindHero(r.Long());
+            if (hero?.PendingTrain == null)
+            {
+                Refuse("Nothing to keep.");
+                return;
+            }
+            foreach (var p in hero.PendingTrain) hero.Trained[p.Key] = hero.Trained.GetValueOrDefault(p.Key) + p.Value;
+            hero.PendingTrain = null;
+            SendHeroProps(hero);
+            role.Props[449] = state.Power(role);
+            SendProps(449);
+            SendTrainInfo(hero);
         }
 
         [On(CG_HERO_ATLAS)]

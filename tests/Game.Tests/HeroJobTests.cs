@@ -13,14 +13,17 @@ namespace Game.Tests
         const string HeroList = "UI Root/WindowLayer/Window_Hero(Clone)/HeroList/ScrollView/Grid/";
         const string LevelUp = "UI Root/WindowLayer/Window_HeroDetail(Clone)/Content_UpgradeEnergy/Content_LevelUp(Clone)/";
 
-        /// <summary>Raises the role's level in the server and tells the player, as a won battle would.</summary>
+        /// <summary>Raises the role's level (and its lord's, which follows it) in the server and tells the player, as a
+        /// won battle would.</summary>
         static void SetLevel(string roleName, int level)
         {
             lock (Server)
             {
                 var role = Role(roleName);
-                role.Props[408] = level;
-                Server.Online.First(s => s.Role == role).SendProps(408);
+                role.Props[408] = role.Heroes[0].Level = level;
+                var session = Server.Online.First(s => s.Role == role);
+                session.SendProps(408);
+                session.SendHeroProps(role.Heroes[0]);
             }
             Frames();
         }
@@ -72,6 +75,89 @@ namespace Game.Tests
                 Click(heads + "Scroll View/Table/Heads3/HeadItems/head0");
                 Click(heads + "OkBtn");
                 lock (Server) Assert.Equal(11005, Role(name).Props[447]);
+            }
+        }
+        const string Detail = "UI Root/WindowLayer/Window_HeroDetail(Clone)/Content_UpgradeEnergy/";
+        const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
+
+        /// <summary>Opens the lord's detail and its tab (2 train, 3 break, 4 fate).</summary>
+        static void LordTab(int tab)
+        {
+            Click(Home + "layerBottomRight/Buttons/Hero");
+            Click(HeroList + "UIHeroItem(Clone)#1/SimpleButton_LevelUp");
+            Click(Detail + "MenuGroup/Tab" + tab + "/Background" + tab);
+        }
+
+        [Fact]
+        public void AWholeSetOfFragmentsComposesTheHeroAndAPartSetShowsWhereToGetMore()
+        {
+            string name = NewName("Composer ");
+            const string souls = "UI Root/WindowLayer/Window_Hero(Clone)/SoulList/ScrollView/Grid/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Hero");
+                Click("UI Root/WindowLayer/Window_Hero(Clone)/MenuGroup/Tab_Soul/Button");
+                Assert.Equal("40/40", Text(souls + "UISoulItem(Clone)#1/SimpleLabel_Count/Content"));
+                Click(souls + "UISoulItem(Clone)#1/SimpleButton_Fire");
+                Assert.Equal("Zhang Fei", Text("UI Root/WindowLayer/Window_RecruitHeroSuccess(Clone)/Label_HeroName"));
+                lock (Server) Assert.Contains(Role(name).Heroes, h => h.TemplateId == 11002);
+
+                // The other hero's fragments fall short: its row offers where to get them instead.
+                Assert.Equal("20/40", Text(souls + "UISoulItem(Clone)#1/SimpleLabel_Count/Content"));
+                Click(souls + "UISoulItem(Clone)#1/SimpleButton_Get");
+                Assert.Equal("Zhao Yun fragment", Text("UI Root/WindowLayer/Window_FromWay(Clone)/Label_Name"));
+                Assert.Equal("20", Text("UI Root/WindowLayer/Window_FromWay(Clone)/SimpleLabel_Have/Content"));
+            }
+        }
+
+        [Fact]
+        public void BreakingThroughNeedsTheLevelOfTheNextRowAndTakesItsCosts()
+        {
+            string name = NewName("Breaker ");
+            using (Start(name))
+            {
+                LordTab(3);
+                Assert.Equal("2000", Text(Detail + "Content_Break(Clone)/Cost_Gold/Label_Value"));
+                Click(Detail + "Content_Break(Clone)/SimpleButton_WakeUp");
+                Assert.Equal("Needs level 5", Text(Bubble));
+
+                SetLevel(name, 10);
+                // The tab reads the level when it is shown.
+                Click(Detail + "MenuGroup/Tab4/Background4");
+                Click(Detail + "MenuGroup/Tab3/Background3");
+                Click(Detail + "Content_Break(Clone)/SimpleButton_WakeUp");
+                Frames(60);
+                lock (Server)
+                {
+                    var role = Role(name);
+                    Assert.Equal(1, role.Heroes[0].Improve);
+                    Assert.Equal(10000 - 2000, role.Props[412]);
+                    Assert.Equal(10 - 2, role.Items.Single(i => i.TemplateId == 30002).Count);
+                }
+            }
+        }
+
+        [Fact]
+        public void FateJadeFillsTheFateBarAndTrainingIsKeptOnlyWhenSaved()
+        {
+            string name = NewName("Fated ");
+            using (Start(name))
+            {
+                LordTab(4);
+                Click(Detail + "Content_Destiny(Clone)/SimpleButton_Up");
+                Assert.Equal("Fate +10", Text(Bubble));
+                Assert.Equal("10/100", Text(Detail + "Content_Destiny(Clone)/NormalProgressBar/LabelState"));
+                Assert.Equal("9", Text(Detail + "Content_Destiny(Clone)/Have_Gold/Label_Value"));
+
+                Click(Detail + "MenuGroup/Tab2/Background2");
+                Click(Detail + "Content_Train(Clone)/SimpleButton_Train");
+                Assert.Equal("9", Text(Detail + "Content_Train(Clone)/SimpleLabel_HaveTrain/Content"));
+                Assert.Equal("2000", Text(Detail + "Content_Train(Clone)/Attr0_Hp/Label_CurrentValue"));
+                Click(Detail + "Content_Train(Clone)/SimpleButton_Change");
+                Frames(30);
+                int hp;
+                lock (Server) hp = 2000 + Role(name).Heroes[0].Trained[301];
+                Assert.Equal(hp.ToString(), Text(Detail + "Content_Train(Clone)/Attr0_Hp/Label_CurrentValue"));
             }
         }
     }
