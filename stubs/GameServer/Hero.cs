@@ -343,6 +343,29 @@ namespace GameServer
             SendTrainInfo(hero);
         }
 
+        /// <summary>Sell: bench heroes go for their template's InitSellPrice plus the exp of their levels so far, in silver.</summary>
+        [On(CG_HERO_SELL)]
+        void HeroSell(In r)
+        {
+            var uuids = new List<long>();
+            for (int i = r.Byte() << 8 | r.Byte(); i > 0; i--) uuids.Add(r.Long());
+            var sold = uuids.Select(FindHero).ToList();
+            if (sold.Count == 0 || sold.Any(h => h == null || h.TeamPosition != 255))
+            {
+                Refuse("Only heroes off the team can be sold.");
+                return;
+            }
+            int silver = sold.Sum(h => state.HeroTmpl(h.TemplateId).GetProperty("InitSellPrice").GetInt32() + state.BeEatExp(h) - state.HeroTmpl(h.TemplateId).GetProperty("BeEatBaseExp").GetInt32());
+            role.Heroes.RemoveAll(sold.Contains);
+            var del = new Out().Short(uuids.Count);
+            foreach (long u in uuids) del.Long(u);
+            Send(GC_HERO_DEL, del.Str(""));
+            Give(RewardCurrency, 3, silver);
+            var o = new Out().Int(silver).Short(uuids.Count);
+            foreach (long u in uuids) o.Long(u);
+            Send(GC_HERO_SELL_RESULT, o.Str(""));
+        }
+
         [On(CG_HERO_ATLAS)]
         void HeroAtlas(In r)
         {

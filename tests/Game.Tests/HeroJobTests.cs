@@ -160,5 +160,39 @@ namespace Game.Tests
                 Assert.Equal(hp.ToString(), Text(Detail + "Content_Train(Clone)/Attr0_Hp/Label_CurrentValue"));
             }
         }
+        [Fact]
+        public void SellingByStarPaysTheBenchHeroesPricesAndTheAtlasCountsOwnedHeroes()
+        {
+            string name = NewName("Seller ");
+            const string sale = "UI Root/WindowLayer/Window_SaleHero(Clone)/";
+            const string stars = "UI Root/WindowLayer/Window_SelectSaleStar(Clone)/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Hero");
+                Click("UI Root/WindowLayer/Window_Hero(Clone)/IconButton_Sale");
+                Click(sale + "SimpleButton_Select");
+                // No one-star hero is on the bench.
+                Click(stars + "SelectBox0");
+                Assert.Equal("No hero to sell.", Text(Bubble));
+                Click(stars + "SelectBox1");
+                Click(stars + "SimpleButton_Ok");
+                Click(sale + "SimpleButton_Sale");
+                Assert.Equal("Sell 2 heroes for 400 silver?", Text("UI Root/TipLayer/CommonAlert(Clone)/Label_Content"));
+                Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                Frames(30);
+                lock (Server)
+                {
+                    Assert.Equal(10000 + 400, Role(name).Props[412]);
+                    Assert.DoesNotContain(Role(name).Heroes, h => h.TemplateId == 11901);
+                }
+                Click(sale + "IconButton_Close");
+                Click("UI Root/WindowLayer/Window_Hero(Clone)/IconButton_Close");
+
+                Click(Home + "content_top/layer_Head/head_image");
+                Click("UI Root/WindowLayer/WindowMainPlayerInfo(Clone)/HeroAtlasBtn");
+                // The first country: the lord of the three five-star heroes.
+                Assert.Equal("1/3", Text("UI Root/WindowLayer/Window_HeroAtlas(Clone)/ScrollView/UITable/UIheroAtlasItem(Clone)#1/LabelNum"));
+            }
+        }
     }
 }

@@ -83,11 +83,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
         /// </summary>
         void UpdateSelectItem()
         {
-            int index = 0;
-            foreach (var data in heroList.DataProvider)
+            // By index: UpdateItemData stores the row's data back into DataProvider, which a foreach would not allow.
+            for (int index = 0; index < heroList.DataProvider.Count; index++)
             {
-                heroList.UpdateItemData(index, data);
-                index++;
+                heroList.UpdateItemData(index, heroList.DataProvider[index]);
             }
         }
 
