@@ -1,0 +1,198 @@
+using System.Linq;
+using Xunit;
+using static Game.Tests.Play;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The hero, line-up and player-info jobs as a user runs them from home, against the game-server stand-in.
+    /// </summary>
+    [Collection("Game")]
+    public class HeroJobTests
+    {
+        const string HeroList = "UI Root/WindowLayer/Window_Hero(Clone)/HeroList/ScrollView/Grid/";
+        const string LevelUp = "UI Root/WindowLayer/Window_HeroDetail(Clone)/Content_UpgradeEnergy/Content_LevelUp(Clone)/";
+
+        /// <summary>Raises the role's level (and its lord's, which follows it) in the server and tells the player, as a
+        /// won battle would.</summary>
+        static void SetLevel(string roleName, int level)
+        {
+            lock (Server)
+            {
+                var role = Role(roleName);
+                role.Props[408] = role.Heroes[0].Level = level;
+                var session = Server.Online.First(s => s.Role == role);
+                session.SendProps(408);
+                session.SendHeroProps(role.Heroes[0]);
+            }
+            Frames();
+        }
+
+        [Fact]
+        public void FeedingBenchHeroesRaisesTheHeroByTheLevelTableAndTakesThem()
+        {
+            string name = NewName("Feeder ");
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Hero");
+                // The second row is the team's two-star hero; the lord comes first.
+                Click(HeroList + "UIHeroItem(Clone)#2/SimpleButton_LevelUp");
+                Click(LevelUp + "SimpleButton_AutoAdd");
+                Click(LevelUp + "SimpleButton_Level");
+                // The hero may not pass the lord's level: at level 1 nothing is fed.
+                Assert.Equal("The hero is already at the lord's level.", Text("UI Root/TipLayer/CommonBubble/UILabel"));
+
+                SetLevel(name, 10);
+                Click(LevelUp + "SimpleButton_AutoAdd");
+                Click(LevelUp + "SimpleButton_Level");
+                Frames(60);
+                // Two exp heroes of 500 each: 100 + 200 + 300 + 400 for a two-star hero's levels 1 to 5.
+                Assert.Equal("5", Text(LevelUp + "Label_CurrentLevel"));
+                lock (Server)
+                {
+                    var role = Role(name);
+                    Assert.DoesNotContain(role.Heroes, h => h.TemplateId == 11901);
+                    Assert.Equal(10000 - 1000, role.Props[412]);
+                }
+            }
+        }
+        [Fact]
+        public void ChangingTheHeadSetsTheIconToAnOwnedHero()
+        {
+            string name = NewName("Header ");
+            const string info = "UI Root/WindowLayer/WindowMainPlayerInfo(Clone)/";
+            const string heads = "UI Root/WindowLayer/WindowChangeCharHead(Clone)/";
+            using (Start(name))
+            {
+                Click(Home + "content_top/layer_Head/head_image");
+                Assert.Equal("10000", Text(info + "LayerProperties/SliverCount"));
+                Click(info + "HeadChangeBtn");
+                // The lord's own head (first of the first country) is chosen; tapping it again leaves nothing chosen.
+                Click(heads + "Scroll View/Table/Heads1/HeadItems/head0");
+                Click(heads + "OkBtn");
+                Assert.Equal("Choose a head first.", Text("UI Root/TipLayer/UIBubbleItem(Clone)/Text"));
+                // The third country's first hero (Hua Tuo) is in the team.
+                Click(heads + "Scroll View/Table/Heads3/HeadItems/head0");
+                Click(heads + "OkBtn");
+                lock (Server) Assert.Equal(11005, Role(name).Props[447]);
+            }
+        }
+        const string Detail = "UI Root/WindowLayer/Window_HeroDetail(Clone)/Content_UpgradeEnergy/";
+        const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
+
+        /// <summary>Opens the lord's detail and its tab (2 train, 3 break, 4 fate).</summary>
+        static void LordTab(int tab)
+        {
+            Click(Home + "layerBottomRight/Buttons/Hero");
+            Click(HeroList + "UIHeroItem(Clone)#1/SimpleButton_LevelUp");
+            Click(Detail + "MenuGroup/Tab" + tab + "/Background" + tab);
+        }
+
+        [Fact]
+        public void AWholeSetOfFragmentsComposesTheHeroAndAPartSetShowsWhereToGetMore()
+        {
+            string name = NewName("Composer ");
+            const string souls = "UI Root/WindowLayer/Window_Hero(Clone)/SoulList/ScrollView/Grid/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Hero");
+                Click("UI Root/WindowLayer/Window_Hero(Clone)/MenuGroup/Tab_Soul/Button");
+                Assert.Equal("40/40", Text(souls + "UISoulItem(Clone)#1/SimpleLabel_Count/Content"));
+                Click(souls + "UISoulItem(Clone)#1/SimpleButton_Fire");
+                Assert.Equal("Zhang Fei", Text("UI Root/WindowLayer/Window_RecruitHeroSuccess(Clone)/Label_HeroName"));
+                lock (Server) Assert.Contains(Role(name).Heroes, h => h.TemplateId == 11002);
+
+                // The other hero's fragments fall short: its row offers where to get them instead.
+                Assert.Equal("20/40", Text(souls + "UISoulItem(Clone)#1/SimpleLabel_Count/Content"));
+                Click(souls + "UISoulItem(Clone)#1/SimpleButton_Get");
+                Assert.Equal("Zhao Yun fragment", Text("UI Root/WindowLayer/Window_FromWay(Clone)/Label_Name"));
+                Assert.Equal("20", Text("UI Root/WindowLayer/Window_FromWay(Clone)/SimpleLabel_Have/Content"));
+            }
+        }
+
+        [Fact]
+        public void BreakingThroughNeedsTheLevelOfTheNextRowAndTakesItsCosts()
+        {
+            string name = NewName("Breaker ");
+            using (Start(name))
+            {
+                LordTab(3);
+                Assert.Equal("2000", Text(Detail + "Content_Break(Clone)/Cost_Gold/Label_Value"));
+                Click(Detail + "Content_Break(Clone)/SimpleButton_WakeUp");
+                Assert.Equal("Needs level 5", Text(Bubble));
+
+                SetLevel(name, 10);
+                // The tab reads the level when it is shown.
+                Click(Detail + "MenuGroup/Tab4/Background4");
+                Click(Detail + "MenuGroup/Tab3/Background3");
+                Click(Detail + "Content_Break(Clone)/SimpleButton_WakeUp");
+                Frames(60);
+                lock (Server)
+                {
+                    var role = Role(name);
+                    Assert.Equal(1, role.Heroes[0].Improve);
+                    Assert.Equal(10000 - 2000, role.Props[412]);
+                    Assert.Equal(10 - 2, role.Items.Single(i => i.TemplateId == 30002).Count);
+                }
+            }
+        }
+
+        [Fact]
+        public void FateJadeFillsTheFateBarAndTrainingIsKeptOnlyWhenSaved()
+        {
+            string name = NewName("Fated ");
+            using (Start(name))
+            {
+                LordTab(4);
+                Click(Detail + "Content_Destiny(Clone)/SimpleButton_Up");
+                Assert.Equal("Fate +10", Text(Bubble));
+                Assert.Equal("10/100", Text(Detail + "Content_Destiny(Clone)/NormalProgressBar/LabelState"));
+                Assert.Equal("9", Text(Detail + "Content_Destiny(Clone)/Have_Gold/Label_Value"));
+
+                Click(Detail + "MenuGroup/Tab2/Background2");
+                Click(Detail + "Content_Train(Clone)/SimpleButton_Train");
+                Assert.Equal("9", Text(Detail + "Content_Train(Clone)/SimpleLabel_HaveTrain/Content"));
+                Assert.Equal("2000", Text(Detail + "Content_Train(Clone)/Attr0_Hp/Label_CurrentValue"));
+                Click(Detail + "Content_Train(Clone)/SimpleButton_Change");
+                Frames(30);
+                int hp;
+                lock (Server) hp = 2000 + Role(name).Heroes[0].Trained[301];
+                Assert.Equal(hp.ToString(), Text(Detail + "Content_Train(Clone)/Attr0_Hp/Label_CurrentValue"));
+            }
+        }
+        [Fact]
+        public void SellingByStarPaysTheBenchHeroesPricesAndTheAtlasCountsOwnedHeroes()
+        {
+            string name = NewName("Seller ");
+            const string sale = "UI Root/WindowLayer/Window_SaleHero(Clone)/";
+            const string stars = "UI Root/WindowLayer/Window_SelectSaleStar(Clone)/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Hero");
+                Click("UI Root/WindowLayer/Window_Hero(Clone)/IconButton_Sale");
+                Click(sale + "SimpleButton_Select");
+                // No one-star hero is on the bench.
+                Click(stars + "SelectBox0");
+                Assert.Equal("No hero to sell.", Text(Bubble));
+                Click(stars + "SelectBox1");
+                Click(stars + "SimpleButton_Ok");
+                Click(sale + "SimpleButton_Sale");
+                Assert.Equal("Sell 2 heroes for 400 silver?", Text("UI Root/TipLayer/CommonAlert(Clone)/Label_Content"));
+                Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                Frames(30);
+                lock (Server)
+                {
+                    Assert.Equal(10000 + 400, Role(name).Props[412]);
+                    Assert.DoesNotContain(Role(name).Heroes, h => h.TemplateId == 11901);
+                }
+                Click(sale + "IconButton_Close");
+                Click("UI Root/WindowLayer/Window_Hero(Clone)/IconButton_Close");
+
+                Click(Home + "content_top/layer_Head/head_image");
+                Click("UI Root/WindowLayer/WindowMainPlayerInfo(Clone)/HeroAtlasBtn");
+                // The first country: the lord of the three five-star heroes.
+                Assert.Equal("1/3", Text("UI Root/WindowLayer/Window_HeroAtlas(Clone)/ScrollView/UITable/UIheroAtlasItem(Clone)#1/LabelNum"));
+            }
+        }
+    }
+}
