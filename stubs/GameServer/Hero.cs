@@ -116,7 +116,6 @@ namespace GameServer
             Send(GC_PROPERTY_CHANGED_NUMBER, o.Str(""));
         }
 
-        void Refuse(string text) => Send(GC_FAILED_MSG, new Out().Str(text).Str(""));
 
         Hero FindHero(long uuid) => role.Heroes.FirstOrDefault(h => h.Uuid == uuid);
 
