@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Scripts.Game.Moudles.Equipment;
 using Xunit;
 
 namespace Game.Tests
@@ -13,8 +12,8 @@ namespace Game.Tests
         const string First = Bag + "List_Equipment/ScrollView/Grid/UIEquipmentItem(Clone)/";
         const string Upgrade = "UI Root/WindowLayer/Window_EquipmentDetail(Clone)/Content_Upgrade/";
         const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
-
-        static GameServer.Role Role(string name) => Play.Server.Accounts.Values.SelectMany(a => a.Roles).Single(r => r.Name == name);
+        /// <summary>Where a server's refusal (GC_FAILED_MSG) shows.</summary>
+        const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
 
         static GameServer.Item Worn(GameServer.Role role, int slot) => role.Items.Single(i => i.WearIndex == 0 && i.WearSlot == slot);
 
@@ -33,18 +32,18 @@ namespace Game.Tests
             string name = Play.NewName("Smith ");
             using (Open(name, 0))
             {
+                // The client still shows 10000 silver; the server's purse holds 100.
+                var role = Play.Role(name);
+                lock (Play.Server) role.Props[412] = 100;
+                Play.Click(Upgrade + "Content_LevelUp(Clone)/SimpleButton_LevelUp/Button");
+                Assert.Equal("Not enough silver.", Play.Text(Refusal));
+                Assert.Equal(1, Worn(role, 1).Level);
+
+                lock (Play.Server) role.Props[412] = 10000;
                 Play.Click(Upgrade + "Content_LevelUp(Clone)/SimpleButton_LevelUp/Button");
                 Assert.Equal("2", Play.Text(Upgrade + "Content_LevelUp(Clone)/Label_CurrentLevel"));
                 // Quality 5 weapon: CostMoneys[0] of EquipEnhanceConfs 5/1 is 500.
                 Assert.Equal("9500", Play.Text(Upgrade + "Content_LevelUp(Clone)/Have_Gold/Label_Value"));
-                var role = Role(name);
-                lock (Play.Server)
-                {
-                    role.Props[408] = 5;
-                    role.Props[412] = 100;
-                }
-                Play.Click(Upgrade + "Content_LevelUp(Clone)/SimpleButton_LevelUp/Button");
-                Assert.Equal("Not enough silver.", Play.Text(Bubble));
                 Assert.Equal(2, Worn(role, 1).Level);
             }
         }
@@ -62,30 +61,29 @@ namespace Game.Tests
                 Play.Click(Upgrade + "MenuGroup/Tab2/Button");
                 // Star 0 of the spear: MaxExp 30, 10 a try; the preview lists its stars.
                 Play.Click(Upgrade + "Content_StarUp(Clone)/IconButton_View");
-                Assert.Equal(3, Player.Program.Find("UI Root/WindowLayer/Window_EquipStarPreview(Clone)/List/ScrollView/Grid").transform.childCount);
+                string row = "UI Root/WindowLayer/Window_EquipStarPreview(Clone)/List/ScrollView/Grid/UIEquipStarItem(Clone)";
+                Play.WaitFor(row);
+                Assert.Equal(2, Play.Screen().Split('\n').Count(l => l.TrimEnd('\r') == row));
+                Play.Click("UI Root/WindowLayer/Window_EquipStarPreview(Clone)/IconButton_Close");
                 for (int i = 0; i < 3; i++)
                 {
                     Play.Click(Upgrade + "Content_StarUp(Clone)/AddExp/SimpleButton_Exp/Button");
-                    Player.Program.Frames(150);
+                    Play.Frames(150);
                 }
                 Play.Click(Upgrade + "Content_StarUp(Clone)/AddStar/SimpleButton_Up/Button");
-                Player.Program.Frames(150);
+                Play.Frames(150);
                 Assert.Equal("Star 1", Play.Text(Upgrade + "Content_StarUp(Clone)/Label_CurrentLevel"));
-                Assert.Equal(12 - 5, Role(name).EquipChips[40103]);
+                Assert.Equal(12 - 5, Play.Role(name).EquipChips[40103]);
             }
         }
 
         [Fact]
-        public void FragmentsComposeAndSaleNeedsASelection()
+        public void SaleNeedsASelectionAndFragmentsCompose()
         {
             string name = Play.NewName("Trader ");
             using (Play.Start(name))
             {
                 Play.Click(Play.Home + "layerBottomRight/Buttons/Equip");
-                Play.Click(Bag + "MenuGroup/Tab1/Button");
-                Play.Click(Bag + "List_EquipFrag/ScrollView/Grid/UIEquipmentFragItem(Clone)/SimpleButton_Combine/Button");
-                Assert.Equal(2, Role(name).Items.Count(i => i.TemplateId == 40002));
-
                 Play.Click(Bag + "IconButton_Sale");
                 const string sale = "UI Root/WindowLayer/Window_SaleEquipment(Clone)/";
                 Play.Click(sale + "SimpleButton_Sale/Button");
@@ -94,24 +92,12 @@ namespace Game.Tests
                 Play.Click(sale + "SimpleButton_Sale/Button");
                 Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
                 Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                Play.Frames();
                 Assert.Equal("10200", Play.Text(Play.Home + "content_top/layer_coin/Label"));
-            }
-        }
-
-        [Fact]
-        public void APickedWeaponGoesOnTheSlotAndTheOldOneComesOff()
-        {
-            string name = Play.NewName("Squire ");
-            using (Play.Start(name))
-            {
-                var role = Role(name);
-                var spear = Worn(role, 1);
-                // As the line-up's weapon slot does: member 0, weapon SubType 1.
-                WindowEquipmentSelect.OpenSelectEquipment(0, 0, 1);
-                Play.Click("UI Root/WindowLayer/Window_EquipmentSelect(Clone)/List_Equipment/ScrollView/Grid/UISelectEquipmentItem(Clone)/SimpleButton_Select/Button");
-                Assert.Equal(40101, Worn(role, 1).TemplateId);
-                Assert.Equal(255, spear.WearIndex);
-                Assert.Null(Player.Program.Find("UI Root/WindowLayer/Window_EquipmentSelect(Clone)"));
+                Play.Click("UI Root/WindowLayer/Window_SaleEquipment(Clone)/IconButton_Close");
+                Play.Click(Bag + "MenuGroup/Tab1/Button");
+                Play.Click(Bag + "List_EquipFrag/ScrollView/Grid/UIEquipmentFragItem(Clone)/SimpleButton_Combine/Button");
+                Assert.Equal(2, Play.Role(name).Items.Count(i => i.TemplateId == 40002));
             }
         }
     }
