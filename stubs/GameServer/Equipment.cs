@@ -64,6 +64,7 @@ namespace GameServer
             role.Items.Add(new Item { Uuid = NewId().ToString(), TemplateId = stone, BagId = 1, ItemType = 1, Count = 25 });
             role.EquipChips[40002] = 10;
             role.EquipChips[40103] = 12;
+            SeedTreasures(role);
         }
     }
 
