@@ -15,6 +15,18 @@ namespace Game.Tests
         /// <summary>Where a server's refusal (GC_FAILED_MSG) shows.</summary>
         const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
 
+        /// <summary>The object's text once it reads `expected` (frames run while it does not yet).</summary>
+        static string Until(string path, string expected)
+        {
+            string text = Play.Text(path);
+            for (int i = 0; i < 30 && text != expected; i++)
+            {
+                Play.Frames(10);
+                text = Play.Text(path);
+            }
+            return text;
+        }
+
         static GameServer.Item Worn(GameServer.Role role, int slot) => role.Items.Single(i => i.WearIndex == 0 && i.WearSlot == slot);
 
         static Play Open(string name, int tab)
@@ -41,9 +53,9 @@ namespace Game.Tests
 
                 lock (Play.Server) role.Props[412] = 10000;
                 Play.Click(Upgrade + "Content_LevelUp(Clone)/SimpleButton_LevelUp/Button");
-                Assert.Equal("2", Play.Text(Upgrade + "Content_LevelUp(Clone)/Label_CurrentLevel"));
+                Assert.Equal("2", Until(Upgrade + "Content_LevelUp(Clone)/Label_CurrentLevel", "2"));
                 // Quality 5 weapon: CostMoneys[0] of EquipEnhanceConfs 5/1 is 500.
-                Assert.Equal("9500", Play.Text(Upgrade + "Content_LevelUp(Clone)/Have_Gold/Label_Value"));
+                Assert.Equal("9500", Until(Upgrade + "Content_LevelUp(Clone)/Have_Gold/Label_Value", "9500"));
                 Assert.Equal(2, Worn(role, 1).Level);
             }
         }
@@ -55,8 +67,8 @@ namespace Game.Tests
             using (Open(name, 1))
             {
                 Play.Click(Upgrade + "Content_Refine(Clone)/RefineRock0/Sprite_Rock");
-                Assert.Equal("10/500", Play.Text(Upgrade + "Content_Refine(Clone)/NormalProgressBar/LabelState"));
-                Assert.Equal("24", Play.Text(Upgrade + "Content_Refine(Clone)/RefineRock0/Label_RockCount"));
+                Assert.Equal("10/500", Until(Upgrade + "Content_Refine(Clone)/NormalProgressBar/LabelState", "10/500"));
+                Assert.Equal("24", Until(Upgrade + "Content_Refine(Clone)/RefineRock0/Label_RockCount", "24"));
 
                 Play.Click(Upgrade + "MenuGroup/Tab2/Button");
                 // Star 0 of the spear: MaxExp 30, 10 a try; the preview lists its stars.
@@ -72,7 +84,7 @@ namespace Game.Tests
                 }
                 Play.Click(Upgrade + "Content_StarUp(Clone)/AddStar/SimpleButton_Up/Button");
                 Play.Frames(150);
-                Assert.Equal("Star 1", Play.Text(Upgrade + "Content_StarUp(Clone)/Label_CurrentLevel"));
+                Assert.Equal("Star 1", Until(Upgrade + "Content_StarUp(Clone)/Label_CurrentLevel", "Star 1"));
                 Assert.Equal(12 - 5, Play.Role(name).EquipChips[40103]);
             }
         }
@@ -92,12 +104,60 @@ namespace Game.Tests
                 Play.Click(sale + "SimpleButton_Sale/Button");
                 Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
                 Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
-                Play.Frames();
-                Assert.Equal("10200", Play.Text(Play.Home + "content_top/layer_coin/Label"));
+                Assert.Equal("10200", Until(Play.Home + "content_top/layer_coin/Label", "10200"));
                 Play.Click("UI Root/WindowLayer/Window_SaleEquipment(Clone)/IconButton_Close");
                 Play.Click(Bag + "MenuGroup/Tab1/Button");
                 Play.Click(Bag + "List_EquipFrag/ScrollView/Grid/UIEquipmentFragItem(Clone)/SimpleButton_Combine/Button");
                 Assert.Equal(2, Play.Role(name).Items.Count(i => i.TemplateId == 40002));
+            }
+        }
+
+        const string Treasures = "UI Root/WindowLayer/Window_Treasure(Clone)/";
+        const string TreasureUp = "UI Root/WindowLayer/Window_TreasureDetail(Clone)/Content_Upgrade/";
+
+        [Fact]
+        public void TreasureLevelsUpOnFedTreasuresAndNothingFedIsRefused()
+        {
+            string name = Play.NewName("Sage ");
+            using (Play.Start(name))
+            {
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Treasure");
+                // The 5-star Tiger Tally sorts first.
+                Play.Click(Treasures + "TreasureList/ScrollView/Grid/UITreasureItem(Clone)/SimpleButton_Up/Button");
+                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
+                Assert.Equal("Select the treasures to feed first.", Play.Text(Refusal));
+
+                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_AutoAdd/Button");
+                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
+                // Three treasures of InitExp 100 each: levels 1→2 (100) and 2→3 (200); 300 exp cost 30 silver.
+                Assert.Equal("3", Until(TreasureUp + "Content_LevelUp(Clone)/Label_CurrentLevel", "3"));
+                Assert.Equal("9970", Until(TreasureUp + "Content_LevelUp(Clone)/Have_Gold/Label_Value", "9970"));
+                Assert.Equal(2, Play.Role(name).Items.Count(i => i.BagId == 3));
+            }
+        }
+
+        [Fact]
+        public void TreasureRefinesForStoneAndSilverAndSells()
+        {
+            string name = Play.NewName("Jeweler ");
+            using (Play.Start(name))
+            {
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Treasure");
+                Play.Click(Treasures + "TreasureList/ScrollView/Grid/UITreasureItem(Clone)/SimpleButton_Up/Button");
+                Play.Click(TreasureUp + "MenuGroup/Tab1/Button");
+                Play.Click(TreasureUp + "Content_Refine(Clone)/SimpleButton_Refine/Button");
+                // TreasureJLConfs 1: one refine stone and 1000 silver.
+                Assert.Equal("Refine 1", Until(TreasureUp + "Content_Refine(Clone)/Label_CurrentTitle", "Refine 1"));
+                Assert.Equal("9000", Until(Play.Home + "content_top/layer_coin/Label", "9000"));
+
+                Play.Click("UI Root/WindowLayer/Window_TreasureDetail(Clone)/IconButton_Close");
+                Play.Click(Treasures + "IconButton_Sale");
+                const string sale = "UI Root/WindowLayer/Window_SaleTreasure(Clone)/";
+                Play.Click(sale + "TreatureList/ScrollView/Grid/UISaleTreasureItem(Clone)/SelectBox");
+                Play.Click(sale + "SimpleButton_Sale/Button");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                // Art of War sells for 300.
+                Assert.Equal("9300", Until(Play.Home + "content_top/layer_coin/Label", "9300"));
             }
         }
     }
