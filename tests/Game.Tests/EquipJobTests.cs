@@ -1,0 +1,164 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The equipment jobs from home: the role starts with the kit the server seeds (the lord wears the
+    /// Phoenix Spear, the best weapon, which sorts first in the bag).</summary>
+    [Collection("Game")]
+    public class EquipJobTests
+    {
+        const string Bag = "UI Root/WindowLayer/Window_Equipment(Clone)/";
+        const string First = Bag + "List_Equipment/ScrollView/Grid/UIEquipmentItem(Clone)/";
+        const string Upgrade = "UI Root/WindowLayer/Window_EquipmentDetail(Clone)/Content_Upgrade/";
+        const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
+        /// <summary>Where a server's refusal (GC_FAILED_MSG) shows.</summary>
+        const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
+
+        /// <summary>The object's text once it reads `expected` (frames run while it does not yet).</summary>
+        static string Until(string path, string expected)
+        {
+            string text = Play.Text(path);
+            for (int i = 0; i < 30 && text != expected; i++)
+            {
+                Play.Frames(10);
+                text = Play.Text(path);
+            }
+            return text;
+        }
+
+        static GameServer.Item Worn(GameServer.Role role, int slot) => role.Items.Single(i => i.WearIndex == 0 && i.WearSlot == slot);
+
+        static Play Open(string name, int tab)
+        {
+            var play = Play.Start(name);
+            Play.Click(Play.Home + "layerBottomRight/Buttons/Equip");
+            Play.Click(First + "SimpleButton_Up/Button");
+            if (tab > 0) Play.Click(Upgrade + "MenuGroup/Tab" + tab + "/Button");
+            return play;
+        }
+
+        [Fact]
+        public void StrengthenTakesTheLevelsSilverAndAShortPurseIsRefused()
+        {
+            string name = Play.NewName("Smith ");
+            using (Open(name, 0))
+            {
+                // The client still shows 10000 silver; the server's purse holds 100.
+                var role = Play.Role(name);
+                lock (Play.Server) role.Props[412] = 100;
+                Play.Click(Upgrade + "Content_LevelUp(Clone)/SimpleButton_LevelUp/Button");
+                Assert.Equal("Not enough silver.", Play.Text(Refusal));
+                Assert.Equal(1, Worn(role, 1).Level);
+
+                lock (Play.Server) role.Props[412] = 10000;
+                Play.Click(Upgrade + "Content_LevelUp(Clone)/SimpleButton_LevelUp/Button");
+                Assert.Equal("2", Until(Upgrade + "Content_LevelUp(Clone)/Label_CurrentLevel", "2"));
+                // Quality 5 weapon: CostMoneys[0] of EquipEnhanceConfs 5/1 is 500.
+                Assert.Equal("9500", Until(Upgrade + "Content_LevelUp(Clone)/Have_Gold/Label_Value", "9500"));
+                Assert.Equal(2, Worn(role, 1).Level);
+            }
+        }
+
+        [Fact]
+        public void RefineFeedsAStoneAndStarUpFollowsFullExp()
+        {
+            string name = Play.NewName("Forge ");
+            using (Open(name, 1))
+            {
+                Play.Click(Upgrade + "Content_Refine(Clone)/RefineRock0/Sprite_Rock");
+                Assert.Equal("10/500", Until(Upgrade + "Content_Refine(Clone)/NormalProgressBar/LabelState", "10/500"));
+                Assert.Equal("24", Until(Upgrade + "Content_Refine(Clone)/RefineRock0/Label_RockCount", "24"));
+
+                Play.Click(Upgrade + "MenuGroup/Tab2/Button");
+                // Star 0 of the spear: MaxExp 30, 10 a try; the preview lists its stars.
+                Play.Click(Upgrade + "Content_StarUp(Clone)/IconButton_View");
+                string row = "UI Root/WindowLayer/Window_EquipStarPreview(Clone)/List/ScrollView/Grid/UIEquipStarItem(Clone)";
+                Play.WaitFor(row);
+                Assert.Equal(2, Play.Screen().Split('\n').Count(l => l.TrimEnd('\r') == row));
+                Play.Click("UI Root/WindowLayer/Window_EquipStarPreview(Clone)/IconButton_Close");
+                for (int i = 0; i < 3; i++)
+                {
+                    Play.Click(Upgrade + "Content_StarUp(Clone)/AddExp/SimpleButton_Exp/Button");
+                    Play.Frames(150);
+                }
+                Play.Click(Upgrade + "Content_StarUp(Clone)/AddStar/SimpleButton_Up/Button");
+                Play.Frames(150);
+                Assert.Equal("Star 1", Until(Upgrade + "Content_StarUp(Clone)/Label_CurrentLevel", "Star 1"));
+                Assert.Equal(12 - 5, Play.Role(name).EquipChips[40103]);
+            }
+        }
+
+        [Fact]
+        public void SaleNeedsASelectionAndFragmentsCompose()
+        {
+            string name = Play.NewName("Trader ");
+            using (Play.Start(name))
+            {
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Equip");
+                Play.Click(Bag + "IconButton_Sale");
+                const string sale = "UI Root/WindowLayer/Window_SaleEquipment(Clone)/";
+                Play.Click(sale + "SimpleButton_Sale/Button");
+                Assert.Equal("Select the equipment to sell first.", Play.Text(Bubble));
+                Play.Click(sale + "EquipList/ScrollView/Grid/UISaleEquipmentItem(Clone)/SelectBox");
+                Play.Click(sale + "SimpleButton_Sale/Button");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                Assert.Equal("10200", Until(Play.Home + "content_top/layer_coin/Label", "10200"));
+                Play.Click("UI Root/WindowLayer/Window_SaleEquipment(Clone)/IconButton_Close");
+                Play.Click(Bag + "MenuGroup/Tab1/Button");
+                Play.Click(Bag + "List_EquipFrag/ScrollView/Grid/UIEquipmentFragItem(Clone)/SimpleButton_Combine/Button");
+                Assert.Equal(2, Play.Role(name).Items.Count(i => i.TemplateId == 40002));
+            }
+        }
+
+        const string Treasures = "UI Root/WindowLayer/Window_Treasure(Clone)/";
+        const string TreasureUp = "UI Root/WindowLayer/Window_TreasureDetail(Clone)/Content_Upgrade/";
+
+        [Fact]
+        public void TreasureLevelsUpOnFedTreasuresAndNothingFedIsRefused()
+        {
+            string name = Play.NewName("Sage ");
+            using (Play.Start(name))
+            {
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Treasure");
+                // The 5-star Tiger Tally sorts first.
+                Play.Click(Treasures + "TreasureList/ScrollView/Grid/UITreasureItem(Clone)/SimpleButton_Up/Button");
+                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
+                Assert.Equal("Select the treasures to feed first.", Play.Text(Refusal));
+
+                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_AutoAdd/Button");
+                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
+                // Three treasures of InitExp 100 each: levels 1→2 (100) and 2→3 (200); 300 exp cost 30 silver.
+                Assert.Equal("3", Until(TreasureUp + "Content_LevelUp(Clone)/Label_CurrentLevel", "3"));
+                Assert.Equal("9970", Until(TreasureUp + "Content_LevelUp(Clone)/Have_Gold/Label_Value", "9970"));
+                Assert.Equal(2, Play.Role(name).Items.Count(i => i.BagId == 3));
+            }
+        }
+
+        [Fact]
+        public void TreasureRefinesForStoneAndSilverAndSells()
+        {
+            string name = Play.NewName("Jeweler ");
+            using (Play.Start(name))
+            {
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Treasure");
+                Play.Click(Treasures + "TreasureList/ScrollView/Grid/UITreasureItem(Clone)/SimpleButton_Up/Button");
+                Play.Click(TreasureUp + "MenuGroup/Tab1/Button");
+                Play.Click(TreasureUp + "Content_Refine(Clone)/SimpleButton_Refine/Button");
+                // TreasureJLConfs 1: one refine stone and 1000 silver.
+                Assert.Equal("Refine 1", Until(TreasureUp + "Content_Refine(Clone)/Label_CurrentTitle", "Refine 1"));
+                Assert.Equal("9000", Until(Play.Home + "content_top/layer_coin/Label", "9000"));
+
+                Play.Click("UI Root/WindowLayer/Window_TreasureDetail(Clone)/IconButton_Close");
+                Play.Click(Treasures + "IconButton_Sale");
+                const string sale = "UI Root/WindowLayer/Window_SaleTreasure(Clone)/";
+                Play.Click(sale + "TreatureList/ScrollView/Grid/UISaleTreasureItem(Clone)/SelectBox");
+                Play.Click(sale + "SimpleButton_Sale/Button");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                // Art of War sells for 300.
+                Assert.Equal("9300", Until(Play.Home + "content_top/layer_coin/Label", "9300"));
+            }
+        }
+    }
+}
