@@ -181,6 +181,34 @@ namespace GameServer
             }
         }
 
+        /// <summary>A 2-byte short as the client writes it (fixed width, big-endian).</summary>
+        static short Short(In r) => (short)(r.Byte() << 8 | r.Byte());
+
+        /// <summary>Uses one usable item of the item bag at a slot: its Reward.json row (RewardId) is given, all of it,
+        /// one at random for a random pack (SubType 4), or the one chosen (count, from 0) for a choose-one pack (5).</summary>
+        [On(CG_USE_ITEM)]
+        void UseItem(In r)
+        {
+            byte bagId = r.Byte();
+            short slot = Short(r), count = Short(r);
+            var it = role.Items.Where(i => i.BagId == bagId).ElementAtOrDefault(slot);
+            var tmpl = it == null ? null : state.Row("Item", "UsableItemTmpls", it.TemplateId);
+            if (tmpl == null || it.Count <= 0)
+            {
+                Send(GC_FAILED_MSG, new Out().Str("This item cannot be used.").Str(""));
+                return;
+            }
+            int subType = tmpl.Value.GetProperty("SubType").GetInt32(), rewardId = tmpl.Value.GetProperty("RewardId").GetInt32();
+            int rewards = state.Row("Reward", "RewardTmpls", rewardId)?.GetProperty("Rewards").GetArrayLength() ?? 0;
+            if (subType == 5 && (count < 0 || count >= rewards))
+            {
+                Send(GC_FAILED_MSG, new Out().Str("Choose one of the pack's rewards.").Str(""));
+                return;
+            }
+            Take(RewardItem, it.TemplateId, 1);
+            GiveReward(rewardId, subType == 5 ? count : subType == 4 && rewards > 0 ? new Random().Next(rewards) : -1);
+        }
+
         /// <summary>Sends the role's properties named (GC_PROPERTY_CHANGED_NUMBER, one role entry).</summary>
         public void SendProps(params int[] keys)
         {
