@@ -47,7 +47,7 @@ namespace GameServer
             string error = left == 0 ? "You have no month card." : picked ? "Today's month card gold was already picked." : null;
             if (error != null)
             {
-                Send(GC_FAILED_MSG, new Out().Str(error).Str(""));
+                Refuse(error);
                 return;
             }
             role.MonthCards[type] = (role.MonthCards[type].Bought, DateTime.UtcNow.Date);

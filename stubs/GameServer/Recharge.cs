@@ -60,7 +60,7 @@ namespace GameServer
             string token = r.Str(), other = r.Str(), product = r.Str();
             if (!charges.Any(c => c.Product == product) && !product.StartsWith("monthcard"))
             {
-                Send(GC_FAILED_MSG, new Out().Str("No such charge.").Str(""));
+                Refuse("No such charge.");
                 return;
             }
             string order = role.Uuid + "-" + state.NewId();

@@ -81,7 +81,6 @@ namespace GameServer
             return shelf.Select(id => all.FirstOrDefault(g => g.Id == id)).Where(g => g != null).ToList();
         }
 
-        static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         static long NextMidnight => new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1)).ToUnixTimeMilliseconds();
         static DateTime Day(long ms) => DateTimeOffset.FromUnixTimeMilliseconds(ms).UtcDateTime.Date;
         static DateTime WeekStart(long ms) => Day(ms).AddDays(-(((int)Day(ms).DayOfWeek + 6) % 7));
@@ -142,7 +141,7 @@ namespace GameServer
                 : null;
             if (error != null)
             {
-                Send(GC_FAILED_MSG, new Out().Str(error).Str(""));
+                Refuse(error);
                 return;
             }
             Pay(g.Currency, cost);
@@ -175,7 +174,7 @@ namespace GameServer
                     : Has(RewardItem, item) == 0 && Purse(1) < gold ? "Not enough gold to refresh." : null;
                 if (error != null)
                 {
-                    Send(GC_FAILED_MSG, new Out().Str(error).Str(""));
+                    Refuse(error);
                     return;
                 }
                 if (Has(RewardItem, item) > 0) Take(RewardItem, item, 1); else Pay(1, gold);
