@@ -1,0 +1,110 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The bag, shop, recharge and month card jobs, played from home as a user does.</summary>
+    [Collection("Game")]
+    public class ShopJobTests
+    {
+        const string Recharge = "UI Root/WindowLayer/Window_Recharge(Clone)/";
+        const string Shop = "UI Root/WindowLayer/Window_Shop(Clone)/";
+        const string Row = Shop + "ShopList/ScrollView/Grid/Item_Shop(Clone)/";
+        const string Buy = "UI Root/WindowLayer/Window_Buy(Clone)/";
+        const string Alert = "UI Root/TipLayer/CommonAlert(Clone)/";
+        const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
+        /// <summary>The server's failure message, shown by BubbleManager.</summary>
+        const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
+        const string Gold = Play.Home + "content_top/layer_gold/Label";
+        const string Silver = Play.Home + "content_top/layer_coin/Label";
+        const string BagRow = "UI Root/WindowLayer/Window_Bag(Clone)/List_Bag/ScrollView/Grid/Item_Bag(Clone)/";
+
+        /// <summary>Home → recharge → VIP perks → the VIP pack's shop, on the goods tab (0) or the VIP tab (1).</summary>
+        static void OpenShop(int tab)
+        {
+            Play.Click(Play.Home + "content_top/RechargeButton");
+            Play.Click(Recharge + "ChargeContent/SimpleButton_View/Button");
+            Play.Click(Recharge + "VipContent/ScrollView/Table/BagContent/SimpleButton_Buy/Button");
+            Play.Click(Shop + "MenuGroup/Tab" + (tab + 1) + "/Button");
+        }
+
+        /// <summary>Buys the first row of the tab shown, count times over.</summary>
+        static void BuyFirst(int count)
+        {
+            Play.Click(Row + "SimpleButton_Buy/Button");
+            for (int i = 1; i < count; i++) Play.Click(Buy + "Sprite_Add");
+            Play.Click(Buy + "SimpleButton_Buy/Button");
+            Play.Click(Alert + "Btn_Submit/Button");
+        }
+
+        [Fact]
+        public void BuyingTakesTheGoldGivesTheItemAndCountsTheDailyLimit()
+        {
+            string name = Play.NewName("Buyer ");
+            using (Play.Start(name))
+            {
+                OpenShop(0);
+                Assert.Equal("Exp Potion", Play.Text(Row + "Label_Name"));
+                BuyFirst(2);
+                Assert.Equal("3 left today", Play.Text(Row + "Label_BuyCountLimit"));
+                Assert.Equal("60", Play.Text(Gold));
+                Assert.Equal(2, Play.Role(name).Items.Where(i => i.TemplateId == 30001).Sum(i => i.Count));
+            }
+        }
+
+        [Fact]
+        public void TheServerRefusesABuyOverTheLimitOrThePurse()
+        {
+            string name = Play.NewName("Refused ");
+            using (Play.Start(name))
+            {
+                OpenShop(0);
+                var role = Play.Role(name);
+                lock (Play.Server) role.ShopBuys[(1, 1)] = (5, System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+                BuyFirst(1);
+                Assert.Equal("The buy limit of this item is reached.", Play.Text(Refusal));
+                lock (Play.Server) { role.ShopBuys.Clear(); role.Props[409] = 0; }
+                BuyFirst(1);
+                Assert.Equal("Not enough to pay for this.", Play.Text(Refusal));
+                Assert.DoesNotContain(role.Items, i => i.TemplateId == 30001);
+            }
+        }
+
+        [Fact]
+        public void UsingThePackGivesItsRewardsAndTheChosenBoxGivesTheHero()
+        {
+            string name = Play.NewName("Opener ");
+            using (Play.Start(name))
+            {
+                OpenShop(1);
+                BuyFirst(1);
+                Play.Click(Shop + "IconButton_Close");
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Bag");
+                Assert.Equal("VIP Pack", Play.Text(BagRow + "Label_Name"));
+                Play.Click(BagRow + "SimpleButton_Use/Button");
+                Assert.Equal("12000", Play.Text(Silver));
+                Assert.Equal("Hero Chest", Play.Text(BagRow + "Label_Name"));
+                Play.Click(BagRow + "SimpleButton_Use/Button");
+                Play.Click("UI Root/WindowLayer/Window_SelectItemReward(Clone)/RewardList/ScrollView/UISelectRewardItem(Clone)");
+                Play.Click("UI Root/WindowLayer/Window_SelectItemReward(Clone)/SimpleButton_Ok/Button");
+                Assert.Equal("Fate Jade", Play.Text(BagRow + "Label_Name"));
+                Assert.Contains(Play.Role(name).Heroes, h => h.TemplateId == 11003);
+            }
+        }
+
+        [Fact]
+        public void TheChargeListShowsTheCardsAndPackagesAndChoosingOneAddsNoGold()
+        {
+            using (Play.Start())
+            {
+                Play.Click(Play.Home + "content_top/RechargeButton");
+                string item = Recharge + "ChargeContent/ItemList/ScrollView/Grid/UIReChargeItem(Clone)";
+                Assert.Equal("Month card 1", Play.Text(item + "/money_Label"));
+                Assert.Equal("60", Play.Text(Recharge + "TopContent/VipLevelContent/GlodValueLabel"));
+                Play.Click(item);
+                Assert.Equal("Recharging is closed on this server.", Play.Text(Bubble));
+                Assert.Equal("100", Play.Text(Gold));
+            }
+        }
+    }
+}
