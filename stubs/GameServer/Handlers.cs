@@ -188,6 +188,7 @@ namespace GameServer
                 Send(GC_BAG_UPDATE, o.Str(""));
             }
             SendAwakeItems();
+            Prizes(null);
             SendEquipment();
         }
 

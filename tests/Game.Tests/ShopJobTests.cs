@@ -106,5 +106,22 @@ namespace Game.Tests
                 Assert.Equal("100", Play.Text(Gold));
             }
         }
+
+        [Fact]
+        public void AReceivedPrizeGivesItsRewardsAndLeavesTheBox()
+        {
+            string name = Play.NewName("Prized ");
+            using (Play.Start(name))
+            {
+                lock (Play.Server) Play.Server.Online.First(s => s.Role?.Name == name).AddPrize(2, "Arena", "Rank 3 reward", (99, 3, 500), (1, 30002, 1));
+                Play.Click(Play.Home + "content_top/Grid/BtnPrizes");
+                string row = "UI Root/WindowLayer/Window_Prizes(Clone)/PrizesTypeList/ScrollView/Grid/PrizesTypeItem(Clone)/";
+                Assert.Equal("Rank 3 reward", Play.Text(row + "Label_TypeDes"));
+                Play.Click(row + "SimpleButton_Get/Button");
+                Assert.Equal("10500", Play.Text(Silver));
+                Assert.Empty(Play.Role(name).Prizes);
+                Assert.False(Play.Shown(Play.Home + "content_top/Grid/BtnPrizes"));
+            }
+        }
     }
 }
