@@ -1,7 +1,8 @@
 // Stands in for NGUI's input path (UICamera events, UIInput, UIDragDropItem): events reach objects by SendMessage, as NGUI's do.
 //
 // Host entry (for the console player; there is no raycast here, the host names the touched object):
-//   UICamera.Click(go)            press, release and click on go          -> OnPress(true), OnSelect, OnPress(false), OnClick
+//   UICamera.Click(go)            press, release and click on go          -> OnPress(true), OnSelect, OnPress(false), OnClick,
+//                                 and a touch of the first mouse button over go for code that polls Input (Input.Tap)
 //   UICamera.DoubleClick(go)      a click, then                           -> OnDoubleClick
 //   UICamera.Press(go, down)      one half of a press                     -> OnPress(down) (down also selects go)
 //   UICamera.Drag(go, delta, dropOn)  press, drag by delta, release       -> OnPress(true), OnDragStart, OnDrag(delta), OnPress(false), OnDragEnd, OnDrop(dragged) on dropOn
@@ -121,6 +122,7 @@ public class UICamera : MonoBehaviour
         Notify(target, "OnPress", false);
         currentTouch.clickCount = 1;
         Notify(target, "OnClick", null);
+        Input.Tap(target);
         return true;
     }
 

@@ -160,7 +160,20 @@ namespace UnityEngine
 
         public static void SetMouseButton(int button, bool down) => SetKey(KeyCode.Mouse0 + button, down);
         public static void SetKey(KeyCode key, bool down) { if (down) now.Add((int)key); else now.Remove((int)key); }
-        internal static void EndFrame() { before.Clear(); before.UnionWith(now); }
+        /// <summary>The object of the last host tap while it lasts; with no geometry kept, Collider.Raycast hits its collider alone.</summary>
+        public static GameObject Touched { get; private set; }
+        static int tapFrames;
+
+        /// <summary>A host tap on target (a touch is a press of the first button): down for the next frame, up the frame after.</summary>
+        public static void Tap(GameObject target) { Touched = target; SetMouseButton(0, true); tapFrames = 2; }
+
+        internal static void EndFrame()
+        {
+            before.Clear();
+            before.UnionWith(now);
+            if (tapFrames > 0 && --tapFrames == 1) SetMouseButton(0, false);
+            else if (tapFrames == 0) Touched = null;
+        }
 
         public static bool GetKey(KeyCode key) => now.Contains((int)key);
         public static bool GetKeyDown(KeyCode key) => now.Contains((int)key) && !before.Contains((int)key);

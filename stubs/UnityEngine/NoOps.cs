@@ -379,7 +379,13 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+        /// <summary>Hits only while the host's tap is on this collider's object (Input.Touched).</summary>
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            bool hit = enabled && Input.Touched == gameObject;
+            hitInfo = hit ? new RaycastHit { collider = this, point = transform.position } : default;
+            return hit;
+        }
     }
 
     public class BoxCollider : Collider
