@@ -46,10 +46,10 @@ namespace Game.Tests
         [Fact]
         public void FamousBoardLikesAnotherRoleUntilNoLikesAreLeft()
         {
-            var other = OtherRole("Zhao Yun ");
-            lock (Server) other.Props[408] = 60;
             using (Start())
             {
+                var other = OtherRole("Zhao Yun ");
+                lock (Server) other.Props[408] = 60;
                 string slot = FamousSlot(other.Name);
                 Assert.Equal("2", Text("UI Root/WindowLayer/Window_Famous(Clone)/ClickPriseCount"));
                 Click(slot + "ClickPrize");
