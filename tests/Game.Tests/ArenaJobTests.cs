@@ -25,6 +25,30 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Logs in as the user does to an account the server already holds a role of the level given
+        /// (the role enters at once), and waits for home.</summary>
+        static Play StartAt(string name, int level)
+        {
+            var play = new Play();
+            string account = NewName("acct");
+            lock (Server)
+            {
+                var a = Server.Accounts[account] = new GameServer.Account { Name = account, Password = "secret" };
+                var role = Server.CreateRole(a, 0, name);
+                role.Props[408] = level;
+                role.Props[449] = Server.Power(role);
+            }
+            const string login = "UI Root/SceneLayer/Scene_Login(Clone)/";
+            const string reg = "UI Root/WindowLayer/Window_Reg(Clone)/LoginContent/";
+            Click(login + "SelectBox");
+            Click(login + "StartButton");
+            Type(reg + "Input_LoginAccount", account);
+            Type(reg + "Input_LoginPassword", "secret");
+            Click(reg + "SimpleButton_Login");
+            WaitFor(Home + "content_top/layer_Head/label_name");
+            return play;
+        }
+
         /// <summary>Runs frames until a bubble with the text shows.</summary>
         static void WaitBubble(string text)
         {
@@ -80,6 +104,19 @@ namespace Game.Tests
                 Frames();
                 Assert.False(Shown("UI Root/WindowLayer/Window_AddFriendStyle(Clone)"));
                 Assert.Equal("Loyal to the end", Role(name).FamousSign);
+            }
+        }
+    
+        [Fact]
+        public void Scratch()
+        {
+            using (StartAt(NewName("Lu Bu "), 2))
+            {
+                OtherRole("Diao Chan ").Props[408] = 2;
+                Click(Map + "Pb_leitai_01_collider");
+                Click("UI Root/WindowLayer/Window_Challenge(Clone)/Arena");
+                Frames(60);
+                System.IO.File.WriteAllText("/tmp/i18/scratch.txt", Screen());
             }
         }
     }
