@@ -23,16 +23,6 @@ namespace GameServer
         public static int ArenaRewardId(int rank) => rank == 1 ? 1 : rank <= 3 ? 2 : 5;
 
         /// <summary>The best rank of the next better tier (0 once on top), with its reward.</summary>
-        /// <summary>The rewards (type, id, count) of a RewardTmpls row.</summary>
-        public List<(int Type, int Id, int Count)> Rewards(int id) => rewardTmpls.GetProperty(id.ToString()).GetProperty("Rewards").EnumerateArray()
-            .Select(x => (x.GetProperty("RewardType").GetInt32(), x.GetProperty("Id").GetInt32(), x.GetProperty("Count").GetInt32())).ToList();
-
-        readonly System.Text.Json.JsonElement rewardTmpls = Templates("Reward").GetProperty("RewardTmpls");
-
-        /// <summary>A template file of the client's tables, read once.</summary>
-        static System.Text.Json.JsonElement Templates(string name) => System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(
-            System.IO.Path.Combine(Program.ResourcesDir, "Data", "Templates", name + ".json"))).RootElement;
-
         public static int ArenaTargetRank(int rank) => rank > 3 ? 3 : rank > 1 ? 1 : 0;
     }
 
@@ -41,24 +31,6 @@ namespace GameServer
         // A fight costs the endurance the client shows (ArenaModelLocator.AranaNeedCost); a win or a loss pays
         // these honour (439), silver and exp amounts.
         const int ArenaCost = 2, ArenaWinHonour = 20, ArenaLoseHonour = 5, ArenaWinSilver = 1000, ArenaLoseSilver = 300, ArenaExp = 10;
-
-        /// <summary>Sends the numbers of the role's properties named, as GC_PROPERTY_CHANGED_NUMBER.</summary>
-        void ChangedProps(params int[] ids)
-        {
-            var o = new Out().Short(1).Long(role.Uuid).Short(ids.Length);
-            foreach (int id in ids) o.Int(id).Int(role.Props.TryGetValue(id, out int v) ? v : 0).Str("");
-            Send(GC_PROPERTY_CHANGED_NUMBER, o.Str(""));
-        }
-
-        /// <summary>Currency rewards (RewardType 99, RewardConstent.CurrencyRewardType) and the role property each fills.</summary>
-        static readonly Dictionary<int, int> CurrencyProps = new Dictionary<int, int> { [1] = 409, [2] = 410, [3] = 412, [4] = 404, [5] = 414, [10] = 439, [11] = 440, [12] = 441, [14] = 406 };
-
-        void GiveCurrency(int currency, int count)
-        {
-            int prop = CurrencyProps[currency];
-            role.Props[prop] = role.Props.GetValueOrDefault(prop) + count;
-            ChangedProps(prop);
-        }
 
         void Fighter(Out o, Role x) => o.Long(x.Uuid).Int(state.ArenaRank(x)).Str(x.Name).Int(x.TemplateId).Int(state.Power(x)).Str("");
 
@@ -89,7 +61,7 @@ namespace GameServer
                 role.Props[406] < ArenaCost ? "Not enough endurance." : null;
             if (error != null)
             {
-                Send(GC_FAILED_MSG, new Out().Str(error).Str(""));
+                Refuse(error);
                 return;
             }
             bool won = state.Power(role) >= state.Power(foe);
@@ -98,12 +70,13 @@ namespace GameServer
             role.Props[412] += silver;
             role.Props[439] = role.Props.GetValueOrDefault(439) + honour;
             role.Props[401] += exp;
-            ChangedProps(406, 412, 439, 401);
+            SendProps(406, 412, 439, 401);
             var drop = new Out().Byte(won ? 0 : 1).Int(exp).Int(silver).Int(honour);
-            var prize = won ? state.Rewards(State.ArenaRewardId(state.ArenaRank(foe))).First(x => x.Type == 99) : default;
-            int count = prize.Count / 10;
-            if (won) GiveCurrency(prize.Id, count);
-            drop.Int(prize.Type).Int(prize.Id).Int(count).Str("");
+            var prize = state.Row("Reward", "RewardTmpls", State.ArenaRewardId(state.ArenaRank(foe))).Value.GetProperty("Rewards").EnumerateArray()
+                .First(x => x.GetProperty("RewardType").GetInt32() == RewardCurrency);
+            int currency = prize.GetProperty("Id").GetInt32(), count = won ? prize.GetProperty("Count").GetInt32() / 10 : 0;
+            Give(RewardCurrency, currency, count);
+            drop.Int(RewardCurrency).Int(currency).Int(count).Str("");
             Send(GC_ARENA_CLEAR_RESULT, drop.Str(""));
         }
 

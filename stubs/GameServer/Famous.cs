@@ -65,12 +65,12 @@ namespace GameServer
                 : FamousLikesLeft <= 0 ? "No likes left today." : null;
             if (error != null)
             {
-                Send(GC_FAILED_MSG, new Out().Str(error).Str(""));
+                Refuse(error);
                 return;
             }
             role.FamousLiked++;
             liked.FamousLikes++;
-            GiveCurrency(3, FamousLikeSilver);
+            Give(RewardCurrency, 3, FamousLikeSilver);
             Send(GC_FAMOUS_ZAN_SUCC, new Out().Long(liked.Uuid).Int(FamousLikesLeft).Int(FamousLikeSilver).Str(""));
         }
 
@@ -81,7 +81,7 @@ namespace GameServer
             string sign = r.Str().Trim();
             if (sign == "")
             {
-                Send(GC_FAILED_MSG, new Out().Str("Please enter a sign.").Str(""));
+                Refuse("Please enter a sign.");
                 return;
             }
             role.FamousSign = sign;
