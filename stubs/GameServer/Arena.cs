@@ -29,8 +29,9 @@ namespace GameServer
     public partial class Session
     {
         // A fight costs the endurance the client shows (ArenaModelLocator.AranaNeedCost); a win or a loss pays
-        // these honour (439), silver and exp amounts.
-        const int ArenaCost = 2, ArenaWinHonour = 20, ArenaLoseHonour = 5, ArenaWinSilver = 1000, ArenaLoseSilver = 300, ArenaExp = 10;
+        // these honour, silver and exp (times the level) amounts, and a new best rank gold a place.
+        const int ArenaCost = 2, ArenaWinHonour = 20, ArenaLoseHonour = 5, ArenaWinSilver = 1000, ArenaLoseSilver = 300, ArenaExp = 10, ArenaTopGold = 5;
+        const int CurrencyHonour = 11, CurrencyEndurance = 14;
 
         void Fighter(Out o, Role x) => o.Long(x.Uuid).Int(state.ArenaRank(x)).Str(x.Name).Int(x.TemplateId).Int(state.Power(x)).Str("");
 
@@ -49,35 +50,81 @@ namespace GameServer
             Send(GC_ARENA, o.Str(""));
         }
 
-        /// <summary>One of the five fights against a lower-ranked role: the stronger team wins (result 0), the
-        /// endurance is taken and exp, silver and honour given; a win also drops a tenth of the currency
-        /// reward of the opponent's tier.</summary>
+        /// <summary>Why the role may not fight foe in the arena, or null: a top-ten role only from the top twenty, and
+        /// a fight costs endurance.</summary>
+        string ArenaRefusal(Role foe) =>
+            foe == null || foe == role || !state.ArenaLadder.Contains(foe) ? "No such opponent." :
+            state.ArenaRank(foe) <= 10 && state.ArenaRank(role) > 20 ? "Only roles in the top 20 can fight the top 10." :
+            role.Props[406] < ArenaCost ? "Not enough endurance." : null;
+
+        /// <summary>A fight's pay: the endurance taken, exp, silver and honour given (the honour, silver and exp it
+        /// gave, in that order); a win also gives a tenth of the currency reward of the foe's tier, returned as a drop.</summary>
+        (int Honour, int Silver, int Exp, int Currency, int Count) ArenaPay(Role foe, bool won)
+        {
+            var prize = state.Row("Reward", "RewardTmpls", State.ArenaRewardId(state.ArenaRank(foe))).Value.GetProperty("Rewards").EnumerateArray()
+                .First(x => x.GetProperty("RewardType").GetInt32() == RewardCurrency);
+            var pay = (won ? ArenaWinHonour : ArenaLoseHonour, won ? ArenaWinSilver : ArenaLoseSilver, ArenaExp * role.Level,
+                prize.GetProperty("Id").GetInt32(), won ? prize.GetProperty("Count").GetInt32() / 10 : 0);
+            Take(RewardCurrency, CurrencyEndurance, ArenaCost);
+            Give(RewardCurrency, CurrencyHonour, pay.Item1);
+            Give(RewardCurrency, CurrencySilver, pay.Item2);
+            Give(RewardCurrency, pay.Item4, pay.Item5);
+            GiveExp(pay.Item3);
+            return pay;
+        }
+
+        /// <summary>A challenge from the arena window: the two line-ups fight; a win over a better-ranked role swaps
+        /// their places, and a new best rank pays gold (ArenaTopGold a place). The result, the rank change and the
+        /// card drop go out before the pay, which the result window compares with.</summary>
+        [OnPvp(1)]
+        void ArenaFight(long foeUuid)
+        {
+            var foe = state.FindRole(foeUuid);
+            string error = ArenaRefusal(foe);
+            if (error != null)
+            {
+                Refuse(error);
+                return;
+            }
+            var outcome = Fight(0, LineUp(role), foe.Name, LineUp(foe, true));
+            int oldRank = state.ArenaRank(role), foeRank = state.ArenaRank(foe), best = role.Props.GetValueOrDefault(423);
+            if (outcome.Win && foeRank < oldRank)
+            {
+                state.ArenaLadder[foeRank - 1] = role;
+                state.ArenaLadder[oldRank - 1] = foe;
+            }
+            int newRank = state.ArenaRank(role), gold = best == 0 || newRank >= best ? 0 : (best - newRank) * ArenaTopGold;
+            int exp = ArenaExp * role.Level;
+            Send(GC_ARENA_RESULT, new Out().Int(outcome.Stars).Int(exp).Int(outcome.Win ? ArenaWinSilver : ArenaLoseSilver)
+                .Int(outcome.Win ? ArenaWinHonour : ArenaLoseHonour).Str(""));
+            Send(GC_ARENA_UPDATE_RANK, new Out().Int(oldRank).Int(newRank).Int(gold).Str(""));
+            var pay = ArenaPay(foe, outcome.Win);
+            Send(GC_ARENA_FANPAI_RESULT, new Out().Short(outcome.Win ? 1 : 0).Int(RewardCurrency).Int(pay.Currency).Int(pay.Count).Str("").Str(""));
+            if (best == 0 || newRank < best)
+            {
+                role.Props[423] = newRank;
+                SendProps(423);
+            }
+            Give(RewardCurrency, CurrencyGold, gold);
+        }
+
+        /// <summary>One of the five fights against a lower-ranked role: the stronger team wins (result 0) with no
+        /// battle shown; it pays as a fight does.</summary>
         [On(CG_ARENA_CLEAR)]
         void ArenaClear(In r)
         {
             var foe = state.FindRole(r.Long());
-            string error = foe == null || !state.ArenaLadder.Contains(foe) ? "No such opponent." :
-                state.ArenaRank(foe) <= state.ArenaRank(role) ? "Only a lower-ranked role can be fought five times." :
-                role.Props[406] < ArenaCost ? "Not enough endurance." : null;
+            string error = foe != null && state.ArenaLadder.Contains(foe) && state.ArenaRank(foe) <= state.ArenaRank(role)
+                ? "Only a lower-ranked role can be fought five times." : ArenaRefusal(foe);
             if (error != null)
             {
                 Refuse(error);
                 return;
             }
             bool won = state.Power(role) >= state.Power(foe);
-            int honour = won ? ArenaWinHonour : ArenaLoseHonour, silver = won ? ArenaWinSilver : ArenaLoseSilver, exp = ArenaExp * role.Level;
-            role.Props[406] -= ArenaCost;
-            role.Props[412] += silver;
-            role.Props[439] = role.Props.GetValueOrDefault(439) + honour;
-            role.Props[401] += exp;
-            SendProps(406, 412, 439, 401);
-            var drop = new Out().Byte(won ? 0 : 1).Int(exp).Int(silver).Int(honour);
-            var prize = state.Row("Reward", "RewardTmpls", State.ArenaRewardId(state.ArenaRank(foe))).Value.GetProperty("Rewards").EnumerateArray()
-                .First(x => x.GetProperty("RewardType").GetInt32() == RewardCurrency);
-            int currency = prize.GetProperty("Id").GetInt32(), count = won ? prize.GetProperty("Count").GetInt32() / 10 : 0;
-            Give(RewardCurrency, currency, count);
-            drop.Int(RewardCurrency).Int(currency).Int(count).Str("");
-            Send(GC_ARENA_CLEAR_RESULT, drop.Str(""));
+            var pay = ArenaPay(foe, won);
+            Send(GC_ARENA_CLEAR_RESULT, new Out().Byte(won ? 0 : 1).Int(pay.Exp).Int(pay.Silver).Int(pay.Honour)
+                .Int(RewardCurrency).Int(pay.Currency).Int(pay.Count).Str("").Str(""));
         }
 
         /// <summary>The top twenty with their tier rewards, then the next better tier's rank and reward.</summary>

@@ -62,8 +62,6 @@ namespace GameServer
             return null;
         }
 
-        void Refuse(string why) => Send(GC_FAILED_MSG, new Out().Str(why).Str(""));
-
         /// <summary>GC_RAID: normal and elite maps with their stages, resets, stage boxes taken (famous-hero and activity
         /// parts as the client reads them).</summary>
         [On(CG_RAID)]
