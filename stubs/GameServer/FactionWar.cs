@@ -325,16 +325,9 @@ namespace GameServer
             Send(GC_GUILD_BATTLE_BUY_ATTACKTIMES, new Out().Byte(ok ? 1 : 0).Int(WarAttacksLeft(role)).Int(WarBuysADay - role.WarBuys).Int(WarBuyCost).Str(""));
         }
 
-        /// <summary>A PvP battle request; its guild war kind (PvpBattleType.GuildBattle, 5) is answered here, the other kinds
-        /// by their modules when they come.</summary>
-        [On(CG_START_PVP_BATTLE)]
-        void StartPvpBattle(In r)
-        {
-            long other = r.Long();
-            int kind = r.Int();
-            if (kind == GuildBattleKind) WarAttack(other);
-            else GuildFail("This battle is not open yet.");
-        }
+        /// <summary>A PvP battle request of the guild war kind (PvpBattleType.GuildBattle, 5); Battle.cs hands it here.</summary>
+        [OnPvp(GuildBattleKind)]
+        void StartPvpBattle(long other) => WarAttack(other);
 
         /// <summary>A guild war attack on a city's defender: an attack is spent and the battle fought; a win takes the city's
         /// resources for the attacker and the guild and gives a star, a loss a little.</summary>
