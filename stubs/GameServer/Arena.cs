@@ -9,9 +9,14 @@ namespace GameServer
 {
     public partial class State
     {
-        /// <summary>The arena ladder: a role's rank is its place here (1 = top); a role joins at the bottom when it
-        /// first opens the arena.</summary>
+        /// <summary>The arena ladder: a role's rank is its place here (1 = top).</summary>
         public readonly List<Role> ArenaLadder = new List<Role>();
+
+        /// <summary>Roles whose level opened the arena (FuncTmpls 1) join the ladder's bottom, oldest first.</summary>
+        public void ArenaJoin()
+        {
+            foreach (var x in Accounts.Values.SelectMany(a => a.Roles).Where(x => OpenFuncs(x).Contains(1)).OrderBy(x => x.CreateTime)) ArenaRank(x);
+        }
 
         public int ArenaRank(Role role)
         {
@@ -39,6 +44,7 @@ namespace GameServer
         [On(CG_ARENA)]
         void Arena(In r)
         {
+            state.ArenaJoin();
             int rank = state.ArenaRank(role);
             var ladder = state.ArenaLadder;
             var near = ladder.Skip(Math.Max(10, rank - 9)).Take(rank + 3 - Math.Max(10, rank - 9)).ToList();
@@ -131,6 +137,7 @@ namespace GameServer
         [On(CG_ARENA_RANK)]
         void ArenaRanking(In r)
         {
+            state.ArenaJoin();
             var top = state.ArenaLadder.Take(20).ToList();
             var o = new Out().Short(top.Count);
             foreach (var x in top)

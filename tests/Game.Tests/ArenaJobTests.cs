@@ -27,7 +27,7 @@ namespace Game.Tests
 
         /// <summary>Logs in as the user does to an account the server already holds a role of the level given
         /// (the role enters at once), and waits for home.</summary>
-        static Play StartAt(string name, int level)
+        static Play StartAt(string name, int level, System.Action<GameServer.Role> setUp = null)
         {
             var play = new Play();
             string account = NewName("acct");
@@ -36,7 +36,7 @@ namespace Game.Tests
                 var a = Server.Accounts[account] = new GameServer.Account { Name = account, Password = "secret" };
                 var role = Server.CreateRole(a, 0, name);
                 role.Props[408] = level;
-                role.Props[449] = Server.Power(role);
+                setUp?.Invoke(role);
             }
             const string login = "UI Root/SceneLayer/Scene_Login(Clone)/";
             const string reg = "UI Root/WindowLayer/Window_Reg(Clone)/LoginContent/";
@@ -107,16 +107,65 @@ namespace Game.Tests
             }
         }
     
-        [Fact]
-        public void Scratch()
+        const string Arena = "UI Root/WindowLayer/Window_Arena(Clone)/";
+
+        /// <summary>From home: the arena stage opens the challenge window, its arena item the arena.</summary>
+        static void OpenArena()
         {
-            using (StartAt(NewName("Lu Bu "), 2))
+            Click(Map + "Pb_leitai_01_collider");
+            Click("UI Root/WindowLayer/Window_Challenge(Clone)/Arena");
+            WaitFor(Arena + "LeftContent/Label_RankNum");
+        }
+
+        /// <summary>The opponent slot showing a role's name.</summary>
+        static string ArenaSlot(string name)
+        {
+            for (int i = 0; i < 50; i++)
             {
-                OtherRole("Diao Chan ").Props[408] = 2;
-                Click(Map + "Pb_leitai_01_collider");
-                Click("UI Root/WindowLayer/Window_Challenge(Clone)/Arena");
-                Frames(60);
-                System.IO.File.WriteAllText("/tmp/i18/scratch.txt", Screen());
+                string line = Screen().Split('\n').FirstOrDefault(l => l.StartsWith(Arena + "ArenaScrollView/Items/") && l.TrimEnd('\r').EndsWith("/Content/Name \"" + name + "\""));
+                if (line != null) return line.Substring(0, line.IndexOf("/Content/Name") + 1);
+                Frames(10);
+            }
+            throw new Xunit.Sdk.XunitException("no arena slot of " + name);
+        }
+
+        [Fact]
+        public void ArenaShowsTheRoleRankAndItsOpponentsAndTheRanking()
+        {
+            string name = NewName("Lu Bu ");
+            using (StartAt(name, 2))
+            {
+                var other = OtherRole("Diao Chan ");
+                lock (Server) other.Props[408] = 2;
+                OpenArena();
+                int rank, otherRank;
+                lock (Server) { rank = Server.ArenaRank(Role(name)); otherRank = Server.ArenaRank(other); }
+                Assert.Equal(rank.ToString(), Text(Arena + "LeftContent/Label_RankNum"));
+                Assert.Equal(otherRank.ToString(), Text(ArenaSlot(other.Name) + "Content/FlagContent/RankValue"));
+
+                Click(Arena + "IconButton_Rank");
+                const string ranking = "UI Root/WindowLayer/Window_ArenaRank(Clone)/";
+                Assert.Equal(GameServer.State.ArenaTargetRank(rank) == 0 ? "Top of the board" : GameServer.State.ArenaTargetRank(rank).ToString(),
+                    Text(ranking + "NextRank/RankValue"));
+                Assert.Contains(ranking + "RankList/ScrollView/Grid/Item_BattleRank(Clone)/Label_Name", Screen());
+            }
+        }
+
+        [Fact]
+        public void ArenaFiveFightsPayEachFightUntilTheEnduranceRunsOut()
+        {
+            string name = NewName("Gan Ning ");
+            using (StartAt(name, 2, role => role.Props[406] = 5))
+            {
+                var other = OtherRole("Ling Tong ");
+                lock (Server) other.Props[408] = 2;
+                OpenArena();
+                Click(ArenaSlot(other.Name) + "Content/FightFiveTimes/Button");
+                const string record = "UI Root/WindowLayer/Window_ArenaRecord(Clone)/RecordList/ScrollView/Grid/UIArenaClearRecordItem(Clone)/";
+                WaitBubble("Not enough endurance.");
+                Assert.Equal(2, Screen().Split('\n').Count(l => l.StartsWith(record + "Title/TimesLbl")));
+                Assert.Equal("1", Text(Arena + "LeftContent/Label_HonourOwnNum").Split('/')[0]);
+                lock (Server) Assert.Equal(2 * 20, Role(name).Props[439]);
             }
         }
     }
