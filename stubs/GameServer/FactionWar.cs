@@ -325,12 +325,9 @@ namespace GameServer
             Send(GC_GUILD_BATTLE_BUY_ATTACKTIMES, new Out().Byte(ok ? 1 : 0).Int(WarAttacksLeft(role)).Int(WarBuysADay - role.WarBuys).Int(WarBuyCost).Str(""));
         }
 
-        /// <summary>A PvP battle request of the guild war kind (PvpBattleType.GuildBattle, 5); Battle.cs hands it here.</summary>
+        /// <summary>A guild war attack on a city's defender (CG_START_PVP_BATTLE of PvpBattleType.GuildBattle): an attack is
+        /// spent and the battle fought; a win takes the city's resources for the attacker and the guild and gives a star, a loss a little.</summary>
         [OnPvp(GuildBattleKind)]
-        void StartPvpBattle(long other) => WarAttack(other);
-
-        /// <summary>A guild war attack on a city's defender: an attack is spent and the battle fought; a win takes the city's
-        /// resources for the attacker and the guild and gives a star, a loss a little.</summary>
         void WarAttack(long defenderId)
         {
             var g = MyGuild;
