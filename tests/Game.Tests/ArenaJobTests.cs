@@ -161,9 +161,9 @@ namespace Game.Tests
                 lock (Server) other.Props[408] = 2;
                 OpenArena();
                 Click(ArenaSlot(other.Name) + "Content/FightFiveTimes/Button");
-                const string record = "UI Root/WindowLayer/Window_ArenaRecord(Clone)/RecordList/ScrollView/Grid/UIArenaClearRecordItem(Clone)/";
+                const string record = "UI Root/WindowLayer/Window_ArenaRecord(Clone)/RecordList/ScrollView/Grid/UIArenaClearRecordItem(Clone)";
                 WaitBubble("Not enough endurance.");
-                Assert.Equal(2, Screen().Split('\n').Count(l => l.StartsWith(record + "Title/TimesLbl")));
+                Assert.Equal(2, Screen().Split('\n').Count(l => l.StartsWith(record) && l.Contains("/Title/TimesLbl \"Fight ")));
                 Assert.Equal("1", Text(Arena + "LeftContent/Label_HonourOwnNum").Split('/')[0]);
                 lock (Server) Assert.Equal(2 * 20, Role(name).Props[439]);
             }

@@ -99,11 +99,12 @@ namespace Assets.Scripts.Game.Manager
         }
 
         /// <summary>
-        /// Whether the function's entry should be visible: open, or not hidden by the service.
+        /// Whether the function is only in view (not open yet, or closed by the service): its callers hide the
+        /// function's entry then.
         /// </summary>
         public bool CheckFunViewState(int funcId)
         {
-            return IsFuncOpen(funcId) && !IsCloseFuncByService(funcId);
+            return !IsFuncOpen(funcId) || IsCloseFuncByService(funcId);
         }
 
         /// <summary>
