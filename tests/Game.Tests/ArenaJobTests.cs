@@ -1,0 +1,172 @@
+using System.Linq;
+using Xunit;
+using static Game.Tests.Play;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The arena, challenge, score war, famous generals and unique trial jobs as a user runs them from home:
+    /// a building of the home scene is tapped, its window asks the server, and the answers show. Other roles
+    /// of the server are made in its state beforehand.
+    /// </summary>
+    [Collection("Game")]
+    public class ArenaJobTests
+    {
+        const string Map = "Game Root/map_zhucheng_01(Clone)/collider/";
+        const string Bubble = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
+
+        /// <summary>Another role on the server, as a second player's account would hold it.</summary>
+        static GameServer.Role OtherRole(string name)
+        {
+            lock (Server)
+            {
+                var account = Server.Accounts[NewName("other")] = new GameServer.Account { Name = "other", Password = "secret" };
+                return Server.CreateRole(account, 1, NewName(name));
+            }
+        }
+
+        /// <summary>Logs in as the user does to an account the server already holds a role of the level given
+        /// (the role enters at once), and waits for home.</summary>
+        static Play StartAt(string name, int level, System.Action<GameServer.Role> setUp = null)
+        {
+            var play = new Play();
+            string account = NewName("acct");
+            lock (Server)
+            {
+                var a = Server.Accounts[account] = new GameServer.Account { Name = account, Password = "secret" };
+                var role = Server.CreateRole(a, 0, name);
+                role.Props[408] = level;
+                setUp?.Invoke(role);
+            }
+            const string login = "UI Root/SceneLayer/Scene_Login(Clone)/";
+            const string reg = "UI Root/WindowLayer/Window_Reg(Clone)/LoginContent/";
+            Click(login + "SelectBox");
+            Click(login + "StartButton");
+            Type(reg + "Input_LoginAccount", account);
+            Type(reg + "Input_LoginPassword", "secret");
+            Click(reg + "SimpleButton_Login");
+            WaitFor(Home + "content_top/layer_Head/label_name");
+            return play;
+        }
+
+        /// <summary>Runs frames until a bubble with the text shows.</summary>
+        static void WaitBubble(string text)
+        {
+            for (int i = 0; i < 50 && !Screen().Contains(Bubble + " \"" + text + "\""); i++) Frames(10);
+            Assert.Contains(Bubble + " \"" + text + "\"", Screen());
+        }
+
+        /// <summary>Opens the famous window from home on its level board and finds the slot of a role there.</summary>
+        static string FamousSlot(string name)
+        {
+            Click(Map + "Pb_gonggaobang_01_collider");
+            Click("UI Root/WindowLayer/Window_Famous(Clone)/MenuGroup/LevelTab/Button");
+            const string board = "UI Root/WindowLayer/Window_Famous(Clone)/MemberParents/";
+            WaitFor(board + "Parent0/UIFamousMemberItem(Clone)/NameLbl");
+            return Enumerable.Range(0, 5).Select(i => board + "Parent" + i + "/UIFamousMemberItem(Clone)/")
+                .First(s => Shown(s + "NameLbl") && Text(s + "NameLbl") == name);
+        }
+
+        [Fact]
+        public void FamousBoardLikesAnotherRoleUntilNoLikesAreLeft()
+        {
+            using (Start())
+            {
+                var other = OtherRole("Zhao Yun ");
+                lock (Server) other.Props[408] = 60;
+                string slot = FamousSlot(other.Name);
+                Assert.Equal("2", Text("UI Root/WindowLayer/Window_Famous(Clone)/ClickPriseCount"));
+                Click(slot + "ClickPrize");
+                Click(slot + "ClickPrize");
+                WaitBubble("Liked! You got 200 silver.");
+                Assert.Equal("2", Text(slot + "ClickPrize/ClickPrizeLbl"));
+                Click(slot + "ClickPrize");
+                WaitBubble("No likes left today.");
+                Assert.Equal(2, other.FamousLikes);
+            }
+        }
+
+        [Fact]
+        public void FamousSignRefusesAnEmptySignAndKeepsAWrittenOne()
+        {
+            string name = NewName("Ma Chao ");
+            using (Start(name))
+            {
+                lock (Server) Role(name).Props[408] = 61;
+                string mine = FamousSlot(name);
+                Click(mine + "ModifySignBtn");
+                const string dialog = "UI Root/WindowLayer/Window_AddFriendStyle(Clone)/";
+                Type(dialog + "Input", "");
+                Click(dialog + "SimpleButton_Add");
+                WaitBubble("Please enter a sign.");
+                Type(dialog + "Input", "Loyal to the end");
+                Click(dialog + "SimpleButton_Add");
+                Frames();
+                Assert.False(Shown("UI Root/WindowLayer/Window_AddFriendStyle(Clone)"));
+                Assert.Equal("Loyal to the end", Role(name).FamousSign);
+            }
+        }
+    
+        const string Arena = "UI Root/WindowLayer/Window_Arena(Clone)/";
+
+        /// <summary>From home: the arena stage opens the challenge window, its arena item the arena.</summary>
+        static void OpenArena()
+        {
+            Click(Map + "Pb_leitai_01_collider");
+            Click("UI Root/WindowLayer/Window_Challenge(Clone)/Arena");
+            WaitFor(Arena + "LeftContent/Label_RankNum");
+        }
+
+        /// <summary>The opponent slot showing a role's name.</summary>
+        static string ArenaSlot(string name)
+        {
+            for (int i = 0; i < 50; i++)
+            {
+                string line = Screen().Split('\n').FirstOrDefault(l => l.StartsWith(Arena + "ArenaScrollView/Items/") && l.TrimEnd('\r').EndsWith("/Content/Name \"" + name + "\""));
+                if (line != null) return line.Substring(0, line.IndexOf("/Content/Name") + 1);
+                Frames(10);
+            }
+            throw new Xunit.Sdk.XunitException("no arena slot of " + name);
+        }
+
+        [Fact]
+        public void ArenaShowsTheRoleRankAndItsOpponentsAndTheRanking()
+        {
+            string name = NewName("Lu Bu ");
+            using (StartAt(name, 2))
+            {
+                var other = OtherRole("Diao Chan ");
+                lock (Server) other.Props[408] = 2;
+                OpenArena();
+                int rank, otherRank;
+                lock (Server) { rank = Server.ArenaRank(Role(name)); otherRank = Server.ArenaRank(other); }
+                Assert.Equal(rank.ToString(), Text(Arena + "LeftContent/Label_RankNum"));
+                Assert.Equal(otherRank.ToString(), Text(ArenaSlot(other.Name) + "Content/FlagContent/RankValue"));
+
+                Click(Arena + "IconButton_Rank");
+                const string ranking = "UI Root/WindowLayer/Window_ArenaRank(Clone)/";
+                Assert.Equal(GameServer.State.ArenaTargetRank(rank) == 0 ? "Top of the board" : GameServer.State.ArenaTargetRank(rank).ToString(),
+                    Text(ranking + "NextRank/RankValue"));
+                Assert.Contains(ranking + "RankList/ScrollView/Grid/Item_BattleRank(Clone)/Label_Name", Screen());
+            }
+        }
+
+        [Fact]
+        public void ArenaFiveFightsPayEachFightUntilTheEnduranceRunsOut()
+        {
+            string name = NewName("Gan Ning ");
+            using (StartAt(name, 2, role => role.Props[406] = 5))
+            {
+                var other = OtherRole("Ling Tong ");
+                lock (Server) other.Props[408] = 2;
+                OpenArena();
+                Click(ArenaSlot(other.Name) + "Content/FightFiveTimes/Button");
+                const string record = "UI Root/WindowLayer/Window_ArenaRecord(Clone)/RecordList/ScrollView/Grid/UIArenaClearRecordItem(Clone)";
+                WaitBubble("Not enough endurance.");
+                Assert.Equal(2, Screen().Split('\n').Count(l => l.StartsWith(record) && l.Contains("/Title/TimesLbl \"Fight ")));
+                Assert.Equal("1", Text(Arena + "LeftContent/Label_HonourOwnNum").Split('/')[0]);
+                lock (Server) Assert.Equal(2 * 20, Role(name).Props[439]);
+            }
+        }
+    }
+}
