@@ -14,7 +14,7 @@ namespace GameServer
     {
         // Values no table holds: the boss's health a level and the hits a role has at the start.
         public const int HpPerLevel = 20000, Hits = 3;
-        public readonly JsonElement Tables = JsonDocument.Parse(File.ReadAllText(Path.Combine(Program.ResourcesDir, "Data", "Templates", "WorldBoss.json"))).RootElement;
+        public readonly JsonElement Tables;
         public int TmplId, Level = 1;
         public long Hp, MaxHp;
         /// <summary>Every boss row has been killed: the fight is over and the rankings pay out (activity state 3).</summary>
@@ -24,8 +24,9 @@ namespace GameServer
         public readonly Dictionary<long, long[]> Scores = new Dictionary<long, long[]>();
         public readonly List<(string Name, int Level, string Boss, int Type, List<(int, int, int)> Bonus)> Records = new List<(string, int, string, int, List<(int, int, int)>)>();
 
-        public WorldBossFight()
+        public WorldBossFight(JsonElement tables)
         {
+            Tables = tables;
             TmplId = Rows("WorldBossTmpls").Select(p => int.Parse(p.Name)).Min();
             MaxHp = Hp = HpPerLevel * Level;
         }
@@ -76,7 +77,7 @@ namespace GameServer
     public partial class State
     {
         WorldBossFight worldBoss;
-        public WorldBossFight WorldBoss => worldBoss ??= new WorldBossFight();
+        public WorldBossFight WorldBoss => worldBoss ??= new WorldBossFight(Table("WorldBoss"));
     }
 
     public partial class Session
@@ -88,42 +89,13 @@ namespace GameServer
 
         void BossFailed(string msg) => Send(GC_FAILED_MSG, new Out().Str(msg).Str(""));
 
-        int BossProp(int key) => role.Props.TryGetValue(key, out var v) ? v : 0;
-
-        void SendBossProps(params int[] keys)
-        {
-            var o = new Out().Short(1).Long(role.Uuid).Short(keys.Length);
-            foreach (int k in keys) o.Int(k).Int(BossProp(k)).Str("");
-            Send(GC_PROPERTY_CHANGED_NUMBER, o.Str(""));
-        }
-
-        /// <summary>Takes gold, the gift gold (409) first, then the charged (410); false when the role has too little.</summary>
-        bool BossPay(int gold)
-        {
-            if (BossProp(409) + BossProp(410) < gold) return false;
-            int gift = Math.Min(gold, BossProp(409));
-            role.Props[409] = BossProp(409) - gift;
-            role.Props[410] = BossProp(410) - (gold - gift);
-            SendBossProps(409, 410);
-            return true;
-        }
-
-        /// <summary>Gives a bonus (BonusType 99 currency: 1 gold, 3 silver, 4 energy; other kinds are not kept here).</summary>
-        void BossGive(int type, int id, int count)
-        {
-            var purse = type == 99 ? id switch { 1 => 409, 3 => 412, 4 => 404, _ => 0 } : 0;
-            if (purse == 0) return;
-            role.Props[purse] = BossProp(purse) + count;
-            SendBossProps(purse);
-        }
-
         /// <summary>A role's hits start full (461 of 462) the first time it comes to the boss.</summary>
         void BossHitsStart()
         {
             if (role.Props.ContainsKey(462)) return;
             role.Props[461] = role.Props[462] = WorldBossFight.Hits;
             role.Props[463] = 0;
-            SendBossProps(461, 462, 463);
+            SendProps(461, 462, 463);
         }
 
         Out BossRanks(Out o, params int[] types)
@@ -183,6 +155,36 @@ namespace GameServer
             Send(GC_WORLD_BOSS, BossInspireList(o).Str(""));
         }
 
+        /// <summary>A hit on the boss: the role's team fights the boss's monster (its model's MonsterTmpls row, as strong as
+        /// the team, wounded as the boss is now); the damage dealt comes off the boss for every role, each live role is
+        /// told its health, and a fall brings the next boss or ends the fight. The damage is also the points gained.</summary>
+        [On(CG_WORLD_BOSS_BATTLE)]
+        void WorldBossBattle(In r)
+        {
+            BossHitsStart();
+            if (Boss.Finished) { BossFailed("The world boss fight is over."); return; }
+            if (Prop(461) <= 0) { BossFailed("No hits left."); return; }
+            role.Props[461]--;
+            SendProps(461);
+            string model = Boss.Tables.GetProperty("WorldBossTmpls").GetProperty(Boss.TmplId.ToString()).GetProperty("BossModel").GetString();
+            int monster = state.Rows("Monster", "MonsterTmpls").First(m => m.Row.GetProperty("ModelId").GetString() == model).Id;
+            var boss = MonsterFighters(new[] { monster }, state.Power(role), Boss.BossName);
+            boss[0].Hp = (int)Boss.Hp;
+            boss[0].HpMax = (int)Boss.MaxHp;
+            string name = Boss.BossName;
+            int level = Boss.Level;
+            var outcome = Fight(0, LineUp(role), name, boss);
+            bool killed = Boss.Hit(role.Uuid, outcome.Damage);
+            Boss.Records.Add((role.Name, level, name, killed ? 2 : 1, new List<(int, int, int)>()));
+            Send(GC_WORLD_BOSS_BATTLE_RESULT, new Out().Bool(false).Bool(killed).Int(outcome.Damage).Int(outcome.Damage).Int(0).Short(0).Short(0).Str(""));
+            foreach (var s in state.Online.Where(s => s.Role != null))
+            {
+                s.Send(GC_WORLD_BOSS_UPDATE_HP, new Out().Str(Boss.TmplId.ToString()).Int(Boss.Finished ? 2 : 1).Long(Boss.Hp).Str(""));
+                if (killed) s.Send(GC_WORLD_BOSS_UPDATE_STATE, s.BossInfo(new Out().Int(Boss.Kills)).Str(""));
+                if (Boss.Finished) s.SendBossActivity();
+            }
+        }
+
         [On(CG_WORLD_BOSS_INSPIRE)]
         void WorldBossInspire(In r)
         {
@@ -192,7 +194,7 @@ namespace GameServer
                 .FirstOrDefault(t => t.GetProperty("InspireType").GetInt32() == type && t.GetProperty("InspireIndex").GetInt32() == count + 1);
             if (next.ValueKind == JsonValueKind.Undefined) { BossFailed("No more inspires of this kind."); return; }
             if (Boss.Finished) { BossFailed("The world boss fight is over."); return; }
-            if (!BossPay(next.GetProperty("CostCurrencyValue").GetInt32())) { BossFailed("Not enough gold."); return; }
+            if (!Pay(1, next.GetProperty("CostCurrencyValue").GetInt32())) { BossFailed("Not enough gold."); return; }
             role.BossInspires[type] = count + 1;
             Send(GC_WORLD_BOSS_INSPIRE_INFO, BossInspireList(new Out().Int(type).Bool(true)).Str(""));
         }
@@ -201,12 +203,11 @@ namespace GameServer
         [On(CG_WORLD_BOSS_BUY_HIT)]
         void WorldBossBuyHit(In r)
         {
-            var vip = JsonDocument.Parse(File.ReadAllText(Path.Combine(Program.ResourcesDir, "Data", "Templates", "Vip.json"))).RootElement
-                .GetProperty("VipTmpls").TryGetProperty(BossProp(418).ToString(), out var v) ? v.GetProperty("WorldBossBuyHitCount").GetInt32() : 0;
-            string error = BossProp(461) >= BossProp(462) ? "Your hits are full."
+            var vip = state.Row("Vip", "VipTmpls", Prop(418))?.GetProperty("WorldBossBuyHitCount").GetInt32() ?? 0;
+            string error = Prop(461) >= Prop(462) ? "Your hits are full."
                 : role.BossBuys >= vip ? "No more hits to buy at your VIP level."
                 : !Boss.Tables.GetProperty("BuyHitTmpls").TryGetProperty((role.BossBuys + 1).ToString(), out var cost) ? "No more hits to buy."
-                : !BossPay(cost.GetProperty("CostYuanBao").GetInt32()) ? "Not enough gold." : null;
+                : !Pay(1, cost.GetProperty("CostYuanBao").GetInt32()) ? "Not enough gold." : null;
             if (error != null)
             {
                 BossFailed(error);
@@ -215,7 +216,7 @@ namespace GameServer
             }
             role.BossBuys++;
             role.Props[461]++;
-            SendBossProps(461);
+            SendProps(461);
             Send(GC_WORLD_BOSS_BUY_HIT_RE, new Out().Bool(true).Int(role.BossBuys).Str(""));
         }
 
@@ -269,7 +270,7 @@ namespace GameServer
             {
                 role.BossRankTaken.Add(t);
                 foreach (var b in BossRankRow(t, Boss.Rank(role.Uuid, t)).Value.GetProperty("BonusList").EnumerateArray())
-                    BossGive(b.GetProperty("BonusType").GetInt32(), b.GetProperty("BonusId").GetInt32(), b.GetProperty("BonusValue").GetInt32());
+                    Give(b.GetProperty("BonusType").GetInt32(), b.GetProperty("BonusId").GetInt32(), b.GetProperty("BonusValue").GetInt32());
             }
             Send(GC_WORLD_BOSS_GAIN_RANK_SUCC, new Out().Int(type).Str(""));
             SendBossRankBonus();
@@ -294,7 +295,7 @@ namespace GameServer
             if (role.BossAchievements.Contains(id)) { BossFailed("This reward was already taken."); return; }
             if (reached < a.GetProperty("AchievementVal").GetInt64()) { BossFailed("This achievement is not reached yet."); return; }
             role.BossAchievements.Add(id);
-            BossGive(a.GetProperty("BonusType").GetInt32(), a.GetProperty("BonusId").GetInt32(), a.GetProperty("BonusValue").GetInt32());
+            Give(a.GetProperty("BonusType").GetInt32(), a.GetProperty("BonusId").GetInt32(), a.GetProperty("BonusValue").GetInt32());
             Send(GC_WORLD_BOSS_GAIN_REWARD_SUCC, new Out().Int(id).Str(""));
         }
 
