@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using static Game.Tests.Play;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The world boss from home as a user reaches it (the boss button of the home's top row): the boss window with
+    /// the health all roles share, a hit on it, inspires, bought hits, the rankings and their rewards, achievements
+    /// and the battle records. The boss is the in-process server's one boss; each test puts it as it needs.
+    /// </summary>
+    [Collection("Game")]
+    public class BossJobTests
+    {
+        const string Boss = "UI Root/WindowLayer/Window_Boss(Clone)/";
+        const string Alert = "UI Root/TipLayer/CommonAlert(Clone)/";
+        const string Bubble = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
+
+        static GameServer.WorldBossFight Fight => Server.WorldBoss;
+
+        /// <summary>The boss back alive at full health, no one ranked.</summary>
+        static void FreshBoss()
+        {
+            lock (Server)
+            {
+                Fight.Finished = false;
+                Fight.Hp = Fight.MaxHp;
+                Fight.Scores.Clear();
+            }
+        }
+
+        static void OpenBoss() => Click(Home + "content_top/Grid/BtnWorldBoss");
+
+        /// <summary>Logs in to an account made beforehand in the server's state, whose one role the client enters
+        /// at once (a role given VIP levels or gold there comes home with them).</summary>
+        static Play StartWith(System.Action<GameServer.Role> setUp)
+        {
+            var play = new Play();
+            string account = NewName("boss");
+            lock (Server)
+            {
+                var acc = Server.Accounts[account] = new GameServer.Account { Name = account, Password = "secret" };
+                setUp(Server.CreateRole(acc, 0, NewName("Boss ")));
+            }
+            const string login = "UI Root/SceneLayer/Scene_Login(Clone)/";
+            const string reg = "UI Root/WindowLayer/Window_Reg(Clone)/LoginContent/";
+            Click(login + "SelectBox");
+            Click(login + "StartButton");
+            Type(reg + "Input_LoginAccount", account);
+            Type(reg + "Input_LoginPassword", "secret");
+            Click(reg + "SimpleButton_Login");
+            WaitFor(Home + "content_top/layer_Head/label_name");
+            return play;
+        }
+
+        static void WaitUntil(System.Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++) Frames(10);
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void AHitTakesTheBattlesDamageOffTheBossForEveryRole()
+        {
+            string name = NewName("Boss ");
+            long max;
+            using (Start(name))
+            {
+                FreshBoss();
+                max = Fight.MaxHp;
+                OpenBoss();
+                Assert.Equal(max + "/" + max, Text(Boss + "Label_Progress"));
+                Assert.Equal("3/3", Text(Boss + "MiddleButtom/Label_ResumeTime/Content"));
+                Click(Boss + "UIEffect");
+                WaitUntil(() => { lock (Server) return Role(name).Props[461] == 2; });
+            }
+            long left;
+            lock (Server) left = Fight.Hp;
+            Assert.True(left < max);
+            Assert.Equal(max - left, Fight.Score(Role(name).Uuid)[0]);
+            // Another role sees the boss as the first left it.
+            using (Start())
+            {
+                OpenBoss();
+                Assert.Equal(left + "/" + max, Text(Boss + "Label_Progress"));
+            }
+        }
+
+        [Fact]
+        public void NoHitsLeftStopsTheFight()
+        {
+            using (StartWith(r => { r.Props[461] = 0; r.Props[462] = 3; }))
+            {
+                FreshBoss();
+                OpenBoss();
+                Assert.Equal("0/3", Text(Boss + "MiddleButtom/Label_ResumeTime/Content"));
+                Click(Boss + "UIEffect");
+                Assert.Equal("No hits left.", Text(Bubble));
+            }
+            Assert.Equal(Fight.MaxHp, Fight.Hp);
+        }
+
+        [Fact]
+        public void InspiresCostGoldAndAddTheirBonusUntilTheGoldRunsOut()
+        {
+            string name = NewName("Boss ");
+            using (Start(name))
+            {
+                FreshBoss();
+                OpenBoss();
+                Assert.Equal("20", Text(Boss + "InfoPanel/InspireContentLabel"));
+                Click(Boss + "InfoPanel/InspireButton");
+                Click(Alert + "Btn_Submit");
+                Assert.Equal("Inspired!", Text(Bubble));
+                Assert.Equal("40", Text(Boss + "InfoPanel/InspireContentLabel"));
+                Assert.Equal("+5", Text(Boss + "InfoPanel/Attack1/Content"));
+                Assert.Equal("80", Text(Home + "content_top/layer_gold/Label"));
+
+                // The second inspire (40) is the last of its kind; with 10 gold left the lucky one (30) is refused.
+                Click(Boss + "InfoPanel/InspireButton");
+                Click(Alert + "Btn_Submit");
+                Assert.Equal("Max", Text(Boss + "InfoPanel/InspireContentLabel"));
+                lock (Server) Role(name).Props[409] = 10;
+                Click(Boss + "InfoPanel/LuckButton");
+                Click(Alert + "Btn_Submit");
+                Assert.Equal("Not enough gold.", Text(Bubble));
+                Assert.False(Shown(Boss + "InfoPanel/Damage"));
+            }
+            Assert.Equal(new[] { 2, 0 }, new[] { 1, 2 }.Select(t => Role(name).BossInspires.GetValueOrDefault(t)));
+        }
+
+        [Fact]
+        public void BuyingAHitCostsTheNextBuysGoldUpToTheVipLevelsBuys()
+        {
+            GameServer.Role role = null;
+            using (StartWith(r => { role = r; r.Props[418] = 1; r.Props[461] = 1; r.Props[462] = 3; }))
+            {
+                FreshBoss();
+                OpenBoss();
+                Click(Boss + "MiddleButtom/EnergyExtend");
+                Click(Alert + "Btn_Submit");
+                Assert.Equal("2/3", Text(Boss + "MiddleButtom/Label_ResumeTime/Content"));
+                Assert.Equal("90", Text(Home + "content_top/layer_gold/Label"));
+                // VIP 1 buys one hit: the second offers a higher VIP level instead, and nothing is bought.
+                Click(Boss + "MiddleButtom/EnergyExtend");
+                Frames();
+                Assert.Equal("90", Text(Home + "content_top/layer_gold/Label"));
+            }
+            Assert.Equal(1, role.BossBuys);
+        }
+    }
+}
