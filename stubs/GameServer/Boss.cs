@@ -87,7 +87,6 @@ namespace GameServer
         /// <summary>The boss activity's state for the home button (GC_FUNC_ACTIVITY_OPEN_STATE type 0): 2 fighting, 3 paying out.</summary>
         void SendBossActivity() => Send(GC_FUNC_ACTIVITY_OPEN_STATE, new Out().Int(0).Int(Boss.Finished ? 3 : 2).Str(""));
 
-        void BossFailed(string msg) => Send(GC_FAILED_MSG, new Out().Str(msg).Str(""));
 
         /// <summary>A role's hits start full (461 of 462) the first time it comes to the boss.</summary>
         void BossHitsStart()
@@ -162,8 +161,8 @@ namespace GameServer
         void WorldBossBattle(In r)
         {
             BossHitsStart();
-            if (Boss.Finished) { BossFailed("The world boss fight is over."); return; }
-            if (Prop(461) <= 0) { BossFailed("No hits left."); return; }
+            if (Boss.Finished) { Refuse("The world boss fight is over."); return; }
+            if (Prop(461) <= 0) { Refuse("No hits left."); return; }
             role.Props[461]--;
             SendProps(461);
             string model = Boss.Tables.GetProperty("WorldBossTmpls").GetProperty(Boss.TmplId.ToString()).GetProperty("BossModel").GetString();
@@ -192,9 +191,9 @@ namespace GameServer
             role.BossInspires.TryGetValue(type, out int count);
             var next = Boss.Rows("InspireTmpls").Select(p => p.Value)
                 .FirstOrDefault(t => t.GetProperty("InspireType").GetInt32() == type && t.GetProperty("InspireIndex").GetInt32() == count + 1);
-            if (next.ValueKind == JsonValueKind.Undefined) { BossFailed("No more inspires of this kind."); return; }
-            if (Boss.Finished) { BossFailed("The world boss fight is over."); return; }
-            if (!Pay(1, next.GetProperty("CostCurrencyValue").GetInt32())) { BossFailed("Not enough gold."); return; }
+            if (next.ValueKind == JsonValueKind.Undefined) { Refuse("No more inspires of this kind."); return; }
+            if (Boss.Finished) { Refuse("The world boss fight is over."); return; }
+            if (!Pay(1, next.GetProperty("CostCurrencyValue").GetInt32())) { Refuse("Not enough gold."); return; }
             role.BossInspires[type] = count + 1;
             Send(GC_WORLD_BOSS_INSPIRE_INFO, BossInspireList(new Out().Int(type).Bool(true)).Str(""));
         }
@@ -210,7 +209,7 @@ namespace GameServer
                 : !Pay(1, cost.GetProperty("CostYuanBao").GetInt32()) ? "Not enough gold." : null;
             if (error != null)
             {
-                BossFailed(error);
+                Refuse(error);
                 Send(GC_WORLD_BOSS_BUY_HIT_RE, new Out().Bool(false).Int(role.BossBuys).Str(""));
                 return;
             }
@@ -265,7 +264,7 @@ namespace GameServer
             int type = r.Int();
             var open = Enumerable.Range(1, 3).Where(t => (type == 0 || t == type) && !role.BossRankTaken.Contains(t)
                 && Boss.Rank(role.Uuid, t) != int.MaxValue && BossRankRow(t, Boss.Rank(role.Uuid, t)) != null).ToList();
-            if (!Boss.Finished || open.Count == 0) { BossFailed("No ranking reward to take."); return; }
+            if (!Boss.Finished || open.Count == 0) { Refuse("No ranking reward to take."); return; }
             foreach (int t in open)
             {
                 role.BossRankTaken.Add(t);
@@ -290,10 +289,10 @@ namespace GameServer
         void WorldBossGainReward(In r)
         {
             int id = r.Int();
-            if (!Boss.Tables.GetProperty("AchievementTmpls").TryGetProperty(id.ToString(), out var a)) { BossFailed("No such achievement."); return; }
+            if (!Boss.Tables.GetProperty("AchievementTmpls").TryGetProperty(id.ToString(), out var a)) { Refuse("No such achievement."); return; }
             long reached = a.GetProperty("AchievementType").GetInt32() == 1 ? Boss.Score(role.Uuid)[0] : Boss.Kills;
-            if (role.BossAchievements.Contains(id)) { BossFailed("This reward was already taken."); return; }
-            if (reached < a.GetProperty("AchievementVal").GetInt64()) { BossFailed("This achievement is not reached yet."); return; }
+            if (role.BossAchievements.Contains(id)) { Refuse("This reward was already taken."); return; }
+            if (reached < a.GetProperty("AchievementVal").GetInt64()) { Refuse("This achievement is not reached yet."); return; }
             role.BossAchievements.Add(id);
             Give(a.GetProperty("BonusType").GetInt32(), a.GetProperty("BonusId").GetInt32(), a.GetProperty("BonusValue").GetInt32());
             Send(GC_WORLD_BOSS_GAIN_REWARD_SUCC, new Out().Int(id).Str(""));
