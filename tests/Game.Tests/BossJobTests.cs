@@ -149,5 +149,73 @@ namespace Game.Tests
             }
             Assert.Equal(1, role.BossBuys);
         }
+
+        [Fact]
+        public void RankingsPlaceTheRolesAndPayTheirRewardsOnceTheFightIsOver()
+        {
+            const string rank = "UI Root/WindowLayer/Window_BossRank(Clone)/";
+            string name = NewName("Boss ");
+            using (Start(name))
+            {
+                FreshBoss();
+                var me = Role(name);
+                lock (Server)
+                {
+                    var other = Server.CreateRole(Server.Accounts[NewName("rival")] = new GameServer.Account(), 1, NewName("Rival "));
+                    Fight.Scores[me.Uuid] = new long[] { 500, 500, 0 };
+                    Fight.Scores[other.Uuid] = new long[] { 900, 300, 1 };
+                }
+                OpenBoss();
+                Click(Boss + "SimpleButton_Rank");
+                Assert.Equal("2", Text(rank + "RankValue"));
+                Assert.Equal("500", Text(rank + "MyKillCountLabel"));
+                Click(rank + "MenuGroup/SimpleButton_DamageRank");
+                Assert.Equal("1", Text(rank + "RankValue"));
+                Click(rank + "Sprite_Exit");
+
+                // Once every boss is down the window shows the ranking and its rewards: the total damage place 2
+                // (energy and an item) and the best hit place 1 (silver); no kill, no kill reward.
+                lock (Server) Fight.Finished = true;
+                Click(Boss + "IconButton_Close");
+                OpenBoss();
+                Click(Boss + "RankPanel/SimpleButton_Award");
+                Click("UI Root/WindowLayer/Window_BossAward(Clone)/AwardButton");
+                WaitUntil(() => { lock (Server) return me.BossRankTaken.Count == 2; });
+                Assert.Equal(12000, me.Props[412]);
+            }
+        }
+
+        [Fact]
+        public void AnAchievementReachedGivesItsBonusOnce()
+        {
+            string name = NewName("Boss ");
+            using (Start(name))
+            {
+                FreshBoss();
+                var me = Role(name);
+                lock (Server) Fight.Scores[me.Uuid] = new long[] { 1000, 1000, 0 };
+                OpenBoss();
+                Click(Boss + "SimpleButton_Meritorious");
+                // The rows not taken come first, the lowest value first: 1000 damage (reached), then 100000.
+                const string row = "UI Root/WindowLayer/Window_BossAchieve(Clone)/RankList/ScrollView/Grid/BossAchieveItem(Clone)/";
+                Assert.Equal("1000/1000", Text(row + "ProgressLabel/Content"));
+                Click(row + "SimpleButton_Get");
+                WaitUntil(() => { lock (Server) return me.BossAchievements.Contains(2); });
+                Assert.Equal(11000, me.Props[412]);
+            }
+        }
+
+        [Fact]
+        public void TheBattleRecordsTellEveryRolesFights()
+        {
+            using (Start())
+            {
+                FreshBoss();
+                lock (Server) Fight.Records.Add(("Zhang Fei", 1, "Dong Zhuo", 2, new List<(int, int, int)>()));
+                OpenBoss();
+                Click(Boss + "Button_Battlefield");
+                Assert.Contains("Zhang Fei killed [FFAB3B]Dong Zhuo(Lv1)", Text("UI Root/WindowLayer/Window_BossFightingResult(Clone)/Label_Content"));
+            }
+        }
     }
 }
