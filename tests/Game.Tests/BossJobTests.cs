@@ -32,24 +32,13 @@ namespace Game.Tests
 
         static void OpenBoss() => Click(Home + "content_top/Grid/BtnWorldBoss");
 
-        /// <summary>Logs in to an account made beforehand in the server's state, whose one role the client enters
-        /// at once (a role given VIP levels or gold there comes home with them).</summary>
+        /// <summary>A role set up in the server's state (VIP level, hits) as it comes home: made once, then entered again.</summary>
         static Play StartWith(System.Action<GameServer.Role> setUp)
         {
-            var play = new Play();
-            string account = NewName("boss");
-            lock (Server)
-            {
-                var acc = Server.Accounts[account] = new GameServer.Account { Name = account, Password = "secret" };
-                setUp(Server.CreateRole(acc, 0, NewName("Boss ")));
-            }
-            const string login = "UI Root/SceneLayer/Scene_Login(Clone)/";
-            const string reg = "UI Root/WindowLayer/Window_Reg(Clone)/LoginContent/";
-            Click(login + "SelectBox");
-            Click(login + "StartButton");
-            Type(reg + "Input_LoginAccount", account);
-            Type(reg + "Input_LoginPassword", "secret");
-            Click(reg + "SimpleButton_Login");
+            string account = NewName("boss"), name = NewName("Boss ");
+            using (Start(name, account)) { }
+            lock (Server) setUp(Role(name));
+            var play = Login(account);
             WaitFor(Home + "content_top/layer_Head/label_name");
             return play;
         }
@@ -73,11 +62,16 @@ namespace Game.Tests
                 Assert.Equal(max + "/" + max, Text(Boss + "Label_Progress"));
                 Assert.Equal("3/3", Text(Boss + "MiddleButtom/Label_ResumeTime/Content"));
                 Click(Boss + "UIEffect");
-                WaitUntil(() => { lock (Server) return Role(name).Props[461] == 2; });
+                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                const string result = "UI Root/WindowLayer/Window_WorldBossResult(Clone)/";
+                long damage = long.Parse(Text(result + "DamageValue"));
+                Assert.True(damage > 0);
+                Click(result + "BackGround");
+                Assert.Equal((max - damage) + "/" + max, Text(Boss + "Label_Progress"));
+                Assert.Equal("2/3", Text(Boss + "MiddleButtom/Label_ResumeTime/Content"));
             }
             long left;
             lock (Server) left = Fight.Hp;
-            Assert.True(left < max);
             Assert.Equal(max - left, Fight.Score(Role(name).Uuid)[0]);
             // Another role sees the boss as the first left it.
             using (Start())
