@@ -1,0 +1,215 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using static Game.Tests.Play;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The world boss from home as a user reaches it (the boss button of the home's top row): the boss window with
+    /// the health all roles share, a hit on it, inspires, bought hits, the rankings and their rewards, achievements
+    /// and the battle records. The boss is the in-process server's one boss; each test puts it as it needs.
+    /// </summary>
+    [Collection("Game")]
+    public class BossJobTests
+    {
+        const string Boss = "UI Root/WindowLayer/Window_Boss(Clone)/";
+        const string Alert = "UI Root/TipLayer/CommonAlert(Clone)/";
+        const string Bubble = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
+
+        static GameServer.WorldBossFight Fight => Server.WorldBoss;
+
+        /// <summary>The boss back alive at full health, no one ranked.</summary>
+        static void FreshBoss()
+        {
+            lock (Server)
+            {
+                Fight.Finished = false;
+                Fight.Hp = Fight.MaxHp;
+                Fight.Scores.Clear();
+            }
+        }
+
+        static void OpenBoss() => Click(Home + "content_top/Grid/BtnWorldBoss");
+
+        /// <summary>A role set up in the server's state (VIP level, hits) as it comes home: made once, then entered again.</summary>
+        static Play StartWith(System.Action<GameServer.Role> setUp)
+        {
+            string account = NewName("boss"), name = NewName("Boss ");
+            using (Start(name, account)) { }
+            lock (Server) setUp(Role(name));
+            var play = Login(account);
+            WaitFor(Home + "content_top/layer_Head/label_name");
+            return play;
+        }
+
+        static void WaitUntil(System.Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++) Frames(10);
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void AHitTakesTheBattlesDamageOffTheBossForEveryRole()
+        {
+            string name = NewName("Boss ");
+            long max;
+            using (Start(name))
+            {
+                FreshBoss();
+                max = Fight.MaxHp;
+                OpenBoss();
+                Assert.Equal(max + "/" + max, Text(Boss + "Label_Progress"));
+                Assert.Equal("3/3", Text(Boss + "MiddleButtom/Label_ResumeTime/Content"));
+                Click(Boss + "UIEffect");
+                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                const string result = "UI Root/WindowLayer/Window_WorldBossResult(Clone)/";
+                long damage = long.Parse(Text(result + "DamageValue"));
+                Assert.True(damage > 0);
+                Click(result + "BackGround");
+                Assert.Equal((max - damage) + "/" + max, Text(Boss + "Label_Progress"));
+                Assert.Equal("2/3", Text(Boss + "MiddleButtom/Label_ResumeTime/Content"));
+            }
+            long left;
+            lock (Server) left = Fight.Hp;
+            Assert.Equal(max - left, Fight.Score(Role(name).Uuid)[0]);
+            // Another role sees the boss as the first left it.
+            using (Start())
+            {
+                OpenBoss();
+                Assert.Equal(left + "/" + max, Text(Boss + "Label_Progress"));
+            }
+        }
+
+        [Fact]
+        public void NoHitsLeftStopsTheFight()
+        {
+            using (StartWith(r => { r.Props[461] = 0; r.Props[462] = 3; }))
+            {
+                FreshBoss();
+                OpenBoss();
+                Assert.Equal("0/3", Text(Boss + "MiddleButtom/Label_ResumeTime/Content"));
+                Click(Boss + "UIEffect");
+                Assert.Equal("No hits left.", Text(Bubble));
+            }
+            Assert.Equal(Fight.MaxHp, Fight.Hp);
+        }
+
+        [Fact]
+        public void InspiresCostGoldAndAddTheirBonusUntilTheGoldRunsOut()
+        {
+            string name = NewName("Boss ");
+            using (Start(name))
+            {
+                FreshBoss();
+                OpenBoss();
+                Assert.Equal("20", Text(Boss + "InfoPanel/InspireContentLabel"));
+                Click(Boss + "InfoPanel/InspireButton");
+                Click(Alert + "Btn_Submit");
+                Assert.Equal("Inspired!", Text(Bubble));
+                Assert.Equal("40", Text(Boss + "InfoPanel/InspireContentLabel"));
+                Assert.Equal("+5", Text(Boss + "InfoPanel/Attack1/Content"));
+                Assert.Equal("80", Text(Home + "content_top/layer_gold/Label"));
+
+                // The second inspire (40) is the last of its kind; with 10 gold left the lucky one (30) is refused.
+                Click(Boss + "InfoPanel/InspireButton");
+                Click(Alert + "Btn_Submit");
+                Assert.Equal("Max", Text(Boss + "InfoPanel/InspireContentLabel"));
+                lock (Server) Role(name).Props[409] = 10;
+                Click(Boss + "InfoPanel/LuckButton");
+                Click(Alert + "Btn_Submit");
+                Assert.Equal("Not enough gold.", Text(Bubble));
+                Assert.False(Shown(Boss + "InfoPanel/Damage"));
+            }
+            Assert.Equal(new[] { 2, 0 }, new[] { 1, 2 }.Select(t => Role(name).BossInspires.GetValueOrDefault(t)));
+        }
+
+        [Fact]
+        public void BuyingAHitCostsTheNextBuysGoldUpToTheVipLevelsBuys()
+        {
+            GameServer.Role role = null;
+            using (StartWith(r => { role = r; r.Props[418] = 1; r.Props[461] = 1; r.Props[462] = 3; }))
+            {
+                FreshBoss();
+                OpenBoss();
+                Click(Boss + "MiddleButtom/EnergyExtend");
+                Click(Alert + "Btn_Submit");
+                Assert.Equal("2/3", Text(Boss + "MiddleButtom/Label_ResumeTime/Content"));
+                Assert.Equal("90", Text(Home + "content_top/layer_gold/Label"));
+                // VIP 1 buys one hit: the second offers a higher VIP level instead, and nothing is bought.
+                Click(Boss + "MiddleButtom/EnergyExtend");
+                Frames();
+                Assert.Equal("90", Text(Home + "content_top/layer_gold/Label"));
+            }
+            Assert.Equal(1, role.BossBuys);
+        }
+
+        [Fact]
+        public void RankingsPlaceTheRolesAndPayTheirRewardsOnceTheFightIsOver()
+        {
+            const string rank = "UI Root/WindowLayer/Window_BossRank(Clone)/";
+            string name = NewName("Boss ");
+            using (Start(name))
+            {
+                FreshBoss();
+                var me = Role(name);
+                lock (Server)
+                {
+                    var other = Server.CreateRole(Server.Accounts[NewName("rival")] = new GameServer.Account(), 1, NewName("Rival "));
+                    Fight.Scores[me.Uuid] = new long[] { 500, 500, 0 };
+                    Fight.Scores[other.Uuid] = new long[] { 900, 300, 1 };
+                }
+                OpenBoss();
+                Click(Boss + "SimpleButton_Rank");
+                Assert.Equal("2", Text(rank + "RankValue"));
+                Assert.Equal("500", Text(rank + "MyKillCountLabel"));
+                Click(rank + "MenuGroup/SimpleButton_DamageRank");
+                Assert.Equal("1", Text(rank + "RankValue"));
+                Click(rank + "Sprite_Exit");
+
+                // Once every boss is down the window shows the ranking and its rewards: the total damage place 2
+                // (energy and an item) and the best hit place 1 (silver); no kill, no kill reward.
+                lock (Server) Fight.Finished = true;
+                Click(Boss + "IconButton_Close");
+                OpenBoss();
+                Click(Boss + "RankPanel/SimpleButton_Award");
+                Click("UI Root/WindowLayer/Window_BossAward(Clone)/AwardButton");
+                WaitUntil(() => { lock (Server) return me.BossRankTaken.Count == 2; });
+                Assert.Equal(12000, me.Props[412]);
+            }
+        }
+
+        [Fact]
+        public void AnAchievementReachedGivesItsBonusOnce()
+        {
+            string name = NewName("Boss ");
+            using (Start(name))
+            {
+                FreshBoss();
+                var me = Role(name);
+                lock (Server) Fight.Scores[me.Uuid] = new long[] { 1000, 1000, 0 };
+                OpenBoss();
+                Click(Boss + "SimpleButton_Meritorious");
+                // The rows not taken come first, the lowest value first: 1000 damage (reached), then 100000.
+                const string row = "UI Root/WindowLayer/Window_BossAchieve(Clone)/RankList/ScrollView/Grid/BossAchieveItem(Clone)/";
+                Assert.Equal("1000/1000", Text(row + "ProgressLabel/Content"));
+                Click(row + "SimpleButton_Get");
+                WaitUntil(() => { lock (Server) return me.BossAchievements.Contains(2); });
+                Assert.Equal(11000, me.Props[412]);
+            }
+        }
+
+        [Fact]
+        public void TheBattleRecordsTellEveryRolesFights()
+        {
+            using (Start())
+            {
+                FreshBoss();
+                lock (Server) Fight.Records.Add(("Zhang Fei", 1, "Dong Zhuo", 2, new List<(int, int, int)>()));
+                OpenBoss();
+                Click(Boss + "Button_Battlefield");
+                Assert.Contains("Zhang Fei killed [FFAB3B]Dong Zhuo(Lv1)", Text("UI Root/WindowLayer/Window_BossFightingResult(Clone)/Label_Content"));
+            }
+        }
+    }
+}
