@@ -98,6 +98,7 @@ namespace GameServer
         {
             var o = new Out().Short(1).Long(r.Uuid).Short(keys.Length);
             foreach (int k in keys) o.Int(k).Int(r.Prop(k)).Str("");
+            o.Str("");
             foreach (var s in state.Online.Where(s => s.Role == r)) s.Send(GC_PROPERTY_CHANGED_NUMBER, o);
         }
 
