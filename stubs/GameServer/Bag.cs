@@ -50,10 +50,10 @@ namespace GameServer
         public const int RewardItem = 1, RewardHero = 2, RewardAwakeItem = 6, RewardCurrency = 99;
 
         /// <summary>The role property holding a currency (RewardConstent.CurrencyRewardType), as the client's
-        /// RewardManager.GetCurrencyRoleProperty maps it; gold (1 given, 2 charged) is spent as one purse.</summary>
+        /// RewardManager.GetCurrencyRoleProperty maps it (0, the guild shop's price, is the guild contribution); gold (1 given, 2 charged) is spent as one purse.</summary>
         static readonly Dictionary<int, int> purses = new Dictionary<int, int>
         {
-            [1] = 409, [2] = 410, [3] = 412, [4] = 404, [5] = 414, [6] = 429, [7] = 432, [8] = 435, [9] = 433, [10] = 440,
+            [0] = 452, [1] = 409, [2] = 410, [3] = 412, [4] = 404, [5] = 414, [6] = 429, [7] = 432, [8] = 435, [9] = 433, [10] = 440,
             [11] = 439, [12] = 441, [13] = 442, [14] = 406, [15] = 460, [16] = 456, [27] = 476,
         };
 
