@@ -63,7 +63,7 @@ namespace GameServer
         public readonly List<Guild> Guilds = new List<Guild>();
         /// <summary>A GuildTemplate field (CreateGuildNeedLevel, Glod, Silver, ...).</summary>
         public int GuildConst(string name) => Table("Guild").GetProperty("GuildTemplate").GetProperty(name).GetInt32();
-        public IEnumerable<JsonElement> GuildRows(string table) => Table("Guild").GetProperty(table).EnumerateObject().Select(p => p.Value);
+        public IEnumerable<JsonElement> GuildRows(string table) => GuildTable(table).Select(p => p.Value);
 
         /// <summary>A building's level-up row at a level (GuildBuildingLevelUpTemplates), or null.</summary>
         public JsonElement? BuildingRow(int building, int level) => GuildRows("GuildBuildingLevelUpTemplates")
@@ -90,6 +90,29 @@ namespace GameServer
         /// <summary>The hall's first effect parameter is the member capacity.</summary>
         public int Capacity(Guild g) => BuildingEffect(g, 1, "Param1st");
 
+        /// <summary>A new guild led by its founder, every building (GuildBuildingConfigTemplates) at level 1; the
+        /// founder's applications end.</summary>
+        public Guild NewGuild(string name, Role leader)
+        {
+            var guild = new Guild { Uuid = NewId(), Name = name };
+            foreach (var b in GuildTable("GuildBuildingConfigTemplates")) guild.Buildings[int.Parse(b.Name)] = 1;
+            guild.Members.Add(new GuildMember { Role = leader, Rank = 1, JoinTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+            foreach (var g in Guilds) g.Applicants.Remove(leader);
+            Guilds.Add(guild);
+            return guild;
+        }
+
+        /// <summary>A role joins a guild as a member; its applications end.</summary>
+        public GuildMember Join(Guild g, Role r)
+        {
+            foreach (var x in Guilds) x.Applicants.Remove(r);
+            var m = new GuildMember { Role = r, JoinTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
+            g.Members.Add(m);
+            return m;
+        }
+
+        JsonElement.ObjectEnumerator GuildTable(string table) => Table("Guild").GetProperty(table).EnumerateObject();
+
         public void Record(Guild g, int type, params object[] args) =>
             g.Records.Add(new GuildRecord { Type = type, Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), Params = args.Select(a => a.ToString()).ToList() });
     }
@@ -115,7 +138,7 @@ namespace GameServer
         }
 
         /// <summary>Member state (property 454): 1 in a guild, 2 waiting for an answer, 0 neither.</summary>
-        void SetGuildState(Role r)
+        public void SetGuildState(Role r)
         {
             var g = state.GuildOf(r);
             r.Props[454] = g != null ? 1 : state.Guilds.Any(x => x.Applicants.ContainsKey(r)) ? 2 : 0;
@@ -192,12 +215,7 @@ namespace GameServer
                 Send(GC_GUILD_CREATE, new Out().Byte(0).Str(error).Str(""));
                 return;
             }
-            var guild = new Guild { Uuid = state.NewId(), Name = name };
-            foreach (var b in state.GuildRows("GuildBuildingConfigTemplates").Select((t, i) => i + 1)) guild.Buildings[b] = 1;
-            guild.Members.Add(new GuildMember { Role = role, Rank = 1, JoinTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
-            state.Guilds.Add(guild);
-            // A new guild ends every application of its founder.
-            foreach (var g in state.Guilds) g.Applicants.Remove(role);
+            state.NewGuild(name, role);
             SetGuildState(role);
             Send(GC_GUILD_CREATE, new Out().Byte(1).Str("").Str(""));
         }
@@ -294,8 +312,7 @@ namespace GameServer
                 Send(GC_GUILD_APPLY_JOIN, new Out().Byte(0).Str(error).Str(""));
                 return;
             }
-            foreach (var x in state.Guilds) x.Applicants.Remove(who);
-            g.Members.Add(new GuildMember { Role = who, JoinTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+            state.Join(g, who);
             state.Record(g, 4, who.Name, who.TemplateId, role.Name, role.TemplateId);
             SetGuildState(who);
             Send(GC_GUILD_APPLY_JOIN, new Out().Byte(1).Str("").Str(""));

@@ -95,14 +95,27 @@ namespace Player
             return UICamera.Type(Find(pathAndText), string.Empty);
         }
 
-        /// <summary>Finds an active object by its path from a root, e.g. UIRoot/WindowLayer/WindowReg/BtnLogin.</summary>
+        /// <summary>Finds an active object by its path from a root, e.g. UIRoot/WindowLayer/WindowReg/BtnLogin; where
+        /// siblings share a name (list items), the first whose rest of the path is active is taken.</summary>
         public static GameObject Find(string path)
         {
             string[] names = path.Trim('/').Split('/');
             foreach (GameObject root in EngineLoop.Roots.Where(r => r && r.activeInHierarchy && r.name == names[0]))
             {
-                Transform found = names.Length == 1 ? root.transform : root.transform.Find(string.Join("/", names.Skip(1)));
-                if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
+                Transform found = Find(root.transform, names, 1);
+                if (found != null) return found.gameObject;
+            }
+            return null;
+        }
+
+        static Transform Find(Transform node, string[] names, int depth)
+        {
+            if (depth == names.Length) return node;
+            for (int i = 0; i < node.childCount; i++)
+            {
+                Transform child = node.GetChild(i);
+                Transform found = child.name == names[depth] && child.gameObject.activeSelf ? Find(child, names, depth + 1) : null;
+                if (found != null) return found;
             }
             return null;
         }

@@ -257,8 +257,6 @@ namespace Assets.Scripts.Game.Manager
         {
             Dictionary<int, List<int>> maps = new Dictionary<int, List<int>>();
             int stageId = firstStageId;
-            // A first stage id of 0 means the table has no raids of that type: the map is empty.
-            if (stageId == 0) return maps;
             // The indexer throws KeyNotFoundException if firstStageId or any NextStageId on the
             // chain has no template, so every type's chain must be complete in the table.
             RaidStageTemplate stageTemp = Raid.RaidStageTmpls[stageId];
