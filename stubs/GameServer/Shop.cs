@@ -141,7 +141,7 @@ namespace GameServer
                 : null;
             if (error != null)
             {
-                Send(GC_FAILED_MSG, new Out().Str(error).Str(""));
+                Refuse(error);
                 return;
             }
             Pay(g.Currency, cost);
@@ -174,7 +174,7 @@ namespace GameServer
                     : Has(RewardItem, item) == 0 && Purse(1) < gold ? "Not enough gold to refresh." : null;
                 if (error != null)
                 {
-                    Send(GC_FAILED_MSG, new Out().Str(error).Str(""));
+                    Refuse(error);
                     return;
                 }
                 if (Has(RewardItem, item) > 0) Take(RewardItem, item, 1); else Pay(1, gold);
