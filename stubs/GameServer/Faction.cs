@@ -124,10 +124,7 @@ namespace GameServer
         /// <summary>Sends a role's numeric properties to its link, when it is online.</summary>
         void GuildProps(Role r, params int[] keys)
         {
-            var o = new Out().Short(1).Long(r.Uuid).Short(keys.Length);
-            foreach (int k in keys) o.Int(k).Int(r.Prop(k)).Str("");
-            o.Str("");
-            foreach (var s in state.Online.Where(s => s.Role == r)) s.Send(GC_PROPERTY_CHANGED_NUMBER, o);
+            foreach (var s in state.Online.Where(s => s.Role == r)) s.SendProps(keys);
         }
 
         /// <summary>The guild name (string property 506) of a role, to its link.</summary>
@@ -147,7 +144,10 @@ namespace GameServer
             GuildNameProp(r);
         }
 
-        void GuildFail(string text) => Send(GC_FAILED_MSG, new Out().Str(text).Str(""));
+        void GuildFail(string text) => Refuse(text);
+
+        /// <summary>Gold (given first, then charged) for the guild's prices.</summary>
+        bool PayGold(int amount) => Pay(1, amount);
 
         Out GuildSummary(Out o, Guild g, string extra) =>
             o.Long(g.Uuid).Int(state.Guilds.IndexOf(g) + 1).Str(g.Name).Short(g.Level).Int(g.Contrib).Str(g.Leader.Role.Name)
