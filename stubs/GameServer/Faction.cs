@@ -445,7 +445,6 @@ namespace GameServer
                 : !Pay(1, state.GuildConst("ImpeachNeedGold")) ? "Not enough gold." : null;
             if (error != null)
             {
-                GuildFail(error);
                 Send(GC_GUILD_IMPEACH_LEADER, new Out().Byte(0).Str(error));
                 return;
             }
@@ -675,6 +674,14 @@ namespace GameServer
             state.Record(g, 1, role.Name, role.TemplateId, reward);
             Send(GC_GUILD_GUANGONG_WORSHIP, new Out().Byte(1).Str("").Str(""));
             GuildPropsToMembers(g);
+        }
+
+        /// <summary>The guild mystery shop (8) counts purchases for the whole guild: "BC", bought by its members.</summary>
+        partial void GoodsExtra(int shop, int goodsId, ref string extra)
+        {
+            var g = MyGuild;
+            if (shop != 8 || g == null) return;
+            extra = "{\"BC\":" + g.Members.Sum(m => m.Role.ShopBuys.TryGetValue((shop, goodsId), out var b) ? b.Count : 0) + "}";
         }
 
         IEnumerable<JsonElement> SkillRows(int skill) => state.GuildRows("GuildSkillTemplate").Where(t => t.GetProperty("SkillId").GetInt32() == skill);

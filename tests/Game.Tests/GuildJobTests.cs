@@ -166,5 +166,235 @@ namespace Game.Tests
                 Assert.Contains(guan.Name, Screen());
             }
         }
+
+        const string MemberItem = Members + "MemberListObj/MemberList/ScrollView/Grid/FactionMemberItem(Clone)/";
+        const string Affairs = W + "Window_Affairs(Clone)/";
+        const string Dissolve = W + "Window_FactionDissolve(Clone)/";
+
+        [Fact]
+        public void TheLeaderMakesADeputyExpelsAMemberAndHandsTheLeadOverWithThePassword()
+        {
+            string name = NewName("Liu ");
+            using (Start(name))
+            {
+                Role guan = Other(NewName("Guan ")), zhang = Other(NewName("Zhang "));
+                var guild = NewGuild(NewName("Shu "), Role(name), guan, zhang);
+                lock (Server) guild.Password = "peach";
+                OpenGuild();
+                Click(Scene + "MemebersBtn");
+                Click(MemberItem + "SimpleButton_Affairs");
+                Click(Affairs + "PromoteDeputyBtn");
+                Click(Alert + "Btn_Submit/Button");
+                lock (Server) Assert.Equal(2, guild.Member(guan).Rank);
+                Click(MemberItem + "SimpleButton_Affairs");
+                Click(Affairs + "OutBtn");
+                Click(Alert + "Btn_Submit/Button");
+                lock (Server) Assert.Null(guild.Member(guan));
+                Assert.Equal(0, guan.Prop(454));
+                Click(MemberItem + "SimpleButton_Affairs");
+                Click(Affairs + "PromoteBtn");
+                Type(Dissolve + "Input", "plum");
+                Click(Dissolve + "Btn_sure");
+                Shows("Wrong guild password.");
+                Type(Dissolve + "Input", "peach");
+                Click(Dissolve + "Btn_sure");
+                Click(Alert + "Btn_Submit/Button");
+                lock (Server) Assert.Equal(new[] { 5, 1 }, new[] { guild.Member(Role(name)).Rank, guild.Member(zhang).Rank });
+            }
+        }
+
+        [Fact]
+        public void AMemberImpeachesALeaderAwayForAWeekForGold()
+        {
+            string name = NewName("Jiang ");
+            var leader = Other(NewName("Liu Shan "));
+            using (StartWith("409=1000", name))
+            {
+                var guild = NewGuild(NewName("Han "), leader, Role(name));
+                lock (Server) leader.LastLoginTime = DateTimeOffset.UtcNow.AddDays(-2).ToUnixTimeMilliseconds();
+                OpenGuild();
+                Click(Scene + "MemebersBtn");
+                Click(MemberItem + "SimpleButton_Affairs");
+                Click(Affairs + "ImpeachBtn");
+                Click(Alert + "Btn_Submit/Button");
+                Shows("The impeachment failed.");
+                lock (Server) leader.LastLoginTime = DateTimeOffset.UtcNow.AddDays(-8).ToUnixTimeMilliseconds();
+                Click(MemberItem + "SimpleButton_Affairs");
+                Click(Affairs + "ImpeachBtn");
+                Click(Alert + "Btn_Submit/Button");
+                lock (Server) Assert.Equal(new[] { 1, 5 }, new[] { guild.Member(Role(name)).Rank, guild.Member(leader).Rank });
+                Assert.Equal(1000 - 200, Role(name).Prop(409));
+            }
+        }
+
+        [Fact]
+        public void TheLeaderChangesTheAnnouncementNamePasswordAndFlagThenDissolvesTheGuild()
+        {
+            string name = NewName("Sun ");
+            using (StartWith("409=1000", name))
+            {
+                var guild = NewGuild(NewName("Wu "), Role(name), Other(NewName("Zhou ")));
+                lock (Server) guild.FlagId = 2;
+                OpenGuild();
+                Click(Scene + "Sprite_Edit");
+                Type(W + "Window_Faction_Announce(Clone)/Input", "Hold the river");
+                Click(W + "Window_Faction_Announce(Clone)/Btn_sure");
+                Assert.Equal("Hold the river", Text(Scene + "Label_Voice"));
+                const string manage = W + "Window_FactionManage(Clone)/";
+                Click(Scene + "ManagerBtn");
+                Click(manage + "SimpleButton_4");
+                string renamed = NewName("Eastern Wu ");
+                Type(W + "Window_CorrectFactionName(Clone)/Input", renamed);
+                Click(W + "Window_CorrectFactionName(Clone)/Btn_sure");
+                Assert.Equal(renamed, Text(Scene + "Label_FactionName"));
+                Assert.Equal(1000 - 100, Role(name).Prop(409));
+                Click(Scene + "ManagerBtn");
+                Click(manage + "SimpleButton_2");
+                Type(W + "Window_FactionPassword(Clone)/CurrentPassword", "river");
+                Type(W + "Window_FactionPassword(Clone)/ResurePassword", "river");
+                Click(W + "Window_FactionPassword(Clone)/Btn_sure");
+                lock (Server) Assert.Equal("river", guild.Password);
+                Click(Scene + "ManagerBtn");
+                Click(manage + "SimpleButton_1");
+                Click(W + "Window_FactionFlag(Clone)/Grid/FlagItem(Clone)");
+                lock (Server) Assert.Equal(1, guild.FlagId);
+                Click(Scene + "MemebersBtn");
+                Click(MemberItem + "SimpleButton_Exit");
+                Click(Alert + "Btn_Submit/Button");
+                Shows("The leader must hand over the lead or dissolve the guild first.");
+                Click(Members + "CloseBtn");
+                Click(Scene + "ManagerBtn");
+                Click(manage + "SimpleButton_5");
+                Type(Dissolve + "Input", "river");
+                Click(Dissolve + "Btn_sure");
+                WaitFor(List + "Label_Title");
+                lock (Server) Assert.DoesNotContain(guild, Server.Guilds);
+                Assert.Equal(0, Role(name).Prop(454));
+            }
+        }
+
+        [Fact]
+        public void AMemberQuitsAndIsBackAtTheGuildList()
+        {
+            string name = NewName("Ma Dai ");
+            using (Start(name))
+            {
+                var guild = NewGuild(NewName("Liang "), Other(NewName("Ma Teng ")), Role(name));
+                OpenGuild();
+                Click(Scene + "MemebersBtn");
+                Click(MemberItem + "SimpleButton_Exit");
+                Click(Alert + "Btn_Submit/Button");
+                WaitFor(List + "Label_Title");
+                lock (Server) Assert.Null(guild.Member(Role(name)));
+                Assert.Equal(0, Role(name).Prop(454));
+            }
+        }
+
+        [Fact]
+        public void ADonationRaisesTheGuildsConstructionOnceADayAndTheHallLevelsUpWithIt()
+        {
+            string name = NewName("Xun ");
+            using (StartWith("408=10", name))
+            {
+                var guild = NewGuild(NewName("Ying "), Role(name));
+                OpenGuild();
+                Click(Map + "gh_dating_01");
+                const string hall = W + "Window_FactionHall(Clone)/";
+                Click(hall + "ScrollView/Level1/CreateBtn");
+                Click(Alert + "Btn_Submit/Button");
+                Assert.Equal("10", Text(hall + "Label_Construction"));
+                Assert.Equal("Donated", Text(hall + "ScrollView/Level1/CreateBtn/Label"));
+                Assert.Equal(10000 - 10000, Role(name).Prop(412));
+                // Once a day: every donation button is off until tomorrow.
+                Assert.Equal("Donated", Text(hall + "ScrollView/Level2/CreateBtn/Label"));
+                Click(hall + "Close");
+                lock (Server) guild.Contrib = 1500;
+                Click(Scene + "Close");
+                OpenGuild();
+                Click(Scene + "FactionItem0/BtnLevelUp");
+                Click(Alert + "Btn_Submit/Button");
+                Assert.Equal("2", Text(Scene + "FactionItem0/Label_Lv"));
+                lock (Server) Assert.Equal((2, 500), (guild.Level, guild.Contrib));
+            }
+        }
+
+        [Fact]
+        public void WorshipAtGuanGongsHallTakesContributionAndGivesTheHallsReward()
+        {
+            string name = NewName("Guan Ping ");
+            using (StartWith("408=10", name))
+            {
+                NewGuild(NewName("Jing "), Other(NewName("Guan Yu ")), Role(name));
+                lock (Server) Role(name).Props[452] = 5;
+                OpenGuild();
+                const string temple = W + "Window_GuanGongDian(Clone)/";
+                Click(Map + "gh_guangongdian_01");
+                Click(temple + "SimpleButton_CanBai");
+                Shows("Not enough contribution.");
+                Click(temple + "IconButton_Close");
+                lock (Server) Role(name).Props[452] = 25;
+                Click(Scene + "Close");
+                OpenGuild();
+                Click(Map + "gh_guangongdian_01");
+                Click(temple + "SimpleButton_CanBai");
+                Assert.Equal("Worship (10 gold)", Text(temple + "SimpleButton_CanBai/Label"));
+                Assert.Equal("15", Text(temple + "Label_GXValue"));
+                Assert.Equal(10000 + 5000, Role(name).Prop(412));
+            }
+        }
+
+        [Fact]
+        public void OfficersResearchASkillMembersLearnItAndAResetGivesTheContributionBack()
+        {
+            string name = NewName("Zhuge ");
+            using (Start(name))
+            {
+                var guild = NewGuild(NewName("Shu Han "), Role(name));
+                lock (Server)
+                {
+                    guild.Buildings[1] = 2;
+                    guild.Contrib = 150;
+                    Role(name).Props[452] = 80;
+                }
+                OpenGuild();
+                Click(Scene + "SkillBtn");
+                const string skill = W + "Window_FactionSkill(Clone)/SkillList/ScrollView/Grid/ItemFactionSkill(Clone)/";
+                Assert.Equal("1/1", Text(skill + "Label_Level"));
+                Click(skill + "Other/IconButton_Research");
+                Click(Alert + "Btn_Submit/Button");
+                Assert.Equal("1/2", Text(skill + "Label_Level"));
+                lock (Server) Assert.Equal(50, guild.Contrib);
+                Click(skill + "Other/SimpleButton_Up");
+                Assert.Equal("2/2", Text(skill + "Label_Level"));
+                Assert.Equal(30, Role(name).Prop(452));
+                Click(W + "Window_FactionSkill(Clone)/Reset/SimpleButton_Reset");
+                Click(Alert + "Btn_Submit/Button");
+                Assert.Equal("1/2", Text(skill + "Label_Level"));
+                Assert.Equal((80, 0), (Role(name).Prop(452), Role(name).Prop(409)));
+            }
+        }
+
+        [Fact]
+        public void TheGuildShopSellsForContribution()
+        {
+            string name = NewName("Fei Yi ");
+            using (StartWith("408=10", name))
+            {
+                NewGuild(NewName("Yi "), Role(name));
+                lock (Server) Role(name).Props[452] = 30;
+                OpenGuild();
+                Click(Map + "gh_shangcheng_01");
+                const string shop = W + "Window_FactionShop(Clone)/";
+                Click(shop + "MenuGroup/Tab2/Button");
+                const string goods = shop + "ShopList/ScrollView/Grid/Item_FactionShop(Clone)/";
+                Click(goods + "SimpleButton_Buy");
+                Assert.Equal(30 - 20, Role(name).Prop(452));
+                Assert.Contains(Role(name).Items, i => i.TemplateId == 30001);
+                // The second costs more contribution than is left: refused, nothing taken or given.
+                Click(goods + "SimpleButton_Buy");
+                Assert.Equal(10, Role(name).Prop(452));
+                Assert.Equal(1, Role(name).Items.Where(i => i.TemplateId == 30001).Sum(i => i.Count));
+            }
+        }
     }
 }
