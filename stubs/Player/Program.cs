@@ -98,24 +98,31 @@ namespace Player
         }
 
         /// <summary>Finds an active object by its path from a root, e.g. UIRoot/WindowLayer/WindowReg/BtnLogin; among active
-        /// siblings of one name (a list's items) "Name#2" is the second, as the screen shows it.</summary>
+        /// siblings of one name (a list's items) "Name#2" is the second, as the screen shows it, and a plain name takes
+        /// the first whose rest of the path is found.</summary>
         public static GameObject Find(string path)
         {
             string[] names = path.Trim('/').Split('/');
             foreach (GameObject root in EngineLoop.Roots.Where(r => r && r.activeInHierarchy && r.name == names[0]))
             {
-                Transform found = root.transform;
-                foreach (string part in names.Skip(1))
-                {
-                    int mark = part.LastIndexOf('#'), nth = 1;
-                    bool numbered = mark > 0 && int.TryParse(part.Substring(mark + 1), out nth);
-                    string name = numbered ? part.Substring(0, mark) : part;
-                    if (!numbered) nth = 1;
-                    found = Enumerable.Range(0, found.childCount).Select(found.GetChild)
-                        .Where(c => c.name == name && c.gameObject.activeSelf).Skip(nth - 1).FirstOrDefault();
-                    if (found == null) break;
-                }
-                if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
+                Transform found = Find(root.transform, names, 1);
+                if (found != null) return found.gameObject;
+            }
+            return null;
+        }
+
+        static Transform Find(Transform node, string[] names, int depth)
+        {
+            if (depth == names.Length) return node;
+            string part = names[depth];
+            int mark = part.LastIndexOf('#'), nth = 0;
+            bool numbered = mark > 0 && int.TryParse(part.Substring(mark + 1), out nth);
+            string name = numbered ? part.Substring(0, mark) : part;
+            var children = Enumerable.Range(0, node.childCount).Select(node.GetChild).Where(c => c.name == name && c.gameObject.activeSelf);
+            foreach (Transform child in numbered ? children.Skip(nth - 1).Take(1) : children)
+            {
+                Transform found = Find(child, names, depth + 1);
+                if (found != null) return found;
             }
             return null;
         }
