@@ -8,8 +8,10 @@
 //   var them = Monsters(stageId, difficulty);      // a raid stage's monsters, positions 6..11
 //   var o = Fight(mapId, mine, "Zhang Jiao", them); // computes, sends both GC messages, returns the outcome
 //   o.Win, o.Stars (3 none of mine fell, 2 one, 1 more; 0 lost), o.Damage (all damage mine dealt), o.Rounds
+// PvP (CG_START_PVP_BATTLE, uuid and kind): a module answers its kind (RaidConstent.PvpBattleType) by a Session method
+// marked [OnPvp(kind)] void X(long defenderUuid); a kind no module answers is a plain fight of the two line-ups.
 // A fighter's Hp may be set below HpMax before the fight (a wounded boss); after it, the lists hold the hp left.
-// State.Rows(file, table) / State.Row(file, table, id) read any template table (Resources/Data/Templates/<file>.json).
+// State.Rows(file, table) lists a template table's rows with their ids (State.Row and State.Table, Bag.cs, read one).
 //
 // The rule, plainly: round by round (at most MaxRounds, the client's GetBattleTotalAction), the living fighters act
 // in turn, alternating sides by position; each hits the living enemy with the lowest position with its normal skill,
@@ -35,6 +37,14 @@ namespace GameServer
         public int Power => Atk + HpMax / 10 + PhyDef + MagDef;
     }
 
+    /// <summary>Marks a Session method (void M(long defenderUuid)) as the answer to CG_START_PVP_BATTLE of one kind.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public class OnPvpAttribute : Attribute
+    {
+        public readonly int Kind;
+        public OnPvpAttribute(int kind) { Kind = kind; }
+    }
+
     public class BattleOutcome
     {
         public bool Win;
@@ -43,20 +53,9 @@ namespace GameServer
 
     public partial class State
     {
-        readonly Dictionary<string, JsonElement> tables = new Dictionary<string, JsonElement>();
-
         /// <summary>The rows of a template table with their keys, e.g. Rows("Raid", "RaidStageTmpls").</summary>
-        public IEnumerable<(int Id, JsonElement Row)> Rows(string file, string table)
-        {
-            if (!tables.TryGetValue(file, out var root))
-            {
-                root = tables[file] = JsonDocument.Parse(File.ReadAllText(Path.Combine(Program.ResourcesDir, "Data", "Templates", file + ".json"))).RootElement;
-            }
-            return root.TryGetProperty(table, out var t) ? t.EnumerateObject().Select(p => (int.Parse(p.Name), p.Value)) : Enumerable.Empty<(int, JsonElement)>();
-        }
-
-        /// <summary>A row by its key, or null.</summary>
-        public JsonElement? Row(string file, string table, int id) => Rows(file, table).Where(r => r.Id == id).Select(r => (JsonElement?)r.Row).FirstOrDefault();
+        public IEnumerable<(int Id, JsonElement Row)> Rows(string file, string table) => Table(file).TryGetProperty(table, out var t)
+            ? t.EnumerateObject().Select(p => (int.Parse(p.Name), p.Value)) : Enumerable.Empty<(int, JsonElement)>();
 
         /// <summary>A hero's fighter: the hero row's base values plus its improve row's additions and per-level gains.</summary>
         public Fighter HeroFighter(Hero h, int position)
@@ -80,26 +79,53 @@ namespace GameServer
         public const int MaxRounds = 20;
         const byte HitAction = 0, BeHitAction = 3;
 
+        static readonly Dictionary<int, System.Reflection.MethodInfo> pvpAnswers = typeof(Session)
+            .GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)
+            .SelectMany(m => m.GetCustomAttributes(typeof(OnPvpAttribute), false).Select(a => (((OnPvpAttribute)a).Kind, m)))
+            .ToDictionary(x => x.Kind, x => x.m);
+
+        /// <summary>A PvP battle: the kind's module answers it; any other kind fights the two roles' line-ups.</summary>
+        [On(CG_START_PVP_BATTLE)]
+        void PvpBattle(In r)
+        {
+            long uuid = r.Long();
+            int kind = r.Int();
+            if (pvpAnswers.TryGetValue(kind, out var answer))
+            {
+                answer.Invoke(this, new object[] { uuid });
+                return;
+            }
+            var other = state.FindRole(uuid);
+            if (other == null || other == role)
+            {
+                Send(GC_FAILED_MSG, new Out().Str("No such opponent.").Str(""));
+                return;
+            }
+            Fight(0, LineUp(role), other.Name, LineUp(other, true));
+        }
+
         /// <summary>A role's team heroes by team position; as the defender they stand at 6..11.</summary>
         public List<Fighter> LineUp(Role who, bool defender = false) => who.Heroes.Where(h => h.TeamPosition < 6).OrderBy(h => h.TeamPosition)
             .Select(h => state.HeroFighter(h, h.TeamPosition + (defender ? 6 : 0))).ToList();
 
-        /// <summary>A raid stage's monsters: the monster of the stage's model leads, joined by those of the raid's earlier
-        /// stages. The difficulty group's recommended power is shared among them, each shaped as the lord's base row
-        /// (a third to attack, a sixth to each defence, ten thirds as hp).</summary>
+        /// <summary>A raid stage's monsters, as many as a new role fields (Hero TeamPositionTmpls open at level 1): the
+        /// monster of the stage's model leads, joined by those of the raid's other stages. The difficulty group's
+        /// recommended power is shared among them (see MonsterFighters), so a team of that power is an even match.</summary>
         public List<Fighter> Monsters(int stageId, int difficulty = 1)
         {
             var stage = state.Row("Raid", "RaidStageTmpls", stageId).Value;
             int raidId = stage.GetProperty("RaidId").GetInt32();
-            var models = state.Rows("Raid", "RaidStageTmpls").Select(s => s.Row).Where(s => s.GetProperty("RaidId").GetInt32() == raidId && s.GetProperty("Id").GetInt32() <= stageId)
-                .OrderByDescending(s => s.GetProperty("Id").GetInt32()).Select(s => s.GetProperty("ModelId").GetString()).Take(6).ToList();
+            var others = state.Rows("Raid", "RaidStageTmpls").Where(s => s.Row.GetProperty("RaidId").GetInt32() == raidId && s.Id != stageId).Select(s => s.Row.GetProperty("ModelId").GetString());
+            int count = state.Rows("Hero", "TeamPositionTmpls").Count(p => p.Row.GetProperty("OpenLevel").GetInt32() <= 1);
+            var models = new[] { stage.GetProperty("ModelId").GetString() }.Concat(others).Take(count).ToList();
             var groups = stage.GetProperty("DifficultyGroup");
             int power = groups[Math.Clamp(difficulty - 1, 0, groups.GetArrayLength() - 1)].GetProperty("RecomPower").GetInt32() / models.Count;
             var monsters = state.Rows("Monster", "MonsterTmpls").ToList();
             return MonsterFighters(models.Select(m => monsters.First(x => x.Row.GetProperty("ModelId").GetString() == m).Id), power, stage.GetProperty("StageName").GetString());
         }
 
-        /// <summary>Monsters (MonsterTmpls ids) at positions 6.., each of the given power (see Monsters), with the first ordinary skill.</summary>
+        /// <summary>Monsters (MonsterTmpls ids) at positions 6.., each of the given power shaped as the lord's base row
+        /// (a third to attack, a sixth to each defence, ten thirds as hp), with the first ordinary skill.</summary>
         public List<Fighter> MonsterFighters(IEnumerable<int> monsterIds, int power, string name)
         {
             int skill = state.Rows("Skill", "SkillTmpls").Where(s => s.Row.GetProperty("SkillType").GetInt32() == 1).Min(s => s.Id);

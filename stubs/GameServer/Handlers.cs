@@ -39,6 +39,12 @@ namespace GameServer
             this.state = state;
         }
 
+        /// <summary>The game's failure message (shown as a bubble).</summary>
+        void Refuse(string text) => Send(GC_FAILED_MSG, new Out().Str(text).Str(""));
+
+        /// <summary>Now in unix milliseconds, as the client's times are.</summary>
+        static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
         void Send(int id, Out body)
         {
             var frame = new ByteArray(body.B.Length() + 4);
@@ -66,6 +72,8 @@ namespace GameServer
                     case CG_ROLE_ENTER: EnterRole(r.Long()); break;
                     case CG_ENTER_GAME:
                         if (role != null) Send(GC_ENTER_GAME, new Out().Str(""));
+                        if (role != null) SendGuide();
+                        if (role != null) SendBossActivity();
                         break;
                     case CG_RECONNECTION: Reconnect(r.Long(), r.Str()); break;
                     case CG_REQUEST_NOTICE_LIST: Send(GC_NOTICE_INFO_LIST, new Out().Short(0).Str("")); break;
@@ -158,27 +166,23 @@ namespace GameServer
             foreach (var h in role.Heroes)
             {
                 // Hero properties (RoleProperties 601..): exp, exp max, level, star, team position, improve, lock, fate.
-                var props = new[] { (601, h.Exp), (602, h.ExpMax), (603, h.Level), (604, h.Star), (605, h.TeamPosition), (606, 0), (607, 0), (610, 0) };
+                var props = state.HeroProps(h);
                 heroes.Long(h.Uuid).Int(h.TemplateId).Int(0).Int(h.Level).Int(h.Exp).Int(0).Bool(false).Byte(h.TeamPosition).Short(0).Short(props.Length);
                 foreach (var (k, v) in props) heroes.Int(k).Int(v).Str("");
                 heroes.Str("");
             }
-            Send(GC_HEROS, heroes.Short(0).Str(""));
+            Send(GC_HEROS, HeroSpirits(heroes).Str(""));
 
             // Bags 1 items, 2 equipment, 3 treasures.
             for (byte bag = 1; bag <= 3; bag++)
             {
                 var items = role.Items.Where(i => i.BagId == bag).ToList();
                 var o = new Out().Byte(bag).Short(items.Count);
-                for (int i = 0; i < items.Count; i++)
-                {
-                    var it = items[i];
-                    o.Str(it.Uuid).Short(i).Int(it.TemplateId).Byte(it.ItemType).Short(it.Count).Short(1).Int(0).Short(0).Int(0).Int(0).Short(0)
-                        .Byte(0).Byte(0).Short(0).Short(0).Short(0).Str("");
-                }
+                foreach (var it in items) ItemRecord(o, it);
                 Send(GC_BAG_UPDATE, o.Str(""));
             }
             SendAwakeItems();
+            SendEquipment();
         }
 
         /// <summary>A reconnect names the role and the token handed out with GC_CHARACTER_DETAIL_INFO.</summary>
