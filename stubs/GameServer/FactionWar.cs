@@ -154,7 +154,7 @@ namespace GameServer
             if (g == null) return;
             var row = GuildRows("GuildBuyCollectionTimesTemplate").FirstOrDefault(v => v.GetProperty("Times").GetInt32() == role.GrainBuys + 1);
             string error = row.ValueKind == JsonValueKind.Undefined ? "No more collections to buy today."
-                : !PayGold(row.GetProperty("Yuanbao").GetInt32()) ? "Not enough gold." : null;
+                : !Pay(1, row.GetProperty("Yuanbao").GetInt32()) ? "Not enough gold." : null;
             if (error == null)
             {
                 role.GrainBuys++;
@@ -212,7 +212,7 @@ namespace GameServer
             if (g == null) return;
             string error = role.BigHarvests >= BigHarvestsADay ? "No big harvests left today."
                 : role.Prop(418) < GuildConst("BigHarvestNeedVipLv") ? "Your VIP level is too low."
-                : !PayGold(GuildConst("BigHarvestNeedGold")) ? "Not enough gold." : null;
+                : !Pay(1, GuildConst("BigHarvestNeedGold")) ? "Not enough gold." : null;
             if (error == null)
             {
                 role.BigHarvests++;
@@ -316,7 +316,7 @@ namespace GameServer
         [On(CG_GUILD_BATTLE_BUY_ATTACKTIMES)]
         void WarBuyAttacks(In r)
         {
-            bool ok = role.WarBuys < WarBuysADay && PayGold(WarBuyCost);
+            bool ok = role.WarBuys < WarBuysADay && Pay(1, WarBuyCost);
             if (ok)
             {
                 role.WarBuys++;
