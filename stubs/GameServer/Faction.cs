@@ -148,7 +148,7 @@ namespace GameServer
             var o = GuildSummary(new Out().Str(g.Announcement), g, "").Int(to.Prop(452)).Int(me.Rank).Short(g.Buildings.Count);
             foreach (var b in g.Buildings) o.Short(b.Key).Short(b.Value).Str("");
             string flags = "{\"g\":" + (g.Level >= state.GuildConst("GranaryOpenNeedLevel") ? "true" : "false")
-                + ",\"gs\":" + (me.Rank <= 2 ? "true" : "false") + ",\"gb\":false,\"gc\":" + g.WeekContrib + "}";
+                + ",\"gs\":" + (me.Rank <= 2 ? "true" : "false") + ",\"gb\":" + (WarOpen(g) ? "true" : "false") + ",\"gc\":" + g.WeekContrib + "}";
             foreach (var s in state.Online.Where(s => s.Role == to)) s.Send(GC_GUILD_INFORMATION, o.Str(flags));
         }
 
@@ -193,7 +193,7 @@ namespace GameServer
                 return;
             }
             var guild = new Guild { Uuid = state.NewId(), Name = name };
-            foreach (var b in state.GuildRows("GuildBuildingConfigTemplates").Select((t, i) => i + 1)) guild.Buildings[b] = 1;
+            foreach (var b in state.GuildRows("GuildBuildingConfigTemplates").Select((t, i) => i + 1)) guild.Buildings[b] = state.StartBuildingLevel;
             guild.Members.Add(new GuildMember { Role = role, Rank = 1, JoinTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
             state.Guilds.Add(guild);
             // A new guild ends every application of its founder.

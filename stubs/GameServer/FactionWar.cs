@@ -29,6 +29,13 @@ namespace GameServer
         public List<(long defender, bool won)> WarRecords = new List<(long, bool)>();
     }
 
+    public partial class State
+    {
+        /// <summary>The level new guilds' buildings start at: 1, or GAMESERVER_START_GUILD_LEVEL on a server started with it,
+        /// so a player run reaches what building levels gate (the granary opens at GranaryOpenNeedLevel).</summary>
+        public int StartBuildingLevel => int.TryParse(Environment.GetEnvironmentVariable("GAMESERVER_START_GUILD_LEVEL"), out int l) ? l : 1;
+    }
+
     public partial class Session
     {
         const int GrainFields = 5, BigHarvestsADay = 1, WarMap = 1, GuildBattleKind = 5;
