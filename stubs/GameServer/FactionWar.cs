@@ -63,25 +63,30 @@ namespace GameServer
 
         Out Field(Out o, Guild g, int i) => o.Int(i + 1).Int(g.FieldLevel[i]).Int(FieldLevelMax).Int(Collections(role, g)[i]).Int(g.FieldExp[i]).Str("");
 
-        /// <summary>Collecting: the guild's provisions grow by the field level's GuildProvisonsBonus a time, the member's honour
-        /// by its PersonalHonorBonus, the field's exp by the provisions (a full field goes up a level).</summary>
-        (int provisions, int honor) Collect(Guild g, int i, int times)
+        /// <summary>The granary's (building 6) first effect parameter at its level: the most provisions it holds.</summary>
+        int GranaryCapacity(Guild g) => GuildRows("GuildBuildingLevelUpTemplates")
+            .Where(t => t.GetProperty("BuildingId").GetInt32() == 6 && t.GetProperty("BuildingLevel").GetInt32() == g.Buildings[6])
+            .Select(t => int.Parse(t.GetProperty("BuildingEffect").GetProperty("Param1st").GetString())).FirstOrDefault();
+
+        /// <summary>Collecting: the field's exp grows by the field level's GuildProvisonsBonus a time (a full field goes up a
+        /// level), the guild's provisions as much up to the granary's capacity, the member's honour by its PersonalHonorBonus.</summary>
+        (int provisions, int honor, int exp) Collect(Guild g, int i, int times)
         {
             var row = FieldRow(g.FieldLevel[i]);
-            int provisions = row.GetProperty("GuildProvisonsBonus").GetInt32() * times, honor = row.GetProperty("PersonalHonorBonus").GetInt32() * times;
+            int exp = row.GetProperty("GuildProvisonsBonus").GetInt32() * times, honor = row.GetProperty("PersonalHonorBonus").GetInt32() * times;
+            int provisions = Math.Min(exp, GranaryCapacity(g) - g.Provisions), expMax = row.GetProperty("ExpMax").GetInt32();
             Collections(role, g)[i] -= times;
             g.Provisions += provisions;
             role.Honor += honor;
-            g.FieldExp[i] += provisions;
-            int expMax = row.GetProperty("ExpMax").GetInt32();
+            g.FieldExp[i] += exp;
             if (g.FieldExp[i] >= expMax && g.FieldLevel[i] < FieldLevelMax)
             {
                 g.FieldExp[i] -= expMax;
                 g.FieldLevel[i]++;
             }
             g.FieldExp[i] = Math.Min(g.FieldExp[i], expMax);
-            g.Collections.Add((i + 1, Now, role.Name, times, provisions, provisions));
-            return (provisions, honor);
+            g.Collections.Add((i + 1, Now, role.Name, times, provisions, exp));
+            return (provisions, honor, exp);
         }
 
         /// <summary>The guild of the asking role, or a refusal.</summary>
@@ -123,10 +128,10 @@ namespace GameServer
             var g = GuildOrRefuse();
             if (g == null) return;
             bool ok = i >= 0 && i < GrainFields && Collections(role, g)[i] > 0;
-            var (provisions, honor) = ok ? Collect(g, i, 1) : (0, 0);
+            var (provisions, honor, exp) = ok ? Collect(g, i, 1) : (0, 0, 0);
             var o = new Out().Byte(ok ? 1 : 0);
             Field(o, g, Math.Clamp(i, 0, GrainFields - 1));
-            Send(GC_GUILD_COLLECTION, o.Str(ok ? "" : "No collections left on this field today.").Int(provisions).Int(honor).Int(provisions)
+            Send(GC_GUILD_COLLECTION, o.Str(ok ? "" : "No collections left on this field today.").Int(provisions).Int(honor).Int(exp)
                 .Int(g.Provisions).Int(role.Honor).Str(""));
         }
 
@@ -144,7 +149,7 @@ namespace GameServer
                 var got = Collect(g, i, Collections(role, g)[i]);
                 provisions += got.provisions;
                 honor += got.honor;
-                exps.Add(got.provisions);
+                exps.Add(got.exp);
             }
             var o = new Out().Byte(times > 0 ? 1 : 0).Short(GrainFields);
             for (int i = 0; i < GrainFields; i++) Field(o, g, i);
