@@ -210,6 +210,7 @@ namespace GameServer
                     for (int i = 0; i < GrainFields; i++) c[i]++;
                 }
                 foreach (var s in state.Online.Where(s => s.Role != null && s.MyGuild == g)) s.SendCollections(g);
+                GuildPropsToMembers(g);
             }
             Send(GC_GUILD_SMALL_HARVEST, new Out().Byte(error == null ? 1 : 0).Str(error ?? "Small harvest: one more collection on every field for every member.")
                 .Int(SmallHarvestsMax - g.SmallHarvests).Str(""));
