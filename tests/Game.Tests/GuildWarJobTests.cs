@@ -1,0 +1,180 @@
+using System;
+using System.Linq;
+using GameServer;
+using Xunit;
+using static Game.Tests.Play;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The guild's granary and guild war as a user reaches them from home: the guild hall of the home map, then a
+    /// building of the guild scene. The guild (and the enemy guild with its members, other accounts) stand in the
+    /// server's state; the role starts at the level the guild buildings ask for.
+    /// </summary>
+    [Collection("Game")]
+    public class GuildWarJobTests
+    {
+        const string W = "UI Root/WindowLayer/";
+        const string Granary = W + "Window_FactionGranary(Clone)/";
+        const string Field1 = Granary + "Grid/Parent0/ItemGranary(Clone)/";
+        const string War = W + "Window_FactionWar(Clone)/PrepareHideObj/";
+        const string Alert = "UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button";
+        const string Map = "Game Root/map_gonghui_01(Clone)/collider/";
+
+        static void Shows(string text) => Assert.Contains("\"" + text + "\"", Screen());
+
+        /// <summary>A new role (level 10, the props given) leading a new guild whose buildings are at level 2 (and its contribution), in the guild scene.</summary>
+        static Play Leader(string props, out Guild guild, int contrib = 0)
+        {
+            string name = NewName("Sun ");
+            Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=10" + props);
+            Play play;
+            try { play = Start(name); }
+            finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+            lock (Server)
+            {
+                guild = Server.NewGuild(NewName("Wu "), Role(name));
+                foreach (var b in guild.Buildings.Keys.ToList()) guild.Buildings[b] = 2;
+                guild.Contrib = contrib;
+                var leader = Role(name);
+                Server.Online.First(s => s.Role == leader).SetGuildState(leader);
+            }
+            Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_gonghui_01_collider");
+            Frames(60);
+            return play;
+        }
+
+        static void OpenGranary()
+        {
+            Click(Map + "gh_liangcang_01");
+            Frames(30);
+        }
+
+        [Fact]
+        public void CollectingOneFieldThenAllFieldsFillsTheGranaryUntilNoCollectionsAreLeft()
+        {
+            using (Leader("", out var guild))
+            {
+                OpenGranary();
+                Assert.Equal("3/3", Text(Field1 + "SimpleLabel_CollectTimes/Content"));
+                Click(Field1.TrimEnd('/'));
+                Click(W + "Window_GranaryCollect(Clone)/SimpleButton_Collect");
+                Assert.Equal("10/100", Text(W + "Window_GranaryCollect(Clone)/ProgressBar/LabelState"));
+                Assert.Equal("2/3", Text(Field1 + "SimpleLabel_CollectTimes/Content"));
+                Click(W + "Window_GranaryCollect(Clone)/IconButton_Close");
+                Click(Granary + "SimpleButton_Collect");
+                Assert.Equal("0/3", Text(Field1 + "SimpleLabel_CollectTimes/Content"));
+                // Fifteen collections give 150 provisions; a level 2 granary holds 20.
+                Assert.Equal("20/20", Text(Granary + "SimpleLabel_FactionGranary/Content"));
+                lock (Server) Assert.Equal(20, guild.Provisions);
+                Click(Granary + "SimpleButton_Collect");
+                Shows("No collections left today.");
+            }
+        }
+
+        [Fact]
+        public void HarvestsAndBoughtCollectionsAddCollectionsWhileTriesLast()
+        {
+            using (Leader(",409=1000,418=3", out var guild, 100))
+            {
+                OpenGranary();
+                Click(Granary + "SimpleButton_Buy");
+                Click(Alert);
+                Assert.Equal("4/3", Text(Field1 + "SimpleLabel_CollectTimes/Content"));
+                Click(Granary + "IconButton_SmallHarvest");
+                Assert.Equal("Small harvests left today: 3", Text(W + "Window_GranaryHarvestSmall(Clone)/LeftTimes_TipLabel"));
+                Click(W + "Window_GranaryHarvestSmall(Clone)/SimpleButton_Sure");
+                Assert.Equal("5/3", Text(Field1 + "SimpleLabel_CollectTimes/Content"));
+                lock (Server) Assert.Equal(100 - 10, guild.Contrib);
+                Click(Granary + "IconButton_BigHarvest");
+                Click(W + "Window_GranaryHarvestBig(Clone)/SimpleButton_Sure");
+                Click(Alert);
+                Assert.Equal("8/3", Text(Field1 + "SimpleLabel_CollectTimes/Content"));
+                Assert.Equal(1000 - 10 - 100, Role(guild.Leader.Role.Name).Prop(409));
+                Click(Granary + "IconButton_BigHarvest");
+                Assert.Equal("Big harvests left today: 0", Text(W + "Window_GranaryHarvestBig(Clone)/LeftTimes_TipLabel"));
+                Click(W + "Window_GranaryHarvestBig(Clone)/SimpleButton_Sure");
+                Click(Alert);
+                Shows("No big harvests left today.");
+            }
+        }
+
+        static Role Other(string name)
+        {
+            lock (Server)
+            {
+                var account = new Account { Name = NewName("other"), Password = "secret" };
+                Server.Accounts[account.Name] = account;
+                return Server.CreateRole(account, 0, name);
+            }
+        }
+
+        [Fact]
+        public void TheLeaderGivesOutProvisionsAndAPlainMemberMayNot()
+        {
+            using (Leader("", out var guild))
+            {
+                var member = Other(NewName("Zhou "));
+                lock (Server)
+                {
+                    Server.Join(guild, member);
+                    guild.Provisions = 20;
+                }
+                OpenGranary();
+                Click(Granary + "IconButton_Dispense");
+                const string give = W + "Window_GranaryDistribute(Clone)/";
+                Assert.Equal("10 each", Text(give + "InfoList/ScrollView/Grid/ItemDistribute(Clone)/CountLabel"));
+                Click(give + "SimpleButton_Sure");
+                Shows("Provisions given out to every member.");
+                Assert.Equal("10", Text(Granary + "SimpleLabel_MyGranary/Content"));
+                lock (Server)
+                {
+                    Assert.Equal(10, member.Provisions);
+                    Assert.Equal(0, guild.Provisions);
+                    // The leader hands the guild over and is a plain member when the scene opens again.
+                    guild.Member(member).Rank = 1;
+                    guild.Members.First(m => m.Role != member).Rank = 5;
+                }
+                Click(Granary + "IconButton_Close");
+                Click(W + "Window_FactionScene(Clone)/Close");
+                Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_gonghui_01_collider");
+                Frames(60);
+                OpenGranary();
+                Assert.False(Shown(Granary + "IconButton_SmallHarvest"));
+                Click(Granary + "IconButton_Dispense");
+                Assert.True(Shown(give + "SimpleButton_Close"));
+                Assert.False(Shown(give + "SimpleButton_Sure"));
+            }
+        }
+
+        [Fact]
+        public void AGuildWarAttackOnACitySpendsAnAttackAndIsRecorded()
+        {
+            using (Leader(",409=1000", out var guild))
+            {
+                var defender = Other(NewName("Dong "));
+                Guild enemy;
+                lock (Server)
+                {
+                    // The war pairs a guild with the first other guild.
+                    Server.Guilds.RemoveAll(g => g != guild);
+                    enemy = Server.NewGuild(NewName("Xiliang "), defender);
+                }
+                Click(Map + "gh_zhandou_01");
+                Assert.Equal(enemy.Name, Text(War + "DefenderName"));
+                Assert.Equal("3", Text(War + "RestTimesLbl"));
+                Click(War + "UICityItem0");
+                Assert.Equal(defender.Name, Text(W + "Window_FactionWarDefensive(Clone)/Label_PlayerName"));
+                Click(W + "Window_FactionWarDefensive(Clone)/SimpleButton_Challenge");
+                Frames(30);
+                lock (Server)
+                {
+                    var me = guild.Leader.Role;
+                    Assert.Equal(2, me.WarAttacks);
+                    Assert.Equal(defender.Uuid, Assert.Single(me.WarRecords).defender);
+                    Assert.Equal(me.WarRes, guild.WarRes);
+                }
+            }
+        }
+    }
+}
