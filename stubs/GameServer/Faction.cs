@@ -95,7 +95,7 @@ namespace GameServer
         public Guild NewGuild(string name, Role leader)
         {
             var guild = new Guild { Uuid = NewId(), Name = name };
-            foreach (var b in GuildTable("GuildBuildingConfigTemplates")) guild.Buildings[int.Parse(b.Name)] = 1;
+            foreach (var b in GuildTable("GuildBuildingConfigTemplates")) guild.Buildings[int.Parse(b.Name)] = StartBuildingLevel;
             guild.Members.Add(new GuildMember { Role = leader, Rank = 1, JoinTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
             foreach (var g in Guilds) g.Applicants.Remove(leader);
             Guilds.Add(guild);
@@ -171,7 +171,7 @@ namespace GameServer
             var o = GuildSummary(new Out().Str(g.Announcement), g, "").Int(to.Prop(452)).Int(me.Rank).Short(g.Buildings.Count);
             foreach (var b in g.Buildings) o.Short(b.Key).Short(b.Value).Str("");
             string flags = "{\"g\":" + (g.Level >= state.GuildConst("GranaryOpenNeedLevel") ? "true" : "false")
-                + ",\"gs\":" + (me.Rank <= 2 ? "true" : "false") + ",\"gb\":false,\"gc\":" + g.WeekContrib + "}";
+                + ",\"gs\":" + (me.Rank <= 2 ? "true" : "false") + ",\"gb\":" + (WarOpen(g) ? "true" : "false") + ",\"gc\":" + g.WeekContrib + "}";
             foreach (var s in state.Online.Where(s => s.Role == to)) s.Send(GC_GUILD_INFORMATION, o.Str(flags));
         }
 
