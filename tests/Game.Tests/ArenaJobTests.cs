@@ -79,10 +79,12 @@ namespace Game.Tests
                 Click(slot + "ClickPrize");
                 Click(slot + "ClickPrize");
                 WaitBubble("Liked! You got 200 silver.");
-                Assert.Equal("2", Text(slot + "ClickPrize/ClickPrizeLbl"));
                 Click(slot + "ClickPrize");
                 WaitBubble("No likes left today.");
                 Assert.Equal(2, other.FamousLikes);
+                // The board opened again shows the likes the server counted.
+                Click("UI Root/WindowLayer/Window_Famous(Clone)/IconButton_Close");
+                Assert.Equal("2", Text(FamousSlot(other.Name) + "ClickPrize/ClickPrizeLbl"));
             }
         }
 

@@ -75,7 +75,8 @@ namespace Game.Tests
                 Play.Click(Upgrade + "Content_StarUp(Clone)/IconButton_View");
                 string row = "UI Root/WindowLayer/Window_EquipStarPreview(Clone)/List/ScrollView/Grid/UIEquipStarItem(Clone)";
                 Play.WaitFor(row);
-                Assert.Equal(2, Play.Screen().Split('\n').Count(l => l.TrimEnd('\r') == row));
+                // The screen names the second row "UIEquipStarItem(Clone)#2".
+                Assert.Equal(2, Play.Screen().Split('\n').Count(l => System.Text.RegularExpressions.Regex.IsMatch(l.TrimEnd('\r'), "^" + System.Text.RegularExpressions.Regex.Escape(row) + "(#\\d+)?$")));
                 Play.Click("UI Root/WindowLayer/Window_EquipStarPreview(Clone)/IconButton_Close");
                 for (int i = 0; i < 3; i++)
                 {

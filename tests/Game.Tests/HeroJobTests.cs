@@ -105,7 +105,7 @@ namespace Game.Tests
                 // The other hero's fragments fall short: its row offers where to get them instead.
                 Assert.Equal("20/40", Text(souls + "UISoulItem(Clone)#1/SimpleLabel_Count/Content"));
                 Click(souls + "UISoulItem(Clone)#1/SimpleButton_Get");
-                Assert.Equal("Zhao Yun fragment", Text("UI Root/WindowLayer/Window_FromWay(Clone)/Label_Name"));
+                Assert.Equal("Zhao Yun Fragment", Text("UI Root/WindowLayer/Window_FromWay(Clone)/Label_Name"));
                 Assert.Equal("20", Text("UI Root/WindowLayer/Window_FromWay(Clone)/SimpleLabel_Have/Content"));
             }
         }

@@ -69,21 +69,19 @@ namespace Game.Tests
         /// <summary>The screen as the player's `screen` command prints it.</summary>
         public static string Screen() => Command("screen");
 
-        /// <summary>The shown line of an active object, "path" or "path \"text\"", or null. "Row#2" in a path is the second
-        /// shown object of that name (the rows of a list share one), as the player reads it.</summary>
-        static string Line(string screen, string path)
+        /// <summary>The text of an active object as the screen shows it ("" for one with no label or input), or null
+        /// when it is not shown. The screen names the second and later siblings of one name (a list's rows) "Row#2",
+        /// "Row#3"; a plain name in a path matches any of them, the first whose rest of the path is shown.</summary>
+        static string Shown(string screen, string path)
         {
-            var lines = screen.Split('\n').Select(l => l.TrimEnd('\r'));
-            var row = System.Text.RegularExpressions.Regex.Match(path, @"^(.*?)#(\d+)(/.*)?$");
-            if (row.Success)
+            string pattern = string.Join("/", path.Split('/').Select(part =>
             {
-                // The lines after the n-th row's own line, up to the next row of that name, are that row's.
-                string rowPath = row.Groups[1].Value;
-                int n = int.Parse(row.Groups[2].Value);
-                lines = lines.SkipWhile(l => l != rowPath || --n > 0).TakeWhile((l, i) => i == 0 || l != rowPath)
-                    .Select(l => l == rowPath || l.StartsWith(rowPath + "/") || l.StartsWith(rowPath + " \"") ? row.Groups[1].Value + "#" + row.Groups[2].Value + l.Substring(rowPath.Length) : l);
-            }
-            return lines.FirstOrDefault(l => l == path || l.StartsWith(path + " \""));
+                var row = System.Text.RegularExpressions.Regex.Match(part, @"^(.*)#(\d+)$");
+                if (!row.Success) return System.Text.RegularExpressions.Regex.Escape(part) + @"(#\d+)?";
+                return System.Text.RegularExpressions.Regex.Escape(row.Groups[1].Value) + (row.Groups[2].Value == "1" ? "" : "#" + row.Groups[2].Value);
+            }));
+            var regex = new System.Text.RegularExpressions.Regex("^" + pattern + "( \"(?<text>.*)\")?$");
+            return screen.Split('\n').Select(l => regex.Match(l.TrimEnd('\r'))).Where(m => m.Success).Select(m => m.Groups["text"].Value).FirstOrDefault();
         }
 
         /// <summary>Runs frames until the object shows and returns its text ("" for one with no label or input).</summary>
@@ -91,8 +89,8 @@ namespace Game.Tests
         {
             for (int i = 0; i < 100; i++)
             {
-                string line = Line(Screen(), path);
-                if (line != null) return line.Length == path.Length ? string.Empty : line.Substring(path.Length + 2, line.Length - path.Length - 3);
+                string text = Shown(Screen(), path);
+                if (text != null) return text;
                 Command("frames 10");
             }
             throw new Xunit.Sdk.XunitException("never shown: " + path);
@@ -101,7 +99,7 @@ namespace Game.Tests
         public static string Text(string path) => WaitFor(path);
 
         /// <summary>True when the object is shown now (no frames run).</summary>
-        public static bool Shown(string path) => Line(Screen(), path) != null;
+        public static bool Shown(string path) => Shown(Screen(), path) != null;
 
         public static void Frames(int count = 30) => Command("frames " + count);
 
