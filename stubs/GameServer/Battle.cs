@@ -7,6 +7,7 @@
 //   var them = LineUp(other, true);                // another role's team, positions 6..11 (defender side)
 //   var them = Monsters(stageId, difficulty);      // a raid stage's monsters, positions 6..11
 //   var o = Fight(mapId, mine, "Zhang Jiao", them); // computes, sends both GC messages, returns the outcome
+//   (Fight(..., send: false) keeps the messages for SendFight(o), when the kind's result must reach the client first)
 //   o.Win, o.Stars (3 none of mine fell, 2 one, 1 more; 0 lost), o.Damage (all damage mine dealt), o.Rounds
 // PvP (CG_START_PVP_BATTLE, uuid and kind): a module answers its kind (RaidConstent.PvpBattleType) by a Session method
 // marked [OnPvp(kind)] void X(long defenderUuid); a kind no module answers is a plain fight of the two line-ups.
@@ -49,6 +50,9 @@ namespace GameServer
     {
         public bool Win;
         public int Stars, Damage, Rounds;
+        /// <summary>The GC_BATTLE_ROLE_DATA body and the GC_BATTLE_RECORD pages (Session.SendFight sends them).</summary>
+        public Out RoleData;
+        public List<Out> Records = new List<Out>();
     }
 
     public partial class State
@@ -138,8 +142,9 @@ namespace GameServer
 
         /// <summary>Fights the attackers (this role's side, 0..5) against the defenders (6..11) and sends GC_BATTLE_ROLE_DATA,
         /// then GC_BATTLE_RECORD; the client replays it and opens the result window of the battle kind it asked for.
-        /// mapId goes to the client as the battle's map.</summary>
-        public BattleOutcome Fight(int mapId, List<Fighter> attackers, string defenderName, List<Fighter> defenders, int maxRounds = MaxRounds)
+        /// mapId goes to the client as the battle's map. With send false the messages wait in the outcome for SendFight,
+        /// for a kind whose own result message must reach the client first.</summary>
+        public BattleOutcome Fight(int mapId, List<Fighter> attackers, string defenderName, List<Fighter> defenders, int maxRounds = MaxRounds, bool send = true)
         {
             // The roles as they stand before the first blow.
             var roles = new Out().Short(1);
@@ -189,7 +194,7 @@ namespace GameServer
                 .Int(defenders.FirstOrDefault()?.TemplateId ?? 0).Str(defenderName).Int(defenders.Sum(f => f.Power));
             head.B.WriteBytes(roles.B.GetBytes());
             // win 0 is a victory for the client (BattleController.EndBattle).
-            Send(GC_BATTLE_ROLE_DATA, head.Byte(o.Win ? 0 : 1).Byte(o.Win ? 1 : 0).Str(""));
+            o.RoleData = head.Byte(o.Win ? 0 : 1).Byte(o.Win ? 1 : 0).Str("");
 
             // The actions go in pages of the one battle (page 0); the last page says there is no more.
             const int PageSize = 100;
@@ -198,9 +203,17 @@ namespace GameServer
                 var page = actions.Skip(p * PageSize).Take(PageSize).ToList();
                 var rec = new Out().Short(page.Count);
                 foreach (var a in page) rec.B.WriteBytes(a.B.GetBytes());
-                Send(GC_BATTLE_RECORD, rec.Int(0).Bool((p + 1) * PageSize < actions.Count).Str(""));
+                o.Records.Add(rec.Int(0).Bool((p + 1) * PageSize < actions.Count).Str(""));
             }
+            if (send) SendFight(o);
             return o;
+        }
+
+        /// <summary>Sends a fight's GC_BATTLE_ROLE_DATA, then its GC_BATTLE_RECORD pages; the last page starts the replay.</summary>
+        public void SendFight(BattleOutcome o)
+        {
+            Send(GC_BATTLE_ROLE_DATA, o.RoleData);
+            foreach (var rec in o.Records) Send(GC_BATTLE_RECORD, rec);
         }
 
         /// <summary>One fighter's part in an action (BattleGCMessage's per-action layout).</summary>

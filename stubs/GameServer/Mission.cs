@@ -143,6 +143,11 @@ namespace GameServer
             int stageId = r.Int(), difficulty = r.Int();
             if (state.Row("Raid", "RaidStageTmpls", stageId) == null) { Refuse("No such stage."); return; }
             var stage = Stage(stageId);
+            if (I(Raid(I(stage, "RaidId")), "RaidType") == DailyRaidType)
+            {
+                ActivityBattle(stageId, difficulty);
+                return;
+            }
             string why = StageRefusal(stageId);
             if (why != null)
             {
