@@ -169,5 +169,41 @@ namespace Game.Tests
             Assert.Contains(GC_RAID_RECEIVE_STAGE_REWARDS_SUCC, s.Frames().Select(f => f.Id));
             Assert.Equal(110, role.Props[404]);
         }
+
+        [Fact]
+        public void DailyRaidPaysForItsDamageAndCountsTriesWhichGoldBuysBack()
+        {
+            var s = new Server();
+            var role = s.Role;
+            s.Stage(CG_START_PVE_BATTLE, 90201);
+            Assert.Equal("This raid opens at level 5.", s.Refusal());
+            s.Stage(CG_START_PVE_BATTLE, 90101);
+            var frames = s.Frames();
+            Assert.Equal(new[] { GC_RAID_DAILY_RESULT, GC_BATTLE_ROLE_DATA, GC_BATTLE_RECORD, GC_RAID_ACTIVITY_UPDATE_TIMES }, frames.Select(f => f.Id).Take(4));
+            // damage, rounds, mode, drop type, id, count: silver 500 + one a point of damage (+ the extra reached)
+            Assert.True(Silver(frames[0].Body) > 500);
+            Assert.Equal((1, 94, 10000 + Silver(frames[0].Body)), (role.ActivityUsed, role.Props[404], role.Props[412]));
+
+            role.ActivityUsed = Session.ActivityFreeTimes;
+            s.Stage(CG_START_PVE_BATTLE, 90101);
+            Assert.Equal("No tries left today.", s.Refusal());
+            s.Send(CG_RAID_ACTIVITY_BUY_TIMES, w => { });
+            Assert.Contains(GC_RAID_UPDATE_BUY_TIMES, s.Frames().Select(f => f.Id));
+            Assert.Equal((1, 50), (role.ActivityBought, role.Props[409]));
+            s.Send(CG_RAID_ACTIVITY_BUY_TIMES, w => { });
+            Assert.Equal("No more tries to buy today.", s.Refusal());
+        }
+
+        /// <summary>The drop count of a GC_RAID_DAILY_RESULT body (its sixth varint).</summary>
+        static int Silver(byte[] body)
+        {
+            int i = 0, v = 0;
+            for (int n = 0; n < 6; n++)
+            {
+                v = 0;
+                for (int shift = 0; ; shift += 7) { int x = body[i++]; v |= (x & 0x7F) << shift; if (x < 0x80) break; }
+            }
+            return v;
+        }
     }
 }
