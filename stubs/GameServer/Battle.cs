@@ -20,7 +20,6 @@
 // AtkType. The attacker wins when every defender has fallen; at the round limit the defender holds.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -61,18 +60,15 @@ namespace GameServer
         public IEnumerable<(int Id, JsonElement Row)> Rows(string file, string table) => Table(file).TryGetProperty(table, out var t)
             ? t.EnumerateObject().Select(p => (int.Parse(p.Name), p.Value)) : Enumerable.Empty<(int, JsonElement)>();
 
-        /// <summary>A hero's fighter: the hero row's base values plus its improve row's additions and per-level gains.</summary>
+        /// <summary>A hero's fighter with the hp, attack and defences its properties give (HeroProps, Hero.cs).</summary>
         public Fighter HeroFighter(Hero h, int position)
         {
             var t = heroTmpls.GetProperty(h.TemplateId.ToString());
-            var imp = t.GetProperty("ImproveAddtionProp");
-            var add = imp[0];   // improve level 0: the server keeps no improve yet
-            Func<string, int> prop = n => t.GetProperty("Init" + n).GetInt32() + add.GetProperty("Addtion" + n).GetInt32() + add.GetProperty("LevelAdd" + n).GetInt32() * (h.Level - 1);
-            int hp = prop("Hp");
+            var p = HeroProps(h).ToDictionary(x => x.Item1, x => x.Item2);
             return new Fighter
             {
                 Name = t.GetProperty("Name").GetString(), TemplateId = h.TemplateId, Position = position, SkillId = t.GetProperty("NormalSkillId").GetInt32(),
-                AtkType = t.GetProperty("AtkType").GetInt32(), Hp = hp, HpMax = hp, Atk = prop("Atk"), PhyDef = prop("PhyDef"), MagDef = prop("MagDef"),
+                AtkType = t.GetProperty("AtkType").GetInt32(), Improve = h.Improve, Hp = p[301], HpMax = p[301], Atk = p[302], PhyDef = p[304], MagDef = p[306],
             };
         }
     }
