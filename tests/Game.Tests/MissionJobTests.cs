@@ -57,10 +57,11 @@ namespace Game.Tests
             public readonly State State;
             long read;
 
-            public Server()
+            /// <summary>A new role on a new state, or on the state of another session (a second player).</summary>
+            public Server(State shared = null)
             {
                 Program.ResourcesDir ??= UnityEngine.Resources.RootFolder;
-                State = new State(Path.Combine(Program.ResourcesDir, "Data", "Templates"));
+                State = shared ?? new State(Path.Combine(Program.ResourcesDir, "Data", "Templates"));
                 Session = new Session(written, State);
                 Send(CG_PLAYER_LOGIN, w => { w.WriteUTF(NewName("acct")); w.WriteUTF("secret"); });
                 Send(CG_CREATE_ROLE, w => { w.WriteByte(0); w.WriteUTF(NewName("Lord ")); });
@@ -192,6 +193,20 @@ namespace Game.Tests
             Assert.Equal((1, 50), (role.ActivityBought, role.Props[409]));
             s.Send(CG_RAID_ACTIVITY_BUY_TIMES, w => { });
             Assert.Equal("No more tries to buy today.", s.Refusal());
+        }
+
+        [Fact]
+        public void PvpFightsTheOtherRolesLineUpOnItsSideAndRefusesAnUnknownOne()
+        {
+            var a = new Server();
+            var b = new Server(a.State);
+            a.Send(CG_START_PVP_BATTLE, w => { w.WriteLong(b.Role.Uuid); w.WriteInt(0); });
+            var data = a.Frames().First(f => f.Id == GC_BATTLE_ROLE_DATA).Body;
+            // header: map, attacker leader, attacker name ... defender leader, defender name
+            Assert.Contains(b.Role.Name, Encoding.UTF8.GetString(data));
+            Assert.Contains(a.Role.Name, Encoding.UTF8.GetString(data));
+            a.Send(CG_START_PVP_BATTLE, w => { w.WriteLong(12345); w.WriteInt(0); });
+            Assert.Equal("No such opponent.", a.Refusal());
         }
 
         /// <summary>The drop count of a GC_RAID_DAILY_RESULT body (its sixth varint).</summary>
