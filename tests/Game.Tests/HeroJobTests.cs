@@ -70,7 +70,7 @@ namespace Game.Tests
                 // The lord's own head (first of the first country) is chosen; tapping it again leaves nothing chosen.
                 Click(heads + "Scroll View/Table/Heads1/HeadItems/head0");
                 Click(heads + "OkBtn");
-                Assert.Equal("Choose a head first.", Text("UI Root/TipLayer/UIBubbleItem(Clone)/Text"));
+                Assert.Equal("Choose a head first.", Text(ServerBubble));
                 // The third country's first hero (Hua Tuo) is in the team.
                 Click(heads + "Scroll View/Table/Heads3/HeadItems/head0");
                 Click(heads + "OkBtn");
@@ -79,6 +79,8 @@ namespace Game.Tests
         }
         const string Detail = "UI Root/WindowLayer/Window_HeroDetail(Clone)/Content_UpgradeEnergy/";
         const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
+        /// <summary>Where the server's refusals (GC_FAILED_MSG) show.</summary>
+        const string ServerBubble = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
 
         /// <summary>Opens the lord's detail and its tab (2 train, 3 break, 4 fate).</summary>
         static void LordTab(int tab)
@@ -192,6 +194,31 @@ namespace Game.Tests
                 Click("UI Root/WindowLayer/WindowMainPlayerInfo(Clone)/HeroAtlasBtn");
                 // The first country: the lord of the three five-star heroes.
                 Assert.Equal("1/3", Text("UI Root/WindowLayer/Window_HeroAtlas(Clone)/ScrollView/UITable/UIheroAtlasItem(Clone)#1/LabelNum"));
+            }
+        }
+        [Fact]
+        public void LightingDestinyStarsTakesEachStarsCostAndRefusesWithoutJade()
+        {
+            string name = NewName("Starry ");
+            const string destiny = "UI Root/WindowLayer/Window_Destiny(Clone)/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Destiny");
+                Assert.Equal("10/1", Text(destiny + "CanLight/Label_CostTipValue"));
+                Click(destiny + "CanLight/SimpleButton_Light");
+                Frames(30);
+                Assert.Equal("Destiny 2", Text(destiny + "CanLight/SimpleLabel_AttrAdd/Content"));
+                Assert.Equal("9/2", Text(destiny + "CanLight/Label_CostTipValue"));
+                lock (Server)
+                {
+                    Assert.Equal(1, Role(name).DestinyId);
+                    Role(name).Items.Single(i => i.TemplateId == 30003).Count = 1;
+                }
+                Click(destiny + "CanLight/SimpleButton_Light");
+                Frames(60);
+                lock (Server) System.IO.File.WriteAllText("/tmp/i15/dbg.txt", Role(name).DestinyId + " " + Role(name).Items.Single(i => i.TemplateId == 30003).Count + "\n" + Screen());
+                Assert.Equal("Not enough fate jade.", Text(ServerBubble));
+                lock (Server) Assert.Equal(1, Role(name).DestinyId);
             }
         }
     }
