@@ -113,6 +113,8 @@ namespace GameServer
             };
             SeedHeroJobs(role);
             role.Props[449] = Power(role);
+            StartProps(role);
+            SeedEquipment(role);
             account.Roles.Add(role);
             return role;
         }
