@@ -55,6 +55,7 @@ namespace Assets.Scripts.Game
             PlatformManager.Instance.Init();
             ResourceManager.Instance.Init();
             NotificationManager.Instance.Init();
+            Assets.Scripts.Game.Message.ShowGCMsgManager.Singleton.InitData();
             TimerManager.Instance.Init();
             AudioManager.Instance.Init();
             VoiceManager.Instance.Init();

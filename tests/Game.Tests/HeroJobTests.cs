@@ -79,7 +79,7 @@ namespace Game.Tests
         }
         const string Detail = "UI Root/WindowLayer/Window_HeroDetail(Clone)/Content_UpgradeEnergy/";
         const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
-        /// <summary>Where the server's refusals (GC_FAILED_MSG) show.</summary>
+        /// <summary>Where the bubbles of the server's refusals (GC_FAILED_MSG) and of BubbleManager show.</summary>
         const string ServerBubble = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
 
         /// <summary>Opens the lord's detail and its tab (2 train, 3 break, 4 fate).</summary>
@@ -215,8 +215,6 @@ namespace Game.Tests
                     Role(name).Items.Single(i => i.TemplateId == 30003).Count = 1;
                 }
                 Click(destiny + "CanLight/SimpleButton_Light");
-                Frames(60);
-                lock (Server) System.IO.File.WriteAllText("/tmp/i15/dbg.txt", Role(name).DestinyId + " " + Role(name).Items.Single(i => i.TemplateId == 30003).Count + "\n" + Screen());
                 Assert.Equal("Not enough fate jade.", Text(ServerBubble));
                 lock (Server) Assert.Equal(1, Role(name).DestinyId);
             }
