@@ -116,7 +116,6 @@ namespace GameServer
             Send(GC_PROPERTY_CHANGED_NUMBER, o.Str(""));
         }
 
-
         Hero FindHero(long uuid) => role.Heroes.FirstOrDefault(h => h.Uuid == uuid);
 
         /// <summary>Level up: the chosen bench heroes are eaten, their exp (and as much silver) added, levels raised by the
