@@ -160,5 +160,63 @@ namespace Game.Tests
                 Assert.Equal("9300", Until(Play.Home + "content_top/layer_coin/Label", "9300"));
             }
         }
+
+        const string Refinery = "UI Root/WindowLayer/Window_Refine(Clone)/";
+
+        [Fact]
+        public void RefineryBreaksDownTheUnwornEquipmentAndNothingSelectedIsRefused()
+        {
+            string name = Play.NewName("Alchemist ");
+            using (Play.Start(name))
+            {
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Equip");
+                Play.Click(Bag + "IconButton_Break");
+                Play.Click(Refinery + "Content_Refine/OkButton/Button");
+                Assert.Equal("Select what to break down first.", Play.Text(Bubble));
+
+                Play.Click(Refinery + "Content_Refine/EquipButton/Button");
+                // The preview: the pieces' sale prices in silver, then their fragments.
+                Assert.Equal("1000", Play.Text(Refinery + "Content_Refine/ItemList/ScrollView/Grid/UIGetItem(Clone)/Label_Num"));
+                Play.Click(Refinery + "Content_Refine/OkButton/Button");
+                Assert.Equal("The equipment were broken down.", Play.Text(Bubble));
+                var role = Play.Role(name);
+                Assert.Equal(11000, role.Props[412]);
+                Assert.Equal(4, role.EquipChips[40001]);
+                Assert.DoesNotContain(role.Items, i => i.TemplateId == 40001);
+            }
+        }
+
+        [Fact]
+        public void RebirthGivesALevelledTreasuresExpBackAsScrollsAndThenNothingIsSelected()
+        {
+            string name = Play.NewName("Phoenix ");
+            using (Play.Start(name))
+            {
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Treasure");
+                Play.Click(Treasures + "TreasureList/ScrollView/Grid/UITreasureItem(Clone)/SimpleButton_Up/Button");
+                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_AutoAdd/Button");
+                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
+                Until(TreasureUp + "Content_LevelUp(Clone)/Label_CurrentLevel", "3");
+                Play.Click("UI Root/WindowLayer/Window_TreasureDetail(Clone)/IconButton_Close");
+                Play.Click(Treasures + "IconButton_Break");
+                Play.Click(Refinery + "MenuGroup/Tab1/Button");
+
+                const string picker = "UI Root/WindowLayer/Window_AddRefineItem(Clone)/";
+                Play.Click(Refinery + "Content_Reborn/CostItem0");
+                Play.Click(picker + "MenuGroup/SimpleButton_2/Button");
+                Play.Click(picker + "Content_Item/ItemList/ScrollView/Grid/UIRefineSelTreasureItem(Clone)/SelectBox");
+                Play.Click(picker + "Content_Item/OkButton/Button");
+                // 300 exp spent on the Tiger Tally: three Exp Scrolls of InitExp 100.
+                Assert.Equal("3", Play.Text(Refinery + "Content_Reborn/ItemList/ScrollView/Grid/UIGetItem(Clone)/Label_Num"));
+                Play.Click(Refinery + "Content_Reborn/OkButton");
+                Play.Frames();
+                var role = Play.Role(name);
+                // Nothing is selected after the rebirth.
+                Play.Click(Refinery + "Content_Reborn/OkButton");
+                Assert.Equal("Select what to rebirth first.", Play.Text(Bubble));
+                Assert.Equal(1, role.Items.Single(i => i.TemplateId == 50005).Level);
+                Assert.Equal(3, role.Items.Count(i => i.TemplateId == 50004));
+            }
+        }
     }
 }
