@@ -123,5 +123,38 @@ namespace Game.Tests
                 Assert.False(Play.Shown(Play.Home + "content_top/Grid/BtnPrizes"));
             }
         }
+
+        [Fact]
+        public void ThePubDrawsFreeThenRefusesAPaidDrawWithoutGold()
+        {
+            string name = Play.NewName("Recruiter ");
+            using (Play.Start(name))
+            {
+                OpenShop(1);
+                BuyFirst(1);
+                Play.Click(Shop + "IconButton_Close");
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Bag");
+                Play.Click(BagRow + "SimpleButton_Use/Button");
+                Play.Click(BagRow + "SimpleButton_Use/Button");
+                Play.Click("UI Root/WindowLayer/Window_SelectItemReward(Clone)/RewardList/ScrollView/UISelectRewardItem(Clone)");
+                Play.Click("UI Root/WindowLayer/Window_SelectItemReward(Clone)/SimpleButton_Ok/Button");
+                Assert.Equal("Recruit Order", Play.Text(BagRow + "Label_Name"));
+                Play.Click(BagRow + "SimpleButton_Use/Button");
+                const string pub = "UI Root/WindowLayer/Window_Pub(Clone)/IconButtonObj/IconButton_Shenjiang/";
+                Assert.Equal("Free now", Play.Text(pub + "Label_Time"));
+                int heroes = Play.Role(name).Heroes.Count;
+                Play.Click(pub.TrimEnd('/'));
+                Play.Click("UI Root/WindowLayer/Window_PubInfo(Clone)/IconButton_One");
+                Play.WaitFor("UI Root/WindowLayer/Window_PubCalling(Clone)/Label_HeroName");
+                Assert.Equal(heroes + 1, Play.Role(name).Heroes.Count);
+                Assert.Equal(17000, Play.Role(name).Props[412]);
+                Play.Click("UI Root/WindowLayer/Window_PubCalling(Clone)/IconButton_Close");
+                Play.Click(pub.TrimEnd('/'));
+                Play.Click("UI Root/WindowLayer/Window_PubInfo(Clone)/IconButton_One");
+                Play.Click(Alert + "Btn_Submit/Button");
+                Assert.Equal("Not enough gold to recruit.", Play.Text(Refusal));
+                Assert.Equal(heroes + 1, Play.Role(name).Heroes.Count);
+            }
+        }
     }
 }
