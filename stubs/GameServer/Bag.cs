@@ -14,6 +14,14 @@ namespace GameServer
     {
         /// <summary>Awakening items by template id (they live outside the bags).</summary>
         public Dictionary<int, int> AwakeItems = new Dictionary<int, int>();
+        /// <summary>Awakening items the player marked as wanted.</summary>
+        public List<int> AwakeMarks = new List<int>();
+    }
+
+    public partial class Hero
+    {
+        /// <summary>Awakening items put on the hero for its next awakening.</summary>
+        public List<int> WornAwakeItems = new List<int>();
     }
 
     public partial class State
@@ -208,6 +216,99 @@ namespace GameServer
             Take(RewardItem, it.TemplateId, 1);
             GiveReward(rewardId, subType == 5 ? count : subType == 4 && rewards > 0 ? new Random().Next(rewards) : -1);
         }
+
+        /// <summary>Breaks count awakening items down into hero souls (Shenghun, currency 9): SalePrice each.</summary>
+        [On(CG_AWAKE_ITEM_DECOMPOSE)]
+        void DecomposeAwakeItem(In r)
+        {
+            int id = r.Int(), count = r.Int();
+            var tmpl = state.Row("Item", "AwakeItemTmpls", id);
+            if (tmpl == null || count <= 0 || !Take(RewardAwakeItem, id, count))
+            {
+                Refuse("Not enough of this awakening item to break down.");
+                return;
+            }
+            Give(RewardCurrency, 9, tmpl.Value.GetProperty("SalePrice").GetInt32() * count);
+        }
+
+        /// <summary>Composes an awakening item by its Awake.json recipe (AwakeComposeTmpls), first composing any
+        /// short ingredient that has a recipe itself; each compose costs AwakeCostTempls' silver for its star.
+        /// Refused, with nothing taken, when the items or the silver fall short.</summary>
+        [On(CG_AWAKE_ITEM_COMPOSE_RECURSION)]
+        void ComposeAwakeItem(In r)
+        {
+            int id = r.Int();
+            var have = new Dictionary<int, int>(role.AwakeItems);
+            int silver = 0;
+            bool Plan(int item, int depth)
+            {
+                var recipe = state.Row("Awake", "AwakeComposeTmpls", item);
+                if (recipe == null || depth > 5) return false;
+                foreach (var c in recipe.Value.GetProperty("CostList").EnumerateArray())
+                {
+                    int need = c.GetProperty("ItemCount").GetInt32(), part = c.GetProperty("ItemId").GetInt32();
+                    while (have.GetValueOrDefault(part) < need) if (!Plan(part, depth + 1)) return false;
+                    have[part] -= need;
+                }
+                int star = state.Row("Item", "AwakeItemTmpls", item)?.GetProperty("Star").GetInt32() ?? 0;
+                silver += state.Row("Awake", "AwakeCostTempls", star)?.GetProperty("ComposeCostValue").GetInt32() ?? 0;
+                have[item] = have.GetValueOrDefault(item) + 1;
+                return true;
+            }
+            if (!Plan(id, 0) || Purse(3) < silver)
+            {
+                Refuse("Not enough materials or silver to compose this.");
+                return;
+            }
+            Pay(3, silver);
+            var changed = have.Keys.Union(role.AwakeItems.Keys).Where(k => have.GetValueOrDefault(k) != role.AwakeItems.GetValueOrDefault(k)).ToArray();
+            foreach (int k in changed) role.AwakeItems[k] = have.GetValueOrDefault(k);
+            SendAwakeItems(changed);
+            foreach (int k in changed.Where(k => role.AwakeItems[k] == 0)) role.AwakeItems.Remove(k);
+            Send(GC_COMPOSE_ITEM_SUCC, new Out().Str(""));
+        }
+
+        /// <summary>Puts the awakening item at index of the hero's current awakening (HeroAwakeTmpls' CostItemIds)
+        /// on the hero, taking one from the role; refused when none is held or it is on already.</summary>
+        [On(CG_HERO_ADD_AWAKE_ITEM)]
+        void AddHeroAwakeItem(In r)
+        {
+            long uuid = r.Long();
+            int index = r.Int();
+            var hero = role.Heroes.FirstOrDefault(h => h.Uuid == uuid);
+            var awake = hero == null ? null : state.Table("Awake").GetProperty("HeroAwakeTmpls").EnumerateObject()
+                .Where(p => hero.AwakeId > 0 ? p.Name == hero.AwakeId.ToString()
+                    : p.Value.GetProperty("HeroTempId").GetInt32() == hero.TemplateId && p.Value.GetProperty("AwakeBaseId").GetInt32() == 0)
+                .Select(p => (JsonElement?)p.Value).FirstOrDefault();
+            var items = awake?.GetProperty("CostItemIds").EnumerateArray().Select(x => x.GetInt32()).ToList();
+            int item = items != null && index >= 0 && index < items.Count ? items[index] : 0;
+            if (item == 0 || hero.WornAwakeItems.Contains(item) || !Take(RewardAwakeItem, item, 1))
+            {
+                Refuse("This awakening item cannot be put on.");
+                return;
+            }
+            hero.WornAwakeItems.Add(item);
+            var o = new Out().Long(hero.Uuid).Int(hero.AwakeId).Short(hero.WornAwakeItems.Count);
+            foreach (int w in hero.WornAwakeItems) o.Int(w);
+            Send(GC_HERO_AWAKE_INFO, o.Str(""));
+        }
+
+        /// <summary>Marks (operType 1) or unmarks (2) an awakening item the player wants; at most MarkLimit marked.</summary>
+        [On(CG_HERO_AWAKE_ITEM_MARK)]
+        void MarkAwakeItem(In r)
+        {
+            int id = r.Int(), oper = r.Int();
+            if (oper == 1 && (role.AwakeMarks.Count >= MarkLimit || role.AwakeMarks.Contains(id)))
+            {
+                Refuse("No more awakening items can be marked.");
+                return;
+            }
+            if (oper == 1) role.AwakeMarks.Add(id); else role.AwakeMarks.Remove(id);
+            Send(GC_HERO_AWAKE_ITEM_MARK_SUCC, new Out().Int(id).Int(oper).Str(""));
+        }
+
+        /// <summary>Marked awakening items a role may keep (the client's ShopModelLocator.MaxSignNum).</summary>
+        const int MarkLimit = 20;
 
         /// <summary>Sends the role's properties named (GC_PROPERTY_CHANGED_NUMBER, one role entry).</summary>
         public void SendProps(params int[] keys)
