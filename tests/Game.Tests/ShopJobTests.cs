@@ -156,5 +156,50 @@ namespace Game.Tests
                 Assert.Equal(heroes + 1, Play.Role(name).Heroes.Count);
             }
         }
+
+        /// <summary>A session of the server-side stand-in with a new role entered, fed client bodies directly.</summary>
+        static GameServer.Session Entered(GameServer.State state)
+        {
+            var session = new GameServer.Session(new System.IO.MemoryStream(), state);
+            var login = new Assets.Scripts.Game.Net.ByteArray();
+            login.WriteUTF(Play.NewName("awake"));
+            login.WriteUTF("secret");
+            session.Handle(Assets.Scripts.Game.Message.MessageType.CG_PLAYER_LOGIN, new Assets.Scripts.Game.Net.ByteArray(login.GetBytes()));
+            var create = new Assets.Scripts.Game.Net.ByteArray();
+            create.WriteByte(0);
+            create.WriteUTF(Play.NewName("Awaker "));
+            session.Handle(Assets.Scripts.Game.Message.MessageType.CG_CREATE_ROLE, new Assets.Scripts.Game.Net.ByteArray(create.GetBytes()));
+            return session;
+        }
+
+        static Assets.Scripts.Game.Net.ByteArray Ints(params int[] values)
+        {
+            var b = new Assets.Scripts.Game.Net.ByteArray();
+            foreach (int v in values) b.WriteInt(v);
+            return new Assets.Scripts.Game.Net.ByteArray(b.GetBytes());
+        }
+
+        [Fact]
+        public void AwakeningItemsComposeByRecipeBreakDownIntoSoulsAndRefuseWhenShort()
+        {
+            GameServer.Program.ResourcesDir ??= UnityEngine.Resources.RootFolder;
+            var state = new GameServer.State(System.IO.Path.Combine(GameServer.Program.ResourcesDir, "Data", "Templates"));
+            var session = Entered(state);
+            var role = session.Role;
+            role.AwakeItems[60001] = 4;
+            role.AwakeItems[60002] = 1;
+            session.Handle(3028, Ints(60003));                      // 60003 = 2 x 60001 + 1 x 60002, 3000 silver for 3 stars
+            Assert.Equal(1, role.AwakeItems[60003]);
+            Assert.Equal(2, role.AwakeItems[60001]);
+            Assert.False(role.AwakeItems.ContainsKey(60002));
+            Assert.Equal(7000, role.Props[412]);
+            session.Handle(3028, Ints(60003));                      // no 60002 left and none composable: refused
+            Assert.Equal(1, role.AwakeItems[60003]);
+            session.Handle(3027, Ints(60001, 2));                   // SalePrice 50 each into hero souls
+            Assert.Equal(100, role.Props[433]);
+            Assert.False(role.AwakeItems.ContainsKey(60001));
+            session.Handle(3027, Ints(60001, 1));                   // none left: refused
+            Assert.Equal(100, role.Props[433]);
+        }
     }
 }
