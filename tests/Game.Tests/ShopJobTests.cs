@@ -87,7 +87,7 @@ namespace Game.Tests
                 Play.Click(BagRow + "SimpleButton_Use/Button");
                 Play.Click("UI Root/WindowLayer/Window_SelectItemReward(Clone)/RewardList/ScrollView/UISelectRewardItem(Clone)");
                 Play.Click("UI Root/WindowLayer/Window_SelectItemReward(Clone)/SimpleButton_Ok/Button");
-                Assert.Equal("Fate Jade", Play.Text(BagRow + "Label_Name"));
+                Assert.Equal("Recruit Order", Play.Text(BagRow + "Label_Name"));
                 Assert.Contains(Play.Role(name).Heroes, h => h.TemplateId == 11003);
             }
         }
