@@ -148,5 +148,26 @@ namespace GameServer
             int target = State.ArenaTargetRank(state.ArenaRank(role));
             Send(GC_ARENA_RANK, o.Int(target).Int(target == 0 ? 0 : State.ArenaRewardId(target)).Str(""));
         }
+
+        /// <summary>Another role's line-up (a ranking row's "view" asks for it): its team heroes with the stats a battle
+        /// gives them (State.HeroFighter), no equipment kept.</summary>
+        [On(CG_OTHER_CHARACTER_INFO)]
+        void OtherCharacterInfo(In r)
+        {
+            var other = state.FindRole(r.Long());
+            if (other == null)
+            {
+                Refuse("No such role.");
+                return;
+            }
+            var team = other.Heroes.Where(h => h.TeamPosition < 6).OrderBy(h => h.TeamPosition).ToList();
+            var o = new Out().Long(other.Uuid).Str(other.Name).Short(team.Count);
+            foreach (var h in team)
+            {
+                var f = state.HeroFighter(h, h.TeamPosition);
+                o.Int(h.TemplateId).Int(h.Level).Int(0).Int(0).Int(f.HpMax).Int(f.Atk).Int(f.PhyDef).Int(f.MagDef).Int(0).Short(0).Str("");
+            }
+            Send(GC_OTHER_CHARACTER_INFO, o.Str(""));
+        }
     }
 }

@@ -62,7 +62,7 @@ namespace Game.Tests
             Click(Map + "Pb_gonggaobang_01_collider");
             Click("UI Root/WindowLayer/Window_Famous(Clone)/MenuGroup/LevelTab/Button");
             const string board = "UI Root/WindowLayer/Window_Famous(Clone)/MemberParents/";
-            WaitFor(board + "Parent0/UIFamousMemberItem(Clone)/NameLbl");
+            for (int i = 0; i < 50 && Text(board + "Parent0/UIFamousMemberItem(Clone)/InfoTitleLbl") != "Level:"; i++) Frames(10);
             return Enumerable.Range(0, 5).Select(i => board + "Parent" + i + "/UIFamousMemberItem(Clone)/")
                 .First(s => Shown(s + "NameLbl") && Text(s + "NameLbl") == name);
         }
