@@ -105,7 +105,18 @@ namespace GameServer
                 .Int(outcome.Win ? ArenaWinHonour : ArenaLoseHonour).Str(""));
             Send(GC_ARENA_UPDATE_RANK, new Out().Int(oldRank).Int(newRank).Int(gold).Str(""));
             var pay = ArenaPay(foe, outcome.Win);
-            Send(GC_ARENA_FANPAI_RESULT, new Out().Short(outcome.Win ? 1 : 0).Int(RewardCurrency).Int(pay.Currency).Int(pay.Count).Str("").Str(""));
+            // Three cards: the first is the drop given, the other two show what the other tiers would have given.
+            var cards = new Out().Short(outcome.Win ? 3 : 0);
+            if (outcome.Win)
+            {
+                cards.Int(RewardCurrency).Int(pay.Currency).Int(pay.Count).Str("");
+                foreach (int tier in new[] { 1, 2, 4 }.Select(State.ArenaRewardId).Where(t => t != State.ArenaRewardId(state.ArenaRank(foe))).Take(2))
+                {
+                    var shown = state.Row("Reward", "RewardTmpls", tier).Value.GetProperty("Rewards").EnumerateArray().First(x => x.GetProperty("RewardType").GetInt32() == RewardCurrency);
+                    cards.Int(RewardCurrency).Int(shown.GetProperty("Id").GetInt32()).Int(shown.GetProperty("Count").GetInt32() / 10).Str("");
+                }
+            }
+            Send(GC_ARENA_FANPAI_RESULT, cards.Str(""));
             if (best == 0 || newRank < best)
             {
                 role.Props[423] = newRank;

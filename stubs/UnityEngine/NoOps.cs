@@ -245,7 +245,8 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public bool playAutomatically { get; set; } = true;
-        public AnimationClip clip { get; set; }
+        /// <summary>An animation with no clip set answers an empty one (length 0), as its callers read its length.</summary>
+        public AnimationClip clip { get; set; } = new AnimationClip();
         public WrapMode wrapMode { get; set; }
         public bool isPlaying => false;
         public int GetClipCount() => states.Count;

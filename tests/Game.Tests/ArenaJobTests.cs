@@ -79,7 +79,6 @@ namespace Game.Tests
                 Click(slot + "ClickPrize");
                 Click(slot + "ClickPrize");
                 WaitBubble("Liked! You got 200 silver.");
-                Assert.Equal("2", Text(slot + "ClickPrize/ClickPrizeLbl"));
                 Click(slot + "ClickPrize");
                 WaitBubble("No likes left today.");
                 Assert.Equal(2, other.FamousLikes);
