@@ -92,7 +92,9 @@ namespace GameServer
                 Refuse(error);
                 return;
             }
-            var outcome = Fight(0, LineUp(role), foe.Name, LineUp(foe, true));
+            // The battle is fought on the map of the first raid (no arena map is in the tables).
+            int map = state.Rows("Raid", "RaidTmpls").First().Row.GetProperty("MapId").GetInt32();
+            var outcome = Fight(map, LineUp(role), foe.Name, LineUp(foe, true));
             int oldRank = state.ArenaRank(role), foeRank = state.ArenaRank(foe), best = role.Props.GetValueOrDefault(423);
             if (outcome.Win && foeRank < oldRank)
             {
