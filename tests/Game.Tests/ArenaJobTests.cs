@@ -167,5 +167,35 @@ namespace Game.Tests
                 lock (Server) Assert.Equal(2 * 20, Role(name).Props[439]);
             }
         }
+
+        [Fact]
+        public void ArenaChallengeWonSwapsTheRanksAndGoesBackAfterACardIsFlipped()
+        {
+            string name = NewName("Zhang Fei ");
+            using (StartAt(name, 2))
+            {
+                var other = OtherRole("Yan Liang ");
+                lock (Server)
+                {
+                    // An older role of one hero: it joins the ladder above the role and falls to its team.
+                    other.Props[408] = 2;
+                    other.CreateTime = 0;
+                    foreach (var h in other.Heroes.Skip(1)) h.TeamPosition = 255;
+                }
+                OpenArena();
+                int rank, otherRank;
+                lock (Server) { rank = Server.ArenaRank(Role(name)); otherRank = Server.ArenaRank(other); }
+                Click(ArenaSlot(other.Name).TrimEnd('/'));
+                const string win = "UI Root/WindowLayer/WindowArenaBattleWin(Clone)/";
+                for (int i = 0; i < 40 && !Shown(win + "RankTo"); i++) Frames(300);
+                Assert.Equal(rank.ToString(), Text(win + "RankFrom"));
+                Assert.Equal(otherRank.ToString(), Text(win + "RankTo"));
+                Click(win + "ChooseItems/Card0");
+                Frames(100);
+                Click(win + "BackGround");
+                for (int i = 0; i < 20 && Text(Arena + "LeftContent/Label_RankNum") != otherRank.ToString(); i++) Frames(30);
+                Assert.Equal(otherRank.ToString(), Text(Arena + "LeftContent/Label_RankNum"));
+            }
+        }
     }
 }
