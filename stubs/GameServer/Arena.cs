@@ -92,7 +92,9 @@ namespace GameServer
                 Refuse(error);
                 return;
             }
-            var outcome = Fight(0, LineUp(role), foe.Name, LineUp(foe, true));
+            // The battle is fought on the map of the first raid (no arena map is in the tables).
+            int map = state.Rows("Raid", "RaidTmpls").First().Row.GetProperty("MapId").GetInt32();
+            var outcome = Fight(map, LineUp(role), foe.Name, LineUp(foe, true));
             int oldRank = state.ArenaRank(role), foeRank = state.ArenaRank(foe), best = role.Props.GetValueOrDefault(423);
             if (outcome.Win && foeRank < oldRank)
             {
@@ -105,7 +107,18 @@ namespace GameServer
                 .Int(outcome.Win ? ArenaWinHonour : ArenaLoseHonour).Str(""));
             Send(GC_ARENA_UPDATE_RANK, new Out().Int(oldRank).Int(newRank).Int(gold).Str(""));
             var pay = ArenaPay(foe, outcome.Win);
-            Send(GC_ARENA_FANPAI_RESULT, new Out().Short(outcome.Win ? 1 : 0).Int(RewardCurrency).Int(pay.Currency).Int(pay.Count).Str("").Str(""));
+            // Three cards: the first is the drop given, the other two show what the other tiers would have given.
+            var cards = new Out().Short(outcome.Win ? 3 : 0);
+            if (outcome.Win)
+            {
+                cards.Int(RewardCurrency).Int(pay.Currency).Int(pay.Count).Str("");
+                foreach (int tier in new[] { 1, 2, 4 }.Select(State.ArenaRewardId).Where(t => t != State.ArenaRewardId(state.ArenaRank(foe))).Take(2))
+                {
+                    var shown = state.Row("Reward", "RewardTmpls", tier).Value.GetProperty("Rewards").EnumerateArray().First(x => x.GetProperty("RewardType").GetInt32() == RewardCurrency);
+                    cards.Int(RewardCurrency).Int(shown.GetProperty("Id").GetInt32()).Int(shown.GetProperty("Count").GetInt32() / 10).Str("");
+                }
+            }
+            Send(GC_ARENA_FANPAI_RESULT, cards.Str(""));
             if (best == 0 || newRank < best)
             {
                 role.Props[423] = newRank;
@@ -147,6 +160,27 @@ namespace GameServer
             }
             int target = State.ArenaTargetRank(state.ArenaRank(role));
             Send(GC_ARENA_RANK, o.Int(target).Int(target == 0 ? 0 : State.ArenaRewardId(target)).Str(""));
+        }
+
+        /// <summary>Another role's line-up (a ranking row's "view" asks for it): its team heroes with the stats a battle
+        /// gives them (State.HeroFighter), no equipment kept.</summary>
+        [On(CG_OTHER_CHARACTER_INFO)]
+        void OtherCharacterInfo(In r)
+        {
+            var other = state.FindRole(r.Long());
+            if (other == null)
+            {
+                Refuse("No such role.");
+                return;
+            }
+            var team = other.Heroes.Where(h => h.TeamPosition < 6).OrderBy(h => h.TeamPosition).ToList();
+            var o = new Out().Long(other.Uuid).Str(other.Name).Short(team.Count);
+            foreach (var h in team)
+            {
+                var f = state.HeroFighter(h, h.TeamPosition);
+                o.Int(h.TemplateId).Int(h.Level).Int(0).Int(0).Int(f.HpMax).Int(f.Atk).Int(f.PhyDef).Int(f.MagDef).Int(0).Short(0).Str("");
+            }
+            Send(GC_OTHER_CHARACTER_INFO, o.Str(""));
         }
     }
 }

@@ -62,7 +62,7 @@ namespace Game.Tests
             Click(Map + "Pb_gonggaobang_01_collider");
             Click("UI Root/WindowLayer/Window_Famous(Clone)/MenuGroup/LevelTab/Button");
             const string board = "UI Root/WindowLayer/Window_Famous(Clone)/MemberParents/";
-            WaitFor(board + "Parent0/UIFamousMemberItem(Clone)/NameLbl");
+            for (int i = 0; i < 50 && Text(board + "Parent0/UIFamousMemberItem(Clone)/InfoTitleLbl") != "Level:"; i++) Frames(10);
             return Enumerable.Range(0, 5).Select(i => board + "Parent" + i + "/UIFamousMemberItem(Clone)/")
                 .First(s => Shown(s + "NameLbl") && Text(s + "NameLbl") == name);
         }
@@ -168,6 +168,36 @@ namespace Game.Tests
                 Assert.Equal(2, Screen().Split('\n').Count(l => l.StartsWith(record) && l.Contains("/Title/TimesLbl \"Fight ")));
                 Assert.Equal("1", Text(Arena + "LeftContent/Label_HonourOwnNum").Split('/')[0]);
                 lock (Server) Assert.Equal(2 * 20, Role(name).Props[439]);
+            }
+        }
+
+        [Fact]
+        public void ArenaChallengeWonSwapsTheRanksAndGoesBackAfterACardIsFlipped()
+        {
+            string name = NewName("Zhang Fei ");
+            using (StartAt(name, 2))
+            {
+                var other = OtherRole("Yan Liang ");
+                lock (Server)
+                {
+                    // An older role of one hero: it joins the ladder above the role and falls to its team.
+                    other.Props[408] = 2;
+                    other.CreateTime = 0;
+                    foreach (var h in other.Heroes.Skip(1)) h.TeamPosition = 255;
+                }
+                OpenArena();
+                int rank, otherRank;
+                lock (Server) { rank = Server.ArenaRank(Role(name)); otherRank = Server.ArenaRank(other); }
+                Click(ArenaSlot(other.Name).TrimEnd('/'));
+                const string win = "UI Root/WindowLayer/WindowArenaBattleWin(Clone)/";
+                for (int i = 0; i < 40 && !Shown(win + "RankTo"); i++) Frames(300);
+                Assert.Equal(rank.ToString(), Text(win + "RankFrom"));
+                Assert.Equal(otherRank.ToString(), Text(win + "RankTo"));
+                Click(win + "ChooseItems/Card0");
+                Frames(100);
+                Click(win + "BackGround");
+                for (int i = 0; i < 20 && Text(Arena + "LeftContent/Label_RankNum") != otherRank.ToString(); i++) Frames(30);
+                Assert.Equal(otherRank.ToString(), Text(Arena + "LeftContent/Label_RankNum"));
             }
         }
     }
