@@ -33,7 +33,7 @@ namespace Game.Tests
         static void OpenBoss() => Click(Home + "content_top/Grid/BtnWorldBoss");
 
         /// <summary>A role set up in the server's state (VIP level, hits) as it comes home: made once, then entered again.</summary>
-        static Play StartWith(System.Action<GameServer.Role> setUp)
+        internal static Play StartWith(System.Action<GameServer.Role> setUp)
         {
             string account = NewName("boss"), name = NewName("Boss ");
             using (Start(name, account)) { }
@@ -43,7 +43,7 @@ namespace Game.Tests
             return play;
         }
 
-        static void WaitUntil(System.Func<bool> done)
+        internal static void WaitUntil(System.Func<bool> done)
         {
             for (int i = 0; i < 100 && !done(); i++) Frames(10);
             Assert.True(done());
@@ -209,6 +209,55 @@ namespace Game.Tests
                 OpenBoss();
                 Click(Boss + "Button_Battlefield");
                 Assert.Contains("Zhang Fei killed [FFAB3B]Dong Zhuo(Lv1)", Text("UI Root/WindowLayer/Window_BossFightingResult(Clone)/Label_Content"));
+            }
+        }
+    }
+
+    /// <summary>
+    /// The rebels from home (the rebels button of the home's top row, shown from level 5 while the rebels' welfare prompt is on):
+    /// the band the role found, attacked in both kinds through the battle, and no orders left.
+    /// </summary>
+    [Collection("Game")]
+    public class PanJunJobTests
+    {
+        const string PanJun = "UI Root/WindowLayer/Window_PanJun(Clone)/";
+        const string Band = PanJun + "PanjunSwapList/ScrollView/WrapContent/Page0/Items/PanjunItem0/";
+        const string Mission = "UI Root/WindowLayer/Window_PanJunMission(Clone)/";
+        const string Other = Mission + "PanJunMissionOtherInfo/";
+        const string Result = "UI Root/WindowLayer/Window_PanJunResult(Clone)/";
+
+        [Fact]
+        public void TheRoleAttacksTheRebelsItFoundInBothKindsUntilItsOrdersRunOut()
+        {
+            GameServer.Role role = null;
+            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 5; r.Props[929] = 1; r.Props[442] = 3; r.Props[443] = 10; }))
+            {
+                Click(Home + "content_top/Grid/BtnPanjun");
+                Assert.Equal("Rebels of 1-1", Text(Band + "MonsterName"));
+                Assert.Equal(role.Name, Text(Band + "DiscoverName"));
+                var rebel = Server.Rebels.Single(x => x.Finder == role.Uuid);
+                Click(Band.TrimEnd('/'));
+                Assert.Equal(rebel.MaxHp + "/" + rebel.MaxHp, Text(Other + "HpLbl"));
+                Assert.Equal("3/10", Text(Other + "ZhengtaolingValue"));
+
+                Click(Mission + "NormalAtkBtn");
+                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                int damage = int.Parse(Text(Result + "DamageValue"));
+                Assert.Equal(rebel.MaxHp - damage, rebel.Hp);
+                Assert.Equal(2, role.Props[442]);
+                Click(Result + "BackGround");
+
+                // A full attack takes two orders; then none is left and the attack is refused.
+                Click(Band.TrimEnd('/'));
+                Click(Mission + "LargeAtkBtn");
+                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                WaitFor(Result + "DamageValue");
+                Assert.Equal(0, role.Props[442]);
+                Assert.Equal(damage + int.Parse(Text(Result + "DamageValue")), role.PanjunDamage);
+                Click(Result + "BackGround");
+                Click(Band.TrimEnd('/'));
+                Click(Mission + "NormalAtkBtn");
+                Assert.Equal("Not enough attack orders.", Text("UI Root/TipLayer/UIBubbleItem(Clone)/Text"));
             }
         }
     }
