@@ -226,6 +226,24 @@ namespace Game.Tests
         const string Other = Mission + "PanJunMissionOtherInfo/";
         const string Result = "UI Root/WindowLayer/Window_PanJunResult(Clone)/";
 
+        /// <summary>The path of the band of a rebel now on the screen (the pages turn as the list comes back).</summary>
+        static string BandOf(GameServer.Rebel rebel)
+        {
+            WaitFor(PanJun + "PlayerInfo/FeatValue");
+            for (int i = 0; i < 100; i++)
+            {
+                string line = Screen().Split('\n').FirstOrDefault(l => l.StartsWith(PanJun) && l.EndsWith("/MonsterName \"" + rebel.Name + "\""));
+                if (line != null) return line.Substring(0, line.IndexOf("/MonsterName"));
+                Frames(10);
+            }
+            throw new Xunit.Sdk.XunitException("no band of " + rebel.Name);
+        }
+
+        static GameServer.Rebel Alive(GameServer.Role role)
+        {
+            lock (Server) return Server.Rebels.Last(x => x.Finder == role.Uuid && x.Status == 0);
+        }
+
         [Fact]
         public void TheRoleAttacksTheRebelsItFoundInBothKindsUntilItsOrdersRunOut()
         {
@@ -233,13 +251,15 @@ namespace Game.Tests
             using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 5; r.Props[929] = 1; r.Props[442] = 3; r.Props[443] = 10; }))
             {
                 Click(Home + "content_top/Grid/BtnPanjun");
-                Assert.Equal("Rebels of 1-1", Text(Band + "MonsterName"));
-                Assert.Equal(role.Name, Text(Band + "DiscoverName"));
-                var rebel = Server.Rebels.Single(x => x.Finder == role.Uuid);
-                Click(Band.TrimEnd('/'));
+                var rebel = Alive(role);
+                Assert.Equal("Rebels of 1-1", rebel.Name);
+                string band = BandOf(rebel);
+                Assert.Equal(role.Name, Text(band + "/DiscoverName"));
+                Click(band);
                 Assert.Equal(rebel.MaxHp + "/" + rebel.MaxHp, Text(Other + "HpLbl"));
                 Assert.Equal("3/10", Text(Other + "ZhengtaolingValue"));
 
+                // A normal attack takes one order; the battle's damage comes off the band.
                 Click(Mission + "NormalAtkBtn");
                 Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
                 int damage = int.Parse(Text(Result + "DamageValue"));
@@ -247,15 +267,18 @@ namespace Game.Tests
                 Assert.Equal(2, role.Props[442]);
                 Click(Result + "BackGround");
 
-                // A full attack takes two orders; then none is left and the attack is refused.
-                Click(Band.TrimEnd('/'));
+                // A full attack (on the band alive now, the next found once the first fell) takes two orders.
+                rebel = Alive(role);
+                Click(BandOf(rebel));
                 Click(Mission + "LargeAtkBtn");
                 Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
-                WaitFor(Result + "DamageValue");
+                int full = int.Parse(Text(Result + "DamageValue"));
                 Assert.Equal(0, role.Props[442]);
-                Assert.Equal(damage + int.Parse(Text(Result + "DamageValue")), role.PanjunDamage);
+                Assert.Equal(damage + full, role.PanjunDamage);
                 Click(Result + "BackGround");
-                Click(Band.TrimEnd('/'));
+
+                // No order left: the attack is refused.
+                Click(BandOf(Alive(role)));
                 Click(Mission + "NormalAtkBtn");
                 Assert.Equal("Not enough attack orders.", Text("UI Root/TipLayer/UIBubbleItem(Clone)/Text"));
             }
