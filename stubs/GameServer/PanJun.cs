@@ -149,11 +149,11 @@ namespace GameServer
             Send(GC_PANJUN_RANK, o.Str(""));
         }
 
-        /// <summary>The merit rewards taken: today's merit, then the FeatTmpls ids taken.</summary>
+        /// <summary>The merit rewards taken: the role's level (which picks the FeatTmpls rows), then the ids taken.</summary>
         [On(CG_PANJUN_RECIEVE_LIST)]
         void PanjunRecieveList(In r)
         {
-            var o = new Out().Int(role.PanjunMerit).Short(role.PanjunRewards.Count);
+            var o = new Out().Int(role.Level).Short(role.PanjunRewards.Count);
             foreach (int id in role.PanjunRewards) o.Int(id);
             Send(GC_PANJUN_RECIEVE_LIST, o.Str(""));
         }
