@@ -239,6 +239,8 @@ namespace Game.Tests
             throw new Xunit.Sdk.XunitException("no band of " + rebel.Name);
         }
 
+        static void WaitUntil(System.Func<bool> done) => BossJobTests.WaitUntil(done);
+
         static GameServer.Rebel Alive(GameServer.Role role)
         {
             lock (Server) return Server.Rebels.Last(x => x.Finder == role.Uuid && x.Status == 0);
@@ -281,6 +283,26 @@ namespace Game.Tests
                 Click(BandOf(Alive(role)));
                 Click(Mission + "NormalAtkBtn");
                 Assert.Equal("Not enough attack orders.", Text("UI Root/TipLayer/UIBubbleItem(Clone)/Text"));
+            }
+        }
+
+        [Fact]
+        public void AMeritRewardReachedIsTakenOnceAndAHigherOneWaits()
+        {
+            GameServer.Role role = null;
+            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 5; r.Props[929] = 1; r.PanjunMerit = 150; }))
+            {
+                Click(Home + "content_top/Grid/BtnPanjun");
+                WaitFor(PanJun + "PlayerInfo/FeatValue");
+                Click(PanJun + "SimpleButton_Meritorious");
+                const string row = "UI Root/WindowLayer/Window_PanJunReward(Clone)/RewardList/ScrollView/Grid/UIPanjunRewardItem(Clone)";
+                Assert.Equal("150/100", Text(row + "/Label_Progress"));
+                Assert.Equal("150/300", Text(row + "#2/Label_Progress"));
+                Assert.False(Shown(row + "#2/IconButton_Receive"));
+                Click(row + "/IconButton_Receive");
+                WaitUntil(() => { lock (Server) return role.PanjunRewards.Contains(1); });
+                Assert.Equal(15000, role.Props[412]);
+                WaitFor(row + "#2/Label_Finish");
             }
         }
     }
