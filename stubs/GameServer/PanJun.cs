@@ -130,8 +130,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>A ranking (1 merit, 2 damage): every ranked role with its team, then the role's orders used and left,
-        /// its place (-1 none) and score.</summary>
+        /// <summary>A ranking (1 merit, 2 damage): every ranked role with its power and score, then the role's place.</summary>
         [On(CG_PANJUN_RANK)]
         void PanjunRank(In r)
         {
@@ -144,8 +143,10 @@ namespace GameServer
                 o.Long(x.Uuid).Int(i + 1).Str(x.Name).Int(x.Level).Int(x.TemplateId).Int(state.Power(x))
                     .Int(type == 1 ? x.PanjunMerit : x.PanjunDamage).Int(x.TemplateId).Str("");
             }
-            OrdersStart();
-            o.Int(Prop(443) - Prop(442)).Int(Prop(442)).Int(RebelRank(type)).Int(type == 1 ? role.PanjunMerit : role.PanjunDamage);
+            // The role's place (-1 none) and the place above it to aim for (the last rewarded place, RankTmpls, when
+            // unranked), each with its reward template (none: the rank rewards are feats, paid by the day's end).
+            int place = RebelRank(type), last = state.Rows("Panjun", "RankTmpls").Max(t => t.Row.GetProperty("RankMax").GetInt32());
+            o.Int(place).Int(0).Int(place == -1 ? last : Math.Max(1, place - 1)).Int(0);
             Send(GC_PANJUN_RANK, o.Str(""));
         }
 

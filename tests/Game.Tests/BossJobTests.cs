@@ -305,5 +305,27 @@ namespace Game.Tests
                 WaitFor(row + "#2/Label_Finish");
             }
         }
+
+        [Fact]
+        public void TheMeritRankingPlacesTheRolesByTheirMerit()
+        {
+            GameServer.Role role = null;
+            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 5; r.Props[929] = 1; r.PanjunMerit = 150; }))
+            {
+                lock (Server)
+                {
+                    var rival = Server.CreateRole(Server.Accounts[NewName("rival")] = new GameServer.Account(), 1, NewName("Rival "));
+                    rival.PanjunMerit = 1000000;
+                }
+                Click(Home + "content_top/Grid/BtnPanjun");
+                WaitFor(PanJun + "PlayerInfo/FeatValue");
+                Click(PanJun + "SimpleButton_Rank");
+                const string rank = "UI Root/WindowLayer/Window_PanJunRank(Clone)/";
+                int place = Server.Accounts.Values.SelectMany(a => a.Roles).Count(x => x.PanjunMerit > 150) + 1;
+                Assert.Equal(place.ToString(), Text(rank + "CurRank/RankValue"));
+                Assert.Equal((place - 1).ToString(), Text(rank + "NextRank/RankValue"));
+                Assert.Equal("1000000", Text(rank + "RankList/ScrollView/Grid/UIPanJunRankItem(Clone)/ValueLbl"));
+            }
+        }
     }
 }
