@@ -67,9 +67,17 @@ namespace GameServer
 
         /// <summary>A ranking's roles (1 merit, 2 damage) with a score, best first.</summary>
         List<Role> RebelRanking(int type) => state.Accounts.Values.SelectMany(a => a.Roles)
-            .Where(x => (type == 1 ? x.PanjunMerit : x.PanjunDamage) > 0).OrderByDescending(x => type == 1 ? x.PanjunMerit : x.PanjunDamage).ToList();
+            .Where(x => RebelScore(x, type) > 0).OrderByDescending(x => RebelScore(x, type)).ToList();
 
-        int RebelRank(int type) => RebelRanking(type).IndexOf(role) is int i && i >= 0 ? i + 1 : -1;
+        static int RebelScore(Role x, int type) => type == 1 ? x.PanjunMerit : x.PanjunDamage;
+
+        /// <summary>A role's place in a ranking: one more than the roles that score more; -1 without a score.</summary>
+        int RebelRank(int type, Role x = null)
+        {
+            x ??= role;
+            int v = RebelScore(x, type);
+            return v <= 0 ? -1 : 1 + RebelRanking(type).Count(y => RebelScore(y, type) > v);
+        }
 
         /// <summary>The rebels window: today's merit and damage with their places, then the role's rebels (escaped ones marked).</summary>
         [On(CG_PANJUN)]
@@ -140,8 +148,8 @@ namespace GameServer
             for (int i = 0; i < ranked.Count; i++)
             {
                 var x = ranked[i];
-                o.Long(x.Uuid).Int(i + 1).Str(x.Name).Int(x.Level).Int(x.TemplateId).Int(state.Power(x))
-                    .Int(type == 1 ? x.PanjunMerit : x.PanjunDamage).Int(x.TemplateId).Str("");
+                o.Long(x.Uuid).Int(RebelRank(type, x)).Str(x.Name).Int(x.Level).Int(x.TemplateId).Int(state.Power(x))
+                    .Int(RebelScore(x, type)).Int(x.TemplateId).Str("");
             }
             // The role's place (-1 none) and the place above it to aim for (the last rewarded place, RankTmpls, when
             // unranked), each with its reward template (none: the rank rewards are feats, paid by the day's end).
