@@ -33,7 +33,7 @@ namespace Game.Tests
         static void OpenBoss() => Click(Home + "content_top/Grid/BtnWorldBoss");
 
         /// <summary>A role set up in the server's state (VIP level, hits) as it comes home: made once, then entered again.</summary>
-        static Play StartWith(System.Action<GameServer.Role> setUp)
+        internal static Play StartWith(System.Action<GameServer.Role> setUp)
         {
             string account = NewName("boss"), name = NewName("Boss ");
             using (Start(name, account)) { }
@@ -43,7 +43,7 @@ namespace Game.Tests
             return play;
         }
 
-        static void WaitUntil(System.Func<bool> done)
+        internal static void WaitUntil(System.Func<bool> done)
         {
             for (int i = 0; i < 100 && !done(); i++) Frames(10);
             Assert.True(done());
@@ -209,6 +209,122 @@ namespace Game.Tests
                 OpenBoss();
                 Click(Boss + "Button_Battlefield");
                 Assert.Contains("Zhang Fei killed [FFAB3B]Dong Zhuo(Lv1)", Text("UI Root/WindowLayer/Window_BossFightingResult(Clone)/Label_Content"));
+            }
+        }
+    }
+
+    /// <summary>
+    /// The rebels from home (the rebels button of the home's top row, shown from level 5 while the rebels' welfare prompt is on):
+    /// the band the role found, attacked in both kinds through the battle, and no orders left.
+    /// </summary>
+    [Collection("Game")]
+    public class PanJunJobTests
+    {
+        const string PanJun = "UI Root/WindowLayer/Window_PanJun(Clone)/";
+        const string Band = PanJun + "PanjunSwapList/ScrollView/WrapContent/Page0/Items/PanjunItem0/";
+        const string Mission = "UI Root/WindowLayer/Window_PanJunMission(Clone)/";
+        const string Other = Mission + "PanJunMissionOtherInfo/";
+        const string Result = "UI Root/WindowLayer/Window_PanJunResult(Clone)/";
+
+        /// <summary>The path of the band of a rebel now on the screen (the pages turn as the list comes back).</summary>
+        static string BandOf(GameServer.Rebel rebel)
+        {
+            WaitFor(PanJun + "PlayerInfo/FeatValue");
+            for (int i = 0; i < 100; i++)
+            {
+                string line = Screen().Split('\n').FirstOrDefault(l => l.StartsWith(PanJun) && l.EndsWith("/MonsterName \"" + rebel.Name + "\""));
+                if (line != null) return line.Substring(0, line.IndexOf("/MonsterName"));
+                Frames(10);
+            }
+            throw new Xunit.Sdk.XunitException("no band of " + rebel.Name);
+        }
+
+        static void WaitUntil(System.Func<bool> done) => BossJobTests.WaitUntil(done);
+
+        static GameServer.Rebel Alive(GameServer.Role role)
+        {
+            lock (Server) return Server.Rebels.Last(x => x.Finder == role.Uuid && x.Status == 0);
+        }
+
+        [Fact]
+        public void TheRoleAttacksTheRebelsItFoundInBothKindsUntilItsOrdersRunOut()
+        {
+            GameServer.Role role = null;
+            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 5; r.Props[929] = 1; r.Props[442] = 3; r.Props[443] = 10; }))
+            {
+                Click(Home + "content_top/Grid/BtnPanjun");
+                var rebel = Alive(role);
+                Assert.Equal("Rebels of 1-1", rebel.Name);
+                string band = BandOf(rebel);
+                Assert.Equal(role.Name, Text(band + "/DiscoverName"));
+                Click(band);
+                Assert.Equal(rebel.MaxHp + "/" + rebel.MaxHp, Text(Other + "HpLbl"));
+                Assert.Equal("3/10", Text(Other + "ZhengtaolingValue"));
+
+                // A normal attack takes one order; the battle's damage comes off the band.
+                Click(Mission + "NormalAtkBtn");
+                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                int damage = int.Parse(Text(Result + "DamageValue"));
+                Assert.Equal(rebel.MaxHp - damage, rebel.Hp);
+                Assert.Equal(2, role.Props[442]);
+                Click(Result + "BackGround");
+
+                // A full attack (on the band alive now, the next found once the first fell) takes two orders.
+                rebel = Alive(role);
+                Click(BandOf(rebel));
+                Click(Mission + "LargeAtkBtn");
+                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                int full = int.Parse(Text(Result + "DamageValue"));
+                Assert.Equal(0, role.Props[442]);
+                Assert.Equal(damage + full, role.PanjunDamage);
+                Click(Result + "BackGround");
+
+                // No order left: the attack is refused.
+                Click(BandOf(Alive(role)));
+                Click(Mission + "NormalAtkBtn");
+                Assert.Equal("Not enough attack orders.", Text("UI Root/TipLayer/UIBubbleItem(Clone)/Text"));
+            }
+        }
+
+        [Fact]
+        public void AMeritRewardReachedIsTakenOnceAndAHigherOneWaits()
+        {
+            GameServer.Role role = null;
+            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 5; r.Props[929] = 1; r.PanjunMerit = 150; }))
+            {
+                Click(Home + "content_top/Grid/BtnPanjun");
+                WaitFor(PanJun + "PlayerInfo/FeatValue");
+                Click(PanJun + "SimpleButton_Meritorious");
+                const string row = "UI Root/WindowLayer/Window_PanJunReward(Clone)/RewardList/ScrollView/Grid/UIPanjunRewardItem(Clone)";
+                Assert.Equal("150/100", Text(row + "/Label_Progress"));
+                Assert.Equal("150/300", Text(row + "#2/Label_Progress"));
+                Assert.False(Shown(row + "#2/IconButton_Receive"));
+                Click(row + "/IconButton_Receive");
+                WaitUntil(() => { lock (Server) return role.PanjunRewards.Contains(1); });
+                Assert.Equal(15000, role.Props[412]);
+                WaitFor(row + "#2/Label_Finish");
+            }
+        }
+
+        [Fact]
+        public void TheMeritRankingPlacesTheRolesByTheirMerit()
+        {
+            GameServer.Role role = null;
+            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 5; r.Props[929] = 1; r.PanjunMerit = 150; }))
+            {
+                lock (Server)
+                {
+                    var rival = Server.CreateRole(Server.Accounts[NewName("rival")] = new GameServer.Account(), 1, NewName("Rival "));
+                    rival.PanjunMerit = 1000000;
+                }
+                Click(Home + "content_top/Grid/BtnPanjun");
+                WaitFor(PanJun + "PlayerInfo/FeatValue");
+                Click(PanJun + "SimpleButton_Rank");
+                const string rank = "UI Root/WindowLayer/Window_PanJunRank(Clone)/";
+                int place = Server.Accounts.Values.SelectMany(a => a.Roles).Count(x => x.PanjunMerit > 150) + 1;
+                Assert.Equal(place.ToString(), Text(rank + "CurRank/RankValue"));
+                Assert.Equal((place - 1).ToString(), Text(rank + "NextRank/RankValue"));
+                Assert.Equal("1000000", Text(rank + "RankList/ScrollView/Grid/UIPanJunRankItem(Clone)/ValueLbl"));
             }
         }
     }
