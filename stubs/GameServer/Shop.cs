@@ -137,7 +137,7 @@ namespace GameServer
                 : role.Level < g.MinLevel ? "Your level is too low for this."
                 : Prop(418) < g.MinVip ? "Your VIP level is too low for this."
                 : (long)bought + count > g.MaxBuys(Prop(418)) ? "The buy limit of this item is reached."
-                : Purse(g.Currency) < cost || Has(RewardItem, g.CostItem) < g.CostItemCount * count ? "Not enough to pay for this."
+                : Purse(g.Currency) < cost || g.CostItem > 0 && Has(RewardItem, g.CostItem) < g.CostItemCount * count ? "Not enough to pay for this."
                 : null;
             if (error != null)
             {
