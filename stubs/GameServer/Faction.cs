@@ -3,7 +3,6 @@
 // guild messages of the list, creation, joining, the guild scene, management, donation, worship and skills.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using static Assets.Scripts.Game.Message.MessageType;

@@ -61,7 +61,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Runs body with new roles starting with the properties given (as GAMESERVER_START_PROPS does).</summary>
+        /// <summary>Starts a player whose new role has the properties given (GAMESERVER_START_PROPS, read by the server).</summary>
         static Play StartWith(string props, string name)
         {
             Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", props);
