@@ -180,21 +180,5 @@ namespace GameServer
             GiveReward(row.Value.GetProperty("RewardId").GetInt32());
             Send(GC_PANJUN_RECIEVE_REWARD_SUCC, new Out().Int(id).Str(""));
         }
-
-        /// <summary>Another role's team as a ranking shows it: each team hero's template, level and fighting values.</summary>
-        [On(CG_OTHER_CHARACTER_INFO)]
-        void OtherCharacterInfo(In r)
-        {
-            var other = state.FindRole(r.Long());
-            if (other == null) { Refuse("No such player."); return; }
-            var team = other.Heroes.Where(h => h.TeamPosition < 6).OrderBy(h => h.TeamPosition).ToList();
-            var o = new Out().Long(other.Uuid).Str(other.Name).Short(team.Count);
-            foreach (var h in team)
-            {
-                var f = state.HeroFighter(h, h.TeamPosition);
-                o.Int(h.TemplateId).Int(h.Level).Int(0).Int(0).Int(f.HpMax).Int(f.Atk).Int(f.PhyDef).Int(f.MagDef).Int(0).Short(0).Str("");
-            }
-            Send(GC_OTHER_CHARACTER_INFO, o.Str(""));
-        }
     }
 }
