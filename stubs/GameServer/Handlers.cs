@@ -93,10 +93,21 @@ namespace GameServer
             }
         }
 
-        /// <summary>A new account name is registered with the password given; a known one must match it.</summary>
+        /// <summary>A new account name is registered with the password given; a known one must match it. A token the
+        /// publisher SDK's sign-in got from the HTTP part (as the cookie, or as the password of its account) names its account.</summary>
         void Login(In r)
         {
-            string name = r.Str(), password = r.Str();
+            string name = r.Str(), password = r.Str(), cookie = r.Str();
+            bool cookieLogin = r.Bool();
+            if (cookieLogin && !state.SdkTokens.TryGetValue(cookie, out name))
+            {
+                Send(GC_LOGIN_FAILED, new Out().Str("The sign-in has expired; please sign in again.").Str(""));
+                return;
+            }
+            if (state.SdkTokens.TryGetValue(cookieLogin ? cookie : password, out var signedIn) && signedIn == name)
+            {
+                password = state.Accounts[name].Password;
+            }
             if (string.IsNullOrWhiteSpace(name))
             {
                 Send(GC_LOGIN_FAILED, new Out().Str("Please enter an account name.").Str(""));

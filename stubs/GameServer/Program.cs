@@ -143,8 +143,15 @@ namespace GameServer
         public Out Str(string s) { var x = Encoding.UTF8.GetBytes(s ?? ""); Var((uint)x.Length); B.WriteBytes(x); return this; }
     }
 
+    public partial class State
+    {
+        /// <summary>Tokens given to the publisher SDK's sign-ins (sdk.login.php), each to its account's name.</summary>
+        public readonly System.Collections.Generic.Dictionary<string, string> SdkTokens = new System.Collections.Generic.Dictionary<string, string>();
+    }
+
     /// <summary>The HTTP files the client loads from the server list's url: media/config.xml (game address),
-    /// the service list itself, and the dev platform's account check/registration (platformDomain).</summary>
+    /// the service list itself, the dev platform's account check/registration (platformDomain), and the publisher
+    /// SDK's sign-in (sdk.login.php?account=: "ok:account id:token", the account made at the first sign-in).</summary>
     static class Http
     {
         public static void Answer(Stream stream, string request, State state)
@@ -162,6 +169,17 @@ namespace GameServer
                     body = File.ReadAllText(Path.Combine(Program.ResourcesDir, "Configs", "ios_service.xml"));
                 else if (path.EndsWith("client.userverify.php"))
                     body = !query.TryGetValue("username", out var u) || u.Trim() == "" ? "fail:1" : state.Accounts.ContainsKey(u) ? "fail:2" : "ok";
+                else if (path.EndsWith("sdk.login.php"))
+                {
+                    if (!query.TryGetValue("account", out var u) || u.Trim() == "") body = "fail:1";
+                    else
+                    {
+                        if (!state.Accounts.ContainsKey(u)) state.Accounts[u] = new Account { Name = u, Password = Guid.NewGuid().ToString("N") };
+                        string token = Guid.NewGuid().ToString("N");
+                        state.SdkTokens[token] = u;
+                        body = "ok:" + (100000 + state.Accounts.Keys.ToList().IndexOf(u)) + ":" + token;
+                    }
+                }
                 else if (path.EndsWith("client.reg.php"))
                 {
                     query.TryGetValue("username", out var u);

@@ -15,6 +15,8 @@ namespace Player
 
         public static void Main(string[] args)
         {
+            // The device's publisher SDK answers the game's calls to the Android bridge.
+            PublisherSdk.NativeSdk.Install();
             StartScene();
             // The start scene's Main plays the game, not the battle preview (its IsPreview is off).
             new GameObject("Main").AddComponent<Assets.Scripts.Game.Main>().IsPreview = false;

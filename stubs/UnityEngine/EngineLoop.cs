@@ -48,6 +48,7 @@ namespace UnityEngine
                     if (r is IEnumerator e) m.StartCoroutine(e);
                 }
             }
+            AndroidJavaObject.DeliverSent();
             Each("FixedUpdate");
             Each("Update");
             foreach (var i in invokes.ToArray())

@@ -61,7 +61,8 @@ namespace UnityEngine
         public static string streamingAssetsPath => dataPath + "/StreamingAssets";
         public static string persistentDataPath => Dir(Path.Combine(Environment.CurrentDirectory, "Persistent"));
         public static string temporaryCachePath => Dir(Path.Combine(Environment.CurrentDirectory, "Cache"));
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        /// <summary>The player setting PLAYER_PLATFORM (Android, IPhonePlayer) when given, else LinuxPlayer.</summary>
+        public static RuntimePlatform platform => Enum.TryParse(Environment.GetEnvironmentVariable("PLAYER_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.LinuxPlayer;
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static bool runInBackground { get; set; }

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's rendering, audio, animation, particles, physics and Android bridge: plain no-op objects.
+// Stand-in for UnityEngine's rendering, audio, animation, particles and physics: plain no-op objects; the Android bridge
+// hands its calls to a registered native side.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -421,20 +422,41 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
     }
 
-    // ---- Android bridge: answers as if no device were there ----
+    // ---- Android bridge: calls go to the native side the host registers (AndroidJavaObject.Native); with none
+    // registered it answers as if no device were there ----
 
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) => default;
-        public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) => default;
-        public T Get<T>(string fieldName) => default;
+        /// <summary>The native side: (class or object name, method or field, args) gives the answer (null for none).</summary>
+        public static Func<string, string, object[], object> Native;
+        static readonly List<Action> sent = new List<Action>();
+
+        public readonly string className;
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        object Ask(string name, object[] args) => Native?.Invoke(className, name, args ?? new object[0]);
+        static T As<T>(object answer) => answer is T t ? t : answer == null ? default : (T)Convert.ChangeType(answer, typeof(T));
+        public void Call(string methodName, params object[] args) => Ask(methodName, args);
+        public T Call<T>(string methodName, params object[] args) => As<T>(Ask(methodName, args));
+        public void CallStatic(string methodName, params object[] args) => Ask(methodName, args);
+        public T CallStatic<T>(string methodName, params object[] args) => As<T>(Ask(methodName, args));
+        public T Get<T>(string fieldName) => As<T>(Ask(fieldName, null));
         public void Set<T>(string fieldName, T val) { }
-        public T GetStatic<T>(string fieldName) => default;
+        public T GetStatic<T>(string fieldName) => As<T>(Ask(fieldName, null));
         public void SetStatic<T>(string fieldName, T val) { }
         public void Dispose() { }
+
+        /// <summary>As the native UnitySendMessage: the object's method gets the text on the next frame (any thread may send).</summary>
+        public static void UnitySendMessage(string objectName, string methodName, string message)
+        {
+            lock (sent) sent.Add(() => GameObject.Find(objectName)?.SendMessage(methodName, message, SendMessageOptions.DontRequireReceiver));
+        }
+
+        internal static void DeliverSent()
+        {
+            Action[] now;
+            lock (sent) { now = sent.ToArray(); sent.Clear(); }
+            foreach (var a in now) a();
+        }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
