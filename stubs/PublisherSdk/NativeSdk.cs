@@ -17,6 +17,7 @@ namespace PublisherSdk
     {
         const string Receiver = "PlatFormSDKResponse";
         const string Activity = "currentActivity";
+        static bool started;
 
         /// <summary>Registers the native side with the engine's bridge.</summary>
         public static void Install()
@@ -26,7 +27,13 @@ namespace PublisherSdk
 
         static object Answer(string className, string name, object[] args)
         {
-            if (name == Activity) return new AndroidJavaObject(Activity);
+            if (name == Activity)
+            {
+                // The qq kit starts on its own when the app opens; its adapter never asks it to.
+                if (!started && AppSetting().Element("Platform")?.Value == "qq") Send("startsResult", "ok");
+                started = true;
+                return new AndroidJavaObject(Activity);
+            }
             if (className != Activity) return null;
             switch (name)
             {
