@@ -100,6 +100,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LoggingOutReturnsToLoginAndTheNextSdkSignInComesHome()
+        {
+            string account = Play.NewName("out"), role = Play.NewName("Out ");
+            using (new Device("evmerio", "Android", account))
+            using (SignIn(account, role))
+            {
+                Play.Click(Play.Home + "content_top/layer_Head");
+                Play.Click("UI Root/WindowLayer/WindowMainPlayerInfo(Clone)/AccountBtn");
+                Play.Click(Alert + "Btn_Submit");
+                int tokens;
+                lock (Play.Server) tokens = Play.Server.SdkTokens.Count;
+                Play.Click(Login + "StartButton");
+                Assert.Equal(role, Play.Text(Play.Home + "content_top/layer_Head/label_name"));
+                lock (Play.Server) Assert.Equal(tokens + 1, Play.Server.SdkTokens.Count);
+            }
+        }
+
+        [Fact]
         public void TheServerTakesOnlyTokensItGaveTheSdk()
         {
             var state = Play.Server ?? new GameServer.State(Path.Combine(UnityEngine.Resources.RootFolder, "Data", "Templates"));
