@@ -3,7 +3,8 @@
 // callback messages their handlers read, sent as UnitySendMessage does ("callback:param" to PlatFormSDKResponse's
 // Message on the next frame). The sign-in asks the game server's HTTP part (the app setting's ServicePath) for an
 // account id and token of the account named by the player setting PUBLISHER_ACCOUNT (default "sdkplayer"); every
-// payment is answered unpaid. Device look-ups give this stand-in's values.
+// payment is answered unpaid. Device look-ups give this stand-in's values; the push kit registers with a made-up
+// device token, and local notifications are only logged.
 using System;
 using System.IO;
 using System.Linq;
@@ -34,6 +35,7 @@ namespace PublisherSdk
                 started = true;
                 return new AndroidJavaObject(Activity);
             }
+            if (className == "com.callator.zgjd.AndroidNotificator" || className == "com.tencent.tmgp.zgjd.XgSdk") return Device(name, args);
             if (className != Activity) return null;
             switch (name)
             {
@@ -56,6 +58,15 @@ namespace PublisherSdk
                 case "APIGetTelType": return "stand-in";
                 case "checkPlatform": return string.Empty;
             }
+            return null;
+        }
+
+        /// <summary>The push kit (its registration answers "init:success:device token") and the local notifications:
+        /// what would be scheduled is only written to the log.</summary>
+        static object Device(string name, object[] args)
+        {
+            if (name == "initXg") AndroidJavaObject.UnitySendMessage("XGSDKResponse", "XGMessage", "init:success:" + Guid.NewGuid().ToString("N"));
+            else Debug.Log("device " + name + ": " + string.Join(" | ", args));
             return null;
         }
 
