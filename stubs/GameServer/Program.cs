@@ -150,7 +150,7 @@ namespace GameServer
     }
 
     /// <summary>The HTTP files the client loads from the server list's url: media/config.xml (game address),
-    /// the service list itself, the dev platform's account check/registration (platformDomain), and the publisher
+    /// the service list itself, the dev platform's account check/registration and the guest registration (platformDomain), and the publisher
     /// SDK's sign-in (sdk.login.php?account=: "ok:account id:token", the account made at the first sign-in).</summary>
     static class Http
     {
@@ -179,6 +179,13 @@ namespace GameServer
                         state.SdkTokens[token] = u;
                         body = "ok:" + (100000 + state.Accounts.Keys.ToList().IndexOf(u)) + ":" + token;
                     }
+                }
+                else if (path.EndsWith("client.quickreg.php"))
+                {
+                    string u = "guest" + (100000 + state.Accounts.Count), p = Guid.NewGuid().ToString("N").Substring(0, 8);
+                    while (state.Accounts.ContainsKey(u)) u += "x";
+                    state.Accounts[u] = new Account { Name = u, Password = p };
+                    body = "ok:1:" + (100000 + state.Accounts.Keys.ToList().IndexOf(u)) + ":" + u + ":" + p;
                 }
                 else if (path.EndsWith("client.reg.php"))
                 {
