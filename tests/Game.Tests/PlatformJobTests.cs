@@ -100,6 +100,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheIosAccountAdapterRegistersAGuestThroughThePlatformPages()
+        {
+            string role = Play.NewName("Guest ");
+            using (new Device("caldadortwios", "IPhonePlayer", null, x => x.Element("global").SetAttributeValue("quickLogin", "1")))
+            using (new Play())
+            {
+                Play.Click(Login + "SelectBox");
+                Play.Click(Login + "StartButton");
+                Play.Click("UI Root/WindowLayer/Window_Reg(Clone)/LoginContent/SimpleButton_QuickLogin");
+                for (int i = 0; i < 100 && Play.WaitFor(Create + "UserNameInput") == string.Empty; i++) Play.Frames(10);
+                Play.Type(Create + "UserNameInput", role);
+                Play.Click(Create + "StartGameButton");
+                Assert.Equal(role, Play.Text(Play.Home + "content_top/layer_Head/label_name"));
+                lock (Play.Server) Assert.StartsWith("guest", Play.Server.Accounts.Values.Single(a => a.Roles.Any(r => r.Name == role)).Name);
+            }
+        }
+
+        [Fact]
         public void LoggingOutReturnsToLoginAndTheNextSdkSignInComesHome()
         {
             string account = Play.NewName("out"), role = Play.NewName("Out ");
