@@ -21,6 +21,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NewRoleIsLedFromTheTalkThroughItsBattleAndTheBagToTheRewardGivenOnce()
+        {
+            string name = NewName("Guided ");
+            using (Start(name, skipGuide: false))
+            {
+                EndOpeningTalk(name);
+                // After the battle the pointer stands on the home's bag button; a click on it opens the bag.
+                Assert.Equal("Open your bag.", Text(Point + "Content/Label_Content"));
+                Click(Point + "Hand/Sprite_Collider");
+                Assert.Equal("[D9A744]So this is what we carry.[-]", Text(Talk + "Label_Content"));
+                Assert.True(Shown("UI Root/WindowLayer/Window_Bag(Clone)"));
+                int silver = Role(name).Props[412];
+                Click(Talk + "Bg");
+                Assert.StartsWith("获得", Text(Reward + "Label_Title"));
+                Click(Reward + "Bg_Block");
+                Frames();
+                var role = Role(name);
+                Assert.Equal(silver + 5000, role.Props[412]);
+                Assert.Equal(new[] { 1 }, role.GuidesDone);
+                Assert.False(Shown("UI Root/TopLayer/Top_StageLock(Clone)"));
+            }
+        }
+
+        [Fact]
         public void RestartInTheMiddleGoesOnFromTheStepReached()
         {
             string account = NewName("resume"), name = NewName("Resumed ");
