@@ -76,6 +76,7 @@ namespace GameServer
                         if (role != null) Send(GC_ENTER_GAME, new Out().Str(""));
                         if (role != null) SendGuide();
                         if (role != null) SendBossActivity();
+                        if (role != null) SendConsumeActivities();
                         break;
                     case CG_RECONNECTION: Reconnect(r.Long(), r.Str()); break;
                     case CG_REQUEST_NOTICE_LIST: Send(GC_NOTICE_INFO_LIST, new Out().Short(0).Str("")); break;

@@ -652,3 +652,13 @@ public class UICenterOnChild : MonoBehaviour
         if (onCenter != null) onCenter(mCenteredObject);
     }
 }
+
+/// <summary>Centres this item in the UICenterOnChild of its parents when clicked.</summary>
+public class UICenterOnClick : MonoBehaviour
+{
+    private void OnClick()
+    {
+        UICenterOnChild center = NGUITools.FindInParents<UICenterOnChild>(gameObject);
+        if (center != null && center.enabled) center.CenterOn(transform);
+    }
+}

@@ -127,8 +127,8 @@ namespace Game.Tests
                 var req = link.Read();
                 Assert.Equal(17334, req.Id);
                 Assert.Equal(new byte[] { 0, 0, 0, 2, 0, 0, 0, 10 }, req.Body);
-                Assert.Equal(new[] { 7, 8, 9, 10, 11, 12 }, wheel.GetLuxuryLuckyWheelBonusList().ConvertAll(c => c.BonusId));
-                Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, wheel.GetNormalLuckyWheelBonusList().ConvertAll(c => c.BonusId));
+                Assert.Equal(new[] { 7, 8, 9, 10, 11, 12, 15, 16 }, wheel.GetLuxuryLuckyWheelBonusList().ConvertAll(c => c.BonusId));
+                Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 13, 14 }, wheel.GetNormalLuckyWheelBonusList().ConvertAll(c => c.BonusId));
                 wheel.Reset();
             }
         }
