@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The consume activities reached from home (BtnConsume) and the lucky wheel among them, played by a user.</summary>
+    [Collection("Game")]
+    public class WheelJobTests
+    {
+        const string Activities = "UI Root/WindowLayer/Window_ConsumeActivities(Clone)/";
+        const string Wheel = "UI Root/WindowLayer/Window_RotaryTable(Clone)/";
+        const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
+
+        static string Until(string path, string expected)
+        {
+            string text = Play.Text(path);
+            for (int i = 0; i < 60 && text != expected; i++)
+            {
+                Play.Frames(10);
+                text = Play.Text(path);
+            }
+            return text;
+        }
+
+        /// <summary>Home's activity button, the activity list, the wheel (the third row) entered.</summary>
+        static void OpenWheel()
+        {
+            Play.Click(Play.Home + "content_top/BtnConsume");
+            Assert.Equal("Lucky Wheel", Play.Text(Activities + "ScrollView/Wrap Content/2/Title_label"));
+            Play.Click(Activities + "ScrollView/Wrap Content/2");
+            Play.Click(Activities + "Entry_Btn");
+            Assert.Equal("Lucky Wheel", Play.Text(Wheel + "Label_RotaryTitle"));
+        }
+
+        [Fact]
+        public void OneFreeDrawThenTenPaidDrawsGiveTheWheelsRewardsAndGrowThePool()
+        {
+            string name = Play.NewName("Wheel ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                int pool;
+                lock (Play.Server) pool = Play.Server.WheelPool[1];
+                OpenWheel();
+                Assert.Equal("1", Play.Text(Wheel + "ActivityObject/OneTip/FreeCost/Label_CostFreeValue"));
+                Play.Click(Wheel + "ActivityObject/SimpleButton_One");
+                Assert.Equal("10", Until(Wheel + "Label_PointValue", "10"));
+                Assert.Equal("Rank 1", Play.Text(Wheel + "Label_RankValue"));
+                Assert.Equal("20", Play.Text(Wheel + "ActivityObject/OneTip/GoldCost/Label_CostGlodValue"));
+                lock (Play.Server)
+                {
+                    Assert.Equal(0, role.WheelFree[1]);
+                    // The free draw took no gold; the pool grew by a draw's share unless the draw won half of it.
+                    Assert.True(role.Props[409] >= 100);
+                    Assert.True(Play.Server.WheelPool[1] == pool + 10 || Play.Server.WheelPool[1] == pool + 10 - (pool + 10) / 2);
+                    Play.Server.Online.Single(s => s.Role == role).Give(GameServer.Session.RewardCurrency, 1, 200);
+                }
+
+                // The ten draws' gold is taken and ten of the wheel's bonuses are drawn (the buttons wait for the spin, 5 s).
+                Play.Frames(600);
+                int gold, silver;
+                lock (Play.Server) (gold, silver) = (role.Props[409], role.Props[412]);
+                Play.Click(Wheel + "ActivityObject/SimpleButton_Ten");
+                Assert.Equal("110", Until(Wheel + "Label_PointValue", "110"));
+                Assert.Equal("Ten spins done", Play.Text("UI Root/WindowLayer/Window_BonusResult(Clone)/Label_Tip"));
+                lock (Play.Server)
+                {
+                    Assert.True(role.Props[409] >= gold - 180);
+                    Assert.True(role.Props[412] > silver || role.Items.Any(it => it.TemplateId == 30002));
+                }
+            }
+        }
+
+        [Fact]
+        public void TenDrawsWithTooLittleGoldAreRefusedAndNothingIsTaken()
+        {
+            string name = Play.NewName("Wheel ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                OpenWheel();
+                Assert.Equal("180", Play.Text(Wheel + "ActivityObject/TenTip/GoldCost/Label_CostGlodValue"));
+                Play.Click(Wheel + "ActivityObject/SimpleButton_Ten");
+                Assert.Equal("Not enough gold.", Play.Text(Bubble));
+                lock (Play.Server)
+                {
+                    Assert.Equal(100, role.Props[409]);
+                    Assert.False(role.ActivityPoints.ContainsKey(3));
+                }
+            }
+        }
+    }
+}
