@@ -90,5 +90,72 @@ namespace Game.Tests
                 }
             }
         }
+
+        const string Tree = "UI Root/WindowLayer/Window_WishTree(Clone)/";
+
+        /// <summary>Home's activity button, the activity list, the wishing tree (the first row) entered.</summary>
+        static void OpenWishTree()
+        {
+            Play.Click(Play.Home + "content_top/BtnConsume");
+            Play.Click(Activities + "ScrollView/Wrap Content/0");
+            Play.Click(Activities + "Entry_Btn");
+            // Six bags on a new tree: picking all costs 6 x 20 gold.
+            Assert.Equal("120", Until(Tree + "InfoPanel/OneKeyLabel/Content", "120"));
+        }
+
+        [Fact]
+        public void PickingOneBagThenAFreeRefreshThenPickingAllWithTooLittleGoldIsRefused()
+        {
+            string name = Play.NewName("Wisher ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                OpenWishTree();
+                Play.Click(Tree + "InfoPanel/PickButton");
+                Assert.Equal("10", Until(Tree + "SimpleLabel_Coin/Content", "10"));
+                Assert.Equal("80", Play.Text(Tree + "EnergyLabel"));
+                lock (Play.Server)
+                {
+                    Assert.Single(role.WishTree, b => b.Picked);
+                    Assert.Equal(1, role.WishBags.Values.Sum());
+                }
+
+                Play.Click(Tree + "InfoPanel/RefreshButton");
+                Assert.Equal("10", Until(Tree + "InfoPanel/RefreshLabel/Content", "10"));
+                lock (Play.Server)
+                {
+                    Assert.Equal(0, role.WishFreeRefreshes);
+                    Assert.DoesNotContain(role.WishTree, b => b.Picked);
+                    Assert.Equal(80, role.Props[409]);
+                }
+
+                // Picking all six bags costs 120 gold: the window refuses it with 80.
+                Play.Click(Tree + "InfoPanel/OneKeyButton");
+                Assert.Equal("Not enough gold.", Play.Text("UI Root/TipLayer/UIBubbleItem(Clone)/Text"));
+                lock (Play.Server) Assert.Equal(80, role.Props[409]);
+            }
+        }
+
+        [Fact]
+        public void PickingAllBagsTakesTheirGoldGivesEveryBagAndShowsThemTogether()
+        {
+            string name = Play.NewName("Wisher ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server) Play.Server.Online.Single(s => s.Role == role).Give(GameServer.Session.RewardCurrency, 1, 100);
+                OpenWishTree();
+                Play.Click(Tree + "InfoPanel/OneKeyButton");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                Assert.Equal("60", Until(Tree + "SimpleLabel_Coin/Content", "60"));
+                Assert.Equal("Bags picked", Play.Text("UI Root/WindowLayer/Window_WishTreeOneKeyWard(Clone)/Label_Title"));
+                lock (Play.Server)
+                {
+                    Assert.All(role.WishTree, b => Assert.True(b.Picked));
+                    Assert.Equal(6, role.WishBags.Values.Sum());
+                    Assert.Equal(80, role.Props[409]);
+                }
+            }
+        }
     }
 }
