@@ -18,14 +18,17 @@ namespace GameServer
     public partial class State
     {
         /// <summary>The consume activities (no client table holds them): type, title, brief, open level, state
-        /// (0 closed, 1 open, 2 rewards), and when the running phase ends (ms).</summary>
+        /// (0 closed, 1 open, 2 rewards).</summary>
         public readonly List<(int Type, string Title, string Brief, int OpenLevel, int State)> ConsumeActivities = new List<(int, string, string, int, int)>
         {
             (1, "Wishing Tree", "Pick fruit, win points", 1, 1),
             (2, "Treasure Hole", "Roll the dice, move and dig", 30, 1),
             (3, "Lucky Wheel", "Spin the wheel, share the pool", 1, 1),
         };
-        public readonly long ConsumeActivityEnd = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 3 * 24 * 3600 * 1000L;
+        /// <summary>When the open activities' running phase ends and their rewards phase (state 2) begins (ms): three days
+        /// after the server starts, or GAMESERVER_CONSUME_SECONDS seconds after.</summary>
+        public long ConsumeActivityEnd = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
+            + (long.TryParse(Environment.GetEnvironmentVariable("GAMESERVER_CONSUME_SECONDS"), out long s) ? s : 3 * 24 * 3600L) * 1000;
         /// <summary>The bonus pool of each wheel type, shared by every role.</summary>
         public readonly Dictionary<int, int> WheelPool = new Dictionary<int, int> { [1] = 1000, [2] = 5000 };
         // What no table holds, by wheel type: one draw's gold, ten draws' gold, the pool's gain and the points a draw.
@@ -55,11 +58,12 @@ namespace GameServer
         void SendConsumeActivities()
         {
             var o = new Out().Short(state.ConsumeActivities.Count);
-            foreach (var a in state.ConsumeActivities) o.Int(a.Type).Str(a.Title).Str(a.Brief).Int(a.OpenLevel).Int(a.State).Str("");
+            foreach (var a in state.ConsumeActivities) o.Int(a.Type).Str(a.Title).Str(a.Brief).Int(a.OpenLevel).Int(ActivityState(a.Type)).Str("");
             Send(GC_CONSUME_ACTIVITY, o.Str(""));
         }
 
-        int ActivityState(int type) => state.ConsumeActivities.FirstOrDefault(a => a.Type == type).State;
+        /// <summary>An activity's state: an open one is in its rewards phase (2) once its running phase has ended.</summary>
+        int ActivityState(int type) => state.ConsumeActivities.FirstOrDefault(a => a.Type == type).State is int st && st == 1 && Now >= state.ConsumeActivityEnd ? 2 : st;
 
         /// <summary>An activity's ranking (the top ten) with each role's points.</summary>
         [On(CG_CONSUME_ACTIVITY_REWARD_RANK)]

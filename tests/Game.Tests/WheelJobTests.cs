@@ -30,7 +30,7 @@ namespace Game.Tests
             Assert.Equal("Lucky Wheel", Play.Text(Activities + "ScrollView/Wrap Content/2/Title_label"));
             Play.Click(Activities + "ScrollView/Wrap Content/2");
             Play.Click(Activities + "Entry_Btn");
-            Assert.Equal("Lucky Wheel", Play.Text(Wheel + "Label_RotaryTitle"));
+            Play.WaitFor(Wheel + "Label_RotaryTitle");
         }
 
         [Fact]
@@ -87,6 +87,40 @@ namespace Game.Tests
                 {
                     Assert.Equal(100, role.Props[409]);
                     Assert.False(role.ActivityPoints.ContainsKey(3));
+                }
+            }
+        }
+
+        [Fact]
+        public void OnceTheWheelEndsItsWindowShowsThePointRanking()
+        {
+            string other = Play.NewName("Spinner "), name = Play.NewName("Wheel ");
+            using (Play.Start(other)) { }
+            using (Play.Start(name))
+            {
+                long end;
+                lock (Play.Server)
+                {
+                    Play.Role(other).ActivityPoints[3] = 900000;
+                    Play.Role(name).ActivityPoints[3] = 899999;
+                    end = Play.Server.ConsumeActivityEnd;
+                    Play.Server.ConsumeActivityEnd = 0;
+                }
+                try
+                {
+                    OpenWheel();
+                    const string rank = Wheel + "RewardObject/GetHoleRewardItem(Clone)/";
+                    Assert.Equal("Lucky Wheel rewards", Play.Text(Wheel + "Label_RotaryTitle"));
+                    Assert.Equal("You are ranked 2", Play.Text(rank + "Label_Talk"));
+                    Assert.Equal("Points:899999", Play.Text(rank + "RankPoint"));
+                    Assert.Equal(other, Play.Text(rank + "RankList/ScrollView/Grid/HolePointRankItem(Clone)#1/Label_Name"));
+                    // The player's screen names the second row "#2" itself.
+                    Assert.Contains(rank + "RankList/ScrollView/Grid/HolePointRankItem(Clone)#2/Label_Name \"" + name + "\"", Play.Screen());
+                    Assert.False(Play.Shown(Wheel + "ActivityObject"));
+                }
+                finally
+                {
+                    lock (Play.Server) Play.Server.ConsumeActivityEnd = end;
                 }
             }
         }
