@@ -182,7 +182,7 @@ namespace Game.Tests
                 Play.Click(Tree + "InfoPanel/OneKeyButton");
                 Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
                 Assert.Equal("60", Until(Tree + "SimpleLabel_Coin/Content", "60"));
-                Assert.Equal("Bags picked", Play.Text("UI Root/WindowLayer/Window_WishTreeOneKeyWard(Clone)/Label_Title"));
+                Assert.Equal("Bag rewards", Play.Text("UI Root/WindowLayer/Window_WishTreeOneKeyWard(Clone)/Label_Title"));
                 lock (Play.Server)
                 {
                     Assert.All(role.WishTree, b => Assert.True(b.Picked));
