@@ -1,6 +1,8 @@
+using System.Linq;
 using System.Reflection;
 using Xunit;
 using static Game.Tests.Play;
+using static GameServer.Session;
 
 namespace Game.Tests
 {
@@ -10,7 +12,7 @@ namespace Game.Tests
     {
         const string Chat = "UI Root/WindowLayer/Window_Chat(Clone)/";
         const string MiniChat = Home + "Face_Chat(Clone)/Html/Label";
-        const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
+        const string Bubble = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
 
         /// <summary>Points the player's commands at another running player.</summary>
         static void Use(Play p) => typeof(Play).GetField("current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, p);
@@ -20,6 +22,13 @@ namespace Game.Tests
         {
             for (int i = 0; i < 50 && !Text(path).StartsWith(text); i++) Frames(10);
             Assert.StartsWith(text, Text(path));
+        }
+
+        /// <summary>Runs frames until a bubble (the game's own or a refusal from the server) shows the text.</summary>
+        static void WaitBubble(string text)
+        {
+            for (int i = 0; i < 50 && !Screen().Contains(Bubble + " \"" + text + "\""); i++) Frames(10);
+            Assert.Contains(Bubble + " \"" + text + "\"", Screen());
         }
 
         static void Send(string text)
@@ -51,6 +60,56 @@ namespace Game.Tests
 
                 Use(bobPlay);
                 WaitText(MiniChat, "[Private]" + ann + ":just you");
+            }
+        }
+
+        const string Panel = Home + "Face_Friend(Clone)/FriendRoot/FriendContent/";
+        const string AddDialog = "UI Root/WindowLayer/Window_AddFriendStyle(Clone)/";
+
+        [Fact]
+        public void AFriendAskedByNameAcceptsAndTheStaminaGivenIsTakenOnce()
+        {
+            string ann = NewName("Ann"), bob = NewName("Bob");
+            using (var annPlay = Start(ann))
+            using (var bobPlay = Start(bob))
+            {
+                Click(Home + "Face_Friend(Clone)/IconButton_Switch");
+                Click(Panel + "Content_Friend/SimpleButton_AddFriendByName");
+                Click(AddDialog + "SimpleButton_Add");
+                WaitBubble("Please enter a player name.");
+                Type(AddDialog + "Input", ann);
+                Click(AddDialog + "SimpleButton_Add");
+                for (int i = 0; i < 50 && !Role(ann).Applicants.Contains(Role(bob)); i++) Frames(10);
+
+                Use(annPlay);
+                Click(Home + "Face_Friend(Clone)/IconButton_Switch");
+                Click(Panel + "MenuGroup/Tab4/Button");
+                Assert.Equal(bob, Text(Panel + "Content_Apply/ApplyList/ScrollView/Grid/UIFriendItem(Clone)/Label_Name"));
+                Click(Panel + "Content_Apply/ApplyList/ScrollView/Grid/UIFriendItem(Clone)/ApplyRoot/SimpleButton_Agree");
+                Click(Panel + "MenuGroup/Tab1/Button");
+                Assert.Equal(bob, Text(Panel + "Content_Friend/MyFriendList/ScrollView/Grid/UIFriendItem(Clone)/Label_Name"));
+                Click(Panel + "Content_Friend/MyFriendList/ScrollView/Grid/UIFriendItem(Clone)/FriendRoot/SimpleButton_Add");
+                for (int i = 0; i < 50 && !Role(bob).GiftsFrom.Contains(Role(ann)); i++) Frames(10);
+
+                Use(bobPlay);
+                Click(Panel + "MenuGroup/Tab2/Button");
+                Click(Panel + "MenuGroup/Tab1/Button");
+                Click(Panel + "MenuGroup/Tab2/Button");
+                const string get = Panel + "Content_Get/GetList/ScrollView/Grid/UIFriendItem(Clone)/GetRoot/SimpleButton_Get";
+                Click(get);
+                WaitBubble("Nothing to receive.");
+                int stamina = 3;
+                lock (Server)
+                {
+                    Role(bob).Props[404] = stamina;
+                    Server.Online.First(s => s.Role == Role(bob)).SendProps(404);
+                }
+                Frames(10);
+                Click(get);
+                WaitText(Panel + "Content_Get/Label_GetValue", "9");
+                Assert.Equal(stamina + GiftEnergy, Role(bob).Props[404]);
+                Click(Panel + "Content_Get/SimpleButton_GetAll");
+                WaitBubble("There is no stamina to take.");
             }
         }
     }
