@@ -67,7 +67,7 @@ namespace Game.Tests
         const string AddDialog = "UI Root/WindowLayer/Window_AddFriendStyle(Clone)/";
 
         [Fact]
-        public void AFriendAskedByNameAcceptsAndTheStaminaGivenIsTakenOnce()
+        public void AFriendAskedByNameAcceptsGivesStaminaTakenOnceAndIsDeleted()
         {
             string ann = NewName("Ann"), bob = NewName("Bob");
             using (var annPlay = Start(ann))
@@ -110,6 +110,16 @@ namespace Game.Tests
                 Assert.Equal(stamina + GiftEnergy, Role(bob).Props[404]);
                 Click(Panel + "Content_Get/SimpleButton_GetAll");
                 WaitBubble("There is no stamina to take.");
+
+                Click(Panel + "MenuGroup/Tab1/Button");
+                Click(Panel + "Content_Friend/MyFriendList/ScrollView/Grid/UIFriendItem(Clone)/ItemIcon");
+                Assert.Equal(ann, Text("UI Root/WindowLayer/Window_FriendInfo(Clone)/Label_Name"));
+                Click("UI Root/WindowLayer/Window_FriendInfo(Clone)/SimpleButton_Del");
+                Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                for (int i = 0; i < 50 && Role(bob).Friends.Count > 0; i++) Frames(10);
+                Assert.Empty(Role(ann).Friends);
+                Frames(10);
+                Assert.False(Shown(Panel + "Content_Friend/MyFriendList/ScrollView/Grid/UIFriendItem(Clone)"));
             }
         }
     }
