@@ -92,6 +92,8 @@ namespace GameServer
                 from.Applicants.Remove(role);
                 FriendAlert(from);
             }
+            state.SendMail(from, 1, op == 1 ? "Friend request accepted" : "Friend request declined", role.Name,
+                role.Name + (op == 1 ? " accepted your friend request." : " declined your friend request."));
             SendFriendList(0);
         }
 

@@ -122,5 +122,36 @@ namespace Game.Tests
                 Assert.False(Shown(Panel + "Content_Friend/MyFriendList/ScrollView/Grid/UIFriendItem(Clone)"));
             }
         }
+
+        [Fact]
+        public void AMailFromAnotherJobShowsInTheMailBoxAndOpeningItGivesItsReward()
+        {
+            string ann = NewName("Ann");
+            using (Start(ann))
+            {
+                int silver;
+                lock (Server)
+                {
+                    silver = Role(ann).Props[412];
+                    Server.SendMail(Role(ann), 3, "Arena reward", "Arena", "Your rank's reward.", 2);
+                    Server.SendMail(Role(ann), 1, "Friend request accepted", "Bob", "Bob accepted your friend request.");
+                }
+                Text(Home + "layerRight/Mail/NewFlag");
+                Click(Home + "layerRight/Mail");
+                const string row = "UI Root/WindowLayer/Window_Mail(Clone)/MailList/ScrollView/Grid/UIMailItem(Clone)";
+                Assert.Equal("Friend request accepted", Text(row + "#1/Top/Label_Title"));
+                string box = Screen();
+                Assert.Contains(row + "#2/ContentLbl \"Your rank's reward.\"", box);
+                Assert.Contains(row + "#2/RightItems/Grid/UIRewardItem(Clone)/Count \"5000\"", box);
+                Assert.Equal(silver + 5000, Role(ann).Props[412]);
+
+                // Read once, a mail gives nothing more.
+                Click("UI Root/WindowLayer/Window_Mail(Clone)/Button_Close");
+                Click(Home + "layerRight/Mail");
+                Text(row + "/ContentLbl");
+                Frames(10);
+                Assert.Equal(silver + 5000, Role(ann).Props[412]);
+            }
+        }
     }
 }
