@@ -153,5 +153,37 @@ namespace Game.Tests
                 Assert.Equal(silver + 5000, Role(ann).Props[412]);
             }
         }
+
+        [Fact]
+        public void ADoneAchievementGivesItsRewardOnceAndAnUndoneTaskHasNoClaim()
+        {
+            string ann = NewName("Ann");
+            using (Start(ann))
+            {
+                const string task = "UI Root/WindowLayer/Window_Task(Clone)/";
+                const string row = task + "ChildWindows/Content_Achievement(Clone)/AchieveList/ScrollView/Grid/UITaskItem(Clone)";
+                Click(Home + "layerRight/Task");
+                Assert.Equal("Clear 3 campaign stages", Text(task + "ChildWindows/Content_Task(Clone)/TaskList/ScrollView/Grid/UITaskItem(Clone)/Label_ItemName"));
+                Assert.Equal("0/3", Text(task + "ChildWindows/Content_Task(Clone)/TaskList/ScrollView/Grid/UITaskItem(Clone)/SimpleLabel_Progress"));
+                Assert.False(Shown(task + "ChildWindows/Content_Task(Clone)/TaskList/ScrollView/Grid/UITaskItem(Clone)/SimpleButton_Get"));
+
+                int silver;
+                lock (Server)
+                {
+                    silver = Role(ann).Props[412];
+                    Role(ann).Props[408] = 5;
+                }
+                Click(task + "ToggleGroup/Tab2/Button");
+                Assert.Equal("Reach level 5", Text(row + "/Label_ItemName"));
+                Click(row + "/SimpleButton_Get");
+                for (int i = 0; i < 50 && Role(ann).Props[412] == silver; i++) Frames(10);
+                Assert.Equal(silver + 2000, Role(ann).Props[412]);
+                // Taken, the achievement leaves the list; the one not done keeps its Go button only.
+                Frames(20);
+                Assert.Equal("Make a friend", Text(row + "/Label_ItemName"));
+                Assert.False(Shown(row + "/SimpleButton_Get"));
+                Assert.False(Shown(row + "#2"));
+            }
+        }
     }
 }
