@@ -185,5 +185,26 @@ namespace Game.Tests
                 Assert.False(Shown(row + "#2"));
             }
         }
+
+        [Fact]
+        public void TheSettingsOpenFromTheLordsInfoAndLoggingOutGoesBackToTheLoginScene()
+        {
+            using (Start())
+            {
+                const string info = "UI Root/WindowLayer/WindowMainPlayerInfo(Clone)/";
+                const string settings = "UI Root/WindowLayer/WindowSystemSetting(Clone)/";
+                Click(Home + "content_top/layer_Head");
+                Click(info + "SettingBtn");
+                Assert.Equal("Music", Text(settings + "SettingItems/UISystemSettingItem(Clone)/Title"));
+                Assert.Contains(settings + "SettingItems/UISystemSettingItem(Clone)#2/Title \"Sound\"", Screen());
+                Click(settings + "SettingItems/UISystemSettingItem(Clone)/Icon");
+                Click(settings + "Close");
+                Click(info + "AccountBtn");
+                Assert.Equal("Leave the game and log out?", Text("UI Root/TipLayer/CommonAlert(Clone)/Label_Content"));
+                Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                Assert.Equal("Start game", Text("UI Root/SceneLayer/Scene_Login(Clone)/StartButton/Label"));
+                Assert.False(Shown(Home + "content_top/layer_Head"));
+            }
+        }
     }
 }
