@@ -206,5 +206,28 @@ namespace Game.Tests
                 Assert.False(Shown(Home + "content_top/layer_Head"));
             }
         }
+
+        [Fact]
+        public void TheGuildsHelpButtonOpensTheCommonHelpWithItsParagraphs()
+        {
+            string name = NewName("Liu ");
+            using (Start(name))
+            {
+                lock (Server)
+                {
+                    Server.NewGuild(NewName("Shu "), Role(name));
+                    Server.Online.First(s => s.Role == Role(name)).SetGuildState(Role(name));
+                }
+                Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_gonghui_01_collider");
+                Click("UI Root/WindowLayer/Window_FactionScene(Clone)/HelpBtn");
+                const string help = "UI Root/WindowLayer/Window_CommonHelp(Clone)/";
+                Assert.Equal("Guild", Text(help + "Label_Title"));
+                Assert.Equal("Donating", Text(help + "ScrollView/Table/HelpCommonItem(Clone)/Label_ChildTitle"));
+                Assert.Contains(help + "ScrollView/Table/HelpCommonItem(Clone)#2/Label_ChildTitle \"Buildings\"", Screen());
+                Click(help + "SimpleButton_Close");
+                Frames(10);
+                Assert.False(Shown(help + "Label_Title"));
+            }
+        }
     }
 }
