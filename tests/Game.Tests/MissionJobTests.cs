@@ -63,7 +63,7 @@ namespace Game.Tests
                 Program.ResourcesDir ??= UnityEngine.Resources.RootFolder;
                 State = shared ?? new State(Path.Combine(Program.ResourcesDir, "Data", "Templates"));
                 Session = new Session(written, State);
-                Send(CG_PLAYER_LOGIN, w => { w.WriteUTF(NewName("acct")); w.WriteUTF("secret"); });
+                Send(CG_PLAYER_LOGIN, w => { w.WriteUTF(NewName("acct")); w.WriteUTF("secret"); w.WriteUTF(""); w.WriteBoolean(false); });
                 Send(CG_CREATE_ROLE, w => { w.WriteByte(0); w.WriteUTF(NewName("Lord ")); });
                 Frames();
             }

@@ -118,8 +118,11 @@ namespace Game.Tests
             Assert.DoesNotContain("nothing there", said);
         }
 
-        /// <summary>New names each run, so a server that is already running takes them too.</summary>
-        public static string NewName(string prefix) => prefix + (DateTime.Now.Ticks % 1000000);
+        /// <summary>New names each time (a count in this run, then the clock's milliseconds, so a server that is already
+        /// running takes them too).</summary>
+        public static string NewName(string prefix) =>
+            prefix + (System.Threading.Interlocked.Increment(ref names) % 1000).ToString("D3") + (DateTime.Now.Ticks / 10000 % 1000).ToString("D3");
+        static int names;
 
         /// <summary>Logs in with a new account (the guide skipped unless asked for), creates the role and waits for home.</summary>
         public static Play Start(string roleName = null, string account = null, bool skipGuide = true)
