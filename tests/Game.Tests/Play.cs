@@ -74,6 +74,8 @@ namespace Game.Tests
         static string Line(string screen, string path)
         {
             var lines = screen.Split('\n').Select(l => l.TrimEnd('\r'));
+            // The player prints the n-th row of a name as "Row#n" itself.
+            if (lines.Any(l => l == path || l.StartsWith(path + " \""))) return lines.First(l => l == path || l.StartsWith(path + " \""));
             var row = System.Text.RegularExpressions.Regex.Match(path, @"^(.*?)#(\d+)(/.*)?$");
             if (row.Success)
             {

@@ -1,0 +1,113 @@
+using System;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The activity window's jobs as a user runs them from home: the top bar's buttons open the window, its menu
+    /// comes from the server's activity groups, and each page asks the server and shows its answers.
+    /// </summary>
+    [Collection("Game")]
+    public class ActivityJobTests
+    {
+        const string Window = "UI Root/WindowLayer/Window_Activitys(Clone)/";
+        const string Menu = Window + "ActivityList/ScrollView/Grid/UIActMenuItem(Clone)";
+        const string Common = Window + "ChildWindows/Window_CommonActivity(Clone)/";
+        const string Target = Common + "TaskList/ScrollView/Grid/UIActivityCommonItem(Clone)";
+        const string Day = Window + "ChildWindows/Window_Daily(Clone)/Content_Day/List/ScrollView/Grid/UIDayItem(Clone)";
+        const string Silver = Play.Home + "content_top/layer_coin/Label";
+        /// <summary>Where a server's refusal (GC_FAILED_MSG) shows.</summary>
+        const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
+
+        /// <summary>The object's text once it reads `expected` (frames run while it does not yet).</summary>
+        static string Until(string path, string expected)
+        {
+            string text = Play.Text(path);
+            for (int i = 0; i < 30 && text != expected; i++)
+            {
+                Play.Frames(10);
+                text = Play.Text(path);
+            }
+            return text;
+        }
+
+        [Fact]
+        public void ActivityButtonOpensTheMenuOfTheServersGroupsOnTheFirstWithAReward()
+        {
+            using (Play.Start(Play.NewName("Lu Su ")))
+            {
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                // Six fixed entries and the server's three groups; power rewards (one target reached) lead.
+                Play.WaitFor(Menu + "#9/Image_Icon");
+                Assert.False(Play.Shown(Menu + "#10"));
+                Play.WaitFor(Menu + "/RemindFlag");
+                Assert.Equal("Power rewards", Play.Text(Common + "Label_Title"));
+                Assert.Equal("Team power 100", Play.Text(Target + "/Label_ItemName"));
+                Assert.Equal("Progress:(1500/100000)", Play.Text(Target + "#2/Label_Progress"));
+                Assert.Equal("Go", Play.Text(Target + "#2/SimpleButton_Get/Label"));
+
+                Play.Click(Menu + "#2");
+                Assert.Equal("Level rewards", Until(Common + "Label_Title", "Level rewards"));
+                Assert.Equal("Progress:(1/2)", Until(Target + "/Label_Progress", "Progress:(1/2)"));
+            }
+        }
+
+        [Fact]
+        public void SignButtonShowsTheDaysAndSigningTodayGivesItsRewardOnce()
+        {
+            string name = Play.NewName("Zhou ");
+            using (Play.Start(name))
+            {
+                Play.Click(Play.Home + "content_top/Grid/BtnSign");
+                Assert.Equal("Day 1", Play.Text(Day + "/Label_Times"));
+                Assert.Equal("5000", Play.Text(Day + "/Item/UIRewardItem(Clone)/Count"));
+                Play.WaitFor(Day + "#2/NoOpen");
+                Play.Click(Day + "/SimpleButton_Ok");
+                Assert.Equal("15000", Until(Silver, "15000"));
+                Play.WaitFor(Day + "/Finish");
+                var role = Play.Role(name);
+                Assert.Equal(1, role.SignedDays);
+
+                // A day later the second day opens; signed meanwhile on another device, it is refused and nothing given.
+                lock (Play.Server) role.SignedOn = DateTime.UtcNow.Date.AddDays(-1);
+                Play.Click(Window + "IconButton_Close");
+                Play.Click(Play.Home + "content_top/Grid/BtnSign");
+                Play.WaitFor(Day + "#2/SimpleButton_Ok");
+                lock (Play.Server) role.SignedOn = DateTime.UtcNow.Date;
+                Play.Click(Day + "#2/SimpleButton_Ok");
+                Assert.Equal("You have signed in today.", Play.Text(Refusal));
+                Assert.Equal(1, role.SignedDays);
+                Assert.Equal(15000, role.Props[412]);
+            }
+        }
+
+        [Fact]
+        public void AReachedTargetGivesItsRewardAndAReceivedOneIsRefused()
+        {
+            string name = Play.NewName("Ling ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Assert.Equal("Receive", Play.Text(Target + "/SimpleButton_Get/Label"));
+                int energy = role.Props[404];
+                Play.Click(Target + "/SimpleButton_Get");
+                Assert.Equal("Received", Play.Text(Target + "/State/Label_State"));
+                // Reward row 3: 10 energy.
+                Assert.Equal(energy + 10, role.Props[404]);
+
+                // The level target shows reached once the role levels up; received meanwhile elsewhere, it is refused.
+                lock (Play.Server) role.Props[408] = 2;
+                Play.Click(Window + "IconButton_Close");
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                // Now the level page has the reward to receive, so it leads the menu.
+                Assert.Equal("Level rewards", Until(Common + "Label_Title", "Level rewards"));
+                Assert.Equal("Receive", Until(Target + "/SimpleButton_Get/Label", "Receive"));
+                lock (Play.Server) role.ReceivedDests.Add((11, 1));
+                Play.Click(Target + "/SimpleButton_Get");
+                Assert.Equal("This reward was already received.", Play.Text(Refusal));
+                Assert.Equal(energy + 10, role.Props[404]);
+            }
+        }
+    }
+}
