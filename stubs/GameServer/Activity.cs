@@ -10,6 +10,9 @@ namespace GameServer
     {
         /// <summary>Targets whose reward was received: (activity id, target id).</summary>
         public HashSet<(int, int)> ReceivedDests = new HashSet<(int, int)>();
+        /// <summary>Whether the first-recharge gift was received; the gift codes used.</summary>
+        public bool FirstChargePicked;
+        public HashSet<string> UsedGiftCodes = new HashSet<string>();
     }
 
     public partial class Session
@@ -82,6 +85,43 @@ namespace GameServer
             role.ReceivedDests.Add((id, destId));
             GiveReward(d.RewardId, choice);
             Send(GC_ACTIVITYL_UPDATE, new Out().Int(id).Int(destId).Int((int)DestGot(d)).Short(2).Str(""));
+        }
+
+        /// <summary>First recharge: 1 nothing charged (total charged, property 427, is 0), 2 charged, 3 gift received.</summary>
+        int FirstChargeState => role.FirstChargePicked ? 3 : Prop(427) > 0 ? 2 : 1;
+
+        [On(CG_FIRST_CHARGE)]
+        void FirstCharge(In r) => Send(GC_FIRST_CHARGE_PANEL, new Out().Int(FirstChargeState).Str(""));
+
+        /// <summary>The first-recharge gift (Engage.json FirstChargePrizeTemplate's RewardId); refused while nothing was charged or once received.</summary>
+        [On(CG_FIRST_CHARGE_PRIZE)]
+        void FirstChargePrize(In r)
+        {
+            int s = FirstChargeState;
+            if (s != 2)
+            {
+                Refuse(s == 1 ? "Recharge first to receive the first-recharge gift." : "The first-recharge gift was already received.");
+                return;
+            }
+            role.FirstChargePicked = true;
+            GiveReward(state.Table("Engage").GetProperty("FirstChargePrizeTemplate").GetProperty("RewardId").GetInt32());
+            Send(GC_FIRST_CHARGE_PANEL, new Out().Int(FirstChargeState).Str(""));
+        }
+
+        /// <summary>The server's gift codes (its own configuration) and the Reward.json row each gives.</summary>
+        static readonly Dictionary<string, int> GiftCodes = new Dictionary<string, int> { ["WELCOME"] = 5 };
+
+        /// <summary>A gift code's reward, once a role; an unknown or used code is refused.</summary>
+        [On(CG_GIFT_CODE)]
+        void GiftCode(In r)
+        {
+            string code = r.Str().Trim().ToUpperInvariant();
+            if (!GiftCodes.TryGetValue(code, out int rewardId) || !role.UsedGiftCodes.Add(code))
+            {
+                Refuse(GiftCodes.ContainsKey(code) ? "This gift code was already used." : "Unknown gift code.");
+                return;
+            }
+            GiveReward(rewardId);
         }
     }
 }

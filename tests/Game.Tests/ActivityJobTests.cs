@@ -109,5 +109,62 @@ namespace Game.Tests
                 Assert.Equal(energy + 10, role.Props[404]);
             }
         }
+
+        [Fact]
+        public void FirstRechargeGiftIsRefusedWhileNothingWasChargedAndGivenOnceAfter()
+        {
+            string name = Play.NewName("Ding ");
+            const string Page = Window + "ChildWindows/Window_FirstRecharge(Clone)/";
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#3");
+                // Nothing charged: the button leads to recharging.
+                Assert.Equal("Recharge", Play.Text(Page + "SimpleButton_Recharge/Label"));
+
+                lock (Play.Server) role.Props[427] = 60;
+                Play.Click(Window + "IconButton_Close");
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#3");
+                Assert.Equal("Receive", Until(Page + "SimpleButton_Recharge/Label", "Receive"));
+                // The charge taken back before the tap: refused.
+                lock (Play.Server) role.Props[427] = 0;
+                Play.Click(Page + "SimpleButton_Recharge");
+                Assert.Equal("Recharge first to receive the first-recharge gift.", Play.Text(Refusal));
+
+                lock (Play.Server) role.Props[427] = 60;
+                Play.Click(Page + "SimpleButton_Recharge");
+                Play.WaitFor(Page + "Finish");
+                // Reward row 1: 10000 silver among three rewards.
+                Assert.Equal("20000", Until(Silver, "20000"));
+                Assert.True(role.FirstChargePicked);
+            }
+        }
+
+        [Fact]
+        public void GiftCodeGivesItsRewardOnceAndRefusesAnEmptyOrUnknownCode()
+        {
+            string name = Play.NewName("Xu ");
+            const string Page = Window + "ChildWindows/WindowCdKey(Clone)/";
+            using (Play.Start(name))
+            {
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#5");
+                Play.Click(Page + "SimpleButton_Ok");
+                Assert.Equal("Enter a gift code.", Play.Text(Refusal));
+                Play.Type(Page + "Input", "NOPE");
+                Play.Click(Page + "SimpleButton_Ok");
+                Assert.Equal("Unknown gift code.", Until(Refusal, "Unknown gift code."));
+
+                Play.Type(Page + "Input", "welcome");
+                Play.Click(Page + "SimpleButton_Ok");
+                // Reward row 5: 2000 silver and two break stones.
+                Assert.Equal("12000", Until(Silver, "12000"));
+                Play.Click(Page + "SimpleButton_Ok");
+                Assert.Equal("This gift code was already used.", Until(Refusal, "This gift code was already used."));
+                Assert.Equal(12000, Play.Role(name).Props[412]);
+            }
+        }
     }
 }
