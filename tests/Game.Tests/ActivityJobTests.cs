@@ -166,5 +166,36 @@ namespace Game.Tests
                 Assert.Equal(12000, Play.Role(name).Props[412]);
             }
         }
+
+        [Fact]
+        public void SevenDayCarnivalShowsTheDaysKindsAndGivesAReachedTargetOnce()
+        {
+            string name = Play.NewName("Jiang ");
+            const string Seven = "UI Root/WindowLayer/Window_SevenDay(Clone)/";
+            const string Task = Seven + "TaskList/ScrollView/Grid/UISevenActivitiesItem(Clone)";
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server) role.Props[408] = 3;
+                Play.Click(Play.Home + "content_top/BtnSeven");
+                Assert.Equal("Day 7", Play.Text(Seven + "DayList/ScrollView/Grid/UISevenDayItem(Clone)#7/Label_ItemName"));
+                // Day 1's kinds, then the half-price goods.
+                Assert.Equal("Level up", Play.Text(Seven + "MenuGroup/Tab1/Label"));
+                Assert.Equal("Half price", Play.Text(Seven + "MenuGroup/Tab3/Label"));
+                Assert.Equal("Log in on day 1(1/1)", Play.Text(Task + "/Label_ItemName"));
+                Play.Click(Task + "/SimpleButton_Get");
+                Assert.Equal("Received", Play.Text(Task + "/State/Label_State"));
+                // Reward row 2: 5000 silver.
+                Assert.Equal("15000", Until(Silver, "15000"));
+
+                // Level 3 reached the level target; received meanwhile elsewhere, it is refused.
+                Play.Click(Seven + "MenuGroup/Tab1/Button");
+                Assert.Equal("Reach level 3(3/3)", Until(Task + "/Label_ItemName", "Reach level 3(3/3)"));
+                lock (Play.Server) role.ReceivedCarnivals.Add(102);
+                Play.Click(Task + "/SimpleButton_Get");
+                Assert.Equal("This reward was already received.", Play.Text(Refusal));
+                Assert.Equal(15000, role.Props[412]);
+            }
+        }
     }
 }
