@@ -1,5 +1,6 @@
 // Stand-in for the game server's activities: the running activity groups of the activity window, their targets
 // (reached from the role's state), receiving a reached target's reward (Reward.json), first recharge and gift codes.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -13,6 +14,8 @@ namespace GameServer
         /// <summary>Whether the first-recharge gift was received; the gift codes used.</summary>
         public bool FirstChargePicked;
         public HashSet<string> UsedGiftCodes = new HashSet<string>();
+        /// <summary>When the role last rested (unix ms).</summary>
+        public long LastRest;
     }
 
     public partial class Session
@@ -122,6 +125,38 @@ namespace GameServer
                 return;
             }
             GiveReward(rewardId);
+        }
+
+        /// <summary>Today's rest windows (UTC): 12:00-14:00 and 18:00-20:00, as unix ms begin/end pairs.</summary>
+        static long[] RestTimes()
+        {
+            var day = new DateTimeOffset(DateTime.UtcNow.Date);
+            return new[] { 12, 14, 18, 20 }.Select(h => day.AddHours(h).ToUnixTimeMilliseconds()).ToArray();
+        }
+
+        [On(CG_REQ_REST_ACTIVITY_INFO)]
+        void RestInfo(In r)
+        {
+            var o = new Out().Long(role.LastRest).Short(4);
+            foreach (long t in RestTimes()) o.Long(t);
+            Send(GC_REQ_REST_ACTIVITY_INFO, o.Str(""));
+        }
+
+        /// <summary>Rests once in an open window for Engage.json RestActivityTmpl's RewardId; refused outside the windows
+        /// or when rested in this one.</summary>
+        [On(CG_REST)]
+        void Rest(In r)
+        {
+            var t = RestTimes();
+            long begin = Now >= t[0] && Now <= t[1] ? t[0] : Now >= t[2] && Now <= t[3] ? t[2] : 0;
+            if (begin == 0 || role.LastRest >= begin)
+            {
+                Refuse(begin == 0 ? "Resting opens at 12:00 and 18:00." : "You have rested in this window.");
+                return;
+            }
+            role.LastRest = Now;
+            GiveReward(state.Table("Engage").GetProperty("RestActivityTmpl").GetProperty("RewardId").GetInt32());
+            Send(GC_REST, new Out().Long(role.LastRest).Bool(false).Str(""));
         }
     }
 }

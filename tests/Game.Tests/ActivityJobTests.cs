@@ -197,5 +197,43 @@ namespace Game.Tests
                 Assert.Equal(15000, role.Props[412]);
             }
         }
+
+        [Fact]
+        public void RestGivesEnergyOnceInAnOpenWindowAndShowsTheDaysState()
+        {
+            string name = Play.NewName("Cheng ");
+            const string Page = Window + "ChildWindows/Window_TongQueTai(Clone)/";
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#8");
+                // The page's state follows the hour (UTC): the windows are 12:00-14:00 and 18:00-20:00.
+                int hour = DateTime.UtcNow.Hour;
+                bool open = hour == 12 || hour == 13 || hour == 18 || hour == 19;
+                string tip = open ? "Rest now for energy" : hour < 12 ? "Rest well" : hour < 18 ? "Noon rest is over; the evening rest opens at 18:00" : "Today's rests are over";
+                Assert.Equal(tip, Play.Text(Page + "Label_Tip"));
+                Assert.Equal(open, Play.Shown(Page + "SimpleButton_Eat"));
+                if (!open) return;
+
+                int energy = role.Props[404];
+                Play.Click(Page + "SimpleButton_Eat");
+                Play.WaitFor(Page + "Label_Finish");
+                // Reward row 3: 10 energy.
+                Assert.Equal(energy + 10, role.Props[404]);
+
+                // Shown again as not rested, the server still knows the rest: refused.
+                long rested = role.LastRest;
+                lock (Play.Server) role.LastRest = 0;
+                Play.Click(Window + "IconButton_Close");
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#8");
+                Play.WaitFor(Page + "SimpleButton_Eat");
+                lock (Play.Server) role.LastRest = rested;
+                Play.Click(Page + "SimpleButton_Eat");
+                Assert.Equal("You have rested in this window.", Play.Text(Refusal));
+                Assert.Equal(energy + 10, role.Props[404]);
+            }
+        }
     }
 }
