@@ -1,0 +1,162 @@
+// Stand-in for the game server's activities: the running activity groups of the activity window, their targets
+// (reached from the role's state), receiving a reached target's reward (Reward.json), first recharge and gift codes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using static Assets.Scripts.Game.Message.MessageType;
+
+namespace GameServer
+{
+    public partial class Role
+    {
+        /// <summary>Targets whose reward was received: (activity id, target id).</summary>
+        public HashSet<(int, int)> ReceivedDests = new HashSet<(int, int)>();
+        /// <summary>Whether the first-recharge gift was received; the gift codes used.</summary>
+        public bool FirstChargePicked;
+        public HashSet<string> UsedGiftCodes = new HashSet<string>();
+        /// <summary>When the role last rested (unix ms).</summary>
+        public long LastRest;
+    }
+
+    public partial class Session
+    {
+        /// <summary>A target: its condition (ConditionType: 2 player level, 24 power) and the count it asks, its reward row.</summary>
+        record Dest(int Id, short Type, string Desc, long Req, int RewardId);
+
+        /// <summary>A running activity group (id 8 first recharge; other ids are common target pages), lasting a week
+        /// from the role's creation and its rewards a day longer.</summary>
+        record Group(int Id, int Icon, string Title, string Brief, Dest[] Dests);
+
+        /// <summary>The server's running activities (its own configuration, as a live server keeps them).</summary>
+        static readonly Group[] Groups =
+        {
+            new Group(8, 900019, "First recharge", "Charge any amount once to receive the first-recharge gift.", new Dest[0]),
+            new Group(11, 900021, "Level rewards", "Reach a level to receive its reward.", new[]
+            {
+                new Dest(1, 2, "Reach level 2", 2, 2),
+                new Dest(2, 2, "Reach level 10", 10, 5),
+            }),
+            new Group(12, 900006, "Power rewards", "Raise your team's power to receive its reward.", new[]
+            {
+                new Dest(1, 24, "Team power 100", 100, 3),
+                new Dest(2, 24, "Team power 100000", 100000, 1),
+            }),
+        };
+
+        long GroupEnd => role.CreateTime + 7L * 24 * 3600 * 1000;
+
+        long DestGot(Dest d) => d.Type == 2 ? role.Level : d.Type == 24 ? state.Power(role) : 0;
+
+        /// <summary>0 running (not reached), 1 reached and not received, 2 received.</summary>
+        short DestStatus(int group, Dest d) => (short)(role.ReceivedDests.Contains((group, d.Id)) ? 2 : DestGot(d) >= d.Req ? 1 : 0);
+
+        [On(CG_ALLACTIVITY_GROUPS)]
+        void AllActivityGroups(In r)
+        {
+            var o = new Out().Short(Groups.Length);
+            foreach (var g in Groups)
+                o.Int(g.Id).Int(g.Icon).Str(g.Title).Str(g.Brief).Long(GroupEnd).Long(GroupEnd + 24L * 3600 * 1000)
+                    .Int(g.Dests.Count(d => DestStatus(g.Id, d) == 1)).Str("");
+            Send(GC_ALLACTIVITY_GROUPS, o.Str(""));
+        }
+
+        [On(CG_ACTIVITY_GROUPS)]
+        void ActivityGroup(In r)
+        {
+            int id = r.Int();
+            var dests = Groups.FirstOrDefault(g => g.Id == id)?.Dests ?? new Dest[0];
+            var o = new Out().Int(id).Short(dests.Length);
+            foreach (var d in dests)
+                o.Int(d.Id).Int(id).Short(DestStatus(id, d)).Int(d.RewardId).Short(1)
+                    .Short(d.Type).Str(d.Desc).Long(d.Req).Long(DestGot(d)).Int(0).Str("").Str("");
+            Send(GC_ACTIVITY_GROUPS, o.Str(""));
+        }
+
+        /// <summary>Receives a reached target's reward (the choice-th of a choose-one row); refused when not reached or received.</summary>
+        [On(CG_ACTIVITYL_RECEIVE)]
+        void ActivityReceive(In r)
+        {
+            int id = r.Int(), destId = r.Int();
+            short choice = r.Short();
+            var d = Groups.FirstOrDefault(g => g.Id == id)?.Dests.FirstOrDefault(x => x.Id == destId);
+            short status = d == null ? (short)0 : DestStatus(id, d);
+            if (status != 1)
+            {
+                Refuse(d == null ? "No such activity target." : status == 2 ? "This reward was already received." : "This target is not reached yet.");
+                return;
+            }
+            role.ReceivedDests.Add((id, destId));
+            GiveReward(d.RewardId, choice);
+            Send(GC_ACTIVITYL_UPDATE, new Out().Int(id).Int(destId).Int((int)DestGot(d)).Short(2).Str(""));
+        }
+
+        /// <summary>First recharge: 1 nothing charged (total charged, property 427, is 0), 2 charged, 3 gift received.</summary>
+        int FirstChargeState => role.FirstChargePicked ? 3 : Prop(427) > 0 ? 2 : 1;
+
+        [On(CG_FIRST_CHARGE)]
+        void FirstCharge(In r) => Send(GC_FIRST_CHARGE_PANEL, new Out().Int(FirstChargeState).Str(""));
+
+        /// <summary>The first-recharge gift (Engage.json FirstChargePrizeTemplate's RewardId); refused while nothing was charged or once received.</summary>
+        [On(CG_FIRST_CHARGE_PRIZE)]
+        void FirstChargePrize(In r)
+        {
+            int s = FirstChargeState;
+            if (s != 2)
+            {
+                Refuse(s == 1 ? "Recharge first to receive the first-recharge gift." : "The first-recharge gift was already received.");
+                return;
+            }
+            role.FirstChargePicked = true;
+            GiveReward(state.Table("Engage").GetProperty("FirstChargePrizeTemplate").GetProperty("RewardId").GetInt32());
+            Send(GC_FIRST_CHARGE_PANEL, new Out().Int(FirstChargeState).Str(""));
+        }
+
+        /// <summary>The server's gift codes (its own configuration) and the Reward.json row each gives.</summary>
+        static readonly Dictionary<string, int> GiftCodes = new Dictionary<string, int> { ["WELCOME"] = 5 };
+
+        /// <summary>A gift code's reward, once a role; an unknown or used code is refused.</summary>
+        [On(CG_GIFT_CODE)]
+        void GiftCode(In r)
+        {
+            string code = r.Str().Trim().ToUpperInvariant();
+            if (!GiftCodes.TryGetValue(code, out int rewardId) || !role.UsedGiftCodes.Add(code))
+            {
+                Refuse(GiftCodes.ContainsKey(code) ? "This gift code was already used." : "Unknown gift code.");
+                return;
+            }
+            GiveReward(rewardId);
+        }
+
+        /// <summary>Today's rest windows (UTC): 12:00-14:00 and 18:00-20:00, as unix ms begin/end pairs.</summary>
+        static long[] RestTimes()
+        {
+            var day = new DateTimeOffset(DateTime.UtcNow.Date);
+            return new[] { 12, 14, 18, 20 }.Select(h => day.AddHours(h).ToUnixTimeMilliseconds()).ToArray();
+        }
+
+        [On(CG_REQ_REST_ACTIVITY_INFO)]
+        void RestInfo(In r)
+        {
+            var o = new Out().Long(role.LastRest).Short(4);
+            foreach (long t in RestTimes()) o.Long(t);
+            Send(GC_REQ_REST_ACTIVITY_INFO, o.Str(""));
+        }
+
+        /// <summary>Rests once in an open window for Engage.json RestActivityTmpl's RewardId; refused outside the windows
+        /// or when rested in this one.</summary>
+        [On(CG_REST)]
+        void Rest(In r)
+        {
+            var t = RestTimes();
+            long begin = Now >= t[0] && Now <= t[1] ? t[0] : Now >= t[2] && Now <= t[3] ? t[2] : 0;
+            if (begin == 0 || role.LastRest >= begin)
+            {
+                Refuse(begin == 0 ? "Resting opens at 12:00 and 18:00." : "You have rested in this window.");
+                return;
+            }
+            role.LastRest = Now;
+            GiveReward(state.Table("Engage").GetProperty("RestActivityTmpl").GetProperty("RewardId").GetInt32());
+            Send(GC_REST, new Out().Long(role.LastRest).Bool(false).Str(""));
+        }
+    }
+}

@@ -1,0 +1,239 @@
+using System;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The activity window's jobs as a user runs them from home: the top bar's buttons open the window, its menu
+    /// comes from the server's activity groups, and each page asks the server and shows its answers.
+    /// </summary>
+    [Collection("Game")]
+    public class ActivityJobTests
+    {
+        const string Window = "UI Root/WindowLayer/Window_Activitys(Clone)/";
+        const string Menu = Window + "ActivityList/ScrollView/Grid/UIActMenuItem(Clone)";
+        const string Common = Window + "ChildWindows/Window_CommonActivity(Clone)/";
+        const string Target = Common + "TaskList/ScrollView/Grid/UIActivityCommonItem(Clone)";
+        const string Day = Window + "ChildWindows/Window_Daily(Clone)/Content_Day/List/ScrollView/Grid/UIDayItem(Clone)";
+        const string Silver = Play.Home + "content_top/layer_coin/Label";
+        /// <summary>Where a server's refusal (GC_FAILED_MSG) shows.</summary>
+        const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
+
+        /// <summary>The object's text once it reads `expected` (frames run while it does not yet).</summary>
+        static string Until(string path, string expected)
+        {
+            string text = Play.Text(path);
+            for (int i = 0; i < 30 && text != expected; i++)
+            {
+                Play.Frames(10);
+                text = Play.Text(path);
+            }
+            return text;
+        }
+
+        [Fact]
+        public void ActivityButtonOpensTheMenuOfTheServersGroupsOnTheFirstWithAReward()
+        {
+            using (Play.Start(Play.NewName("Lu Su ")))
+            {
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                // Six fixed entries and the server's three groups; power rewards (one target reached) lead.
+                Play.WaitFor(Menu + "#9/Image_Icon");
+                Assert.False(Play.Shown(Menu + "#10"));
+                Play.WaitFor(Menu + "/RemindFlag");
+                Assert.Equal("Power rewards", Play.Text(Common + "Label_Title"));
+                Assert.Equal("Team power 100", Play.Text(Target + "/Label_ItemName"));
+                Assert.Equal("Progress:(1500/100000)", Play.Text(Target + "#2/Label_Progress"));
+                Assert.Equal("Go", Play.Text(Target + "#2/SimpleButton_Get/Label"));
+
+                Play.Click(Menu + "#2");
+                Assert.Equal("Level rewards", Until(Common + "Label_Title", "Level rewards"));
+                Assert.Equal("Progress:(1/2)", Until(Target + "/Label_Progress", "Progress:(1/2)"));
+            }
+        }
+
+        [Fact]
+        public void SignButtonShowsTheDaysAndSigningTodayGivesItsRewardOnce()
+        {
+            string name = Play.NewName("Zhou ");
+            using (Play.Start(name))
+            {
+                Play.Click(Play.Home + "content_top/Grid/BtnSign");
+                Assert.Equal("Day 1", Play.Text(Day + "/Label_Times"));
+                Assert.Equal("5000", Play.Text(Day + "/Item/UIRewardItem(Clone)/Count"));
+                Play.WaitFor(Day + "#2/NoOpen");
+                Play.Click(Day + "/SimpleButton_Ok");
+                Assert.Equal("15000", Until(Silver, "15000"));
+                Play.WaitFor(Day + "/Finish");
+                var role = Play.Role(name);
+                Assert.Equal(1, role.SignedDays);
+
+                // A day later the second day opens; signed meanwhile on another device, it is refused and nothing given.
+                lock (Play.Server) role.SignedOn = DateTime.UtcNow.Date.AddDays(-1);
+                Play.Click(Window + "IconButton_Close");
+                Play.Click(Play.Home + "content_top/Grid/BtnSign");
+                Play.WaitFor(Day + "#2/SimpleButton_Ok");
+                lock (Play.Server) role.SignedOn = DateTime.UtcNow.Date;
+                Play.Click(Day + "#2/SimpleButton_Ok");
+                Assert.Equal("You have signed in today.", Play.Text(Refusal));
+                Assert.Equal(1, role.SignedDays);
+                Assert.Equal(15000, role.Props[412]);
+            }
+        }
+
+        [Fact]
+        public void AReachedTargetGivesItsRewardAndAReceivedOneIsRefused()
+        {
+            string name = Play.NewName("Ling ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Assert.Equal("Receive", Play.Text(Target + "/SimpleButton_Get/Label"));
+                int energy = role.Props[404];
+                Play.Click(Target + "/SimpleButton_Get");
+                Assert.Equal("Received", Play.Text(Target + "/State/Label_State"));
+                // Reward row 3: 10 energy.
+                Assert.Equal(energy + 10, role.Props[404]);
+
+                // The level target shows reached once the role levels up; received meanwhile elsewhere, it is refused.
+                lock (Play.Server) role.Props[408] = 2;
+                Play.Click(Window + "IconButton_Close");
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                // Now the level page has the reward to receive, so it leads the menu.
+                Assert.Equal("Level rewards", Until(Common + "Label_Title", "Level rewards"));
+                Assert.Equal("Receive", Until(Target + "/SimpleButton_Get/Label", "Receive"));
+                lock (Play.Server) role.ReceivedDests.Add((11, 1));
+                Play.Click(Target + "/SimpleButton_Get");
+                Assert.Equal("This reward was already received.", Play.Text(Refusal));
+                Assert.Equal(energy + 10, role.Props[404]);
+            }
+        }
+
+        [Fact]
+        public void FirstRechargeGiftIsRefusedWhileNothingWasChargedAndGivenOnceAfter()
+        {
+            string name = Play.NewName("Ding ");
+            const string Page = Window + "ChildWindows/Window_FirstRecharge(Clone)/";
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#3");
+                // Nothing charged: the button leads to recharging.
+                Assert.Equal("Recharge", Play.Text(Page + "SimpleButton_Recharge/Label"));
+
+                lock (Play.Server) role.Props[427] = 60;
+                Play.Click(Window + "IconButton_Close");
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#3");
+                Assert.Equal("Receive", Until(Page + "SimpleButton_Recharge/Label", "Receive"));
+                // The charge taken back before the tap: refused.
+                lock (Play.Server) role.Props[427] = 0;
+                Play.Click(Page + "SimpleButton_Recharge");
+                Assert.Equal("Recharge first to receive the first-recharge gift.", Play.Text(Refusal));
+
+                lock (Play.Server) role.Props[427] = 60;
+                Play.Click(Page + "SimpleButton_Recharge");
+                Play.WaitFor(Page + "Finish");
+                // Reward row 1: 10000 silver among three rewards.
+                Assert.Equal("20000", Until(Silver, "20000"));
+                Assert.True(role.FirstChargePicked);
+            }
+        }
+
+        [Fact]
+        public void GiftCodeGivesItsRewardOnceAndRefusesAnEmptyOrUnknownCode()
+        {
+            string name = Play.NewName("Xu ");
+            const string Page = Window + "ChildWindows/WindowCdKey(Clone)/";
+            using (Play.Start(name))
+            {
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#5");
+                Play.Click(Page + "SimpleButton_Ok");
+                Assert.Equal("Enter a gift code.", Play.Text(Refusal));
+                Play.Type(Page + "Input", "NOPE");
+                Play.Click(Page + "SimpleButton_Ok");
+                Assert.Equal("Unknown gift code.", Until(Refusal, "Unknown gift code."));
+
+                Play.Type(Page + "Input", "welcome");
+                Play.Click(Page + "SimpleButton_Ok");
+                // Reward row 5: 2000 silver and two break stones.
+                Assert.Equal("12000", Until(Silver, "12000"));
+                Play.Click(Page + "SimpleButton_Ok");
+                Assert.Equal("This gift code was already used.", Until(Refusal, "This gift code was already used."));
+                Assert.Equal(12000, Play.Role(name).Props[412]);
+            }
+        }
+
+        [Fact]
+        public void SevenDayCarnivalShowsTheDaysKindsAndGivesAReachedTargetOnce()
+        {
+            string name = Play.NewName("Jiang ");
+            const string Seven = "UI Root/WindowLayer/Window_SevenDay(Clone)/";
+            const string Task = Seven + "TaskList/ScrollView/Grid/UISevenActivitiesItem(Clone)";
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server) role.Props[408] = 3;
+                Play.Click(Play.Home + "content_top/BtnSeven");
+                Assert.Equal("Day 7", Play.Text(Seven + "DayList/ScrollView/Grid/UISevenDayItem(Clone)#7/Label_ItemName"));
+                // Day 1's kinds, then the half-price goods.
+                Assert.Equal("Level up", Play.Text(Seven + "MenuGroup/Tab1/Label"));
+                Assert.Equal("Half price", Play.Text(Seven + "MenuGroup/Tab3/Label"));
+                Assert.Equal("Log in on day 1(1/1)", Play.Text(Task + "/Label_ItemName"));
+                Play.Click(Task + "/SimpleButton_Get");
+                Assert.Equal("Received", Play.Text(Task + "/State/Label_State"));
+                // Reward row 2: 5000 silver.
+                Assert.Equal("15000", Until(Silver, "15000"));
+
+                // Level 3 reached the level target; received meanwhile elsewhere, it is refused.
+                Play.Click(Seven + "MenuGroup/Tab1/Button");
+                Assert.Equal("Reach level 3(3/3)", Until(Task + "/Label_ItemName", "Reach level 3(3/3)"));
+                lock (Play.Server) role.ReceivedCarnivals.Add(102);
+                Play.Click(Task + "/SimpleButton_Get");
+                Assert.Equal("This reward was already received.", Play.Text(Refusal));
+                Assert.Equal(15000, role.Props[412]);
+            }
+        }
+
+        [Fact]
+        public void RestGivesEnergyOnceInAnOpenWindowAndShowsTheDaysState()
+        {
+            string name = Play.NewName("Cheng ");
+            const string Page = Window + "ChildWindows/Window_TongQueTai(Clone)/";
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#8");
+                // The page's state follows the hour (UTC): the windows are 12:00-14:00 and 18:00-20:00.
+                int hour = DateTime.UtcNow.Hour;
+                bool open = hour == 12 || hour == 13 || hour == 18 || hour == 19;
+                string tip = open ? "Rest now for energy" : hour < 12 ? "Rest well" : hour < 18 ? "Noon rest is over; the evening rest opens at 18:00" : "Today's rests are over";
+                Assert.Equal(tip, Play.Text(Page + "Label_Tip"));
+                Assert.Equal(open, Play.Shown(Page + "SimpleButton_Eat"));
+                if (!open) return;
+
+                int energy = role.Props[404];
+                Play.Click(Page + "SimpleButton_Eat");
+                Play.WaitFor(Page + "Label_Finish");
+                // Reward row 3: 10 energy.
+                Assert.Equal(energy + 10, role.Props[404]);
+
+                // Shown again as not rested, the server still knows the rest: refused.
+                long rested = role.LastRest;
+                lock (Play.Server) role.LastRest = 0;
+                Play.Click(Window + "IconButton_Close");
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#8");
+                Play.WaitFor(Page + "SimpleButton_Eat");
+                lock (Play.Server) role.LastRest = rested;
+                Play.Click(Page + "SimpleButton_Eat");
+                Assert.Equal("You have rested in this window.", Play.Text(Refusal));
+                Assert.Equal(energy + 10, role.Props[404]);
+            }
+        }
+    }
+}
