@@ -40,6 +40,8 @@ namespace Game.Tests
                 Assert.Equal("100", Text(Stage + "Infos/ExpCount"));
                 Click(Stage + "ChanllengeBtn");
                 AwaitBattleEnd(Win + "MoneyGet/Value");
+                // The window counts the silver up to its value.
+                for (int i = 0; i < 50 && Text(Win + "MoneyGet/Value") != "210"; i++) Frames(10);
                 Assert.Equal("210", Text(Win + "MoneyGet/Value"));
                 Assert.Equal("Flawless victory", Text(Win + "StarEvaluateItem/StarEvaluateValue"));
                 Click(Win + "BackGround");
