@@ -23,6 +23,9 @@ namespace Game.Tests
         readonly Process player;
         readonly string folder;
 
+        /// <summary>Sends the next commands to this player (a test that drives two).</summary>
+        public static void Use(Play p) => current = p;
+
         /// <summary>The server's state (roles, items, levels, other accounts), shared with the stand-in.</summary>
         public static GameServer.State Server => GameServer.Program.State;
 

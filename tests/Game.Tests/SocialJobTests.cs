@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Xunit;
 using static Game.Tests.Play;
 using static GameServer.Session;
@@ -13,9 +12,6 @@ namespace Game.Tests
         const string Chat = "UI Root/WindowLayer/Window_Chat(Clone)/";
         const string MiniChat = Home + "Face_Chat(Clone)/Html/Label";
         const string Bubble = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
-
-        /// <summary>Points the player's commands at another running player.</summary>
-        static void Use(Play p) => typeof(Play).GetField("current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, p);
 
         /// <summary>Runs frames until the object's text starts with the line (the newest, from the server).</summary>
         static void WaitText(string path, string text)
