@@ -28,6 +28,7 @@ namespace GameServer
     {
         const int PropExp = 401, PropExpMax = 402, PropEnergy = 404, PropLevel = 408, PropVip = 418;
         const int CurrencyGold = 1, CurrencySilver = 3, CurrencyEnergy = 4;
+        const int FamousRaidType = 3, EpicRaidType = 4;
 
         JsonElement Stage(int id) => state.Row("Raid", "RaidStageTmpls", id) ?? throw new ArgumentException("no stage " + id);
         JsonElement Raid(int id) => state.Row("Raid", "RaidTmpls", id).Value;
@@ -46,6 +47,19 @@ namespace GameServer
         }
 
         bool Cleared(int stageId) => role.Stages.TryGetValue(stageId, out var r) && r.Star > 0;
+
+        int RaidTypeOf(int stageId) => I(Raid(I(Stage(stageId), "RaidId")), "RaidType");
+
+        /// <summary>The role's stages of famous-hero and epic raids (the client keeps them apart from the maps' lists).</summary>
+        List<int> FamousStages() => role.Stages.Keys.Where(s => RaidTypeOf(s) == FamousRaidType || RaidTypeOf(s) == EpicRaidType).ToList();
+
+        /// <summary>Famous-hero fights left today: no table gives a day's count, so it is the DailyLimitTimes of the chain's
+        /// first stage (RaidBaseTmpls FirstMingjiangStageId), less the famous stages won today.</summary>
+        public int FamousRestTimes()
+        {
+            int first = I(state.Rows("Raid", "RaidBaseTmpls").First().Row, "FirstMingjiangStageId");
+            return I(Stage(first), "DailyLimitTimes") - FamousStages().Where(s => RaidTypeOf(s) == FamousRaidType).Sum(s => Record(s).Today);
+        }
 
         /// <summary>Why the role may not fight a stage now, or null: the raid's level and earlier stages, the stage
         /// before it in the chain, the energy, the day's count.</summary>
@@ -85,7 +99,14 @@ namespace GameServer
             var resets = role.Stages.Where(s => s.Value.Resets > 0).ToList();
             o.Short(resets.Count);
             foreach (var s in resets) o.Int(s.Key).Int(s.Value.Resets).Str("");
-            o.Short(0).Short(0).Int(0).Short(role.StageBoxes.Count);
+            var famous = FamousStages();
+            var today = famous.Where(s => Record(s).Today > 0).ToList();
+            o.Short(today.Count);
+            foreach (int s in today) o.Int(s).Int(Record(s).Today).Str("");
+            var cleared = famous.Where(Cleared).ToList();
+            o.Short(cleared.Count);
+            foreach (int s in cleared) o.Int(s);
+            o.Int(FamousRestTimes()).Short(role.StageBoxes.Count);
             foreach (int s in role.StageBoxes) o.Int(s);
             Send(GC_RAID, o.Int(ActivityRestTimes()).Str(""));
         }
@@ -148,7 +169,11 @@ namespace GameServer
                 ActivityBattle(stageId, difficulty);
                 return;
             }
-            string why = StageRefusal(stageId);
+            int type = RaidTypeOf(stageId);
+            string why = type == FamousRaidType && FamousRestTimes() <= 0 ? "No famous hero tries left today."
+                : type == FamousRaidType && Record(stageId).Today > 0 ? "You have already beaten this famous hero today."
+                : type == EpicRaidType && Cleared(stageId) ? "This epic stage is already cleared."
+                : StageRefusal(stageId);
             if (why != null)
             {
                 Refuse(why);
@@ -164,6 +189,8 @@ namespace GameServer
             rec.Star = Math.Max(rec.Star, o.Stars);
             Send(GC_RAID_UPDATE_STAGE_STAR, new Out().Int(stageId).Int(o.Stars).Str(""));
             Send(GC_RAID_UPDATE_FINISH_TIMES, new Out().Int(stageId).Int(rec.Today).Str(""));
+            if (first && (type == FamousRaidType || type == EpicRaidType)) Send(GC_RAID_UPDATE_MINGJIANG_FINISH, new Out().Int(stageId).Str(""));
+            if (type == FamousRaidType) Send(GC_RAID_MINGJIANG_REST_TIMES, new Out().Int(FamousRestTimes()).Str(""));
             GiveStage(stageId, drops, exp);
             if (first) Give(RewardCurrency, CurrencyGold, I(stage, "FirstFinishGiveYuanbao"));
         }

@@ -51,6 +51,31 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void FamousHeroStageIsFoughtFromTheFamousMapAndTakesOneOfTheDaysTries()
+        {
+            const string Famous = "UI Root/WindowLayer/WindowFamousHeroMission(Clone)/";
+            Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=5");
+            try
+            {
+                using (Start())
+                {
+                    Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
+                    Click(Map + "IconButton_Mingjiang");
+                    Assert.Equal("3", Text(Map + "MapFamousHero/TodayCount"));
+                    Click(Map + "MapFamousHero/ItemList/UIFamousMapItem(Clone)");
+                    Click("UI Root/WindowLayer/Window_EnterAndFinishMisson(Clone)/TextureBg");
+                    Click(Stages + "MapItem/UIRaidItem(Clone)");
+                    Assert.Equal("F1-1", Text(Famous + "Infos/MonsterName"));
+                    Click(Famous + "ChanllengeBtn");
+                    AwaitBattleEnd(Win + "MoneyGet/Value");
+                    Click(Win + "BackGround");
+                    Assert.Equal("2", Text(Map + "MapFamousHero/TodayCount"));
+                }
+            }
+            finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+        }
+
         /// <summary>A session of the stand-in driven by CG bodies; the GC frames it wrote are read back.</summary>
         sealed class Server
         {
@@ -131,6 +156,32 @@ namespace Game.Tests
             s.Stage(CG_START_PVE_BATTLE, 10103);
             Assert.Equal(new[] { GC_BATTLE_ROLE_DATA, GC_BATTLE_RECORD }, s.Frames().Select(f => f.Id));
             Assert.Equal((94, 0), (role.Props[404], role.Stages[10103].Star));
+        }
+
+        [Fact]
+        public void FamousHeroesFallOnceADayWithinTheDaysTriesAndTheEpicOnlyTillCleared()
+        {
+            var s = new Server();
+            var role = s.Role;
+            role.Props[408] = 5;
+            s.Stage(CG_START_PVE_BATTLE, 40101);
+            Assert.Equal("Clear the stage before this one first.", s.Refusal());
+            s.Stage(CG_START_PVE_BATTLE, 30101);
+            var ids = s.Frames().Select(f => f.Id).ToList();
+            Assert.Contains(GC_RAID_UPDATE_MINGJIANG_FINISH, ids);
+            Assert.Contains(GC_RAID_MINGJIANG_REST_TIMES, ids);
+            Assert.Equal(2, s.Session.FamousRestTimes());
+            s.Stage(CG_START_PVE_BATTLE, 30101);
+            Assert.Equal("You have already beaten this famous hero today.", s.Refusal());
+            role.Stages[30101].Today = 3;
+            s.Stage(CG_START_PVE_BATTLE, 30102);
+            Assert.Equal("No famous hero tries left today.", s.Refusal());
+
+            role.Stages[30102] = new StageRecord { Star = 3 };
+            s.Stage(CG_START_PVE_BATTLE, 40101);
+            Assert.Contains(GC_RAID_UPDATE_MINGJIANG_FINISH, s.Frames().Select(f => f.Id));
+            s.Stage(CG_START_PVE_BATTLE, 40101);
+            Assert.Equal("This epic stage is already cleared.", s.Refusal());
         }
 
         [Fact]

@@ -113,6 +113,11 @@ namespace Assets.Scripts.Game.Moudles.Mission
                 raidTemplate = RaidManager.Instance.GetRaidTemplate(rd.raidTemplateId);
                 RefreshUi();//刷新ui
             }
+            else if (Data is RaidTemplate)
+            {
+                raidTemplate = (RaidTemplate)Data;
+                RefreshUi();
+            }
         }
 
         private void RefreshUi()
@@ -218,7 +223,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
             }
             else
             {
-                WindowManager.ShowWindow(3120, raidInfoData);
+                WindowManager.ShowWindow(3120, raidInfoData != null ? (object)raidInfoData : raidTemplate);
                 GuideManager.Singleton.CheckStageLock();
 
                 if (!string.IsNullOrEmpty(raidTemplate.TheySayWhat))

@@ -55,6 +55,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
         {
 
             WindowMainPlayerLevelUp.StartCacheData();
+            WindowMission.CurRaidStageTemplate = stageTemplate;
             BattleResult.SetBattleTypeViaRaidId(this.stageTemplate.RaidId, this.stageTemplate.Id);
             // Windows 3118, 3117 and 3119 are hidden before the battle request goes out.
             WindowManager.HideWindow(3118, false, false);
