@@ -103,8 +103,9 @@ namespace GameServer
 
         void SendTeam()
         {
-            var team = new Out().Short(State.TeamSize);
-            for (int p = 0; p < State.TeamSize; p++) team.Long(role.Heroes.FirstOrDefault(h => h.TeamPosition == p)?.Uuid ?? 0);
+            // The team positions, then the cheer positions (the line-up reads both, -1 for an empty one).
+            var team = new Out().Short(2 * State.TeamSize);
+            for (int p = 0; p < 2 * State.TeamSize; p++) team.Long(role.Heroes.FirstOrDefault(h => h.TeamPosition == p)?.Uuid ?? -1);
             team.Short(State.TeamSize);
             for (int p = 0; p < State.TeamSize; p++)
             {
@@ -115,8 +116,9 @@ namespace GameServer
                 }
                 team.Short(0).Str("");
             }
-            team.Short(State.TeamSize);
-            for (int p = 0; p < State.TeamSize; p++) team.Byte(p);
+            role.TeamView ??= Enumerable.Range(0, State.TeamSize).Select(p => (byte)p).ToList();
+            team.Short(role.TeamView.Count);
+            foreach (byte v in role.TeamView) team.Byte(v);
             Send(GC_TEAM, team.Str(""));
         }
 

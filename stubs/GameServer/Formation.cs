@@ -1,5 +1,5 @@
-// Stand-in for the game server's line-up answers: the team snapshot, a hero put into (or taken out of) a team
-// position opened by the role's level (Hero TeamPositionTmpls), and the battle view order swapped.
+// Stand-in for the game server's line-up answers (the team snapshot GC_TEAM is Equipment.cs SendTeam): a hero put into
+// (or taken out of) a team position opened by the role's level (Hero TeamPositionTmpls), and the battle view order swapped.
 using System.Collections.Generic;
 using System.Linq;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -14,30 +14,8 @@ namespace GameServer
 
     public partial class Session
     {
-        int TeamSlots => state.TeamOpenLevels.Count;
-
-        /// <summary>GC_TEAM: the hero in each position (-1 for none), each member's worn gear (none here) and the view order.</summary>
-        void SendTeamSnapshot()
-        {
-            role.TeamView ??= Enumerable.Range(0, TeamSlots).Select(i => (byte)i).ToList();
-            var o = new Out().Short(TeamSlots);
-            for (int p = 0; p < TeamSlots; p++) o.Long(role.Heroes.FirstOrDefault(h => h.TeamPosition == p)?.Uuid ?? -1);
-            o.Short(TeamSlots);
-            for (int p = 0; p < TeamSlots; p++) o.Short(0).Short(0).Str("");
-            o.Short(role.TeamView.Count);
-            foreach (byte v in role.TeamView) o.Byte(v);
-            Send(GC_TEAM, o.Str(""));
-        }
-
-        /// <summary>GC_HEROS (heroes, then the fragments) and the team snapshot, on entering.</summary>
-        void SendHeroesAndTeam(Out heroes)
-        {
-            Send(GC_HEROS, HeroSpirits(heroes).Str(""));
-            SendTeamSnapshot();
-        }
-
-        /// <summary>Puts a hero into a team position (uuid -1 takes the position's hero out); a hero already in another
-        /// position moves, and the hero it replaces leaves the team.</summary>
+        /// <summary>Puts a bench hero into a team position (uuid -1 takes the position's hero out); the hero it replaces
+        /// leaves the team.</summary>
         [On(CG_TEAM_CHANGE_HERO)]
         void TeamChangeHero(In r)
         {
@@ -45,7 +23,7 @@ namespace GameServer
             long uuid = r.Long();
             var hero = uuid == -1 ? null : FindHero(uuid);
             var old = role.Heroes.FirstOrDefault(h => h.TeamPosition == pos);
-            string error = pos >= TeamSlots ? "No such team position."
+            string error = pos >= state.TeamOpenLevels.Count ? "No such team position."
                 : role.Level < state.TeamOpenLevels[pos] ? "This position opens at level " + state.TeamOpenLevels[pos] + "."
                 : uuid != -1 && hero == null ? "No such hero."
                 : hero == null && pos == 0 ? "The lord stays in the team."
@@ -77,7 +55,7 @@ namespace GameServer
         void TeamChangeView(In r)
         {
             byte from = r.Byte(), to = r.Byte();
-            role.TeamView ??= Enumerable.Range(0, TeamSlots).Select(i => (byte)i).ToList();
+            role.TeamView ??= Enumerable.Range(0, State.TeamSize).Select(i => (byte)i).ToList();
             if (from >= role.TeamView.Count || to >= role.TeamView.Count)
             {
                 Refuse("No such place.");

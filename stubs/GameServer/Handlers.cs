@@ -189,7 +189,7 @@ namespace GameServer
                 foreach (var (k, v) in props) heroes.Int(k).Int(v).Str("");
                 heroes.Str("");
             }
-            SendHeroesAndTeam(heroes);
+            Send(GC_HEROS, HeroSpirits(heroes).Str(""));
 
             // Bags 1 items, 2 equipment, 3 treasures.
             for (byte bag = 1; bag <= 3; bag++)
