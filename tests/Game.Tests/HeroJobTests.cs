@@ -219,5 +219,33 @@ namespace Game.Tests
                 lock (Server) Assert.Equal(1, Role(name).DestinyId);
             }
         }
-    }
+            [Fact]
+        public void TheLineUpPutsABenchHeroIntoAPositionAndShowsTheLevelOfALockedOne()
+        {
+            string name = NewName("Lineup ");
+            const string formation = "UI Root/WindowLayer/Window_Formation(Clone)/";
+            const string heads = formation + "FormationHeadListAndSwap/HeadList/ScrollView/Grid/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Formation");
+                Assert.Equal(name, Text(formation + "FormationBaseInfo/Name"));
+                Click(heads + "FormationHeadItem(Clone)#2");
+                Assert.Equal("Recruit", Text(formation + "FormationBaseInfo/Name"));
+                Click(formation + "LayerButtons/SimpleButton_SelHero/Button");
+                // The bench's first hero takes the second position; the recruit leaves the team.
+                Click("UI Root/WindowLayer/Window_SelectHero(Clone)/HeroList/ScrollView/Grid/UISelHeroItem(Clone)/SimpleButton_GotoTeam/Button");
+                Frames(30);
+                Assert.Equal("Xu Chu", Text(formation + "FormationBaseInfo/Name"));
+                lock (Server)
+                {
+                    var heroes = Role(name).Heroes;
+                    Assert.Equal(1, heroes.Single(h => h.TemplateId == 11006).TeamPosition);
+                    Assert.Equal(255, heroes.Single(h => h.TemplateId == 11007).TeamPosition);
+                }
+                // The fourth position opens at level 3 (Hero TeamPositionTmpls).
+                Click(heads + "FormationHeadItem(Clone)#4");
+                Assert.Equal("This position opens at level 3.", Text(ServerBubble));
+            }
+        }
+}
 }
