@@ -181,14 +181,7 @@ namespace GameServer
             Send(GC_OPEN_FUNC_LIST, f.Str(""));
 
             var heroes = new Out().Short(role.Heroes.Count);
-            foreach (var h in role.Heroes)
-            {
-                // Hero properties (RoleProperties 601..): exp, exp max, level, star, team position, improve, lock, fate.
-                var props = state.HeroProps(h);
-                heroes.Long(h.Uuid).Int(h.TemplateId).Int(0).Int(h.Level).Int(h.Exp).Int(0).Bool(false).Byte(h.TeamPosition).Short(0).Short(props.Length);
-                foreach (var (k, v) in props) heroes.Int(k).Int(v).Str("");
-                heroes.Str("");
-            }
+            foreach (var h in role.Heroes) WriteHero(heroes, h);
             Send(GC_HEROS, HeroSpirits(heroes).Str(""));
 
             // Bags 1 items, 2 equipment, 3 treasures.

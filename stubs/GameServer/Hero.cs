@@ -61,22 +61,66 @@ namespace GameServer
             }
             foreach (var h in role.Heroes) role.Atlas.Add(h.TemplateId);
             role.Props[403] = role.Heroes[0].TemplateId;
+            // Two of each awakening item the lord's first awakening wears.
+            var lordAwake = AwakeRow(role.Heroes[0]).Row;
+            if (lordAwake != null)
+                foreach (var x in lordAwake.Value.GetProperty("CostItemIds").EnumerateArray()) role.AwakeItems[x.GetInt32()] = 2;
         }
 
         /// <summary>A hero's properties as GC_HEROS sends them: exp, exp max, level, star, team position, break level, lock,
-        /// fate level and value, and hp/attack/defences from the template's base, its per-level gains and break additions,
-        /// plus the trained growth.</summary>
+        /// fate level and value, awakening row, and hp/attack/defences from the template's base, its per-level gains and
+        /// break additions, plus the trained growth and the awakening row's extras.</summary>
         public (int, int)[] HeroProps(Hero h)
         {
             var t = HeroTmpl(h.TemplateId);
             var adds = t.GetProperty("ImproveAddtionProp");
             var add = adds[Math.Min(h.Improve, adds.GetArrayLength() - 1)];
+            var awake = AwakeRow(h).Row;
             Func<string, string, int, int> stat = (init, key, trainKey) => t.GetProperty(init).GetInt32() + add.GetProperty("Addtion" + key).GetInt32()
-                + add.GetProperty("LevelAdd" + key).GetInt32() * (h.Level - 1) + h.Trained.GetValueOrDefault(trainKey);
+                + add.GetProperty("LevelAdd" + key).GetInt32() * (h.Level - 1) + h.Trained.GetValueOrDefault(trainKey)
+                + (awake?.GetProperty("AddExtra" + key + "Props").GetInt32() ?? 0);
             h.ExpMax = HeroNeedExp(h.Level, h.Star);
             return new[] { (601, h.Exp), (602, h.ExpMax), (603, h.Level), (604, h.Star), (605, h.TeamPosition), (606, h.Improve), (607, 0),
                 (610, h.Fate), (611, h.FateValue), (612, h.AwakeId),
                 (301, stat("InitHp", "Hp", 301)), (302, stat("InitAtk", "Atk", 302)), (304, stat("InitPhyDef", "PhyDef", 304)), (306, stat("InitMagDef", "MagDef", 306)) };
+        }
+
+        /// <summary>A hero's awakening row (Awake HeroAwakeTmpls): its AwakeId, else its template's row of AwakeBaseId 0,
+        /// which the hero then keeps; (0, null) for a template without rows.</summary>
+        public (int Id, JsonElement? Row) AwakeRow(Hero h)
+        {
+            if (h.AwakeId == 0) h.AwakeId = NextAwakeId(h.TemplateId, 0, -1);
+            return (h.AwakeId, h.AwakeId == 0 ? null : Row("Awake", "HeroAwakeTmpls", h.AwakeId));
+        }
+
+        /// <summary>The row of a hero template whose awakening (HeroAwakeBaseTmpls) follows star/level as the client
+        /// steps it (ten levels a star); 0 when there is none.</summary>
+        public int NextAwakeId(int templateId, int star, int level)
+        {
+            (star, level) = level < 9 ? (star, level + 1) : (star + 1, 0);
+            var bases = Rows("Awake", "HeroAwakeBaseTmpls").Where(b => b.Row.GetProperty("AwakeStar").GetInt32() == star
+                && b.Row.GetProperty("AwakeLevel").GetInt32() == level).Select(b => b.Id).ToList();
+            return Rows("Awake", "HeroAwakeTmpls").Where(a => a.Row.GetProperty("HeroTempId").GetInt32() == templateId
+                && bases.Contains(a.Row.GetProperty("AwakeBaseId").GetInt32())).Select(a => a.Id).FirstOrDefault();
+        }
+
+        /// <summary>The awakening items the hero wears, in the places of its row's CostItemIds (0 for an empty one).</summary>
+        public List<int> WornAwakePlaces(Hero h) => AwakeRow(h).Row?.GetProperty("CostItemIds").EnumerateArray()
+            .Select(x => h.WornAwakeItems.Contains(x.GetInt32()) ? x.GetInt32() : 0).ToList() ?? new List<int>();
+
+        /// <summary>A hero record's extra info as the awakening views read it: the awakening row's hp, attack and
+        /// defence extras (keys 1 to 4) and the worn places (5); empty for a hero that cannot awaken.</summary>
+        public string HeroExtra(Hero h)
+        {
+            var row = AwakeRow(h).Row;
+            if (row == null) return "";
+            var r = row.Value;
+            return JsonSerializer.Serialize(new Dictionary<string, object>
+            {
+                ["1"] = r.GetProperty("AddExtraHpProps").GetInt32(), ["2"] = r.GetProperty("AddExtraAtkProps").GetInt32(),
+                ["3"] = r.GetProperty("AddExtraPhyDefProps").GetInt32(), ["4"] = r.GetProperty("AddExtraMagDefProps").GetInt32(),
+                ["5"] = WornAwakePlaces(h),
+            });
         }
 
         /// <summary>Exp a hero gives when eaten: its base, the exp of its levels so far at its own star, and its current exp.</summary>
@@ -104,7 +148,7 @@ namespace GameServer
             var props = state.HeroProps(h);
             o.Long(h.Uuid).Int(h.TemplateId).Int(h.Improve).Int(h.Level).Int(h.Exp).Int(h.Fate).Bool(false).Byte(h.TeamPosition).Short(0).Short(props.Length);
             foreach (var (k, v) in props) o.Int(k).Int(v).Str("");
-            return o.Str("");
+            return o.Str(state.HeroExtra(h));
         }
 
         /// <summary>Sends a hero's properties again (role type 2 of GC_PROPERTY_CHANGED_NUMBER).</summary>
@@ -362,6 +406,57 @@ namespace GameServer
             var o = new Out().Int(silver).Short(uuids.Count);
             foreach (long u in uuids) o.Long(u);
             Send(GC_HERO_SELL_RESULT, o.Str(""));
+        }
+
+        /// <summary>GC_HERO_AWAKE_INFO: the hero's awakening row, the items worn in its places and its extra info.</summary>
+        void SendAwakeInfo(Hero h)
+        {
+            var places = state.WornAwakePlaces(h);
+            var o = new Out().Long(h.Uuid).Int(state.AwakeRow(h).Id).Short(places.Count);
+            foreach (int p in places) o.Int(p);
+            Send(GC_HERO_AWAKE_INFO, o.Str(state.HeroExtra(h)));
+        }
+
+        [On(CG_HERO_AWAKE_INFO)]
+        void HeroAwakeInfo(In r)
+        {
+            var hero = FindHero(r.Long());
+            if (hero == null || state.AwakeRow(hero).Row == null)
+            {
+                Refuse("This hero cannot awaken.");
+                return;
+            }
+            SendAwakeInfo(hero);
+        }
+
+        /// <summary>Awakens a hero to its next row: it needs the hero level of its present row (HeroAwakeBaseTmpls), every
+        /// awakening item of the row worn, the row's item and silver, which are taken with the worn items.</summary>
+        [On(CG_HERO_AWAKE_OPTION)]
+        void HeroAwakeOption(In r)
+        {
+            var hero = FindHero(r.Long());
+            var row = hero == null ? null : state.AwakeRow(hero).Row;
+            var baseRow = row == null ? null : state.Row("Awake", "HeroAwakeBaseTmpls", row.Value.GetProperty("AwakeBaseId").GetInt32());
+            int next = baseRow == null ? 0 : state.NextAwakeId(hero.TemplateId, baseRow.Value.GetProperty("AwakeStar").GetInt32(), baseRow.Value.GetProperty("AwakeLevel").GetInt32());
+            int item = baseRow?.GetProperty("CostItemId").GetInt32() ?? 0, count = baseRow?.GetProperty("CostItemCount").GetInt32() ?? 0;
+            int silver = baseRow?.GetProperty("CostCurrencyValue").GetInt32() ?? 0, level = baseRow?.GetProperty("AwakeHeroLevel").GetInt32() ?? 0;
+            string error = next == 0 ? "This hero cannot awaken further."
+                : hero.Level < level ? "Needs hero level " + level + "."
+                : state.WornAwakePlaces(hero).Contains(0) ? "Put on every awakening item first."
+                : Has(RewardItem, item) < count ? "Not enough awakening materials."
+                : Purse(3) < silver ? "Not enough silver."
+                : null;
+            if (error != null)
+            {
+                Refuse(error);
+                return;
+            }
+            Take(RewardItem, item, count);
+            Pay(3, silver);
+            hero.WornAwakeItems.Clear();
+            hero.AwakeId = next;
+            SendHeroProps(hero);
+            SendAwakeInfo(hero);
         }
 
         [On(CG_HERO_ATLAS)]

@@ -247,5 +247,44 @@ namespace Game.Tests
                 Assert.Equal("This position opens at level 3.", Text(ServerBubble));
             }
         }
+        [Fact]
+        public void AwakeningNeedsLevelTwentyAndTheWornItemsAndTakesTheMaterialAndSilver()
+        {
+            string name = NewName("Awaken ");
+            const string wake = Detail + "Content_WakeUp(Clone)/";
+            using (Start(name))
+            {
+                // Awakening opens at hero level 20 (Hero ConfigTmpls AwakeStartLevel).
+                SetLevel(name, 20);
+                LordTab(5);
+                Assert.Equal("Awakening 0", Text(wake + "NormalRoot/Label_CurrentLevel"));
+                Assert.Equal("Can wear", Text(wake + "EquipItem1/Label_State"));
+                Click(wake + "SimpleButton_WakeUp/Button");
+                Assert.Equal("Put on all four awakening items first.", Text(ServerBubble));
+                lock (Server)
+                {
+                    var lord = Role(name).Heroes[0];
+                    lord.WornAwakeItems.AddRange(new[] { 60001, 60002 });
+                    Role(name).Props[412] = 1500;
+                }
+                // The tab asks again for what the lord wears.
+                Click(Detail + "MenuGroup/Tab4/Background4");
+                Click(Detail + "MenuGroup/Tab5/Background5");
+                Click(wake + "SimpleButton_WakeUp/Button");
+                Assert.Equal("Awakening 1", Text(wake + "NormalRoot/Label_CurrentLevel"));
+                lock (Server)
+                {
+                    var role = Role(name);
+                    // The lord's second row (Awake HeroAwakeTmpls 22), its first row's stone and 1000 silver taken.
+                    Assert.Equal(22, role.Heroes[0].AwakeId);
+                    Assert.Empty(role.Heroes[0].WornAwakeItems);
+                    Assert.Equal(500, role.Props[412]);
+                    Assert.Equal(9, role.Items.Where(i => i.TemplateId == 30002).Sum(i => i.Count));
+                }
+                // The next awakening needs level 25.
+                Click(wake + "SimpleButton_WakeUp/Button");
+                Assert.Equal("The hero's level is too low.", Text(ServerBubble));
+            }
+        }
 }
 }
