@@ -184,8 +184,8 @@ namespace GameServer
             foreach (var h in role.Heroes) WriteHero(heroes, h);
             Send(GC_HEROS, HeroSpirits(heroes).Str(""));
 
-            // Bags 1 items, 2 equipment, 3 treasures.
-            for (byte bag = 1; bag <= 3; bag++)
+            // Bags 1 items, 2 equipment, 3 treasures, 5 fashions.
+            foreach (byte bag in new byte[] { 1, 2, 3, 5 })
             {
                 var items = role.Items.Where(i => i.BagId == bag).ToList();
                 var o = new Out().Byte(bag).Short(items.Count);

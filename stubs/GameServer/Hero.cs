@@ -65,6 +65,7 @@ namespace GameServer
             var lordAwake = AwakeRow(role.Heroes[0]).Row;
             if (lordAwake != null)
                 foreach (var x in lordAwake.Value.GetProperty("CostItemIds").EnumerateArray()) role.AwakeItems[x.GetInt32()] = 2;
+            SeedFashions(role);
         }
 
         /// <summary>A hero's properties as GC_HEROS sends them: exp, exp max, level, star, team position, break level, lock,

@@ -368,7 +368,8 @@ namespace Assets.Scripts.Game.Widget
 
 		public void UpdateItemData(int selectIndex, object itemData = null, bool isSelected = true)
 		{
-			if (itemData != null)
+			// The same item is not stored again: a store counts as a change to a list a caller may be walking.
+			if (itemData != null && !ReferenceEquals(data[selectIndex], itemData))
 			{
 				data[selectIndex] = itemData;
 			}

@@ -238,7 +238,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             // Each row is refreshed so the list items show the new level too.
             foreach (object obj in equipList.DataProvider)
             {
-                equipList.UpdateItemData(index, obj);
+                equipList.UpdateItemData(index, obj, false);
                 index++;
             }
             int level = commonItemData.level;

@@ -104,7 +104,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
                 int index = 0;
                 foreach (object obj in equipList.DataProvider)
                 {
-                    equipList.UpdateItemData(index, obj);
+                    equipList.UpdateItemData(index, obj, false);
                     index++;
                 }
             }
