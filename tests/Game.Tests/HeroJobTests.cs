@@ -286,5 +286,52 @@ namespace Game.Tests
                 Assert.Equal("The hero's level is too low.", Text(ServerBubble));
             }
         }
+        [Fact]
+        public void AFashionIsWornEnhancedByTheCostTableAndRecastOnlyWhenTakenOff()
+        {
+            string name = NewName("Dandy ");
+            const string fashion = "UI Root/WindowLayer/Window_Fashion(Clone)/";
+            const string recast = fashion + "Content_Recast(Clone)/SimpleButton_Up/Button";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Formation");
+                Click("UI Root/WindowLayer/Window_Formation(Clone)/LayerButtons/SimpleButton_Fashion/Button");
+                // The first owned fashion is chosen; Save wears it.
+                Assert.Equal("Azure Robe", Text(fashion + "Content_CharInfo(Clone)/Label_Name"));
+                Click(fashion + "Content_Fashion(Clone)/IconButton_Save");
+                Frames(20);
+                lock (Server) Assert.Equal(0, Role(name).Items.Single(i => i.TemplateId == 70002).WearIndex);
+
+                // Level 1 to 2 costs the star-4 row of level 1: 1000 silver and a break stone.
+                Click(fashion + "MenuGroup/Tab1/Button");
+                Click(fashion + "Content_LevelUp(Clone)/SimpleButton_Up/Button");
+                Assert.Equal("Enhanced to +2", Text(Bubble));
+                lock (Server)
+                {
+                    Assert.Equal(2, Role(name).Items.Single(i => i.TemplateId == 70002).Level);
+                    Assert.Equal(9000, Role(name).Props[412]);
+                }
+
+                Click(fashion + "MenuGroup/Tab2/Button");
+                Click(recast);
+                Assert.Equal("Take the fashion off before recasting.", Text(ServerBubble));
+                // The own look (the list's first row) takes the fashion off.
+                Click(fashion + "MenuGroup/Tab0/Button");
+                Click(fashion + "Content_Fashion(Clone)/EquipList/ScrollView/Grid/FashionEquipItem(Clone)");
+                Click(fashion + "Content_Fashion(Clone)/IconButton_Save");
+                Click(fashion + "MenuGroup/Tab2/Button");
+                Click(recast);
+                Assert.Equal("1000", Text("UI Root/WindowLayer/Window_RecastView(Clone)/Prizes/Grid/UIRewardItem(Clone)/Count"));
+                Click("UI Root/WindowLayer/Window_RecastView(Clone)/SimpleButton_Ok/Button");
+                Frames(20);
+                lock (Server)
+                {
+                    var role = Role(name);
+                    Assert.Equal(1, role.Items.Single(i => i.TemplateId == 70002).Level);
+                    Assert.Equal(10000, role.Props[412]);
+                    Assert.Equal(100 - 100, role.Props[409]);
+                }
+            }
+        }
 }
 }
