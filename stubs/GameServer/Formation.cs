@@ -1,5 +1,7 @@
 // Stand-in for the game server's line-up answers (the team snapshot GC_TEAM is Equipment.cs SendTeam): a hero put into
-// (or taken out of) a team position opened by the role's level (Hero TeamPositionTmpls), and the battle view order swapped.
+// (or taken out of) a team position opened by the role's level (Hero TeamPositionTmpls), a member's best equipment put
+// on in one tap, and the battle view order swapped.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -48,6 +50,47 @@ namespace GameServer
             role.Props[449] = state.Power(role);
             SendProps(449);
             Send(GC_TEAM_CHANGE_HERO_SUCC, new Out().Byte(pos).Long(uuid).Str(""));
+        }
+
+        /// <summary>One tap: each equipment slot (the first four of State.SlotSubTypes) of a team member gets the best
+        /// equipment of its SubType the team does not wear (Quality, then level), if it beats what is worn there.</summary>
+        [On(CG_TEAM_CHANGE_EQUIP_AUTO)]
+        void TeamChangeEquipAuto(In r)
+        {
+            byte member = r.Byte();
+            if (!role.Heroes.Any(h => h.TeamPosition == member) || member >= State.TeamSize)
+            {
+                Refuse("No hero in this position.");
+                return;
+            }
+            Func<Item, (int, int)> rank = i => (state.ItemRow("EquipItemTmpls", i.TemplateId).Value.GetProperty("Quality").GetInt32(), i.Level);
+            bool changed = false;
+            for (byte slot = 0; slot < 4; slot++)
+            {
+                var worn = role.Items.FirstOrDefault(i => i.BagId == 2 && i.WearIndex == member && i.WearSlot == slot);
+                var best = role.Items.Where(i => i.BagId == 2 && i.WearIndex == 255
+                        && state.ItemRow("EquipItemTmpls", i.TemplateId)?.GetProperty("SubType").GetInt32() == State.SlotSubTypes[slot])
+                    .OrderByDescending(rank).FirstOrDefault();
+                if (best == null || worn != null && rank(worn).CompareTo(rank(best)) >= 0) continue;
+                if (worn != null)
+                {
+                    worn.WearIndex = 255;
+                    SendItem(worn);
+                }
+                best.WearIndex = member;
+                best.WearSlot = slot;
+                SendItem(best);
+                changed = true;
+            }
+            if (!changed)
+            {
+                Refuse("Nothing better to put on.");
+                return;
+            }
+            var o = new Out().Byte(member).Short(State.SlotSubTypes.Length);
+            for (int slot = 0; slot < State.SlotSubTypes.Length; slot++)
+                o.Str(role.Items.FirstOrDefault(i => i.BagId >= 2 && i.WearIndex == member && i.WearSlot == slot)?.Uuid ?? "");
+            Send(GC_TEAM_CHANGE_EQUIP_AUTO, o.Str("").Str(""));
         }
 
         /// <summary>Swaps two places of the battle view.</summary>

@@ -333,5 +333,24 @@ namespace Game.Tests
                 }
             }
         }
+        [Fact]
+        public void OneTapPutsTheBestUnwornEquipmentOnAMemberAndRefusesWhenNothingIsBetter()
+        {
+            string name = NewName("Kitted ");
+            const string formation = "UI Root/WindowLayer/Window_Formation(Clone)/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Formation");
+                // The lord already wears the best of each kind.
+                Click(formation + "LayerButtons/SimpleButton_OneKey/Button");
+                Assert.Equal("Nothing better to put on.", Text(ServerBubble));
+                Click(formation + "FormationHeadListAndSwap/HeadList/ScrollView/Grid/FormationHeadItem(Clone)#2");
+                Click(formation + "LayerButtons/SimpleButton_OneKey/Button");
+                Frames(20);
+                // The best weapon off the team is the four-star Dragon Blade (slot 1 holds SubType 1).
+                Assert.Equal("Dragon Blade", Text(formation + "FormationEquipTable/Equip1/Name"));
+                lock (Server) Assert.Equal(1, Role(name).Items.Single(i => i.TemplateId == 40101).WearIndex);
+            }
+        }
 }
 }
