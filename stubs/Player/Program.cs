@@ -33,8 +33,9 @@ namespace Player
                     case "frames": Frames(rest.Length > 0 ? int.Parse(rest) : 1); continue;
                     case "click": Report(Touch(Find(rest)), line); break;
                     case "type": Report(Type(rest), line); break;
+                    case "drag": Report(Drag(rest), line); break;
                     case "quit": Application.Quit(); break;
-                    default: Console.WriteLine("commands: screen | click <path> | type <path> <text> | frames <n> | quit"); continue;
+                    default: Console.WriteLine("commands: screen | click <path> | type <path> <text> | drag <path> -> <path> | frames <n> | quit"); continue;
                 }
                 Frames(FramesBetweenCommands);
             }
@@ -85,6 +86,14 @@ namespace Player
         static void Report(bool hit, string command)
         {
             if (!hit) Console.WriteLine("nothing there: " + command);
+        }
+
+        /// <summary>A drag of one UI object dropped on another ("from -> to"), through NGUI's drag and drop path.</summary>
+        static bool Drag(string fromAndTo)
+        {
+            string[] paths = fromAndTo.Split(" -> ");
+            GameObject from = Find(paths[0]), to = paths.Length > 1 ? Find(paths[1]) : null;
+            return from != null && to != null && UICamera.Drag(from, Vector2.zero, to);
         }
 
         /// <summary>Paths may hold spaces: the text starts after the shortest prefix that names an object;

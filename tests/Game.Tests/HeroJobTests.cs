@@ -352,5 +352,31 @@ namespace Game.Tests
                 lock (Server) Assert.Equal(1, Role(name).Items.Single(i => i.TemplateId == 40101).WearIndex);
             }
         }
+        [Fact]
+        public void DraggingAHeroOntoAnotherPlaceSwapsTheirBattlePlacesAndTheSwapIsKept()
+        {
+            string name = NewName("Tactician "), account = NewName("acct");
+            const string set = "UI Root/WindowLayer/Window_SetFormation(Clone)/";
+            void OpenSetFormation()
+            {
+                Click(Home + "layerBottomRight/Buttons/Formation");
+                Click("UI Root/WindowLayer/Window_Formation(Clone)/Btn-SetFormation");
+            }
+            using (Start(name, account))
+            {
+                OpenSetFormation();
+                Assert.Equal(name, Text(set + "Blocks/block0/Name"));
+                Drag(set + "Blocks/block0", set + "Places/Bg1");
+                Frames(20);
+                lock (Server) Assert.Equal(new byte[] { 1, 0, 2, 3, 4, 5 }, Role(name).TeamView);
+            }
+            // Entering again, the team snapshot brings the order: the first place shows the second position's hero.
+            using (Login(account))
+            {
+                WaitFor(Home + "content_top/layer_Head/label_name");
+                OpenSetFormation();
+                Assert.Equal("Recruit", Text(set + "Blocks/block0/Name"));
+            }
+        }
 }
 }

@@ -110,6 +110,13 @@ namespace Game.Tests
             Assert.DoesNotContain("nothing there", said);
         }
 
+        /// <summary>Drags a UI object and drops it on another.</summary>
+        public static void Drag(string from, string to)
+        {
+            WaitFor(from);
+            Assert.DoesNotContain("nothing there", Command("drag " + from + " -> " + to));
+        }
+
         /// <summary>Types text into a UIInput; an empty text empties it.</summary>
         public static void Type(string path, string text)
         {
