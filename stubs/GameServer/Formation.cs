@@ -1,5 +1,7 @@
-// Stand-in for the game server's line-up answers: the team snapshot, a hero put into (or taken out of) a team
-// position opened by the role's level (Hero TeamPositionTmpls), and the battle view order swapped.
+// Stand-in for the game server's line-up answers (the team snapshot GC_TEAM is Equipment.cs SendTeam): a hero put into
+// (or taken out of) a team position opened by the role's level (Hero TeamPositionTmpls), a member's best equipment put
+// on in one tap, and the battle view order swapped.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -14,30 +16,8 @@ namespace GameServer
 
     public partial class Session
     {
-        int TeamSlots => state.TeamOpenLevels.Count;
-
-        /// <summary>GC_TEAM: the hero in each position (-1 for none), each member's worn gear (none here) and the view order.</summary>
-        void SendTeamSnapshot()
-        {
-            role.TeamView ??= Enumerable.Range(0, TeamSlots).Select(i => (byte)i).ToList();
-            var o = new Out().Short(TeamSlots);
-            for (int p = 0; p < TeamSlots; p++) o.Long(role.Heroes.FirstOrDefault(h => h.TeamPosition == p)?.Uuid ?? -1);
-            o.Short(TeamSlots);
-            for (int p = 0; p < TeamSlots; p++) o.Short(0).Short(0).Str("");
-            o.Short(role.TeamView.Count);
-            foreach (byte v in role.TeamView) o.Byte(v);
-            Send(GC_TEAM, o.Str(""));
-        }
-
-        /// <summary>GC_HEROS (heroes, then the fragments) and the team snapshot, on entering.</summary>
-        void SendHeroesAndTeam(Out heroes)
-        {
-            Send(GC_HEROS, HeroSpirits(heroes).Str(""));
-            SendTeamSnapshot();
-        }
-
-        /// <summary>Puts a hero into a team position (uuid -1 takes the position's hero out); a hero already in another
-        /// position moves, and the hero it replaces leaves the team.</summary>
+        /// <summary>Puts a bench hero into a team position (uuid -1 takes the position's hero out); the hero it replaces
+        /// leaves the team.</summary>
         [On(CG_TEAM_CHANGE_HERO)]
         void TeamChangeHero(In r)
         {
@@ -45,7 +25,7 @@ namespace GameServer
             long uuid = r.Long();
             var hero = uuid == -1 ? null : FindHero(uuid);
             var old = role.Heroes.FirstOrDefault(h => h.TeamPosition == pos);
-            string error = pos >= TeamSlots ? "No such team position."
+            string error = pos >= state.TeamOpenLevels.Count ? "No such team position."
                 : role.Level < state.TeamOpenLevels[pos] ? "This position opens at level " + state.TeamOpenLevels[pos] + "."
                 : uuid != -1 && hero == null ? "No such hero."
                 : hero == null && pos == 0 ? "The lord stays in the team."
@@ -72,12 +52,53 @@ namespace GameServer
             Send(GC_TEAM_CHANGE_HERO_SUCC, new Out().Byte(pos).Long(uuid).Str(""));
         }
 
+        /// <summary>One tap: each equipment slot (the first four of State.SlotSubTypes) of a team member gets the best
+        /// equipment of its SubType the team does not wear (Quality, then level), if it beats what is worn there.</summary>
+        [On(CG_TEAM_CHANGE_EQUIP_AUTO)]
+        void TeamChangeEquipAuto(In r)
+        {
+            byte member = r.Byte();
+            if (!role.Heroes.Any(h => h.TeamPosition == member) || member >= State.TeamSize)
+            {
+                Refuse("No hero in this position.");
+                return;
+            }
+            Func<Item, (int, int)> rank = i => (state.ItemRow("EquipItemTmpls", i.TemplateId).Value.GetProperty("Quality").GetInt32(), i.Level);
+            bool changed = false;
+            for (byte slot = 0; slot < 4; slot++)
+            {
+                var worn = role.Items.FirstOrDefault(i => i.BagId == 2 && i.WearIndex == member && i.WearSlot == slot);
+                var best = role.Items.Where(i => i.BagId == 2 && i.WearIndex == 255
+                        && state.ItemRow("EquipItemTmpls", i.TemplateId)?.GetProperty("SubType").GetInt32() == State.SlotSubTypes[slot])
+                    .OrderByDescending(rank).FirstOrDefault();
+                if (best == null || worn != null && rank(worn).CompareTo(rank(best)) >= 0) continue;
+                if (worn != null)
+                {
+                    worn.WearIndex = 255;
+                    SendItem(worn);
+                }
+                best.WearIndex = member;
+                best.WearSlot = slot;
+                SendItem(best);
+                changed = true;
+            }
+            if (!changed)
+            {
+                Refuse("Nothing better to put on.");
+                return;
+            }
+            var o = new Out().Byte(member).Short(State.SlotSubTypes.Length);
+            for (int slot = 0; slot < State.SlotSubTypes.Length; slot++)
+                o.Str(role.Items.FirstOrDefault(i => i.BagId >= 2 && i.WearIndex == member && i.WearSlot == slot)?.Uuid ?? "");
+            Send(GC_TEAM_CHANGE_EQUIP_AUTO, o.Str("").Str(""));
+        }
+
         /// <summary>Swaps two places of the battle view.</summary>
         [On(CG_TEAM_CHANGE_VIEW)]
         void TeamChangeView(In r)
         {
             byte from = r.Byte(), to = r.Byte();
-            role.TeamView ??= Enumerable.Range(0, TeamSlots).Select(i => (byte)i).ToList();
+            role.TeamView ??= Enumerable.Range(0, State.TeamSize).Select(i => (byte)i).ToList();
             if (from >= role.TeamView.Count || to >= role.TeamView.Count)
             {
                 Refuse("No such place.");

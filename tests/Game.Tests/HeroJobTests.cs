@@ -219,5 +219,164 @@ namespace Game.Tests
                 lock (Server) Assert.Equal(1, Role(name).DestinyId);
             }
         }
-    }
+            [Fact]
+        public void TheLineUpPutsABenchHeroIntoAPositionAndShowsTheLevelOfALockedOne()
+        {
+            string name = NewName("Lineup ");
+            const string formation = "UI Root/WindowLayer/Window_Formation(Clone)/";
+            const string heads = formation + "FormationHeadListAndSwap/HeadList/ScrollView/Grid/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Formation");
+                Assert.Equal(name, Text(formation + "FormationBaseInfo/Name"));
+                Click(heads + "FormationHeadItem(Clone)#2");
+                Assert.Equal("Recruit", Text(formation + "FormationBaseInfo/Name"));
+                Click(formation + "LayerButtons/SimpleButton_SelHero/Button");
+                // The bench's first hero takes the second position; the recruit leaves the team.
+                Click("UI Root/WindowLayer/Window_SelectHero(Clone)/HeroList/ScrollView/Grid/UISelHeroItem(Clone)/SimpleButton_GotoTeam/Button");
+                Frames(30);
+                Assert.Equal("Xu Chu", Text(formation + "FormationBaseInfo/Name"));
+                lock (Server)
+                {
+                    var heroes = Role(name).Heroes;
+                    Assert.Equal(1, heroes.Single(h => h.TemplateId == 11006).TeamPosition);
+                    Assert.Equal(255, heroes.Single(h => h.TemplateId == 11007).TeamPosition);
+                }
+                // The fourth position opens at level 3 (Hero TeamPositionTmpls).
+                Click(heads + "FormationHeadItem(Clone)#4");
+                Assert.Equal("This position opens at level 3.", Text(ServerBubble));
+            }
+        }
+        [Fact]
+        public void AwakeningNeedsLevelTwentyAndTheWornItemsAndTakesTheMaterialAndSilver()
+        {
+            string name = NewName("Awaken ");
+            const string wake = Detail + "Content_WakeUp(Clone)/";
+            using (Start(name))
+            {
+                // Awakening opens at hero level 20 (Hero ConfigTmpls AwakeStartLevel).
+                SetLevel(name, 20);
+                LordTab(5);
+                Assert.Equal("Awakening 0", Text(wake + "NormalRoot/Label_CurrentLevel"));
+                Assert.Equal("Can wear", Text(wake + "EquipItem1/Label_State"));
+                Click(wake + "SimpleButton_WakeUp/Button");
+                Assert.Equal("Put on all four awakening items first.", Text(ServerBubble));
+                lock (Server)
+                {
+                    var lord = Role(name).Heroes[0];
+                    lord.WornAwakeItems.AddRange(new[] { 60001, 60002 });
+                    Role(name).Props[412] = 1500;
+                }
+                // The tab asks again for what the lord wears.
+                Click(Detail + "MenuGroup/Tab4/Background4");
+                Click(Detail + "MenuGroup/Tab5/Background5");
+                Click(wake + "SimpleButton_WakeUp/Button");
+                Assert.Equal("Awakening 1", Text(wake + "NormalRoot/Label_CurrentLevel"));
+                lock (Server)
+                {
+                    var role = Role(name);
+                    // The lord's second row (Awake HeroAwakeTmpls 22), its first row's stone and 1000 silver taken.
+                    Assert.Equal(22, role.Heroes[0].AwakeId);
+                    Assert.Empty(role.Heroes[0].WornAwakeItems);
+                    Assert.Equal(500, role.Props[412]);
+                    Assert.Equal(9, role.Items.Where(i => i.TemplateId == 30002).Sum(i => i.Count));
+                }
+                // The next awakening needs level 25.
+                Click(wake + "SimpleButton_WakeUp/Button");
+                Assert.Equal("The hero's level is too low.", Text(ServerBubble));
+            }
+        }
+        [Fact]
+        public void AFashionIsWornEnhancedByTheCostTableAndRecastOnlyWhenTakenOff()
+        {
+            string name = NewName("Dandy ");
+            const string fashion = "UI Root/WindowLayer/Window_Fashion(Clone)/";
+            const string recast = fashion + "Content_Recast(Clone)/SimpleButton_Up/Button";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Formation");
+                Click("UI Root/WindowLayer/Window_Formation(Clone)/LayerButtons/SimpleButton_Fashion/Button");
+                // The first owned fashion is chosen; Save wears it.
+                Assert.Equal("Azure Robe", Text(fashion + "Content_CharInfo(Clone)/Label_Name"));
+                Click(fashion + "Content_Fashion(Clone)/IconButton_Save");
+                Frames(20);
+                lock (Server) Assert.Equal(0, Role(name).Items.Single(i => i.TemplateId == 70002).WearIndex);
+
+                // Level 1 to 2 costs the star-4 row of level 1: 1000 silver and a break stone.
+                Click(fashion + "MenuGroup/Tab1/Button");
+                Click(fashion + "Content_LevelUp(Clone)/SimpleButton_Up/Button");
+                Assert.Equal("Enhanced to +2", Text(Bubble));
+                lock (Server)
+                {
+                    Assert.Equal(2, Role(name).Items.Single(i => i.TemplateId == 70002).Level);
+                    Assert.Equal(9000, Role(name).Props[412]);
+                }
+
+                Click(fashion + "MenuGroup/Tab2/Button");
+                Click(recast);
+                Assert.Equal("Take the fashion off before recasting.", Text(ServerBubble));
+                // The own look (the list's first row) takes the fashion off.
+                Click(fashion + "MenuGroup/Tab0/Button");
+                Click(fashion + "Content_Fashion(Clone)/EquipList/ScrollView/Grid/FashionEquipItem(Clone)");
+                Click(fashion + "Content_Fashion(Clone)/IconButton_Save");
+                Click(fashion + "MenuGroup/Tab2/Button");
+                Click(recast);
+                Assert.Equal("1000", Text("UI Root/WindowLayer/Window_RecastView(Clone)/Prizes/Grid/UIRewardItem(Clone)/Count"));
+                Click("UI Root/WindowLayer/Window_RecastView(Clone)/SimpleButton_Ok/Button");
+                Frames(20);
+                lock (Server)
+                {
+                    var role = Role(name);
+                    Assert.Equal(1, role.Items.Single(i => i.TemplateId == 70002).Level);
+                    Assert.Equal(10000, role.Props[412]);
+                    Assert.Equal(100 - 100, role.Props[409]);
+                }
+            }
+        }
+        [Fact]
+        public void OneTapPutsTheBestUnwornEquipmentOnAMemberAndRefusesWhenNothingIsBetter()
+        {
+            string name = NewName("Kitted ");
+            const string formation = "UI Root/WindowLayer/Window_Formation(Clone)/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Formation");
+                // The lord already wears the best of each kind.
+                Click(formation + "LayerButtons/SimpleButton_OneKey/Button");
+                Assert.Equal("Nothing better to put on.", Text(ServerBubble));
+                Click(formation + "FormationHeadListAndSwap/HeadList/ScrollView/Grid/FormationHeadItem(Clone)#2");
+                Click(formation + "LayerButtons/SimpleButton_OneKey/Button");
+                Frames(20);
+                // The best weapon off the team is the four-star Dragon Blade (slot 1 holds SubType 1).
+                Assert.Equal("Dragon Blade", Text(formation + "FormationEquipTable/Equip1/Name"));
+                lock (Server) Assert.Equal(1, Role(name).Items.Single(i => i.TemplateId == 40101).WearIndex);
+            }
+        }
+        [Fact]
+        public void DraggingAHeroOntoAnotherPlaceSwapsTheirBattlePlacesAndTheSwapIsKept()
+        {
+            string name = NewName("Tactician "), account = NewName("acct");
+            const string set = "UI Root/WindowLayer/Window_SetFormation(Clone)/";
+            void OpenSetFormation()
+            {
+                Click(Home + "layerBottomRight/Buttons/Formation");
+                Click("UI Root/WindowLayer/Window_Formation(Clone)/Btn-SetFormation");
+            }
+            using (Start(name, account))
+            {
+                OpenSetFormation();
+                Assert.Equal(name, Text(set + "Blocks/block0/Name"));
+                Drag(set + "Blocks/block0", set + "Places/Bg1");
+                Frames(20);
+                lock (Server) Assert.Equal(new byte[] { 1, 0, 2, 3, 4, 5 }, Role(name).TeamView);
+            }
+            // Entering again, the team snapshot brings the order: the first place shows the second position's hero.
+            using (Login(account))
+            {
+                WaitFor(Home + "content_top/layer_Head/label_name");
+                OpenSetFormation();
+                Assert.Equal("Recruit", Text(set + "Blocks/block0/Name"));
+            }
+        }
+}
 }
