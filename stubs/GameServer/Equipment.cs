@@ -306,25 +306,33 @@ namespace GameServer
             Send(GC_COMPOSE_ITEM_SUCC, new Out().Str(""));
         }
 
+        /// <summary>Sells the picked unworn items of a bag (slots as the sale windows write them), each for its price
+        /// in silver; nothing picked, or a worn piece, is refused.</summary>
+        bool Sell(In r, byte bag, Func<Item, int> price)
+        {
+            int n = r.Short();
+            var items = Enumerable.Range(0, n).Select(_ => ItemAt(bag, r.Int())).ToList();
+            if (n == 0 || items.Any(i => i == null || i.WearIndex != 255))
+            {
+                Refuse("Nothing selected to sell.");
+                return false;
+            }
+            foreach (var it in items)
+            {
+                role.Props[412] += price(it);
+                RemoveItem(it);
+            }
+            SendProps(412);
+            return true;
+        }
+
         /// <summary>Sells unworn equipment for its SalePrice plus EquipSellEnhanceFactor of the silver spent on it.</summary>
         [On(CG_SELL_EQUIP)]
         void SellEquip(In r)
         {
-            int n = r.Short();
-            var items = Enumerable.Range(0, n).Select(_ => ItemAt(2, r.Int())).ToList();
-            if (n == 0 || items.Any(i => i == null || i.WearIndex != 255))
-            {
-                Refuse("Nothing selected to sell.");
-                return;
-            }
             double factor = state.ItemCfg.GetProperty("EquipSellEnhanceFactor").GetDouble();
-            foreach (var it in items)
-            {
-                role.Props[412] += state.ItemRow("EquipItemTmpls", it.TemplateId).Value.GetProperty("SalePrice").GetInt32() + (int)(it.EnhanceCost * factor);
-                TakeItem(it, it.Count);
-            }
-            SendProps(412);
-            Send(GC_SELL_EQUIP_RESULT, new Out().Str(""));
+            if (Sell(r, 2, it => state.ItemRow("EquipItemTmpls", it.TemplateId).Value.GetProperty("SalePrice").GetInt32() + (int)(it.EnhanceCost * factor)))
+                Send(GC_SELL_EQUIP_RESULT, new Out().Str(""));
         }
     }
 }

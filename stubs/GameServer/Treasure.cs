@@ -17,6 +17,7 @@ namespace GameServer
             {
                 role.Items.Add(new Item { Uuid = NewId().ToString(), TemplateId = id, BagId = 3, ItemType = 4 });
             }
+            SeedTreasureChips(role);
         }
 
         public JsonElement Treasure(int id) => ItemRow("TreasureItemTmpls", id).Value;
@@ -154,20 +155,8 @@ namespace GameServer
         [On(CG_SELL_TREASURE)]
         void SellTreasure(In r)
         {
-            int n = r.Short();
-            var items = Enumerable.Range(0, n).Select(_ => ItemAt(3, r.Int())).ToList();
-            if (n == 0 || items.Any(i => i == null || i.WearIndex != 255))
-            {
-                Refuse("Nothing selected to sell.");
-                return;
-            }
-            foreach (var it in items)
-            {
-                role.Props[412] += state.Treasure(it.TemplateId).GetProperty("SalePrice").GetInt32();
-                RemoveItem(it);
-            }
-            SendProps(412);
-            Send(GC_SELL_TREASURE_RESULT, new Out().Str(""));
+            if (Sell(r, 3, it => state.Treasure(it.TemplateId).GetProperty("SalePrice").GetInt32()))
+                Send(GC_SELL_TREASURE_RESULT, new Out().Str(""));
         }
     }
 }

@@ -219,5 +219,85 @@ namespace Game.Tests
                 Assert.Equal(3, role.Items.Count(i => i.TemplateId == 50004));
             }
         }
+
+        const string Plunder = "UI Root/WindowLayer/Window_Plunder(Clone)/";
+        const string Holders = "UI Root/WindowLayer/Window_PlunderList(Clone)/PlayerList/ScrollView/Grid/UIPlayerItem(Clone)/";
+
+        /// <summary>A new level-5 role (plunder opens at 5) holding the second Phoenix Seal fragment, and another
+        /// account's role holding the first (melting gives it) with only its lord in the team; the player opens the
+        /// plunder window from the arena stage's challenge window, on the Phoenix Seal (after the exp scroll).</summary>
+        static Play OpenPlunder(string name, out GameServer.Role holder)
+        {
+            Play play;
+            System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=5");
+            try { play = Play.Start(name); }
+            finally { System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+            string other = Play.NewName("acct");
+            lock (Play.Server)
+            {
+                Play.Role(name).TreasureChips[51014] = 1;
+                holder = Play.Server.CreateRole(Play.Server.Accounts[other] = new GameServer.Account { Name = other, Password = "secret" }, 1, Play.NewName("Holder "));
+                holder.TreasureChips[51013] = 1;
+                foreach (var h in holder.Heroes.Skip(1)) h.TeamPosition = 255;
+            }
+            Play.Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_leitai_01_collider");
+            Play.Click("UI Root/WindowLayer/Window_Challenge(Clone)/Plunder");
+            Play.Click(Plunder + "PlunderList/ScrollView/Grid/UIPlunderItem(Clone)#2");
+            Assert.Equal("Phoenix Seal", Play.Text(Plunder + "ContentPlunder/Label_ComposeName"));
+            return play;
+        }
+
+        [Fact]
+        public void PlunderWonTakesTheHoldersFragmentAndTheTreasureComposes()
+        {
+            string name = Play.NewName("Raider ");
+            using (OpenPlunder(name, out var holder))
+            {
+                // No first fragment yet: its slot lists the roles holding it.
+                Play.Click(Plunder + "ContentPlunder/UIComposeItem0");
+                Assert.Equal(holder.Name, Play.Text(Holders + "Label_PlayerName"));
+                Play.Click(Holders + "SimpleButton_Plunder/Button");
+                Play.Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                const string result = "UI Root/WindowLayer/Window_PlunderBattleResult(Clone)/";
+                Assert.Contains("Phoenix Seal Fragment 1", Play.Text(result + "Content_Win/Label_ResultSuccess"));
+                var me = Play.Role(name);
+                lock (Play.Server)
+                {
+                    Assert.Equal(0, holder.TreasureChips[51013]);
+                    Assert.Equal(1, me.TreasureChips[51013]);
+                    Assert.Equal(20 - 2, me.Props[406]);
+                }
+                Play.Click(result + "Content_Win/ChooseItems/Card0");
+                Play.Frames(100);
+                Play.Click(result + "BackGround");
+                // Back on the plunder window both fragments are held; composing takes them for the treasure.
+                Assert.Equal("1", Until(Plunder + "ContentPlunder/UIComposeItem0/Label_Count", "1"));
+                Play.Click(Plunder + "ContentPlunder/SimpleButton_Compose/Button");
+                for (int i = 0; i < 20 && !me.Items.Any(it => it.TemplateId == 50007); i++) Play.Frames(10);
+                lock (Play.Server)
+                {
+                    Assert.Single(me.Items, it => it.TemplateId == 50007);
+                    Assert.Equal(0, me.TreasureChips[51013] + me.TreasureChips[51014]);
+                }
+            }
+        }
+
+        [Fact]
+        public void PlunderOfAFragmentNoLongerHeldIsRefusedAndComposingShortIsRefused()
+        {
+            string name = Play.NewName("Raider ");
+            using (OpenPlunder(name, out var holder))
+            {
+                Play.Click(Plunder + "ContentPlunder/SimpleButton_Compose/Button");
+                Assert.Equal("Not enough fragments to compose.", Play.Text(Bubble));
+                Play.Click(Plunder + "ContentPlunder/UIComposeItem0");
+                Play.WaitFor(Holders + "SimpleButton_Plunder/Button");
+                // Someone else took it meanwhile.
+                lock (Play.Server) holder.TreasureChips[51013] = 0;
+                Play.Click(Holders + "SimpleButton_Plunder/Button");
+                Assert.Equal("That role no longer holds the fragment.", Play.Text(Refusal));
+                Assert.Equal(20, Play.Role(name).Props[406]);
+            }
+        }
     }
 }

@@ -76,8 +76,8 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             this.chooseCard.CardsFlipFinished+= new Action(this.OnCardsFlipFinished);
             this.chooseCardRewardLbl = base.FindChildComponent<UILabel>("Label_ChooseReward", null);
             this.chooseCardTipLbl = base.FindChildComponent<UILabel>("Label_ChooseTip", null);
-            this.expLabel.Content = Lang.GetValue(MoudleName.plunder, "getExp", new object[0]);
-            this.silverLabel.Content = Lang.GetValue(MoudleName.plunder, "getSilver", new object[0]);
+            this.expLabel.Title = Lang.GetValue(MoudleName.plunder, "getExp", new object[0]);
+            this.silverLabel.Title = Lang.GetValue(MoudleName.plunder, "getSilver", new object[0]);
             UIPromoteMethodsItem item = new UIPromoteMethodsItem(base.FindChildComponent<Transform>("PromoteMethodsParent", null));
         }
 
