@@ -171,5 +171,138 @@ namespace GameServer
             }
             Send(GC_REBORN_RESULT, new Out().Byte(type).Byte(1).Str(""));
         }
+
+        /// <summary>Bench heroes (off the team, two stars or more: HeroDefine.REFINE_MIN_STAR) by uuid, or null when one is not.</summary>
+        List<Hero> RefineHeroes(IEnumerable<long> uuids)
+        {
+            var heroes = uuids.Select(FindHero).ToList();
+            return heroes.Count == 0 || heroes.Any(h => h == null || h == role.Heroes[0] || h.TeamPosition != 255 || h.Star < 2) ? null : heroes;
+        }
+
+        /// <summary>What a hero's growth cost: the exp of its levels (levelling takes as much silver as exp), and the
+        /// silver and items of its break-throughs (the ImproveTmpls rows of its star up to its break level).</summary>
+        (int exp, int silver, Dictionary<int, int> items) HeroGrowth(Hero h)
+        {
+            int exp = state.BeEatExp(h) - state.HeroTmpl(h.TemplateId).GetProperty("BeEatBaseExp").GetInt32(), silver = exp;
+            var items = new Dictionary<int, int>();
+            foreach (var t in state.HeroRows("ImproveTmpls").Where(t => t.GetProperty("Star").GetInt32() == h.Star && t.GetProperty("ImproveLevel").GetInt32() <= h.Improve
+                && t.GetProperty("ImproveLevel").GetInt32() > 0))
+            {
+                silver += t.GetProperty("CostSilver").GetInt32();
+                foreach (var c in t.GetProperty("CostTemp").EnumerateArray())
+                    items[c.GetProperty("CostItemId").GetInt32()] = items.GetValueOrDefault(c.GetProperty("CostItemId").GetInt32()) + c.GetProperty("CostCount").GetInt32();
+            }
+            return (exp, silver, items);
+        }
+
+        /// <summary>Breaking heroes down: each gives its sale price (InitSellPrice) and its growth's silver and items,
+        /// and as much hero spirit as its fragments that make it (ComposeCount).</summary>
+        (int silver, int spirit, Dictionary<int, int> items) HeroBreakdown(List<Hero> heroes)
+        {
+            int silver = 0, spirit = 0;
+            var items = new Dictionary<int, int>();
+            foreach (var h in heroes)
+            {
+                var t = state.HeroTmpl(h.TemplateId);
+                var g = HeroGrowth(h);
+                silver += t.GetProperty("InitSellPrice").GetInt32() + g.silver;
+                spirit += t.GetProperty("ComposeCount").GetInt32();
+                foreach (var c in g.items) items[c.Key] = items.GetValueOrDefault(c.Key) + c.Value;
+            }
+            return (silver, spirit, items);
+        }
+
+        const int CurrencyHeroSpirit = 7;
+
+        [On(CG_REQ_RESOVLE_HEROS)]
+        void ReqResolveHeroes(In r)
+        {
+            var heroes = RefineHeroes(Enumerable.Range(0, r.Short()).Select(_ => r.Long()).ToList());
+            if (heroes == null)
+            {
+                Refuse("Nothing selected to break down.");
+                return;
+            }
+            var b = HeroBreakdown(heroes);
+            Send(GC_RESOVLE_HERO_GETS, Counts(new Out().Int(b.silver).Int(b.spirit).Int(0), b.items).Short(0).Str(""));
+        }
+
+        /// <summary>Removes heroes from the role and tells the client.</summary>
+        void RemoveHeroes(List<Hero> heroes)
+        {
+            role.Heroes.RemoveAll(heroes.Contains);
+            var del = new Out().Short(heroes.Count);
+            foreach (var h in heroes) del.Long(h.Uuid);
+            Send(GC_HERO_DEL, del.Str(""));
+        }
+
+        [On(CG_RESOVLE_HEROS)]
+        void ResolveHeroes(In r)
+        {
+            var heroes = RefineHeroes(Enumerable.Range(0, r.Short()).Select(_ => r.Long()).ToList());
+            if (heroes == null)
+            {
+                Refuse("Nothing selected to break down.");
+                return;
+            }
+            var b = HeroBreakdown(heroes);
+            RemoveHeroes(heroes);
+            Give(RewardCurrency, CurrencySilver, b.silver);
+            Give(RewardCurrency, CurrencyHeroSpirit, b.spirit);
+            foreach (var c in b.items) Give(RewardItem, c.Key, c.Value);
+            Send(GC_RESOVLE_RESULT, new Out().Byte(0).Byte(1).Str(""));
+        }
+
+        /// <summary>A hero's rebirth gives back its growth: the silver, the break-through items, and its levels' exp as
+        /// exp heroes (BeEatBaseExp each; what is short of one is lost). No gold is charged.</summary>
+        (int silver, Dictionary<int, int> items, Dictionary<int, int> heroes) HeroRebirth(Hero h)
+        {
+            var g = HeroGrowth(h);
+            var expHero = state.HeroRows("HeroTmpls").First(x => x.GetProperty("ExpHero").GetBoolean());
+            var heroes = new Dictionary<int, int>();
+            int n = g.exp / expHero.GetProperty("BeEatBaseExp").GetInt32();
+            if (n > 0) heroes[expHero.GetProperty("Id").GetInt32()] = n;
+            return (g.silver, g.items, heroes);
+        }
+
+        /// <summary>A bench hero that has grown (a level or a break-through past the first), or null.</summary>
+        Hero RebornHero(long uuid)
+        {
+            var h = RefineHeroes(new[] { uuid })?[0];
+            return h != null && (h.Level > 1 || h.Improve > 0) ? h : null;
+        }
+
+        [On(CG_REQ_REBORN_HERO)]
+        void ReqRebornHero(In r)
+        {
+            var h = RebornHero(r.Long());
+            if (h == null)
+            {
+                Refuse("Select what to rebirth first.");
+                return;
+            }
+            var g = HeroRebirth(h);
+            Send(GC_REBORN_HERO_GETS, Counts(Counts(new Out().Int(g.silver), g.items), g.heroes).Int(0).Str(""));
+        }
+
+        /// <summary>Rebirth returns a hero to level 1 with no break-through and gives back what its growth cost.</summary>
+        [On(CG_REBORN_HERO)]
+        void RebornHeroAnswer(In r)
+        {
+            var h = RebornHero(r.Long());
+            if (h == null)
+            {
+                Refuse("Select what to rebirth first.");
+                return;
+            }
+            var g = HeroRebirth(h);
+            h.Level = 1;
+            h.Exp = h.Improve = 0;
+            SendHeroProps(h);
+            Give(RewardCurrency, CurrencySilver, g.silver);
+            foreach (var c in g.items) Give(RewardItem, c.Key, c.Value);
+            foreach (var c in g.heroes) Give(RewardHero, c.Key, c.Value);
+            Send(GC_REBORN_RESULT, new Out().Byte(0).Byte(1).Str(""));
+        }
     }
 }

@@ -220,6 +220,66 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A new role of level 5 (GAMESERVER_START_PROPS, read by the server), at home.</summary>
+        static Play StartAtLevel5(string name)
+        {
+            System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=5");
+            try { return Play.Start(name); }
+            finally { System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+        }
+
+        [Fact]
+        public void AFedHeroIsRebornToItsExpSpiritsAndBenchHeroesBreakDownForSilverAndSouls()
+        {
+            string name = Play.NewName("Sage ");
+            using (StartAtLevel5(name))
+            {
+                const string heroes = "UI Root/WindowLayer/Window_Hero(Clone)/";
+                const string levelUp = "UI Root/WindowLayer/Window_HeroDetail(Clone)/Content_UpgradeEnergy/Content_LevelUp(Clone)/";
+                const string picker = "UI Root/WindowLayer/Window_AddRefineItem(Clone)/Content_Hero/";
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Hero");
+                // The fourth row is the bench's Xu Chu; it eats the two exp spirits (1000 exp, 1000 silver).
+                Play.Click(heroes + "HeroList/ScrollView/Grid/UIHeroItem(Clone)#4/SimpleButton_LevelUp");
+                Play.Click(levelUp + "SimpleButton_AutoAdd");
+                Play.Click(levelUp + "SimpleButton_Level");
+                Assert.Equal("4", Until(levelUp + "Label_CurrentLevel", "4"));
+                Play.Click("UI Root/WindowLayer/Window_HeroDetail(Clone)/IconButton_Close");
+                Play.Click(heroes + "IconButton_Close");
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Equip");
+                Play.Click(Bag + "IconButton_Break");
+                Play.Click(Refinery + "MenuGroup/Tab1/Button");
+                Play.Click(Refinery + "Content_Reborn/OkButton");
+                Assert.Equal("Select what to rebirth first.", Play.Text(Bubble));
+                Play.Click(Refinery + "Content_Reborn/CostItem0");
+                Play.Click(picker + "HeroList/ScrollView/Grid/UIRefineSelHeroItem(Clone)/SelectBox");
+                Play.Click(picker + "OkButton/Button");
+                // The preview: the silver and the exp back as two Exp Spirits of 500.
+                Assert.Equal("2", Play.Text(Refinery + "Content_Reborn/ItemList/ScrollView/Grid/UIGetItem(Clone)#2/Label_Num"));
+                Play.Click(Refinery + "Content_Reborn/OkButton");
+                Assert.Equal("Reborn: what it cost is back.", Until(Bubble, "Reborn: what it cost is back."));
+                var role = Play.Role(name);
+                lock (Play.Server)
+                {
+                    Assert.Equal(1, role.Heroes.Single(h => h.TemplateId == 11006).Level);
+                    Assert.Equal(2, role.Heroes.Count(h => h.TemplateId == 11901));
+                    Assert.Equal(10000, role.Props[412]);
+                }
+
+                // Breaking the bench down: sale prices 200 + 200 + 300 in silver, their fragments' worth in hero souls.
+                Play.Click(Refinery + "MenuGroup/Tab0/Button");
+                Play.Click(Refinery + "Content_Refine/HeroButton/Button");
+                Assert.Equal("700", Play.Text(Refinery + "Content_Refine/ItemList/ScrollView/Grid/UIGetItem(Clone)/Label_Num"));
+                Play.Click(Refinery + "Content_Refine/OkButton/Button");
+                Assert.Equal("The heroes were broken down.", Until(Bubble, "The heroes were broken down."));
+                lock (Play.Server)
+                {
+                    Assert.Equal(10700, role.Props[412]);
+                    Assert.Equal(70, role.Props[432]);
+                    Assert.DoesNotContain(role.Heroes, h => h.TeamPosition == 255);
+                }
+            }
+        }
+
         const string Plunder = "UI Root/WindowLayer/Window_Plunder(Clone)/";
         const string Holders = "UI Root/WindowLayer/Window_PlunderList(Clone)/PlayerList/ScrollView/Grid/UIPlayerItem(Clone)/";
 
@@ -228,10 +288,7 @@ namespace Game.Tests
         /// plunder window from the arena stage's challenge window, on the Phoenix Seal (after the exp scroll).</summary>
         static Play OpenPlunder(string name, out GameServer.Role holder)
         {
-            Play play;
-            System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=5");
-            try { play = Play.Start(name); }
-            finally { System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+            var play = StartAtLevel5(name);
             string other = Play.NewName("acct");
             lock (Play.Server)
             {
