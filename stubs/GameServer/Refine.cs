@@ -179,6 +179,14 @@ namespace GameServer
             return heroes.Count == 0 || heroes.Any(h => h == null || h == role.Heroes[0] || h.TeamPosition != 255 || h.Star < 2) ? null : heroes;
         }
 
+        /// <summary>Reads the heroes to break down; null, refused, when one may not be.</summary>
+        List<Hero> ReadResolveHeroes(In r)
+        {
+            var heroes = RefineHeroes(Enumerable.Range(0, r.Short()).Select(_ => r.Long()).ToList());
+            if (heroes == null) Refuse("Nothing selected to break down.");
+            return heroes;
+        }
+
         /// <summary>What a hero's growth cost: the exp of its levels (levelling takes as much silver as exp), and the
         /// silver and items of its break-throughs (the ImproveTmpls rows of its star up to its break level).</summary>
         (int exp, int silver, Dictionary<int, int> items) HeroGrowth(Hero h)
@@ -217,12 +225,8 @@ namespace GameServer
         [On(CG_REQ_RESOVLE_HEROS)]
         void ReqResolveHeroes(In r)
         {
-            var heroes = RefineHeroes(Enumerable.Range(0, r.Short()).Select(_ => r.Long()).ToList());
-            if (heroes == null)
-            {
-                Refuse("Nothing selected to break down.");
-                return;
-            }
+            var heroes = ReadResolveHeroes(r);
+            if (heroes == null) return;
             var b = HeroBreakdown(heroes);
             Send(GC_RESOVLE_HERO_GETS, Counts(new Out().Int(b.silver).Int(b.spirit).Int(0), b.items).Short(0).Str(""));
         }
@@ -239,12 +243,8 @@ namespace GameServer
         [On(CG_RESOVLE_HEROS)]
         void ResolveHeroes(In r)
         {
-            var heroes = RefineHeroes(Enumerable.Range(0, r.Short()).Select(_ => r.Long()).ToList());
-            if (heroes == null)
-            {
-                Refuse("Nothing selected to break down.");
-                return;
-            }
+            var heroes = ReadResolveHeroes(r);
+            if (heroes == null) return;
             var b = HeroBreakdown(heroes);
             RemoveHeroes(heroes);
             Give(RewardCurrency, CurrencySilver, b.silver);
@@ -265,22 +265,21 @@ namespace GameServer
             return (g.silver, g.items, heroes);
         }
 
-        /// <summary>A bench hero that has grown (a level or a break-through past the first), or null.</summary>
-        Hero RebornHero(long uuid)
+        /// <summary>Reads the hero to rebirth: a bench hero that has grown (a level or a break-through); null, refused,
+        /// when it is not.</summary>
+        Hero ReadRebornHero(In r)
         {
-            var h = RefineHeroes(new[] { uuid })?[0];
-            return h != null && (h.Level > 1 || h.Improve > 0) ? h : null;
+            var h = RefineHeroes(new[] { r.Long() })?[0];
+            if (h != null && (h.Level > 1 || h.Improve > 0)) return h;
+            Refuse("Select what to rebirth first.");
+            return null;
         }
 
         [On(CG_REQ_REBORN_HERO)]
         void ReqRebornHero(In r)
         {
-            var h = RebornHero(r.Long());
-            if (h == null)
-            {
-                Refuse("Select what to rebirth first.");
-                return;
-            }
+            var h = ReadRebornHero(r);
+            if (h == null) return;
             var g = HeroRebirth(h);
             Send(GC_REBORN_HERO_GETS, Counts(Counts(new Out().Int(g.silver), g.items), g.heroes).Int(0).Str(""));
         }
@@ -289,12 +288,8 @@ namespace GameServer
         [On(CG_REBORN_HERO)]
         void RebornHeroAnswer(In r)
         {
-            var h = RebornHero(r.Long());
-            if (h == null)
-            {
-                Refuse("Select what to rebirth first.");
-                return;
-            }
+            var h = ReadRebornHero(r);
+            if (h == null) return;
             var g = HeroRebirth(h);
             h.Level = 1;
             h.Exp = h.Improve = 0;
