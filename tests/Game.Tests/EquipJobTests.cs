@@ -219,5 +219,142 @@ namespace Game.Tests
                 Assert.Equal(3, role.Items.Count(i => i.TemplateId == 50004));
             }
         }
+
+        /// <summary>A new role of level 5 (GAMESERVER_START_PROPS, read by the server), at home.</summary>
+        static Play StartAtLevel5(string name)
+        {
+            System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=5");
+            try { return Play.Start(name); }
+            finally { System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+        }
+
+        [Fact]
+        public void AFedHeroIsRebornToItsExpSpiritsAndBenchHeroesBreakDownForSilverAndSouls()
+        {
+            string name = Play.NewName("Sage ");
+            using (StartAtLevel5(name))
+            {
+                const string heroes = "UI Root/WindowLayer/Window_Hero(Clone)/";
+                const string levelUp = "UI Root/WindowLayer/Window_HeroDetail(Clone)/Content_UpgradeEnergy/Content_LevelUp(Clone)/";
+                const string picker = "UI Root/WindowLayer/Window_AddRefineItem(Clone)/Content_Hero/";
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Hero");
+                // The fourth row is the bench's Xu Chu; it eats the two exp spirits (1000 exp, 1000 silver).
+                Play.Click(heroes + "HeroList/ScrollView/Grid/UIHeroItem(Clone)#4/SimpleButton_LevelUp");
+                Play.Click(levelUp + "SimpleButton_AutoAdd");
+                Play.Click(levelUp + "SimpleButton_Level");
+                Assert.Equal("4", Until(levelUp + "Label_CurrentLevel", "4"));
+                Play.Click("UI Root/WindowLayer/Window_HeroDetail(Clone)/IconButton_Close");
+                Play.Click(heroes + "IconButton_Close");
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Equip");
+                Play.Click(Bag + "IconButton_Break");
+                Play.Click(Refinery + "MenuGroup/Tab1/Button");
+                Play.Click(Refinery + "Content_Reborn/OkButton");
+                Assert.Equal("Select what to rebirth first.", Play.Text(Bubble));
+                Play.Click(Refinery + "Content_Reborn/CostItem0");
+                Play.Click(picker + "HeroList/ScrollView/Grid/UIRefineSelHeroItem(Clone)/SelectBox");
+                Play.Click(picker + "OkButton/Button");
+                // The preview: the silver and the exp back as two Exp Spirits of 500.
+                Assert.Equal("2", Play.Text(Refinery + "Content_Reborn/ItemList/ScrollView/Grid/UIGetItem(Clone)#2/Label_Num"));
+                Play.Click(Refinery + "Content_Reborn/OkButton");
+                Assert.Equal("Reborn: what it cost is back.", Until(Bubble, "Reborn: what it cost is back."));
+                var role = Play.Role(name);
+                lock (Play.Server)
+                {
+                    Assert.Equal(1, role.Heroes.Single(h => h.TemplateId == 11006).Level);
+                    Assert.Equal(2, role.Heroes.Count(h => h.TemplateId == 11901));
+                    Assert.Equal(10000, role.Props[412]);
+                }
+
+                // Breaking the bench down: sale prices 200 + 200 + 300 in silver, their fragments' worth in hero souls.
+                Play.Click(Refinery + "MenuGroup/Tab0/Button");
+                Play.Click(Refinery + "Content_Refine/HeroButton/Button");
+                Assert.Equal("700", Play.Text(Refinery + "Content_Refine/ItemList/ScrollView/Grid/UIGetItem(Clone)/Label_Num"));
+                Play.Click(Refinery + "Content_Refine/OkButton/Button");
+                Assert.Equal("The heroes were broken down.", Until(Bubble, "The heroes were broken down."));
+                lock (Play.Server)
+                {
+                    Assert.Equal(10700, role.Props[412]);
+                    Assert.Equal(70, role.Props[432]);
+                    Assert.DoesNotContain(role.Heroes, h => h.TeamPosition == 255);
+                }
+            }
+        }
+
+        const string Plunder = "UI Root/WindowLayer/Window_Plunder(Clone)/";
+        const string Holders = "UI Root/WindowLayer/Window_PlunderList(Clone)/PlayerList/ScrollView/Grid/UIPlayerItem(Clone)/";
+
+        /// <summary>A new level-5 role (plunder opens at 5) holding the second Phoenix Seal fragment, and another
+        /// account's role holding the first (melting gives it) with only its lord in the team; the player opens the
+        /// plunder window from the arena stage's challenge window, on the Phoenix Seal (after the exp scroll).</summary>
+        static Play OpenPlunder(string name, out GameServer.Role holder)
+        {
+            var play = StartAtLevel5(name);
+            string other = Play.NewName("acct");
+            lock (Play.Server)
+            {
+                Play.Role(name).TreasureChips[51014] = 1;
+                holder = Play.Server.CreateRole(Play.Server.Accounts[other] = new GameServer.Account { Name = other, Password = "secret" }, 1, Play.NewName("Holder "));
+                holder.TreasureChips[51013] = 1;
+                foreach (var h in holder.Heroes.Skip(1)) h.TeamPosition = 255;
+            }
+            Play.Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_leitai_01_collider");
+            Play.Click("UI Root/WindowLayer/Window_Challenge(Clone)/Plunder");
+            Play.Click(Plunder + "PlunderList/ScrollView/Grid/UIPlunderItem(Clone)#2");
+            Assert.Equal("Phoenix Seal", Play.Text(Plunder + "ContentPlunder/Label_ComposeName"));
+            return play;
+        }
+
+        [Fact]
+        public void PlunderWonTakesTheHoldersFragmentAndTheTreasureComposes()
+        {
+            string name = Play.NewName("Raider ");
+            using (OpenPlunder(name, out var holder))
+            {
+                // No first fragment yet: its slot lists the roles holding it.
+                Play.Click(Plunder + "ContentPlunder/UIComposeItem0");
+                Assert.Equal(holder.Name, Play.Text(Holders + "Label_PlayerName"));
+                Play.Click(Holders + "SimpleButton_Plunder/Button");
+                Play.Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                const string result = "UI Root/WindowLayer/Window_PlunderBattleResult(Clone)/";
+                Assert.Contains("Phoenix Seal Fragment 1", Play.Text(result + "Content_Win/Label_ResultSuccess"));
+                var me = Play.Role(name);
+                lock (Play.Server)
+                {
+                    Assert.Equal(0, holder.TreasureChips[51013]);
+                    Assert.Equal(1, me.TreasureChips[51013]);
+                    Assert.Equal(20 - 2, me.Props[406]);
+                }
+                Play.Click(result + "Content_Win/ChooseItems/Card0");
+                Play.Frames(100);
+                Play.Click(result + "BackGround");
+                // Back on the plunder window both fragments are held; composing takes them for the treasure.
+                Assert.Equal("1", Until(Plunder + "ContentPlunder/UIComposeItem0/Label_Count", "1"));
+                Play.Click(Plunder + "ContentPlunder/SimpleButton_Compose/Button");
+                for (int i = 0; i < 20 && !me.Items.Any(it => it.TemplateId == 50007); i++) Play.Frames(10);
+                lock (Play.Server)
+                {
+                    Assert.Single(me.Items, it => it.TemplateId == 50007);
+                    Assert.Equal(0, me.TreasureChips[51013] + me.TreasureChips[51014]);
+                }
+            }
+        }
+
+        [Fact]
+        public void PlunderOfAFragmentNoLongerHeldIsRefusedAndComposingShortIsRefused()
+        {
+            string name = Play.NewName("Raider ");
+            using (OpenPlunder(name, out var holder))
+            {
+                Play.Click(Plunder + "ContentPlunder/SimpleButton_Compose/Button");
+                Assert.Equal("Not enough fragments to compose.", Play.Text(Bubble));
+                Play.Click(Plunder + "ContentPlunder/UIComposeItem0");
+                Play.WaitFor(Holders + "SimpleButton_Plunder/Button");
+                // Someone else took it meanwhile.
+                lock (Play.Server) holder.TreasureChips[51013] = 0;
+                Play.Click(Holders + "SimpleButton_Plunder/Button");
+                Assert.Equal("That role no longer holds the fragment.", Play.Text(Refusal));
+                Assert.Equal(20, Play.Role(name).Props[406]);
+            }
+        }
     }
 }
