@@ -235,9 +235,12 @@ namespace GameServer
         /// short ingredient that has a recipe itself; each compose costs AwakeCostTempls' silver for its star.
         /// Refused, with nothing taken, when the items or the silver fall short.</summary>
         [On(CG_AWAKE_ITEM_COMPOSE_RECURSION)]
-        void ComposeAwakeItem(In r)
+        void ComposeAwakeItem(In r) => ComposeAwakeItem(r.Int(), true);
+
+        /// <summary>Composes an awakening item; only from the ingredients held unless recursive (CG_COMPOSE_ITEM,
+        /// answered in Equipment.cs, hands awakening items here).</summary>
+        void ComposeAwakeItem(int id, bool recursive)
         {
-            int id = r.Int();
             var have = new Dictionary<int, int>(role.AwakeItems);
             int silver = 0;
             bool Plan(int item, int depth)
@@ -247,7 +250,7 @@ namespace GameServer
                 foreach (var c in recipe.Value.GetProperty("CostList").EnumerateArray())
                 {
                     int need = c.GetProperty("ItemCount").GetInt32(), part = c.GetProperty("ItemId").GetInt32();
-                    while (have.GetValueOrDefault(part) < need) if (!Plan(part, depth + 1)) return false;
+                    while (have.GetValueOrDefault(part) < need) if (!recursive || !Plan(part, depth + 1)) return false;
                     have[part] -= need;
                 }
                 int star = state.Row("Item", "AwakeItemTmpls", item)?.GetProperty("Star").GetInt32() ?? 0;
@@ -265,7 +268,7 @@ namespace GameServer
             foreach (int k in changed) role.AwakeItems[k] = have.GetValueOrDefault(k);
             SendAwakeItems(changed);
             foreach (int k in changed.Where(k => role.AwakeItems[k] == 0)) role.AwakeItems.Remove(k);
-            Send(GC_COMPOSE_ITEM_SUCC, new Out().Str(""));
+            Send(GC_COMPOSE_ITEM_SUCC, new Out().Str("{\"id\":" + id + "}"));
         }
 
         /// <summary>Puts the awakening item at index of the hero's current awakening (HeroAwakeTmpls' CostItemIds)

@@ -292,6 +292,7 @@ namespace GameServer
         void ComposeItem(In r)
         {
             int id = r.Int();
+            if (state.Row("Item", "AwakeItemTmpls", id) != null) { ComposeAwakeItem(id, false); return; }
             var tmpl = state.ItemRow("EquipItemTmpls", id);
             role.EquipChips.TryGetValue(id, out int have);
             int need = tmpl?.GetProperty("ComposeNeedCount").GetInt32() ?? int.MaxValue;

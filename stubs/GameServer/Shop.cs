@@ -158,7 +158,7 @@ namespace GameServer
         [On(CG_REFRESH_SHOP)]
         void RefreshShop(In r) => RefreshShop(r.Int(), r.Int());
 
-        /// <summary>A refreshing shop shows up to ShelfSize of its goods at random. A refresh (operType 2) takes the
+        /// <summary>A refreshing shop shows up to ShelfSize of its goods at random, in goods order. A refresh (operType 2) takes the
         /// shop config's refresh item if held, else its gold price, counts against the refreshes of the day and
         /// starts the new shelf's purchases at 0.</summary>
         void RefreshShop(int shop, int operType)
@@ -185,7 +185,7 @@ namespace GameServer
             if (!role.ShopShelves.ContainsKey(shop))
             {
                 var rnd = new Random();
-                role.ShopShelves[shop] = AllGoods.Where(g => g.Shop == shop).OrderBy(_ => rnd.Next()).Take(ShelfSize).Select(g => g.Id).ToList();
+                role.ShopShelves[shop] = AllGoods.Where(g => g.Shop == shop).OrderBy(_ => rnd.Next()).Take(ShelfSize).OrderBy(g => g.Id).Select(g => g.Id).ToList();
             }
             var o = GoodsRecords(new Out(), shop, ShopGoods(shop));
             Send(GC_REFRESH_X_SHOP_RESULT, o.Int(ShopDailyRefreshes - used.Count).Long(NextMidnight).Long(NextMidnight).Str("{\"ST\":" + shop + "}"));
