@@ -123,5 +123,110 @@ namespace Game.Tests
                 Assert.False(Play.Shown(Play.Home + "content_top/Grid/BtnPrizes"));
             }
         }
+
+        [Fact]
+        public void ThePubDrawsFreeThenRefusesAPaidDrawWithoutGold()
+        {
+            string name = Play.NewName("Recruiter ");
+            using (Play.Start(name))
+            {
+                OpenShop(1);
+                BuyFirst(1);
+                Play.Click(Shop + "IconButton_Close");
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Bag");
+                Play.Click(BagRow + "SimpleButton_Use/Button");
+                Play.Click(BagRow + "SimpleButton_Use/Button");
+                Play.Click("UI Root/WindowLayer/Window_SelectItemReward(Clone)/RewardList/ScrollView/UISelectRewardItem(Clone)");
+                Play.Click("UI Root/WindowLayer/Window_SelectItemReward(Clone)/SimpleButton_Ok/Button");
+                Assert.Equal("Recruit Order", Play.Text(BagRow + "Label_Name"));
+                Play.Click(BagRow + "SimpleButton_Use/Button");
+                const string pub = "UI Root/WindowLayer/Window_Pub(Clone)/IconButtonObj/IconButton_Shenjiang/";
+                Assert.Equal("Free now", Play.Text(pub + "Label_Time"));
+                int heroes = Play.Role(name).Heroes.Count;
+                Play.Click(pub.TrimEnd('/'));
+                Play.Click("UI Root/WindowLayer/Window_PubInfo(Clone)/IconButton_One");
+                Play.WaitFor("UI Root/WindowLayer/Window_PubCalling(Clone)/Label_HeroName");
+                Assert.Equal(heroes + 1, Play.Role(name).Heroes.Count);
+                Assert.Equal(17000, Play.Role(name).Props[412]);
+                Play.Click("UI Root/WindowLayer/Window_PubCalling(Clone)/IconButton_Close");
+                Play.Click(pub.TrimEnd('/'));
+                Play.Click("UI Root/WindowLayer/Window_PubInfo(Clone)/IconButton_One");
+                Play.Click(Alert + "Btn_Submit/Button");
+                Assert.Equal("Not enough gold to recruit.", Play.Text(Refusal));
+                Assert.Equal(heroes + 1, Play.Role(name).Heroes.Count);
+            }
+        }
+
+        /// <summary>The session of a role in play, to give it things as another job would.</summary>
+        static GameServer.Session SessionOf(string name) => Play.Server.Online.First(s => s.Role?.Name == name);
+
+        [Fact]
+        public void TheMarketOpensFromTheRefineryAndARefreshTakesTheTokenFirstThenGold()
+        {
+            string name = Play.NewName("Marketer ");
+            const string market = "UI Root/WindowLayer/Window_SpecialShop(Clone)/";
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server) SessionOf(name).Give(GameServer.Session.RewardItem, 30001, 1);
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Equip");
+                Play.Click("UI Root/WindowLayer/Window_Equipment(Clone)/IconButton_Break");
+                Play.Click("UI Root/WindowLayer/Window_Refine(Clone)/Content_Refine/IconButton_HeroShop");
+                Assert.Equal("Zhou Yu", Play.Text(market + "Element0/Label_Name"));
+                Assert.Equal("10", Play.Text(market + "SimpleLabel_RefreshTimes/Content"));
+                Assert.Equal("1/1", Play.Text(market + "SimpleLabel_RefreshCount/Content"));
+                Play.Click(market + "SimpleButton_Refresh/Button");
+                Play.Frames();
+                Assert.Equal("9", Play.Text(market + "SimpleLabel_RefreshTimes/Content"));
+                Assert.Equal("100", Play.Text(market + "SimpleLabel_Gold/Content"));
+                Assert.DoesNotContain(role.Items, i => i.TemplateId == 30001);
+                Assert.Equal("20", Play.Text(market + "SimpleLabel_RefreshCount/Content"));
+                Play.Click(market + "SimpleButton_Refresh/Button");
+                Play.Click(Alert + "Btn_Submit/Button");
+                Play.Frames();
+                Assert.Equal("8", Play.Text(market + "SimpleLabel_RefreshTimes/Content"));
+                Assert.Equal("80", Play.Text(market + "SimpleLabel_Gold/Content"));
+            }
+        }
+
+        [Fact]
+        public void AwakeningItemsComposeInTheComposeWindowAndBreakDownFromTheBag()
+        {
+            string name = Play.NewName("Awaker ");
+            const string bag = "UI Root/WindowLayer/Window_Bag(Clone)/";
+            const string compose = "UI Root/WindowLayer/Window_WakeItemCompose(Clone)/";
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server)
+                {
+                    SessionOf(name).Give(GameServer.Session.RewardAwakeItem, 60001, 2);
+                    SessionOf(name).Give(GameServer.Session.RewardAwakeItem, 60002, 1);
+                }
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Bag");
+                Play.Click(bag + "MenuGroup/Tab2/Button");
+                Play.Click(bag + "IconButton_Check");
+                Play.Click("UI Root/WindowLayer/Window_WakeItemCheck(Clone)/ScrollView/UITable/UIWakeCheckItem3/Grid/UICheckItem(Clone)#3");
+                Assert.Equal("Awake Gem", Play.Text("UI Root/WindowLayer/Window_WakeItemInfo(Clone)/Label_Name"));
+                Play.Click("UI Root/WindowLayer/Window_WakeItemInfo(Clone)/SimpleButton_Compose/Button");
+                Assert.Equal("2/2", Play.Text(compose + "TreeItem1/Count"));
+                Assert.Equal("3000", Play.Text(compose + "SimpleLabel_CostSilver/Content"));
+                Play.Click(compose + "SimpleButton_Compose/Button");
+                Assert.Equal("Composed.", Play.Text(Refusal));
+                Assert.Equal("7000", Play.Text(Silver));
+                Assert.Equal(1, role.AwakeItems[60003]);
+                Play.Click(compose + "SimpleButton_Compose/Button");
+                Assert.Equal("Not enough materials to compose.", Play.Text(Refusal));
+                Play.Click(compose + "IconButton_Close");
+                Play.Click("UI Root/WindowLayer/Window_WakeItemInfo(Clone)/IconButton_Close");
+                Play.Click("UI Root/WindowLayer/Window_WakeItemCheck(Clone)/IconButton_Close");
+                Assert.Equal("Awake Gem", Play.Text(bag + "List_Awake/ScrollView/Grid/Item_Bag(Clone)/Label_Name"));
+                Play.Click(bag + "List_Awake/ScrollView/Grid/Item_Bag(Clone)/SimpleButton_Use/Button");
+                Play.Click("UI Root/WindowLayer/Window_WakeItemBreak(Clone)/SimpleButton_Ok/Button");
+                Play.Frames();
+                Assert.False(role.AwakeItems.ContainsKey(60003));
+                Assert.Equal(50, role.Props[433]);
+            }
+        }
     }
 }
