@@ -12,6 +12,8 @@ namespace GameServer
     {
         /// <summary>Free draws used per lottery id, and the day they were used on.</summary>
         public Dictionary<int, (int Used, DateTime Day)> FreeDraws = new Dictionary<int, (int, DateTime)>();
+        /// <summary>Camp draws made, and the day they were made on.</summary>
+        public (int Used, DateTime Day) CampDraws;
     }
 
     public partial class Session
@@ -20,6 +22,10 @@ namespace GameServer
         const int DrawFree = 0, DrawOnce = 1, DrawTen = 2;
         // Lottery types (PubManager.CallType) the pub window shows.
         const int LotteryNormal = 1, LotteryPremium = 3;
+        // What no table holds: camp draws a day and the luck (role property 465) each camp draw gives.
+        const int CampDailyDraws = 10, LuckPerCampDraw = 10, PropLuck = 465;
+
+        int CampLeft => CampDailyDraws - (role.CampDraws.Day == DateTime.UtcNow.Date ? role.CampDraws.Used : 0);
 
         JsonElement Lottery(string table) => state.Table("Lottery").GetProperty(table);
 
@@ -32,18 +38,28 @@ namespace GameServer
             return lottery.GetProperty("DailyMaxFreeTimes").GetInt32() - (f.Day == DateTime.UtcNow.Date ? f.Used : 0);
         }
 
+        /// <summary>The camp whose heroes the camp lottery gives today: CountryTmpls by Order, one a day in turn.</summary>
+        JsonProperty CampOfDay
+        {
+            get
+            {
+                var camps = Lottery("CountryTmpls").EnumerateObject().OrderBy(p => p.Value.GetProperty("Order").GetInt32()).ToList();
+                return camps[(int)(Now / 86400000 % camps.Count)];
+            }
+        }
+
         /// <summary>The pub's state: the normal lottery's free draws left today, the premium one's time to its next
-        /// free draw (0 when free now), the camp lottery (CountryTmpls' first camp) and its free draws.</summary>
+        /// free draw (0 when free now), the camp of the day, the time to the next camp, and the camp lottery's free draws.</summary>
         [On(CG_LOTTERY)]
         void LotteryState(In r)
         {
             var rows = Lottery("LotteryTmpls").EnumerateObject().Select(p => p.Value).ToList();
             var normal = rows.FirstOrDefault(x => x.GetProperty("LotteryType").GetInt32() == LotteryNormal);
             var premium = rows.FirstOrDefault(x => x.GetProperty("LotteryType").GetInt32() == LotteryPremium);
-            var camp = Lottery("CountryTmpls").EnumerateObject().First();
+            var camp = CampOfDay;
             var campLottery = LotteryRow(camp.Value.GetProperty("LotteryId").GetInt32()).Value;
             long untilFree = FreeLeft(premium) > 0 ? 0 : NextMidnight - Now;
-            Send(GC_LOTTERY, new Out().Long(0).Int(FreeLeft(normal)).Long(0).Long(untilFree).Long(0).Int(10)
+            Send(GC_LOTTERY, new Out().Long(0).Int(FreeLeft(normal)).Long(0).Long(untilFree).Long(NextMidnight - Now).Int(CampLeft)
                 .Int(int.Parse(camp.Name)).Int(10).Int(FreeLeft(campLottery)).Str(""));
         }
 
@@ -62,6 +78,12 @@ namespace GameServer
             }
             var lottery = row.Value;
             int times = kind == DrawTen ? 10 : 1;
+            bool camp = id == CampOfDay.Value.GetProperty("LotteryId").GetInt32();
+            if (camp && CampLeft < times)
+            {
+                Refuse("Not enough camp draws are left today.");
+                return;
+            }
             int item = lottery.GetProperty("CostItemId").GetInt32();
             int gold = lottery.GetProperty(kind == DrawTen ? "TenCostGold" : "CostGold").GetInt32();
             if (kind == DrawFree)
@@ -91,28 +113,36 @@ namespace GameServer
             o.Short(drawn.Count);
             foreach (int hero in drawn) o.Int(1);
             Send(GC_LOTTERY_CHOOSE_RESULT, o.Int(id).Str(""));
-            Send(GC_LOTTERY_FREE_TIMES, new Out().Int(id).Int(FreeLeft(lottery)).Str(""));
+            // The free draws used today (the camp window reads it so).
+            Send(GC_LOTTERY_FREE_TIMES, new Out().Int(id).Int(lottery.GetProperty("DailyMaxFreeTimes").GetInt32() - FreeLeft(lottery)).Str(""));
+            if (!camp) return;
+            role.CampDraws = (times + (CampLeft == CampDailyDraws ? 0 : role.CampDraws.Used), DateTime.UtcNow.Date);
+            role.Props[PropLuck] = Prop(PropLuck) + LuckPerCampDraw * times;
+            SendProps(PropLuck);
+            Send(GC_LOTTERY_COUNTRY_TIMES, new Out().Int(CampLeft).Str(""));
         }
 
-        /// <summary>The lucky buy: a hero of the camp lottery's LuckyBuyHeroIds at index, for BaseTmpls'
-        /// CostLuckyBuyHero gold; refused when short.</summary>
+        /// <summary>The lucky buy: a hero of today's camp's LuckyBuyHeroIds at index, for BaseTmpls'
+        /// CostLuckyBuyHero luck (camp draws give it); refused when short.</summary>
         [On(CG_LOTTERY_LUCKY_BUY)]
         void LuckyBuy(In r)
         {
             int id = r.Int(), index = r.Int();
-            var camp = Lottery("CountryTmpls").EnumerateObject().Select(p => p.Value).FirstOrDefault(c => c.GetProperty("LotteryId").GetInt32() == id);
-            var heroes = camp.ValueKind == JsonValueKind.Undefined ? new List<int>() : camp.GetProperty("LuckyBuyHeroIds").EnumerateArray().Select(h => h.GetInt32()).ToList();
+            var camp = CampOfDay.Value;
+            var heroes = camp.GetProperty("LotteryId").GetInt32() != id ? new List<int>() : camp.GetProperty("LuckyBuyHeroIds").EnumerateArray().Select(h => h.GetInt32()).ToList();
             int cost = Lottery("BaseTmpls").EnumerateObject().First().Value.GetProperty("CostLuckyBuyHero").GetInt32();
             if (index < 0 || index >= heroes.Count)
             {
                 Refuse("No such hero to buy.");
                 return;
             }
-            if (!Pay(1, cost))
+            if (Prop(PropLuck) < cost)
             {
-                Refuse("Not enough gold for the lucky buy.");
+                Refuse("Not enough luck for the lucky buy.");
                 return;
             }
+            role.Props[PropLuck] = Prop(PropLuck) - cost;
+            SendProps(PropLuck);
             Give(RewardHero, heroes[index], 1);
             Send(GC_LOTTERY_LUCKY_BUY_SUCC, new Out().Int(id).Int(index).Str(""));
         }
