@@ -228,5 +228,42 @@ namespace Game.Tests
                 Assert.Equal(50, role.Props[433]);
             }
         }
+    
+
+        [Fact]
+        public void TheCampDrawGivesLuckAndCountsDrawsAndTheLuckyBuyWaitsForFullLuck()
+        {
+            string name = Play.NewName("Camper ");
+            const string camp = "UI Root/WindowLayer/Window_Jiangxing(Clone)/";
+            const string pick = "UI Root/WindowLayer/Window_SelectItemReward(Clone)/";
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                Play.Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_jiuguan_01_collider");
+                Play.Click("UI Root/WindowLayer/Window_Pub(Clone)/IconButtonObj/IconButton_Zhenying");
+                Assert.Equal("10 draws left", Play.Text(camp + "Label_CallTimes"));
+                Play.Click(camp + "IconButton_xy");
+                Play.Click(pick + "RewardList/ScrollView/UISelectRewardItem(Clone)");
+                Play.Click(pick + "SimpleButton_Ok/Button");
+                Assert.Equal("Needs 100 luck.", Play.Text(Refusal));
+                int heroes = role.Heroes.Count;
+                Play.Click(camp + "IconButton_One");
+                Play.Frames(100);
+                Assert.Equal("Luck 10/100", Play.Text(camp + "Label_Progress"));
+                Assert.Equal("9 draws left", Play.Text(camp + "Label_CallTimes"));
+                Assert.Equal(heroes + 1, role.Heroes.Count);
+                lock (Play.Server)
+                {
+                    role.Props[465] = 100;
+                    SessionOf(name).SendProps(465);
+                }
+                Play.Click(camp + "IconButton_xy");
+                Play.Click(pick + "RewardList/ScrollView/UISelectRewardItem(Clone)");
+                Play.Click(pick + "SimpleButton_Ok/Button");
+                Play.Frames();
+                Assert.Equal(0, role.Props[465]);
+                Assert.Equal(heroes + 2, role.Heroes.Count);
+            }
+        }
     }
 }
