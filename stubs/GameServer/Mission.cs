@@ -148,6 +148,7 @@ namespace GameServer
                 ActivityBattle(stageId, difficulty);
                 return;
             }
+            if (I(Raid(I(stage, "RaidId")), "RaidType") == UniqueRaidType) { UniqueBattle(stageId, difficulty); return; }
             string why = StageRefusal(stageId);
             if (why != null)
             {
