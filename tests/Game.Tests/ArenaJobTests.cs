@@ -200,5 +200,72 @@ namespace Game.Tests
                 Assert.Equal(otherRank.ToString(), Text(Arena + "LeftContent/Label_RankNum"));
             }
         }
+
+        const string Trial = "UI Root/WindowLayer/Window_Unique(Clone)/";
+
+        /// <summary>From home: the tower opens the challenge tower, its WuShuang item the unique trial.</summary>
+        static void OpenTrial()
+        {
+            Click(Map + "Pb_qiancengta_01_collider");
+            Click("UI Root/WindowLayer/Window_ChallengeTower(Clone)/WuShuang");
+            WaitFor(Trial + "Label_CurrentValue");
+        }
+
+        [Fact]
+        public void UniqueTrialFloorWonGivesItsRewardAndABonusForStars()
+        {
+            string name = NewName("Xu Huang ");
+            // The run stands at the floor's third stage with a star from each of the first two.
+            using (StartAt(name, 2, role => role.Unique = new GameServer.UniqueRun
+                { Stage = 50103, Total = 2, Left = 2, Top = 2, Stars = { [50101] = 1, [50102] = 1 } }))
+            {
+                OpenTrial();
+                Assert.Equal("Bandit Chief", Text(Trial + "ModelContent2/LevelName"));
+                Click(Trial + "ModelContent2");
+                Click("UI Root/WindowLayer/Window_UniqueSelectLevel(Clone)/Level1/ChanllengeBtn");
+                const string win = "UI Root/WindowLayer/WindowUniqueBattleWin(Clone)/";
+                for (int i = 0; i < 40 && !Shown(win + "SilverCount"); i++) Frames(300);
+                Assert.Equal("1000", Text(win + "SilverCount"));
+                Click(win + "BackGround");
+                const string reward = "UI Root/WindowLayer/Window_UniqueGetReward(Clone)/";
+                Assert.Equal("3", Text(reward + "StarLbl"));
+                Click(reward + "SimpleButton_Add");
+                const string buff = "UI Root/WindowLayer/Window_UniqueSelectBuff(Clone)/";
+                Assert.Equal("3", Text(buff + "Buff0/Label_CostValue"));
+                Click(buff + "Buff0");
+                Click(buff + "SimpleButton_Battle");
+                for (int i = 0; i < 20 && Text(Trial + "Label_LeftValue") != "0"; i++) Frames(30);
+                Assert.Equal("0", Text(Trial + "Label_LeftValue"));
+                Assert.Equal("Rebel Guard", Text(Trial + "ModelContent0/LevelName"));
+                Assert.Contains(Trial + "AttrList/ScrollView/Grid/Label_AttContent(Clone)/Label_AttContent \"+5%\"", Screen());
+                lock (Server) Assert.Equal(50201, Role(name).Unique.Stage);
+            }
+        }
+
+        [Fact]
+        public void UniqueTrialResetIsRefusedWithoutGoldAndPaidWithIt()
+        {
+            string name = NewName("Yue Jin ");
+            // A lost run whose free reset of the day is used; the next costs ResetCost[1] gold.
+            using (StartAt(name, 2, role => { role.Unique = new GameServer.UniqueRun { Stage = 50102, Total = 1, Top = 1, Failed = true, Resets = 1 }; role.Props[409] = 0; role.Props[410] = 0; }))
+            {
+                OpenTrial();
+                const string alert = "UI Root/TipLayer/CommonAlert(Clone)/";
+                Assert.Equal("Reset", Text(Trial + "SimpleButton_Star/Label"));
+                Click(Trial + "SimpleButton_Star");
+                Click(alert + "Btn_Submit");
+                WaitBubble("Not enough gold.");
+                lock (Server) Role(name).Props[409] = 150;
+                Click(Trial + "SimpleButton_Star");
+                Click(alert + "Btn_Submit");
+                for (int i = 0; i < 20 && Text(Trial + "SimpleButton_Star/Label") == "Reset"; i++) Frames(30);
+                Assert.Equal("Bandit Scout", Text(Trial + "ModelContent0/LevelName"));
+                lock (Server)
+                {
+                    Assert.Equal(50, Role(name).Props[409]);
+                    Assert.Equal(2, Role(name).Unique.Resets);
+                }
+            }
+        }
     }
 }
