@@ -24,6 +24,7 @@ namespace GameServer
             (1, "Wishing Tree", "Pick fruit, win points", 1, 1),
             (2, "Treasure Hole", "Roll the dice, move and dig", 30, 1),
             (3, "Lucky Wheel", "Spin the wheel, share the pool", 1, 1),
+            (4, "Score War", "Fight lords for score and honour", 1, 1),
         };
         /// <summary>When the open activities' running phase ends and their rewards phase (state 2) begins (ms): three days
         /// after the server starts, or GAMESERVER_CONSUME_SECONDS seconds after.</summary>
