@@ -267,5 +267,36 @@ namespace Game.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ScoreWarWonOverAnOpponentGivesItsScoreAndCountsAChallenge()
+        {
+            string name = NewName("Pang De ");
+            using (StartAt(name, 2))
+            {
+                var other = OtherRole("Guan Ping ");
+                // An opponent of one hero, shown first in the role's score war.
+                lock (Server)
+                {
+                    foreach (var h in other.Heroes.Skip(1)) h.TeamPosition = 255;
+                    Role(name).ScoreWar = new GameServer.ScoreWarRecord { Foes = { (other.Uuid, false) } };
+                }
+                Click(Map + "Pb_leitai_01_collider");
+                Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+                const string war = "UI Root/WindowLayer/Window_ScoreWar(Clone)/";
+                Assert.Equal(other.Name, Text(war + "Top1/ScoreWarItem(Clone)/Label_Name"));
+                string bonus = Text(war + "Top1/ScoreWarItem(Clone)/SimpleLabel_SuccHonor/Content");
+                Assert.Equal("Challenges left today: 5", Text(war + "EndHide/Label_ChallengeCount"));
+                Click(war + "Top1/ScoreWarItem(Clone)");
+                const string result = "UI Root/WindowLayer/WindowScoreWarBattleResult(Clone)/";
+                for (int i = 0; i < 40 && !Shown(result + "ResorcePrizeValue"); i++) Frames(300);
+                Assert.Equal(bonus, Text(result + "ResorcePrizeValue"));
+                Click(result + "BackGround");
+                for (int i = 0; i < 20 && Text(war + "SimpleLabel_Score/Content") != bonus; i++) Frames(30);
+                Assert.Equal(bonus, Text(war + "SimpleLabel_Score/Content"));
+                Assert.Equal("Challenges left today: 4", Text(war + "EndHide/Label_ChallengeCount"));
+                Assert.True(Shown(war + "Top1/ScoreWarItem(Clone)/Sprite_Success"));
+            }
+        }
     }
 }
