@@ -314,6 +314,7 @@ namespace Assets.Scripts.Game.Moudles
 
             //好友
             WindowManager.RegistWindow((int)WindowType.WINDOW_FRIEND, typeof(WindowFriendInfo), "Friend/Window_FriendInfo", true);
+            WindowManager.RegistWindow((int)WindowType.WINDOW_FRIEND_INFO, typeof(WindowFriendInfo), "Friend/Window_FriendInfo", true);
             WindowManager.RegistWindow((int)WindowType.WINDOW_RECOMMEND_FRIEND, typeof(WindowRecommend), "Friend/Window_Recommend", true);
 
             //玩家
