@@ -298,5 +298,32 @@ namespace Game.Tests
                 Assert.True(Shown(war + "Top1/ScoreWarItem(Clone)/Sprite_Success"));
             }
         }
+
+        [Fact]
+        public void FamousRankingAsksAnotherRoleToBeFriendsOnce()
+        {
+            string name = NewName("Zhou Tai ");
+            using (StartAt(name, 2))
+            {
+                var other = OtherRole("Jiang Qin ");
+                lock (Server) other.Props[408] = 62;
+                FamousSlot(other.Name);
+                Click("UI Root/WindowLayer/Window_Famous(Clone)/IconButton_Rank");
+                const string grid = "UI Root/WindowLayer/Window_FamousRank(Clone)/RankList/ScrollView/Grid/";
+                string row = null;
+                for (int i = 0; i < 50 && row == null; i++, Frames(10))
+                    row = Screen().Split('\n').Where(l => l.StartsWith(grid) && l.TrimEnd('\r').EndsWith("/Label_Name \"" + other.Name + "\""))
+                        .Select(l => l.Substring(0, l.IndexOf("/Label_Name"))).FirstOrDefault();
+                const string card = "UI Root/WindowLayer/Window_FriendInfo(Clone)/";
+                Click(row + "/ItemImage");
+                Assert.Equal(other.Name, Text(card + "Label_Name"));
+                Click(card + "SimpleButton_Add");
+                WaitBubble("You asked " + other.Name + " to be friends.");
+                lock (Server) Assert.Contains(Role(name), other.Applicants);
+                Click(row + "/ItemImage");
+                Click(card + "SimpleButton_Add");
+                WaitBubble("You have asked already.");
+            }
+        }
     }
 }
