@@ -309,6 +309,7 @@ namespace Game.Tests
                 lock (Server) other.Props[408] = 62;
                 FamousSlot(other.Name);
                 Click("UI Root/WindowLayer/Window_Famous(Clone)/IconButton_Rank");
+                Click("UI Root/WindowLayer/Window_FamousRank(Clone)/MenuGroup/LevelTab/Button");
                 const string grid = "UI Root/WindowLayer/Window_FamousRank(Clone)/RankList/ScrollView/Grid/";
                 string row = null;
                 for (int i = 0; i < 50 && row == null; i++, Frames(10))
