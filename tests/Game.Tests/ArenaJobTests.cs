@@ -326,5 +326,32 @@ namespace Game.Tests
                 WaitBubble("You have asked already.");
             }
         }
+
+        [Fact]
+        public void ArenaShopSellsForHonourUntilTheHonourRunsShort()
+        {
+            string name = NewName("Xu Sheng ");
+            using (StartAt(name, 2, role => role.Props[439] = 15))
+            {
+                OpenArena();
+                Click(Arena + "Button_AreaShop");
+                const string row = "UI Root/WindowLayer/Window_ArenaShop(Clone)/ShopList/ScrollView/Grid/Item_ArenaShop(Clone)/";
+                Assert.Equal("Exp Potion", Text(row + "Label_Name"));
+                Assert.Equal("10", Text(row + "SimpleLabel_Price/Content"));
+                Click(row + "SimpleButton_Buy");
+                Click("UI Root/WindowLayer/Window_Buy(Clone)/SimpleButton_Buy");
+                for (int i = 0; i < 20 && Text(row + "Label_BuyCountLimit") != "4/5 left today"; i++) Frames(30);
+                Assert.Equal("4/5 left today", Text(row + "Label_BuyCountLimit"));
+                lock (Server)
+                {
+                    Assert.Equal(5, Role(name).Props[439]);
+                    Assert.Equal(1, Role(name).Items.Where(i => i.TemplateId == 30001).Sum(i => i.Count));
+                }
+                // Short of honour, the client refuses before the buy window opens.
+                Click(row + "SimpleButton_Buy");
+                WaitBubble("Not enough Renown.");
+                Assert.False(Shown("UI Root/WindowLayer/Window_Buy(Clone)"));
+            }
+        }
     }
 }
