@@ -169,6 +169,7 @@ namespace GameServer
                 ActivityBattle(stageId, difficulty);
                 return;
             }
+            if (I(Raid(I(stage, "RaidId")), "RaidType") == UniqueRaidType) { UniqueBattle(stageId, difficulty); return; }
             int type = RaidTypeOf(stageId);
             string why = type == FamousRaidType && FamousRestTimes() <= 0 ? "No famous hero tries left today."
                 : type == FamousRaidType && Record(stageId).Today > 0 ? "You have already beaten this famous hero today."

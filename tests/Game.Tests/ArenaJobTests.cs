@@ -200,5 +200,158 @@ namespace Game.Tests
                 Assert.Equal(otherRank.ToString(), Text(Arena + "LeftContent/Label_RankNum"));
             }
         }
+
+        const string Trial = "UI Root/WindowLayer/Window_Unique(Clone)/";
+
+        /// <summary>From home: the tower opens the challenge tower, its WuShuang item the unique trial.</summary>
+        static void OpenTrial()
+        {
+            Click(Map + "Pb_qiancengta_01_collider");
+            Click("UI Root/WindowLayer/Window_ChallengeTower(Clone)/WuShuang");
+            WaitFor(Trial + "Label_CurrentValue");
+        }
+
+        [Fact]
+        public void UniqueTrialFloorWonGivesItsRewardAndABonusForStars()
+        {
+            string name = NewName("Xu Huang ");
+            // The run stands at the floor's third stage with a star from each of the first two.
+            using (StartAt(name, 2, role => role.Unique = new GameServer.UniqueRun
+                { Stage = 50103, Total = 2, Left = 2, Top = 2, Stars = { [50101] = 1, [50102] = 1 } }))
+            {
+                OpenTrial();
+                Assert.Equal("Bandit Chief", Text(Trial + "ModelContent2/LevelName"));
+                Click(Trial + "ModelContent2");
+                Click("UI Root/WindowLayer/Window_UniqueSelectLevel(Clone)/Level1/ChanllengeBtn");
+                const string win = "UI Root/WindowLayer/WindowUniqueBattleWin(Clone)/";
+                for (int i = 0; i < 40 && !Shown(win + "SilverCount"); i++) Frames(300);
+                Assert.Equal("1000", Text(win + "SilverCount"));
+                Click(win + "BackGround");
+                const string reward = "UI Root/WindowLayer/Window_UniqueGetReward(Clone)/";
+                Assert.Equal("3", Text(reward + "StarLbl"));
+                Click(reward + "SimpleButton_Add");
+                const string buff = "UI Root/WindowLayer/Window_UniqueSelectBuff(Clone)/";
+                Assert.Equal("3", Text(buff + "Buff0/Label_CostValue"));
+                Click(buff + "Buff0");
+                Click(buff + "SimpleButton_Battle");
+                for (int i = 0; i < 20 && Text(Trial + "Label_LeftValue") != "0"; i++) Frames(30);
+                Assert.Equal("0", Text(Trial + "Label_LeftValue"));
+                Assert.Equal("Rebel Guard", Text(Trial + "ModelContent0/LevelName"));
+                Assert.Contains(Trial + "AttrList/ScrollView/Grid/Label_AttContent(Clone)/Label_AttContent \"+5%\"", Screen());
+                lock (Server) Assert.Equal(50201, Role(name).Unique.Stage);
+            }
+        }
+
+        [Fact]
+        public void UniqueTrialResetIsRefusedWithoutGoldAndPaidWithIt()
+        {
+            string name = NewName("Yue Jin ");
+            // A lost run whose free reset of the day is used; the next costs ResetCost[1] gold.
+            using (StartAt(name, 2, role => { role.Unique = new GameServer.UniqueRun { Stage = 50102, Total = 1, Top = 1, Failed = true, Resets = 1 }; role.Props[409] = 0; role.Props[410] = 0; }))
+            {
+                OpenTrial();
+                const string alert = "UI Root/TipLayer/CommonAlert(Clone)/";
+                Assert.Equal("Reset", Text(Trial + "SimpleButton_Star/Label"));
+                Click(Trial + "SimpleButton_Star");
+                Click(alert + "Btn_Submit");
+                WaitBubble("Not enough gold.");
+                lock (Server) Role(name).Props[409] = 150;
+                Click(Trial + "SimpleButton_Star");
+                Click(alert + "Btn_Submit");
+                for (int i = 0; i < 20 && Text(Trial + "SimpleButton_Star/Label") == "Reset"; i++) Frames(30);
+                Assert.Equal("Bandit Scout", Text(Trial + "ModelContent0/LevelName"));
+                lock (Server)
+                {
+                    Assert.Equal(50, Role(name).Props[409]);
+                    Assert.Equal(2, Role(name).Unique.Resets);
+                }
+            }
+        }
+
+        [Fact]
+        public void ScoreWarWonOverAnOpponentGivesItsScoreAndCountsAChallenge()
+        {
+            string name = NewName("Pang De ");
+            using (StartAt(name, 2))
+            {
+                var other = OtherRole("Guan Ping ");
+                // An opponent of one hero, shown first in the role's score war.
+                lock (Server)
+                {
+                    foreach (var h in other.Heroes.Skip(1)) h.TeamPosition = 255;
+                    Role(name).ScoreWar = new GameServer.ScoreWarRecord { Foes = { (other.Uuid, false) } };
+                }
+                Click(Map + "Pb_leitai_01_collider");
+                Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+                const string war = "UI Root/WindowLayer/Window_ScoreWar(Clone)/";
+                Assert.Equal(other.Name, Text(war + "Top1/ScoreWarItem(Clone)/Label_Name"));
+                string bonus = Text(war + "Top1/ScoreWarItem(Clone)/SimpleLabel_SuccHonor/Content");
+                Assert.Equal("Challenges left today: 5", Text(war + "EndHide/Label_ChallengeCount"));
+                Click(war + "Top1/ScoreWarItem(Clone)");
+                const string result = "UI Root/WindowLayer/WindowScoreWarBattleResult(Clone)/";
+                for (int i = 0; i < 40 && !Shown(result + "ResorcePrizeValue"); i++) Frames(300);
+                Assert.Equal(bonus, Text(result + "ResorcePrizeValue"));
+                Click(result + "BackGround");
+                for (int i = 0; i < 20 && Text(war + "SimpleLabel_Score/Content") != bonus; i++) Frames(30);
+                Assert.Equal(bonus, Text(war + "SimpleLabel_Score/Content"));
+                Assert.Equal("Challenges left today: 4", Text(war + "EndHide/Label_ChallengeCount"));
+                Assert.True(Shown(war + "Top1/ScoreWarItem(Clone)/Sprite_Success"));
+            }
+        }
+
+        [Fact]
+        public void FamousRankingAsksAnotherRoleToBeFriendsOnce()
+        {
+            string name = NewName("Zhou Tai ");
+            using (StartAt(name, 2))
+            {
+                var other = OtherRole("Jiang Qin ");
+                lock (Server) other.Props[408] = 62;
+                FamousSlot(other.Name);
+                Click("UI Root/WindowLayer/Window_Famous(Clone)/IconButton_Rank");
+                Click("UI Root/WindowLayer/Window_FamousRank(Clone)/MenuGroup/LevelTab/Button");
+                const string grid = "UI Root/WindowLayer/Window_FamousRank(Clone)/RankList/ScrollView/Grid/";
+                string row = null;
+                for (int i = 0; i < 50 && row == null; i++, Frames(10))
+                    row = Screen().Split('\n').Where(l => l.StartsWith(grid) && l.TrimEnd('\r').EndsWith("/Label_Name \"" + other.Name + "\""))
+                        .Select(l => l.Substring(0, l.IndexOf("/Label_Name"))).FirstOrDefault();
+                const string card = "UI Root/WindowLayer/Window_FriendInfo(Clone)/";
+                Click(row + "/ItemImage");
+                Assert.Equal(other.Name, Text(card + "Label_Name"));
+                Click(card + "SimpleButton_Add");
+                WaitBubble("You asked " + other.Name + " to be friends.");
+                lock (Server) Assert.Contains(Role(name), other.Applicants);
+                Click(row + "/ItemImage");
+                Click(card + "SimpleButton_Add");
+                WaitBubble("You have asked already.");
+            }
+        }
+
+        [Fact]
+        public void ArenaShopSellsForHonourUntilTheHonourRunsShort()
+        {
+            string name = NewName("Xu Sheng ");
+            using (StartAt(name, 2, role => role.Props[439] = 15))
+            {
+                OpenArena();
+                Click(Arena + "Button_AreaShop");
+                const string row = "UI Root/WindowLayer/Window_ArenaShop(Clone)/ShopList/ScrollView/Grid/Item_ArenaShop(Clone)/";
+                Assert.Equal("Exp Potion", Text(row + "Label_Name"));
+                Assert.Equal("10", Text(row + "SimpleLabel_Price/Content"));
+                Click(row + "SimpleButton_Buy");
+                Click("UI Root/WindowLayer/Window_Buy(Clone)/SimpleButton_Buy");
+                for (int i = 0; i < 20 && Text(row + "Label_BuyCountLimit") != "4/5 left today"; i++) Frames(30);
+                Assert.Equal("4/5 left today", Text(row + "Label_BuyCountLimit"));
+                lock (Server)
+                {
+                    Assert.Equal(5, Role(name).Props[439]);
+                    Assert.Equal(1, Role(name).Items.Where(i => i.TemplateId == 30001).Sum(i => i.Count));
+                }
+                // Short of honour, the client refuses before the buy window opens.
+                Click(row + "SimpleButton_Buy");
+                WaitBubble("Not enough Renown.");
+                Assert.False(Shown("UI Root/WindowLayer/Window_Buy(Clone)"));
+            }
+        }
     }
 }
