@@ -148,6 +148,7 @@ namespace GameServer
                 ActivityBattle(stageId, difficulty);
                 return;
             }
+            if (I(Raid(I(stage, "RaidId")), "RaidType") == LingdiRaidType) { LingdiBattle(stageId); return; }
             string why = StageRefusal(stageId);
             if (why != null)
             {

@@ -49,7 +49,7 @@ namespace GameServer
         {
             var own = state.Rebels.FirstOrDefault(x => x.Finder == role.Uuid && x.Status == 0);
             if (own != null) return own;
-            var stages = state.Rows("Raid", "RaidStageTmpls").OrderBy(s => s.Id).ToList();
+            var stages = state.Rows("Raid", "RaidStageTmpls").Where(s => I(Raid(I(s.Row, "RaidId")), "RaidType") == 1).OrderBy(s => s.Id).ToList();
             var stage = stages[role.PanjunFound % stages.Count];
             role.PanjunFound++;
             int hp = Monsters(stage.Id).Sum(f => f.HpMax);
