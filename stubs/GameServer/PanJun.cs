@@ -1,5 +1,5 @@
-// Stand-in for the game server's rebels: rebels a role finds (one at a time, shaped as a main-line stage's monsters),
-// attacked with attack orders in a normal or a full attack, the merit and damage rankings, the merit rewards
+// Stand-in for the game server's rebels: rebels a role finds (one at a time, shaped as a main-line stage's monsters) and shares
+// with its friends (Friend.cs), attacked with attack orders in a normal or a full attack, the merit and damage rankings, the merit rewards
 // (Panjun FeatTmpls) and another role's team as the rankings show it.
 using System;
 using System.Collections.Generic;
@@ -79,14 +79,17 @@ namespace GameServer
             return v <= 0 ? -1 : 1 + RebelRanking(type).Count(y => RebelScore(y, type) > v);
         }
 
-        /// <summary>The rebels window: today's merit and damage with their places, then the role's rebels (escaped ones marked).</summary>
+        /// <summary>The rebels window: today's merit and damage with their places, then the role's rebels (escaped ones marked)
+        /// and its friends' living ones.</summary>
         [On(CG_PANJUN)]
         void Panjun(In r)
         {
             OrdersStart();
             FindRebel();
             foreach (var x in state.Rebels.Where(x => x.Status == 0 && x.EscapeAt <= Now)) x.Status = 2;
-            var list = state.Rebels.Where(x => x.Finder == role.Uuid).ToList();
+            // The role's own rebels, then those its friends found and still fight (shared with their friends).
+            var list = state.Rebels.Where(x => x.Finder == role.Uuid)
+                .Concat(state.Rebels.Where(x => x.Status == 0 && role.Friends.Any(f => f.Uuid == x.Finder))).ToList();
             var o = new Out().Int(role.PanjunMerit).Int(RebelRank(1)).Int(role.PanjunDamage).Int(RebelRank(2)).Short(list.Count);
             foreach (var x in list)
             {

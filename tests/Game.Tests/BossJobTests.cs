@@ -200,13 +200,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheBattleRecordsTellEveryRolesFights()
+        public void TheHelpAndTheBattleRecordsTellEveryRolesFights()
         {
             using (Start())
             {
                 FreshBoss();
                 lock (Server) Fight.Records.Add(("Zhang Fei", 1, "Dong Zhuo", 2, new List<(int, int, int)>()));
                 OpenBoss();
+                Click(Boss + "Button_Help");
+                Assert.Equal("World Boss", Text("UI Root/WindowLayer/Window_CommonHelp(Clone)/Label_Title"));
+                Click("UI Root/WindowLayer/Window_CommonHelp(Clone)/IconButton_Close");
                 Click(Boss + "Button_Battlefield");
                 Assert.Contains("Zhang Fei killed [FFAB3B]Dong Zhuo(Lv1)", Text("UI Root/WindowLayer/Window_BossFightingResult(Clone)/Label_Content"));
             }
@@ -215,7 +218,7 @@ namespace Game.Tests
 
     /// <summary>
     /// The rebels from home (the rebels button of the home's top row, shown from level 5 while the rebels' welfare prompt is on):
-    /// the band the role found, attacked in both kinds through the battle, and no orders left.
+    /// the band the role found, attacked in both kinds through the battle, and no orders left; a friend's band; the help.
     /// </summary>
     [Collection("Game")]
     public class PanJunJobTests
@@ -283,6 +286,45 @@ namespace Game.Tests
                 Click(BandOf(Alive(role)));
                 Click(Mission + "NormalAtkBtn");
                 Assert.Equal("Not enough attack orders.", Text("UI Root/TipLayer/UIBubbleItem(Clone)/Text"));
+            }
+        }
+
+        [Fact]
+        public void AFriendsRebelsAreSharedToFightAndTheHelpTellsTheRules()
+        {
+            GameServer.Rebel theirs = null, stranger = null;
+            GameServer.Rebel Found(GameServer.Role by, int stage) => new GameServer.Rebel
+            {
+                Uuid = Server.NewId(), Finder = by.Uuid, FinderName = by.Name, StageId = stage, Level = 5, Name = "Rebels of 1-" + (stage % 10),
+                Model = "monster_2", Hp = 100000, MaxHp = 100000, EscapeAt = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 3600000,
+            };
+            using (BossJobTests.StartWith(r =>
+            {
+                r.Props[408] = 5;
+                r.Props[929] = 1;
+                var friend = Server.CreateRole(Server.Accounts[NewName("pal")] = new GameServer.Account(), 1, NewName("Pal "));
+                var other = Server.CreateRole(Server.Accounts[NewName("pal")] = new GameServer.Account(), 1, NewName("Stranger "));
+                friend.Friends.Add(r);
+                r.Friends.Add(friend);
+                Server.Rebels.Add(theirs = Found(friend, 10102));
+                Server.Rebels.Add(stranger = Found(other, 10103));
+            }))
+            {
+                Click(Home + "content_top/Grid/BtnPanjun");
+                string band = BandOf(theirs);
+                Assert.Equal(theirs.FinderName, Text(band + "/DiscoverName"));
+                Assert.DoesNotContain(stranger.FinderName, Screen());
+                Click(band);
+                Click(Mission + "NormalAtkBtn");
+                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                int damage = int.Parse(Text(Result + "DamageValue"));
+                Assert.Equal(100000 - damage, theirs.Hp);
+                Click(Result + "BackGround");
+
+                Click(PanJun + "SimpleButton_Help");
+                const string help = "UI Root/WindowLayer/Window_PanJunHelp(Clone)/";
+                Assert.Equal("Rebels", Text(help + "Label_Title"));
+                Assert.Equal("Merit", Text(help + "ScrollView/Table/Help2/Label_ChildTitle"));
             }
         }
 
