@@ -55,6 +55,8 @@ namespace GameServer
         public Dictionary<int, int> GuildSkills = new Dictionary<int, int>();
         /// <summary>The name of the role's guild (string property 506), empty outside a guild.</summary>
         public string GuildName = "";
+        /// <summary>Until when (ms) the role may not ask to join or create a guild, after it quit one.</summary>
+        public long GuildCooldownUntil;
     }
 
     public partial class State
@@ -80,6 +82,14 @@ namespace GameServer
             }
         }
 
+        /// <summary>The construction new guilds start with: 0, or GAMESERVER_START_GUILD_CONTRIB on a server started with it,
+        /// so a player run reaches what construction pays for (building levels, skill research).</summary>
+        public int StartGuildContrib => int.TryParse(Environment.GetEnvironmentVariable("GAMESERVER_START_GUILD_CONTRIB"), out int c) ? c : 0;
+
+        /// <summary>Days a leader must be away before the members may impeach: 7, or GAMESERVER_IMPEACH_DAYS on a server
+        /// started with it (0: a leader who is offline), so a player run reaches the impeachment.</summary>
+        public int ImpeachAbsentDays => int.TryParse(Environment.GetEnvironmentVariable("GAMESERVER_IMPEACH_DAYS"), out int d) ? d : 7;
+
         public Guild GuildOf(Role r) => Guilds.FirstOrDefault(g => g.Member(r) != null);
 
         /// <summary>A building's effect parameter at its level (BuildingEffect Param1st or Param2st), 0 when none.</summary>
@@ -93,7 +103,7 @@ namespace GameServer
         /// founder's applications end.</summary>
         public Guild NewGuild(string name, Role leader)
         {
-            var guild = new Guild { Uuid = NewId(), Name = name };
+            var guild = new Guild { Uuid = NewId(), Name = name, Contrib = StartGuildContrib };
             foreach (var b in GuildTable("GuildBuildingConfigTemplates")) guild.Buildings[int.Parse(b.Name)] = StartBuildingLevel;
             guild.Members.Add(new GuildMember { Role = leader, Rank = 1, JoinTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
             foreach (var g in Guilds) g.Applicants.Remove(leader);
@@ -204,7 +214,7 @@ namespace GameServer
             string name = r.Str().Trim();
             byte type = r.Byte();
             int cost = type == 1 ? state.GuildConst("Glod") : state.GuildConst("Silver");
-            string error = MyGuild != null ? "You are already in a guild."
+            string error = MyGuild != null ? "You are already in a guild." : InCooldown ? "You cannot create a guild during the cooldown."
                 : name == "" ? "Please enter a guild name."
                 : state.Guilds.Any(g => g.Name == name) ? "This guild name is already taken."
                 : role.Level < state.GuildConst("CreateGuildNeedLevel") ? "Your level is too low to create a guild."
@@ -226,7 +236,7 @@ namespace GameServer
             long id = r.Long();
             var g = state.Guilds.FirstOrDefault(x => x.Uuid == id);
             string error = MyGuild != null ? "You are already in a guild." : g == null ? "No such guild."
-                : g.Applicants.ContainsKey(role) ? "You have already asked to join this guild."
+                : InCooldown ? "You cannot ask to join during the cooldown." : g.Applicants.ContainsKey(role) ? "You have already asked to join this guild."
                 : g.Members.Count >= state.Capacity(g) ? "This guild is full." : null;
             if (error == null)
             {
@@ -247,9 +257,11 @@ namespace GameServer
             Send(GC_GUILD_CANCEL_JOIN, new Out().Byte(ok ? 1 : 0).Str("{\"i\":" + id + "}"));
         }
 
-        // What no table holds: worships a role makes a day by contribution and by gold, and how long a leader must
-        // be away before the members may impeach.
-        const int WorshipsByContribADay = 1, WorshipsByGoldADay = 1, ImpeachAbsentDays = 7;
+        // What no table holds: worships a role makes a day by contribution and by gold, and how long a role that quit a
+        // guild waits before it may ask to join or create one.
+        const int WorshipsByContribADay = 1, WorshipsByGoldADay = 1, LeaveCooldownHours = 24;
+        /// <summary>The leave cooldown's buff id (BuffType.AVOID_FACTION_REQUEST).</summary>
+        const int AvoidFactionRequest = 2;
 
         /// <summary>The role's member entry, or null after a refusal sent as the game's failure message.</summary>
         GuildMember Officer(int maxRank, string what)
@@ -261,12 +273,20 @@ namespace GameServer
             return null;
         }
 
-        /// <summary>Sends each online member its own contribution and the guild's (GC_UPDATE_GUILD_PROP).</summary>
+        /// <summary>A member's own contribution and its guild's (GC_UPDATE_GUILD_PROP) to its link; Shop.cs calls it after
+        /// a purchase paid in contribution.</summary>
+        void GuildPropTo(Role r)
+        {
+            var g = state.GuildOf(r);
+            if (g == null) return;
+            foreach (var s in state.Online.Where(s => s.Role == r))
+                s.Send(GC_UPDATE_GUILD_PROP, new Out().Int(r.Prop(452)).Int(g.Contrib).Str("{\"gc\":" + g.WeekContrib + "}"));
+        }
+
+        /// <summary>Sends each online member its own contribution and the guild's.</summary>
         void GuildPropsToMembers(Guild g)
         {
-            foreach (var m in g.Members)
-                foreach (var s in state.Online.Where(s => s.Role == m.Role))
-                    s.Send(GC_UPDATE_GUILD_PROP, new Out().Int(m.Role.Prop(452)).Int(g.Contrib).Str("{\"gc\":" + g.WeekContrib + "}"));
+            foreach (var m in g.Members) GuildPropTo(m.Role);
         }
 
         /// <summary>A member's rank (GC_UPDATE_GUILD_GUILDRANK) to its link.</summary>
@@ -362,7 +382,19 @@ namespace GameServer
             }
             LeaveGuild(g, me);
             state.Record(g, 5, role.Name, role.TemplateId);
+            role.GuildCooldownUntil = Now + LeaveCooldownHours * 3600000L;
+            Send(GC_BUFF_ADD, new Out().Long(role.Uuid).Int(AvoidFactionRequest).Int(0).Long(role.GuildCooldownUntil).Str("").Str(""));
             Send(GC_GUILD_QUIT, new Out().Byte(1).Str("").Str(""));
+        }
+
+        bool InCooldown => role.GuildCooldownUntil > Now;
+
+        /// <summary>The role's buffs (GC_BUFF_LIST) as it enters: the leave cooldown while it runs.</summary>
+        void SendBuffs()
+        {
+            var o = new Out().Short(InCooldown ? 1 : 0);
+            if (InCooldown) o.Int(AvoidFactionRequest).Int(0).Long(role.GuildCooldownUntil).Str("");
+            Send(GC_BUFF_LIST, o.Str(""));
         }
 
         /// <summary>An officer expels a member of a lower rank.</summary>
@@ -440,7 +472,7 @@ namespace GameServer
             var leader = g?.Leader;
             long away = leader == null ? 0 : DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - leader.Role.LastLoginTime;
             string error = me == null ? "You are not in a guild." : leader.Role.Uuid != id || me == leader ? "Only the leader can be impeached."
-                : state.Online.Any(s => s.Role == leader.Role) || away < ImpeachAbsentDays * 86400000L ? "The leader has not been away for " + ImpeachAbsentDays + " days."
+                : state.Online.Any(s => s.Role == leader.Role) || away < state.ImpeachAbsentDays * 86400000L ? "The leader has not been away for " + state.ImpeachAbsentDays + " days."
                 : !Pay(1, state.GuildConst("ImpeachNeedGold")) ? "Not enough gold." : null;
             if (error != null)
             {

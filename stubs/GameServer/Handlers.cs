@@ -202,6 +202,7 @@ namespace GameServer
             SendAwakeItems();
             Prizes(null);
             SendEquipment();
+            SendBuffs();
         }
 
         /// <summary>A reconnect names the role and the token handed out with GC_CHARACTER_DETAIL_INFO.</summary>

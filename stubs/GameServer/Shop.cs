@@ -149,6 +149,7 @@ namespace GameServer
             role.ShopBuys[(shop, goodsId)] = (bought + count, Now);
             Give(g.ItemType, g.ItemId, g.PerBuy * count);
             Send(GC_BUY_GOODS_RESULT, new Out().Int(shop).Int(g.ItemId).Int(g.PerBuy * count).Int(g.Currency).Int(cost).Int(goodsId).Str(""));
+            if (g.Currency == 0) GuildPropTo(role);
         }
 
         /// <summary>The special shop's shelf: operType 1 shows it, 2 pays a refresh for a new one.</summary>
