@@ -21,14 +21,14 @@ namespace Game.Tests
         const string Alert = "UI Root/TipLayer/CommonAlert(Clone)/";
         const string Map = "Game Root/map_gonghui_01(Clone)/collider/";
 
-        static void OpenGuild()
+        internal static void OpenGuild()
         {
             Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_gonghui_01_collider");
             Frames(60);
         }
 
         /// <summary>A bubble (either kind the game shows) with this text is on the screen.</summary>
-        static void Shows(string text) => Assert.Contains("\"" + text + "\"", Screen());
+        internal static void Shows(string text) => Assert.Contains("\"" + text + "\"", Screen());
 
         /// <summary>Opens the guild list and searches it for one guild.</summary>
         static void Search(string guild)
@@ -39,7 +39,7 @@ namespace Game.Tests
         }
 
         /// <summary>A role of another account (a second player) in the server's state.</summary>
-        static Role Other(string name)
+        internal static Role Other(string name)
         {
             lock (Server)
             {
@@ -67,6 +67,24 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", props);
             try { return Start(name); }
             finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+        }
+
+        /// <summary>Starts a player whose new role (the start properties given) leads a new guild of the server's state
+        /// with the members given, its buildings at the level given and its construction; the guild scene is open.
+        /// GuildWarJobTests starts its guilds with it too.</summary>
+        internal static Play Leader(string props, out Guild guild, out Role me, int level = 1, int contrib = 0, params Role[] members)
+        {
+            string name = NewName("Sun ");
+            var play = StartWith(props, name);
+            me = Role(name);
+            guild = NewGuild(NewName("Wu "), me, members);
+            lock (Server)
+            {
+                foreach (var b in guild.Buildings.Keys.ToList()) guild.Buildings[b] = level;
+                guild.Contrib = contrib;
+            }
+            OpenGuild();
+            return play;
         }
 
         [Fact]
@@ -140,19 +158,16 @@ namespace Game.Tests
         [Fact]
         public void TheLeaderAcceptsOneApplicantDeclinesTheOthersAndTheDynamicTellsIt()
         {
-            string name = NewName("Liu ");
-            using (Start(name))
+            using (Leader("", out var guild, out var me))
             {
                 Role guan = Other(NewName("Guan ")), zhang = Other(NewName("Zhang ")), zhao = Other(NewName("Zhao "));
-                var guild = NewGuild(NewName("Shu "), Role(name));
                 lock (Server) foreach (var r in new[] { guan, zhang, zhao }) guild.Applicants[r] = DateTime.UtcNow.Ticks;
-                OpenGuild();
                 Click(Scene + "MemebersBtn");
                 Click(Members + "MenuGroup/Tab2/Button");
                 Assert.Equal(guan.Name, Text(Members + "VerifyListObj/VerifyList/ScrollView/Grid/FactionVerifyItem(Clone)/player_nameLabel"));
                 Click(Members + "VerifyListObj/VerifyList/ScrollView/Grid/FactionVerifyItem(Clone)/SimpleButton_agree");
                 Click(Members + "VerifyListObj/VerifyList/ScrollView/Grid/FactionVerifyItem(Clone)/SimpleButton_refuse");
-                lock (Server) Assert.Equal(new[] { name, guan.Name }, guild.Members.Select(m => m.Role.Name));
+                lock (Server) Assert.Equal(new[] { me, guan }, guild.Members.Select(m => m.Role));
                 lock (Server) Assert.Equal(new[] { zhao }, guild.Applicants.Keys);
                 Click(Members + "VerifyListObj/Btn_refuse");
                 lock (Server) Assert.Empty(guild.Applicants);
@@ -174,13 +189,10 @@ namespace Game.Tests
         [Fact]
         public void TheLeaderMakesADeputyExpelsAMemberAndHandsTheLeadOverWithThePassword()
         {
-            string name = NewName("Liu ");
-            using (Start(name))
+            Role guan = Other(NewName("Guan ")), zhang = Other(NewName("Zhang "));
+            using (Leader("", out var guild, out var me, members: new[] { guan, zhang }))
             {
-                Role guan = Other(NewName("Guan ")), zhang = Other(NewName("Zhang "));
-                var guild = NewGuild(NewName("Shu "), Role(name), guan, zhang);
                 lock (Server) guild.Password = "peach";
-                OpenGuild();
                 Click(Scene + "MemebersBtn");
                 Click(MemberItem + "SimpleButton_Affairs");
                 Click(Affairs + "PromoteDeputyBtn");
@@ -199,7 +211,7 @@ namespace Game.Tests
                 Type(Dissolve + "Input", "peach");
                 Click(Dissolve + "Btn_sure");
                 Click(Alert + "Btn_Submit/Button");
-                lock (Server) Assert.Equal(new[] { 5, 1 }, new[] { guild.Member(Role(name)).Rank, guild.Member(zhang).Rank });
+                lock (Server) Assert.Equal(new[] { 5, 1 }, new[] { guild.Member(me).Rank, guild.Member(zhang).Rank });
             }
         }
 
@@ -230,12 +242,8 @@ namespace Game.Tests
         [Fact]
         public void TheLeaderChangesTheAnnouncementNamePasswordAndFlagThenDissolvesTheGuild()
         {
-            string name = NewName("Sun ");
-            using (StartWith("409=1000", name))
+            using (Leader("409=1000", out var guild, out var me, members: Other(NewName("Zhou "))))
             {
-                var guild = NewGuild(NewName("Wu "), Role(name), Other(NewName("Zhou ")));
-                lock (Server) guild.FlagId = 2;
-                OpenGuild();
                 Click(Scene + "Sprite_Edit");
                 Type(W + "Window_Faction_Announce(Clone)/Input", "Hold the river");
                 Click(W + "Window_Faction_Announce(Clone)/Btn_sure");
@@ -247,7 +255,7 @@ namespace Game.Tests
                 Type(W + "Window_CorrectFactionName(Clone)/Input", renamed);
                 Click(W + "Window_CorrectFactionName(Clone)/Btn_sure");
                 Assert.Equal(renamed, Text(Scene + "Label_FactionName"));
-                Assert.Equal(1000 - 100, Role(name).Prop(409));
+                Assert.Equal(1000 - 100, me.Prop(409));
                 Click(Scene + "ManagerBtn");
                 Click(manage + "SimpleButton_2");
                 Type(W + "Window_FactionPassword(Clone)/CurrentPassword", "river");
@@ -256,8 +264,12 @@ namespace Game.Tests
                 lock (Server) Assert.Equal("river", guild.Password);
                 Click(Scene + "ManagerBtn");
                 Click(manage + "SimpleButton_1");
-                Click(W + "Window_FactionFlag(Clone)/Grid/FlagItem(Clone)");
-                lock (Server) Assert.Equal(1, guild.FlagId);
+                // Flag 3 asks a level 2 hall: refused; flag 2 is chosen.
+                Click(W + "Window_FactionFlag(Clone)/Grid/FlagItem(Clone)#3");
+                Shows("Level too low.");
+                Click(W + "Window_FactionFlag(Clone)/Grid/FlagItem(Clone)#2");
+                Shows("Flag changed.");
+                lock (Server) Assert.Equal(2, guild.FlagId);
                 Click(Scene + "MemebersBtn");
                 Click(MemberItem + "SimpleButton_Exit");
                 Click(Alert + "Btn_Submit/Button");
@@ -269,12 +281,12 @@ namespace Game.Tests
                 Click(Dissolve + "Btn_sure");
                 WaitFor(List + "Label_Title");
                 lock (Server) Assert.DoesNotContain(guild, Server.Guilds);
-                Assert.Equal(0, Role(name).Prop(454));
+                Assert.Equal(0, me.Prop(454));
             }
         }
 
         [Fact]
-        public void AMemberQuitsAndIsBackAtTheGuildList()
+        public void AMemberQuitsAndMayNotAskToJoinUntilTheCooldownEnds()
         {
             string name = NewName("Ma Dai ");
             using (Start(name))
@@ -287,24 +299,27 @@ namespace Game.Tests
                 WaitFor(List + "Label_Title");
                 lock (Server) Assert.Null(guild.Member(Role(name)));
                 Assert.Equal(0, Role(name).Prop(454));
+                Assert.Matches("^(24:00:00|23:59:..)$", Text(List + "ColdTime/Label_ColdValue"));
+                Type(List + "Input", guild.Name);
+                Click(List + "IconButton_Search");
+                Click(Item + "SimpleButton_Request");
+                Shows("You cannot ask to join during the cooldown.");
+                lock (Server) Assert.Empty(guild.Applicants);
             }
         }
 
         [Fact]
         public void ADonationRaisesTheGuildsConstructionOnceADayAndTheHallLevelsUpWithIt()
         {
-            string name = NewName("Xun ");
-            using (StartWith("408=10", name))
+            using (Leader("408=10", out var guild, out var me))
             {
-                var guild = NewGuild(NewName("Ying "), Role(name));
-                OpenGuild();
                 Click(Map + "gh_dating_01");
                 const string hall = W + "Window_FactionHall(Clone)/";
                 Click(hall + "ScrollView/Level1/CreateBtn");
                 Click(Alert + "Btn_Submit/Button");
                 Assert.Equal("10", Text(hall + "Label_Construction"));
                 Assert.Equal("Donated", Text(hall + "ScrollView/Level1/CreateBtn/Label"));
-                Assert.Equal(10000 - 10000, Role(name).Prop(412));
+                Assert.Equal(10000 - 10000, me.Prop(412));
                 // Once a day: every donation button is off until tomorrow.
                 Assert.Equal("Donated", Text(hall + "ScrollView/Level2/CreateBtn/Label"));
                 Click(hall + "Close");
@@ -346,17 +361,8 @@ namespace Game.Tests
         [Fact]
         public void OfficersResearchASkillMembersLearnItAndAResetGivesTheContributionBack()
         {
-            string name = NewName("Zhuge ");
-            using (Start(name))
+            using (Leader("452=80", out var guild, out var me, level: 2, contrib: 150))
             {
-                var guild = NewGuild(NewName("Shu Han "), Role(name));
-                lock (Server)
-                {
-                    guild.Buildings[1] = 2;
-                    guild.Contrib = 150;
-                    Role(name).Props[452] = 80;
-                }
-                OpenGuild();
                 Click(Scene + "SkillBtn");
                 const string skill = W + "Window_FactionSkill(Clone)/SkillList/ScrollView/Grid/ItemFactionSkill(Clone)/";
                 Assert.Equal("1/1", Text(skill + "Label_Level"));
@@ -366,34 +372,32 @@ namespace Game.Tests
                 lock (Server) Assert.Equal(50, guild.Contrib);
                 Click(skill + "Other/SimpleButton_Up");
                 Assert.Equal("2/2", Text(skill + "Label_Level"));
-                Assert.Equal(30, Role(name).Prop(452));
+                Assert.Equal(30, me.Prop(452));
                 Click(W + "Window_FactionSkill(Clone)/Reset/SimpleButton_Reset");
                 Click(Alert + "Btn_Submit/Button");
                 Assert.Equal("1/2", Text(skill + "Label_Level"));
-                Assert.Equal((80, 0), (Role(name).Prop(452), Role(name).Prop(409)));
+                Assert.Equal((80, 0), (me.Prop(452), me.Prop(409)));
             }
         }
 
         [Fact]
         public void TheGuildShopSellsForContribution()
         {
-            string name = NewName("Fei Yi ");
-            using (StartWith("408=10", name))
+            using (Leader("408=10,452=30", out _, out var me))
             {
-                NewGuild(NewName("Yi "), Role(name));
-                lock (Server) Role(name).Props[452] = 30;
-                OpenGuild();
                 Click(Map + "gh_shangcheng_01");
                 const string shop = W + "Window_FactionShop(Clone)/";
                 Click(shop + "MenuGroup/Tab2/Button");
+                Assert.Equal("30", Text(shop + "SimpleLabel_SW/Content"));
                 const string goods = shop + "ShopList/ScrollView/Grid/Item_FactionShop(Clone)/";
                 Click(goods + "SimpleButton_Buy");
-                Assert.Equal(30 - 20, Role(name).Prop(452));
-                Assert.Contains(Role(name).Items, i => i.TemplateId == 30001);
+                Assert.Equal(30 - 20, me.Prop(452));
+                Assert.Contains(me.Items, i => i.TemplateId == 30001);
+                Assert.Equal("10", Text(shop + "SimpleLabel_SW/Content"));
                 // The second costs more contribution than is left: refused, nothing taken or given.
                 Click(goods + "SimpleButton_Buy");
-                Assert.Equal(10, Role(name).Prop(452));
-                Assert.Equal(1, Role(name).Items.Where(i => i.TemplateId == 30001).Sum(i => i.Count));
+                Assert.Equal(10, me.Prop(452));
+                Assert.Equal(1, me.Items.Where(i => i.TemplateId == 30001).Sum(i => i.Count));
             }
         }
     }

@@ -24,25 +24,7 @@ namespace Game.Tests
         static void Shows(string text) => Assert.Contains("\"" + text + "\"", Screen());
 
         /// <summary>A new role (level 10, the props given) leading a new guild whose buildings are at level 2 (and its contribution), in the guild scene.</summary>
-        static Play Leader(string props, out Guild guild, int contrib = 0)
-        {
-            string name = NewName("Sun ");
-            Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=10" + props);
-            Play play;
-            try { play = Start(name); }
-            finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
-            lock (Server)
-            {
-                guild = Server.NewGuild(NewName("Wu "), Role(name));
-                foreach (var b in guild.Buildings.Keys.ToList()) guild.Buildings[b] = 2;
-                guild.Contrib = contrib;
-                var leader = Role(name);
-                Server.Online.First(s => s.Role == leader).SetGuildState(leader);
-            }
-            Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_gonghui_01_collider");
-            Frames(60);
-            return play;
-        }
+        static Play Leader(string props, out Guild guild, int contrib = 0) => GuildJobTests.Leader("408=10" + props, out guild, out _, 2, contrib);
 
         static void OpenGranary()
         {
