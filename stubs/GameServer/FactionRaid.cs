@@ -1,0 +1,255 @@
+// Stand-in for the game server's guild raid: the guild's current stage and its monsters' health, taken down by the
+// members' battles; the stage boxes, first-clear rewards, attacks and bought attacks, inspires and the reset choice.
+// A part of Session; guilds and members come from the guild core (Faction.cs), the raid rows from Raid.json.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using static Assets.Scripts.Game.Message.MessageType;
+
+namespace GameServer
+{
+    public partial class Guild
+    {
+        /// <summary>The raid stage the members fight (0 until the raid is first opened) and its monsters' health.</summary>
+        public int RaidStage;
+        public List<(int TemplateId, int TotalHp, int Hp)> RaidMonsters = new List<(int, int, int)>();
+        /// <summary>Stages cleared, with the boxes opened on each: slot, Reward row, the member's name.</summary>
+        public readonly Dictionary<int, List<(int Index, int Reward, string Name)>> RaidBoxes = new Dictionary<int, List<(int, int, string)>>();
+        /// <summary>Where tomorrow's raid starts: 0 the current map, 1 the map before it (WindowFactionMapReset).</summary>
+        public int RaidResetType;
+    }
+
+    public partial class Role
+    {
+        public int RaidBuys, RaidInspire;
+        public readonly HashSet<int> RaidFirstRewards = new HashSet<int>();
+        public readonly HashSet<int> RaidBoxStages = new HashSet<int>();
+    }
+
+    public partial class Session
+    {
+        // Rules no table holds: attacks a day, the boxes of a stage, the attribute an inspire raises (attack).
+        const int RaidHitsADay = 3, RaidBoxSlots = 30, PropRaidHit = 468, PropRaidHitMax = 469, PropRaidRecover = 470,
+            PropContrib = 452, PropAttack = 302;
+
+        IEnumerable<(int Id, JsonElement Row)> RaidRows(string table) => state.Rows("Raid", table);
+
+        /// <summary>The guild raid's maps in order (RaidType 7), each with its stages in chain order.</summary>
+        List<(int Raid, List<int> Stages)> GuildRaids()
+        {
+            var chain = new List<int>();
+            for (int id = I(RaidRows("RaidBaseTmpls").First().Row, "FirstGuildRaidStageId"); id != 0 && !chain.Contains(id); id = I(Stage(id), "NextStageId")) chain.Add(id);
+            return chain.GroupBy(s => I(Stage(s), "RaidId")).Select(g => (g.Key, g.ToList())).ToList();
+        }
+
+        /// <summary>The guild's raid, opened at the first stage with its monsters at full health.</summary>
+        Guild RaidGuild()
+        {
+            var g = MyGuild;
+            if (g != null && g.RaidStage == 0) SetRaidStage(g, GuildRaids()[0].Stages[0]);
+            return g;
+        }
+
+        void SetRaidStage(Guild g, int stageId)
+        {
+            g.RaidStage = stageId;
+            g.RaidMonsters = Monsters(stageId).Select(f => (f.TemplateId, f.HpMax, f.HpMax)).ToList();
+        }
+
+        /// <summary>The role's attacks left (property 468), the day's at first.</summary>
+        void RaidHits()
+        {
+            if (role.Props.ContainsKey(PropRaidHit)) return;
+            role.Props[PropRaidHit] = role.Props[PropRaidHitMax] = RaidHitsADay;
+            role.Props[PropRaidRecover] = 0;
+        }
+
+        List<int> ClearedStages(Guild g) => GuildRaids().SelectMany(x => x.Stages).TakeWhile(s => s != g.RaidStage || g.RaidMonsters.All(m => m.Hp == 0)).ToList();
+        List<int> ClearedRaids(Guild g) => GuildRaids().Where(x => x.Stages.All(ClearedStages(g).Contains)).Select(x => x.Raid).ToList();
+
+        static Out RaidMonsters(Out o, Guild g)
+        {
+            o.Short(g.RaidMonsters.Count);
+            foreach (var m in g.RaidMonsters) o.Int(m.TemplateId).Int(m.TotalHp).Int(m.Hp).Str("");
+            return o;
+        }
+
+        static Out Ints(Out o, ICollection<int> list)
+        {
+            o.Short(list.Count);
+            foreach (int i in list) o.Int(i);
+            return o;
+        }
+
+        /// <summary>The inspires' attack bonus (the rows up to the role's last inspire).</summary>
+        int RaidInspireAttack() => RaidRows("GuildInspireTmpls").Where(x => x.Id <= role.RaidInspire).Sum(x => I(x.Row, "PropertyValue"));
+
+        Out InspireProps(Out o)
+        {
+            int attack = RaidInspireAttack();
+            o.Short(0).Short(attack > 0 ? 1 : 0);
+            // A float goes big-endian, as ByteArray.ReadFloat reads it.
+            if (attack <= 0) return o;
+            o.Int(PropAttack).B.WriteBytes(BitConverter.GetBytes((float)attack).Reverse().ToArray());
+            return o.Str("");
+        }
+
+        /// <summary>The raid as the guild stands: map, stage and monsters, boxes opened, first rewards taken, the next
+        /// inspire, attacks bought, maps and stages cleared, the reset choice and whether the raid is open now.</summary>
+        [On(CG_GUILD_RAID)]
+        void GuildRaid(In r)
+        {
+            var g = RaidGuild();
+            if (g == null) { Refuse("You are not in a guild."); return; }
+            RaidHits();
+            var o = RaidMonsters(new Out().Int(I(Stage(g.RaidStage), "RaidId")).Int(g.RaidStage), g).Short(g.RaidBoxes.Count);
+            foreach (var box in g.RaidBoxes)
+            {
+                o.Int(box.Key).Short(box.Value.Count);
+                foreach (var b in box.Value) o.Int(b.Index).Int(b.Reward).Str(b.Name).Str("");
+                o.Str("");
+            }
+            var cleared = ClearedRaids(g);
+            o.Int(0).Int(0).Int(cleared.Count > 0 ? cleared.Last() : 0);
+            Ints(o, role.RaidFirstRewards).Int(role.RaidInspire + 1);
+            InspireProps(o).Int(role.RaidBuys);
+            Ints(o, cleared);
+            Ints(o, ClearedStages(g)).Int(g.RaidResetType).Bool(RaidOpen()).Str("");
+            Send(GC_GUILD_RAID, o);
+        }
+
+        /// <summary>Whether now is within the raid's hours (GuildRadBaseTmpls StartTime to EndTime, "hh:mm").</summary>
+        bool RaidOpen()
+        {
+            var row = RaidRows("GuildRadBaseTmpls").First().Row;
+            var now = DateTime.Now.TimeOfDay;
+            return now >= TimeSpan.Parse(row.GetProperty("StartTime").GetString()) && now < (row.GetProperty("EndTime").GetString() == "24:00" ? TimeSpan.FromDays(1) : TimeSpan.Parse(row.GetProperty("EndTime").GetString()));
+        }
+
+        /// <summary>The raid's properties: attacks left, their most and the seconds until one comes back.</summary>
+        [On(CG_GUILD_RAID_REFRESH_PROPS)]
+        void GuildRaidProps(In r)
+        {
+            RaidHits();
+            SendProps(PropRaidHit, PropRaidHitMax, PropRaidRecover);
+        }
+
+        /// <summary>An attack on the guild's current stage: the monsters keep the health the battle leaves them; the attacker
+        /// gets the stage's BattleAddGuildContribution and silver, and the one who fells the last monster its
+        /// KillAddGuildContribution, when the raid goes on to the next stage. Every member online sees the new health.</summary>
+        [On(CG_GUILD_BATTLE)]
+        void GuildRaidBattle(In r)
+        {
+            int stageId = r.Int();
+            var g = RaidGuild();
+            if (g != null) RaidHits();
+            string why = g == null ? "You are not in a guild." : !RaidOpen() ? "The guild raid is closed now."
+                : stageId != g.RaidStage || g.RaidMonsters.All(m => m.Hp == 0) ? "This stage cannot be fought now."
+                : role.Prop(PropRaidHit) <= 0 ? "No attacks left today." : null;
+            if (why != null) { Refuse(why); return; }
+            var stage = Stage(stageId);
+            var mine = LineUp(role);
+            foreach (var f in mine) f.Atk += f.Atk * RaidInspireAttack() / 100;
+            var them = Monsters(stageId);
+            for (int i = 0; i < them.Count; i++) { them[i].HpMax = g.RaidMonsters[i].TotalHp; them[i].Hp = g.RaidMonsters[i].Hp; }
+            var o = Fight(I(Raid(I(stage, "RaidId")), "MapId"), mine, stage.GetProperty("StageName").GetString(), them, send: false);
+            g.RaidMonsters = g.RaidMonsters.Select((m, i) => (m.TemplateId, m.TotalHp, them[i].Hp)).ToList();
+            role.Props[PropRaidHit]--;
+            int contrib = I(stage, "BattleAddGuildContribution");
+            bool killed = o.Win;
+            if (killed)
+            {
+                contrib += I(stage, "KillAddGuildContribution");
+                g.RaidBoxes[stageId] = new List<(int, int, string)>();
+                int next = I(stage, "NextStageId");
+                if (next != 0) SetRaidStage(g, next);
+                Send(GC_GUILD_RAID_KILLER_IS_ME, new Out().Str(""));
+            }
+            role.Props[PropContrib] = role.Prop(PropContrib) + contrib;
+            var drops = new List<(int, int, int)> { (RewardCurrency, CurrencySilver, I(stage, "DropSilver")) };
+            Send(GC_RAID_DROP_INFO, Drops(new Out(), drops).Int(0).Str(""));
+            Give(RewardCurrency, CurrencySilver, I(stage, "DropSilver"));
+            SendProps(PropRaidHit, PropContrib);
+            foreach (var s in state.Online.Where(s => g.Member(s.Role) != null))
+                s.Send(GC_GUILD_UPDATE_HP, RaidMonsters(new Out().Int(I(Stage(g.RaidStage), "RaidId")).Int(g.RaidStage), g).Str(""));
+            SendFight(o);
+        }
+
+        /// <summary>Opens a box of a cleared stage: each member one box a stage, each slot once; it holds the stage's
+        /// StageBox reward. Every member online sees who opened which.</summary>
+        [On(CG_GUILD_RECIEVE_BOX)]
+        void GuildRaidBox(In r)
+        {
+            int stageId = r.Int(), index = r.Int();
+            var g = RaidGuild();
+            string why = g == null ? "You are not in a guild." : !g.RaidBoxes.TryGetValue(stageId, out var boxes) ? "Clear the stage first."
+                : role.RaidBoxStages.Contains(stageId) ? "You have opened a box of this stage already."
+                : index < 0 || index >= RaidBoxSlots || boxes.Any(b => b.Index == index) ? "This box is taken." : null;
+            if (why != null) { Refuse(why); return; }
+            int reward = I(Stage(stageId), "StageBox");
+            g.RaidBoxes[stageId].Add((index, reward, role.Name));
+            role.RaidBoxStages.Add(stageId);
+            GiveReward(reward);
+            foreach (var s in state.Online.Where(s => g.Member(s.Role) != null))
+                s.Send(GC_GUILD_BOX_UPDATE, new Out().Int(stageId).Int(index).Int(reward).Str(role.Name).Str("").Str(""));
+        }
+
+        /// <summary>A cleared map's first-clear reward (FristFinishReward), once a member.</summary>
+        [On(CG_GUILD_RECIEVE_FIRST_REWARD)]
+        void GuildRaidFirstReward(In r)
+        {
+            int raidId = r.Int();
+            var g = RaidGuild();
+            string why = g == null ? "You are not in a guild." : !ClearedRaids(g).Contains(raidId) ? "Clear this map first."
+                : role.RaidFirstRewards.Contains(raidId) ? "You have taken this reward already." : null;
+            if (why != null) { Refuse(why); return; }
+            role.RaidFirstRewards.Add(raidId);
+            GiveReward(I(Raid(raidId), "FristFinishReward"));
+            Send(GC_GUILD_RECIEVE_FIRST_REWARD_SUCC, new Out().Int(raidId).Str(""));
+        }
+
+        /// <summary>An inspire (GuildInspireTmpls, in order): its price paid, its contribution given, the attack bonus of
+        /// every inspire so far sent.</summary>
+        [On(CG_GUILD_INSPIRE)]
+        void GuildRaidInspire(In r)
+        {
+            int id = r.Int();
+            var row = state.Row("Raid", "GuildInspireTmpls", id);
+            string why = RaidGuild() == null ? "You are not in a guild." : row == null || id != role.RaidInspire + 1 ? "No more inspires."
+                : !Pay(I(row.Value, "CostMoneyType"), I(row.Value, "CostMoneyCount")) ? "Not enough gold." : null;
+            if (why != null) { Refuse(why); return; }
+            role.RaidInspire = id;
+            role.Props[PropContrib] = role.Prop(PropContrib) + I(row.Value, "AddContribution");
+            SendProps(PropContrib);
+            Send(GC_GUILD_UPDATE_INSPIRE, new Out().Int(id + 1).Str(""));
+            Send(GC_GUILD_UPDATE_INSPIRE_PROP, InspireProps(new Out()).Str(""));
+        }
+
+        /// <summary>Buys an attack at the next GuildBuyTimesTmpls row's price; as many buys as rows.</summary>
+        [On(CG_GUILD_BUY_TIMES)]
+        void GuildRaidBuyTimes(In r)
+        {
+            var row = state.Row("Raid", "GuildBuyTimesTmpls", role.RaidBuys + 1);
+            string why = RaidGuild() == null ? "You are not in a guild." : row == null ? "No more attacks to buy today."
+                : !Pay(CurrencyGold, I(row.Value, "Cost")) ? "Not enough gold." : null;
+            if (why != null) { Refuse(why); return; }
+            RaidHits();
+            role.RaidBuys++;
+            role.Props[PropRaidHit]++;
+            SendProps(PropRaidHit);
+            Send(GC_GUILD_UPDATE_BUY_TIMES, new Out().Int(role.RaidBuys).Str(""));
+        }
+
+        /// <summary>The leader or a deputy chooses where tomorrow's raid starts: the current map (0) or the one before (1).</summary>
+        [On(CG_GUILD_RAID_RESET)]
+        void GuildRaidReset(In r)
+        {
+            int type = r.Int();
+            if (Officer(2, "reset the raid") == null) return;
+            if (type != 0 && type != 1) { Refuse("No such reset."); return; }
+            MyGuild.RaidResetType = type;
+            Send(GC_GUILD_RAID_RESET_SUCC, new Out().Int(type).Str(""));
+        }
+    }
+}
