@@ -29,8 +29,9 @@ namespace GameServer
 
     public partial class Session
     {
-        // Rules no table holds: attacks a day, the boxes of a stage, the attribute an inspire raises (attack).
-        const int RaidHitsADay = 3, RaidBoxSlots = 30, PropRaidHit = 468, PropRaidHitMax = 469, PropRaidRecover = 470,
+        // Rules no table holds: attacks a day, the raid monsters' health against a stage's of the same power (a guild's
+        // boss takes several attacks), the boxes of a stage, the attribute an inspire raises (attack).
+        const int RaidHitsADay = 3, RaidHpTimes = 5, RaidBoxSlots = 30, PropRaidHit = 468, PropRaidHitMax = 469, PropRaidRecover = 470,
             PropContrib = 452, PropAttack = 302;
 
         IEnumerable<(int Id, JsonElement Row)> RaidRows(string table) => state.Rows("Raid", table);
@@ -54,7 +55,7 @@ namespace GameServer
         void SetRaidStage(Guild g, int stageId)
         {
             g.RaidStage = stageId;
-            g.RaidMonsters = Monsters(stageId).Select(f => (f.TemplateId, f.HpMax, f.HpMax)).ToList();
+            g.RaidMonsters = Monsters(stageId).Select(f => (f.TemplateId, f.HpMax * RaidHpTimes, f.HpMax * RaidHpTimes)).ToList();
         }
 
         /// <summary>The role's attacks left (property 468), the day's at first.</summary>

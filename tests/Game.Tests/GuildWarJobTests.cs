@@ -24,7 +24,7 @@ namespace Game.Tests
         static void Shows(string text) => Assert.Contains("\"" + text + "\"", Screen());
 
         /// <summary>A new role (level 10, the props given) leading a new guild whose buildings are at level 2 (and its contribution), in the guild scene.</summary>
-        static Play Leader(string props, out Guild guild, int contrib = 0)
+        internal static Play Leader(string props, out Guild guild, int contrib = 0)
         {
             string name = NewName("Sun ");
             Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=10" + props);

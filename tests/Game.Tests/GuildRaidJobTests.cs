@@ -1,0 +1,98 @@
+using System.Linq;
+using GameServer;
+using Xunit;
+using static Game.Tests.Play;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The guild raid as a user reaches it from home: the guild hall of the home map, the raid building of the guild
+    /// scene, a map of the raid's 3D map, its stages. The guild's monsters stand in the server's state.
+    /// </summary>
+    [Collection("Game")]
+    public class GuildRaidJobTests
+    {
+        const string W = "UI Root/WindowLayer/";
+        const string Stages = W + "Window_FactionSelectMission(Clone)/";
+        const string Stage1 = Stages + "MapItem/UIFactionRaidItem(Clone)";
+        const string Detail = W + "Window_FactionMissionDetail(Clone)/";
+        const string Result = W + "Window_FactionBattleResult(Clone)/";
+
+        static void Shows(string text) => Assert.Contains("\"" + text + "\"", Screen());
+
+        /// <summary>From the guild scene to the stages of the raid's first map.</summary>
+        static void OpenFirstMap()
+        {
+            Click("Game Root/map_gonghui_01(Clone)/collider/gh_junjichu_01");
+            Assert.Equal("3", Text(W + "Window_FactionSelectMap(Clone)/MapFactionHero/TodayCount"));
+            Click("Game Root/map_fuben_02(Clone)/collider/fuben_01");
+            Assert.Equal("Chapter 1   Guild: Black Mountain", Text(Stages + "MapNameLbl"));
+        }
+
+        static void Fight()
+        {
+            Click(Stage1);
+            Click(Detail + "ChanllengeBtn");
+            Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+        }
+
+        [Fact]
+        public void AnAttackTakesTheMonstersHealthAndTheKillerOpensABoxOfTheClearedStage()
+        {
+            using (GuildWarJobTests.Leader("", out var guild))
+            {
+                OpenFirstMap();
+                Assert.Equal("0%", Text(Stage1 + "/ProgressLabel"));
+                Fight();
+                Assert.Equal("5", Text(Result + "Damage/DamageValue"));
+                Assert.False(Shown(Result + "Kill"));
+                Click(Result + "BackGround");
+                Assert.Equal("2", Text(Stages + "TodayCountValue"));
+                int hp, total;
+                lock (Server) { hp = guild.RaidMonsters.Sum(m => m.Hp); total = guild.RaidMonsters.Sum(m => m.TotalHp); }
+                Assert.InRange(hp, 1, total - 1);
+                Assert.Equal((total - hp) * 100 / total + "%", Text(Stage1 + "/ProgressLabel"));
+
+                // The monsters nearly down: this attack fells them, the raid goes on to the next stage.
+                lock (Server) guild.RaidMonsters = guild.RaidMonsters.Select(m => (m.TemplateId, m.TotalHp, 1)).ToList();
+                Fight();
+                Assert.Equal("50", Text(Result + "Kill/KillValue"));
+                Click(Result + "BackGround");
+                lock (Server) Assert.Equal(70102, guild.RaidStage);
+                Assert.Equal("100%", Text(Stage1 + "/ProgressLabel"));
+
+                Click(Stage1 + "/TreasureChest");
+                const string Box = W + "Window_FactionBoxReward(Clone)/BoxRewardList/ScrollView/Grid/UIFactionBoxItem(Clone)";
+                Click(Box);
+                Assert.Equal(Role(guild.Leader.Role.Name).Name, Text(Box + "/Label_Name"));
+                Click(Box + "#2");
+                Shows("You have opened a box of this stage already.");
+            }
+        }
+
+        [Fact]
+        public void AttacksAreBoughtWhileTheTableHasRowsAndWithNoneLeftTheStageIsNotFought()
+        {
+            using (GuildWarJobTests.Leader(",409=100", out var guild))
+            {
+                var me = guild.Leader.Role;
+                OpenFirstMap();
+                Click(Stages + "ExtendBtn");
+                Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button");
+                Shows("Bought an attack.");
+                Click(Stages + "ExtendBtn");
+                Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button");
+                Assert.Equal("5", Text(Stages + "TodayCountValue"));
+                lock (Server) Assert.Equal(100 - 20 - 40, me.Prop(409));
+                Click(Stages + "ExtendBtn");
+                Shows("No more to buy.");
+                // The attacks used up elsewhere: the server refuses the fight.
+                lock (Server) me.Props[468] = 0;
+                Click(Stage1);
+                Click(Detail + "ChanllengeBtn");
+                Shows("No attacks left today.");
+                lock (Server) Assert.Equal(guild.RaidMonsters.Sum(m => m.TotalHp), guild.RaidMonsters.Sum(m => m.Hp));
+            }
+        }
+    }
+}
