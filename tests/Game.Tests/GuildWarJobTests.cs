@@ -176,5 +176,41 @@ namespace Game.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ATaskTakenIsDoneByHandingInTheEquipmentItAsksForAndItsRewardDealsANewTask()
+        {
+            using (Leader("", out var guild))
+            {
+                const string Tasks = W + "Window_FactionMisson(Clone)/";
+                const string Info = Tasks + "BottomInfo/";
+                const string Pick = W + "Window_FactionSelectEquipment(Clone)/";
+                var me = guild.Leader.Role;
+                int swords;
+                lock (Server) swords = me.Items.Count(i => i.TemplateId == 40001);
+                Click(Map + "gh_renwu_01");
+                Assert.Equal("Hand in 1 two-star weapon", Text(Info + "Label_MissionDesValue"));
+                Click(Info + "SimpleButton_AcceptMission");
+                Assert.Equal("Give up", Text(Info + "SimpleButton_AcceptMission/Label"));
+                // One task at a time.
+                Click(Tasks + "UIFactionItem1");
+                Click(Info + "SimpleButton_AcceptMission");
+                Shows("Finish or give up your task first.");
+                Click(Tasks + "UIFactionItem0");
+                Click(Info + "UIFactoionAdd/Add_Bg");
+                Assert.Equal("Iron Sword", Text(Pick + "EquipList/ScrollView/Grid/UISaleEquipmentItem(Clone)/Label_Name"));
+                Click(Pick + "EquipList/ScrollView/Grid/UISaleEquipmentItem(Clone)/SelectBox");
+                Click(Pick + "SimpleButton_Sure");
+                Click(Alert);
+                Assert.Equal("1/1", Text(Info + "Label_MissonProgress"));
+                lock (Server) Assert.Equal(swords - 1, me.Items.Count(i => i.TemplateId == 40001));
+                Click(Info + "SimpleButton_AcceptMission");
+                Assert.Equal("1000", Text(W + "FactionTaskReward(Clone)/Label_SilverCount"));
+                Click(W + "FactionTaskReward(Clone)/GetBtn");
+                Assert.Equal("Armour for the Camp", Text(Tasks + "UIFactionItem0/MissionNameLbl"));
+                Assert.Equal("2/3", Text(Info + "Label_MissonFinish"));
+                lock (Server) Assert.Equal(20, me.Prop(452));
+            }
+        }
     }
 }
