@@ -166,14 +166,21 @@ namespace Game.Tests
                 Click(War + "UICityItem0");
                 Assert.Equal(defender.Name, Text(W + "Window_FactionWarDefensive(Clone)/Label_PlayerName"));
                 Click(W + "Window_FactionWarDefensive(Clone)/SimpleButton_Challenge");
-                Frames(30);
+                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                const string Result = W + "WindowFactionWarBattleResult(Clone)/";
+                string res = Text(Result + "ResorcePrizeValue");
                 lock (Server)
                 {
                     var me = guild.Leader.Role;
                     Assert.Equal(2, me.WarAttacks);
-                    Assert.Equal(defender.Uuid, Assert.Single(me.WarRecords).defender);
+                    var record = Assert.Single(me.WarRecords);
+                    Assert.Equal(defender.Uuid, record.defender);
                     Assert.Equal(me.WarRes, guild.WarRes);
+                    Assert.Equal(me.WarRes.ToString(), res);
+                    Assert.Equal(record.won, Shown(Result + "Content_Win"));
                 }
+                Click(Result + "BackGround");
+                Assert.Equal("2", Text(War + "RestTimesLbl"));
             }
         }
 
