@@ -23,6 +23,9 @@ namespace GameServer
     public partial class Role
     {
         public int RaidBuys, RaidInspire;
+        /// <summary>The random event (a GuildRandomEventTmpls row, 0 for none) the role met and when it goes (ms).</summary>
+        public int RaidEvent;
+        public long RaidEventEnd;
         public readonly HashSet<int> RaidFirstRewards = new HashSet<int>();
         public readonly HashSet<int> RaidBoxStages = new HashSet<int>();
     }
@@ -30,8 +33,9 @@ namespace GameServer
     public partial class Session
     {
         // Rules no table holds: attacks a day, the raid monsters' health against a stage's of the same power (a guild's
-        // boss takes several attacks), the boxes of a stage, the attribute an inspire raises (attack).
-        const int RaidHitsADay = 3, RaidHpTimes = 5, RaidBoxSlots = 30, PropRaidHit = 468, PropRaidHitMax = 469, PropRaidRecover = 470,
+        // boss takes several attacks), the boxes of a stage, how long a random event stays, the attribute an inspire
+        // raises (attack).
+        const int RaidHitsADay = 3, RaidHpTimes = 5, RaidBoxSlots = 30, RaidEventSeconds = 1800, PropRaidHit = 468, PropRaidHitMax = 469, PropRaidRecover = 470,
             PropContrib = 452, PropAttack = 302;
 
         IEnumerable<(int Id, JsonElement Row)> RaidRows(string table) => state.Rows("Raid", table);
@@ -112,13 +116,16 @@ namespace GameServer
                 o.Str("");
             }
             var cleared = ClearedRaids(g);
-            o.Int(0).Int(0).Int(cleared.Count > 0 ? cleared.Last() : 0);
+            o.Int(RaidEventLeft() > 0 ? role.RaidEvent : 0).Int(RaidEventLeft()).Int(cleared.Count > 0 ? cleared.Last() : 0);
             Ints(o, role.RaidFirstRewards).Int(role.RaidInspire + 1);
             InspireProps(o).Int(role.RaidBuys);
             Ints(o, cleared);
             Ints(o, ClearedStages(g)).Int(g.RaidResetType).Bool(RaidOpen()).Str("");
             Send(GC_GUILD_RAID, o);
         }
+
+        /// <summary>Seconds the role's random event has left, 0 when none.</summary>
+        int RaidEventLeft() => role.RaidEvent == 0 ? 0 : (int)Math.Max(0, (role.RaidEventEnd - Now) / 1000);
 
         /// <summary>Whether now is within the raid's hours (GuildRadBaseTmpls StartTime to EndTime, "hh:mm").</summary>
         bool RaidOpen()
@@ -174,6 +181,14 @@ namespace GameServer
             SendProps(PropRaidHit, PropContrib);
             foreach (var s in state.Online.Where(s => g.Member(s.Role) != null))
                 s.Send(GC_GUILD_UPDATE_HP, RaidMonsters(new Out().Int(I(Stage(g.RaidStage), "RaidId")).Int(g.RaidStage), g).Str(""));
+            // After an attack the role meets one of the random events, when none is on.
+            if (RaidEventLeft() == 0)
+            {
+                var events = RaidRows("GuildRandomEventTmpls").Select(x => x.Id).ToList();
+                role.RaidEvent = events[Random.Shared.Next(events.Count)];
+                role.RaidEventEnd = Now + RaidEventSeconds * 1000L;
+                Send(GC_GUILD_UPDATE_RANDOM_EVENT, new Out().Int(role.RaidEvent).Int(RaidEventLeft()).Str(""));
+            }
             SendFight(o);
         }
 
@@ -194,6 +209,22 @@ namespace GameServer
             GiveReward(reward);
             foreach (var s in state.Online.Where(s => g.Member(s.Role) != null))
                 s.Send(GC_GUILD_BOX_UPDATE, new Out().Int(stageId).Int(index).Int(reward).Str(role.Name).Str("").Str(""));
+        }
+
+        /// <summary>Takes the role's random event: its GiveReward for the first ExchangeCost (items, 0) or the second (gold, 1).</summary>
+        [On(CG_GUILD_BUY_RANDOM_EVENT)]
+        void GuildRaidBuyEvent(In r)
+        {
+            int id = r.Int(), type = r.Int();
+            var row = state.Row("Raid", "GuildRandomEventTmpls", id);
+            var cost = row?.GetProperty("ExchangeCost").EnumerateArray().ElementAtOrDefault(type);
+            string why = row == null || id != role.RaidEvent || RaidEventLeft() == 0 ? "This event is over."
+                : cost?.ValueKind != JsonValueKind.Object ? "No such exchange."
+                : !Take(I(cost.Value, "RewardType"), I(cost.Value, "Id"), I(cost.Value, "Count")) ? (type == 0 ? "Not enough items." : "Not enough gold.") : null;
+            if (why != null) { Refuse(why); return; }
+            role.RaidEvent = 0;
+            foreach (var g in row.Value.GetProperty("GiveReward").EnumerateArray()) Give(I(g, "RewardType"), I(g, "Id"), I(g, "Count"));
+            Send(GC_GUILD_BUY_RANDOM_EVENT_SUCC, new Out().Int(id).Int(type).Str(""));
         }
 
         /// <summary>A cleared map's first-clear reward (FristFinishReward), once a member.</summary>

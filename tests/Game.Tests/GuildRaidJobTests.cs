@@ -37,10 +37,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnAttackTakesTheMonstersHealthAndTheKillerOpensABoxOfTheClearedStage()
+        public void AnAttackTakesTheMonstersHealthAndMeetsAnEventAndTheKillerOpensABoxOfTheClearedStage()
         {
-            using (GuildWarJobTests.Leader("", out var guild))
+            using (GuildWarJobTests.Leader(",409=100", out var guild))
             {
+                var me = guild.Leader.Role;
                 OpenFirstMap();
                 Assert.Equal("0%", Text(Stage1 + "/ProgressLabel"));
                 Fight();
@@ -53,6 +54,18 @@ namespace Game.Tests
                 Assert.InRange(hp, 1, total - 1);
                 Assert.Equal((total - hp) * 100 / total + "%", Text(Stage1 + "/ProgressLabel"));
 
+                // The attack met a random event: its item for the event's gold.
+                int gold, price;
+                lock (Server)
+                {
+                    gold = me.Prop(409);
+                    price = Server.Row("Raid", "GuildRandomEventTmpls", me.RaidEvent).Value.GetProperty("ExchangeCost")[1].GetProperty("Count").GetInt32();
+                }
+                Click(Stages + "IconButton_Event");
+                Click(W + "Window_FactionBuyEventItem(Clone)/SimpleButton_OnGoldBuy");
+                Shows("Bought.");
+                lock (Server) Assert.Equal((0, gold - price), (me.RaidEvent, me.Prop(409)));
+
                 // The monsters nearly down: this attack fells them, the raid goes on to the next stage.
                 lock (Server) guild.RaidMonsters = guild.RaidMonsters.Select(m => (m.TemplateId, m.TotalHp, 1)).ToList();
                 Fight();
@@ -64,7 +77,7 @@ namespace Game.Tests
                 Click(Stage1 + "/TreasureChest");
                 const string Box = W + "Window_FactionBoxReward(Clone)/BoxRewardList/ScrollView/Grid/UIFactionBoxItem(Clone)";
                 Click(Box);
-                Assert.Equal(Role(guild.Leader.Role.Name).Name, Text(Box + "/Label_Name"));
+                Assert.Equal(me.Name, Text(Box + "/Label_Name"));
                 Click(Box + "#2");
                 Shows("You have opened a box of this stage already.");
             }
