@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using Xunit;
@@ -105,6 +106,38 @@ namespace Game.Tests
                 Click(Detail + "ChanllengeBtn");
                 Shows("No attacks left today.");
                 lock (Server) Assert.Equal(guild.RaidMonsters.Sum(m => m.TotalHp), guild.RaidMonsters.Sum(m => m.Hp));
+            }
+        }
+
+        [Fact]
+        public void AClearedMapsFirstRewardIsTakenFromTheRewardWindow()
+        {
+            using (GuildWarJobTests.Leader("", out var guild))
+            {
+                var me = guild.Leader.Role;
+                int silver;
+                lock (Server)
+                {
+                    // The guild is at the second map: the first is cleared.
+                    guild.RaidStage = 70201;
+                    guild.RaidMonsters = new List<(int, int, int)> { (90003, 1000, 1000) };
+                    silver = me.Prop(412);
+                }
+                const string Rewards = W + "Window_FactionNormalReward(Clone)/PrizesTypeList/ScrollView/Grid/";
+                Click("Game Root/map_gonghui_01(Clone)/collider/gh_junjichu_01");
+                Click(W + "Window_FactionSelectMap(Clone)/IconButton_Reward");
+                // Maps not cleared first, then those to take, then those taken.
+                Assert.Equal("Chapter 2  Guild: Nanman Woods", Text(Rewards + "FactionRewardItem(Clone)/Label_TypeName"));
+                Assert.Equal("Not cleared", Text(Rewards + "FactionRewardItem(Clone)/Sprite_UnDone/Label_UnDone"));
+                Assert.Equal("Chapter 1  Guild: Black Mountain", Text(Rewards + "FactionRewardItem(Clone)#3/Label_TypeName"));
+                Click(Rewards + "FactionRewardItem(Clone)#3/SimpleButton_Get");
+                Text(Rewards + "FactionRewardItem(Clone)#3/Sprite_Finished");
+                Assert.False(Shown(Rewards + "FactionRewardItem(Clone)#3/SimpleButton_Get"));
+                lock (Server)
+                {
+                    Assert.Contains(701, me.RaidFirstRewards);
+                    Assert.Equal(silver + 5000, me.Prop(412));
+                }
             }
         }
     }
