@@ -23,6 +23,8 @@ namespace GameServer
     public partial class Role
     {
         public int RaidBuys, RaidInspire;
+        /// <summary>The day the role's raid attacks and buys were last counted from.</summary>
+        public DateTime GuildRaidDay;
         /// <summary>The random event (a GuildRandomEventTmpls row, 0 for none) the role met and when it goes (ms).</summary>
         public int RaidEvent;
         public long RaidEventEnd;
@@ -62,12 +64,14 @@ namespace GameServer
             g.RaidMonsters = Monsters(stageId).Select(f => (f.TemplateId, f.HpMax * RaidHpTimes, f.HpMax * RaidHpTimes)).ToList();
         }
 
-        /// <summary>The role's attacks left (property 468), the day's at first.</summary>
+        /// <summary>The role's attacks left (property 468): the day's, and no attacks bought, on a new day.</summary>
         void RaidHits()
         {
-            if (role.Props.ContainsKey(PropRaidHit)) return;
+            if (role.GuildRaidDay == DateTime.UtcNow.Date) return;
+            role.GuildRaidDay = DateTime.UtcNow.Date;
             role.Props[PropRaidHit] = role.Props[PropRaidHitMax] = RaidHitsADay;
             role.Props[PropRaidRecover] = 0;
+            role.RaidBuys = 0;
         }
 
         List<int> ClearedStages(Guild g) => GuildRaids().SelectMany(x => x.Stages).TakeWhile(s => s != g.RaidStage || g.RaidMonsters.All(m => m.Hp == 0)).ToList();
@@ -94,8 +98,8 @@ namespace GameServer
         {
             int attack = RaidInspireAttack();
             o.Short(0).Short(attack > 0 ? 1 : 0);
-            // A float goes big-endian, as ByteArray.ReadFloat reads it.
             if (attack <= 0) return o;
+            // A float goes big-endian, as ByteArray.ReadFloat reads it.
             o.Int(PropAttack).B.WriteBytes(BitConverter.GetBytes((float)attack).Reverse().ToArray());
             return o.Str("");
         }
@@ -262,11 +266,12 @@ namespace GameServer
         [On(CG_GUILD_BUY_TIMES)]
         void GuildRaidBuyTimes(In r)
         {
+            var g = RaidGuild();
+            if (g != null) RaidHits();
             var row = state.Row("Raid", "GuildBuyTimesTmpls", role.RaidBuys + 1);
-            string why = RaidGuild() == null ? "You are not in a guild." : row == null ? "No more attacks to buy today."
+            string why = g == null ? "You are not in a guild." : row == null ? "No more attacks to buy today."
                 : !Pay(CurrencyGold, I(row.Value, "Cost")) ? "Not enough gold." : null;
             if (why != null) { Refuse(why); return; }
-            RaidHits();
             role.RaidBuys++;
             role.Props[PropRaidHit]++;
             SendProps(PropRaidHit);
