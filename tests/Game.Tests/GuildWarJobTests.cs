@@ -24,7 +24,7 @@ namespace Game.Tests
         static void Shows(string text) => Assert.Contains("\"" + text + "\"", Screen());
 
         /// <summary>A new role (level 10, the props given) leading a new guild whose buildings are at level 2 (and its contribution), in the guild scene.</summary>
-        static Play Leader(string props, out Guild guild, int contrib = 0) => GuildJobTests.Leader("408=10" + props, out guild, out _, 2, contrib);
+        internal static Play Leader(string props, out Guild guild, int contrib = 0) => GuildJobTests.Leader("408=10" + props, out guild, out _, 2, contrib);
 
         static void OpenGranary()
         {
@@ -148,14 +148,57 @@ namespace Game.Tests
                 Click(War + "UICityItem0");
                 Assert.Equal(defender.Name, Text(W + "Window_FactionWarDefensive(Clone)/Label_PlayerName"));
                 Click(W + "Window_FactionWarDefensive(Clone)/SimpleButton_Challenge");
-                Frames(30);
+                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                const string Result = W + "WindowFactionWarBattleResult(Clone)/";
+                string res = Text(Result + "ResorcePrizeValue");
                 lock (Server)
                 {
                     var me = guild.Leader.Role;
                     Assert.Equal(2, me.WarAttacks);
-                    Assert.Equal(defender.Uuid, Assert.Single(me.WarRecords).defender);
+                    var record = Assert.Single(me.WarRecords);
+                    Assert.Equal(defender.Uuid, record.defender);
                     Assert.Equal(me.WarRes, guild.WarRes);
+                    Assert.Equal(me.WarRes.ToString(), res);
+                    Assert.Equal(record.won, Shown(Result + "Content_Win"));
                 }
+                Click(Result + "BackGround");
+                Assert.Equal("2", Text(War + "RestTimesLbl"));
+            }
+        }
+
+        [Fact]
+        public void ATaskTakenIsDoneByHandingInTheEquipmentItAsksForAndItsRewardDealsANewTask()
+        {
+            using (Leader("", out var guild))
+            {
+                const string Tasks = W + "Window_FactionMisson(Clone)/";
+                const string Info = Tasks + "BottomInfo/";
+                const string Pick = W + "Window_FactionSelectEquipment(Clone)/";
+                var me = guild.Leader.Role;
+                int swords;
+                lock (Server) swords = me.Items.Count(i => i.TemplateId == 40001);
+                Click(Map + "gh_renwu_01");
+                Assert.Equal("Hand in 1 two-star weapon", Text(Info + "Label_MissionDesValue"));
+                Click(Info + "SimpleButton_AcceptMission");
+                Assert.Equal("Give up", Text(Info + "SimpleButton_AcceptMission/Label"));
+                // One task at a time.
+                Click(Tasks + "UIFactionItem1");
+                Click(Info + "SimpleButton_AcceptMission");
+                Shows("Finish or give up your task first.");
+                Click(Tasks + "UIFactionItem0");
+                Click(Info + "UIFactoionAdd/Add_Bg");
+                Assert.Equal("Iron Sword", Text(Pick + "EquipList/ScrollView/Grid/UISaleEquipmentItem(Clone)/Label_Name"));
+                Click(Pick + "EquipList/ScrollView/Grid/UISaleEquipmentItem(Clone)/SelectBox");
+                Click(Pick + "SimpleButton_Sure");
+                Click(Alert);
+                Assert.Equal("1/1", Text(Info + "Label_MissonProgress"));
+                lock (Server) Assert.Equal(swords - 1, me.Items.Count(i => i.TemplateId == 40001));
+                Click(Info + "SimpleButton_AcceptMission");
+                Assert.Equal("1000", Text(W + "FactionTaskReward(Clone)/Label_SilverCount"));
+                Click(W + "FactionTaskReward(Clone)/GetBtn");
+                Assert.Equal("Armour for the Camp", Text(Tasks + "UIFactionItem0/MissionNameLbl"));
+                Assert.Equal("2/3", Text(Info + "Label_MissonFinish"));
+                lock (Server) Assert.Equal(20, me.Prop(452));
             }
         }
     }
