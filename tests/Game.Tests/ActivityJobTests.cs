@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -233,6 +234,44 @@ namespace Game.Tests
                 Play.Click(Page + "SimpleButton_Eat");
                 Assert.Equal("You have rested in this window.", Play.Text(Refusal));
                 Assert.Equal(energy + 10, role.Props[404]);
+            }
+        }
+
+        [Fact]
+        public void AVipPicksItsLevelsDailyPackOnceAndBuysAWeeklyPackForGoldButNotAHigherLevels()
+        {
+            const string Pack = Window + "ChildWindows/Window_VipGiftPack(Clone)/";
+            const string Daily = Pack + "DailyInfo/ItemList/ScrollView/Grid/UIVipPackageDailyItem(Clone)";
+            string name = Play.NewName("Mi Zhu ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server)
+                {
+                    role.Props[418] = 1;
+                    role.Props[409] = 150;
+                    Play.Server.Online.First(s => s.Role == role).SendProps(418, 409);
+                }
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#4");
+                Assert.Equal("VIP 1 daily pack", Play.Text(Daily + "/TipLbl"));
+                Assert.Equal("Recharge 300 gold more to reach it.", Play.Text(Daily + "#2/NextNeedMoneyLbl"));
+                Play.Click(Daily + "/SimpleButton_Receive");
+                Play.WaitFor(Daily + "/Received");
+                Assert.Equal(15000, role.Props[412]);
+                Assert.Equal(new[] { 1 }, role.VipPicked);
+
+                Play.Click(Pack + "MenuGroup/Tab1/Button");
+                Play.Click(Pack + "WeekInfo/VipList/ScrollView/Grid/UIVipBtn(Clone)#3");
+                Play.Click(Pack + "WeekInfo/SimpleButton_Buy");
+                Assert.Equal("This pack needs VIP 2. Recharge now?", Play.Text("UI Root/TipLayer/GameAlert(Clone)/Label_Content"));
+                Play.Click("UI Root/TipLayer/GameAlert(Clone)/Btn_Cancle");
+                Play.Click(Pack + "WeekInfo/VipList/ScrollView/Grid/UIVipBtn(Clone)#2");
+                Play.Click(Pack + "WeekInfo/SimpleButton_Buy");
+                Play.Click("UI Root/TipLayer/GameAlert(Clone)/Btn_Submit");
+                Play.WaitFor(Pack + "WeekInfo/Bought");
+                Assert.Equal(50, role.Props[409]);
+                Assert.Equal(new[] { 1 }, role.VipBought);
             }
         }
     }
