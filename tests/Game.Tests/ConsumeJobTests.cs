@@ -12,6 +12,7 @@ namespace Game.Tests
         const string Activities = "UI Root/WindowLayer/Window_ConsumeActivities(Clone)/";
         const string Hole = "UI Root/WindowLayer/Window_TreasureHole(Clone)/";
         const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
+        const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
 
         static string Until(string path, string expected)
         {
@@ -68,6 +69,70 @@ namespace Game.Tests
                     Assert.True(role.Props[412] > silver || role.Items.Sum(i => i.Count) > items || role.Props[404] > energy);
                 }
                 Assert.Equal(role.RichCycles.ToString(), Play.Text(Hole + "HideObject/Label_RoundValue"));
+            }
+        }
+
+        /// <summary>Sends a CG body through the role's live session, as the client would, past the window's own checks.</summary>
+        static void SendAs(GameServer.Role role, int id, int value)
+        {
+            var b = new ByteArray(8);
+            b.WriteInt(value);
+            Play.Server.Online.Single(s => s.Role == role).Handle(id, new ByteArray(b.GetBytes()));
+        }
+
+        [Fact]
+        public void ALapRewardIsTakenOnceAndOnlyWhenTheLapsReachIt()
+        {
+            string name = Play.NewName("Hole ");
+            using (Play.Start(name))
+            {
+                var role = OpenHole(name, r => r.RichCycles = 1);
+                Assert.True(Play.Shown(Hole + "HideObject/RewardGetFlag"));
+                Play.Click(Hole + "HideObject/IconButton_RoundReward");
+                const string row = "UI Root/WindowLayer/Window_RoundReward(Clone)/RewardList/ScrollView/Grid/UIRoundRewardItem(Clone)";
+                Assert.Equal("1/1", Play.Text(row + "/Label_Progress"));
+                Assert.Equal("Finish 2 laps", Play.Text(row + "#2/Label_Condition"));
+                Assert.False(Play.Shown(row + "#2/IconButton_Receive"));
+                int silver;
+                lock (Play.Server) silver = role.Props[412];
+                Play.Click(row + "/IconButton_Receive");
+                Play.WaitFor(row + "#3/Label_Finish");
+                lock (Play.Server)
+                {
+                    // Reward 2: 5000 silver.
+                    Assert.Equal(silver + 5000, role.Props[412]);
+                    Assert.Equal(new[] { 1 }, role.RichCycleTaken);
+                    SendAs(role, CG_RICH_RECIEVE_CYCLE_REWARD, 1);
+                }
+                Assert.Equal("This lap reward was taken already.", Play.Text(Refusal));
+                lock (Play.Server) SendAs(role, CG_RICH_RECIEVE_CYCLE_REWARD, 2);
+                Assert.Equal("Not enough laps for this reward.", Until(Refusal, "Not enough laps for this reward."));
+                lock (Play.Server)
+                {
+                    Assert.Equal(silver + 5000, role.Props[412]);
+                    Assert.Equal(new[] { 1 }, role.RichCycleTaken);
+                }
+            }
+        }
+
+        [Fact]
+        public void ADieWithNoDiceAndTooLittleGoldIsRefusedAndNothingMoves()
+        {
+            string name = Play.NewName("Hole ");
+            using (Play.Start(name))
+            {
+                var role = OpenHole(name, r => { r.Props[474] = 0; r.Props[409] = 10; r.Props[410] = 0; });
+                // The first die bought costs BuydiceTmpls' 20 gold.
+                Assert.Equal("20", Play.Text(Hole + "HideObject/OneTip/GoldCost/Label_CostGlodValue"));
+                Play.Click(Hole + "HideObject/SimpleButton_One");
+                Assert.Equal("Not enough gold.", Play.Text(Bubble));
+                lock (Play.Server) SendAs(role, CG_RICH_ROLL_DICE, 0);
+                Assert.Equal("Not enough gold.", Play.Text(Refusal));
+                lock (Play.Server)
+                {
+                    Assert.Equal((1, 10, 0), (role.RichPos, role.Props[409], role.RichBought));
+                    Assert.False(role.ActivityPoints.ContainsKey(2));
+                }
             }
         }
     }
