@@ -1,0 +1,139 @@
+using System.Linq;
+using Assets.Scripts.Game.Net;
+using Xunit;
+using static Assets.Scripts.Game.Message.MessageType;
+
+namespace Game.Tests
+{
+    /// <summary>The treasure hole (the dice board) reached from home through the consume activities, played by a user.</summary>
+    [Collection("Game")]
+    public class ConsumeJobTests
+    {
+        const string Activities = "UI Root/WindowLayer/Window_ConsumeActivities(Clone)/";
+        const string Hole = "UI Root/WindowLayer/Window_TreasureHole(Clone)/";
+        const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
+        const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
+
+        static string Until(string path, string expected)
+        {
+            string text = Play.Text(path);
+            for (int i = 0; i < 60 && text != expected; i++)
+            {
+                Play.Frames(10);
+                text = Play.Text(path);
+            }
+            return text;
+        }
+
+        /// <summary>A level 30 role (the hole's open level) with its board and purse set up, the hole entered from home.</summary>
+        static GameServer.Role OpenHole(string name, System.Action<GameServer.Role> setUp)
+        {
+            var role = Play.Role(name);
+            lock (Play.Server)
+            {
+                role.Props[408] = 30;
+                setUp(role);
+                Play.Server.Online.Single(s => s.Role == role).SendProps(408, 409, 410, 474, 475);
+            }
+            Play.Click(Play.Home + "content_top/BtnConsume");
+            Assert.Equal("Treasure Hole", Play.Text(Activities + "ScrollView/Wrap Content/1/Title_label"));
+            Play.Click(Activities + "ScrollView/Wrap Content/1");
+            Play.Click(Activities + "Entry_Btn");
+            Play.WaitFor(Hole + "Label_HoleTitle");
+            return role;
+        }
+
+        [Fact]
+        public void OneDieMovesThePieceAndGivesTheSquaresRewardAndPoints()
+        {
+            string name = Play.NewName("Hole ");
+            using (Play.Start(name))
+            {
+                // From square 23 a die reaches squares 24 to 28 or, past the start, square 1: each a reward square
+                // (26 moves the piece on to square 1).
+                var role = OpenHole(name, r => { r.RichPos = 23; r.Props[474] = 2; });
+                Assert.Equal("2/1", Play.Text(Hole + "HideObject/OneTip/DiceCost/Label_CostDiceValue"));
+                Assert.Equal("0", Play.Text(Hole + "HideObject/Label_RoundValue"));
+                int silver, energy, items;
+                lock (Play.Server) (silver, energy, items) = (role.Props[412], role.Props[404], role.Items.Sum(i => i.Count));
+                Play.Click(Hole + "HideObject/SimpleButton_One");
+                Assert.Equal("10", Until(Hole + "Label_PointValue", "10"));
+                Assert.Equal("Rank 1", Play.Text(Hole + "Label_RankValue"));
+                Assert.Equal("1/1", Play.Text(Hole + "HideObject/OneTip/DiceCost/Label_CostDiceValue"));
+                Play.WaitFor("UI Root/TipLayer/Window_PrizeTip(Clone)/Tweener/Prizes/Grid/UIRewardItem(Clone)/Name");
+                lock (Play.Server)
+                {
+                    Assert.Equal(1, role.Props[474]);
+                    Assert.Contains(role.RichPos, new[] { 24, 25, 27, 28, 1 });
+                    Assert.Equal(role.RichPos == 1 ? 1 : 0, role.RichCycles);
+                    Assert.True(role.Props[412] > silver || role.Items.Sum(i => i.Count) > items || role.Props[404] > energy);
+                }
+                Assert.Equal(role.RichCycles.ToString(), Play.Text(Hole + "HideObject/Label_RoundValue"));
+            }
+        }
+
+        /// <summary>Sends a CG body through the role's live session, as the client would, past the window's own checks.</summary>
+        static void SendAs(GameServer.Role role, int id, int value)
+        {
+            var b = new ByteArray(8);
+            b.WriteInt(value);
+            Play.Server.Online.Single(s => s.Role == role).Handle(id, new ByteArray(b.GetBytes()));
+        }
+
+        [Fact]
+        public void ALapRewardIsTakenOnceAndOnlyWhenTheLapsReachIt()
+        {
+            string name = Play.NewName("Hole ");
+            using (Play.Start(name))
+            {
+                var role = OpenHole(name, r => r.RichCycles = 1);
+                Assert.True(Play.Shown(Hole + "HideObject/RewardGetFlag"));
+                Play.Click(Hole + "HideObject/IconButton_RoundReward");
+                const string row = "UI Root/WindowLayer/Window_RoundReward(Clone)/RewardList/ScrollView/Grid/UIRoundRewardItem(Clone)";
+                Assert.Equal("1/1", Play.Text(row + "/Label_Progress"));
+                Assert.Equal("Finish 2 laps", Play.Text(row + "#2/Label_Condition"));
+                Assert.False(Play.Shown(row + "#2/IconButton_Receive"));
+                int silver;
+                lock (Play.Server) silver = role.Props[412];
+                Play.Click(row + "/IconButton_Receive");
+                Play.WaitFor(row + "#3/Label_Finish");
+                lock (Play.Server)
+                {
+                    // Reward 2: 5000 silver.
+                    Assert.Equal(silver + 5000, role.Props[412]);
+                    Assert.Equal(new[] { 1 }, role.RichCycleTaken);
+                    SendAs(role, CG_RICH_RECIEVE_CYCLE_REWARD, 1);
+                }
+                Assert.Equal("This lap reward was taken already.", Play.Text(Refusal));
+                lock (Play.Server) SendAs(role, CG_RICH_RECIEVE_CYCLE_REWARD, 2);
+                Assert.Equal("Not enough laps for this reward.", Until(Refusal, "Not enough laps for this reward."));
+                lock (Play.Server)
+                {
+                    Assert.Equal(silver + 5000, role.Props[412]);
+                    Assert.Equal(new[] { 1 }, role.RichCycleTaken);
+                }
+            }
+        }
+
+        [Fact]
+        public void ADieWithNoDiceAndTooLittleGoldIsRefusedAndNothingMoves()
+        {
+            string name = Play.NewName("Hole ");
+            using (Play.Start(name))
+            {
+                var role = OpenHole(name, r => { r.Props[474] = 0; r.Props[409] = 10; r.Props[410] = 0; });
+                // The first die bought costs BuydiceTmpls' 20 gold.
+                Assert.Equal("20", Play.Text(Hole + "HideObject/OneTip/GoldCost/Label_CostGlodValue"));
+                Play.Click(Hole + "HideObject/SimpleButton_One");
+                Assert.Equal("Not enough gold.", Play.Text(Bubble));
+                lock (Play.Server) SendAs(role, CG_RICH_ROLL_DICE, 0);
+                Assert.Equal("Not enough gold.", Play.Text(Refusal));
+                lock (Play.Server)
+                {
+                    Assert.Equal((1, 10, 0), (role.RichPos, role.Props[409], role.RichBought));
+                    Assert.False(role.ActivityPoints.ContainsKey(2));
+                }
+            }
+        }
+    }
+}
