@@ -79,7 +79,6 @@ namespace GameServer
                         if (role != null) SendConsumeActivities();
                         break;
                     case CG_RECONNECTION: Reconnect(r.Long(), r.Str()); break;
-                    case CG_REQUEST_NOTICE_LIST: Send(GC_NOTICE_INFO_LIST, new Out().Short(0).Str("")); break;
                     case CG_REPORT_DEVICE:
                     case CG_IOS_PUSH_TOKEN: break;
                     default:

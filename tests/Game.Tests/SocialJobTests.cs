@@ -225,5 +225,29 @@ namespace Game.Tests
                 Assert.False(Shown(help + "Label_Title"));
             }
         }
+
+        [Fact]
+        public void TheNoticeButtonListsThePostedNoticesAndShowsTheChosenOnesText()
+        {
+            const string Notices = "UI Root/WindowLayer/Window_SystemTip(Clone)/";
+            using (Start(NewName("Nia")))
+            {
+                Click(Home + "content_top/Grid/BtnNotice");
+                Assert.Equal("No notices.", Text(Notices + "Label_NoTip"));
+                Click(Notices + "SimpleButton_Ok");
+                lock (Server) Server.Notices.AddRange(new[] { ("Server opens", "Welcome."), ("Double drops", "Stages drop twice.") });
+                try
+                {
+                    Click(Home + "content_top/Grid/BtnNotice");
+                    Assert.Equal("Server opens", Text(Notices + "Label_ChildTitle"));
+                    Click(Notices + "TipList/ScrollView/Grid/UITipItem(Clone)#2");
+                    Assert.Equal("Stages drop twice.", Text(Notices + "Html/Label"));
+                }
+                finally
+                {
+                    lock (Server) Server.Notices.Clear();
+                }
+            }
+        }
     }
 }
