@@ -227,6 +227,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASuggestedPlayerIsAskedFromTheRecommendWindowWhichRefreshesOnceInTenSeconds()
+        {
+            const string Recommend = "UI Root/WindowLayer/Window_Recommend(Clone)/";
+            const string Row = Recommend + "RecommendList/ScrollView/Grid/UIRecommendItem(Clone)/";
+            string ann = NewName("Ann"), bob = NewName("Bob");
+            using (Start(ann))
+            using (Start(bob))
+            {
+                Click(Home + "Face_Friend(Clone)/IconButton_Switch");
+                Click(Panel + "Content_Friend/SimpleButton_Recommend");
+                Assert.Equal(ann, Text(Row + "Label_Name"));
+                Click(Row + "SimpleButton_AddFriend");
+                for (int i = 0; i < 50 && !Role(ann).Applicants.Contains(Role(bob)); i++) Frames(10);
+                Assert.Contains(Role(bob), Role(ann).Applicants);
+                Click(Recommend + "SimpleButton_Refresh");
+                for (int i = 0; i < 50 && !Text(Recommend + "Label_Time").EndsWith("s to refresh"); i++) Frames(10);
+                Assert.EndsWith("s to refresh", Text(Recommend + "Label_Time"));
+                Assert.DoesNotContain("Label_Name \"" + ann + "\"", Screen());
+            }
+        }
+
+        [Fact]
         public void TheNoticeButtonListsThePostedNoticesAndShowsTheChosenOnesText()
         {
             const string Notices = "UI Root/WindowLayer/Window_SystemTip(Clone)/";
