@@ -1,4 +1,5 @@
-// Stand-in for the game server's notices: the list the home's notice button asks for, as the operator posts it.
+// Stand-in for the game server's notices: posted by the operator, scrolled on the homes online and listed for the home's
+// notice button.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,13 +10,22 @@ namespace GameServer
     public partial class State
     {
         /// <summary>The posted notices, newest marked new: on a server started with GAMESERVER_NOTICES="title|text;title|text"
-        /// (none without it), or added by a test.</summary>
+        /// (none without it), or posted.</summary>
         public readonly List<(string Title, string Text)> Notices = (Environment.GetEnvironmentVariable("GAMESERVER_NOTICES") ?? "")
             .Split(';', StringSplitOptions.RemoveEmptyEntries).Select(n => (n.Split('|')[0], n.Substring(n.IndexOf('|') + 1))).ToList();
+
+        /// <summary>Posts a notice: listed from now on, and its title scrolls across every online player's home.</summary>
+        public void PostNotice(string title, string text)
+        {
+            Notices.Add((title, text));
+            foreach (var s in Online) s.ScrollNotice(title);
+        }
     }
 
     public partial class Session
     {
+        public void ScrollNotice(string text) => Send(GC_SYSTEM_NOTICE, new Out().Str(text).Int(0).Short(0).Str(""));
+
         /// <summary>Each notice: its kind, mark (1 new, the first; 0 none), the window's heading, the list's title, the text.</summary>
         [On(CG_REQUEST_NOTICE_LIST)]
         void NoticeList(In r)

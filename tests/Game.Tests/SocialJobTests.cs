@@ -134,6 +134,7 @@ namespace Game.Tests
                 }
                 Text(Home + "layerRight/Mail/NewFlag");
                 Click(Home + "layerRight/Mail");
+                Assert.False(Shown(Home + "layerRight/Mail/NewFlag"));
                 const string row = "UI Root/WindowLayer/Window_Mail(Clone)/MailList/ScrollView/Grid/UIMailItem(Clone)";
                 Assert.Equal("Friend request accepted", Text(row + "#1/Top/Label_Title"));
                 string box = Screen();
@@ -249,7 +250,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheNoticeButtonListsThePostedNoticesAndShowsTheChosenOnesText()
+        public void APostedNoticeScrollsOnHomeAndTheNoticeButtonListsItWithItsText()
         {
             const string Notices = "UI Root/WindowLayer/Window_SystemTip(Clone)/";
             using (Start(NewName("Nia")))
@@ -257,9 +258,15 @@ namespace Game.Tests
                 Click(Home + "content_top/Grid/BtnNotice");
                 Assert.Equal("No notices.", Text(Notices + "Label_NoTip"));
                 Click(Notices + "SimpleButton_Ok");
-                lock (Server) Server.Notices.AddRange(new[] { ("Server opens", "Welcome."), ("Double drops", "Stages drop twice.") });
+                lock (Server)
+                {
+                    Server.PostNotice("Server opens", "Welcome.");
+                    Server.PostNotice("Double drops", "Stages drop twice.");
+                }
                 try
                 {
+                    for (int i = 0; i < 50 && !Screen().Contains("Label_Content \"Server opens\""); i++) Frames(10);
+                    Assert.Contains("Face_RollingSubtitles(Clone)/Label_Content \"Server opens\"", Screen());
                     Click(Home + "content_top/Grid/BtnNotice");
                     Assert.Equal("Server opens", Text(Notices + "Label_ChildTitle"));
                     Click(Notices + "TipList/ScrollView/Grid/UITipItem(Clone)#2");
