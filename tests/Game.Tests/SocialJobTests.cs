@@ -134,6 +134,7 @@ namespace Game.Tests
                 }
                 Text(Home + "layerRight/Mail/NewFlag");
                 Click(Home + "layerRight/Mail");
+                Assert.False(Shown(Home + "layerRight/Mail/NewFlag"));
                 const string row = "UI Root/WindowLayer/Window_Mail(Clone)/MailList/ScrollView/Grid/UIMailItem(Clone)";
                 Assert.Equal("Friend request accepted", Text(row + "#1/Top/Label_Title"));
                 string box = Screen();
@@ -223,6 +224,58 @@ namespace Game.Tests
                 Click(help + "SimpleButton_Close");
                 Frames(10);
                 Assert.False(Shown(help + "Label_Title"));
+            }
+        }
+
+        [Fact]
+        public void ASuggestedPlayerIsAskedFromTheRecommendWindowWhichRefreshesOnceInTenSeconds()
+        {
+            const string Recommend = "UI Root/WindowLayer/Window_Recommend(Clone)/";
+            const string Row = Recommend + "RecommendList/ScrollView/Grid/UIRecommendItem(Clone)/";
+            string ann = NewName("Ann"), bob = NewName("Bob");
+            using (Start(ann))
+            using (Start(bob))
+            {
+                Click(Home + "Face_Friend(Clone)/IconButton_Switch");
+                Click(Panel + "Content_Friend/SimpleButton_Recommend");
+                Assert.Equal(ann, Text(Row + "Label_Name"));
+                Click(Row + "SimpleButton_AddFriend");
+                for (int i = 0; i < 50 && !Role(ann).Applicants.Contains(Role(bob)); i++) Frames(10);
+                Assert.Contains(Role(bob), Role(ann).Applicants);
+                Click(Recommend + "SimpleButton_Refresh");
+                for (int i = 0; i < 50 && !Text(Recommend + "Label_Time").EndsWith("s to refresh"); i++) Frames(10);
+                Assert.EndsWith("s to refresh", Text(Recommend + "Label_Time"));
+                Assert.DoesNotContain("Label_Name \"" + ann + "\"", Screen());
+            }
+        }
+
+        [Fact]
+        public void APostedNoticeScrollsOnHomeAndTheNoticeButtonListsItWithItsText()
+        {
+            const string Notices = "UI Root/WindowLayer/Window_SystemTip(Clone)/";
+            using (Start(NewName("Nia")))
+            {
+                Click(Home + "content_top/Grid/BtnNotice");
+                Assert.Equal("No notices.", Text(Notices + "Label_NoTip"));
+                Click(Notices + "SimpleButton_Ok");
+                lock (Server)
+                {
+                    Server.PostNotice("Server opens", "Welcome.");
+                    Server.PostNotice("Double drops", "Stages drop twice.");
+                }
+                try
+                {
+                    for (int i = 0; i < 50 && !Screen().Contains("Label_Content \"Server opens\""); i++) Frames(10);
+                    Assert.Contains("Face_RollingSubtitles(Clone)/Label_Content \"Server opens\"", Screen());
+                    Click(Home + "content_top/Grid/BtnNotice");
+                    Assert.Equal("Server opens", Text(Notices + "Label_ChildTitle"));
+                    Click(Notices + "TipList/ScrollView/Grid/UITipItem(Clone)#2");
+                    Assert.Equal("Stages drop twice.", Text(Notices + "Html/Label"));
+                }
+                finally
+                {
+                    lock (Server) Server.Notices.Clear();
+                }
             }
         }
     }
