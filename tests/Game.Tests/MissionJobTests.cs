@@ -76,6 +76,27 @@ namespace Game.Tests
             finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
         }
 
+        [Fact]
+        public void ClearedStagesBoxOpensFromTheStageMapAndPaysItsReward()
+        {
+            const string Box = "UI Root/WindowLayer/RaidReward(Clone)/";
+            string name = NewName("Lord ");
+            using (Start(name))
+            {
+                var role = Role(name);
+                lock (Play.Server) foreach (int id in new[] { 10101, 10102 }) role.Stages[id] = new StageRecord { Star = 3 };
+                Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
+                // A chapter with stars opens its stage map at once.
+                Click(Map + "MapMainHero/ItemList/UIMainMapItem(Clone)");
+                Click(Stages + "MapItem/UIRaidItem(Clone)#2/TreasureChest");
+                Assert.Equal("5000", Text(Box + "Grid/UIRewardItem(Clone)/Count"));
+                Click(Box + "GetBtn");
+                Assert.Equal("5000", Text("UI Root/TipLayer/Window_PrizeTip(Clone)/Tweener/Prizes/Grid/UIRewardItem(Clone)/Count"));
+                Assert.Equal("15000", Text(Home + "content_top/layer_coin/Label"));
+                Assert.Contains(10102, role.StageBoxes);
+            }
+        }
+
         /// <summary>A session of the stand-in driven by CG bodies; the GC frames it wrote are read back.</summary>
         sealed class Server
         {
