@@ -28,7 +28,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FirstStageIsFoughtFromHomeAndWonWithItsRewardsAtHome()
+        public void FirstStageIsFoughtFromHomeAndWonWithItsRewardsAndTheLevelUpAtHome()
         {
             using (Start())
             {
@@ -45,6 +45,11 @@ namespace Game.Tests
                 Assert.Equal("210", Text(Win + "MoneyGet/Value"));
                 Assert.Equal("Flawless victory", Text(Win + "StarEvaluateItem/StarEvaluateValue"));
                 Click(Win + "BackGround");
+                // The win's 100 exp is level 1's LevelUpNeedExp: the level-up window shows the rise and Arena, opened at 2.
+                const string LevelUp = "UI Root/WindowLayer/WindowPlayerLevelUp(Clone)/";
+                Assert.Equal(("1", "2"), (Text(LevelUp + "layer_level/PreLbl"), Text(LevelUp + "layer_level/AfterLbl")));
+                Assert.Equal("Arena", Text(LevelUp + "FunDispList/ScrollView/Grid/UIFunDispItem(Clone)/NameLbl"));
+                Click(LevelUp + "IconButton_Close");
                 Assert.Equal("2", Text(Home + "content_top/layer_Head/label_lvl"));
                 Assert.Equal("10210", Text(Home + "content_top/layer_coin/Label"));
                 Assert.Equal("94/100", Text(Home + "content_top/EnergyLabel"));
