@@ -102,6 +102,36 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void StageWithoutEnergyOpensTheEnergyShopWhoseBunIsBoughtAndEaten()
+        {
+            const string Buy = "UI Root/WindowLayer/Window_BuyItem(Clone)/";
+            string name = NewName("Lord ");
+            Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "404=5");
+            try
+            {
+                using (Start(name))
+                {
+                    Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
+                    Click(Map + "MapMainHero/ItemList/UIMainMapItem(Clone)");
+                    Click("UI Root/WindowLayer/Window_EnterAndFinishMisson(Clone)/TextureBg");
+                    Click(Stages + "MapItem/UIRaidItem(Clone)");
+                    Click(Stage + "ChanllengeBtn");
+                    Assert.Equal(("Owned: 0", "30"), (Text(Buy + "OwnCountLbl"), Text(Buy + "CostLabel")));
+                    Click(Buy + "SimpleButton_Buy");
+                    Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                    // The next bun costs the next of the goods' prices.
+                    for (int i = 0; i < 50 && Text(Buy + "CostLabel") != "40"; i++) Frames(10);
+                    Assert.Equal(("Owned: 1", "40"), (Text(Buy + "OwnCountLbl"), Text(Buy + "CostLabel")));
+                    Assert.Equal(70, Role(name).Props[409]);
+                    Click(Buy + "SimpleButton_Use");
+                    for (int i = 0; i < 50 && Text(Home + "content_top/EnergyLabel") != "15/100"; i++) Frames(10);
+                    Assert.Equal("15/100", Text(Home + "content_top/EnergyLabel"));
+                }
+            }
+            finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+        }
+
         /// <summary>A session of the stand-in driven by CG bodies; the GC frames it wrote are read back.</summary>
         sealed class Server
         {
