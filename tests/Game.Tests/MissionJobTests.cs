@@ -28,7 +28,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FirstStageIsFoughtFromHomeAndWonWithItsRewardsAtHome()
+        public void FirstStageIsFoughtFromHomeAndWonWithItsRewardsAndTheLevelUpAtHome()
         {
             using (Start())
             {
@@ -45,6 +45,11 @@ namespace Game.Tests
                 Assert.Equal("210", Text(Win + "MoneyGet/Value"));
                 Assert.Equal("Flawless victory", Text(Win + "StarEvaluateItem/StarEvaluateValue"));
                 Click(Win + "BackGround");
+                // The win's 100 exp is level 1's LevelUpNeedExp: the level-up window shows the rise and Arena, opened at 2.
+                const string LevelUp = "UI Root/WindowLayer/WindowPlayerLevelUp(Clone)/";
+                Assert.Equal(("1", "2"), (Text(LevelUp + "layer_level/PreLbl"), Text(LevelUp + "layer_level/AfterLbl")));
+                Assert.Equal("Arena", Text(LevelUp + "FunDispList/ScrollView/Grid/UIFunDispItem(Clone)/NameLbl"));
+                Click(LevelUp + "IconButton_Close");
                 Assert.Equal("2", Text(Home + "content_top/layer_Head/label_lvl"));
                 Assert.Equal("10210", Text(Home + "content_top/layer_coin/Label"));
                 Assert.Equal("94/100", Text(Home + "content_top/EnergyLabel"));
@@ -71,6 +76,57 @@ namespace Game.Tests
                     AwaitBattleEnd(Win + "MoneyGet/Value");
                     Click(Win + "BackGround");
                     Assert.Equal("2", Text(Map + "MapFamousHero/TodayCount"));
+                }
+            }
+            finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+        }
+
+        [Fact]
+        public void ClearedStagesBoxOpensFromTheStageMapAndPaysItsReward()
+        {
+            const string Box = "UI Root/WindowLayer/RaidReward(Clone)/";
+            string name = NewName("Lord ");
+            using (Start(name))
+            {
+                var role = Role(name);
+                lock (Play.Server) foreach (int id in new[] { 10101, 10102 }) role.Stages[id] = new StageRecord { Star = 3 };
+                Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
+                // A chapter with stars opens its stage map at once.
+                Click(Map + "MapMainHero/ItemList/UIMainMapItem(Clone)");
+                Click(Stages + "MapItem/UIRaidItem(Clone)#2/TreasureChest");
+                Assert.Equal("5000", Text(Box + "Grid/UIRewardItem(Clone)/Count"));
+                Click(Box + "GetBtn");
+                Assert.Equal("5000", Text("UI Root/TipLayer/Window_PrizeTip(Clone)/Tweener/Prizes/Grid/UIRewardItem(Clone)/Count"));
+                Assert.Equal("15000", Text(Home + "content_top/layer_coin/Label"));
+                Assert.Contains(10102, role.StageBoxes);
+            }
+        }
+
+        [Fact]
+        public void StageWithoutEnergyOpensTheEnergyShopWhoseBunIsBoughtAndEaten()
+        {
+            const string Buy = "UI Root/WindowLayer/Window_BuyItem(Clone)/";
+            string name = NewName("Lord ");
+            Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "404=5");
+            try
+            {
+                using (Start(name))
+                {
+                    Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
+                    Click(Map + "MapMainHero/ItemList/UIMainMapItem(Clone)");
+                    Click("UI Root/WindowLayer/Window_EnterAndFinishMisson(Clone)/TextureBg");
+                    Click(Stages + "MapItem/UIRaidItem(Clone)");
+                    Click(Stage + "ChanllengeBtn");
+                    Assert.Equal(("Owned: 0", "30"), (Text(Buy + "OwnCountLbl"), Text(Buy + "CostLabel")));
+                    Click(Buy + "SimpleButton_Buy");
+                    Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                    // The next bun costs the next of the goods' prices.
+                    for (int i = 0; i < 50 && Text(Buy + "CostLabel") != "40"; i++) Frames(10);
+                    Assert.Equal(("Owned: 1", "40"), (Text(Buy + "OwnCountLbl"), Text(Buy + "CostLabel")));
+                    Assert.Equal(70, Role(name).Props[409]);
+                    Click(Buy + "SimpleButton_Use");
+                    for (int i = 0; i < 50 && Text(Home + "content_top/EnergyLabel") != "15/100"; i++) Frames(10);
+                    Assert.Equal("15/100", Text(Home + "content_top/EnergyLabel"));
                 }
             }
             finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
