@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.Game.Manager;
 using static Assets.Scripts.Game.Message.MessageType;
 
 namespace GameServer
@@ -16,8 +17,8 @@ namespace GameServer
 
     public partial class Session
     {
-        /// <summary>Puts a bench hero into a team position (uuid -1 takes the position's hero out); the hero it replaces
-        /// leaves the team.</summary>
+        /// <summary>Puts a bench hero into a team or cheer position (uuid -1 takes the position's hero out); the hero it
+        /// replaces leaves the team.</summary>
         [On(CG_TEAM_CHANGE_HERO)]
         void TeamChangeHero(In r)
         {
@@ -25,8 +26,11 @@ namespace GameServer
             long uuid = r.Long();
             var hero = uuid == -1 ? null : FindHero(uuid);
             var old = role.Heroes.FirstOrDefault(h => h.TeamPosition == pos);
-            string error = pos >= state.TeamOpenLevels.Count ? "No such team position."
-                : role.Level < state.TeamOpenLevels[pos] ? "This position opens at level " + state.TeamOpenLevels[pos] + "."
+            // Positions 6 to 11 cheer for the team; each opens with its function (Troops1Open..Troops6Open).
+            string error = pos >= 2 * State.TeamSize ? "No such team position."
+                : pos >= State.TeamSize && !state.OpenFuncs(role).Contains((short)((int)FuncType.Troops1Open + pos - State.TeamSize))
+                    ? "This cheer position is not open yet."
+                : pos < State.TeamSize && role.Level < state.TeamOpenLevels[pos] ? "This position opens at level " + state.TeamOpenLevels[pos] + "."
                 : uuid != -1 && hero == null ? "No such hero."
                 : hero == null && pos == 0 ? "The lord stays in the team."
                 : hero != null && (old?.Uuid == role.Heroes[0].Uuid || hero.TeamPosition != 255) ? "This hero is already in the team."

@@ -220,7 +220,7 @@ namespace Game.Tests
             }
         }
             [Fact]
-        public void TheLineUpPutsABenchHeroIntoAPositionAndShowsTheLevelOfALockedOne()
+        public void TheLineUpPutsBenchHeroesIntoATeamAndACheerPositionAndShowsTheLevelOfALockedOne()
         {
             string name = NewName("Lineup ");
             const string formation = "UI Root/WindowLayer/Window_Formation(Clone)/";
@@ -245,6 +245,16 @@ namespace Game.Tests
                 // The fourth position opens at level 3 (Hero TeamPositionTmpls).
                 Click(heads + "FormationHeadItem(Clone)#4");
                 Assert.Equal("This position opens at level 3.", Text(ServerBubble));
+
+                // The partner head opens the cheer positions (open with the Troops1Open function at level 1).
+                Click(heads + "FormationHeadItem(Clone)#5");
+                Click(formation + "Layer-Fatters/Layer-Gays/Partner0");
+                const string first = "UI Root/WindowLayer/Window_SelectHero(Clone)/HeroList/ScrollView/Grid/UISelHeroItem(Clone)/";
+                string cheer = Text(first + "Label_Name");
+                Click(first + "SimpleButton_GotoTeam/Button");
+                Frames(30);
+                Assert.Equal(cheer, Text(formation + "Layer-Fatters/Layer-Gays/Partner0/NameLbl"));
+                lock (Server) Assert.Contains(Role(name).Heroes, h => h.TeamPosition == 6);
             }
         }
         [Fact]
