@@ -55,7 +55,7 @@ namespace GameServer
     public partial class Session
     {
         /// <summary>Reward types (RewardConstent.RewardType) the helpers know.</summary>
-        public const int RewardItem = 1, RewardHero = 2, RewardAwakeItem = 6, RewardCurrency = 99;
+        public const int RewardItem = 1, RewardHero = 2, RewardHeroFragment = 4, RewardAwakeItem = 6, RewardCurrency = 99;
 
         /// <summary>The role property holding a currency (RewardConstent.CurrencyRewardType), as the client's
         /// RewardManager.GetCurrencyRoleProperty maps it (0, the guild shop's price, is the guild contribution); gold (1 given, 2 charged) is spent as one purse.</summary>
@@ -70,13 +70,14 @@ namespace GameServer
         /// <summary>What the role holds of a currency; gold counts given and charged together.</summary>
         public int Purse(int currency) => currency == 1 || currency == 2 ? Prop(409) + Prop(410) : purses.TryGetValue(currency, out var p) ? Prop(p) : 0;
 
-        /// <summary>What the role holds of a reward (currency, item, awakening item, hero).</summary>
+        /// <summary>What the role holds of a reward (currency, item, awakening item, hero, hero fragment).</summary>
         public int Has(int rewardType, int id) => rewardType switch
         {
             RewardCurrency => Purse(id),
             RewardItem => role.Items.Where(i => i.TemplateId == id).Sum(i => i.Count),
             RewardAwakeItem => role.AwakeItems.TryGetValue(id, out var n) ? n : 0,
             RewardHero => role.Heroes.Count(h => h.TemplateId == id),
+            RewardHeroFragment => role.Spirits.TryGetValue(id, out var f) ? f : 0,
             _ => 0,
         };
 
@@ -128,7 +129,8 @@ namespace GameServer
 
         /// <summary>Gives count of a reward and sends the changes as the client expects them: currency as changed
         /// properties, items into their bag (stacked for common and usable items, one each for equipment and
-        /// treasures) by GC_ITEM_UPDATE, awakening items by GC_AWAKE_ITEM_UPDATE, heroes by GC_HERO_ADD.</summary>
+        /// treasures) by GC_ITEM_UPDATE, awakening items by GC_AWAKE_ITEM_UPDATE, heroes by GC_HERO_ADD,
+        /// hero fragments by GC_HERO_SPIRIT_UPDATE.</summary>
         public void Give(int rewardType, int id, int count)
         {
             if (count <= 0) return;
@@ -159,6 +161,10 @@ namespace GameServer
                 case RewardAwakeItem:
                     role.AwakeItems[id] = Has(RewardAwakeItem, id) + count;
                     SendAwakeItems(id);
+                    break;
+                case RewardHeroFragment:
+                    role.Spirits[id] = Has(RewardHeroFragment, id) + count;
+                    Send(GC_HERO_SPIRIT_UPDATE, new Out().Int(id).Int(role.Spirits[id]).Str("").Str(""));
                     break;
                 case RewardHero:
                     var heroes = new Out().Short(count);

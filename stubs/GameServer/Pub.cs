@@ -1,5 +1,6 @@
 // Stand-in for the game server's recruiting (pub): draws of the Lottery.json lotteries, free, by item or by gold,
-// once or ten times, heroes drawn at random from the lottery's display cards; and the lucky buy of a camp's hero.
+// once or ten times, heroes (a camp draw: hero fragments) drawn at random from the lottery's display cards; and the
+// lucky buy of a camp's hero.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,7 +66,8 @@ namespace GameServer
 
         /// <summary>A draw: free (today's free draws counted), once or ten times paid with the lottery's cost item
         /// when held, else its gold (CostGold, TenCostGold); refused when neither is enough. Each draw gives a hero
-        /// of the lottery's display cards at random and the lottery's silver.</summary>
+        /// of the lottery's display cards at random (a camp draw: a fragment of it, the draws counted and luck given)
+        /// and the lottery's silver.</summary>
         [On(CG_LOTTERY_CHOOSE)]
         void LotteryDraw(In r)
         {
@@ -106,7 +108,8 @@ namespace GameServer
                 .GetProperty("DisplayCards").EnumerateArray().Select(c => c.GetInt32()).ToList();
             var rnd = new Random();
             var drawn = Enumerable.Range(0, times).Select(_ => cards[rnd.Next(cards.Count)]).ToList();
-            foreach (int hero in drawn) Give(RewardHero, hero, 1);
+            // A camp draw gives a fragment of the hero (the camp window shows fragments), the others the hero.
+            foreach (int hero in drawn) Give(camp ? RewardHeroFragment : RewardHero, hero, 1);
             Give(RewardCurrency, 3, lottery.GetProperty("GiveSilver").GetInt32() * times);
             var o = new Out().Short(drawn.Count);
             foreach (int hero in drawn) o.Int(hero);

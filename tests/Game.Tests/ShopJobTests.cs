@@ -246,12 +246,13 @@ namespace Game.Tests
                 Play.Click(pick + "RewardList/ScrollView/UISelectRewardItem(Clone)");
                 Play.Click(pick + "SimpleButton_Ok/Button");
                 Assert.Equal("Needs 100 luck.", Play.Text(Refusal));
-                int heroes = role.Heroes.Count;
+                int heroes = role.Heroes.Count, fragments = role.Spirits.Values.Sum();
                 Play.Click(camp + "IconButton_One");
-                Play.Frames(100);
+                // The bar fills once the wheel has turned to the drawn hero.
+                for (int i = 0; i < 20 && Play.Text(camp + "Label_Progress") != "Luck 10/100"; i++) Play.Frames();
                 Assert.Equal("Luck 10/100", Play.Text(camp + "Label_Progress"));
                 Assert.Equal("9 draws left", Play.Text(camp + "Label_CallTimes"));
-                Assert.Equal(heroes + 1, role.Heroes.Count);
+                Assert.Equal(fragments + 1, role.Spirits.Values.Sum());
                 lock (Play.Server)
                 {
                     role.Props[465] = 100;
@@ -262,7 +263,7 @@ namespace Game.Tests
                 Play.Click(pick + "SimpleButton_Ok/Button");
                 Play.Frames();
                 Assert.Equal(0, role.Props[465]);
-                Assert.Equal(heroes + 2, role.Heroes.Count);
+                Assert.Equal(heroes + 1, role.Heroes.Count);
             }
         }
     }
