@@ -196,6 +196,11 @@ namespace Game.Tests
                 Click(win + "ChooseItems/Card0");
                 Frames(100);
                 Click(win + "BackGround");
+                // A new best rank: the prizes window tells the rise and the gold it paid.
+                const string prizes = "UI Root/WindowLayer/Window_ArenaPrizes(Clone)/";
+                Assert.Equal(otherRank.ToString(), Text(prizes + "Label_RankNum"));
+                Assert.Equal((rank - otherRank).ToString(), Text(prizes + "Label_RankUpNum"));
+                Click(prizes + "Mask");
                 for (int i = 0; i < 20 && Text(Arena + "LeftContent/Label_RankNum") != otherRank.ToString(); i++) Frames(30);
                 Assert.Equal(otherRank.ToString(), Text(Arena + "LeftContent/Label_RankNum"));
             }
