@@ -35,7 +35,7 @@ namespace GameServer
 
     public partial class Session
     {
-        const int UniqueRaidType = 5, CurrencyPrestige = 10;
+        const int UniqueRaidType = 5, CurrencyPrestige = 10, ShopUniqueTreasure = 4;
         // The window's states (Window_Unique.UniqueStatus).
         const int UniqueFighter = 1, UniqueAdd = 2, UniqueFail = 3, UniquePass = 4;
         /// <summary>The properties a bonus raises (hp, attack, physical and magic defence), offered in turn.</summary>
@@ -57,11 +57,16 @@ namespace GameServer
 
         static int UniqueStat(UniqueRun u) => u.Failed ? UniqueFail : u.Stage == 0 ? UniquePass : u.Offer.Count > 0 ? UniqueAdd : UniqueFighter;
 
-        /// <summary>GC_UNIQUE_INFO: the state, the run (no treasure goods), the bonuses taken and offered, the stars a stage.</summary>
+        /// <summary>GC_UNIQUE_INFO: the state, the run (with the treasure after a loss), the bonuses taken and offered, the stars a stage.</summary>
         void SendUniqueInfo()
         {
             var u = UniqueRun();
-            var o = new Out().Int(UniqueStat(u)).Int(u.Stage).Int(u.Top).Int(u.Total).Int(u.Left).Int(0).Int(0).Int(0).Int(0).Bool(false)
+            // A lost run offers the treasure: the UniqueTreasure shop's goods (Shop.cs sells it by CG_BUY_GOODS).
+            var treasure = u.Failed ? AllGoods.FirstOrDefault(g => g.Shop == ShopUniqueTreasure) : null;
+            int bought = treasure == null ? 0 : Bought(ShopUniqueTreasure, treasure);
+            var o = new Out().Int(UniqueStat(u)).Int(u.Stage).Int(u.Top).Int(u.Total).Int(u.Left).Int(treasure?.Id ?? 0)
+                .Int(treasure?.Price(bought) ?? 0).Int(treasure == null ? 0 : treasure.CurPrice(bought) != 0 ? treasure.CurPrice(bought) : treasure.Price(bought))
+                .Int(treasure?.PerBuy ?? 0).Bool(treasure != null && bought >= treasure.MaxBuys(Prop(PropVip)))
                 .Bool(u.Stage == 0).Int(u.Resets).Long(0);
             foreach (var list in new[] { u.Added, u.Offer })
             {

@@ -358,5 +358,34 @@ namespace Game.Tests
                 Assert.False(Shown("UI Root/WindowLayer/Window_Buy(Clone)"));
             }
         }
+
+        [Fact]
+        public void UniqueTrialTreasureOfALostRunIsBoughtOnceForGold()
+        {
+            string name = NewName("Li Dian ");
+            using (StartAt(name, 2, role => { role.Unique = new GameServer.UniqueRun { Stage = 50102, Total = 2, Top = 2, Failed = true }; role.Props[409] = 120; role.Props[410] = 0; }))
+            {
+                OpenTrial();
+                Click(Trial + "ItemIcon1");
+                const string goods = "UI Root/WindowLayer/Window_UniqueGoods(Clone)/Tweener/";
+                Assert.Equal("Iron Sword", Text(goods + "Label_Name"));
+                Assert.Equal("100", Text(goods + "oldCount"));
+                Assert.Equal("50", Text(goods + "newCount"));
+                int swords;
+                lock (Server) swords = Role(name).Items.Count(i => i.TemplateId == 40001);
+                Click(goods + "SimpleButton_Buy");
+                Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                int Gold() { lock (Server) return Role(name).Props[409]; }
+                for (int i = 0; i < 20 && Gold() != 70; i++) Frames(30);
+                lock (Server)
+                {
+                    Assert.Equal(70, Role(name).Props[409]);
+                    Assert.Equal(swords + 1, Role(name).Items.Count(i => i.TemplateId == 40001));
+                }
+                // Bought once: the window shows it bought and the button is off.
+                Click(Trial + "ItemIcon1");
+                Assert.Equal("Bought", Text(goods + "SimpleButton_Buy/Label"));
+            }
+        }
     }
 }
