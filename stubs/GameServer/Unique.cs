@@ -124,30 +124,11 @@ namespace GameServer
             if (o.Win)
             {
                 var cfg = cfgs[difficulty - 1];
-                int stars = I(cfg, "Star"), silver = I(cfg, "Sliver"), prestige = I(cfg, "Prestige");
-                int next = I(stage, "NextStageId");
-                bool floorDone = next == 0 || I(Stage(next), "RaidId") != I(stage, "RaidId");
-                u.Stars[stageId] = stars;
-                u.Total += stars;
-                u.Left += stars;
-                u.Top = Math.Max(u.Top, u.Total);
-                u.Stage = next;
-                int floorStars = u.Stars.Where(s => I(Stage(s.Key), "RaidId") == I(stage, "RaidId")).Sum(s => s.Value);
-                if (floorDone && next != 0)
-                {
-                    int index = I(stage, "UniqueStageIndex");
-                    u.Offer = Enumerable.Range(0, 3)
-                        .Select(i => new UniqueBonus { Star = 3 * (i + 1), Key = UniqueBonusKeys[(index + i) % UniqueBonusKeys.Length], Value = 5 * (i + 1) }).ToList();
-                }
-                result.Int(floorStars).Bool(floorDone).Short(1).Int(stageId).Int(silver).Int(0).Int(prestige).Int(0).Str("");
+                bool floorDone = UniqueStageWon(u, stage, cfg, out int floorStars);
+                result.Int(floorStars).Bool(floorDone).Short(1);
+                UniqueResult(result, stageId, cfg);
                 Send(GC_UNIQUE_COMBAT, result.Str(""));
-                Give(RewardCurrency, CurrencySilver, silver);
-                Give(RewardCurrency, CurrencyPrestige, prestige);
-                // The floor's reward: its raid's AllStarRewardItem tier by the floor's stars (3, 6, 9), as
-                // Window_UniqueGetReward shows it.
-                var tiers = Raid(I(stage, "RaidId")).GetProperty("AllStarRewardItem");
-                int tier = floorStars >= 9 ? 2 : floorStars >= 6 ? 1 : 0;
-                if (floorDone && tier < tiers.GetArrayLength()) GiveReward(tiers[tier].GetInt32());
+                UniquePay(u, stage, cfg, floorDone, floorStars);
             }
             else
             {
@@ -156,6 +137,72 @@ namespace GameServer
             }
             SendUniqueInfo();
             SendFight(o);
+        }
+
+        /// <summary>A won stage in the run: its stars (this run, to spend, the best), the next stage, and after the
+        /// floor's last stage three bonuses offered. True when the floor is done; floorStars are the floor's stars.</summary>
+        bool UniqueStageWon(UniqueRun u, System.Text.Json.JsonElement stage, System.Text.Json.JsonElement cfg, out int floorStars)
+        {
+            int stageId = I(stage, "Id"), stars = I(cfg, "Star"), next = I(stage, "NextStageId");
+            bool floorDone = next == 0 || I(Stage(next), "RaidId") != I(stage, "RaidId");
+            u.Stars[stageId] = stars;
+            u.Total += stars;
+            u.Left += stars;
+            u.Top = Math.Max(u.Top, u.Total);
+            u.Stage = next;
+            floorStars = u.Stars.Where(s => I(Stage(s.Key), "RaidId") == I(stage, "RaidId")).Sum(s => s.Value);
+            if (floorDone && next != 0)
+            {
+                int index = I(stage, "UniqueStageIndex");
+                u.Offer = Enumerable.Range(0, 3)
+                    .Select(i => new UniqueBonus { Star = 3 * (i + 1), Key = UniqueBonusKeys[(index + i) % UniqueBonusKeys.Length], Value = 5 * (i + 1) }).ToList();
+            }
+            return floorDone;
+        }
+
+        /// <summary>A stage's result record of GC_UNIQUE_COMBAT: its silver and prestige (no crits).</summary>
+        static void UniqueResult(Out o, int stageId, System.Text.Json.JsonElement cfg) =>
+            o.Int(stageId).Int(I(cfg, "Sliver")).Int(0).Int(I(cfg, "Prestige")).Int(0).Str("");
+
+        /// <summary>Gives a won stage's silver and prestige, and a done floor's reward: its raid's AllStarRewardItem
+        /// tier by the floor's stars (3, 6, 9), as Window_UniqueGetReward shows it.</summary>
+        void UniquePay(UniqueRun u, System.Text.Json.JsonElement stage, System.Text.Json.JsonElement cfg, bool floorDone, int floorStars)
+        {
+            Give(RewardCurrency, CurrencySilver, I(cfg, "Sliver"));
+            Give(RewardCurrency, CurrencyPrestige, I(cfg, "Prestige"));
+            var tiers = Raid(I(stage, "RaidId")).GetProperty("AllStarRewardItem");
+            int tier = floorStars >= 9 ? 2 : floorStars >= 6 ? 1 : 0;
+            if (floorDone && tier < tiers.GetArrayLength()) GiveReward(tiers[tier].GetInt32());
+        }
+
+        /// <summary>Sweeps the floor from its first stage at three stars (the last difficulty), when the role's power
+        /// reaches the highest recommended power of the floor's stages: each stage's silver and prestige, the floor's
+        /// reward, the next floor and the bonuses offered, as three won fights give them.</summary>
+        [On(CG_UNIQUE_SWEEP)]
+        void UniqueSweep(In r)
+        {
+            int stageId = r.Int();
+            var u = UniqueRun();
+            var cfgs = RaidBase.GetProperty("UniqueBaseRewardCfgs");
+            var cfg = cfgs[cfgs.GetArrayLength() - 1];
+            var floor = u.Stage == 0 ? new List<System.Text.Json.JsonElement>() : state.Rows("Raid", "RaidStageTmpls")
+                .Where(s => I(s.Row, "RaidId") == I(Stage(u.Stage), "RaidId")).Select(s => s.Row).OrderBy(s => I(s, "UniqueStageIndex")).ToList();
+            string why = u.Failed || u.Stage == 0 || u.Offer.Count > 0 || stageId != u.Stage || I(floor[0], "Id") != u.Stage ? "Only a floor not yet fought can be swept."
+                : Prop(449) < floor.Max(s => s.GetProperty("DifficultyGroup")[cfgs.GetArrayLength() - 1].GetProperty("RecomPower").GetInt32()) ? "Your power is too low to sweep." : null;
+            if (why != null) { Refuse(why); return; }
+            var results = new Out().Short(floor.Count);
+            bool floorDone = false;
+            int floorStars = 0;
+            foreach (var stage in floor)
+            {
+                floorDone = UniqueStageWon(u, stage, cfg, out floorStars);
+                UniqueResult(results, I(stage, "Id"), cfg);
+            }
+            var o = new Out().Byte(2).Bool(true).Int(floorStars).Bool(floorDone);
+            o.B.WriteBytes(results.B.GetBytes());
+            Send(GC_UNIQUE_COMBAT, o.Str(""));
+            SendUniqueInfo();
+            for (int i = 0; i < floor.Count; i++) UniquePay(u, floor[i], cfg, i == floor.Count - 1, floorStars);
         }
 
         /// <summary>Takes an offered bonus (its index) for its stars; the next stage can then be fought.</summary>

@@ -226,6 +226,9 @@ namespace Game.Tests
             {
                 OpenTrial();
                 Assert.Equal("Bandit Chief", Text(Trial + "ModelContent2/LevelName"));
+                // A sweep needs the power of the floor's hardest difficulty.
+                Click(Trial + "SimpleButton_Star");
+                WaitBubble("Your power is too low to sweep.");
                 Click(Trial + "ModelContent2");
                 Click("UI Root/WindowLayer/Window_UniqueSelectLevel(Clone)/Level1/ChanllengeBtn");
                 const string win = "UI Root/WindowLayer/WindowUniqueBattleWin(Clone)/";
@@ -385,6 +388,29 @@ namespace Game.Tests
                 // Bought once: the window shows it bought and the button is off.
                 Click(Trial + "ItemIcon1");
                 Assert.Equal("Bought", Text(goods + "SimpleButton_Buy/Label"));
+            }
+        }
+
+        [Fact]
+        public void UniqueTrialSweepsAFloorAtThreeStarsForAStrongRole()
+        {
+            string name = NewName("Cao Ren ");
+            using (StartAt(name, 2, role => role.Props[449] = 20000))
+            {
+                OpenTrial();
+                Assert.Equal("Three-star sweep", Text(Trial + "SimpleButton_Star/Label"));
+                Click(Trial + "SimpleButton_Star");
+                const string sweep = "UI Root/WindowLayer/Window_UniqueStar(Clone)/";
+                Assert.Equal("Stages 1-3 swept: 9 stars", Text(sweep + "Label_LevelTitle"));
+                Assert.Equal("3000", Text(sweep + "LevelList/ScrollView/LevelGrid/UILevelItem(Clone)#3/SilverCount"));
+                Click(sweep + "SimpleButton_Finish");
+                // The floor is done: its bonuses are offered for the nine stars.
+                Assert.Equal("9", Text("UI Root/WindowLayer/Window_UniqueSelectBuff(Clone)/Label_LeftValue"));
+                lock (Server)
+                {
+                    Assert.Equal(50201, Role(name).Unique.Stage);
+                    Assert.Equal(90, Role(name).Props[440]);
+                }
             }
         }
     }
