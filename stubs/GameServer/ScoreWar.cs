@@ -132,20 +132,22 @@ namespace GameServer
             SendScoreWarCounts(w);
         }
 
-        /// <summary>Buys challenges (CrossScoreBuyHitTempls by the count asked) for gold, up to the VIP row's day limit.</summary>
+        /// <summary>Buys challenges for gold, up to the VIP row's CrossBattleAttackBuytTimes a day: the n-th bought costs the
+        /// n-th CrossScoreBuyHitTempls row by BuyCount (the last row past the table's end), as the buy window adds it up.</summary>
         [On(CG_CROSS_SCORE_BUY_CHALLENGE)]
         void ScoreWarBuyChallenge(In r)
         {
             int count = r.Int();
             var w = ScoreWar();
-            var row = state.Rows("cross", "CrossScoreBuyHitTempls").Select(x => x.Row).FirstOrDefault(x => I(x, "BuyCount") == count);
+            var rows = state.Rows("cross", "CrossScoreBuyHitTempls").Select(x => x.Row).OrderBy(x => I(x, "BuyCount")).ToList();
             var vip = state.Row("Vip", "VipTmpls", Prop(PropVip));
-            if (row.ValueKind == System.Text.Json.JsonValueKind.Undefined || vip == null || w.Bought + count > I(vip.Value, "CrossBattleAttackBuytTimes"))
+            if (count <= 0 || rows.Count == 0 || vip == null || w.Bought + count > I(vip.Value, "CrossBattleAttackBuytTimes"))
             {
                 Refuse("No more challenges to buy today.");
                 return;
             }
-            if (!Pay(CurrencyGold, I(row, "CostYuanBao"))) { Refuse("Not enough gold."); return; }
+            int price = Enumerable.Range(w.Bought, count).Sum(n => I(rows[Math.Min(n, rows.Count - 1)], "CostYuanBao"));
+            if (!Pay(CurrencyGold, price)) { Refuse("Not enough gold."); return; }
             w.Bought += count;
             SendScoreWarCounts(w);
         }

@@ -413,5 +413,38 @@ namespace Game.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ScoreWarBuysAChallengeAsTheVipAllowsAndTakesAWinBonus()
+        {
+            string name = NewName("Han Dang ");
+            using (StartAt(name, 2, role => { role.Props[418] = 1; role.Props[409] = 100; role.Props[410] = 0; role.ScoreWar = new GameServer.ScoreWarRecord { Wins = 1 }; }))
+            {
+                Click(Map + "Pb_leitai_01_collider");
+                Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+                const string war = "UI Root/WindowLayer/Window_ScoreWar(Clone)/";
+                Assert.Equal("Challenges left today: 5", Text(war + "EndHide/Label_ChallengeCount"));
+                Click(war + "EndHide/Sprite_Challenge");
+                const string buy = "UI Root/WindowLayer/Window_BuyChallengeCount(Clone)/";
+                Assert.Equal("20", Text(buy + "Label_CostGold"));
+                Click(buy + "SimpleButton_Ok");
+                Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                for (int i = 0; i < 20 && Text(war + "EndHide/Label_ChallengeCount") != "Challenges left today: 6"; i++) Frames(30);
+                Assert.Equal("Challenges left today: 6", Text(war + "EndHide/Label_ChallengeCount"));
+                lock (Server) Assert.Equal(80, Role(name).Props[409]);
+                // VIP 1 buys one a day.
+                Click(war + "EndHide/Sprite_Challenge");
+                WaitBubble("No more challenges to buy today.");
+
+                Click(war + "IconButton_Reward");
+                const string bonus = "UI Root/WindowLayer/Window_ScoreReward(Clone)/RewardList/ScrollView/Grid/UIScoreRewardItem(Clone)#2/";
+                Assert.Equal("Win 1 time(s)", Text(bonus + "Label_SuccCount"));
+                int silver;
+                lock (Server) silver = Role(name).Props[412];
+                Click(bonus + "SimpleButton_Get");
+                for (int i = 0; i < 20 && !Shown(bonus + "Sprite_Finish"); i++) Frames(30);
+                lock (Server) Assert.Equal(silver + 1000, Role(name).Props[412]);
+            }
+        }
     }
 }
