@@ -304,6 +304,16 @@ namespace Game.Tests
                 Assert.Equal(bonus, Text(war + "SimpleLabel_Score/Content"));
                 Assert.Equal("Challenges left today: 4", Text(war + "EndHide/Label_ChallengeCount"));
                 Assert.True(Shown(war + "Top1/ScoreWarItem(Clone)/Sprite_Success"));
+                // The score board holds the role with its score and its win.
+                Click(war + "IconButton_Rank");
+                const string board = "UI Root/WindowLayer/Window_ScoreWarRank(Clone)/ContentRank/";
+                Assert.Equal(bonus, Text(board + "SimpleLabel_MyScore/Content"));
+                string row = null;
+                for (int i = 0; i < 50 && row == null; i++, Frames(10))
+                    row = Screen().Split('\n').Where(l => l.StartsWith(board + "RankList/") && l.TrimEnd('\r').EndsWith("/Label_Name \"" + name + "\""))
+                        .Select(l => l.Substring(0, l.IndexOf("/Label_Name"))).FirstOrDefault();
+                Assert.Equal(bonus, Text(row + "/SimpleLabel_Score/Content"));
+                Assert.Equal("Wins: 1", Text(row + "/Label_SuccCount"));
             }
         }
 
