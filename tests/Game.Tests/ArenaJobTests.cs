@@ -456,5 +456,28 @@ namespace Game.Tests
                 lock (Server) Assert.Equal(silver + 1000, Role(name).Props[412]);
             }
         }
+
+        [Fact]
+        public void ScoreWarShopSellsForTheWarsHonour()
+        {
+            string name = NewName("Zhu Ran ");
+            using (StartAt(name, 2, role => role.Props[476] = 30))
+            {
+                Click(Map + "Pb_leitai_01_collider");
+                Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+                Click("UI Root/WindowLayer/Window_ScoreWar(Clone)/IconButton_Shop");
+                const string row = "UI Root/WindowLayer/Window_ScoreWarShop(Clone)/ShopList/ScrollView/Grid/ScoreWarShopItem(Clone)/";
+                Assert.Equal("Exp Potion", Text(row + "Label_Name"));
+                Assert.Equal("20", Text(row + "SimpleLabel_Price/Content"));
+                Click(row + "SimpleButton_Buy");
+                Click("UI Root/WindowLayer/Window_Buy(Clone)/SimpleButton_Buy");
+                for (int i = 0; i < 20 && Text(row + "Label_BuyCountLimit") != "2/3 left today"; i++) Frames(30);
+                Assert.Equal("2/3 left today", Text(row + "Label_BuyCountLimit"));
+                lock (Server) Assert.Equal(10, Role(name).Props[476]);
+                // Ten honour left: the next is refused before the buy window.
+                Click(row + "SimpleButton_Buy");
+                Assert.False(Shown("UI Root/WindowLayer/Window_Buy(Clone)"));
+            }
+        }
     }
 }
