@@ -2,7 +2,7 @@
 // activities'): each role's score, wins, challenges and refreshes of the day; three opponents picked from the other
 // roles of the server, a fight against one (Battle.cs) for score and honour, bought challenges (CrossScoreBuyHitTempls,
 // as many as the VIP row's CrossBattleAttackBuytTimes), paid refreshes (CrossRefreshCostTempls) and the win bonuses
-// (CrossScoreAchievementTempls).
+// (CrossScoreAchievementTempls); the consume activities' rankings (CG_CONSUME_ACTIVITY_RANK, the score war's and the others').
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -132,20 +132,22 @@ namespace GameServer
             SendScoreWarCounts(w);
         }
 
-        /// <summary>Buys challenges (CrossScoreBuyHitTempls by the count asked) for gold, up to the VIP row's day limit.</summary>
+        /// <summary>Buys challenges for gold, up to the VIP row's CrossBattleAttackBuytTimes a day: the n-th bought costs the
+        /// n-th CrossScoreBuyHitTempls row by BuyCount (the last row past the table's end), as the buy window adds it up.</summary>
         [On(CG_CROSS_SCORE_BUY_CHALLENGE)]
         void ScoreWarBuyChallenge(In r)
         {
             int count = r.Int();
             var w = ScoreWar();
-            var row = state.Rows("cross", "CrossScoreBuyHitTempls").Select(x => x.Row).FirstOrDefault(x => I(x, "BuyCount") == count);
+            var rows = state.Rows("cross", "CrossScoreBuyHitTempls").Select(x => x.Row).OrderBy(x => I(x, "BuyCount")).ToList();
             var vip = state.Row("Vip", "VipTmpls", Prop(PropVip));
-            if (row.ValueKind == System.Text.Json.JsonValueKind.Undefined || vip == null || w.Bought + count > I(vip.Value, "CrossBattleAttackBuytTimes"))
+            if (count <= 0 || rows.Count == 0 || vip == null || w.Bought + count > I(vip.Value, "CrossBattleAttackBuytTimes"))
             {
                 Refuse("No more challenges to buy today.");
                 return;
             }
-            if (!Pay(CurrencyGold, I(row, "CostYuanBao"))) { Refuse("Not enough gold."); return; }
+            int price = Enumerable.Range(w.Bought, count).Sum(n => I(rows[Math.Min(n, rows.Count - 1)], "CostYuanBao"));
+            if (!Pay(CurrencyGold, price)) { Refuse("Not enough gold."); return; }
             w.Bought += count;
             SendScoreWarCounts(w);
         }
@@ -173,6 +175,31 @@ namespace GameServer
             var reward = row.Value.GetProperty("Reward");
             Give(I(reward, "RewardType"), I(reward, "Id"), I(reward, "Count"));
             Send(GC_CROSS_SCORE_GAIN_BONUS_SUCC, new Out().Int(id).Str(""));
+        }
+
+        /// <summary>A consume activity's ranking (top ten, best first, and the role's place): the score war's by score, with
+        /// each role's team power, server and wins as its rows show them; the others' by their points.</summary>
+        [On(CG_CONSUME_ACTIVITY_RANK)]
+        void ConsumeActivityRank(In r)
+        {
+            int type = r.Int();
+            r.Int();
+            var ranked = type == ScoreWarType
+                ? state.Accounts.Values.SelectMany(a => a.Roles).Where(x => x.ScoreWar != null && x.ScoreWar.Score > 0)
+                    .OrderByDescending(x => x.ScoreWar.Score).ThenBy(x => x.Uuid).ToList()
+                : state.ActivityRanking(type);
+            int mine = ranked.IndexOf(role);
+            var top = ranked.Take(10).ToList();
+            var o = new Out().Int(type).Int(mine < 0 ? -1 : mine + 1).Short(top.Count);
+            for (int i = 0; i < top.Count; i++)
+            {
+                var x = top[i];
+                bool war = type == ScoreWarType;
+                o.Int(i + 1).Str(x.Name).Int(x.Level).Int(war ? x.ScoreWar.Score : x.ActivityPoints[type]).Int(x.TemplateId).Int(x.TemplateId);
+                if (war) o.Short(1).Int(LineUp(x, true).Sum(f => f.Power)).Str("{\"serverId\":" + ServerId.Value + ",\"winTimes\":" + x.ScoreWar.Wins + "}");
+                else o.Short(0).Str("");
+            }
+            Send(GC_CONSUME_ACTIVITY_RANK, o.Str(""));
         }
     }
 }

@@ -196,6 +196,11 @@ namespace Game.Tests
                 Click(win + "ChooseItems/Card0");
                 Frames(100);
                 Click(win + "BackGround");
+                // A new best rank: the prizes window tells the rise and the gold it paid.
+                const string prizes = "UI Root/WindowLayer/Window_ArenaPrizes(Clone)/";
+                Assert.Equal(otherRank.ToString(), Text(prizes + "Label_RankNum"));
+                Assert.Equal((rank - otherRank).ToString(), Text(prizes + "Label_RankUpNum"));
+                Click(prizes + "Mask");
                 for (int i = 0; i < 20 && Text(Arena + "LeftContent/Label_RankNum") != otherRank.ToString(); i++) Frames(30);
                 Assert.Equal(otherRank.ToString(), Text(Arena + "LeftContent/Label_RankNum"));
             }
@@ -221,6 +226,9 @@ namespace Game.Tests
             {
                 OpenTrial();
                 Assert.Equal("Bandit Chief", Text(Trial + "ModelContent2/LevelName"));
+                // A sweep needs the power of the floor's hardest difficulty.
+                Click(Trial + "SimpleButton_Star");
+                WaitBubble("Your power is too low to sweep.");
                 Click(Trial + "ModelContent2");
                 Click("UI Root/WindowLayer/Window_UniqueSelectLevel(Clone)/Level1/ChanllengeBtn");
                 const string win = "UI Root/WindowLayer/WindowUniqueBattleWin(Clone)/";
@@ -296,6 +304,16 @@ namespace Game.Tests
                 Assert.Equal(bonus, Text(war + "SimpleLabel_Score/Content"));
                 Assert.Equal("Challenges left today: 4", Text(war + "EndHide/Label_ChallengeCount"));
                 Assert.True(Shown(war + "Top1/ScoreWarItem(Clone)/Sprite_Success"));
+                // The score board holds the role with its score and its win.
+                Click(war + "IconButton_Rank");
+                const string board = "UI Root/WindowLayer/Window_ScoreWarRank(Clone)/ContentRank/";
+                Assert.Equal(bonus, Text(board + "SimpleLabel_MyScore/Content"));
+                string row = null;
+                for (int i = 0; i < 50 && row == null; i++, Frames(10))
+                    row = Screen().Split('\n').Where(l => l.StartsWith(board + "RankList/") && l.TrimEnd('\r').EndsWith("/Label_Name \"" + name + "\""))
+                        .Select(l => l.Substring(0, l.IndexOf("/Label_Name"))).FirstOrDefault();
+                Assert.Equal(bonus, Text(row + "/SimpleLabel_Score/Content"));
+                Assert.Equal("Wins: 1", Text(row + "/Label_SuccCount"));
             }
         }
 
@@ -350,6 +368,114 @@ namespace Game.Tests
                 // Short of honour, the client refuses before the buy window opens.
                 Click(row + "SimpleButton_Buy");
                 WaitBubble("Not enough Renown.");
+                Assert.False(Shown("UI Root/WindowLayer/Window_Buy(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void UniqueTrialTreasureOfALostRunIsBoughtOnceForGold()
+        {
+            string name = NewName("Li Dian ");
+            using (StartAt(name, 2, role => { role.Unique = new GameServer.UniqueRun { Stage = 50102, Total = 2, Top = 2, Failed = true }; role.Props[409] = 120; role.Props[410] = 0; }))
+            {
+                OpenTrial();
+                Click(Trial + "ItemIcon1");
+                const string goods = "UI Root/WindowLayer/Window_UniqueGoods(Clone)/Tweener/";
+                Assert.Equal("Iron Sword", Text(goods + "Label_Name"));
+                Assert.Equal("100", Text(goods + "oldCount"));
+                Assert.Equal("50", Text(goods + "newCount"));
+                int swords;
+                lock (Server) swords = Role(name).Items.Count(i => i.TemplateId == 40001);
+                Click(goods + "SimpleButton_Buy");
+                Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                int Gold() { lock (Server) return Role(name).Props[409]; }
+                for (int i = 0; i < 20 && Gold() != 70; i++) Frames(30);
+                lock (Server)
+                {
+                    Assert.Equal(70, Role(name).Props[409]);
+                    Assert.Equal(swords + 1, Role(name).Items.Count(i => i.TemplateId == 40001));
+                }
+                // Bought once: the window shows it bought and the button is off.
+                Click(Trial + "ItemIcon1");
+                Assert.Equal("Bought", Text(goods + "SimpleButton_Buy/Label"));
+            }
+        }
+
+        [Fact]
+        public void UniqueTrialSweepsAFloorAtThreeStarsForAStrongRole()
+        {
+            string name = NewName("Cao Ren ");
+            using (StartAt(name, 2, role => role.Props[449] = 20000))
+            {
+                OpenTrial();
+                Assert.Equal("Three-star sweep", Text(Trial + "SimpleButton_Star/Label"));
+                Click(Trial + "SimpleButton_Star");
+                const string sweep = "UI Root/WindowLayer/Window_UniqueStar(Clone)/";
+                Assert.Equal("Stages 1-3 swept: 9 stars", Text(sweep + "Label_LevelTitle"));
+                Assert.Equal("3000", Text(sweep + "LevelList/ScrollView/LevelGrid/UILevelItem(Clone)#3/SilverCount"));
+                Click(sweep + "SimpleButton_Finish");
+                // The floor is done: its bonuses are offered for the nine stars.
+                Assert.Equal("9", Text("UI Root/WindowLayer/Window_UniqueSelectBuff(Clone)/Label_LeftValue"));
+                lock (Server)
+                {
+                    Assert.Equal(50201, Role(name).Unique.Stage);
+                    Assert.Equal(90, Role(name).Props[440]);
+                }
+            }
+        }
+
+        [Fact]
+        public void ScoreWarBuysAChallengeAsTheVipAllowsAndTakesAWinBonus()
+        {
+            string name = NewName("Han Dang ");
+            using (StartAt(name, 2, role => { role.Props[418] = 1; role.Props[409] = 100; role.Props[410] = 0; role.ScoreWar = new GameServer.ScoreWarRecord { Wins = 1 }; }))
+            {
+                Click(Map + "Pb_leitai_01_collider");
+                Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+                const string war = "UI Root/WindowLayer/Window_ScoreWar(Clone)/";
+                Assert.Equal("Challenges left today: 5", Text(war + "EndHide/Label_ChallengeCount"));
+                Click(war + "EndHide/Sprite_Challenge");
+                const string buy = "UI Root/WindowLayer/Window_BuyChallengeCount(Clone)/";
+                Assert.Equal("20", Text(buy + "Label_CostGold"));
+                Click(buy + "SimpleButton_Ok");
+                Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                for (int i = 0; i < 20 && Text(war + "EndHide/Label_ChallengeCount") != "Challenges left today: 6"; i++) Frames(30);
+                Assert.Equal("Challenges left today: 6", Text(war + "EndHide/Label_ChallengeCount"));
+                lock (Server) Assert.Equal(80, Role(name).Props[409]);
+                // VIP 1 buys one a day.
+                Click(war + "EndHide/Sprite_Challenge");
+                WaitBubble("No more challenges to buy today.");
+
+                Click(war + "IconButton_Reward");
+                const string bonus = "UI Root/WindowLayer/Window_ScoreReward(Clone)/RewardList/ScrollView/Grid/UIScoreRewardItem(Clone)#2/";
+                Assert.Equal("Win 1 time(s)", Text(bonus + "Label_SuccCount"));
+                int silver;
+                lock (Server) silver = Role(name).Props[412];
+                Click(bonus + "SimpleButton_Get");
+                for (int i = 0; i < 20 && !Shown(bonus + "Sprite_Finish"); i++) Frames(30);
+                lock (Server) Assert.Equal(silver + 1000, Role(name).Props[412]);
+            }
+        }
+
+        [Fact]
+        public void ScoreWarShopSellsForTheWarsHonour()
+        {
+            string name = NewName("Zhu Ran ");
+            using (StartAt(name, 2, role => role.Props[476] = 30))
+            {
+                Click(Map + "Pb_leitai_01_collider");
+                Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+                Click("UI Root/WindowLayer/Window_ScoreWar(Clone)/IconButton_Shop");
+                const string row = "UI Root/WindowLayer/Window_ScoreWarShop(Clone)/ShopList/ScrollView/Grid/ScoreWarShopItem(Clone)/";
+                Assert.Equal("Exp Potion", Text(row + "Label_Name"));
+                Assert.Equal("20", Text(row + "SimpleLabel_Price/Content"));
+                Click(row + "SimpleButton_Buy");
+                Click("UI Root/WindowLayer/Window_Buy(Clone)/SimpleButton_Buy");
+                for (int i = 0; i < 20 && Text(row + "Label_BuyCountLimit") != "2/3 left today"; i++) Frames(30);
+                Assert.Equal("2/3 left today", Text(row + "Label_BuyCountLimit"));
+                lock (Server) Assert.Equal(10, Role(name).Props[476]);
+                // Ten honour left: the next is refused before the buy window.
+                Click(row + "SimpleButton_Buy");
                 Assert.False(Shown("UI Root/WindowLayer/Window_Buy(Clone)"));
             }
         }
