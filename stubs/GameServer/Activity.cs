@@ -31,6 +31,8 @@ namespace GameServer
         static readonly Group[] Groups =
         {
             new Group(8, 900019, "First recharge", "Charge any amount once to receive the first-recharge gift.", new Dest[0]),
+            new Group(7, 900021, "Lucky money", "Buy the lucky money once for gold and get back up to three times as much.", new Dest[0]),
+            new Group(6, 900021, "New-player gift", "Write the id of the player who invited you and receive the new-player gift.", new Dest[0]),
             new Group(11, 900021, "Level rewards", "Reach a level to receive its reward.", new[]
             {
                 new Dest(1, 2, "Reach level 2", 2, 2),

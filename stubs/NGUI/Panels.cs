@@ -356,15 +356,17 @@ public abstract class UILayout : UIWidgetContainer
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
     public bool hideInactive = true;
     public bool keepWithinPanel;
-    public bool repositionNow;
+    bool mReposition;
+    /// <summary>Lays the children out on the next Update; setting it enables a disabled layout, as NGUI does.</summary>
+    public bool repositionNow { get { return mReposition; } set { if (value) { mReposition = true; enabled = true; } } }
     public OnReposition onReposition;
 
     protected virtual void Start() { Reposition(); }
 
     protected virtual void Update()
     {
-        if (!repositionNow) return;
-        repositionNow = false;
+        if (!mReposition) return;
+        mReposition = false;
         Reposition();
     }
 

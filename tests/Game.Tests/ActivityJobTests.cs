@@ -38,9 +38,9 @@ namespace Game.Tests
             using (Play.Start(Play.NewName("Lu Su ")))
             {
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                // Six fixed entries and the server's three groups; power rewards (one target reached) lead.
-                Play.WaitFor(Menu + "#9/Image_Icon");
-                Assert.False(Play.Shown(Menu + "#10"));
+                // Six fixed entries and the server's five groups in a list of ten views; power rewards (one target reached) lead.
+                Play.WaitFor(Menu + "#10/Image_Icon");
+                Assert.False(Play.Shown(Menu + "#11"));
                 Play.WaitFor(Menu + "/RemindFlag");
                 Assert.Equal("Power rewards", Play.Text(Common + "Label_Title"));
                 Assert.Equal("Team power 100", Play.Text(Target + "/Label_ItemName"));
@@ -151,7 +151,7 @@ namespace Game.Tests
             using (Play.Start(name))
             {
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#5");
+                Play.Click(Menu + "#7");
                 Play.Click(Page + "SimpleButton_Ok");
                 Assert.Equal("Enter a gift code.", Play.Text(Refusal));
                 Play.Type(Page + "Input", "NOPE");
@@ -208,7 +208,7 @@ namespace Game.Tests
             {
                 var role = Play.Role(name);
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#8");
+                Play.Click(Menu + "#10");
                 // The page's state follows the hour (UTC): the windows are 12:00-14:00 and 18:00-20:00.
                 int hour = DateTime.UtcNow.Hour;
                 bool open = hour == 12 || hour == 13 || hour == 18 || hour == 19;
@@ -228,7 +228,7 @@ namespace Game.Tests
                 lock (Play.Server) role.LastRest = 0;
                 Play.Click(Window + "IconButton_Close");
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#8");
+                Play.Click(Menu + "#10");
                 Play.WaitFor(Page + "SimpleButton_Eat");
                 lock (Play.Server) role.LastRest = rested;
                 Play.Click(Page + "SimpleButton_Eat");
@@ -253,7 +253,7 @@ namespace Game.Tests
                     Play.Server.Online.First(s => s.Role == role).SendProps(418, 409);
                 }
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#4");
+                Play.Click(Menu + "#6");
                 Assert.Equal("VIP 1 daily pack", Play.Text(Daily + "/TipLbl"));
                 Assert.Equal("Recharge 300 gold more to reach it.", Play.Text(Daily + "#2/NextNeedMoneyLbl"));
                 Play.Click(Daily + "/SimpleButton_Receive");
@@ -272,6 +272,73 @@ namespace Game.Tests
                 Play.WaitFor(Pack + "WeekInfo/Bought");
                 Assert.Equal(50, role.Props[409]);
                 Assert.Equal(new[] { 1 }, role.VipBought);
+            }
+        }
+
+        [Fact]
+        public void LuckyMoneyIsBoughtOnceForGoldAndGivesBackUpToItsMost()
+        {
+            const string Page = Window + "ChildWindows/Window_LuckyMoney(Clone)/";
+            string name = Play.NewName("Lu Meng ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server)
+                {
+                    role.Props[409] = 50;
+                    Play.Server.Online.First(s => s.Role == role).SendProps(409);
+                }
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#4");
+                Assert.Equal("100:", Play.Text(Page + "BeforeBuyObject/SimpleLabel_Cost/Title"));
+                Assert.Equal("300:", Play.Text(Page + "BeforeBuyObject/SimpleLabel_Get/Title"));
+                // Too little gold: the page offers recharging and sends nothing.
+                Play.Click(Page + "BeforeBuyObject/SimpleButton_Buy");
+                Assert.Equal("Not enough gold. Recharge now?", Play.Text("UI Root/TipLayer/GameAlert(Clone)/Label_Content"));
+                Play.Click("UI Root/TipLayer/GameAlert(Clone)/Btn_Cancle/Button");
+                Assert.False(role.LuckyMoneyBought);
+                lock (Play.Server)
+                {
+                    role.Props[409] = 150;
+                    Play.Server.Online.First(s => s.Role == role).SendProps(409);
+                }
+                Play.Frames(10);
+                Play.Click(Page + "BeforeBuyObject/SimpleButton_Buy");
+                Assert.Equal("You have bought the lucky money.", Play.Text(Page + "AfterBuyObject/Label_Tip"));
+                Assert.InRange(role.Props[409], 150, 350);
+                Assert.True(role.LuckyMoneyBought);
+            }
+        }
+
+        [Fact]
+        public void NewPlayerGiftIsGivenOnceAfterAnInvitersIdAndAnUnknownIdIsRefused()
+        {
+            const string Page = Window + "ChildWindows/Window_NewPerson(Clone)/";
+            const string Write = "UI Root/WindowLayer/Window_WriteID(Clone)/";
+            string inviter = Play.NewName("Sun Ce "), name = Play.NewName("Sun Quan ");
+            using (Play.Start(inviter)) { }
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#5");
+                Assert.Equal("2000", Play.Text(Page + "RewardsDisplay/Grid/UIRewardItem(Clone)#4/Count"));
+                Assert.False(Play.Shown(Page + "SimpleButton_Get"));
+
+                Play.Click(Page + "SimpleButton_Write");
+                Play.Type(Write + "Input", "12345");
+                Play.Click(Write + "SimpleButton_Ok");
+                Play.Click("UI Root/TipLayer/GameAlert(Clone)/Btn_Submit/Button");
+                Assert.Equal("No player has this id.", Play.Text(Refusal));
+
+                Play.Click(Page + "SimpleButton_Write");
+                Play.Type(Write + "Input", Play.Role(inviter).Uuid.ToString());
+                Play.Click(Write + "SimpleButton_Ok");
+                Play.Click("UI Root/TipLayer/GameAlert(Clone)/Btn_Submit/Button");
+                Play.Click(Page + "SimpleButton_Get");
+                Play.WaitFor(Page + "State");
+                Assert.Equal(12000, role.Props[412]);
+                Assert.False(Play.Shown(Page + "SimpleButton_Get"));
             }
         }
     }

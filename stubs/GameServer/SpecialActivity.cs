@@ -1,0 +1,95 @@
+// Stand-in for the game server's special activity pages of the activity window (CG_SPECIAL_ACTIVITYINFO): lucky money
+// (bought once for gold, giving back a random amount of gold up to its most) and the new-player gift (given once
+// after the player wrote the id of the role that invited it).
+using System;
+using System.Linq;
+using static Assets.Scripts.Game.Message.MessageType;
+
+namespace GameServer
+{
+    public partial class Role
+    {
+        /// <summary>Whether the lucky money was bought; the role whose id was written as the inviter (0 none);
+        /// whether the new-player gift was received.</summary>
+        public bool LuckyMoneyBought;
+        public long Inviter;
+        public bool NewGiftPicked;
+    }
+
+    public partial class Session
+    {
+        /// <summary>The server's lucky money (its own configuration): the gold it costs and the most gold it gives back.</summary>
+        const int LuckyMoneyCost = 100, LuckyMoneyMost = 300;
+
+        /// <summary>The Reward.json row of the new-player gift (the server's own configuration).</summary>
+        const int NewGiftReward = 6;
+
+        /// <summary>A special page's state: 7 lucky money (GC_LUCKY_MONEY), 6 the new-player gift's reward row (GC_NEW_GIFT).</summary>
+        [On(CG_SPECIAL_ACTIVITYINFO)]
+        void SpecialActivityInfo(In r)
+        {
+            int id = r.Int();
+            if (id == 7) SendLuckyMoney();
+            else if (id == 6) Send(GC_NEW_GIFT, new Out().Int(NewGiftReward).Str(""));
+            else Refuse("This activity is not running.");
+        }
+
+        void SendLuckyMoney() =>
+            Send(GC_LUCKY_MONEY, new Out().Int(LuckyMoneyCost).Int(LuckyMoneyMost).Long(GroupEnd).Int(role.LuckyMoneyBought ? 0 : 1).Str(""));
+
+        /// <summary>Buys the lucky money: its cost in gold taken, a random amount from the cost to the most given back as gold;
+        /// refused once bought, after the activity's end, or when the gold is short.</summary>
+        [On(CG_BUY_LUCKY_MONEY)]
+        void BuyLuckyMoney(In r)
+        {
+            string error = role.LuckyMoneyBought ? "You have bought the lucky money." : Now > GroupEnd ? "This activity has ended."
+                : !Pay(1, LuckyMoneyCost) ? "Not enough gold." : null;
+            if (error != null)
+            {
+                Refuse(error);
+                return;
+            }
+            role.LuckyMoneyBought = true;
+            Give(RewardCurrency, 1, new Random().Next(LuckyMoneyCost, LuckyMoneyMost + 1));
+            SendLuckyMoney();
+        }
+
+        /// <summary>The new-player gift: 2 the inviter's id is still to be written, 0 it can be received, 1 received.</summary>
+        byte NewGiftState => (byte)(role.NewGiftPicked ? 1 : role.Inviter == 0 ? 2 : 0);
+
+        [On(CG_NEWGIFT_INFO)]
+        void NewGiftInfo(In r) => Send(GC_NEWGIFT_INFO, new Out().Byte(NewGiftState).Str(""));
+
+        /// <summary>Writes the inviter: another role's id (its uuid, the id its spread page shows); refused when unknown,
+        /// the role's own, or already written.</summary>
+        [On(CG_EXCHANGE_NEWGIFT)]
+        void ExchangeNewGift(In r)
+        {
+            string text = r.Str().Trim();
+            var inviter = long.TryParse(text, out long id) ? state.Accounts.Values.SelectMany(a => a.Roles).FirstOrDefault(x => x.Uuid == id) : null;
+            string error = role.Inviter != 0 ? "You have already written your inviter." : inviter == null ? "No player has this id."
+                : inviter == role ? "Write the id of the player who invited you, not your own." : null;
+            if (error != null)
+            {
+                Refuse(error);
+                return;
+            }
+            role.Inviter = inviter.Uuid;
+            Send(GC_NEWGIFT_INFO, new Out().Byte(NewGiftState).Str(""));
+        }
+
+        /// <summary>Gives the new-player gift once, after the inviter was written.</summary>
+        [On(CG_GET_NEWGIFT)]
+        void GetNewGift(In r)
+        {
+            if (NewGiftState != 0)
+            {
+                Refuse(NewGiftState == 1 ? "The new-player gift was already received." : "Write your inviter's id first.");
+                return;
+            }
+            role.NewGiftPicked = true;
+            GiveReward(NewGiftReward);
+            Send(GC_NEWGIFT_INFO, new Out().Byte(NewGiftState).Str(""));
+        }
+    }
+}
