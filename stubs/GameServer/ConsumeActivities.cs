@@ -11,6 +11,8 @@ namespace GameServer
     {
         /// <summary>Points per consume activity type (1 wishing tree, 2 treasure hole, 3 lucky wheel).</summary>
         public Dictionary<int, int> ActivityPoints = new Dictionary<int, int>();
+        /// <summary>Gold spent per consume activity type (its second ranking).</summary>
+        public Dictionary<int, int> ActivitySpent = new Dictionary<int, int>();
         /// <summary>Free draws left per wheel type (1 normal, 2 deluxe).</summary>
         public Dictionary<int, int> WheelFree = new Dictionary<int, int> { [1] = 1, [2] = 0 };
     }
@@ -38,13 +40,13 @@ namespace GameServer
             [2] = (100, 900, 50, 50),
         };
 
-        /// <summary>The roles with points in an activity, best first.</summary>
-        public List<Role> ActivityRanking(int type) => Accounts.Values.SelectMany(a => a.Roles)
-            .Where(r => r.ActivityPoints.TryGetValue(type, out int p) && p > 0)
-            .OrderByDescending(r => r.ActivityPoints[type]).ThenBy(r => r.Uuid).ToList();
+        /// <summary>The roles with points (or, by spent, gold spent) in an activity, best first.</summary>
+        public List<Role> ActivityRanking(int type, bool spent = false) => Accounts.Values.SelectMany(a => a.Roles)
+            .Where(r => (spent ? r.ActivitySpent : r.ActivityPoints).GetValueOrDefault(type) > 0)
+            .OrderByDescending(r => (spent ? r.ActivitySpent : r.ActivityPoints)[type]).ThenBy(r => r.Uuid).ToList();
 
         /// <summary>A role's place (from 1) in an activity's ranking; -1 when it has no points.</summary>
-        public int ActivityRank(Role role, int type) => ActivityRanking(type).IndexOf(role) is int i && i >= 0 ? i + 1 : -1;
+        public int ActivityRank(Role role, int type, bool spent = false) => ActivityRanking(type, spent).IndexOf(role) is int i && i >= 0 ? i + 1 : -1;
     }
 
     public partial class Session
@@ -79,6 +81,30 @@ namespace GameServer
             Send(GC_CONSUME_ACTIVITY_REWARD_RANK, o.Str(""));
         }
 
+        /// <summary>An activity's ranking window: the top ten by points (rankType 1) or by gold spent (2).</summary>
+        [On(CG_CONSUME_ACTIVITY_RANK)]
+        void ConsumeActivityRank(In r)
+        {
+            int type = r.Int(), rankType = r.Int();
+            bool spent = rankType == 2;
+            var top = state.ActivityRanking(type, spent).Take(10).ToList();
+            var o = new Out().Int(type).Int(rankType).Short(top.Count);
+            for (int i = 0; i < top.Count; i++)
+            {
+                o.Int(i + 1).Str(top[i].Name).Int(top[i].Level).Int((spent ? top[i].ActivitySpent : top[i].ActivityPoints)[type])
+                    .Int(top[i].TemplateId).Int(top[i].TemplateId).Short(0).Str("");
+            }
+            Send(GC_CONSUME_ACTIVITY_RANK, o.Str(""));
+        }
+
+        /// <summary>Pays gold in a consume activity and counts it to the role's spending there; false (nothing taken) when short.</summary>
+        bool PayInActivity(int type, int gold)
+        {
+            if (!Pay(1, gold)) return false;
+            role.ActivitySpent[type] = role.ActivitySpent.GetValueOrDefault(type) + gold;
+            return true;
+        }
+
         /// <summary>The wheel's points, rank, time left, state, pools, free draws, costs and pool gains (normal, then deluxe).</summary>
         [On(CG_LUCKY_WHEEL_INFO)]
         void LuckyWheelInfo(In r)
@@ -106,7 +132,7 @@ namespace GameServer
             }
             var cost = State.WheelCosts[type];
             if (role.WheelFree[type] >= times) role.WheelFree[type] -= times;
-            else if (!Pay(1, times == 1 ? cost.One : cost.Ten))
+            else if (!PayInActivity(ActivityWheel, times == 1 ? cost.One : cost.Ten))
             {
                 Refuse("Not enough gold.");
                 return;

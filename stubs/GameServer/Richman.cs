@@ -58,7 +58,7 @@ namespace GameServer
                 Refuse("Not enough gold.");
                 return;
             }
-            Pay(1, gold);
+            PayInActivity(ActivityRichman, gold);
             if (fromDice > 0)
             {
                 role.Props[PropDice] -= fromDice;

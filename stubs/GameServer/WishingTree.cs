@@ -68,7 +68,7 @@ namespace GameServer
                 Refuse("No bag is left on the tree.");
                 return;
             }
-            if (!Pay(1, all ? WishPickAllGold : WishPickGold))
+            if (!PayInActivity(ActivityWishTree, all ? WishPickAllGold : WishPickGold))
             {
                 Refuse("Not enough gold.");
                 return;
@@ -100,7 +100,7 @@ namespace GameServer
                 return;
             }
             if (role.WishFreeRefreshes > 0) role.WishFreeRefreshes--;
-            else if (!Pay(1, WishRefreshGold))
+            else if (!PayInActivity(ActivityWishTree, WishRefreshGold))
             {
                 Refuse("Not enough gold.");
                 return;

@@ -68,8 +68,8 @@ namespace Game.Tests
         [InlineData(1, 1, 1, 1)]
         [InlineData(1, 1, 3, 1)]
         [InlineData(1, 1, 4, 0)]
-        [InlineData(1, 2, 1, 0)]
-        [InlineData(2, 1, 2, 0)]
+        [InlineData(1, 2, 1, 5)]
+        [InlineData(2, 1, 2, 1)]
         public void ConsumeRankBonusIsTheRowWhoseRankBandHoldsTheRank(int type, int rankType, int rank, int rewardId)
         {
             var row = ActivitysManager.Singleton.GetConsumeRankBonusById(type, rankType, rank);

@@ -135,5 +135,31 @@ namespace Game.Tests
                 }
             }
         }
+
+        [Fact]
+        public void TheHolesRankingWindowListsTheRolesByPointsAndByGoldSpent()
+        {
+            string other = Play.NewName("Digger "), name = Play.NewName("Hole ");
+            using (Play.Start(other)) { }
+            using (Play.Start(name))
+            {
+                lock (Play.Server)
+                {
+                    Play.Role(other).ActivityPoints[2] = 900000;
+                    Play.Role(other).ActivitySpent[2] = 10;
+                }
+                OpenHole(name, r => { r.ActivityPoints[2] = 899999; r.ActivitySpent[2] = 20; });
+                Play.Click(Hole + "IconButton_Rank");
+                const string rank = "UI Root/WindowLayer/Window_TreasureRank(Clone)/";
+                const string row = rank + "RankList/ScrollView/Grid/UINormalRankItem(Clone)";
+                Assert.Equal(other, Play.Text(row + "/Label_Name"));
+                Assert.Equal("900000", Play.Text(row + "/PointLabel/Content"));
+                Assert.Equal("2", Play.Text(rank + "CurRank/MyRankLabel/Content"));
+                Assert.Equal("899999", Play.Text(rank + "CurRank/MyPointLabel/Content"));
+                Play.Click(rank + "MenuGroup/SimpleButton_1/Button");
+                Assert.Equal(name, Until(row + "/Label_Name", name));
+                Assert.Equal("20", Play.Text(row + "/PointLabel/Content"));
+            }
+        }
     }
 }
