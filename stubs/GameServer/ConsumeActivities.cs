@@ -82,18 +82,27 @@ namespace GameServer
             Send(GC_CONSUME_ACTIVITY_REWARD_RANK, o.Str(""));
         }
 
-        /// <summary>An activity's ranking window: the top ten by points (rankType 1) or by gold spent (2).</summary>
+        /// <summary>An activity's ranking window (top ten, best first, and the role's place): by points (rankType 1) or by gold
+        /// spent (2); the score war's by score, with each role's team power, server and wins as its rows show them.</summary>
         [On(CG_CONSUME_ACTIVITY_RANK)]
         void ConsumeActivityRank(In r)
         {
             int type = r.Int(), rankType = r.Int();
-            bool spent = rankType == 2;
-            var top = state.ActivityRanking(type, spent).Take(10).ToList();
-            var o = new Out().Int(type).Int(rankType).Short(top.Count);
+            bool war = type == ScoreWarType, spent = rankType == 2;
+            var ranked = war
+                ? state.Accounts.Values.SelectMany(a => a.Roles).Where(x => x.ScoreWar != null && x.ScoreWar.Score > 0)
+                    .OrderByDescending(x => x.ScoreWar.Score).ThenBy(x => x.Uuid).ToList()
+                : state.ActivityRanking(type, spent);
+            int mine = ranked.IndexOf(role);
+            var top = ranked.Take(10).ToList();
+            var o = new Out().Int(type).Int(mine < 0 ? -1 : mine + 1).Short(top.Count);
             for (int i = 0; i < top.Count; i++)
             {
-                o.Int(i + 1).Str(top[i].Name).Int(top[i].Level).Int((spent ? top[i].ActivitySpent : top[i].ActivityPoints)[type])
-                    .Int(top[i].TemplateId).Int(top[i].TemplateId).Short(0).Str("");
+                var x = top[i];
+                o.Int(i + 1).Str(x.Name).Int(x.Level).Int(war ? x.ScoreWar.Score : (spent ? x.ActivitySpent : x.ActivityPoints)[type])
+                    .Int(x.TemplateId).Int(x.TemplateId);
+                if (war) o.Short(1).Int(LineUp(x, true).Sum(f => f.Power)).Str("{\"serverId\":" + ServerId.Value + ",\"winTimes\":" + x.ScoreWar.Wins + "}");
+                else o.Short(0).Str("");
             }
             Send(GC_CONSUME_ACTIVITY_RANK, o.Str(""));
         }

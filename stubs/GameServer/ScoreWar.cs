@@ -176,30 +176,5 @@ namespace GameServer
             Give(I(reward, "RewardType"), I(reward, "Id"), I(reward, "Count"));
             Send(GC_CROSS_SCORE_GAIN_BONUS_SUCC, new Out().Int(id).Str(""));
         }
-
-        /// <summary>A consume activity's ranking (top ten, best first, and the role's place): the score war's by score, with
-        /// each role's team power, server and wins as its rows show them; the others' by their points.</summary>
-        [On(CG_CONSUME_ACTIVITY_RANK)]
-        void ConsumeActivityRank(In r)
-        {
-            int type = r.Int();
-            r.Int();
-            var ranked = type == ScoreWarType
-                ? state.Accounts.Values.SelectMany(a => a.Roles).Where(x => x.ScoreWar != null && x.ScoreWar.Score > 0)
-                    .OrderByDescending(x => x.ScoreWar.Score).ThenBy(x => x.Uuid).ToList()
-                : state.ActivityRanking(type);
-            int mine = ranked.IndexOf(role);
-            var top = ranked.Take(10).ToList();
-            var o = new Out().Int(type).Int(mine < 0 ? -1 : mine + 1).Short(top.Count);
-            for (int i = 0; i < top.Count; i++)
-            {
-                var x = top[i];
-                bool war = type == ScoreWarType;
-                o.Int(i + 1).Str(x.Name).Int(x.Level).Int(war ? x.ScoreWar.Score : x.ActivityPoints[type]).Int(x.TemplateId).Int(x.TemplateId);
-                if (war) o.Short(1).Int(LineUp(x, true).Sum(f => f.Power)).Str("{\"serverId\":" + ServerId.Value + ",\"winTimes\":" + x.ScoreWar.Wins + "}");
-                else o.Short(0).Str("");
-            }
-            Send(GC_CONSUME_ACTIVITY_RANK, o.Str(""));
-        }
     }
 }

@@ -200,6 +200,8 @@ namespace Game.Tests
                 var role = Play.Role(name);
                 lock (Play.Server)
                 {
+                    // Only the items given here: the lord's starting awakening items are taken first.
+                    foreach (var held in role.AwakeItems.ToList()) SessionOf(name).Take(GameServer.Session.RewardAwakeItem, held.Key, held.Value);
                     SessionOf(name).Give(GameServer.Session.RewardAwakeItem, 60001, 2);
                     SessionOf(name).Give(GameServer.Session.RewardAwakeItem, 60002, 1);
                 }
