@@ -14,16 +14,7 @@ namespace Game.Tests
         const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
         const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
 
-        static string Until(string path, string expected)
-        {
-            string text = Play.Text(path);
-            for (int i = 0; i < 60 && text != expected; i++)
-            {
-                Play.Frames(10);
-                text = Play.Text(path);
-            }
-            return text;
-        }
+        static string Until(string path, string expected) => WheelJobTests.Until(path, expected);
 
         /// <summary>A level 30 role (the hole's open level) with its board and purse set up, the hole entered from home.</summary>
         static GameServer.Role OpenHole(string name, System.Action<GameServer.Role> setUp)

@@ -12,7 +12,8 @@ namespace Game.Tests
         const string Wheel = "UI Root/WindowLayer/Window_RotaryTable(Clone)/";
         const string Bubble = "UI Root/TipLayer/CommonBubble/UILabel";
 
-        static string Until(string path, string expected)
+        /// <summary>The object's text once it reads `expected` (frames run while it does not yet).</summary>
+        internal static string Until(string path, string expected)
         {
             string text = Play.Text(path);
             for (int i = 0; i < 60 && text != expected; i++)
