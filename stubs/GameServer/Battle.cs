@@ -104,9 +104,11 @@ namespace GameServer
             Fight(0, LineUp(role), other.Name, LineUp(other, true));
         }
 
-        /// <summary>A role's team heroes by team position; as the defender they stand at 6..11.</summary>
-        public List<Fighter> LineUp(Role who, bool defender = false) => who.Heroes.Where(h => h.TeamPosition < 6).OrderBy(h => h.TeamPosition)
-            .Select(h => state.HeroFighter(h, h.TeamPosition + (defender ? 6 : 0))).ToList();
+        /// <summary>A role's team heroes at their places of the battle view (place i holds team position TeamView[i], as the
+        /// set-formation window shows it); as the defender they stand at 6..11.</summary>
+        public List<Fighter> LineUp(Role who, bool defender = false) => who.Heroes.Where(h => h.TeamPosition < 6)
+            .Select(h => (h, place: who.TeamView?.IndexOf((byte)h.TeamPosition) ?? h.TeamPosition)).OrderBy(x => x.place)
+            .Select(x => state.HeroFighter(x.h, x.place + (defender ? 6 : 0))).ToList();
 
         /// <summary>A raid stage's monsters, as many as a new role fields (Hero TeamPositionTmpls open at level 1): the
         /// monster of the stage's model leads, joined by those of the raid's other stages. The difficulty group's
