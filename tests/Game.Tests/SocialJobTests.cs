@@ -34,7 +34,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AWorldLineReachesTheOtherPlayerAndAPrivateOneGoesFromThePlayersCard()
+        public void WorldPrivateAndGuildLinesReachTheirPlayersAndTheGuildChannelNeedsAGuild()
         {
             string ann = NewName("Ann"), bob = NewName("Bob");
             using (var annPlay = Start(ann))
@@ -56,6 +56,22 @@ namespace Game.Tests
 
                 Use(bobPlay);
                 WaitText(MiniChat, "[Private]" + ann + ":just you");
+
+                // The guild channel: refused by the client outside a guild; once both are members, the line reaches Ann.
+                Click(Home + "Face_Chat(Clone)/Sprite_ChatBg");
+                Click(Chat + "MenuGroup/Tab3/Button");
+                Frames(40);
+                Send("our guild");
+                WaitBubble("You have not joined a faction.");
+                lock (Server)
+                {
+                    var guild = Server.NewGuild(NewName("Wei "), Role(ann));
+                    Server.Join(guild, Role(bob));
+                    foreach (var s in Server.Online.Where(s => s.Role == Role(ann) || s.Role == Role(bob))) s.SetGuildState(s.Role);
+                }
+                Send("our guild");
+                Use(annPlay);
+                WaitText(MiniChat, "[Faction]" + bob + ":our guild");
             }
         }
 
