@@ -24,7 +24,7 @@ namespace GameServer
         const int LimitNone = 1, LimitDaily = 2, LimitWeekly = 3, LimitVipDaily = 5;
         // What no table holds: refreshes a day, and how many goods a refreshing shop shows.
         const int ShopDailyRefreshes = 10, ShelfSize = 6;
-        const int ShopCommon = 1, ShopSpecial = 3, ShopAwake = 12;
+        const int ShopCommon = 1, ShopSpecial = 3, ShopGranary = 11, ShopAwake = 12;
 
         /// <summary>A goods row of Shop.json. ShopParams holds, by position (a missing one takes the default):
         /// [0] shop type (0: the common shop), [1] items a purchase (1), [2] buy limit type (daily by VIP level when
@@ -70,6 +70,10 @@ namespace GameServer
             public int MaxBuys(int vip) => LimitType == LimitNone ? int.MaxValue
                 : LimitType == LimitVipDaily ? (VipLimits.Count == 0 ? 0 : VipLimits[Math.Min(vip, VipLimits.Count - 1)]) : Limit;
         }
+
+        /// <summary>What the role holds of a shop's price: the granary shop prices in the member's own provisions (16)
+        /// or honour (any other), which the granary keeps (ItemGranaryShop).</summary>
+        int Held(int shop, int currency) => shop != ShopGranary ? Purse(currency) : currency == 16 ? role.Provisions : role.Honor;
 
         IEnumerable<Goods> AllGoods => state.Table("Shop").GetProperty("GoodsTmpls").EnumerateObject().Select(p => new Goods(int.Parse(p.Name), p.Value));
 
@@ -137,14 +141,19 @@ namespace GameServer
                 : role.Level < g.MinLevel ? "Your level is too low for this."
                 : Prop(418) < g.MinVip ? "Your VIP level is too low for this."
                 : (long)bought + count > g.MaxBuys(Prop(418)) ? "The buy limit of this item is reached."
-                : Purse(g.Currency) < cost || g.CostItem > 0 && Has(RewardItem, g.CostItem) < g.CostItemCount * count ? "Not enough to pay for this."
+                : Held(shop, g.Currency) < cost || g.CostItem > 0 && Has(RewardItem, g.CostItem) < g.CostItemCount * count ? "Not enough to pay for this."
                 : null;
             if (error != null)
             {
                 Refuse(error);
                 return;
             }
-            Pay(g.Currency, cost);
+            if (shop != ShopGranary) Pay(g.Currency, cost);
+            else
+            {
+                if (g.Currency == 16) role.Provisions -= cost; else role.Honor -= cost;
+                Send(GC_UPDATE_GUILD_PERSONAL_PROVISIONS, new Out().Int(role.Provisions).Int(role.Honor).Int(MyGuild?.Provisions ?? 0).Str(""));
+            }
             if (g.CostItem > 0) Take(RewardItem, g.CostItem, g.CostItemCount * count);
             role.ShopBuys[(shop, goodsId)] = (bought + count, Now);
             Give(g.ItemType, g.ItemId, g.PerBuy * count);

@@ -268,5 +268,33 @@ namespace Game.Tests
                 Assert.Equal(heroes + 1, role.Heroes.Count);
             }
         }
+
+        /// <summary>The granary shop, reached from the guild granary's exchange button, prices in the member's own provisions
+        /// or honour (not a role property); the server refuses when they fall short of what the window last showed.</summary>
+        [Fact]
+        public void TheGranaryShopTakesTheMembersProvisionsOrHonourAndRefusesWhenShort()
+        {
+            const string GranaryShop = "UI Root/WindowLayer/Window_GranaryShop(Clone)/";
+            const string Pill = GranaryShop + "ShopList/ScrollView/Grid/Item_GranaryShop(Clone)#3/", Stone = GranaryShop + "ShopList/ScrollView/Grid/Item_GranaryShop(Clone)#4/";
+            using (GuildWarJobTests.Leader("", out var guild))
+            {
+                var role = guild.Leader.Role;
+                int stones;
+                lock (Play.Server) { role.Provisions = 20; role.Honor = 40; stones = role.Items.Where(i => i.TemplateId == 30005).Sum(i => i.Count); }
+                Play.Click("Game Root/map_gonghui_01(Clone)/collider/gh_liangcang_01");
+                Play.Click("UI Root/WindowLayer/Window_FactionGranary(Clone)/IconButton_Exchange");
+                Assert.Equal("Refine Stone", Play.Text(Stone + "Label_Name"));
+                Play.Click(Stone + "SimpleButton_Buy/Button");
+                Play.Click(Pill + "SimpleButton_Buy/Button");
+                Play.Frames();
+                Assert.Equal("10", Play.Text(GranaryShop + "SimpleLabel_food/Content"));
+                Assert.Equal("10", Play.Text(GranaryShop + "SimpleLabel_gongxun/Content"));
+                Assert.Equal("2 left today", Play.Text(Stone + "Label_BuyCountLimit"));
+                lock (Play.Server) role.Provisions = 0;
+                Play.Click(Stone + "SimpleButton_Buy/Button");
+                Assert.Equal("Not enough to pay for this.", Play.Text(Refusal));
+                lock (Play.Server) Assert.Equal(stones + 1, role.Items.Where(i => i.TemplateId == 30005).Sum(i => i.Count));
+            }
+        }
     }
 }
