@@ -296,5 +296,32 @@ namespace Game.Tests
                 lock (Play.Server) Assert.Equal(stones + 1, role.Items.Where(i => i.TemplateId == 30005).Sum(i => i.Count));
             }
         }
+    
+
+        /// <summary>The month card page (home → activities → month card): a card not bought offers Buy, which leads to the
+        /// recharge page; a card granted here on the server gives its daily gold once.</summary>
+        [Fact]
+        public void AMonthCardNotBoughtLeadsToRechargeAndABoughtOneGivesItsDailyGoldOnce()
+        {
+            const string Card = "UI Root/WindowLayer/Window_Activitys(Clone)/ChildWindows/Window_MonthCard(Clone)/";
+            string name = Play.NewName("Picker ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                int gold;
+                lock (Play.Server) { role.MonthCards[2] = (System.DateTime.UtcNow.Date, default); gold = role.Prop(409); }
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click("UI Root/WindowLayer/Window_Activitys(Clone)/ActivityList/ScrollView/Grid/UIActMenuItem(Clone)#9");
+                Assert.Equal("Gold every day for 30 days", Play.Text(Card + "MonthCard_25/Label_Tip"));
+                Assert.Equal("30 days left", Play.Text(Card + "MonthCard_50/Label_Tip"));
+                Play.Click(Card + "MonthCard_50/SimpleButton_Get/Button");
+                Play.Frames();
+                Assert.True(Play.Shown(Card + "MonthCard_50/Finish"));
+                Assert.False(Play.Shown(Card + "MonthCard_50/SimpleButton_Get"));
+                lock (Play.Server) Assert.Equal(gold + 200, role.Prop(409));
+                Play.Click(Card + "MonthCard_25/SimpleButton_Buy/Button");
+                Assert.Equal("VIP0", Play.Text(Recharge + "TopContent/VipLevelLabel"));
+            }
+        }
     }
 }
