@@ -269,6 +269,30 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The merit shop, reached from the rebels window (the tower's Supress, then its shop button), prices in merit
+        /// (currency 12, property 441) through the shops' buy window, as the treasure hole's shop does.</summary>
+        [Fact]
+        public void TheMeritShopFromTheRebelsWindowTakesMeritAndCountsTheDailyLimit()
+        {
+            const string Merit = "UI Root/WindowLayer/Window_ZhanGongShop(Clone)/";
+            const string Stone = Merit + "ShopList/ScrollView/Grid/Item_ZhanGongShop(Clone)/";
+            GameServer.Role role = null;
+            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 30; r.Props[441] = 500; }))
+            {
+                Play.Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_qiancengta_01_collider");
+                Play.Click("UI Root/WindowLayer/Window_ChallengeTower(Clone)/Supress");
+                Play.Click("UI Root/WindowLayer/Window_PanJun(Clone)/SimpleButton_ZhanGongShop");
+                Assert.Equal("Break Stone", Play.Text(Stone + "Label_Name"));
+                Play.Click(Stone + "SimpleButton_Buy/Button");
+                Play.Click(Buy + "Sprite_Add");
+                Play.Click(Buy + "SimpleButton_Buy/Button");
+                Play.Frames();
+                Assert.Equal("3/5 left today", Play.Text(Stone + "Label_BuyCountLimit"));
+                Assert.Equal("300", Play.Text(Merit + "SimpleLabel_ZG/Content"));
+                lock (Play.Server) Assert.Equal(300, role.Prop(441));
+            }
+        }
+
         /// <summary>The granary shop, reached from the guild granary's exchange button, prices in the member's own provisions
         /// or honour (not a role property); the server refuses when they fall short of what the window last showed.</summary>
         [Fact]
