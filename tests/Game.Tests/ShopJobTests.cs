@@ -268,5 +268,84 @@ namespace Game.Tests
                 Assert.Equal(heroes + 1, role.Heroes.Count);
             }
         }
+
+        /// <summary>The merit shop, reached from the rebels window (the tower's Supress, then its shop button), prices in merit
+        /// (currency 12, property 441) through the shops' buy window, as the treasure hole's shop does.</summary>
+        [Fact]
+        public void TheMeritShopFromTheRebelsWindowTakesMeritAndCountsTheDailyLimit()
+        {
+            const string Merit = "UI Root/WindowLayer/Window_ZhanGongShop(Clone)/";
+            const string Stone = Merit + "ShopList/ScrollView/Grid/Item_ZhanGongShop(Clone)/";
+            GameServer.Role role = null;
+            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 30; r.Props[441] = 500; }))
+            {
+                Play.Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_qiancengta_01_collider");
+                Play.Click("UI Root/WindowLayer/Window_ChallengeTower(Clone)/Supress");
+                Play.Click("UI Root/WindowLayer/Window_PanJun(Clone)/SimpleButton_ZhanGongShop");
+                Assert.Equal("Break Stone", Play.Text(Stone + "Label_Name"));
+                Play.Click(Stone + "SimpleButton_Buy/Button");
+                Play.Click(Buy + "Sprite_Add");
+                Play.Click(Buy + "SimpleButton_Buy/Button");
+                Play.Frames();
+                Assert.Equal("3/5 left today", Play.Text(Stone + "Label_BuyCountLimit"));
+                Assert.Equal("300", Play.Text(Merit + "SimpleLabel_ZG/Content"));
+                lock (Play.Server) Assert.Equal(300, role.Prop(441));
+            }
+        }
+
+        /// <summary>The granary shop, reached from the guild granary's exchange button, prices in the member's own provisions
+        /// or honour (not a role property); the server refuses when they fall short of what the window last showed.</summary>
+        [Fact]
+        public void TheGranaryShopTakesTheMembersProvisionsOrHonourAndRefusesWhenShort()
+        {
+            const string GranaryShop = "UI Root/WindowLayer/Window_GranaryShop(Clone)/";
+            const string Pill = GranaryShop + "ShopList/ScrollView/Grid/Item_GranaryShop(Clone)#3/", Stone = GranaryShop + "ShopList/ScrollView/Grid/Item_GranaryShop(Clone)#4/";
+            using (GuildWarJobTests.Leader("", out var guild))
+            {
+                var role = guild.Leader.Role;
+                int stones;
+                lock (Play.Server) { role.Provisions = 20; role.Honor = 40; stones = role.Items.Where(i => i.TemplateId == 30005).Sum(i => i.Count); }
+                Play.Click("Game Root/map_gonghui_01(Clone)/collider/gh_liangcang_01");
+                Play.Click("UI Root/WindowLayer/Window_FactionGranary(Clone)/IconButton_Exchange");
+                Assert.Equal("Refine Stone", Play.Text(Stone + "Label_Name"));
+                Play.Click(Stone + "SimpleButton_Buy/Button");
+                Play.Click(Pill + "SimpleButton_Buy/Button");
+                Play.Frames();
+                Assert.Equal("10", Play.Text(GranaryShop + "SimpleLabel_food/Content"));
+                Assert.Equal("10", Play.Text(GranaryShop + "SimpleLabel_gongxun/Content"));
+                Assert.Equal("2 left today", Play.Text(Stone + "Label_BuyCountLimit"));
+                lock (Play.Server) role.Provisions = 0;
+                Play.Click(Stone + "SimpleButton_Buy/Button");
+                Assert.Equal("Not enough to pay for this.", Play.Text(Refusal));
+                lock (Play.Server) Assert.Equal(stones + 1, role.Items.Where(i => i.TemplateId == 30005).Sum(i => i.Count));
+            }
+        }
+    
+
+        /// <summary>The month card page (home → activities → month card): a card not bought offers Buy, which leads to the
+        /// recharge page; a card granted here on the server gives its daily gold once.</summary>
+        [Fact]
+        public void AMonthCardNotBoughtLeadsToRechargeAndABoughtOneGivesItsDailyGoldOnce()
+        {
+            const string Card = "UI Root/WindowLayer/Window_Activitys(Clone)/ChildWindows/Window_MonthCard(Clone)/";
+            string name = Play.NewName("Picker ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                int gold;
+                lock (Play.Server) { role.MonthCards[2] = (System.DateTime.UtcNow.Date, default); gold = role.Prop(409); }
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click("UI Root/WindowLayer/Window_Activitys(Clone)/ActivityList/ScrollView/Grid/UIActMenuItem(Clone)#9");
+                Assert.Equal("Gold every day for 30 days", Play.Text(Card + "MonthCard_25/Label_Tip"));
+                Assert.Equal("30 days left", Play.Text(Card + "MonthCard_50/Label_Tip"));
+                Play.Click(Card + "MonthCard_50/SimpleButton_Get/Button");
+                Play.Frames();
+                Assert.True(Play.Shown(Card + "MonthCard_50/Finish"));
+                Assert.False(Play.Shown(Card + "MonthCard_50/SimpleButton_Get"));
+                lock (Play.Server) Assert.Equal(gold + 200, role.Prop(409));
+                Play.Click(Card + "MonthCard_25/SimpleButton_Buy/Button");
+                Assert.Equal("VIP0", Play.Text(Recharge + "TopContent/VipLevelLabel"));
+            }
+        }
     }
 }
