@@ -97,6 +97,10 @@ namespace GameServer
         /// <summary>A module's extraInfo for one goods of a shop (JSON the client reads, e.g. the half-price day); empty when none.</summary>
         partial void GoodsExtra(int shop, int goodsId, ref string extra);
 
+        /// <summary>A shop a module prices in its own counts (the wishing tree's bags): sets paid to whether count purchases
+        /// costing cost can be paid (take false), then takes them (take true); left null, the goods' currency and cost item pay.</summary>
+        partial void OwnPrice(int shop, Goods g, int count, int cost, bool take, ref bool? paid);
+
         Out GoodsRecords(Out o, int shop, List<Goods> goods)
         {
             o.Short(goods.Count);
@@ -133,19 +137,25 @@ namespace GameServer
             var g = ShopGoods(shop).FirstOrDefault(x => x.Id == goodsId);
             int bought = g == null ? 0 : Bought(shop, g);
             int cost = g == null ? 0 : g.Cost(bought, count);
+            bool? own = null;
+            if (g != null) OwnPrice(shop, g, count, cost, false, ref own);
             string error = g == null || count <= 0 ? "This shop does not sell that."
                 : role.Level < g.MinLevel ? "Your level is too low for this."
                 : Prop(418) < g.MinVip ? "Your VIP level is too low for this."
                 : (long)bought + count > g.MaxBuys(Prop(418)) ? "The buy limit of this item is reached."
-                : Purse(g.Currency) < cost || g.CostItem > 0 && Has(RewardItem, g.CostItem) < g.CostItemCount * count ? "Not enough to pay for this."
+                : own == false || own == null && (Purse(g.Currency) < cost || g.CostItem > 0 && Has(RewardItem, g.CostItem) < g.CostItemCount * count) ? "Not enough to pay for this."
                 : null;
             if (error != null)
             {
                 Refuse(error);
                 return;
             }
-            Pay(g.Currency, cost);
-            if (g.CostItem > 0) Take(RewardItem, g.CostItem, g.CostItemCount * count);
+            if (own != null) OwnPrice(shop, g, count, cost, true, ref own);
+            else
+            {
+                Pay(g.Currency, cost);
+                if (g.CostItem > 0) Take(RewardItem, g.CostItem, g.CostItemCount * count);
+            }
             role.ShopBuys[(shop, goodsId)] = (bought + count, Now);
             Give(g.ItemType, g.ItemId, g.PerBuy * count);
             Send(GC_BUY_GOODS_RESULT, new Out().Int(shop).Int(g.ItemId).Int(g.PerBuy * count).Int(g.Currency).Int(cost).Int(goodsId).Str(""));

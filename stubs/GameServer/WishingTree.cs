@@ -1,5 +1,6 @@
 // Stand-in for the game server's wishing tree: the bags on the tree (WishTree.json WishTreePackageConfig),
-// picking one or all of them, refreshing the tree, and the points and bags of each colour a role has picked.
+// picking one or all of them, refreshing the tree, the points and bags of each colour a role has picked,
+// and the exchange's price in bags.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +19,7 @@ namespace GameServer
 
     public partial class Session
     {
-        const int ActivityWishTree = 1;
+        const int ActivityWishTree = 1, ShopWishTree = 14;
         // What no table holds: bags on a tree, one pick's gold, a paid refresh's gold, points a bag.
         const int WishTreeBags = 6, WishPickGold = 20, WishRefreshGold = 10, WishBagPoints = 10;
 
@@ -88,6 +89,21 @@ namespace GameServer
             var o = new Out().Byte(1).Short(ids.Count);
             foreach (int id in ids) o.Int(id);
             Send(GC_WISH_TREE_PICK, WishCosts(WishCommon(o)).Str(""));
+        }
+
+        /// <summary>The exchange (shop type WishingTree) is paid in picked bags, as ItemWishTreeShop reads a goods: its price
+        /// in red bags, CostItem in gold bags and CostItemCount in blue bags a purchase; taking them sends each colour's new count.</summary>
+        partial void OwnPrice(int shop, Goods g, int count, int cost, bool take, ref bool? paid)
+        {
+            if (shop != ShopWishTree) return;
+            var price = new Dictionary<int, int> { [22] = cost, [23] = g.CostItem * count, [24] = g.CostItemCount * count };
+            paid = price.All(p => role.WishBags.GetValueOrDefault(p.Key) >= p.Value);
+            if (!take || paid != true) return;
+            foreach (var p in price.Where(p => p.Value > 0))
+            {
+                role.WishBags[p.Key] -= p.Value;
+                Send(GC_WISH_TREE_PACKAGE_NUMBERS, new Out().Int(p.Key).Int(role.WishBags[p.Key]).Str(""));
+            }
         }
 
         /// <summary>A new tree: a free refresh while one is left, else gold.</summary>

@@ -192,5 +192,44 @@ namespace Game.Tests
                 }
             }
         }
+        [Fact]
+        public void TheExchangeTakesTheGoodsPriceInBagsAndRefusesWhatTheBagsDoNotPay()
+        {
+            string name = Play.NewName("Wisher ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                int Swords() => role.Items.Where(it => it.TemplateId == 40001).Sum(it => it.Count);
+                int swords;
+                lock (Play.Server)
+                {
+                    foreach (var (colour, bags) in new[] { (22, 3), (23, 1), (24, 1) }) role.WishBags[colour] = bags;
+                    swords = Swords();
+                }
+                OpenWishTree();
+                Play.Click(Tree + "SimpleButton_Meritorious");
+                const string exchange = "UI Root/WindowLayer/Window_WishTreeExchange(Clone)/";
+                const string goods = exchange + "ShopList/ScrollView/Grid/Item_WishTreeExchange(Clone)";
+                Assert.Equal("x3", Play.Text(exchange + "SimpleLabel_Red"));
+                // The Iron Sword costs a bag of each colour, twice a day.
+                Assert.Equal("Iron Sword", Play.Text(goods + "#2/Label_Name"));
+                Assert.Equal("2/2 left", Play.Text(goods + "#2/Label_BuyCountLimit"));
+                Play.Click(goods + "#2/SimpleButton_Buy");
+                Play.Click("UI Root/WindowLayer/Window_WishTreeShop(Clone)/SimpleButton_Buy/Button");
+                Assert.Equal("1/2 left", Until(goods + "#2/Label_BuyCountLimit", "1/2 left"));
+                Assert.Equal("x2", Play.Text(exchange + "SimpleLabel_Red"));
+                Assert.Equal("x0", Play.Text(exchange + "SimpleLabel_Yellow"));
+                lock (Play.Server)
+                {
+                    Assert.Equal(new[] { 2, 0, 0 }, new[] { 22, 23, 24 }.Select(c => role.WishBags[c]));
+                    Assert.Equal(swords + 1, Swords());
+                }
+
+                // No gold bag is left for a second sword: the row refuses it and nothing is taken.
+                Play.Click(goods + "#2/SimpleButton_Buy");
+                Assert.Equal("Not enough gold bags.", Play.Text("UI Root/TipLayer/UIBubbleItem(Clone)/Text"));
+                lock (Play.Server) Assert.Equal(2, role.WishBags[22]);
+            }
+        }
     }
 }
