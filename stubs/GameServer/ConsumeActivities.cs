@@ -73,13 +73,19 @@ namespace GameServer
         void ConsumeActivityRewardRank(In r)
         {
             int type = r.Int();
+            Send(GC_CONSUME_ACTIVITY_REWARD_RANK, PointRankRows(new Out().Int(type), type).Str(""));
+        }
+
+        /// <summary>An activity's top ten by points, as the rank rows (ConsumeActivityRankInfoData) are read.</summary>
+        Out PointRankRows(Out o, int type)
+        {
             var top = state.ActivityRanking(type).Take(10).ToList();
-            var o = new Out().Int(type).Short(top.Count);
+            o.Short(top.Count);
             for (int i = 0; i < top.Count; i++)
             {
                 o.Int(i + 1).Str(top[i].Name).Int(top[i].Level).Int(top[i].ActivityPoints[type]).Int(top[i].TemplateId).Int(top[i].TemplateId).Short(0).Str("");
             }
-            Send(GC_CONSUME_ACTIVITY_REWARD_RANK, o.Str(""));
+            return o;
         }
 
         /// <summary>An activity's ranking window (top ten, best first, and the role's place): by points (rankType 1) or by gold

@@ -1,9 +1,10 @@
 // Stand-in for the game server's wishing tree: the bags on the tree (WishTree.json WishTreePackageConfig),
 // picking one or all of them, refreshing the tree, the points and bags of each colour a role has picked,
-// and the exchange's price in bags.
+// the exchange's price in bags, and the result once the activity has ended.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using static Assets.Scripts.Game.Message.MessageType;
 
 namespace GameServer
@@ -43,10 +44,30 @@ namespace GameServer
         /// <summary>The costs as the window reads them: one pick's gold, free refreshes left, a refresh's gold, picking all's gold.</summary>
         Out WishCosts(Out o) => o.Int(WishPickGold).Int(role.WishFreeRefreshes).Int(WishRefreshGold).Int(WishPickAllGold);
 
-        /// <summary>The tree (a new one once every bag was picked) with the role's points and costs.</summary>
+        /// <summary>Whether this link is told when the tree's running phase ends.</summary>
+        bool wishTreeEndWatched;
+
+        /// <summary>The tree (a new one once every bag was picked) with the role's points and costs; once the activity has
+        /// ended, its result instead: the role's points and place and the top ten by points. A link that saw the tree
+        /// running is told when it ends (GC_WISH_TREE_STATE_CHANGED: an open tree window asks again).</summary>
         [On(CG_WISH_TREE_INFO)]
         void WishTreeInfo(In r)
         {
+            if (ActivityState(ActivityWishTree) == 2)
+            {
+                Send(GC_WISH_TREE_INFO_RECEIVE_STATE, PointRankRows(WishCommon(new Out()), ActivityWishTree).Str(""));
+                return;
+            }
+            if (!wishTreeEndWatched)
+            {
+                wishTreeEndWatched = true;
+                // A little after the end, so that the phase has changed when it fires.
+                Task.Delay(TimeSpan.FromMilliseconds(Math.Max(0, state.ConsumeActivityEnd - Now) + 500)).ContinueWith(_ =>
+                {
+                    lock (state)
+                        if (state.Online.Contains(this) && ActivityState(ActivityWishTree) == 2) Send(GC_WISH_TREE_STATE_CHANGED, new Out().Str(""));
+                });
+            }
             if (role.WishTree.Count == 0 || role.WishTree.All(b => b.Picked)) RollWishTree();
             var o = WishCommon(new Out()).Short(role.WishTree.Count);
             foreach (var b in role.WishTree) o.Int(b.Id).Int(b.Picked ? 1 : 0).Str("");

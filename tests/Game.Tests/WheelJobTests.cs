@@ -231,5 +231,33 @@ namespace Game.Tests
                 lock (Play.Server) Assert.Equal(2, role.WishBags[22]);
             }
         }
+        [Fact]
+        public void WhenTheTreeEndsWhileItIsOpenItShowsThePointRanking()
+        {
+            string name = Play.NewName("Wisher ");
+            using (Play.Start(name))
+            {
+                long end;
+                lock (Play.Server)
+                {
+                    Play.Role(name).ActivityPoints[1] = 900000;
+                    end = Play.Server.ConsumeActivityEnd;
+                    Play.Server.ConsumeActivityEnd = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 8000;
+                }
+                try
+                {
+                    OpenWishTree();
+                    // The server tells the open window when the activity ends; it asks again and shows the result.
+                    Assert.Equal("You are ranked 1", Play.Text(Tree + "RankPanel/Label_Talk"));
+                    Assert.Equal(name, Play.Text(Tree + "RankPanel/RankList/ScrollView/Grid/Item_WishTreePlayerItem(Clone)/Label_rankName"));
+                    Assert.Equal("Points:900000", Play.Text(Tree + "RankPanel/Label_Dem"));
+                    Assert.False(Play.Shown(Tree + "InfoPanel"));
+                }
+                finally
+                {
+                    lock (Play.Server) Play.Server.ConsumeActivityEnd = end;
+                }
+            }
+        }
     }
 }
