@@ -74,6 +74,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATileClickedShowsTheRewardItGives()
+        {
+            using (Play.Start(Play.NewName("Wheel ")))
+            {
+                OpenWheel();
+                // The eighth tile of the normal wheel is LuckyWheel.json row 14: reward 3, 10 energy.
+                Play.Click(Wheel + "ActivityObject/Center/Reward_8/ItemRotaryReward(Clone)");
+                const string tile = "UI Root/WindowLayer/Window_BonusItemInfo(Clone)/BonusDisplay/Grid/UIRewardItem(Clone)/";
+                Assert.Equal("Energy", Play.Text(tile + "Name"));
+                Assert.Equal("10", Play.Text(tile + "Count"));
+            }
+        }
+
+        [Fact]
         public void TenDrawsWithTooLittleGoldAreRefusedAndNothingIsTaken()
         {
             string name = Play.NewName("Wheel ");
