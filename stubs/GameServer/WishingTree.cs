@@ -1,8 +1,10 @@
 // Stand-in for the game server's wishing tree: the bags on the tree (WishTree.json WishTreePackageConfig),
-// picking one or all of them, refreshing the tree, and the points and bags of each colour a role has picked.
+// picking one or all of them, refreshing the tree, the points and bags of each colour a role has picked,
+// the exchange's price in bags, and the result once the activity has ended.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using static Assets.Scripts.Game.Message.MessageType;
 
 namespace GameServer
@@ -18,7 +20,7 @@ namespace GameServer
 
     public partial class Session
     {
-        const int ActivityWishTree = 1;
+        const int ActivityWishTree = 1, ShopWishTree = 14;
         // What no table holds: bags on a tree, one pick's gold, a paid refresh's gold, points a bag.
         const int WishTreeBags = 6, WishPickGold = 20, WishRefreshGold = 10, WishBagPoints = 10;
 
@@ -42,10 +44,30 @@ namespace GameServer
         /// <summary>The costs as the window reads them: one pick's gold, free refreshes left, a refresh's gold, picking all's gold.</summary>
         Out WishCosts(Out o) => o.Int(WishPickGold).Int(role.WishFreeRefreshes).Int(WishRefreshGold).Int(WishPickAllGold);
 
-        /// <summary>The tree (a new one once every bag was picked) with the role's points and costs.</summary>
+        /// <summary>Whether this link is told when the tree's running phase ends.</summary>
+        bool wishTreeEndWatched;
+
+        /// <summary>The tree (a new one once every bag was picked) with the role's points and costs; once the activity has
+        /// ended, its result instead: the role's points and place and the top ten by points. A link that saw the tree
+        /// running is told when it ends (GC_WISH_TREE_STATE_CHANGED: an open tree window asks again).</summary>
         [On(CG_WISH_TREE_INFO)]
         void WishTreeInfo(In r)
         {
+            if (ActivityState(ActivityWishTree) == 2)
+            {
+                Send(GC_WISH_TREE_INFO_RECEIVE_STATE, PointRankRows(WishCommon(new Out()), ActivityWishTree).Str(""));
+                return;
+            }
+            if (!wishTreeEndWatched)
+            {
+                wishTreeEndWatched = true;
+                // A little after the end, so that the phase has changed when it fires.
+                Task.Delay(TimeSpan.FromMilliseconds(Math.Max(0, state.ConsumeActivityEnd - Now) + 500)).ContinueWith(_ =>
+                {
+                    lock (state)
+                        if (state.Online.Contains(this) && ActivityState(ActivityWishTree) == 2) Send(GC_WISH_TREE_STATE_CHANGED, new Out().Str(""));
+                });
+            }
             if (role.WishTree.Count == 0 || role.WishTree.All(b => b.Picked)) RollWishTree();
             var o = WishCommon(new Out()).Short(role.WishTree.Count);
             foreach (var b in role.WishTree) o.Int(b.Id).Int(b.Picked ? 1 : 0).Str("");
@@ -88,6 +110,21 @@ namespace GameServer
             var o = new Out().Byte(1).Short(ids.Count);
             foreach (int id in ids) o.Int(id);
             Send(GC_WISH_TREE_PICK, WishCosts(WishCommon(o)).Str(""));
+        }
+
+        /// <summary>The exchange (shop type WishingTree) is paid in picked bags, as ItemWishTreeShop reads a goods: its price
+        /// in red bags, CostItem in gold bags and CostItemCount in blue bags a purchase; taking them sends each colour's new count.</summary>
+        partial void OwnPrice(int shop, Goods g, int count, int cost, bool take, ref bool? paid)
+        {
+            if (shop != ShopWishTree) return;
+            var price = new Dictionary<int, int> { [22] = cost, [23] = g.CostItem * count, [24] = g.CostItemCount * count };
+            paid = price.All(p => role.WishBags.GetValueOrDefault(p.Key) >= p.Value);
+            if (!take || paid != true) return;
+            foreach (var p in price.Where(p => p.Value > 0))
+            {
+                role.WishBags[p.Key] -= p.Value;
+                Send(GC_WISH_TREE_PACKAGE_NUMBERS, new Out().Int(p.Key).Int(role.WishBags[p.Key]).Str(""));
+            }
         }
 
         /// <summary>A new tree: a free refresh while one is left, else gold.</summary>
