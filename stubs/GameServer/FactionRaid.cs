@@ -18,13 +18,18 @@ namespace GameServer
         public readonly Dictionary<int, List<(int Index, int Reward, string Name)>> RaidBoxes = new Dictionary<int, List<(int, int, string)>>();
         /// <summary>Where tomorrow's raid starts: 0 the current map, 1 the map before it (WindowFactionMapReset).</summary>
         public int RaidResetType;
+        /// <summary>The day the raid was last counted from, the stage it started from that day and the stages ever felled.</summary>
+        public DateTime RaidDay;
+        public int RaidFrom;
+        public readonly HashSet<int> RaidKilled = new HashSet<int>();
     }
 
     public partial class Role
     {
         public int RaidBuys, RaidInspire;
-        /// <summary>The day the role's raid attacks and buys were last counted from.</summary>
+        /// <summary>The day the role's raid attacks and buys were last counted from; when the next attack's wait began (ms).</summary>
         public DateTime GuildRaidDay;
+        public long RaidHitFrom;
         /// <summary>The random event (a GuildRandomEventTmpls row, 0 for none) the role met and when it goes (ms).</summary>
         public int RaidEvent;
         public long RaidEventEnd;
@@ -34,10 +39,10 @@ namespace GameServer
 
     public partial class Session
     {
-        // Rules no table holds: attacks a day, the raid monsters' health against a stage's of the same power (a guild's
-        // boss takes several attacks), the boxes of a stage, how long a random event stays, the attribute an inspire
-        // raises (attack).
-        const int RaidHitsADay = 3, RaidHpTimes = 5, RaidBoxSlots = 30, RaidEventSeconds = 1800, PropRaidHit = 468, PropRaidHitMax = 469, PropRaidRecover = 470,
+        // Rules no table holds: attacks a day (also the most that come back), the seconds an attack takes to come back,
+        // the raid monsters' health against a stage's of the same power (a guild's boss takes several attacks), the boxes
+        // of a stage, how long a random event stays, the attribute an inspire raises (attack).
+        const int RaidHitsADay = 3, RaidHitRecoverSeconds = 3600, RaidHpTimes = 5, RaidBoxSlots = 30, RaidEventSeconds = 1800, PropRaidHit = 468, PropRaidHitMax = 469, PropRaidRecover = 470,
             PropContrib = 452, PropAttack = 302;
 
         IEnumerable<(int Id, JsonElement Row)> RaidRows(string table) => state.Rows("Raid", table);
@@ -55,7 +60,24 @@ namespace GameServer
         {
             var g = MyGuild;
             if (g != null && g.RaidStage == 0) SetRaidStage(g, GuildRaids()[0].Stages[0]);
+            if (g != null && g.RaidDay != Day(Now)) RaidDayTurn(g);
             return g;
+        }
+
+        /// <summary>A new day (not the raid's first): the raid starts again at the first stage of the current map (reset
+        /// choice 0) or of the map before it (1), its monsters at full health, the day's cleared stages and boxes none.</summary>
+        void RaidDayTurn(Guild g)
+        {
+            if (g.RaidDay != default)
+            {
+                var raids = GuildRaids();
+                int at = raids.FindIndex(x => x.Stages.Contains(g.RaidStage));
+                SetRaidStage(g, raids[Math.Max(0, at - g.RaidResetType)].Stages[0]);
+                g.RaidBoxes.Clear();
+                foreach (var m in g.Members) m.Role.RaidBoxStages.Clear();
+            }
+            g.RaidDay = Day(Now);
+            g.RaidFrom = g.RaidStage;
         }
 
         void SetRaidStage(Guild g, int stageId)
@@ -64,18 +86,29 @@ namespace GameServer
             g.RaidMonsters = Monsters(stageId).Select(f => (f.TemplateId, f.HpMax * RaidHpTimes, f.HpMax * RaidHpTimes)).ToList();
         }
 
-        /// <summary>The role's attacks left (property 468): the day's, and no attacks bought, on a new day.</summary>
+        /// <summary>The role's attacks left (property 468): the day's, and no attacks bought, on a new day; below the most
+        /// (469) one comes back every RaidHitRecoverSeconds, and 470 is the seconds until the next (0 at the most).</summary>
         void RaidHits()
         {
-            if (role.GuildRaidDay == DateTime.UtcNow.Date) return;
-            role.GuildRaidDay = DateTime.UtcNow.Date;
-            role.Props[PropRaidHit] = role.Props[PropRaidHitMax] = RaidHitsADay;
-            role.Props[PropRaidRecover] = 0;
-            role.RaidBuys = 0;
+            if (role.GuildRaidDay != Day(Now))
+            {
+                role.GuildRaidDay = Day(Now);
+                role.Props[PropRaidHit] = role.Props[PropRaidHitMax] = RaidHitsADay;
+                role.RaidBuys = 0;
+            }
+            long wait = RaidHitRecoverSeconds * 1000L;
+            int missing = role.Prop(PropRaidHitMax) - role.Prop(PropRaidHit);
+            int back = missing <= 0 ? 0 : (int)Math.Min(missing, (Now - role.RaidHitFrom) / wait);
+            role.Props[PropRaidHit] += back;
+            role.RaidHitFrom = missing - back <= 0 ? Now : role.RaidHitFrom + back * wait;
+            role.Props[PropRaidRecover] = missing - back <= 0 ? 0 : (int)((role.RaidHitFrom + wait - Now + 999) / 1000);
         }
 
-        List<int> ClearedStages(Guild g) => GuildRaids().SelectMany(x => x.Stages).TakeWhile(s => s != g.RaidStage || g.RaidMonsters.All(m => m.Hp == 0)).ToList();
-        List<int> ClearedRaids(Guild g) => GuildRaids().Where(x => x.Stages.All(ClearedStages(g).Contains)).Select(x => x.Raid).ToList();
+        /// <summary>The stages cleared on the way to the current one: since the first (ever, with those felled before a day's
+        /// reset) or since the day's start.</summary>
+        List<int> ClearedStages(Guild g, bool today = false) => GuildRaids().SelectMany(x => x.Stages).SkipWhile(s => today && s != g.RaidFrom)
+            .TakeWhile(s => s != g.RaidStage || g.RaidMonsters.All(m => m.Hp == 0)).Union(today ? new int[0] : g.RaidKilled).ToList();
+        List<int> ClearedRaids(Guild g, bool today = false) => GuildRaids().Where(x => x.Stages.All(ClearedStages(g, today).Contains)).Select(x => x.Raid).ToList();
 
         static Out RaidMonsters(Out o, Guild g)
         {
@@ -123,8 +156,8 @@ namespace GameServer
             o.Int(RaidEventLeft() > 0 ? role.RaidEvent : 0).Int(RaidEventLeft()).Int(cleared.Count > 0 ? cleared.Last() : 0);
             Ints(o, role.RaidFirstRewards).Int(role.RaidInspire + 1);
             InspireProps(o).Int(role.RaidBuys);
-            Ints(o, cleared);
-            Ints(o, ClearedStages(g)).Int(g.RaidResetType).Bool(RaidOpen()).Str("");
+            Ints(o, ClearedRaids(g, true));
+            Ints(o, ClearedStages(g, true)).Int(g.RaidResetType).Bool(RaidOpen()).Str("");
             Send(GC_GUILD_RAID, o);
         }
 
@@ -168,11 +201,13 @@ namespace GameServer
             var o = Fight(I(Raid(I(stage, "RaidId")), "MapId"), mine, stage.GetProperty("StageName").GetString(), them, send: false);
             g.RaidMonsters = g.RaidMonsters.Select((m, i) => (m.TemplateId, m.TotalHp, them[i].Hp)).ToList();
             role.Props[PropRaidHit]--;
+            RaidHits();
             int contrib = I(stage, "BattleAddGuildContribution");
             bool killed = o.Win;
             if (killed)
             {
                 contrib += I(stage, "KillAddGuildContribution");
+                g.RaidKilled.Add(stageId);
                 g.RaidBoxes[stageId] = new List<(int, int, string)>();
                 int next = I(stage, "NextStageId");
                 if (next != 0) SetRaidStage(g, next);
@@ -182,7 +217,7 @@ namespace GameServer
             var drops = new List<(int, int, int)> { (RewardCurrency, CurrencySilver, I(stage, "DropSilver")) };
             Send(GC_RAID_DROP_INFO, Drops(new Out(), drops).Int(0).Str(""));
             Give(RewardCurrency, CurrencySilver, I(stage, "DropSilver"));
-            SendProps(PropRaidHit, PropContrib);
+            SendProps(PropRaidHit, PropRaidRecover, PropContrib);
             foreach (var s in state.Online.Where(s => g.Member(s.Role) != null))
                 s.Send(GC_GUILD_UPDATE_HP, RaidMonsters(new Out().Int(I(Stage(g.RaidStage), "RaidId")).Int(g.RaidStage), g).Str(""));
             // After an attack the role meets one of the random events, when none is on.
@@ -274,7 +309,8 @@ namespace GameServer
             if (why != null) { Refuse(why); return; }
             role.RaidBuys++;
             role.Props[PropRaidHit]++;
-            SendProps(PropRaidHit);
+            RaidHits();
+            SendProps(PropRaidHit, PropRaidRecover);
             Send(GC_GUILD_UPDATE_BUY_TIMES, new Out().Int(role.RaidBuys).Str(""));
         }
 

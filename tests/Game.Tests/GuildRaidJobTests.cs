@@ -110,6 +110,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AtTheDayTurnTheRaidRestartsAsTheLeaderChoseAndSpentAttacksComeBackOverTime()
+        {
+            using (GuildWarJobTests.Leader("", out var guild))
+            {
+                var me = guild.Leader.Role;
+                const string Maps = W + "Window_FactionSelectMap(Clone)/MapFactionHero/";
+                lock (Server)
+                {
+                    // Yesterday the guild reached map 2's second stage, and the leader chose to start again from the map
+                    // before; today's attacks are spent but for one that came back, and the next is ten seconds on.
+                    guild.RaidStage = 70202;
+                    guild.RaidMonsters = new List<(int, int, int)> { (90003, 1000, 1000) };
+                    guild.RaidDay = System.DateTime.UtcNow.Date.AddDays(-1);
+                    guild.RaidResetType = 1;
+                    me.GuildRaidDay = System.DateTime.UtcNow.Date;
+                    me.Props[469] = 3;
+                    me.Props[468] = 0;
+                    me.RaidHitFrom = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - (3600 + 10) * 1000L;
+                }
+                Click("Game Root/map_gonghui_01(Clone)/collider/gh_junjichu_01");
+                Assert.Equal("0%", Text(Maps + "ItemList/UIFactionMapItem(Clone)/ProgressLabel"));
+                Assert.True(Shown(Maps + "ItemList/UIFactionMapItem(Clone)#2/Lock"));
+                lock (Server)
+                {
+                    Assert.Equal(70101, guild.RaidStage);
+                    Assert.All(guild.RaidMonsters, m => Assert.Equal(m.TotalHp, m.Hp));
+                }
+                BossJobTests.WaitUntil(() => Text(Maps + "TodayCount") == "1");
+                BossJobTests.WaitUntil(() => Text(Maps + "ResetTitle").StartsWith("Next attack in 00:59:"));
+            }
+        }
+
+        [Fact]
         public void AClearedMapsFirstRewardIsTakenFromTheRewardWindow()
         {
             using (GuildWarJobTests.Leader("", out var guild))

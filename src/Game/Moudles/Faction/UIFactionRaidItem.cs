@@ -131,8 +131,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 List<GuildMemberRecieveBoxRecordData> applyList = GuildModelLocator.Singleton.dicFactionBoxInfo[raidStageTemplate.Id];
                 foreach (GuildMemberRecieveBoxRecordData info in applyList)
                 {
-                    string roleUUId = PlayerModelLocator.Singleton.character.roleUUID.ToString();
-                    if (info.reciever == roleUUId)
+                    if (info.reciever == PlayerModelLocator.Singleton.character.name)
                     {
                         Apply = true;
                         break;
