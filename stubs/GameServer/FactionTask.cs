@@ -1,6 +1,7 @@
 // Stand-in for the game server's guild tasks (the guild scene's task building, 4): three tasks a member may take one
-// at a time, each asking for equipment or treasures of a star and kind (Guild.json GuildQuestTmpls), handed in or
-// finished with gold, and their contribution and silver; a part of Session beside the guild core (Faction.cs).
+// at a time, each asking for equipment or treasures of a star and kind, or for wins on a stage (Guild.json
+// GuildQuestTmpls), handed in, fought or finished with gold, and their contribution and silver; a part of Session beside
+// the guild core (Faction.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +26,7 @@ namespace GameServer
 
     public partial class Session
     {
-        const int QuestSlots = 3;
+        const int QuestSlots = 3, QuestFight = 32;
 
         List<JsonElement> QuestRows() => GuildRows("GuildQuestTmpls").OrderBy(q => q.GetProperty("Id").GetInt32()).ToList();
 
@@ -44,17 +45,19 @@ namespace GameServer
 
         JsonElement QuestRow(GuildQuest q) => QuestRows().First(r => r.GetProperty("Id").GetInt32() == q.Row);
 
-        /// <summary>A task as GC_GUILD_QUESTINFO lists it: its goal (hand in items, MissionType 33) and its drops,
-        /// contribution first, then silver.</summary>
+        /// <summary>A task as GC_GUILD_QUESTINFO lists it: its goal (hand in items, MissionType 33, or win a stage, 32, with
+        /// "QR" whether the stage has tries left today) and its drops, contribution first, then silver.</summary>
         Out Quest(Out o, int slot, GuildQuest q)
         {
             var row = QuestRow(q);
             string S(string n) => row.GetProperty(n).GetString();
             int N(string n) => row.GetProperty(n).GetInt32();
             o.Int(slot).Int(q.Status).Int(N("FinishGold")).Str(S("ModelId")).Int(N("IconId")).Int(N("Star")).Str(S("Name")).Str(S("Dialogue"));
-            o.Short(1).Short(33).Str(S("DestDesc")).Long(N("Count")).Long(q.Got).Int(N("ItemStar"))
-                .Str("{\"p1\":" + N("BagType") + ",\"p2\":" + N("Count") + ",\"p4\":" + N("ItemPos") + "}");
-            return o.Short(2).Int(RewardCurrency).Int(0).Int(N("Contrib")).Str("").Int(RewardCurrency).Int(CurrencySilver).Int(N("Silver")).Str("").Str("");
+            bool fight = N("MissionType") == QuestFight;
+            o.Short(1).Short(N("MissionType")).Str(S("DestDesc")).Long(N("Count")).Long(q.Got).Int(fight ? N("StageId") : N("ItemStar"))
+                .Str(fight ? "" : "{\"p1\":" + N("BagType") + ",\"p2\":" + N("Count") + ",\"p4\":" + N("ItemPos") + "}");
+            o.Short(2).Int(RewardCurrency).Int(0).Int(N("Contrib")).Str("").Int(RewardCurrency).Int(CurrencySilver).Int(N("Silver")).Str("");
+            return o.Str(fight ? "{\"QR\":\"" + (Record(N("StageId")).Today < I(Stage(N("StageId")), "DailyLimitTimes") ? "true" : "false") + "\"}" : "");
         }
 
         void SendQuests()
@@ -113,6 +116,18 @@ namespace GameServer
                     return;
             }
             QuestUpdate(slot, q);
+        }
+
+        /// <summary>A stage won counts for the role's taken fight task of that stage; the task is done at its count.</summary>
+        void QuestStageWon(int stageId)
+        {
+            for (int i = 0; MyGuild != null && role.Quests != null && i < role.Quests.Count; i++)
+            {
+                var q = role.Quests[i];
+                if (q.Status != 1 || I(QuestRow(q), "MissionType") != QuestFight || I(QuestRow(q), "StageId") != stageId) continue;
+                if (++q.Got >= I(QuestRow(q), "Count")) q.Status = 2;
+                QuestUpdate(i, q);
+            }
         }
 
         /// <summary>Hands in the items of a taken task (bag slots): as many as it asks, of its bag, star and kind (treasure

@@ -195,6 +195,7 @@ namespace GameServer
             if (type == FamousRaidType) Send(GC_RAID_MINGJIANG_REST_TIMES, new Out().Int(FamousRestTimes()).Str(""));
             GiveStage(stageId, drops, exp);
             if (first) Give(RewardCurrency, CurrencyGold, I(stage, "FirstFinishGiveYuanbao"));
+            QuestStageWon(stageId);
         }
 
         /// <summary>Sweeps a three-star stage once: its energy, count, exp and drops as a won fight gives them.</summary>

@@ -201,5 +201,36 @@ namespace Game.Tests
                 lock (Server) Assert.Equal(20, me.Prop(452));
             }
         }
+
+        [Fact]
+        public void AFightTaskTakenIsDoneByWinningItsStageFromTheTaskWindow()
+        {
+            using (Leader("", out var guild))
+            {
+                const string Tasks = W + "Window_FactionMisson(Clone)/";
+                const string Info = Tasks + "BottomInfo/";
+                var me = guild.Leader.Role;
+                // The tasks dealt start at the table's fifth row, a fight on stage 1-1, which the role has cleared; the
+                // client learns its cleared stages from the stage map, looked at on the way back to the guild.
+                lock (Server)
+                {
+                    me.QuestNext = 4;
+                    me.Stages[10101] = new StageRecord { Star = 3 };
+                }
+                Click(W + "Window_FactionScene(Clone)/Close");
+                Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
+                Click(W + "WindowSelectMap(Clone)/Close");
+                GuildJobTests.OpenGuild();
+                Click(Map + "gh_renwu_01");
+                Assert.Equal("Win stage 1-1 once", Text(Info + "Label_MissionDesValue"));
+                Click(Info + "SimpleButton_AcceptMission");
+                Click(Info + "SimpleButton_Fight");
+                for (int i = 0; i < 40 && !Shown(W + "WindowBattleWin(Clone)/BackGround"); i++) Frames(300);
+                Click(W + "WindowBattleWin(Clone)/BackGround");
+                Assert.Equal("1/1", Text(Info + "Label_MissonProgress"));
+                Assert.Equal("Receive", Text(Info + "SimpleButton_AcceptMission/Label"));
+                lock (Server) Assert.Equal((2, 1), (me.Quests[0].Status, me.Stages[10101].Today));
+            }
+        }
     }
 }
