@@ -118,7 +118,7 @@ namespace GameServer
             int type = r.Int();
             var typed = state.Rows("Raid", "RaidStageTmpls").Where(s => I(Raid(I(s.Row, "RaidId")), "RaidType") == type).Select(s => s.Id).ToHashSet();
             var ranked = state.Accounts.Values.SelectMany(a => a.Roles)
-                .Select(x => (Role: x, Stars: x.Stages.Where(s => typed.Contains(s.Key)).Sum(s => s.Value.Star)))
+                .Select(x => (Role: x, Stars: type == UniqueRankType ? x.Unique?.Top ?? 0 : x.Stages.Where(s => typed.Contains(s.Key)).Sum(s => s.Value.Star)))
                 .Where(x => x.Stars > 0 || x.Role == role).OrderByDescending(x => x.Stars).ThenBy(x => x.Role.Uuid).ToList();
             var o = new Out().Int(type).Short(Math.Min(ranked.Count, 50));
             for (int i = 0; i < ranked.Count && i < 50; i++) o.Int(i + 1).Str(ranked[i].Role.Name).Int(ranked[i].Stars).Int(ranked[i].Role.Level).Str("");

@@ -36,6 +36,9 @@ namespace GameServer
     public partial class Session
     {
         const int UniqueRaidType = 5, CurrencyPrestige = 10, ShopUniqueTreasure = 4;
+        /// <summary>The star ranking's type of the trial (Window_Unique's rank button): Mission.cs's CG_RAID_RANK ranks
+        /// it by the stars of each role's best run, as the window shows the role's own row from topStarNum.</summary>
+        const int UniqueRankType = 2;
         // The window's states (Window_Unique.UniqueStatus).
         const int UniqueFighter = 1, UniqueAdd = 2, UniqueFail = 3, UniquePass = 4;
         /// <summary>The properties a bonus raises (hp, attack, physical and magic defence), offered in turn.</summary>

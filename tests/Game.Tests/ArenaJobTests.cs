@@ -56,6 +56,25 @@ namespace Game.Tests
             Assert.Contains(Bubble + " \"" + text + "\"", Screen());
         }
 
+        /// <summary>Runs frames until a battle's result window shows the object.</summary>
+        static void AfterBattle(string path)
+        {
+            for (int i = 0; i < 40 && !Shown(path); i++) Frames(300);
+        }
+
+        /// <summary>The row of a list under prefix whose name label shows the name (waits for it).</summary>
+        static string RowNamed(string prefix, string name, string label = "Label_Name")
+        {
+            for (int i = 0; i < 50; i++, Frames(10))
+            {
+                string line = Screen().Split('\n').FirstOrDefault(l => l.StartsWith(prefix) && l.TrimEnd('\r').EndsWith("/" + label + " \"" + name + "\""));
+                if (line != null) return line.Substring(0, line.LastIndexOf("/" + label) + 1);
+            }
+            throw new Xunit.Sdk.XunitException("no row of " + name);
+        }
+
+        static string Until(string path, string expected) => WheelJobTests.Until(path, expected);
+
         /// <summary>Opens the famous window from home on its level board and finds the slot of a role there.</summary>
         static string FamousSlot(string name)
         {
@@ -120,16 +139,7 @@ namespace Game.Tests
         }
 
         /// <summary>The opponent slot showing a role's name.</summary>
-        static string ArenaSlot(string name)
-        {
-            for (int i = 0; i < 50; i++)
-            {
-                string line = Screen().Split('\n').FirstOrDefault(l => l.StartsWith(Arena + "ArenaScrollView/Items/") && l.TrimEnd('\r').EndsWith("/Content/Name \"" + name + "\""));
-                if (line != null) return line.Substring(0, line.IndexOf("/Content/Name") + 1);
-                Frames(10);
-            }
-            throw new Xunit.Sdk.XunitException("no arena slot of " + name);
-        }
+        static string ArenaSlot(string name) => RowNamed(Arena + "ArenaScrollView/Items/", name, "Content/Name");
 
         [Fact]
         public void ArenaShowsTheRoleRankAndItsOpponentsAndTheRanking()
@@ -190,7 +200,7 @@ namespace Game.Tests
                 lock (Server) { rank = Server.ArenaRank(Role(name)); otherRank = Server.ArenaRank(other); }
                 Click(ArenaSlot(other.Name).TrimEnd('/'));
                 const string win = "UI Root/WindowLayer/WindowArenaBattleWin(Clone)/";
-                for (int i = 0; i < 40 && !Shown(win + "RankTo"); i++) Frames(300);
+                AfterBattle(win + "RankTo");
                 Assert.Equal(rank.ToString(), Text(win + "RankFrom"));
                 Assert.Equal(otherRank.ToString(), Text(win + "RankTo"));
                 Click(win + "ChooseItems/Card0");
@@ -201,8 +211,7 @@ namespace Game.Tests
                 Assert.Equal(otherRank.ToString(), Text(prizes + "Label_RankNum"));
                 Assert.Equal((rank - otherRank).ToString(), Text(prizes + "Label_RankUpNum"));
                 Click(prizes + "Mask");
-                for (int i = 0; i < 20 && Text(Arena + "LeftContent/Label_RankNum") != otherRank.ToString(); i++) Frames(30);
-                Assert.Equal(otherRank.ToString(), Text(Arena + "LeftContent/Label_RankNum"));
+                Assert.Equal(otherRank.ToString(), Until(Arena + "LeftContent/Label_RankNum", otherRank.ToString()));
             }
         }
 
@@ -232,7 +241,7 @@ namespace Game.Tests
                 Click(Trial + "ModelContent2");
                 Click("UI Root/WindowLayer/Window_UniqueSelectLevel(Clone)/Level1/ChanllengeBtn");
                 const string win = "UI Root/WindowLayer/WindowUniqueBattleWin(Clone)/";
-                for (int i = 0; i < 40 && !Shown(win + "SilverCount"); i++) Frames(300);
+                AfterBattle(win + "SilverCount");
                 Assert.Equal("1000", Text(win + "SilverCount"));
                 Click(win + "BackGround");
                 const string reward = "UI Root/WindowLayer/Window_UniqueGetReward(Clone)/";
@@ -242,8 +251,7 @@ namespace Game.Tests
                 Assert.Equal("3", Text(buff + "Buff0/Label_CostValue"));
                 Click(buff + "Buff0");
                 Click(buff + "SimpleButton_Battle");
-                for (int i = 0; i < 20 && Text(Trial + "Label_LeftValue") != "0"; i++) Frames(30);
-                Assert.Equal("0", Text(Trial + "Label_LeftValue"));
+                Assert.Equal("0", Until(Trial + "Label_LeftValue", "0"));
                 Assert.Equal("Rebel Guard", Text(Trial + "ModelContent0/LevelName"));
                 Assert.Contains(Trial + "AttrList/ScrollView/Grid/Label_AttContent(Clone)/Label_AttContent \"+5%\"", Screen());
                 lock (Server) Assert.Equal(50201, Role(name).Unique.Stage);
@@ -266,8 +274,7 @@ namespace Game.Tests
                 lock (Server) Role(name).Props[409] = 150;
                 Click(Trial + "SimpleButton_Star");
                 Click(alert + "Btn_Submit");
-                for (int i = 0; i < 20 && Text(Trial + "SimpleButton_Star/Label") == "Reset"; i++) Frames(30);
-                Assert.Equal("Bandit Scout", Text(Trial + "ModelContent0/LevelName"));
+                Assert.Equal("Bandit Scout", Until(Trial + "ModelContent0/LevelName", "Bandit Scout"));
                 lock (Server)
                 {
                     Assert.Equal(50, Role(name).Props[409]);
@@ -297,23 +304,19 @@ namespace Game.Tests
                 Assert.Equal("Challenges left today: 5", Text(war + "EndHide/Label_ChallengeCount"));
                 Click(war + "Top1/ScoreWarItem(Clone)");
                 const string result = "UI Root/WindowLayer/WindowScoreWarBattleResult(Clone)/";
-                for (int i = 0; i < 40 && !Shown(result + "ResorcePrizeValue"); i++) Frames(300);
+                AfterBattle(result + "ResorcePrizeValue");
                 Assert.Equal(bonus, Text(result + "ResorcePrizeValue"));
                 Click(result + "BackGround");
-                for (int i = 0; i < 20 && Text(war + "SimpleLabel_Score/Content") != bonus; i++) Frames(30);
-                Assert.Equal(bonus, Text(war + "SimpleLabel_Score/Content"));
+                Assert.Equal(bonus, Until(war + "SimpleLabel_Score/Content", bonus));
                 Assert.Equal("Challenges left today: 4", Text(war + "EndHide/Label_ChallengeCount"));
                 Assert.True(Shown(war + "Top1/ScoreWarItem(Clone)/Sprite_Success"));
                 // The score board holds the role with its score and its win.
                 Click(war + "IconButton_Rank");
                 const string board = "UI Root/WindowLayer/Window_ScoreWarRank(Clone)/ContentRank/";
                 Assert.Equal(bonus, Text(board + "SimpleLabel_MyScore/Content"));
-                string row = null;
-                for (int i = 0; i < 50 && row == null; i++, Frames(10))
-                    row = Screen().Split('\n').Where(l => l.StartsWith(board + "RankList/") && l.TrimEnd('\r').EndsWith("/Label_Name \"" + name + "\""))
-                        .Select(l => l.Substring(0, l.IndexOf("/Label_Name"))).FirstOrDefault();
-                Assert.Equal(bonus, Text(row + "/SimpleLabel_Score/Content"));
-                Assert.Equal("Wins: 1", Text(row + "/Label_SuccCount"));
+                string row = RowNamed(board + "RankList/", name);
+                Assert.Equal(bonus, Text(row + "SimpleLabel_Score/Content"));
+                Assert.Equal("Wins: 1", Text(row + "Label_SuccCount"));
             }
         }
 
@@ -329,46 +332,16 @@ namespace Game.Tests
                 Click("UI Root/WindowLayer/Window_Famous(Clone)/IconButton_Rank");
                 Click("UI Root/WindowLayer/Window_FamousRank(Clone)/MenuGroup/LevelTab/Button");
                 const string grid = "UI Root/WindowLayer/Window_FamousRank(Clone)/RankList/ScrollView/Grid/";
-                string row = null;
-                for (int i = 0; i < 50 && row == null; i++, Frames(10))
-                    row = Screen().Split('\n').Where(l => l.StartsWith(grid) && l.TrimEnd('\r').EndsWith("/Label_Name \"" + other.Name + "\""))
-                        .Select(l => l.Substring(0, l.IndexOf("/Label_Name"))).FirstOrDefault();
+                string row = RowNamed(grid, other.Name);
                 const string card = "UI Root/WindowLayer/Window_FriendInfo(Clone)/";
-                Click(row + "/ItemImage");
+                Click(row + "ItemImage");
                 Assert.Equal(other.Name, Text(card + "Label_Name"));
                 Click(card + "SimpleButton_Add");
                 WaitBubble("You asked " + other.Name + " to be friends.");
                 lock (Server) Assert.Contains(Role(name), other.Applicants);
-                Click(row + "/ItemImage");
+                Click(row + "ItemImage");
                 Click(card + "SimpleButton_Add");
                 WaitBubble("You have asked already.");
-            }
-        }
-
-        [Fact]
-        public void ArenaShopSellsForHonourUntilTheHonourRunsShort()
-        {
-            string name = NewName("Xu Sheng ");
-            using (StartAt(name, 2, role => role.Props[439] = 15))
-            {
-                OpenArena();
-                Click(Arena + "Button_AreaShop");
-                const string row = "UI Root/WindowLayer/Window_ArenaShop(Clone)/ShopList/ScrollView/Grid/Item_ArenaShop(Clone)/";
-                Assert.Equal("Exp Potion", Text(row + "Label_Name"));
-                Assert.Equal("10", Text(row + "SimpleLabel_Price/Content"));
-                Click(row + "SimpleButton_Buy");
-                Click("UI Root/WindowLayer/Window_Buy(Clone)/SimpleButton_Buy");
-                for (int i = 0; i < 20 && Text(row + "Label_BuyCountLimit") != "4/5 left today"; i++) Frames(30);
-                Assert.Equal("4/5 left today", Text(row + "Label_BuyCountLimit"));
-                lock (Server)
-                {
-                    Assert.Equal(5, Role(name).Props[439]);
-                    Assert.Equal(1, Role(name).Items.Where(i => i.TemplateId == 30001).Sum(i => i.Count));
-                }
-                // Short of honour, the client refuses before the buy window opens.
-                Click(row + "SimpleButton_Buy");
-                WaitBubble("Not enough Renown.");
-                Assert.False(Shown("UI Root/WindowLayer/Window_Buy(Clone)"));
             }
         }
 
@@ -439,8 +412,7 @@ namespace Game.Tests
                 Assert.Equal("20", Text(buy + "Label_CostGold"));
                 Click(buy + "SimpleButton_Ok");
                 Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
-                for (int i = 0; i < 20 && Text(war + "EndHide/Label_ChallengeCount") != "Challenges left today: 6"; i++) Frames(30);
-                Assert.Equal("Challenges left today: 6", Text(war + "EndHide/Label_ChallengeCount"));
+                Assert.Equal("Challenges left today: 6", Until(war + "EndHide/Label_ChallengeCount", "Challenges left today: 6"));
                 lock (Server) Assert.Equal(80, Role(name).Props[409]);
                 // VIP 1 buys one a day.
                 Click(war + "EndHide/Sprite_Challenge");
@@ -457,26 +429,59 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void ScoreWarShopSellsForTheWarsHonour()
+        /// <summary>The arena's, the score war's and the unique trial's shops, each opened from its window by the
+        /// clicks given (separated by |, from the home scene's colliders), sell for their currency (a role property):
+        /// a purchase takes the price, gives the goods and counts against the day's limit; short of the currency, the
+        /// client refuses before the buy window.</summary>
+        [Theory]
+        [InlineData(Map + "Pb_leitai_01_collider|W/Window_Challenge(Clone)/Arena|W/Window_Arena(Clone)/Button_AreaShop",
+            "Window_ArenaShop(Clone)/ShopList/ScrollView/Grid/Item_ArenaShop(Clone)/", 439, 15, "Exp Potion", 30001, 10, "4/5 left today", "Renown")]
+        [InlineData(Map + "Pb_leitai_01_collider|W/Window_Challenge(Clone)/ScoreWar|W/Window_ScoreWar(Clone)/IconButton_Shop",
+            "Window_ScoreWarShop(Clone)/ShopList/ScrollView/Grid/ScoreWarShopItem(Clone)/", 476, 30, "Exp Potion", 30001, 20, "2/3 left today", "War honour")]
+        [InlineData(Map + "Pb_qiancengta_01_collider|W/Window_ChallengeTower(Clone)/WuShuang|W/Window_Unique(Clone)/IconButton_MysteryShop",
+            "Window_UniqueShop(Clone)/ShopList/ScrollView/Grid/Item_UniqueShop(Clone)/", 439, 40, "Refine Stone", 30005, 30, "9/10 left today", "Renown")]
+        public void ShopSellsForItsCurrencyUntilItRunsShort(string way, string shopRow, int currency, int held, string goods, int item, int price, string left, string currencyName)
         {
-            string name = NewName("Zhu Ran ");
-            using (StartAt(name, 2, role => role.Props[476] = 30))
+            string name = NewName("Xu Sheng ");
+            using (StartAt(name, 2, role => role.Props[currency] = held))
             {
-                Click(Map + "Pb_leitai_01_collider");
-                Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
-                Click("UI Root/WindowLayer/Window_ScoreWar(Clone)/IconButton_Shop");
-                const string row = "UI Root/WindowLayer/Window_ScoreWarShop(Clone)/ShopList/ScrollView/Grid/ScoreWarShopItem(Clone)/";
-                Assert.Equal("Exp Potion", Text(row + "Label_Name"));
-                Assert.Equal("20", Text(row + "SimpleLabel_Price/Content"));
+                int Owned() { lock (Server) return Role(name).Items.Where(i => i.TemplateId == item).Sum(i => i.Count); }
+                int owned = Owned();
+                foreach (string path in way.Split('|')) Click(path.Replace("W/", "UI Root/WindowLayer/"));
+                string row = "UI Root/WindowLayer/" + shopRow;
+                Assert.Equal(goods, Text(row + "Label_Name"));
+                Assert.Equal(price.ToString(), Text(row + "SimpleLabel_Price/Content"));
                 Click(row + "SimpleButton_Buy");
                 Click("UI Root/WindowLayer/Window_Buy(Clone)/SimpleButton_Buy");
-                for (int i = 0; i < 20 && Text(row + "Label_BuyCountLimit") != "2/3 left today"; i++) Frames(30);
-                Assert.Equal("2/3 left today", Text(row + "Label_BuyCountLimit"));
-                lock (Server) Assert.Equal(10, Role(name).Props[476]);
-                // Ten honour left: the next is refused before the buy window.
+                Assert.Equal(left, Until(row + "Label_BuyCountLimit", left));
+                lock (Server) Assert.Equal(held - price, Role(name).Props[currency]);
+                Assert.Equal(owned + 1, Owned());
                 Click(row + "SimpleButton_Buy");
+                WaitBubble("Not enough " + currencyName + ".");
                 Assert.False(Shown("UI Root/WindowLayer/Window_Buy(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void UniqueTrialStarRankingPlacesRolesByTheirBestRun()
+        {
+            string name = NewName("Yu Jin ");
+            using (StartAt(name, 2, role => role.Unique = new GameServer.UniqueRun { Stage = 50201, Total = 4, Top = 5 }))
+            {
+                var other = OtherRole("Zang Ba ");
+                lock (Server) other.Unique = new GameServer.UniqueRun { Stage = 50101, Top = 9 };
+                OpenTrial();
+                Click(Trial + "IconButton_Rank");
+                const string ranking = "UI Root/WindowLayer/WindowStarRanking(Clone)/";
+                string top = RowNamed(ranking + "OtherRankList/", other.Name, "Name"),
+                    mine = RowNamed(ranking + "OtherRankList/", name, "Name");
+                Assert.Equal("9", Text(top + "StarCount"));
+                Assert.Equal("5", Text(mine + "StarCount"));
+                string screen = Screen();
+                Assert.True(screen.IndexOf(top) < screen.IndexOf(mine));
+                // The role's own row below the list shows the best run from the trial's info.
+                Assert.Equal(name, Text(ranking + "SelfRankParent/UIStarRankingItem(Clone)/Name"));
+                Assert.Equal("5", Text(ranking + "SelfRankParent/UIStarRankingItem(Clone)/StarCount"));
             }
         }
     }
