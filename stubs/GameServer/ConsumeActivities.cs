@@ -60,6 +60,7 @@ namespace GameServer
 
         void SendConsumeActivities()
         {
+            ScoreWarEnd();
             var o = new Out().Short(state.ConsumeActivities.Count);
             foreach (var a in state.ConsumeActivities) o.Int(a.Type).Str(a.Title).Str(a.Brief).Int(a.OpenLevel).Int(ActivityState(a.Type)).Str("");
             Send(GC_CONSUME_ACTIVITY, o.Str(""));
@@ -89,10 +90,7 @@ namespace GameServer
         {
             int type = r.Int(), rankType = r.Int();
             bool war = type == ScoreWarType, spent = rankType == 2;
-            var ranked = war
-                ? state.Accounts.Values.SelectMany(a => a.Roles).Where(x => x.ScoreWar != null && x.ScoreWar.Score > 0)
-                    .OrderByDescending(x => x.ScoreWar.Score).ThenBy(x => x.Uuid).ToList()
-                : state.ActivityRanking(type, spent);
+            var ranked = war ? state.ScoreWarRanking() : state.ActivityRanking(type, spent);
             int mine = ranked.IndexOf(role);
             var top = ranked.Take(10).ToList();
             var o = new Out().Int(type).Int(mine < 0 ? -1 : mine + 1).Short(top.Count);

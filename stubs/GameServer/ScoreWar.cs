@@ -26,6 +26,16 @@ namespace GameServer
         public ScoreWarRecord ScoreWar;
     }
 
+    public partial class State
+    {
+        /// <summary>The roles with a score, best first (ties by age).</summary>
+        public List<Role> ScoreWarRanking() => Accounts.Values.SelectMany(a => a.Roles).Where(x => x.ScoreWar != null && x.ScoreWar.Score > 0)
+            .OrderByDescending(x => x.ScoreWar.Score).ThenBy(x => x.Uuid).ToList();
+
+        /// <summary>The rank rewards of the war that has ended are given.</summary>
+        public bool ScoreWarPaid;
+    }
+
     public partial class Session
     {
         // What no table holds: challenges and free refreshes a day, the honour of a win and of a loss.
@@ -60,13 +70,30 @@ namespace GameServer
         /// <summary>The score a win over a role gives: ten and a hundredth of its team's power.</summary>
         int ScoreWarBonus(Role foe) => 10 + LineUp(foe, true).Sum(f => f.Power) / 100;
 
-        int ScoreWarRank(Role who) => state.Accounts.Values.SelectMany(a => a.Roles).Where(x => x.ScoreWar != null && x.ScoreWar.Score > 0)
-            .OrderByDescending(x => x.ScoreWar.Score).ThenBy(x => x.Uuid).ToList().IndexOf(who) is int i && i >= 0 ? i + 1 : -1;
+        int ScoreWarRank(Role who) => state.ScoreWarRanking().IndexOf(who) is int i && i >= 0 ? i + 1 : -1;
+
+        /// <summary>At the war's end (the consume activities' rewards phase), once: each ranked role gets by mail the reward
+        /// of its rank's ConsumeRankBounsTmpls row of the score war (activity 4, rank type 1), the tiers the ranking
+        /// window's reward tab lists. Checked when the activities are sent (entering the game) and when the war is asked.</summary>
+        void ScoreWarEnd()
+        {
+            if (state.ScoreWarPaid || ActivityState(ScoreWarType) != 2) return;
+            state.ScoreWarPaid = true;
+            var tiers = state.Rows("Activity", "ConsumeRankBounsTmpls").Select(t => t.Row).Where(t => I(t, "ActivityType") == ScoreWarType && I(t, "RankType") == 1).ToList();
+            var ranked = state.ScoreWarRanking();
+            for (int rank = 1; rank <= ranked.Count; rank++)
+            {
+                var tier = tiers.FirstOrDefault(t => I(t, "MinRank") <= rank && rank <= I(t, "MaxRank"));
+                if (tier.ValueKind == System.Text.Json.JsonValueKind.Object)
+                    state.SendMail(ranked[rank - 1], 3, "Score war rewards", "Score War", $"The score war is over. You placed {rank} with {ranked[rank - 1].ScoreWar.Score} points.", I(tier, "RewardId"));
+            }
+        }
 
         /// <summary>GC_CROSS_SCORE_INFO (score, rank, the opponents), the challenges and refreshes left, the end time.</summary>
         [On(CG_CROSS_SCORE_INFO)]
         void ScoreWarInfo(In r)
         {
+            ScoreWarEnd();
             var w = ScoreWar();
             var o = new Out().Int(w.Score).Int(ScoreWarRank(role)).Short(w.Foes.Count);
             foreach (var (uuid, beaten) in w.Foes)

@@ -321,6 +321,45 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ScoreWarEndMailsTheRewardOfTheRolesRank()
+        {
+            string name = NewName("Wen Pin ");
+            // A score above any other test's: the role ranks first.
+            using (StartAt(name, 2, role => role.ScoreWar = new GameServer.ScoreWarRecord { Score = 1000000 }))
+            {
+                Click(Map + "Pb_leitai_01_collider");
+                Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+                Click("UI Root/WindowLayer/Window_ScoreWar(Clone)/IconButton_Rank");
+                const string rank = "UI Root/WindowLayer/Window_ScoreWarRank(Clone)/";
+                Click(rank + "MenuGroup/SimpleButton_Reward/Button");
+                const string tiers = rank + "ContentReward/RewardInfosList/ScrollView/Grid/UIRewardInfoItem(Clone)";
+                Assert.Equal("2-10", Text(tiers + "#2/Label_Rank"));
+                Assert.Equal("10000", Text(tiers + "/DropRewards/Grid/UIRewardItem(Clone)#2/Count"));
+                Click(rank + "IconButton_Close");
+                Click("UI Root/WindowLayer/Window_ScoreWar(Clone)/IconButton_Close");
+                long end;
+                lock (Server) (end, Server.ConsumeActivityEnd, Server.ScoreWarPaid) = (Server.ConsumeActivityEnd, 0, false);
+                try
+                {
+                    // The war is asked after its end: the first rank's reward comes by mail.
+                    Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+                    Text(Home + "layerRight/Mail/NewFlag");
+                    int silver;
+                    lock (Server) silver = Role(name).Props[412];
+                    Click(Home + "layerRight/Mail");
+                    const string mail = "UI Root/WindowLayer/Window_Mail(Clone)/MailList/ScrollView/Grid/UIMailItem(Clone)/";
+                    Assert.Equal("The score war is over. You placed 1 with 1000000 points.", Text(mail + "ContentLbl"));
+                    Assert.Equal("10000", Text(mail + "RightItems/Grid/UIRewardItem(Clone)#2/Count"));
+                    lock (Server) Assert.Equal(silver + 10000, Role(name).Props[412]);
+                }
+                finally
+                {
+                    lock (Server) Server.ConsumeActivityEnd = end;
+                }
+            }
+        }
+
+        [Fact]
         public void FamousRankingAsksAnotherRoleToBeFriendsOnce()
         {
             string name = NewName("Zhou Tai ");
