@@ -359,6 +359,42 @@ namespace Game.Tests
             }
         }
 
+        const string Card = "UI Root/WindowLayer/Window_FriendInfo(Clone)/";
+
+        /// <summary>From home: the famous window's level ranking, a role's row there opens its card; the row is returned.</summary>
+        static string FamousCard(string name)
+        {
+            FamousSlot(name);
+            Click("UI Root/WindowLayer/Window_Famous(Clone)/IconButton_Rank");
+            Click("UI Root/WindowLayer/Window_FamousRank(Clone)/MenuGroup/LevelTab/Button");
+            string row = RowNamed("UI Root/WindowLayer/Window_FamousRank(Clone)/RankList/ScrollView/Grid/", name);
+            Click(row + "ItemImage");
+            Assert.Equal(name, Text(Card + "Label_Name"));
+            return row;
+        }
+
+        [Fact]
+        public void ChallengeFromALordsCardIsWonOverAWeakerTeam()
+        {
+            using (StartAt(NewName("Gan Ning "), 2))
+            {
+                var other = OtherRole("Su Fei ");
+                lock (Server)
+                {
+                    other.Props[408] = 63;
+                    foreach (var h in other.Heroes.Skip(1)) h.TeamPosition = 255;
+                }
+                FamousCard(other.Name);
+                // The card's fight is a challenge (PvpBattleType.Challenge): its own result windows.
+                Click(Card + "SimpleButton_Fight");
+                const string win = "UI Root/WindowLayer/WindowChallengeBattleWin(Clone)/";
+                AfterBattle(win + "Result");
+                Click(win + "BackGround");
+                WaitFor(Home + "content_top/layer_Head/label_name");
+                Assert.False(Shown(win.TrimEnd('/')));
+            }
+        }
+
         [Fact]
         public void FamousRankingAsksAnotherRoleToBeFriendsOnce()
         {
@@ -367,19 +403,12 @@ namespace Game.Tests
             {
                 var other = OtherRole("Jiang Qin ");
                 lock (Server) other.Props[408] = 62;
-                FamousSlot(other.Name);
-                Click("UI Root/WindowLayer/Window_Famous(Clone)/IconButton_Rank");
-                Click("UI Root/WindowLayer/Window_FamousRank(Clone)/MenuGroup/LevelTab/Button");
-                const string grid = "UI Root/WindowLayer/Window_FamousRank(Clone)/RankList/ScrollView/Grid/";
-                string row = RowNamed(grid, other.Name);
-                const string card = "UI Root/WindowLayer/Window_FriendInfo(Clone)/";
-                Click(row + "ItemImage");
-                Assert.Equal(other.Name, Text(card + "Label_Name"));
-                Click(card + "SimpleButton_Add");
+                string row = FamousCard(other.Name);
+                Click(Card + "SimpleButton_Add");
                 WaitBubble("You asked " + other.Name + " to be friends.");
                 lock (Server) Assert.Contains(Role(name), other.Applicants);
                 Click(row + "ItemImage");
-                Click(card + "SimpleButton_Add");
+                Click(Card + "SimpleButton_Add");
                 WaitBubble("You have asked already.");
             }
         }
