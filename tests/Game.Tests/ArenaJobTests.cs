@@ -283,6 +283,13 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>From home: the arena stage opens the challenge window, its score war item the war.</summary>
+        static void OpenScoreWar()
+        {
+            Click(Map + "Pb_leitai_01_collider");
+            Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+        }
+
         [Fact]
         public void ScoreWarWonOverAnOpponentGivesItsScoreAndCountsAChallenge()
         {
@@ -296,8 +303,7 @@ namespace Game.Tests
                     foreach (var h in other.Heroes.Skip(1)) h.TeamPosition = 255;
                     Role(name).ScoreWar = new GameServer.ScoreWarRecord { Foes = { (other.Uuid, false) } };
                 }
-                Click(Map + "Pb_leitai_01_collider");
-                Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+                OpenScoreWar();
                 const string war = "UI Root/WindowLayer/Window_ScoreWar(Clone)/";
                 Assert.Equal(other.Name, Text(war + "Top1/ScoreWarItem(Clone)/Label_Name"));
                 string bonus = Text(war + "Top1/ScoreWarItem(Clone)/SimpleLabel_SuccHonor/Content");
@@ -327,8 +333,7 @@ namespace Game.Tests
             // A score above any other test's: the role ranks first.
             using (StartAt(name, 2, role => role.ScoreWar = new GameServer.ScoreWarRecord { Score = 1000000 }))
             {
-                Click(Map + "Pb_leitai_01_collider");
-                Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+                OpenScoreWar();
                 Click("UI Root/WindowLayer/Window_ScoreWar(Clone)/IconButton_Rank");
                 const string rank = "UI Root/WindowLayer/Window_ScoreWarRank(Clone)/";
                 Click(rank + "MenuGroup/SimpleButton_Reward/Button");
@@ -471,8 +476,7 @@ namespace Game.Tests
             string name = NewName("Han Dang ");
             using (StartAt(name, 2, role => { role.Props[418] = 1; role.Props[409] = 100; role.Props[410] = 0; role.ScoreWar = new GameServer.ScoreWarRecord { Wins = 1 }; }))
             {
-                Click(Map + "Pb_leitai_01_collider");
-                Click("UI Root/WindowLayer/Window_Challenge(Clone)/ScoreWar");
+                OpenScoreWar();
                 const string war = "UI Root/WindowLayer/Window_ScoreWar(Clone)/";
                 Assert.Equal("Challenges left today: 5", Text(war + "EndHide/Label_ChallengeCount"));
                 Click(war + "EndHide/Sprite_Challenge");
