@@ -113,6 +113,46 @@ namespace Game.Tests
             }
         }
 
+
+        /// <summary>From the line-up: the lord's strengthen master window, then the bare second member's weapon slot is
+        /// filled from the picker, changed from the detail and taken off; a treasure slot below level 10 is refused.</summary>
+        [Fact]
+        public void TheLineUpPutsOnChangesAndTakesOffEquipmentAndShowsTheStrengthenMaster()
+        {
+            string name = Play.NewName("Wearer ");
+            using (Play.Start(name))
+            {
+                const string lineUp = "UI Root/WindowLayer/Window_Formation(Clone)/";
+                const string master = "UI Root/WindowLayer/Window_StrengthenMaster(Clone)/";
+                const string weapon = lineUp + "FormationEquipTable/Equip1/";
+                const string picker = "UI Root/WindowLayer/Window_EquipmentSelect(Clone)/List_Equipment/ScrollView/Grid/";
+                const string detail = "UI Root/WindowLayer/Window_EquipmentDetail(Clone)/Content_Attribute/";
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Formation");
+                Play.Click(lineUp + "LayerButtons/Btn-Strength");
+                Assert.Equal("1/10", Play.Text(master + "MasterItem0/NormalProgressBar/LabelState"));
+                Assert.Equal("All four pieces at level 10", Play.Text(master + "Label_NeedTotalLevel"));
+                Play.Click(master + "IconButton_Close");
+
+                Play.Click(lineUp + "FormationHeadListAndSwap/HeadList/ScrollView/Grid/FormationHeadItem(Clone)#2");
+                Play.Click(lineUp + "FormationEquipTable/Equip4/Bg");
+                Assert.Equal("Opens at level 10.", Play.Text(Refusal));
+                var role = Play.Role(name);
+                GameServer.Item Weapon() => role.Items.SingleOrDefault(i => i.WearIndex == 1 && i.WearSlot == 1);
+                Play.Click(weapon + "Bg");
+                Play.Click(picker + "UISelectEquipmentItem(Clone)/SimpleButton_Select/Button");
+                Assert.Equal("Dragon Blade", Until(weapon + "Name", "Dragon Blade"));
+                Play.Click(weapon + "Bg");
+                Play.Click(detail + "SimpleButton_Change/Button");
+                Play.Click(picker + "UISelectEquipmentItem(Clone)#2/SimpleButton_Select/Button");
+                Assert.Equal("Iron Sword", Until(weapon + "Name", "Iron Sword"));
+                Assert.Equal(40001, Weapon().TemplateId);
+                Assert.Equal(255, role.Items.Single(i => i.TemplateId == 40101).WearIndex);
+                Play.Click(weapon + "Bg");
+                Play.Click(detail + "SimpleButton_Unload/Button");
+                Assert.Equal("", Until(weapon + "Name", ""));
+                Assert.Null(Weapon());
+            }
+        }
         const string Treasures = "UI Root/WindowLayer/Window_Treasure(Clone)/";
         const string TreasureUp = "UI Root/WindowLayer/Window_TreasureDetail(Clone)/Content_Upgrade/";
 

@@ -282,7 +282,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
                     {
                         var properData = currentData.EffectPropers[i];
                         strengthItems[i].SetCurrentValue(PropertiesType.GetNameByKey(properData.Key),
-                            "+" + PropertiesType.GetAttrValue(properData.Key, properData.Val), true);
+                            "+" + PropertiesType.GetAttrValue(properData.Key, properData.Val, false), true);
                     }
                     else
                     {
@@ -296,7 +296,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
                     {
                         var properData = nextData.EffectPropers[i];
                         strengthItems[i].SetTargetValue(PropertiesType.GetNameByKey(properData.Key),
-                            "+" + PropertiesType.GetAttrValue(properData.Key, properData.Val), true);
+                            "+" + PropertiesType.GetAttrValue(properData.Key, properData.Val, false), true);
                         // Before the first tier, the current column lists the next tier's stat
                         // names with +0 so the two columns line up.
                         if (currentData == null)

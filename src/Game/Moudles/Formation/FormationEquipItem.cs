@@ -291,11 +291,11 @@ namespace Assets.Scripts.Game.Moudles.Formation
             }
             else if (index < 4)
             {
-                EquipDetailManager.Singleton.OpenEquipDetail(itemData, ItemManager.Singleton.GetEquipItemTemplateById(itemData.templateId), 0);
+                EquipDetailManager.Singleton.OpenEquipDetail(itemData, ItemManager.Singleton.GetEquipItemTemplateById(itemData.templateId), 0, true);
             }
             else
             {
-                TreasureDetailManager.Singleton.OpenTreasureDetail(itemData, ItemManager.Singleton.GetTreasureTemplateById(itemData.templateId), 0);
+                TreasureDetailManager.Singleton.OpenTreasureDetail(itemData, ItemManager.Singleton.GetTreasureTemplateById(itemData.templateId), 0, true);
             }
         }
 
