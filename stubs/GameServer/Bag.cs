@@ -220,7 +220,8 @@ namespace GameServer
                 return;
             }
             Take(RewardItem, it.TemplateId, 1);
-            GiveReward(rewardId, subType == 5 ? count : subType == 4 && rewards > 0 ? new Random().Next(rewards) : -1);
+            if (subType == 6) Truce(rewardId);
+            else GiveReward(rewardId, subType == 5 ? count : subType == 4 && rewards > 0 ? new Random().Next(rewards) : -1);
         }
 
         /// <summary>Breaks count awakening items down into hero souls (Shenghun, currency 9): SalePrice each.</summary>

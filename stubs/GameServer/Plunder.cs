@@ -12,6 +12,8 @@ namespace GameServer
     {
         /// <summary>Treasure fragments (TreasureDebrisItemTmpls) by id.</summary>
         public Dictionary<int, int> TreasureChips = new Dictionary<int, int>();
+        /// <summary>The end of the role's truce (unix ms): nobody plunders it before.</summary>
+        public long TruceUntil;
     }
 
     public partial class State
@@ -30,6 +32,8 @@ namespace GameServer
         // A plunder costs the endurance the client shows (PlunderManager.PlunderNeedCost) and pays exp (times the level)
         // and the level's RaidDropBaseSilver (half on a loss); the five-plunder try stops at the first fragment.
         const int PlunderCost = 2, PlunderExp = 5, PlunderTries = 5;
+        /// <summary>The truce's buff id, as the plunder window reads it.</summary>
+        const int TruceBuff = 1;
 
         /// <summary>The fragment the role last looked for (CG_LOOT_DEBRIS); a plunder takes it.</summary>
         int lootDebris;
@@ -69,7 +73,7 @@ namespace GameServer
                 return;
             }
             lootDebris = debris;
-            var holders = state.Accounts.Values.SelectMany(a => a.Roles).Where(x => x != role && Chips(x, debris) > 0)
+            var holders = state.Accounts.Values.SelectMany(a => a.Roles).Where(x => x != role && Chips(x, debris) > 0 && x.TruceUntil <= Now)
                 .OrderBy(x => Math.Abs(x.Level - role.Level)).Take(5).ToList();
             var o = new Out().Short(holders.Count);
             foreach (var x in holders)
@@ -86,6 +90,7 @@ namespace GameServer
         string PlunderRefusal(Role foe) =>
             foe == null || foe == role || lootDebris == 0 ? "No such opponent." :
             Chips(foe, lootDebris) == 0 ? "That role no longer holds the fragment." :
+            foe.TruceUntil > Now ? "That role is under a truce." :
             Prop(406) < PlunderCost ? "Not enough endurance." : null;
 
         /// <summary>One plunder: the two line-ups fight; a win takes one of the fragment from the loser. The endurance,
@@ -98,6 +103,7 @@ namespace GameServer
             int silver = state.Row("LevelUp", "LevelUpTmpls", role.Level).Value.GetProperty("RaidDropBaseSilver").GetInt32() / (fight.Win ? 1 : 2);
             int debris = fight.Win ? lootDebris : 0;
             Take(RewardCurrency, CurrencyEndurance, PlunderCost);
+            if (role.TruceUntil > Now) EndTruce();
             Give(RewardCurrency, CurrencySilver, silver);
             GiveExp(exp);
             if (debris != 0)
@@ -155,6 +161,23 @@ namespace GameServer
             var o = new Out().Short(tries.Count);
             foreach (var t in tries) o.Int(RewardCurrency).Int(CurrencySilver).Int(t.Silver).Int(t.Debris).Str("");
             Send(GC_PLUNDER_MORE_RESULT, o.Int(tries[0].Exp).Int(tries[0].Silver).Str(""));
+        }
+
+        /// <summary>A truce item used (UsableItemTmpls SubType 6, its RewardId the seconds): the truce runs that much
+        /// longer, and the role is told its new end (buff 1).</summary>
+        void Truce(int seconds)
+        {
+            long until = Math.Max(role.TruceUntil, Now) + seconds * 1000L;
+            if (role.TruceUntil > Now) EndTruce();
+            role.TruceUntil = until;
+            Send(GC_BUFF_ADD, new Out().Long(role.Uuid).Int(TruceBuff).Int(0).Long(until).Str("").Str(""));
+        }
+
+        /// <summary>Plundering ends the role's own truce (the client warns of it).</summary>
+        void EndTruce()
+        {
+            role.TruceUntil = 0;
+            Send(GC_BUFF_REMOVE, new Out().Long(role.Uuid).Int(TruceBuff).Str(""));
         }
 
         /// <summary>One of each of a treasure's fragments makes the treasure.</summary>

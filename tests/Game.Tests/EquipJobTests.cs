@@ -396,5 +396,36 @@ namespace Game.Tests
                 Assert.Equal(20, Play.Role(name).Props[406]);
             }
         }
+
+        /// <summary>A small truce flag (one hour) used from the plunder's truce window: the window shows the time left
+        /// and the server keeps the deadline; a holder under a truce is refused, and the refusal leaves the role's own.</summary>
+        [Fact]
+        public void ATruceFlagShowsItsTimeAndAHolderUnderATruceIsRefused()
+        {
+            string name = Play.NewName("Keeper ");
+            using (OpenPlunder(name, out var holder))
+            {
+                var me = Play.Role(name);
+                lock (Play.Server) Play.Server.Online.First(s => s.Role == me).Give(GameServer.Session.RewardItem, 31022, 1);
+                Play.Click(Plunder + "ContentPlunder/IconButton_OpenProtect");
+                Assert.Equal("1", Until("UI Root/WindowLayer/Window_Protect(Clone)/Item2/Label_ItemCount", "1"));
+                Play.Click("UI Root/WindowLayer/Window_Protect(Clone)/Item2");
+                Assert.StartsWith("00:59:", Until(Plunder + "ContentPlunder/SimpleLabel_ProtectTime/Content", "00:59:59"));
+                Assert.False(Play.Shown(Plunder + "ContentPlunder/IconButton_OpenProtect"));
+                long now = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                lock (Play.Server)
+                {
+                    Assert.InRange(me.TruceUntil, now + 3500000, now + 3600000);
+                    Assert.DoesNotContain(me.Items, i => i.TemplateId == 31022);
+                }
+
+                Play.Click(Plunder + "ContentPlunder/UIComposeItem0");
+                Play.WaitFor(Holders + "SimpleButton_Plunder/Button");
+                lock (Play.Server) holder.TruceUntil = now + 3600000;
+                Play.Click(Holders + "SimpleButton_Plunder/Button");
+                Assert.Equal("That role is under a truce.", Play.Text(Refusal));
+                lock (Play.Server) Assert.True(me.TruceUntil > now);
+            }
+        }
     }
 }
