@@ -157,27 +157,6 @@ namespace Game.Tests
         const string TreasureUp = "UI Root/WindowLayer/Window_TreasureDetail(Clone)/Content_Upgrade/";
 
         [Fact]
-        public void TreasureLevelsUpOnFedTreasuresAndNothingFedIsRefused()
-        {
-            string name = Play.NewName("Sage ");
-            using (Play.Start(name))
-            {
-                Play.Click(Play.Home + "layerBottomRight/Buttons/Treasure");
-                // The 5-star Tiger Tally sorts first.
-                Play.Click(Treasures + "TreasureList/ScrollView/Grid/UITreasureItem(Clone)/SimpleButton_Up/Button");
-                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
-                Assert.Equal("Select the treasures to feed first.", Play.Text(Refusal));
-
-                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_AutoAdd/Button");
-                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
-                // Three treasures of InitExp 100 each: levels 1→2 (100) and 2→3 (200); 300 exp cost 30 silver.
-                Assert.Equal("3", Until(TreasureUp + "Content_LevelUp(Clone)/Label_CurrentLevel", "3"));
-                Assert.Equal("9970", Until(TreasureUp + "Content_LevelUp(Clone)/Have_Gold/Label_Value", "9970"));
-                Assert.Equal(2, Play.Role(name).Items.Count(i => i.BagId == 3));
-            }
-        }
-
-        [Fact]
         public void TreasureRefinesForStoneAndSilverAndSells()
         {
             string name = Play.NewName("Jeweler ");
@@ -227,17 +206,26 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A treasure levels up on the treasures fed to it (none fed is refused); its rebirth gives the exp
+        /// back as scrolls, after which nothing is selected.</summary>
         [Fact]
-        public void RebirthGivesALevelledTreasuresExpBackAsScrollsAndThenNothingIsSelected()
+        public void TreasureLevelsUpOnFedTreasuresAndRebirthGivesTheExpBackAsScrolls()
         {
             string name = Play.NewName("Phoenix ");
             using (Play.Start(name))
             {
                 Play.Click(Play.Home + "layerBottomRight/Buttons/Treasure");
+                // The 5-star Tiger Tally sorts first.
                 Play.Click(Treasures + "TreasureList/ScrollView/Grid/UITreasureItem(Clone)/SimpleButton_Up/Button");
+                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
+                Assert.Equal("Select the treasures to feed first.", Play.Text(Refusal));
                 Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_AutoAdd/Button");
                 Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
-                Until(TreasureUp + "Content_LevelUp(Clone)/Label_CurrentLevel", "3");
+                // Three treasures of InitExp 100 each: levels 1→2 (100) and 2→3 (200); 300 exp cost 30 silver.
+                Assert.Equal("3", Until(TreasureUp + "Content_LevelUp(Clone)/Label_CurrentLevel", "3"));
+                Assert.Equal("9970", Until(TreasureUp + "Content_LevelUp(Clone)/Have_Gold/Label_Value", "9970"));
+                var role = Play.Role(name);
+                Assert.Equal(2, role.Items.Count(i => i.BagId == 3));
                 Play.Click("UI Root/WindowLayer/Window_TreasureDetail(Clone)/IconButton_Close");
                 Play.Click(Treasures + "IconButton_Break");
                 Play.Click(Refinery + "MenuGroup/Tab1/Button");
@@ -251,7 +239,6 @@ namespace Game.Tests
                 Assert.Equal("3", Play.Text(Refinery + "Content_Reborn/ItemList/ScrollView/Grid/UIGetItem(Clone)/Label_Num"));
                 Play.Click(Refinery + "Content_Reborn/OkButton");
                 Play.Frames();
-                var role = Play.Role(name);
                 // Nothing is selected after the rebirth.
                 Play.Click(Refinery + "Content_Reborn/OkButton");
                 Assert.Equal("Select what to rebirth first.", Play.Text(Bubble));
@@ -379,32 +366,18 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Composing short is refused. A small truce flag (one hour) used from the plunder's truce window shows
+        /// its time and the server keeps the deadline. A holder under a truce is not listed, and plundering a fragment
+        /// the holder no longer holds is refused (the role's own truce stays).</summary>
         [Fact]
-        public void PlunderOfAFragmentNoLongerHeldIsRefusedAndComposingShortIsRefused()
+        public void ATruceFlagShowsItsTimeAHolderUnderATruceIsNotListedAndAFragmentGoneIsRefused()
         {
             string name = Play.NewName("Raider ");
             using (OpenPlunder(name, out var holder))
             {
                 Play.Click(Plunder + "ContentPlunder/SimpleButton_Compose/Button");
                 Assert.Equal("Not enough fragments to compose.", Play.Text(Bubble));
-                Play.Click(Plunder + "ContentPlunder/UIComposeItem0");
-                Play.WaitFor(Holders + "SimpleButton_Plunder/Button");
-                // Someone else took it meanwhile.
-                lock (Play.Server) holder.TreasureChips[51013] = 0;
-                Play.Click(Holders + "SimpleButton_Plunder/Button");
-                Assert.Equal("That role no longer holds the fragment.", Play.Text(Refusal));
-                Assert.Equal(20, Play.Role(name).Props[406]);
-            }
-        }
 
-        /// <summary>A small truce flag (one hour) used from the plunder's truce window: the window shows the time left
-        /// and the server keeps the deadline; a holder under a truce is refused, and the refusal leaves the role's own.</summary>
-        [Fact]
-        public void ATruceFlagShowsItsTimeAndAHolderUnderATruceIsRefused()
-        {
-            string name = Play.NewName("Keeper ");
-            using (OpenPlunder(name, out var holder))
-            {
                 var me = Play.Role(name);
                 lock (Play.Server) Play.Server.Online.First(s => s.Role == me).Give(GameServer.Session.RewardItem, 31022, 1);
                 Play.Click(Plunder + "ContentPlunder/IconButton_OpenProtect");
@@ -419,12 +392,23 @@ namespace Game.Tests
                     Assert.DoesNotContain(me.Items, i => i.TemplateId == 31022);
                 }
 
-                Play.Click(Plunder + "ContentPlunder/UIComposeItem0");
-                Play.WaitFor(Holders + "SimpleButton_Plunder/Button");
+                // A holder under a truce is not listed; once it is over, Change lists it again.
                 lock (Play.Server) holder.TruceUntil = now + 3600000;
+                Play.Click(Plunder + "ContentPlunder/UIComposeItem0");
+                Play.WaitFor("UI Root/WindowLayer/Window_PlunderList(Clone)/PlayerList/ScrollView/Grid");
+                Assert.False(Play.Shown(Holders.TrimEnd('/')));
+                lock (Play.Server) holder.TruceUntil = 0;
+                Play.Click("UI Root/WindowLayer/Window_PlunderList(Clone)/SimpleButton_Change/Button");
+                Assert.Equal(holder.Name, Play.Text(Holders + "Label_PlayerName"));
+                // Meanwhile someone else took the fragment.
+                lock (Play.Server) holder.TreasureChips[51013] = 0;
                 Play.Click(Holders + "SimpleButton_Plunder/Button");
-                Assert.Equal("That role is under a truce.", Play.Text(Refusal));
-                lock (Play.Server) Assert.True(me.TruceUntil > now);
+                Assert.Equal("That role no longer holds the fragment.", Until(Refusal, "That role no longer holds the fragment."));
+                lock (Play.Server)
+                {
+                    Assert.True(me.TruceUntil > now);
+                    Assert.Equal(20, me.Props[406]);
+                }
             }
         }
     }
