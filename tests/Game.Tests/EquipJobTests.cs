@@ -113,29 +113,48 @@ namespace Game.Tests
             }
         }
 
-        const string Treasures = "UI Root/WindowLayer/Window_Treasure(Clone)/";
-        const string TreasureUp = "UI Root/WindowLayer/Window_TreasureDetail(Clone)/Content_Upgrade/";
 
+        /// <summary>From the line-up: the lord's strengthen master window, then the bare second member's weapon slot is
+        /// filled from the picker, changed from the detail and taken off; a treasure slot below level 10 is refused.</summary>
         [Fact]
-        public void TreasureLevelsUpOnFedTreasuresAndNothingFedIsRefused()
+        public void TheLineUpPutsOnChangesAndTakesOffEquipmentAndShowsTheStrengthenMaster()
         {
-            string name = Play.NewName("Sage ");
+            string name = Play.NewName("Wearer ");
             using (Play.Start(name))
             {
-                Play.Click(Play.Home + "layerBottomRight/Buttons/Treasure");
-                // The 5-star Tiger Tally sorts first.
-                Play.Click(Treasures + "TreasureList/ScrollView/Grid/UITreasureItem(Clone)/SimpleButton_Up/Button");
-                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
-                Assert.Equal("Select the treasures to feed first.", Play.Text(Refusal));
+                const string lineUp = "UI Root/WindowLayer/Window_Formation(Clone)/";
+                const string master = "UI Root/WindowLayer/Window_StrengthenMaster(Clone)/";
+                const string weapon = lineUp + "FormationEquipTable/Equip1/";
+                const string picker = "UI Root/WindowLayer/Window_EquipmentSelect(Clone)/List_Equipment/ScrollView/Grid/";
+                const string detail = "UI Root/WindowLayer/Window_EquipmentDetail(Clone)/Content_Attribute/";
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Formation");
+                Play.Click(lineUp + "LayerButtons/Btn-Strength");
+                Assert.Equal("1/10", Play.Text(master + "MasterItem0/NormalProgressBar/LabelState"));
+                Assert.Equal("All four pieces at level 10", Play.Text(master + "Label_NeedTotalLevel"));
+                Play.Click(master + "IconButton_Close");
 
-                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_AutoAdd/Button");
-                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
-                // Three treasures of InitExp 100 each: levels 1→2 (100) and 2→3 (200); 300 exp cost 30 silver.
-                Assert.Equal("3", Until(TreasureUp + "Content_LevelUp(Clone)/Label_CurrentLevel", "3"));
-                Assert.Equal("9970", Until(TreasureUp + "Content_LevelUp(Clone)/Have_Gold/Label_Value", "9970"));
-                Assert.Equal(2, Play.Role(name).Items.Count(i => i.BagId == 3));
+                Play.Click(lineUp + "FormationHeadListAndSwap/HeadList/ScrollView/Grid/FormationHeadItem(Clone)#2");
+                Play.Click(lineUp + "FormationEquipTable/Equip4/Bg");
+                Assert.Equal("Opens at level 10.", Play.Text(Refusal));
+                var role = Play.Role(name);
+                GameServer.Item Weapon() => role.Items.SingleOrDefault(i => i.WearIndex == 1 && i.WearSlot == 1);
+                Play.Click(weapon + "Bg");
+                Play.Click(picker + "UISelectEquipmentItem(Clone)/SimpleButton_Select/Button");
+                Assert.Equal("Dragon Blade", Until(weapon + "Name", "Dragon Blade"));
+                Play.Click(weapon + "Bg");
+                Play.Click(detail + "SimpleButton_Change/Button");
+                Play.Click(picker + "UISelectEquipmentItem(Clone)#2/SimpleButton_Select/Button");
+                Assert.Equal("Iron Sword", Until(weapon + "Name", "Iron Sword"));
+                Assert.Equal(40001, Weapon().TemplateId);
+                Assert.Equal(255, role.Items.Single(i => i.TemplateId == 40101).WearIndex);
+                Play.Click(weapon + "Bg");
+                Play.Click(detail + "SimpleButton_Unload/Button");
+                Assert.Equal("", Until(weapon + "Name", ""));
+                Assert.Null(Weapon());
             }
         }
+        const string Treasures = "UI Root/WindowLayer/Window_Treasure(Clone)/";
+        const string TreasureUp = "UI Root/WindowLayer/Window_TreasureDetail(Clone)/Content_Upgrade/";
 
         [Fact]
         public void TreasureRefinesForStoneAndSilverAndSells()
@@ -187,17 +206,26 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A treasure levels up on the treasures fed to it (none fed is refused); its rebirth gives the exp
+        /// back as scrolls, after which nothing is selected.</summary>
         [Fact]
-        public void RebirthGivesALevelledTreasuresExpBackAsScrollsAndThenNothingIsSelected()
+        public void TreasureLevelsUpOnFedTreasuresAndRebirthGivesTheExpBackAsScrolls()
         {
             string name = Play.NewName("Phoenix ");
             using (Play.Start(name))
             {
                 Play.Click(Play.Home + "layerBottomRight/Buttons/Treasure");
+                // The 5-star Tiger Tally sorts first.
                 Play.Click(Treasures + "TreasureList/ScrollView/Grid/UITreasureItem(Clone)/SimpleButton_Up/Button");
+                Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
+                Assert.Equal("Select the treasures to feed first.", Play.Text(Refusal));
                 Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_AutoAdd/Button");
                 Play.Click(TreasureUp + "Content_LevelUp(Clone)/SimpleButton_Level/Button");
-                Until(TreasureUp + "Content_LevelUp(Clone)/Label_CurrentLevel", "3");
+                // Three treasures of InitExp 100 each: levels 1→2 (100) and 2→3 (200); 300 exp cost 30 silver.
+                Assert.Equal("3", Until(TreasureUp + "Content_LevelUp(Clone)/Label_CurrentLevel", "3"));
+                Assert.Equal("9970", Until(TreasureUp + "Content_LevelUp(Clone)/Have_Gold/Label_Value", "9970"));
+                var role = Play.Role(name);
+                Assert.Equal(2, role.Items.Count(i => i.BagId == 3));
                 Play.Click("UI Root/WindowLayer/Window_TreasureDetail(Clone)/IconButton_Close");
                 Play.Click(Treasures + "IconButton_Break");
                 Play.Click(Refinery + "MenuGroup/Tab1/Button");
@@ -211,7 +239,6 @@ namespace Game.Tests
                 Assert.Equal("3", Play.Text(Refinery + "Content_Reborn/ItemList/ScrollView/Grid/UIGetItem(Clone)/Label_Num"));
                 Play.Click(Refinery + "Content_Reborn/OkButton");
                 Play.Frames();
-                var role = Play.Role(name);
                 // Nothing is selected after the rebirth.
                 Play.Click(Refinery + "Content_Reborn/OkButton");
                 Assert.Equal("Select what to rebirth first.", Play.Text(Bubble));
@@ -339,21 +366,49 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Composing short is refused. A small truce flag (one hour) used from the plunder's truce window shows
+        /// its time and the server keeps the deadline. A holder under a truce is not listed, and plundering a fragment
+        /// the holder no longer holds is refused (the role's own truce stays).</summary>
         [Fact]
-        public void PlunderOfAFragmentNoLongerHeldIsRefusedAndComposingShortIsRefused()
+        public void ATruceFlagShowsItsTimeAHolderUnderATruceIsNotListedAndAFragmentGoneIsRefused()
         {
             string name = Play.NewName("Raider ");
             using (OpenPlunder(name, out var holder))
             {
                 Play.Click(Plunder + "ContentPlunder/SimpleButton_Compose/Button");
                 Assert.Equal("Not enough fragments to compose.", Play.Text(Bubble));
+
+                var me = Play.Role(name);
+                lock (Play.Server) Play.Server.Online.First(s => s.Role == me).Give(GameServer.Session.RewardItem, 31022, 1);
+                Play.Click(Plunder + "ContentPlunder/IconButton_OpenProtect");
+                Assert.Equal("1", Until("UI Root/WindowLayer/Window_Protect(Clone)/Item2/Label_ItemCount", "1"));
+                Play.Click("UI Root/WindowLayer/Window_Protect(Clone)/Item2");
+                Assert.StartsWith("00:59:", Until(Plunder + "ContentPlunder/SimpleLabel_ProtectTime/Content", "00:59:59"));
+                Assert.False(Play.Shown(Plunder + "ContentPlunder/IconButton_OpenProtect"));
+                long now = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                lock (Play.Server)
+                {
+                    Assert.InRange(me.TruceUntil, now + 3500000, now + 3600000);
+                    Assert.DoesNotContain(me.Items, i => i.TemplateId == 31022);
+                }
+
+                // A holder under a truce is not listed; once it is over, Change lists it again.
+                lock (Play.Server) holder.TruceUntil = now + 3600000;
                 Play.Click(Plunder + "ContentPlunder/UIComposeItem0");
-                Play.WaitFor(Holders + "SimpleButton_Plunder/Button");
-                // Someone else took it meanwhile.
+                Play.WaitFor("UI Root/WindowLayer/Window_PlunderList(Clone)/PlayerList/ScrollView/Grid");
+                Assert.False(Play.Shown(Holders.TrimEnd('/')));
+                lock (Play.Server) holder.TruceUntil = 0;
+                Play.Click("UI Root/WindowLayer/Window_PlunderList(Clone)/SimpleButton_Change/Button");
+                Assert.Equal(holder.Name, Play.Text(Holders + "Label_PlayerName"));
+                // Meanwhile someone else took the fragment.
                 lock (Play.Server) holder.TreasureChips[51013] = 0;
                 Play.Click(Holders + "SimpleButton_Plunder/Button");
-                Assert.Equal("That role no longer holds the fragment.", Play.Text(Refusal));
-                Assert.Equal(20, Play.Role(name).Props[406]);
+                Assert.Equal("That role no longer holds the fragment.", Until(Refusal, "That role no longer holds the fragment."));
+                lock (Play.Server)
+                {
+                    Assert.True(me.TruceUntil > now);
+                    Assert.Equal(20, me.Props[406]);
+                }
             }
         }
     }
