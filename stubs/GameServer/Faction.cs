@@ -389,11 +389,13 @@ namespace GameServer
 
         bool InCooldown => role.GuildCooldownUntil > Now;
 
-        /// <summary>The role's buffs (GC_BUFF_LIST) as it enters: the leave cooldown while it runs.</summary>
+        /// <summary>The role's buffs (GC_BUFF_LIST) as it enters: the leave cooldown and a plunder truce while they run.</summary>
         void SendBuffs()
         {
-            var o = new Out().Short(InCooldown ? 1 : 0);
+            bool truce = role.TruceUntil > Now;
+            var o = new Out().Short((InCooldown ? 1 : 0) + (truce ? 1 : 0));
             if (InCooldown) o.Int(AvoidFactionRequest).Int(0).Long(role.GuildCooldownUntil).Str("");
+            if (truce) o.Int(TruceBuff).Int(0).Long(role.TruceUntil).Str("");
             Send(GC_BUFF_LIST, o.Str(""));
         }
 
