@@ -1,10 +1,13 @@
 // Stand-in for the game server's world boss: one boss for every role (WorldBoss.json), its health taken down by
-// the roles' battles, hits, inspires, bought hits, damage rankings with their rewards, achievements and records.
+// the roles' battles, hits, inspires, bought hits, damage rankings with their rewards, achievements and records; the
+// fight and its payout follow the server's clock (the world boss row of Activity.json's WeeklyFunctionActivityTmpls).
+// The server's clock also turns the reminders a role's home reads (territory 906/907, the rebels' welfare 929).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Threading;
 using static Assets.Scripts.Game.Message.MessageType;
 
 namespace GameServer
@@ -15,6 +18,12 @@ namespace GameServer
         // Values no table holds: the boss's health a level and the hits a role has at the start.
         public const int HpPerLevel = 20000, Hits = 3;
         public readonly JsonElement Tables;
+        /// <summary>The time of day the fight opens: no table holds it (the activity row's ActDesc tells it). It runs to the
+        /// row's GainTime, the rankings pay out to its StopTime, then the boss is closed till the next day's fight.</summary>
+        public static readonly TimeSpan Opens = new TimeSpan(20, 0, 0);
+        readonly TimeSpan gain, stop;
+        /// <summary>The day of the fight held: a fight on another day starts anew.</summary>
+        public DateTime Day;
         public int TmplId, Level = 1;
         public long Hp, MaxHp;
         /// <summary>Every boss row has been killed: the fight is over and the rankings pay out (activity state 3).</summary>
@@ -24,11 +33,34 @@ namespace GameServer
         public readonly Dictionary<long, long[]> Scores = new Dictionary<long, long[]>();
         public readonly List<(string Name, int Level, string Boss, int Type, List<(int, int, int)> Bonus)> Records = new List<(string, int, string, int, List<(int, int, int)>)>();
 
-        public WorldBossFight(JsonElement tables)
+        public WorldBossFight(JsonElement tables, JsonElement activity)
         {
             Tables = tables;
+            gain = TimeSpan.Parse(activity.GetProperty("GainTime").GetString());
+            stop = TimeSpan.Parse(activity.GetProperty("StopTime").GetString());
+            NewFight(default);
+        }
+
+        void NewFight(DateTime day)
+        {
+            Day = day;
             TmplId = Rows("WorldBossTmpls").Select(p => int.Parse(p.Name)).Min();
+            Level = 1;
             MaxHp = Hp = HpPerLevel * Level;
+            Finished = false;
+            Kills = 0;
+            Scores.Clear();
+            Records.Clear();
+        }
+
+        /// <summary>The boss activity's state at a time of the server's clock (GC_FUNC_ACTIVITY_OPEN_STATE): 0 closed,
+        /// 2 fighting (a new day's fight starts anew), 3 paying out (after GainTime, or once every boss is down).</summary>
+        public int State(DateTime now)
+        {
+            var t = now.TimeOfDay;
+            if (t < Opens || t >= stop) return 0;
+            if (now.Date != Day) NewFight(now.Date);
+            return Finished || t >= gain ? 3 : 2;
         }
 
         public IEnumerable<JsonProperty> Rows(string table) => Tables.GetProperty(table).EnumerateObject();
@@ -68,6 +100,7 @@ namespace GameServer
 
     public partial class Role
     {
+        public DateTime BossDay;
         public int BossBuys;
         public readonly Dictionary<int, int> BossInspires = new Dictionary<int, int>();
         public readonly HashSet<int> BossAchievements = new HashSet<int>();
@@ -77,20 +110,77 @@ namespace GameServer
     public partial class State
     {
         WorldBossFight worldBoss;
-        public WorldBossFight WorldBoss => worldBoss ??= new WorldBossFight(Table("WorldBoss"));
+        Timer clock;
+        int bossState = -1;
+        /// <summary>Added to the machine's clock for the server's timed phases (boss, rebels' welfare): a test puts the hour
+        /// it needs.</summary>
+        public TimeSpan Shift;
+        /// <summary>The server's clock, local time as the client reads its day's times.</summary>
+        public DateTime Clock => DateTime.Now + Shift;
+
+        /// <summary>The one boss; made at the first role's entry, which also starts the server's clock.</summary>
+        public WorldBossFight WorldBoss
+        {
+            get
+            {
+                if (worldBoss != null) return worldBoss;
+                worldBoss = new WorldBossFight(Table("WorldBoss"), Rows("Activity", "WeeklyFunctionActivityTmpls").First(a => a.Row.GetProperty("ActivityType").GetInt32() == 0).Row);
+                clock = new Timer(_ => Tick(), null, 1000, 1000);
+                return worldBoss;
+            }
+        }
+
+        public int BossState => WorldBoss.State(Clock);
+
+        /// <summary>Each second: the boss's state to every live role when it changes, and each live role's reminders.</summary>
+        void Tick()
+        {
+            lock (this)
+            {
+                int now = BossState;
+                foreach (var s in Online.Where(s => s.Role != null))
+                {
+                    try
+                    {
+                        if (now != bossState) s.SendBossActivity();
+                        s.Remind();
+                    }
+                    catch (Exception e) { Console.WriteLine("   tick failed: " + e.Message); }
+                }
+                bossState = now;
+            }
+        }
     }
 
     public partial class Session
     {
         WorldBossFight Boss => state.WorldBoss;
 
-        /// <summary>The boss activity's state for the home button (GC_FUNC_ACTIVITY_OPEN_STATE type 0): 2 fighting, 3 paying out.</summary>
-        void SendBossActivity() => Send(GC_FUNC_ACTIVITY_OPEN_STATE, new Out().Int(0).Int(Boss.Finished ? 3 : 2).Str(""));
+        /// <summary>The boss activity's state for the home button (GC_FUNC_ACTIVITY_OPEN_STATE type 0): 0 closed, 2 fighting, 3 paying out.</summary>
+        internal void SendBossActivity() => Send(GC_FUNC_ACTIVITY_OPEN_STATE, new Out().Int(0).Int(state.BossState).Str(""));
+
+        /// <summary>The reminders of the role's home that the server's clock or state turns: the tower's territory ones
+        /// (906, 907) and the rebels' welfare (929); those changed are sent.</summary>
+        internal void Remind()
+        {
+            var changed = LingdiReminders().Append((929, Welfare() ? 1 : 0)).Where(p => Prop(p.Item1) != p.Item2).ToList();
+            foreach (var (key, value) in changed) role.Props[key] = value;
+            if (changed.Count > 0) SendProps(changed.Select(p => p.Item1).ToArray());
+        }
 
 
-        /// <summary>A role's hits start full (461 of 462) the first time it comes to the boss.</summary>
+        /// <summary>A role's hits start full (461 of 462) the first time it comes to the boss; at a later day's fight its
+        /// bought hits, inspires and ranking rewards taken start anew too.</summary>
         void BossHitsStart()
         {
+            if (role.BossDay != Boss.Day && role.BossDay != default)
+            {
+                role.BossBuys = 0;
+                role.BossInspires.Clear();
+                role.BossRankTaken.Clear();
+                role.Props.Remove(462);
+            }
+            role.BossDay = Boss.Day;
             if (role.Props.ContainsKey(462)) return;
             role.Props[461] = role.Props[462] = WorldBossFight.Hits;
             role.Props[463] = 0;
@@ -104,7 +194,16 @@ namespace GameServer
             return o;
         }
 
-        Out BossInfo(Out o) => o.Short(1).Int(Boss.TmplId).Int(Boss.Level).Byte(Boss.Finished ? 2 : 1).Int(0).Long(Boss.Hp).Long(Boss.MaxHp).Str("");
+        /// <summary>The boss: 1 alive, or 2 down (every boss killed, or the fight over by the clock) with the time till the
+        /// next fight opens.</summary>
+        Out BossInfo(Out o)
+        {
+            var next = state.Clock.Date + WorldBossFight.Opens;
+            if (next <= state.Clock) next = next.AddDays(1);
+            bool down = state.BossState != 2;
+            return o.Short(1).Int(Boss.TmplId).Int(Boss.Level).Byte(down ? 2 : 1).Int(down ? (int)(next - state.Clock).TotalMilliseconds : 0)
+                .Long(Boss.Hp).Long(Boss.MaxHp).Str("");
+        }
 
         /// <summary>Inspires taken, a type: the InspireProps of every InspireTmpls row up to the count, summed by key.</summary>
         Out BossInspireList(Out o)
@@ -136,8 +235,9 @@ namespace GameServer
         [On(CG_WORLD_BOSS)]
         void WorldBoss(In r)
         {
+            if (state.BossState == 0) { Refuse("The world boss is not open now."); return; }
             BossHitsStart();
-            if (Boss.Finished)
+            if (state.BossState == 3)
             {
                 var top = new Out().Int(Boss.Kills);
                 BossRanks(top, 1);
@@ -160,8 +260,8 @@ namespace GameServer
         [On(CG_WORLD_BOSS_BATTLE)]
         void WorldBossBattle(In r)
         {
+            if (state.BossState != 2) { Refuse("The world boss fight is over."); return; }
             BossHitsStart();
-            if (Boss.Finished) { Refuse("The world boss fight is over."); return; }
             if (Prop(461) <= 0) { Refuse("No hits left."); return; }
             role.Props[461]--;
             SendProps(461);
@@ -192,7 +292,7 @@ namespace GameServer
             var next = Boss.Rows("InspireTmpls").Select(p => p.Value)
                 .FirstOrDefault(t => t.GetProperty("InspireType").GetInt32() == type && t.GetProperty("InspireIndex").GetInt32() == count + 1);
             if (next.ValueKind == JsonValueKind.Undefined) { Refuse("No more inspires of this kind."); return; }
-            if (Boss.Finished) { Refuse("The world boss fight is over."); return; }
+            if (state.BossState != 2) { Refuse("The world boss fight is over."); return; }
             if (!Pay(1, next.GetProperty("CostCurrencyValue").GetInt32())) { Refuse("Not enough gold."); return; }
             role.BossInspires[type] = count + 1;
             Send(GC_WORLD_BOSS_INSPIRE_INFO, BossInspireList(new Out().Int(type).Bool(true)).Str(""));
@@ -251,8 +351,9 @@ namespace GameServer
 
         void SendBossRankBonus()
         {
-            var o = new Out().Short(Boss.Finished ? 3 : 0);
-            if (Boss.Finished)
+            bool over = state.BossState == 3;
+            var o = new Out().Short(over ? 3 : 0);
+            if (over)
                 for (int t = 1; t <= 3; t++) o.Byte(t).Int(Boss.Rank(role.Uuid, t)).Byte(role.BossRankTaken.Contains(t) ? 1 : 0).Int(0).Str("");
             Send(GC_WORLD_BOSS_RANK_BONUS, o.Str(""));
         }
@@ -264,7 +365,7 @@ namespace GameServer
             int type = r.Int();
             var open = Enumerable.Range(1, 3).Where(t => (type == 0 || t == type) && !role.BossRankTaken.Contains(t)
                 && Boss.Rank(role.Uuid, t) != int.MaxValue && BossRankRow(t, Boss.Rank(role.Uuid, t)) != null).ToList();
-            if (!Boss.Finished || open.Count == 0) { Refuse("No ranking reward to take."); return; }
+            if (state.BossState != 3 || open.Count == 0) { Refuse("No ranking reward to take."); return; }
             foreach (int t in open)
             {
                 role.BossRankTaken.Add(t);

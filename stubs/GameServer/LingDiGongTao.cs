@@ -1,8 +1,8 @@
 // Stand-in for the game server's territories: the cities a role has taken (one after another, each by winning its
 // territory stage, a RaidType 6 stage of Raid.json, through Battle.cs), a hero sent to patrol a city in a chosen way
 // (Lingdi PatrolTmpls) for a chosen time (PatrolCostTmpls) at its cost, the drops of each interval (DropTmpls) and the
-// hero's fragments taken when the patrol ends, a riot breaking out on the way, friends' territories (Friend.cs's
-// friend list) and a friend quelling a riot for gold, a few times a day.
+// hero's fragments taken when the patrol ends, a riot breaking out on the way (no finds while it stands), friends'
+// territories (Friend.cs's friend list) and a friend quelling a riot for gold, a few times a day; the tower's reminders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,14 +62,21 @@ namespace GameServer
         /// <summary>The intervals a patrol has reached (the first drops as it starts), at most its whole time.</summary>
         int Reached(City c) => c.Start == 0 ? 0 : (int)Math.Min(c.Drops.Count, (Now - c.Start) / PatrolInterval(c) + 1);
 
+        /// <summary>The drops of the intervals reached that a riot did not stop: an interval after a riot broke out, up to
+        /// the one its quell fell in (to the end while it stands), finds nothing.</summary>
+        List<int> Found(City c, int reached) => Enumerable.Range(0, reached)
+            .Where(i => !c.Riots.Any(x => x.Index < i && (x.QuellTime == 0 || i <= (x.QuellTime - c.Start) / PatrolInterval(c))))
+            .Select(i => c.Drops[i]).ToList();
+
         void WriteCity(Out o, City c)
         {
             long total = c.Start == 0 ? 0 : PatrolTotal(c);
             int reached = Reached(c);
             var riots = c.Riots.Where(x => x.Index < reached).ToList();
+            var found = Found(c, reached);
             o.Int(c.TemplateId).Int(c.HeroId).Byte(CityStatus(c, total)).Long(c.Start).Int((int)Math.Max(0, c.Start + total - Now))
-                .Int(c.PatrolType).Int(c.TimeType).Short(reached);
-            foreach (int d in c.Drops.Take(reached)) o.Int(d);
+                .Int(c.PatrolType).Int(c.TimeType).Short(found.Count);
+            foreach (int d in found) o.Int(d);
             o.Int(CityStatus(c, total) == 3 ? c.Chips : 0).Short(riots.Count);
             foreach (var x in riots) o.Int(x.Index).Long(x.QuellTime).Str(x.QuellName).Str("");
             o.Str("");
@@ -81,6 +88,14 @@ namespace GameServer
             foreach (var c in who.Cities) WriteCity(o, c);
             return o;
         }
+
+        /// <summary>The challenge tower's territory reminders: 906 while a city taken is free to patrol, 907 while a patrol
+        /// is over with its rewards waiting.</summary>
+        IEnumerable<(int, int)> LingdiReminders() => new[]
+        {
+            (906, role.Cities.Any(c => c.Start == 0) ? 1 : 0),
+            (907, role.Cities.Any(c => c.Start != 0 && CityStatus(c, PatrolTotal(c)) == 3) ? 1 : 0),
+        };
 
         /// <summary>A rioting city: a riot broken out and not quelled.</summary>
         bool Rioting(City c) => c.Start != 0 && Now < c.Start + PatrolTotal(c) && c.Riots.Any(x => x.Index < Reached(c) && x.QuellTime == 0);
@@ -156,14 +171,15 @@ namespace GameServer
             return o.Str("");
         }
 
-        /// <summary>Takes the rewards of a patrol that has ended: every drop and the hero's fragments; the city is free again.</summary>
+        /// <summary>Takes the rewards of a patrol that has ended: every drop no riot stopped and the hero's fragments; the city is
+        /// free again.</summary>
         [On(CG_LINGDI_RECIEVE_REWARD)]
         void LingdiReward(In r)
         {
             int cityId = r.Int();
             var city = role.Cities.FirstOrDefault(c => c.TemplateId == cityId);
             if (city == null || city.Start == 0 || CityStatus(city, PatrolTotal(city)) != 3) { Refuse("This patrol has not ended."); return; }
-            foreach (int d in city.Drops)
+            foreach (int d in Found(city, city.Drops.Count))
             {
                 var drop = LingdiRow("DropTmpls", d);
                 Give(I(drop, "RewardType"), I(drop, "RewardTemplateId"), I(drop, "RewardCount"));

@@ -1,6 +1,7 @@
 // Stand-in for the game server's rebels: rebels a role finds (one at a time, shaped as a main-line stage's monsters) and shares
 // with its friends (Friend.cs), attacked with attack orders in a normal or a full attack, the merit and damage rankings, the merit rewards
-// (Panjun FeatTmpls) and another role's team as the rankings show it.
+// (Panjun FeatTmpls) and another role's team as the rankings show it; the welfare hours (Panjun BaseTmpls Fuli) by the
+// server's clock: their prompt on (929, the home's rebels button) and the full attack at half cost.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,6 +43,10 @@ namespace GameServer
             role.Props[442] = role.Props[443] = AttackOrders;
             SendProps(442, 443);
         }
+
+        /// <summary>A welfare of the rebels' base row (type 0: any) open now by the server's clock, from its BeginTime to its EndTime today.</summary>
+        bool Welfare(int type = 0) => state.Row("Panjun", "BaseTmpls", 1).Value.GetProperty("Fuli").EnumerateArray().Any(f => (type == 0 || I(f, "FuliType") == type)
+            && state.Clock.TimeOfDay > TimeSpan.Parse(f.GetProperty("BeginTime").GetString()) && state.Clock.TimeOfDay < TimeSpan.Parse(f.GetProperty("EndTime").GetString()));
 
         /// <summary>A rebel the role has not killed or let go yet; once none is left the role finds the next: the main-line
         /// stage after the last found, at the role's level, as strong as that stage's monsters.</summary>
@@ -106,7 +111,7 @@ namespace GameServer
         void PanjunBattle(In r)
         {
             long uuid = r.Long();
-            int kind = r.Byte(), cost = kind == 2 ? FullAttackOrders : 1;
+            int kind = r.Byte(), cost = kind == 2 ? FullAttackOrders / (Welfare(1) ? 2 : 1) : 1;
             OrdersStart();
             var rebel = state.Rebels.FirstOrDefault(x => x.Uuid == uuid);
             string error = rebel == null ? "No such rebels." : rebel.Status == 1 ? "These rebels are already beaten."

@@ -19,11 +19,20 @@ namespace Game.Tests
 
         static GameServer.WorldBossFight Fight => Server.WorldBoss;
 
-        /// <summary>The boss back alive at full health, no one ranked.</summary>
+        /// <summary>Puts the server's clock at an hour of today.</summary>
+        internal static void At(int hour, int minute)
+        {
+            lock (Server) Server.Shift = System.DateTime.Today.AddHours(hour).AddMinutes(minute) - System.DateTime.Now;
+        }
+
+        /// <summary>The fight on by the server's clock (it opens at 20:00 and runs to the activity row's GainTime, 20:30),
+        /// the boss back alive at full health, no one ranked.</summary>
         static void FreshBoss()
         {
+            At(20, 10);
             lock (Server)
             {
+                Assert.Equal(2, Server.BossState);
                 Fight.Finished = false;
                 Fight.Hp = Fight.MaxHp;
                 Fight.Scores.Clear();
@@ -167,15 +176,24 @@ namespace Game.Tests
                 Assert.Equal("1", Text(rank + "RankValue"));
                 Click(rank + "Sprite_Exit");
 
-                // Once every boss is down the window shows the ranking and its rewards: the total damage place 2
-                // (energy and an item) and the best hit place 1 (silver); no kill, no kill reward.
-                lock (Server) Fight.Finished = true;
+                // At the activity row's GainTime (20:30) the fight is over by the server's clock: a hit is refused and
+                // the window shows the ranking and its rewards: the total damage place 2 (energy and an item) and the
+                // best hit place 1 (silver); no kill, no kill reward.
+                At(20, 40);
+                WaitFor(Boss + "RankPanel/SimpleButton_Award");
+                Assert.StartsWith("Boss returns in 23:", Text(Boss + "Label_BossEndTime"));
                 Click(Boss + "IconButton_Close");
                 OpenBoss();
                 Click(Boss + "RankPanel/SimpleButton_Award");
                 Click("UI Root/WindowLayer/Window_BossAward(Clone)/AwardButton");
                 WaitUntil(() => { lock (Server) return me.BossRankTaken.Count == 2; });
                 Assert.Equal(12000, me.Props[412]);
+                Click("UI Root/WindowLayer/Window_BossAward(Clone)/Sprite_Exit");
+
+                // At the row's StopTime (22:00) the boss closes: its window and the home's button go.
+                At(22, 5);
+                WaitUntil(() => !Shown(Home + "content_top/Grid/BtnWorldBoss"));
+                Assert.False(Shown(Boss + "RankPanel"));
             }
         }
 
@@ -249,11 +267,20 @@ namespace Game.Tests
             lock (Server) return Server.Rebels.Last(x => x.Finder == role.Uuid && x.Status == 0);
         }
 
+        /// <summary>A role from level 5 set up as it comes home in the rebels' welfare hours (12:00 to 14:00 by the server's
+        /// clock), when the home shows the rebels' button.</summary>
+        static Play InWelfare(System.Action<GameServer.Role> setUp) => BossJobTests.StartWith(r =>
+        {
+            BossJobTests.At(12, 30);
+            r.Props[408] = 5;
+            setUp(r);
+        });
+
         [Fact]
         public void TheRoleAttacksTheRebelsItFoundInBothKindsUntilItsOrdersRunOut()
         {
             GameServer.Role role = null;
-            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 5; r.Props[929] = 1; r.Props[442] = 3; r.Props[443] = 10; }))
+            using (InWelfare(r => { role = r; r.Props[442] = 2; r.Props[443] = 10; }))
             {
                 Click(Home + "content_top/Grid/BtnPanjun");
                 var rebel = Alive(role);
@@ -262,22 +289,22 @@ namespace Game.Tests
                 Assert.Equal(role.Name, Text(band + "/DiscoverName"));
                 Click(band);
                 Assert.Equal(rebel.MaxHp + "/" + rebel.MaxHp, Text(Other + "HpLbl"));
-                Assert.Equal("3/10", Text(Other + "ZhengtaolingValue"));
+                Assert.Equal("2/10", Text(Other + "ZhengtaolingValue"));
 
-                // A normal attack takes one order; the battle's damage comes off the band.
-                Click(Mission + "NormalAtkBtn");
-                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
-                int damage = int.Parse(Text(Result + "DamageValue"));
-                Assert.Equal(rebel.MaxHp - damage, rebel.Hp);
-                Assert.Equal(2, role.Props[442]);
-                Click(Result + "BackGround");
-
-                // A full attack (on the band alive now, the next found once the first fell) takes two orders.
-                rebel = Alive(role);
-                Click(BandOf(rebel));
+                // In the welfare hours a full attack takes one order, not two; the battle's damage comes off the band.
                 Click(Mission + "LargeAtkBtn");
                 Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
                 int full = int.Parse(Text(Result + "DamageValue"));
+                Assert.Equal(rebel.MaxHp - full, rebel.Hp);
+                Assert.Equal(1, role.Props[442]);
+                Click(Result + "BackGround");
+
+                // A normal attack (on the band alive now, the next found once the first fell) takes one order.
+                rebel = Alive(role);
+                Click(BandOf(rebel));
+                Click(Mission + "NormalAtkBtn");
+                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                int damage = int.Parse(Text(Result + "DamageValue"));
                 Assert.Equal(0, role.Props[442]);
                 Assert.Equal(damage + full, role.PanjunDamage);
                 Click(Result + "BackGround");
@@ -298,10 +325,8 @@ namespace Game.Tests
                 Uuid = Server.NewId(), Finder = by.Uuid, FinderName = by.Name, StageId = stage, Level = 5, Name = "Rebels of 1-" + (stage % 10),
                 Model = "monster_2", Hp = 100000, MaxHp = 100000, EscapeAt = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 3600000,
             };
-            using (BossJobTests.StartWith(r =>
+            using (InWelfare(r =>
             {
-                r.Props[408] = 5;
-                r.Props[929] = 1;
                 var friend = Server.CreateRole(Server.Accounts[NewName("pal")] = new GameServer.Account(), 1, NewName("Pal "));
                 var other = Server.CreateRole(Server.Accounts[NewName("pal")] = new GameServer.Account(), 1, NewName("Stranger "));
                 friend.Friends.Add(r);
@@ -332,7 +357,7 @@ namespace Game.Tests
         public void AMeritRewardReachedIsTakenOnceAndAHigherOneWaits()
         {
             GameServer.Role role = null;
-            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 5; r.Props[929] = 1; r.PanjunMerit = 150; }))
+            using (InWelfare(r => { role = r; r.PanjunMerit = 150; }))
             {
                 Click(Home + "content_top/Grid/BtnPanjun");
                 WaitFor(PanJun + "PlayerInfo/FeatValue");
@@ -352,7 +377,7 @@ namespace Game.Tests
         public void TheMeritRankingPlacesTheRolesByTheirMerit()
         {
             GameServer.Role role = null;
-            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 5; r.Props[929] = 1; r.PanjunMerit = 150; }))
+            using (InWelfare(r => { role = r; r.PanjunMerit = 150; }))
             {
                 lock (Server)
                 {

@@ -64,11 +64,12 @@ namespace Game.Tests
                 Assert.Equal(silver - 1000, role.Props[412]);
                 Assert.Equal(hero, Server.HeroTmpl(city.HeroId).GetProperty("Name").GetString());
 
-                // Four hours on, the patrol is over: its finds and the hero's fragments are taken.
+                // Four hours on, the patrol is over (no riot broke out on it): its finds and the hero's fragments are taken.
                 int energy, spirits, chips;
                 List<int> finds;
                 lock (Server)
                 {
+                    city.Riots.Clear();
                     city.Start -= 4 * 3600 * 1000L;
                     energy = role.Props[404];
                     silver = role.Props[412];
@@ -90,6 +91,58 @@ namespace Game.Tests
                 Assert.Equal(silver + Found(3), role.Props[412]);
                 Assert.Equal(spirits + chips, role.Spirits[city.HeroId]);
                 Assert.InRange(chips, 2, 3);
+            }
+        }
+
+        /// <summary>A short patrol (24 finds of 500 silver, one each ten minutes) started minutes ago, less the time given.</summary>
+        static GameServer.City Patrol(GameServer.Role role, long ago) => new GameServer.City
+        {
+            TemplateId = 1, HeroId = role.Heroes[1].TemplateId, PatrolType = 1, TimeType = 1, Start = Now - ago, Drops = Enumerable.Repeat(1, 24).ToList(),
+        };
+
+        [Fact]
+        public void ARiotFindsNothingTillItIsQuelled()
+        {
+            GameServer.Role role = null;
+            // A patrol over, with a riot at the 6th find quelled in the 11th interval and one at the 21st left standing:
+            // the finds 7 to 11 and 22 to 24 are lost, 16 of the 24 are found.
+            using (BossJobTests.StartWith(r =>
+            {
+                role = r;
+                var city = Patrol(r, 4 * 3600 * 1000L + 60000);
+                city.Riots.Add(new GameServer.CityRiot { Index = 5, QuellTime = city.Start + 10 * 600000L + 60000, QuellName = "Gan Ning" });
+                city.Riots.Add(new GameServer.CityRiot { Index = 20 });
+                r.Cities.Add(city);
+            }))
+            {
+                int silver = role.Props[412];
+                OpenTerritories();
+                Click(Lingdi + "UILingDiItem1");
+                Assert.Equal("8000", Text(Patroling + "RewardsDisplay/Grid/UIRewardItem(Clone)/Count"));
+                Click(Patroling + "SimpleButton_Get/Button");
+                Click("UI Root/WindowLayer/Window_PartolReward(Clone)/SimpleButton_Ok/Button");
+                WaitFor(Lingdi + "UILingDiItem1/State_Add");
+                Assert.Equal(silver + 8000, role.Props[412]);
+            }
+        }
+
+        [Fact]
+        public void TheTowerRemindsOfAFreeCityAndOfAPatrolsRewards()
+        {
+            const string flag = "UI Root/WindowLayer/Window_ChallengeTower(Clone)/LingDiRemindFlag";
+            GameServer.Role role = null;
+            using (BossJobTests.StartWith(r => { role = r; r.Props[408] = 5; r.Cities.Add(new GameServer.City { TemplateId = 1 }); }))
+            {
+                // A city taken and free to patrol (906).
+                Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_qiancengta_01_collider");
+                WaitFor(flag);
+                // Every city patrolled: no reminder.
+                lock (Server) role.Cities[0] = Patrol(role, 0);
+                BossJobTests.WaitUntil(() => !Shown(flag));
+                // The patrol over, its rewards waiting (907).
+                lock (Server) role.Cities[0].Start -= 4 * 3600 * 1000L;
+                WaitFor(flag);
+                Assert.Equal(new[] { 0, 1 }, new[] { role.Props[906], role.Props[907] });
             }
         }
 
