@@ -150,8 +150,6 @@ namespace GameServer
             Send(GC_TEAM_CHANGE_EQUIP_SUCC, new Out().Byte(member).Byte(slot).Str(uuid).Str(""));
         }
 
-        /// <summary>Strengthens up to `times` levels, each taking its silver (EquipEnhanceConfs by quality and
-        /// SubType); the cap is twice the role's level.</summary>
         [On(CG_ENHANCE_EQUIP)]
         void EnhanceEquip(In r)
         {
@@ -162,11 +160,26 @@ namespace GameServer
                 Refuse("Nothing selected to strengthen.");
                 return;
             }
+            int done = Strengthen(it, times, out string stop);
+            if (done == 0)
+            {
+                Refuse(stop);
+                return;
+            }
+            SendProps(412);
+            SendItem(it);
+            Send(GC_ENHANCE_EQUIP_SUCC, new Out().Short(it.Slot).Short(it.Level).Short(0).Short(done).Str(""));
+        }
+
+        /// <summary>Strengthens up to `times` levels, each taking its silver (EquipEnhanceConfs by quality and
+        /// SubType); the cap is twice the role's level. Returns the levels done; `stop` says why it stopped.</summary>
+        int Strengthen(Item it, int times, out string stop)
+        {
             var tmpl = state.ItemRow("EquipItemTmpls", it.TemplateId).Value;
             var costs = state.ItemTable("EquipEnhanceConfs").GetProperty(tmpl.GetProperty("Quality").GetInt32().ToString())
                 .GetProperty(tmpl.GetProperty("SubType").GetInt32().ToString()).GetProperty("CostMoneys");
             int done = 0, cap = role.Level * 2;
-            string stop = null;
+            stop = null;
             for (; done < times; done++)
             {
                 if (it.Level >= cap || it.Level > costs.GetArrayLength()) { stop = "The equipment has reached its level cap."; break; }
@@ -176,14 +189,7 @@ namespace GameServer
                 it.EnhanceCost += cost;
                 it.Level++;
             }
-            if (done == 0)
-            {
-                Refuse(stop);
-                return;
-            }
-            SendProps(412);
-            SendItem(it);
-            Send(GC_ENHANCE_EQUIP_SUCC, new Out().Short(it.Slot).Short(it.Level).Short(0).Short(done).Str(""));
+            return done;
         }
 
         /// <summary>Feeds refine stones (RefineItemTmpls AddExp each) into an item; each RefineTmpls level needs

@@ -1,6 +1,6 @@
 // Stand-in for the game server's line-up answers (the team snapshot GC_TEAM is Equipment.cs SendTeam): a hero put into
 // (or taken out of) a team position opened by the role's level (Hero TeamPositionTmpls), a member's best equipment put
-// on in one tap, and the battle view order swapped.
+// on or strengthened in one tap, and the battle view order swapped.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,6 +95,40 @@ namespace GameServer
             for (int slot = 0; slot < State.SlotSubTypes.Length; slot++)
                 o.Str(role.Items.FirstOrDefault(i => i.BagId >= 2 && i.WearIndex == member && i.WearSlot == slot)?.Uuid ?? "");
             Send(GC_TEAM_CHANGE_EQUIP_AUTO, o.Str("").Str(""));
+        }
+
+        /// <summary>One tap: a team member's worn equipment (the first four slots) is strengthened a level at a time, piece
+        /// by piece in slot order, until each stops (cap or silver; Equipment.cs Strengthen); each raised piece is sent as
+        /// its strengthen answer.</summary>
+        [On(CG_TEAM_EQUIP_ENHANCE_AUTO)]
+        void TeamEquipEnhanceAuto(In r)
+        {
+            byte member = r.Byte();
+            var pieces = role.Items.Where(i => i.BagId == 2 && i.WearIndex == member && i.WearSlot < 4).OrderBy(i => i.WearSlot).ToList();
+            var done = pieces.ToDictionary(i => i, i => 0);
+            string stop = "No equipment to strengthen.";
+            for (bool more = true; more;)
+            {
+                more = false;
+                foreach (var it in pieces)
+                {
+                    int n = Strengthen(it, 1, out string why);
+                    if (n == 0) stop = why;
+                    done[it] += n;
+                    more |= n > 0;
+                }
+            }
+            if (done.Values.Sum() == 0)
+            {
+                Refuse(stop);
+                return;
+            }
+            SendProps(412);
+            foreach (var it in pieces.Where(i => done[i] > 0))
+            {
+                SendItem(it);
+                Send(GC_ENHANCE_EQUIP_SUCC, new Out().Short(it.Slot).Short(it.Level).Short(0).Short(done[it]).Str(""));
+            }
         }
 
         /// <summary>Swaps two places of the battle view.</summary>

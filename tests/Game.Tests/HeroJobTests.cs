@@ -363,6 +363,28 @@ namespace Game.Tests
             }
         }
         [Fact]
+        public void OneTapStrengthensEachWornPieceUpToTheCapForItsSilverAndThenRefuses()
+        {
+            string name = NewName("Anvil ");
+            const string formation = "UI Root/WindowLayer/Window_Formation(Clone)/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Formation");
+                Click(formation + "LayerButtons/Btn-LvlUp");
+                Frames(20);
+                // At level 1 the cap is 2: the four pieces each go up once, for 400 + 500 + 200 + 200 silver (by quality).
+                Assert.Equal("2", Text(formation + "FormationEquipTable/Equip1/Lvl/Value"));
+                lock (Server)
+                {
+                    var role = Role(name);
+                    Assert.All(role.Items.Where(i => i.WearIndex == 0 && i.WearSlot < 4), i => Assert.Equal(2, i.Level));
+                    Assert.Equal(8700, role.Props[412]);
+                }
+                Click(formation + "LayerButtons/Btn-LvlUp");
+                Assert.Equal("The equipment has reached its level cap.", Text(ServerBubble));
+            }
+        }
+        [Fact]
         public void DraggingAHeroOntoAnotherPlaceSwapsTheirBattlePlacesAndTheSwapIsKept()
         {
             string name = NewName("Tactician "), account = NewName("acct");
