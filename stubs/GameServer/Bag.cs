@@ -172,10 +172,7 @@ namespace GameServer
                     {
                         var h = state.NewHero(id);
                         role.Heroes.Add(h);
-                        var props = new[] { (601, h.Exp), (602, h.ExpMax), (603, h.Level), (604, h.Star), (605, h.TeamPosition), (606, 0), (607, 0), (610, 0) };
-                        heroes.Long(h.Uuid).Int(h.TemplateId).Int(0).Int(h.Level).Int(h.Exp).Int(0).Bool(false).Byte(h.TeamPosition).Short(0).Short(props.Length);
-                        foreach (var (k, v) in props) heroes.Int(k).Int(v).Str("");
-                        heroes.Str("");
+                        WriteHero(heroes, h);
                     }
                     Send(GC_HERO_ADD, heroes.Str(""));
                     break;
@@ -297,9 +294,7 @@ namespace GameServer
                 return;
             }
             hero.WornAwakeItems.Add(item);
-            var o = new Out().Long(hero.Uuid).Int(hero.AwakeId).Short(hero.WornAwakeItems.Count);
-            foreach (int w in hero.WornAwakeItems) o.Int(w);
-            Send(GC_HERO_AWAKE_INFO, o.Str(""));
+            SendAwakeInfo(hero);
         }
 
         /// <summary>Marks (operType 1) or unmarks (2) an awakening item the player wants; at most MarkLimit marked.</summary>
