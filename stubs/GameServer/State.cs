@@ -114,6 +114,7 @@ namespace GameServer
             SeedHeroJobs(role);
             role.Props[449] = Power(role);
             StartProps(role);
+            role.Heroes[0].Level = role.Level; // the lord's level is the role's (the client never levels the lord)
             SeedEquipment(role);
             account.Roles.Add(role);
             return role;

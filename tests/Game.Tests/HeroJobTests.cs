@@ -271,15 +271,15 @@ namespace Game.Tests
                 Assert.Equal("Can wear", Text(wake + "EquipItem1/Label_State"));
                 Click(wake + "SimpleButton_WakeUp/Button");
                 Assert.Equal("Put on all four awakening items first.", Text(ServerBubble));
-                lock (Server)
-                {
-                    var lord = Role(name).Heroes[0];
-                    lord.WornAwakeItems.AddRange(new[] { 60001, 60002 });
-                    Role(name).Props[412] = 1500;
-                }
-                // The tab asks again for what the lord wears.
-                Click(Detail + "MenuGroup/Tab4/Background4");
-                Click(Detail + "MenuGroup/Tab5/Background5");
+                lock (Server) Role(name).Props[412] = 1500;
+                // The second place's item put on first shows in the second place (the answer is by place).
+                Click(wake + "EquipItem2");
+                Click("UI Root/WindowLayer/Window_WakeItemInfo(Clone)/SimpleButton_Ok/Button");
+                Assert.Equal("", WheelJobTests.Until(wake + "EquipItem2/Label_State", ""));
+                Assert.Equal("Can wear", Text(wake + "EquipItem1/Label_State"));
+                Click(wake + "EquipItem1");
+                Click("UI Root/WindowLayer/Window_WakeItemInfo(Clone)/SimpleButton_Ok/Button");
+                Assert.Equal("", WheelJobTests.Until(wake + "EquipItem1/Label_State", ""));
                 Click(wake + "SimpleButton_WakeUp/Button");
                 Assert.Equal("Awakening 1", Text(wake + "NormalRoot/Label_CurrentLevel"));
                 lock (Server)
