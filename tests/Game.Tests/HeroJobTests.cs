@@ -271,15 +271,15 @@ namespace Game.Tests
                 Assert.Equal("Can wear", Text(wake + "EquipItem1/Label_State"));
                 Click(wake + "SimpleButton_WakeUp/Button");
                 Assert.Equal("Put on all four awakening items first.", Text(ServerBubble));
-                lock (Server)
-                {
-                    var lord = Role(name).Heroes[0];
-                    lord.WornAwakeItems.AddRange(new[] { 60001, 60002 });
-                    Role(name).Props[412] = 1500;
-                }
-                // The tab asks again for what the lord wears.
-                Click(Detail + "MenuGroup/Tab4/Background4");
-                Click(Detail + "MenuGroup/Tab5/Background5");
+                lock (Server) Role(name).Props[412] = 1500;
+                // The second place's item put on first shows in the second place (the answer is by place).
+                Click(wake + "EquipItem2");
+                Click("UI Root/WindowLayer/Window_WakeItemInfo(Clone)/SimpleButton_Ok/Button");
+                Assert.Equal("", WheelJobTests.Until(wake + "EquipItem2/Label_State", ""));
+                Assert.Equal("Can wear", Text(wake + "EquipItem1/Label_State"));
+                Click(wake + "EquipItem1");
+                Click("UI Root/WindowLayer/Window_WakeItemInfo(Clone)/SimpleButton_Ok/Button");
+                Assert.Equal("", WheelJobTests.Until(wake + "EquipItem1/Label_State", ""));
                 Click(wake + "SimpleButton_WakeUp/Button");
                 Assert.Equal("Awakening 1", Text(wake + "NormalRoot/Label_CurrentLevel"));
                 lock (Server)
@@ -360,6 +360,28 @@ namespace Game.Tests
                 // The best weapon off the team is the four-star Dragon Blade (slot 1 holds SubType 1).
                 Assert.Equal("Dragon Blade", Text(formation + "FormationEquipTable/Equip1/Name"));
                 lock (Server) Assert.Equal(1, Role(name).Items.Single(i => i.TemplateId == 40101).WearIndex);
+            }
+        }
+        [Fact]
+        public void OneTapStrengthensEachWornPieceUpToTheCapForItsSilverAndThenRefuses()
+        {
+            string name = NewName("Anvil ");
+            const string formation = "UI Root/WindowLayer/Window_Formation(Clone)/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Formation");
+                Click(formation + "LayerButtons/Btn-LvlUp");
+                Frames(20);
+                // At level 1 the cap is 2: the four pieces each go up once, for 400 + 500 + 200 + 200 silver (by quality).
+                Assert.Equal("2", Text(formation + "FormationEquipTable/Equip1/Lvl/Value"));
+                lock (Server)
+                {
+                    var role = Role(name);
+                    Assert.All(role.Items.Where(i => i.WearIndex == 0 && i.WearSlot < 4), i => Assert.Equal(2, i.Level));
+                    Assert.Equal(8700, role.Props[412]);
+                }
+                Click(formation + "LayerButtons/Btn-LvlUp");
+                Assert.Equal("The equipment has reached its level cap.", Text(ServerBubble));
             }
         }
         [Fact]
