@@ -262,7 +262,7 @@ namespace GameServer
             GiveExp(exp);
         }
 
-        /// <summary>Adds role exp; each LevelUpNeedExp reached raises the level (to the table's last row), and the
+        /// <summary>Adds role exp; each LevelUpNeedExp reached raises the level (to the table's last row) and the lord's with it, and the
         /// functions whose OpenLevel is reached go out as newly opened.</summary>
         public void GiveExp(int exp)
         {
@@ -275,6 +275,12 @@ namespace GameServer
             }
             role.Props[PropExpMax] = state.LevelNeedExp(role.Level);
             SendProps(PropExp, PropExpMax, PropLevel);
+            // The lord is never levelled by hand (HeroManager.IsCanLevelUp): it stands at the role's level.
+            if (role.Heroes[0].Level != role.Level)
+            {
+                role.Heroes[0].Level = role.Level;
+                SendHeroProps(role.Heroes[0]);
+            }
             var opened = state.OpenFuncs(role).Except(before).ToList();
             if (opened.Count == 0) return;
             var f = new Out().Short(opened.Count);
