@@ -62,7 +62,7 @@ namespace GameServer
             {
                 wishTreeEndWatched = true;
                 // A little after the end, so that the phase has changed when it fires.
-                Task.Delay(TimeSpan.FromMilliseconds(Math.Max(0, state.ConsumeActivityEnd - Now) + 500)).ContinueWith(_ =>
+                Task.Delay(TimeSpan.FromMilliseconds(Math.Min(int.MaxValue, Math.Max(0, state.ConsumeActivityEnd - Now) + 500))).ContinueWith(_ =>
                 {
                     lock (state)
                         if (state.Online.Contains(this) && ActivityState(ActivityWishTree) == 2) Send(GC_WISH_TREE_STATE_CHANGED, new Out().Str(""));

@@ -56,12 +56,6 @@ namespace Game.Tests
             Assert.Contains(Bubble + " \"" + text + "\"", Screen());
         }
 
-        /// <summary>Runs frames until a battle's result window shows the object.</summary>
-        static void AfterBattle(string path)
-        {
-            for (int i = 0; i < 40 && !Shown(path); i++) Frames(300);
-        }
-
         /// <summary>The row of a list under prefix whose name label shows the name (waits for it).</summary>
         static string RowNamed(string prefix, string name, string label = "Label_Name")
         {
@@ -200,7 +194,7 @@ namespace Game.Tests
                 lock (Server) { rank = Server.ArenaRank(Role(name)); otherRank = Server.ArenaRank(other); }
                 Click(ArenaSlot(other.Name).TrimEnd('/'));
                 const string win = "UI Root/WindowLayer/WindowArenaBattleWin(Clone)/";
-                AfterBattle(win + "RankTo");
+                MissionJobTests.AwaitBattleEnd(win + "RankTo");
                 Assert.Equal(rank.ToString(), Text(win + "RankFrom"));
                 Assert.Equal(otherRank.ToString(), Text(win + "RankTo"));
                 Click(win + "ChooseItems/Card0");
@@ -241,7 +235,7 @@ namespace Game.Tests
                 Click(Trial + "ModelContent2");
                 Click("UI Root/WindowLayer/Window_UniqueSelectLevel(Clone)/Level1/ChanllengeBtn");
                 const string win = "UI Root/WindowLayer/WindowUniqueBattleWin(Clone)/";
-                AfterBattle(win + "SilverCount");
+                MissionJobTests.AwaitBattleEnd(win + "SilverCount");
                 Assert.Equal("1000", Text(win + "SilverCount"));
                 Click(win + "BackGround");
                 const string reward = "UI Root/WindowLayer/Window_UniqueGetReward(Clone)/";
@@ -310,7 +304,7 @@ namespace Game.Tests
                 Assert.Equal("Challenges left today: 5", Text(war + "EndHide/Label_ChallengeCount"));
                 Click(war + "Top1/ScoreWarItem(Clone)");
                 const string result = "UI Root/WindowLayer/WindowScoreWarBattleResult(Clone)/";
-                AfterBattle(result + "ResorcePrizeValue");
+                MissionJobTests.AwaitBattleEnd(result + "ResorcePrizeValue");
                 Assert.Equal(bonus, Text(result + "ResorcePrizeValue"));
                 Click(result + "BackGround");
                 Assert.Equal(bonus, Until(war + "SimpleLabel_Score/Content", bonus));
@@ -343,7 +337,8 @@ namespace Game.Tests
                 Click(rank + "IconButton_Close");
                 Click("UI Root/WindowLayer/Window_ScoreWar(Clone)/IconButton_Close");
                 long end;
-                lock (Server) (end, Server.ConsumeActivityEnd, Server.ScoreWarPaid) = (Server.ConsumeActivityEnd, 0, false);
+                bool paid;
+                lock (Server) (end, paid, Server.ConsumeActivityEnd, Server.ScoreWarPaid) = (Server.ConsumeActivityEnd, Server.ScoreWarPaid, 0, false);
                 try
                 {
                     // The war is asked after its end: the first rank's reward comes by mail.
@@ -359,7 +354,7 @@ namespace Game.Tests
                 }
                 finally
                 {
-                    lock (Server) Server.ConsumeActivityEnd = end;
+                    lock (Server) (Server.ConsumeActivityEnd, Server.ScoreWarPaid) = (end, paid);
                 }
             }
         }
@@ -393,7 +388,7 @@ namespace Game.Tests
                 // The card's fight is a challenge (PvpBattleType.Challenge): its own result windows.
                 Click(Card + "SimpleButton_Fight");
                 const string win = "UI Root/WindowLayer/WindowChallengeBattleWin(Clone)/";
-                AfterBattle(win + "Result");
+                MissionJobTests.AwaitBattleEnd(win + "Result");
                 Click(win + "BackGround");
                 WaitFor(Home + "content_top/layer_Head/label_name");
                 Assert.False(Shown(win.TrimEnd('/')));

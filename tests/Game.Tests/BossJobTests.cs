@@ -11,8 +11,16 @@ namespace Game.Tests
     /// and the battle records. The boss is the in-process server's one boss; each test puts it as it needs.
     /// </summary>
     [Collection("Game")]
-    public class BossJobTests
+    public class BossJobTests : System.IDisposable
     {
+        /// <summary>The server's clock goes back to the real time after each test.</summary>
+        public void Dispose() => ClockBack();
+
+        internal static void ClockBack()
+        {
+            lock (Server) Server.Shift = default;
+        }
+
         const string Boss = "UI Root/WindowLayer/Window_Boss(Clone)/";
         const string Alert = "UI Root/TipLayer/CommonAlert(Clone)/";
         const string Bubble = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
@@ -239,8 +247,10 @@ namespace Game.Tests
     /// the band the role found, attacked in both kinds through the battle, and no orders left; a friend's band; the help.
     /// </summary>
     [Collection("Game")]
-    public class PanJunJobTests
+    public class PanJunJobTests : System.IDisposable
     {
+        public void Dispose() => BossJobTests.ClockBack();
+
         const string PanJun = "UI Root/WindowLayer/Window_PanJun(Clone)/";
         const string Band = PanJun + "PanjunSwapList/ScrollView/WrapContent/Page0/Items/PanjunItem0/";
         const string Mission = "UI Root/WindowLayer/Window_PanJunMission(Clone)/";

@@ -131,6 +131,7 @@ namespace Game.Tests
                 Play.Click(lineUp + "LayerButtons/Btn-Strength");
                 Assert.Equal("1/10", Play.Text(master + "MasterItem0/NormalProgressBar/LabelState"));
                 Assert.Equal("All four pieces at level 10", Play.Text(master + "Label_NeedTotalLevel"));
+                Assert.Equal("+20", Play.Text(master + "StrengthItem0/Target/Label_NextItemValue"));
                 Play.Click(master + "IconButton_Close");
 
                 Play.Click(lineUp + "FormationHeadListAndSwap/HeadList/ScrollView/Grid/FormationHeadItem(Clone)#2");

@@ -225,7 +225,7 @@ namespace Game.Tests
                 Assert.Equal("Win stage 1-1 once", Text(Info + "Label_MissionDesValue"));
                 Click(Info + "SimpleButton_AcceptMission");
                 Click(Info + "SimpleButton_Fight");
-                for (int i = 0; i < 40 && !Shown(W + "WindowBattleWin(Clone)/BackGround"); i++) Frames(300);
+                MissionJobTests.AwaitBattleEnd(W + "WindowBattleWin(Clone)/BackGround");
                 Click(W + "WindowBattleWin(Clone)/BackGround");
                 Assert.Equal("1/1", Text(Info + "Label_MissonProgress"));
                 Assert.Equal("Receive", Text(Info + "SimpleButton_AcceptMission/Label"));

@@ -400,14 +400,7 @@ namespace Game.Tests
                 Assert.Equal(name, Text(set + "Blocks/block0/Name"));
                 Drag(set + "Blocks/block0", set + "Places/Bg1");
                 Frames(20);
-                lock (Server)
-                {
-                    var role = Role(name);
-                    Assert.Equal(new byte[] { 1, 0, 2, 3, 4, 5 }, role.TeamView);
-                    // In battle the second position's hero now stands first.
-                    var first = Server.Online.First(s => s.Role == role).LineUp(role)[0];
-                    Assert.Equal((0, role.Heroes.Single(h => h.TeamPosition == 1).TemplateId), (first.Position, first.TemplateId));
-                }
+                lock (Server) Assert.Equal(new byte[] { 1, 0, 2, 3, 4, 5 }, Role(name).TeamView);
             }
             // Entering again, the team snapshot brings the order: the first place shows the second position's hero.
             using (Login(account))

@@ -21,7 +21,7 @@ namespace Game.Tests
         const string Win = "UI Root/WindowLayer/WindowBattleWin(Clone)/";
 
         /// <summary>Runs frames until the object shows, as long as a battle replays.</summary>
-        static void AwaitBattleEnd(string path)
+        internal static void AwaitBattleEnd(string path)
         {
             for (int i = 0; i < 40 && !Shown(path); i++) Frames(300);
             Assert.True(Shown(path), "battle did not end: " + path);
