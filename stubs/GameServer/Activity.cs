@@ -20,10 +20,12 @@ namespace GameServer
 
     public partial class Session
     {
-        /// <summary>A target: its condition (ConditionType: 2 player level, 24 power) and the count it asks, its reward row.</summary>
+        /// <summary>A target: its condition (ConditionType: 2 player level, 24 power, 29 the growth fund bought and that many
+        /// roles of the server bought it, 30 the fund bought and that level reached) and the count it asks, its reward row.</summary>
         record Dest(int Id, short Type, string Desc, long Req, int RewardId);
 
-        /// <summary>A running activity group (id 8 first recharge; other ids are common target pages), lasting a week
+        /// <summary>A running activity group (id 8 first recharge, 2 and 3 the open-server page's growth fund and fund welfare;
+        /// other ids are common target pages), lasting a week
         /// from the role's creation and its rewards a day longer.</summary>
         record Group(int Id, int Icon, string Title, string Brief, Dest[] Dests);
 
@@ -33,6 +35,17 @@ namespace GameServer
             new Group(8, 900019, "First recharge", "Charge any amount once to receive the first-recharge gift.", new Dest[0]),
             new Group(7, 900021, "Lucky money", "Buy the lucky money once for gold and get back up to three times as much.", new Dest[0]),
             new Group(6, 900021, "New-player gift", "Write the id of the player who invited you and receive the new-player gift.", new Dest[0]),
+            new Group(2, 900010, "Growth fund", "Buy the growth fund once and receive gold as you level up.", new[]
+            {
+                new Dest(1, 30, "Reach level 3", 3, 2201),
+                new Dest(2, 30, "Reach level 10", 10, 2202),
+                new Dest(3, 30, "Reach level 20", 20, 2203),
+            }),
+            new Group(3, 900010, "Fund welfare", "The more players buy the growth fund, the more its buyers receive.", new[]
+            {
+                new Dest(1, 29, "1 player bought the fund", 1, 2),
+                new Dest(2, 29, "10 players bought the fund", 10, 5),
+            }),
             new Group(11, 900021, "Level rewards", "Reach a level to receive its reward.", new[]
             {
                 new Dest(1, 2, "Reach level 2", 2, 2),
@@ -47,10 +60,14 @@ namespace GameServer
 
         long GroupEnd => role.CreateTime + 7L * 24 * 3600 * 1000;
 
-        long DestGot(Dest d) => d.Type == 2 ? role.Level : d.Type == 24 ? state.Power(role) : 0;
+        long DestGot(Dest d) => d.Type == 2 || d.Type == 30 ? role.Level : d.Type == 24 ? state.Power(role) : d.Type == 29 ? FundBuyers : 0;
 
-        /// <summary>0 running (not reached), 1 reached and not received, 2 received.</summary>
-        short DestStatus(int group, Dest d) => (short)(role.ReceivedDests.Contains((group, d.Id)) ? 2 : DestGot(d) >= d.Req ? 1 : 0);
+        /// <summary>0 running (not reached), 1 reached and not received, 2 received, 3 a fund target not reached (or the fund not bought).</summary>
+        short DestStatus(int group, Dest d)
+        {
+            bool fund = d.Type == 29 || d.Type == 30;
+            return (short)(role.ReceivedDests.Contains((group, d.Id)) ? 2 : (!fund || role.FundBought) && DestGot(d) >= d.Req ? 1 : fund ? 3 : 0);
+        }
 
         [On(CG_ALLACTIVITY_GROUPS)]
         void AllActivityGroups(In r)
@@ -63,9 +80,10 @@ namespace GameServer
         }
 
         [On(CG_ACTIVITY_GROUPS)]
-        void ActivityGroup(In r)
+        void ActivityGroup(In r) => SendGroup(r.Int());
+
+        void SendGroup(int id)
         {
-            int id = r.Int();
             var dests = Groups.FirstOrDefault(g => g.Id == id)?.Dests ?? new Dest[0];
             var o = new Out().Int(id).Short(dests.Length);
             foreach (var d in dests)
@@ -84,7 +102,8 @@ namespace GameServer
             short status = d == null ? (short)0 : DestStatus(id, d);
             if (status != 1)
             {
-                Refuse(d == null ? "No such activity target." : status == 2 ? "This reward was already received." : "This target is not reached yet.");
+                Refuse(d == null ? "No such activity target." : status == 2 ? "This reward was already received."
+                    : status == 3 && !role.FundBought ? "Buy the growth fund first." : "This target is not reached yet.");
                 return;
             }
             role.ReceivedDests.Add((id, destId));

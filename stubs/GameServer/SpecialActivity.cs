@@ -1,6 +1,7 @@
 // Stand-in for the game server's special activity pages of the activity window (CG_SPECIAL_ACTIVITYINFO): lucky money
-// (bought once for gold, giving back a random amount of gold up to its most) and the new-player gift (given once
-// after the player wrote the id of the role that invited it).
+// (bought once for gold, giving back a random amount of gold up to its most), the new-player gift (given once
+// after the player wrote the id of the role that invited it) and the open-server page's growth fund (bought once
+// for gold at a VIP level; its targets are activity groups 2 and 3).
 using System;
 using System.Linq;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -14,6 +15,8 @@ namespace GameServer
         public bool LuckyMoneyBought;
         public long Inviter;
         public bool NewGiftPicked;
+        /// <summary>Whether the growth fund was bought.</summary>
+        public bool FundBought;
     }
 
     public partial class Session
@@ -24,13 +27,26 @@ namespace GameServer
         /// <summary>The Reward.json row of the new-player gift (the server's own configuration).</summary>
         const int NewGiftReward = 6;
 
-        /// <summary>A special page's state: 7 lucky money (GC_LUCKY_MONEY), 6 the new-player gift's reward row (GC_NEW_GIFT).</summary>
+        /// <summary>The server's growth fund (its own configuration): its cost in gold and the VIP level it needs.</summary>
+        const int FundCost = 1000, FundVip = 2;
+
+        /// <summary>The roles of the server that bought the growth fund.</summary>
+        int FundBuyers => state.Accounts.Values.SelectMany(a => a.Roles).Count(x => x.FundBought);
+
+        /// <summary>The gold the fund's targets (group 2) give back in all, from their Reward.json rows.</summary>
+        int FundGold => Groups.First(g => g.Id == 2).Dests.Sum(d => state.Row("Reward", "RewardTmpls", d.RewardId).Value.GetProperty("Rewards")
+            .EnumerateArray().Where(x => x.GetProperty("RewardType").GetInt32() == RewardCurrency && x.GetProperty("Id").GetInt32() == 1)
+            .Sum(x => x.GetProperty("Count").GetInt32()));
+
+        /// <summary>A special page's state: 7 lucky money (GC_LUCKY_MONEY), 6 the new-player gift's reward row (GC_NEW_GIFT),
+        /// 2 and 3 the growth fund (GC_FUND_INFO).</summary>
         [On(CG_SPECIAL_ACTIVITYINFO)]
         void SpecialActivityInfo(In r)
         {
             int id = r.Int();
             if (id == 7) SendLuckyMoney();
             else if (id == 6) Send(GC_NEW_GIFT, new Out().Int(NewGiftReward).Str(""));
+            else if (id == 2 || id == 3) SendFund();
             else Refuse("This activity is not running.");
         }
 
@@ -52,6 +68,27 @@ namespace GameServer
             role.LuckyMoneyBought = true;
             Give(RewardCurrency, 1, new Random().Next(LuckyMoneyCost, LuckyMoneyMost + 1));
             SendLuckyMoney();
+        }
+
+        /// <summary>The fund as the page reads it: the server's buyers, 1 when this role bought it, its cost, the gold it gives back, its VIP level.</summary>
+        void SendFund() =>
+            Send(GC_FUND_INFO, new Out().Int(FundBuyers).Int(role.FundBought ? 1 : 0).Int(FundCost).Int(FundGold).Int(FundVip).Str(""));
+
+        /// <summary>Buys the growth fund: its cost in gold taken, its targets then open as the role levels; refused once bought,
+        /// after the activity's end, below its VIP level or when the gold is short.</summary>
+        [On(CG_BUY_FUND)]
+        void BuyFund(In r)
+        {
+            string error = role.FundBought ? "You have bought the growth fund." : Now > GroupEnd ? "This activity has ended."
+                : Prop(PropVip) < FundVip ? "The growth fund needs VIP " + FundVip + "." : !Pay(1, FundCost) ? "Not enough gold." : null;
+            if (error != null)
+            {
+                Refuse(error);
+                return;
+            }
+            role.FundBought = true;
+            SendFund();
+            SendGroup(2);
         }
 
         /// <summary>The new-player gift: 2 the inviter's id is still to be written, 0 it can be received, 1 received.</summary>

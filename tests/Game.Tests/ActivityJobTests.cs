@@ -20,17 +20,7 @@ namespace Game.Tests
         /// <summary>Where a server's refusal (GC_FAILED_MSG) shows.</summary>
         const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
 
-        /// <summary>The object's text once it reads `expected` (frames run while it does not yet).</summary>
-        static string Until(string path, string expected)
-        {
-            string text = Play.Text(path);
-            for (int i = 0; i < 30 && text != expected; i++)
-            {
-                Play.Frames(10);
-                text = Play.Text(path);
-            }
-            return text;
-        }
+        static string Until(string path, string expected) => WheelJobTests.Until(path, expected);
 
         [Fact]
         public void ActivityButtonOpensTheMenuOfTheServersGroupsOnTheFirstWithAReward()
@@ -38,7 +28,7 @@ namespace Game.Tests
             using (Play.Start(Play.NewName("Lu Su ")))
             {
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                // Six fixed entries and the server's five groups in a list of ten views; power rewards (one target reached) lead.
+                // Six fixed entries and the server's six groups with an entry in a list of ten views; power rewards (one target reached) lead.
                 Play.WaitFor(Menu + "#10/Image_Icon");
                 Assert.False(Play.Shown(Menu + "#11"));
                 Play.WaitFor(Menu + "/RemindFlag");
@@ -151,7 +141,7 @@ namespace Game.Tests
             using (Play.Start(name))
             {
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#7");
+                Play.Click(Menu + "#8");
                 Play.Click(Page + "SimpleButton_Ok");
                 Assert.Equal("Enter a gift code.", Play.Text(Refusal));
                 Play.Type(Page + "Input", "NOPE");
@@ -207,8 +197,9 @@ namespace Game.Tests
             using (Play.Start(name))
             {
                 var role = Play.Role(name);
-                Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#10");
+                // The sign button scrolls the menu's ten views to its end (sign-in); the rest, the entry before it, is then in the first view.
+                Play.Click(Play.Home + "content_top/Grid/BtnSign");
+                Play.Click(Menu);
                 // The page's state follows the hour (UTC): the windows are 12:00-14:00 and 18:00-20:00.
                 int hour = DateTime.UtcNow.Hour;
                 bool open = hour == 12 || hour == 13 || hour == 18 || hour == 19;
@@ -227,8 +218,8 @@ namespace Game.Tests
                 long rested = role.LastRest;
                 lock (Play.Server) role.LastRest = 0;
                 Play.Click(Window + "IconButton_Close");
-                Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#10");
+                Play.Click(Play.Home + "content_top/Grid/BtnSign");
+                Play.Click(Menu);
                 Play.WaitFor(Page + "SimpleButton_Eat");
                 lock (Play.Server) role.LastRest = rested;
                 Play.Click(Page + "SimpleButton_Eat");
@@ -253,7 +244,7 @@ namespace Game.Tests
                     Play.Server.Online.First(s => s.Role == role).SendProps(418, 409);
                 }
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#6");
+                Play.Click(Menu + "#7");
                 Assert.Equal("VIP 1 daily pack", Play.Text(Daily + "/TipLbl"));
                 Assert.Equal("Recharge 300 gold more to reach it.", Play.Text(Daily + "#2/NextNeedMoneyLbl"));
                 Play.Click(Daily + "/SimpleButton_Receive");
@@ -339,6 +330,52 @@ namespace Game.Tests
                 Play.WaitFor(Page + "State");
                 Assert.Equal(12000, role.Props[412]);
                 Assert.False(Play.Shown(Page + "SimpleButton_Get"));
+            }
+        }
+
+        [Fact]
+        public void TheGrowthFundIsBoughtForGoldAtItsVipLevelAndGivesGoldAsTheRoleLevels()
+        {
+            const string Page = Window + "ChildWindows/Window_OpenServer(Clone)/";
+            const string Fund = Page + "ServerContent/";
+            const string Alert = "UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button";
+            string name = Play.NewName("Cao Ren ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server)
+                {
+                    role.Props[418] = 2;
+                    role.Props[409] = 500;
+                    role.Props[408] = 3;
+                    Play.Server.Online.First(s => s.Role == role).SendProps(418, 409, 408);
+                }
+                Play.Click(Play.Home + "content_top/Grid/BtnOpenServer");
+                Assert.Equal("Reach level 3", Play.Text(Fund + "ItemList/ScrollView/Grid/UIOpenServerItem(Clone)/Label_Desc"));
+                Assert.Equal("Not reached", Play.Text(Fund + "ItemList/ScrollView/Grid/UIOpenServerItem(Clone)/State/Label_State"));
+                Assert.Equal("1000 gold", Play.Text(Fund + "GlodValueLabel"));
+                // The client checks the VIP level only; the server finds the gold short.
+                Play.Click(Fund + "SimpleButton_Buy");
+                Play.Click(Alert);
+                Assert.Equal("Not enough gold.", Play.Text(Refusal));
+                Assert.False(role.FundBought);
+
+                lock (Play.Server)
+                {
+                    role.Props[409] = 1500;
+                    Play.Server.Online.First(s => s.Role == role).SendProps(409);
+                }
+                Play.Click(Fund + "SimpleButton_Buy");
+                Play.Click(Alert);
+                Assert.Equal("Bought", Play.Text(Fund + "StausBar/Label_BuyState"));
+                Assert.Equal(500, role.Props[409]);
+                // Level 3 reached: its 200 gold (Reward.json 2201).
+                Play.Click(Fund + "ItemList/ScrollView/Grid/UIOpenServerItem(Clone)/SimpleButton_Get");
+                Assert.Equal("Received", Until(Fund + "ItemList/ScrollView/Grid/UIOpenServerItem(Clone)/State/Label_State", "Received"));
+                Assert.Equal(700, role.Props[409]);
+                // The welfare of one buyer or more is now the buyer's to receive.
+                Play.Click(Page + "MenuGroup/Tab1/Button");
+                Assert.Equal("Receive", Play.Text(Page + "WelfareContent/ItemList/ScrollView/Grid/UIOpenServerItem(Clone)/SimpleButton_Get/Label"));
             }
         }
     }
