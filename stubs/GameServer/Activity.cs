@@ -1,5 +1,5 @@
 // Stand-in for the game server's activities: the running activity groups of the activity window, their targets
-// (reached from the role's state), receiving a reached target's reward (Reward.json), first recharge and gift codes.
+// (reached from the role's state), receiving a reached target's reward (Reward.json), exchanges, first recharge and gift codes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +11,8 @@ namespace GameServer
     {
         /// <summary>Targets whose reward was received: (activity id, target id).</summary>
         public HashSet<(int, int)> ReceivedDests = new HashSet<(int, int)>();
+        /// <summary>Exchanges made: (activity id, target id) to their count.</summary>
+        public Dictionary<(int, int), int> Exchanges = new Dictionary<(int, int), int>();
         /// <summary>Whether the first-recharge gift was received; the gift codes used.</summary>
         public bool FirstChargePicked;
         public HashSet<string> UsedGiftCodes = new HashSet<string>();
@@ -21,8 +23,9 @@ namespace GameServer
     public partial class Session
     {
         /// <summary>A target: its condition (ConditionType: 2 player level, 24 power, 29 the growth fund bought and that many
-        /// roles of the server bought it, 30 the fund bought and that level reached) and the count it asks, its reward row.</summary>
-        record Dest(int Id, short Type, string Desc, long Req, int RewardId);
+        /// roles of the server bought it, 30 the fund bought and that level reached; 26 and 35 exchanges of Cost gold or Cost of
+        /// the item CostItem for the reward, at most Req times) and the count it asks, its reward row.</summary>
+        record Dest(int Id, short Type, string Desc, long Req, int RewardId, int Cost = 0, int CostItem = 0);
 
         /// <summary>A running activity group (id 8 first recharge, 2 and 3 the open-server page's growth fund and fund welfare;
         /// other ids are common target pages), lasting a week
@@ -46,6 +49,11 @@ namespace GameServer
                 new Dest(1, 29, "1 player bought the fund", 1, 2),
                 new Dest(2, 29, "10 players bought the fund", 10, 5),
             }),
+            new Group(13, 900021, "Exchange", "Exchange gold or items for rewards, each a few times.", new[]
+            {
+                new Dest(1, 26, "Gold for silver", 3, 2, 50),
+                new Dest(2, 35, "Exp potions for break stones", 2, 5, 3, 30001),
+            }),
             new Group(11, 900021, "Level rewards", "Reach a level to receive its reward.", new[]
             {
                 new Dest(1, 2, "Reach level 2", 2, 2),
@@ -60,13 +68,22 @@ namespace GameServer
 
         long GroupEnd => role.CreateTime + 7L * 24 * 3600 * 1000;
 
-        long DestGot(Dest d) => d.Type == 2 || d.Type == 30 ? role.Level : d.Type == 24 ? state.Power(role) : d.Type == 29 ? FundBuyers : 0;
+        static bool IsExchange(Dest d) => d.Type == 26 || d.Type == 35;
 
-        /// <summary>0 running (not reached), 1 reached and not received, 2 received, 3 a fund target not reached (or the fund not bought).</summary>
+        long DestGot(int group, Dest d) => IsExchange(d) ? role.Exchanges.GetValueOrDefault((group, d.Id))
+            : d.Type == 2 || d.Type == 30 ? role.Level : d.Type == 24 ? state.Power(role) : d.Type == 29 ? FundBuyers : 0;
+
+        /// <summary>An exchange's price: gold, or the item CostItem (as the client reads extraInfo's "p1").</summary>
+        (int Type, int Id) Price(Dest d) => d.CostItem == 0 ? (RewardCurrency, 1) : (RewardItem, d.CostItem);
+
+        /// <summary>0 running (not reached; an exchange the role can pay), 1 reached and not received, 2 received (an exchange
+        /// made its most times), 3 a fund target not reached (or the fund not bought), an exchange the role cannot pay.</summary>
         short DestStatus(int group, Dest d)
         {
+            if (IsExchange(d))
+                return (short)(DestGot(group, d) >= d.Req ? 2 : Has(Price(d).Type, Price(d).Id) >= d.Cost ? 0 : 3);
             bool fund = d.Type == 29 || d.Type == 30;
-            return (short)(role.ReceivedDests.Contains((group, d.Id)) ? 2 : (!fund || role.FundBought) && DestGot(d) >= d.Req ? 1 : fund ? 3 : 0);
+            return (short)(role.ReceivedDests.Contains((group, d.Id)) ? 2 : (!fund || role.FundBought) && DestGot(group, d) >= d.Req ? 1 : fund ? 3 : 0);
         }
 
         [On(CG_ALLACTIVITY_GROUPS)]
@@ -88,7 +105,8 @@ namespace GameServer
             var o = new Out().Int(id).Short(dests.Length);
             foreach (var d in dests)
                 o.Int(d.Id).Int(id).Short(DestStatus(id, d)).Int(d.RewardId).Short(1)
-                    .Short(d.Type).Str(d.Desc).Long(d.Req).Long(DestGot(d)).Int(0).Str("").Str("");
+                    .Short(d.Type).Str(d.Desc).Long(d.Req).Long(DestGot(id, d)).Int(d.Cost)
+                    .Str(d.CostItem == 0 ? "" : "{\"p1\":{\"" + d.CostItem + "\":\"" + d.Cost + "\"}}").Str("");
             Send(GC_ACTIVITY_GROUPS, o.Str(""));
         }
 
@@ -99,7 +117,7 @@ namespace GameServer
             int id = r.Int(), destId = r.Int();
             short choice = r.Short();
             var d = Groups.FirstOrDefault(g => g.Id == id)?.Dests.FirstOrDefault(x => x.Id == destId);
-            short status = d == null ? (short)0 : DestStatus(id, d);
+            short status = d == null || IsExchange(d) ? (short)0 : DestStatus(id, d);
             if (status != 1)
             {
                 Refuse(d == null ? "No such activity target." : status == 2 ? "This reward was already received."
@@ -108,7 +126,28 @@ namespace GameServer
             }
             role.ReceivedDests.Add((id, destId));
             GiveReward(d.RewardId, choice);
-            Send(GC_ACTIVITYL_UPDATE, new Out().Int(id).Int(destId).Int((int)DestGot(d)).Short(2).Str(""));
+            Send(GC_ACTIVITYL_UPDATE, new Out().Int(id).Int(destId).Int((int)DestGot(id, d)).Short(2).Str(""));
+        }
+
+        /// <summary>Makes an exchange: its price taken, its reward (the index-th of a choose-one row) given; the update carries
+        /// the count made and status 1 (the page shows the prize; the button comes back when the page is next loaded) or 2 at
+        /// its most. Refused past its most or when the role cannot pay.</summary>
+        [On(CG_ACTIVITYL_EXCHANGE)]
+        void ActivityExchange(In r)
+        {
+            int id = r.Int(), destId = r.Int();
+            short choice = r.Short();
+            var d = Groups.FirstOrDefault(g => g.Id == id)?.Dests.FirstOrDefault(x => x.Id == destId && IsExchange(x));
+            string error = d == null ? "No such exchange." : DestGot(id, d) >= d.Req ? "This exchange is used up."
+                : !Take(Price(d).Type, Price(d).Id, d.Cost) ? (d.CostItem == 0 ? "Not enough gold." : "Not enough items to exchange.") : null;
+            if (error != null)
+            {
+                Refuse(error);
+                return;
+            }
+            role.Exchanges[(id, destId)] = (int)DestGot(id, d) + 1;
+            GiveReward(d.RewardId, choice);
+            Send(GC_ACTIVITYL_UPDATE, new Out().Int(id).Int(destId).Int((int)DestGot(id, d)).Short((short)(DestGot(id, d) >= d.Req ? 2 : 1)).Str(""));
         }
 
         /// <summary>First recharge: 1 nothing charged (total charged, property 427, is 0), 2 charged, 3 gift received.</summary>

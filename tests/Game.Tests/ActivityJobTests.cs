@@ -28,7 +28,7 @@ namespace Game.Tests
             using (Play.Start(Play.NewName("Lu Su ")))
             {
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                // Six fixed entries and the server's six groups with an entry in a list of ten views; power rewards (one target reached) lead.
+                // Six fixed entries and the server's seven groups with an entry in a list of ten views; power rewards (one target reached) lead.
                 Play.WaitFor(Menu + "#10/Image_Icon");
                 Assert.False(Play.Shown(Menu + "#11"));
                 Play.WaitFor(Menu + "/RemindFlag");
@@ -37,7 +37,7 @@ namespace Game.Tests
                 Assert.Equal("Progress:(1500/100000)", Play.Text(Target + "#2/Label_Progress"));
                 Assert.Equal("Go", Play.Text(Target + "#2/SimpleButton_Get/Label"));
 
-                Play.Click(Menu + "#2");
+                Play.Click(Menu + "#3");
                 Assert.Equal("Level rewards", Until(Common + "Label_Title", "Level rewards"));
                 Assert.Equal("Progress:(1/2)", Until(Target + "/Label_Progress", "Progress:(1/2)"));
             }
@@ -110,14 +110,14 @@ namespace Game.Tests
             {
                 var role = Play.Role(name);
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#3");
+                Play.Click(Menu + "#4");
                 // Nothing charged: the button leads to recharging.
                 Assert.Equal("Recharge", Play.Text(Page + "SimpleButton_Recharge/Label"));
 
                 lock (Play.Server) role.Props[427] = 60;
                 Play.Click(Window + "IconButton_Close");
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#3");
+                Play.Click(Menu + "#4");
                 Assert.Equal("Receive", Until(Page + "SimpleButton_Recharge/Label", "Receive"));
                 // The charge taken back before the tap: refused.
                 lock (Play.Server) role.Props[427] = 0;
@@ -141,7 +141,7 @@ namespace Game.Tests
             using (Play.Start(name))
             {
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#8");
+                Play.Click(Menu + "#9");
                 Play.Click(Page + "SimpleButton_Ok");
                 Assert.Equal("Enter a gift code.", Play.Text(Refusal));
                 Play.Type(Page + "Input", "NOPE");
@@ -197,9 +197,10 @@ namespace Game.Tests
             using (Play.Start(name))
             {
                 var role = Play.Role(name);
-                // The sign button scrolls the menu's ten views to its end (sign-in); the rest, the entry before it, is then in the first view.
+                // The sign button scrolls the menu's ten views to its end (sign-in, the 13th entry); the views are reused in turn,
+                // so the rest, the 12th, is then in the second view.
                 Play.Click(Play.Home + "content_top/Grid/BtnSign");
-                Play.Click(Menu);
+                Play.Click(Menu + "#2");
                 // The page's state follows the hour (UTC): the windows are 12:00-14:00 and 18:00-20:00.
                 int hour = DateTime.UtcNow.Hour;
                 bool open = hour == 12 || hour == 13 || hour == 18 || hour == 19;
@@ -219,7 +220,7 @@ namespace Game.Tests
                 lock (Play.Server) role.LastRest = 0;
                 Play.Click(Window + "IconButton_Close");
                 Play.Click(Play.Home + "content_top/Grid/BtnSign");
-                Play.Click(Menu);
+                Play.Click(Menu + "#2");
                 Play.WaitFor(Page + "SimpleButton_Eat");
                 lock (Play.Server) role.LastRest = rested;
                 Play.Click(Page + "SimpleButton_Eat");
@@ -244,7 +245,7 @@ namespace Game.Tests
                     Play.Server.Online.First(s => s.Role == role).SendProps(418, 409);
                 }
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#7");
+                Play.Click(Menu + "#8");
                 Assert.Equal("VIP 1 daily pack", Play.Text(Daily + "/TipLbl"));
                 Assert.Equal("Recharge 300 gold more to reach it.", Play.Text(Daily + "#2/NextNeedMoneyLbl"));
                 Play.Click(Daily + "/SimpleButton_Receive");
@@ -280,7 +281,7 @@ namespace Game.Tests
                     Play.Server.Online.First(s => s.Role == role).SendProps(409);
                 }
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#4");
+                Play.Click(Menu + "#5");
                 Assert.Equal("100:", Play.Text(Page + "BeforeBuyObject/SimpleLabel_Cost/Title"));
                 Assert.Equal("300:", Play.Text(Page + "BeforeBuyObject/SimpleLabel_Get/Title"));
                 // Too little gold: the page offers recharging and sends nothing.
@@ -312,7 +313,7 @@ namespace Game.Tests
             {
                 var role = Play.Role(name);
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#5");
+                Play.Click(Menu + "#6");
                 Assert.Equal("2000", Play.Text(Page + "RewardsDisplay/Grid/UIRewardItem(Clone)#4/Count"));
                 Assert.False(Play.Shown(Page + "SimpleButton_Get"));
 
@@ -376,6 +377,40 @@ namespace Game.Tests
                 // The welfare of one buyer or more is now the buyer's to receive.
                 Play.Click(Page + "MenuGroup/Tab1/Button");
                 Assert.Equal("Receive", Play.Text(Page + "WelfareContent/ItemList/ScrollView/Grid/UIOpenServerItem(Clone)/SimpleButton_Get/Label"));
+            }
+        }
+
+        [Fact]
+        public void AnExchangeTakesItsPriceForItsRewardUpToItsMostAndIsRefusedWithoutThePrice()
+        {
+            string name = Play.NewName("Xun Yu ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                var session = Play.Server.Online.First(s => s.Role == role);
+                lock (Play.Server)
+                {
+                    role.Props[409] = 200;
+                    session.SendProps(409);
+                }
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#2");
+                Assert.Equal("Gold for silver", Play.Text(Target + "/Label_ItemName"));
+                Assert.Equal("Exchanged:(0/3)", Play.Text(Target + "/Label_Progress"));
+                Play.Click(Target + "/SimpleButton_Get");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button");
+                Assert.Equal("Exchanged:(1/3)", Until(Target + "/Label_Progress", "Exchanged:(1/3)"));
+                // 50 gold for reward row 2 (5000 silver).
+                Assert.Equal(150, role.Props[409]);
+                Assert.Equal(15000, role.Props[412]);
+
+                // Without three exp potions the page still sends; the server refuses.
+                Play.Click(Target + "#2/SimpleButton_Get");
+                Assert.Equal("Not enough items to exchange.", Play.Text(Refusal));
+                lock (Play.Server) session.Give(GameServer.Session.RewardItem, 30001, 3);
+                Play.Click(Target + "#2/SimpleButton_Get");
+                Assert.Equal("Exchanged:(1/2)", Until(Target + "#2/Label_Progress", "Exchanged:(1/2)"));
+                Assert.Equal(0, session.Has(GameServer.Session.RewardItem, 30001));
             }
         }
     }
