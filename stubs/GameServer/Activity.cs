@@ -24,7 +24,7 @@ namespace GameServer
     {
         /// <summary>A target: its condition (ConditionType: 2 player level, 24 power, 29 the growth fund bought and that many
         /// roles of the server bought it, 30 the fund bought and that level reached; 26 and 35 exchanges of Cost gold or Cost of
-        /// the item CostItem for the reward, at most Req times) and the count it asks, its reward row.</summary>
+        /// the item CostItem for the reward, at most Req times; 100 spread points gathered) and the count it asks, its reward row.</summary>
         record Dest(int Id, short Type, string Desc, long Req, int RewardId, int Cost = 0, int CostItem = 0);
 
         /// <summary>A running activity group (id 8 first recharge, 2 and 3 the open-server page's growth fund and fund welfare;
@@ -38,6 +38,11 @@ namespace GameServer
             new Group(8, 900019, "First recharge", "Charge any amount once to receive the first-recharge gift.", new Dest[0]),
             new Group(7, 900021, "Lucky money", "Buy the lucky money once for gold and get back up to three times as much.", new Dest[0]),
             new Group(6, 900021, "New-player gift", "Write the id of the player who invited you and receive the new-player gift.", new Dest[0]),
+            new Group(5, 900021, "Spread welfare", "Gather spread points as players join with your id.", new[]
+            {
+                new Dest(1, 100, "Gather 100 points", 100, 2),
+                new Dest(2, 100, "Gather 500 points", 500, 5),
+            }),
             new Group(2, 900010, "Growth fund", "Buy the growth fund once and receive gold as you level up.", new[]
             {
                 new Dest(1, 30, "Reach level 3", 3, 2201),
@@ -71,7 +76,7 @@ namespace GameServer
         static bool IsExchange(Dest d) => d.Type == 26 || d.Type == 35;
 
         long DestGot(int group, Dest d) => IsExchange(d) ? role.Exchanges.GetValueOrDefault((group, d.Id))
-            : d.Type == 2 || d.Type == 30 ? role.Level : d.Type == 24 ? state.Power(role) : d.Type == 29 ? FundBuyers : 0;
+            : d.Type == 2 || d.Type == 30 ? role.Level : d.Type == 24 ? state.Power(role) : d.Type == 29 ? FundBuyers : d.Type == 100 ? role.ExpandTotal : 0;
 
         /// <summary>An exchange's price: gold, or the item CostItem (as the client reads extraInfo's "p1").</summary>
         (int Type, int Id) Price(Dest d) => d.CostItem == 0 ? (RewardCurrency, 1) : (RewardItem, d.CostItem);

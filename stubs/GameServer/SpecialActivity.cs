@@ -1,7 +1,8 @@
 // Stand-in for the game server's special activity pages of the activity window (CG_SPECIAL_ACTIVITYINFO): lucky money
 // (bought once for gold, giving back a random amount of gold up to its most), the new-player gift (given once
 // after the player wrote the id of the role that invited it) and the open-server page's growth fund (bought once
-// for gold at a VIP level; its targets are activity groups 2 and 3).
+// for gold at a VIP level; its targets are activity groups 2 and 3), the spread page (the role's id, the roles that wrote it
+// as their inviter, score targets of group 5) and the spread points to collect (CG_EXPANDPOINTS_INFO, CG_GET_EXPANDPOINTS).
 using System;
 using System.Linq;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -17,6 +18,9 @@ namespace GameServer
         public bool NewGiftPicked;
         /// <summary>Whether the growth fund was bought.</summary>
         public bool FundBought;
+        /// <summary>Spread points waiting to be collected, and all collected so far. No client table says what brings
+        /// points, so nothing here adds to the waiting ones.</summary>
+        public int ExpandPending, ExpandTotal;
     }
 
     public partial class Session
@@ -29,6 +33,9 @@ namespace GameServer
 
         /// <summary>The server's growth fund (its own configuration): its cost in gold and the VIP level it needs.</summary>
         const int FundCost = 1000, FundVip = 2;
+
+        /// <summary>The role property of the spread points (CHARACTER_EXPAND_POINTS).</summary>
+        const int PropExpandPoints = 450;
 
         /// <summary>The roles of the server that bought the growth fund.</summary>
         int FundBuyers => state.Accounts.Values.SelectMany(a => a.Roles).Count(x => x.FundBought);
@@ -47,6 +54,9 @@ namespace GameServer
             if (id == 7) SendLuckyMoney();
             else if (id == 6) Send(GC_NEW_GIFT, new Out().Int(NewGiftReward).Str(""));
             else if (id == 2 || id == 3) SendFund();
+            else if (id == 5)
+                Send(GC_EXPAND_INFO, new Out().Int(state.Accounts.Values.SelectMany(a => a.Roles).Count(x => x.Inviter == role.Uuid))
+                    .Str(role.Uuid.ToString()).Str(""));
             else Refuse("This activity is not running.");
         }
 
@@ -89,6 +99,27 @@ namespace GameServer
             role.FundBought = true;
             SendFund();
             SendGroup(2);
+        }
+
+        [On(CG_EXPANDPOINTS_INFO)]
+        void ExpandPointsInfo(In r) => Send(GC_EXPANDPOINTS_INFO, new Out().Int(role.ExpandPending).Int(role.ExpandTotal).Str(""));
+
+        /// <summary>Collects the waiting spread points into the role's points (property 450, the spread page's score) and sends
+        /// the spread targets they move; refused when none wait.</summary>
+        [On(CG_GET_EXPANDPOINTS)]
+        void GetExpandPoints(In r)
+        {
+            if (role.ExpandPending <= 0)
+            {
+                Refuse("No spread points to collect.");
+                return;
+            }
+            role.Props[PropExpandPoints] = Prop(PropExpandPoints) + role.ExpandPending;
+            role.ExpandTotal += role.ExpandPending;
+            role.ExpandPending = 0;
+            SendProps(PropExpandPoints);
+            ExpandPointsInfo(r);
+            SendGroup(5);
         }
 
         /// <summary>The new-player gift: 2 the inviter's id is still to be written, 0 it can be received, 1 received.</summary>

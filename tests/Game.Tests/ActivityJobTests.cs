@@ -28,7 +28,7 @@ namespace Game.Tests
             using (Play.Start(Play.NewName("Lu Su ")))
             {
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                // Six fixed entries and the server's seven groups with an entry in a list of ten views; power rewards (one target reached) lead.
+                // Six fixed entries and the server's eight groups with an entry in a list of ten views; power rewards (one target reached) lead.
                 Play.WaitFor(Menu + "#10/Image_Icon");
                 Assert.False(Play.Shown(Menu + "#11"));
                 Play.WaitFor(Menu + "/RemindFlag");
@@ -141,7 +141,7 @@ namespace Game.Tests
             using (Play.Start(name))
             {
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#9");
+                Play.Click(Menu + "#10");
                 Play.Click(Page + "SimpleButton_Ok");
                 Assert.Equal("Enter a gift code.", Play.Text(Refusal));
                 Play.Type(Page + "Input", "NOPE");
@@ -197,10 +197,10 @@ namespace Game.Tests
             using (Play.Start(name))
             {
                 var role = Play.Role(name);
-                // The sign button scrolls the menu's ten views to its end (sign-in, the 13th entry); the views are reused in turn,
-                // so the rest, the 12th, is then in the second view.
+                // The sign button scrolls the menu's ten views to its end (sign-in, the 14th entry); the views are reused in turn,
+                // so the rest, the 13th, is then in the third view.
                 Play.Click(Play.Home + "content_top/Grid/BtnSign");
-                Play.Click(Menu + "#2");
+                Play.Click(Menu + "#3");
                 // The page's state follows the hour (UTC): the windows are 12:00-14:00 and 18:00-20:00.
                 int hour = DateTime.UtcNow.Hour;
                 bool open = hour == 12 || hour == 13 || hour == 18 || hour == 19;
@@ -220,7 +220,7 @@ namespace Game.Tests
                 lock (Play.Server) role.LastRest = 0;
                 Play.Click(Window + "IconButton_Close");
                 Play.Click(Play.Home + "content_top/Grid/BtnSign");
-                Play.Click(Menu + "#2");
+                Play.Click(Menu + "#3");
                 Play.WaitFor(Page + "SimpleButton_Eat");
                 lock (Play.Server) role.LastRest = rested;
                 Play.Click(Page + "SimpleButton_Eat");
@@ -245,7 +245,7 @@ namespace Game.Tests
                     Play.Server.Online.First(s => s.Role == role).SendProps(418, 409);
                 }
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#8");
+                Play.Click(Menu + "#9");
                 Assert.Equal("VIP 1 daily pack", Play.Text(Daily + "/TipLbl"));
                 Assert.Equal("Recharge 300 gold more to reach it.", Play.Text(Daily + "#2/NextNeedMoneyLbl"));
                 Play.Click(Daily + "/SimpleButton_Receive");
@@ -411,6 +411,44 @@ namespace Game.Tests
                 Play.Click(Target + "#2/SimpleButton_Get");
                 Assert.Equal("Exchanged:(1/2)", Until(Target + "#2/Label_Progress", "Exchanged:(1/2)"));
                 Assert.Equal(0, session.Has(GameServer.Session.RewardItem, 30001));
+            }
+        }
+
+        [Fact]
+        public void TheSpreadPageShowsTheRolesIdAndInviteesAndItsCollectedPointsReachItsTargets()
+        {
+            const string Page = Window + "ChildWindows/Window_SpreadWelfare(Clone)/";
+            const string Score = "UI Root/WindowLayer/Window_SpreadGetScore(Clone)/";
+            const string Goal = Page + "SpreadObj/SpreadList/ScrollView/Grid/UISpreadItem(Clone)";
+            string invitee = Play.NewName("Fa Zheng "), name = Play.NewName("Zhang Song ");
+            using (Play.Start(invitee)) { }
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server)
+                {
+                    Play.Role(invitee).Inviter = role.Uuid;
+                    role.ExpandPending = 150;
+                }
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#7");
+                Assert.Equal("Players who joined with your id: 1", Play.Text(Page + "SpreadObj/Label_PersonNum"));
+                Assert.Equal("0/100", Play.Text(Goal + "/SimpleLabel_Progress/Content"));
+                Play.Click(Page + "SpreadObj/SimpleButton_Spread");
+                Assert.Contains("my id " + role.Uuid + " ", Play.Text("UI Root/WindowLayer/Window_SpreadPartner(Clone)/Label_Desc"));
+                Play.Click("UI Root/WindowLayer/Window_SpreadPartner(Clone)/IconButton_Close");
+
+                Play.Click(Page + "IconButton_AddScore");
+                Assert.Equal("150", Play.Text(Score + "RewardItem/UIRewardItem(Clone)/Count"));
+                Play.Click(Score + "SimpleButton_Get");
+                Assert.Equal("Points collected so far: 150", Until(Score + "Label_TotalScore", "Points collected so far: 150"));
+                Assert.Equal(150, role.Props[450]);
+                Play.Click(Score + "IconButton_Close");
+                // 150 points reach the first target: its reward row 2 (5000 silver).
+                Assert.Equal("150/100", Until(Goal + "/SimpleLabel_Progress/Content", "150/100"));
+                Play.Click(Goal + "/SimpleButton_Get");
+                Play.WaitFor(Goal + "/State");
+                Assert.Equal(15000, role.Props[412]);
             }
         }
     }
