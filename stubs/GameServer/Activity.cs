@@ -24,7 +24,8 @@ namespace GameServer
     {
         /// <summary>A target: its condition (ConditionType: 2 player level, 24 power, 29 the growth fund bought and that many
         /// roles of the server bought it, 30 the fund bought and that level reached; 26 and 35 exchanges of Cost gold or Cost of
-        /// the item CostItem for the reward, at most Req times; 100 spread points gathered) and the count it asks, its reward row.</summary>
+        /// the item CostItem for the reward, at most Req times; 100 spread points gathered; 0 a share, which a share reported
+        /// by the client would reach: the share stand-in never succeeds) and the count it asks, its reward row.</summary>
         record Dest(int Id, short Type, string Desc, long Req, int RewardId, int Cost = 0, int CostItem = 0);
 
         /// <summary>A running activity group (id 8 first recharge, 2 and 3 the open-server page's growth fund and fund welfare;
@@ -42,6 +43,10 @@ namespace GameServer
             {
                 new Dest(1, 100, "Gather 100 points", 100, 2),
                 new Dest(2, 100, "Gather 500 points", 500, 5),
+            }),
+            new Group(4, 900006, "Share", "Share the game with your friends for gold.", new[]
+            {
+                new Dest(1, 0, "Share the game once", 1, 2201),
             }),
             new Group(2, 900010, "Growth fund", "Buy the growth fund once and receive gold as you level up.", new[]
             {

@@ -22,13 +22,21 @@ namespace Game.Tests
 
         static string Until(string path, string expected) => WheelJobTests.Until(path, expected);
 
+        /// <summary>The sign button opens the menu on sign-in, its 15th and last entry, and scrolls the ten views there: they are
+        /// reused in turn, so the 11th to 15th entries are then in the first to fifth views (sign-in's shows it selected).</summary>
+        static void OpenMenuAtItsEnd()
+        {
+            Play.Click(Play.Home + "content_top/Grid/BtnSign");
+            Play.WaitFor(Menu + "#5/Sprite_Select");
+        }
+
         [Fact]
         public void ActivityButtonOpensTheMenuOfTheServersGroupsOnTheFirstWithAReward()
         {
             using (Play.Start(Play.NewName("Lu Su ")))
             {
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                // Six fixed entries and the server's eight groups with an entry in a list of ten views; power rewards (one target reached) lead.
+                // Six fixed entries and the server's nine groups with an entry in a list of ten views; power rewards (one target reached) lead.
                 Play.WaitFor(Menu + "#10/Image_Icon");
                 Assert.False(Play.Shown(Menu + "#11"));
                 Play.WaitFor(Menu + "/RemindFlag");
@@ -140,8 +148,9 @@ namespace Game.Tests
             const string Page = Window + "ChildWindows/WindowCdKey(Clone)/";
             using (Play.Start(name))
             {
-                Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#10");
+                // The gift code is the 11th entry.
+                OpenMenuAtItsEnd();
+                Play.Click(Menu);
                 Play.Click(Page + "SimpleButton_Ok");
                 Assert.Equal("Enter a gift code.", Play.Text(Refusal));
                 Play.Type(Page + "Input", "NOPE");
@@ -197,10 +206,9 @@ namespace Game.Tests
             using (Play.Start(name))
             {
                 var role = Play.Role(name);
-                // The sign button scrolls the menu's ten views to its end (sign-in, the 14th entry); the views are reused in turn,
-                // so the rest, the 13th, is then in the third view.
-                Play.Click(Play.Home + "content_top/Grid/BtnSign");
-                Play.Click(Menu + "#3");
+                // The rest is the 14th entry.
+                OpenMenuAtItsEnd();
+                Play.Click(Menu + "#4");
                 // The page's state follows the hour (UTC): the windows are 12:00-14:00 and 18:00-20:00.
                 int hour = DateTime.UtcNow.Hour;
                 bool open = hour == 12 || hour == 13 || hour == 18 || hour == 19;
@@ -219,8 +227,8 @@ namespace Game.Tests
                 long rested = role.LastRest;
                 lock (Play.Server) role.LastRest = 0;
                 Play.Click(Window + "IconButton_Close");
-                Play.Click(Play.Home + "content_top/Grid/BtnSign");
-                Play.Click(Menu + "#3");
+                OpenMenuAtItsEnd();
+                Play.Click(Menu + "#4");
                 Play.WaitFor(Page + "SimpleButton_Eat");
                 lock (Play.Server) role.LastRest = rested;
                 Play.Click(Page + "SimpleButton_Eat");
@@ -245,7 +253,7 @@ namespace Game.Tests
                     Play.Server.Online.First(s => s.Role == role).SendProps(418, 409);
                 }
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#9");
+                Play.Click(Menu + "#10");
                 Assert.Equal("VIP 1 daily pack", Play.Text(Daily + "/TipLbl"));
                 Assert.Equal("Recharge 300 gold more to reach it.", Play.Text(Daily + "#2/NextNeedMoneyLbl"));
                 Play.Click(Daily + "/SimpleButton_Receive");
@@ -449,6 +457,29 @@ namespace Game.Tests
                 Play.Click(Goal + "/SimpleButton_Get");
                 Play.WaitFor(Goal + "/State");
                 Assert.Equal(15000, role.Props[412]);
+            }
+        }
+
+        [Fact]
+        public void AShareTaskOpensItsConfirmationAndAShareThatFailsLeavesItToShare()
+        {
+            const string Task = Window + "ChildWindows/Window_Share(Clone)/ShareList/ScrollView/Grid/UIShareItem(Clone)";
+            const string Confirm = "UI Root/WindowLayer/Window_ShareGetReward(Clone)/";
+            using (Play.Start(Play.NewName("Jian Yong ")))
+            {
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#8");
+                Assert.Equal("Share the game once", Play.Text(Task + "/Label_ItemName"));
+                // Reward row 2201: 200 gold.
+                Assert.Equal("x200", Play.Text(Task + "/SimpleLabel_Reward/Content"));
+                Play.Click(Task + "/SimpleButton_Share");
+                Assert.Equal("Share to finish: Share the game once", Play.Text(Confirm + "Label_Desc"));
+                // No share service here: the window closes and nothing is reported, so the task stays to share.
+                Play.Click(Confirm + "SimpleButton_Share");
+                Play.Frames(10);
+                Assert.False(Play.Shown(Confirm + "Label_Desc"));
+                Assert.True(Play.Shown(Task + "/SimpleButton_Share"));
+                Assert.False(Play.Shown(Task + "/SimpleButton_Get"));
             }
         }
     }
