@@ -195,6 +195,12 @@ namespace Game.Tests
                 Play.Click(Task + "/SimpleButton_Get");
                 Assert.Equal("This reward was already received.", Play.Text(Refusal));
                 Assert.Equal(15000, role.Props[412]);
+
+                // The help: the carnival's parts from the help data, the first two with their heroes.
+                Play.Click(Seven + "IconButton_Help");
+                const string Help = "UI Root/WindowLayer/Window_SevenHelp(Clone)/ScrollView/Table/";
+                Assert.Equal("Daily targets", Play.Text(Help + "Child1/Label_ChildTitle"));
+                Assert.True(Play.Shown(Help + "Rewards1/Grid/UIRewardItem(Clone)#2"));
             }
         }
 
