@@ -20,16 +20,14 @@ namespace Game.Tests
         /// <summary>Where a server's refusal (GC_FAILED_MSG) shows.</summary>
         const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
 
-        /// <summary>The object's text once it reads `expected` (frames run while it does not yet).</summary>
-        static string Until(string path, string expected)
+        static string Until(string path, string expected) => WheelJobTests.Until(path, expected);
+
+        /// <summary>The sign button opens the menu on sign-in, its 15th and last entry, and scrolls the ten views there: they are
+        /// reused in turn, so the 11th to 15th entries are then in the first to fifth views (sign-in's shows it selected).</summary>
+        static void OpenMenuAtItsEnd()
         {
-            string text = Play.Text(path);
-            for (int i = 0; i < 30 && text != expected; i++)
-            {
-                Play.Frames(10);
-                text = Play.Text(path);
-            }
-            return text;
+            Play.Click(Play.Home + "content_top/Grid/BtnSign");
+            Play.WaitFor(Menu + "#5/Sprite_Select");
         }
 
         [Fact]
@@ -38,7 +36,7 @@ namespace Game.Tests
             using (Play.Start(Play.NewName("Lu Su ")))
             {
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                // Six fixed entries and the server's five groups in a list of ten views; power rewards (one target reached) lead.
+                // Six fixed entries and the server's nine groups with an entry in a list of ten views; power rewards (one target reached) lead.
                 Play.WaitFor(Menu + "#10/Image_Icon");
                 Assert.False(Play.Shown(Menu + "#11"));
                 Play.WaitFor(Menu + "/RemindFlag");
@@ -47,7 +45,7 @@ namespace Game.Tests
                 Assert.Equal("Progress:(1500/100000)", Play.Text(Target + "#2/Label_Progress"));
                 Assert.Equal("Go", Play.Text(Target + "#2/SimpleButton_Get/Label"));
 
-                Play.Click(Menu + "#2");
+                Play.Click(Menu + "#3");
                 Assert.Equal("Level rewards", Until(Common + "Label_Title", "Level rewards"));
                 Assert.Equal("Progress:(1/2)", Until(Target + "/Label_Progress", "Progress:(1/2)"));
             }
@@ -120,14 +118,14 @@ namespace Game.Tests
             {
                 var role = Play.Role(name);
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#3");
+                Play.Click(Menu + "#4");
                 // Nothing charged: the button leads to recharging.
                 Assert.Equal("Recharge", Play.Text(Page + "SimpleButton_Recharge/Label"));
 
                 lock (Play.Server) role.Props[427] = 60;
                 Play.Click(Window + "IconButton_Close");
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#3");
+                Play.Click(Menu + "#4");
                 Assert.Equal("Receive", Until(Page + "SimpleButton_Recharge/Label", "Receive"));
                 // The charge taken back before the tap: refused.
                 lock (Play.Server) role.Props[427] = 0;
@@ -150,8 +148,9 @@ namespace Game.Tests
             const string Page = Window + "ChildWindows/WindowCdKey(Clone)/";
             using (Play.Start(name))
             {
-                Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#7");
+                // The gift code is the 11th entry.
+                OpenMenuAtItsEnd();
+                Play.Click(Menu);
                 Play.Click(Page + "SimpleButton_Ok");
                 Assert.Equal("Enter a gift code.", Play.Text(Refusal));
                 Play.Type(Page + "Input", "NOPE");
@@ -196,6 +195,12 @@ namespace Game.Tests
                 Play.Click(Task + "/SimpleButton_Get");
                 Assert.Equal("This reward was already received.", Play.Text(Refusal));
                 Assert.Equal(15000, role.Props[412]);
+
+                // The help: the carnival's parts from the help data, the first two with their heroes.
+                Play.Click(Seven + "IconButton_Help");
+                const string Help = "UI Root/WindowLayer/Window_SevenHelp(Clone)/ScrollView/Table/";
+                Assert.Equal("Daily targets", Play.Text(Help + "Child1/Label_ChildTitle"));
+                Assert.True(Play.Shown(Help + "Rewards1/Grid/UIRewardItem(Clone)#2"));
             }
         }
 
@@ -207,8 +212,9 @@ namespace Game.Tests
             using (Play.Start(name))
             {
                 var role = Play.Role(name);
-                Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#10");
+                // The rest is the 14th entry.
+                OpenMenuAtItsEnd();
+                Play.Click(Menu + "#4");
                 // The page's state follows the hour (UTC): the windows are 12:00-14:00 and 18:00-20:00.
                 int hour = DateTime.UtcNow.Hour;
                 bool open = hour == 12 || hour == 13 || hour == 18 || hour == 19;
@@ -227,8 +233,8 @@ namespace Game.Tests
                 long rested = role.LastRest;
                 lock (Play.Server) role.LastRest = 0;
                 Play.Click(Window + "IconButton_Close");
-                Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#10");
+                OpenMenuAtItsEnd();
+                Play.Click(Menu + "#4");
                 Play.WaitFor(Page + "SimpleButton_Eat");
                 lock (Play.Server) role.LastRest = rested;
                 Play.Click(Page + "SimpleButton_Eat");
@@ -253,7 +259,7 @@ namespace Game.Tests
                     Play.Server.Online.First(s => s.Role == role).SendProps(418, 409);
                 }
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#6");
+                Play.Click(Menu + "#10");
                 Assert.Equal("VIP 1 daily pack", Play.Text(Daily + "/TipLbl"));
                 Assert.Equal("Recharge 300 gold more to reach it.", Play.Text(Daily + "#2/NextNeedMoneyLbl"));
                 Play.Click(Daily + "/SimpleButton_Receive");
@@ -289,7 +295,7 @@ namespace Game.Tests
                     Play.Server.Online.First(s => s.Role == role).SendProps(409);
                 }
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#4");
+                Play.Click(Menu + "#5");
                 Assert.Equal("100:", Play.Text(Page + "BeforeBuyObject/SimpleLabel_Cost/Title"));
                 Assert.Equal("300:", Play.Text(Page + "BeforeBuyObject/SimpleLabel_Get/Title"));
                 // Too little gold: the page offers recharging and sends nothing.
@@ -321,7 +327,7 @@ namespace Game.Tests
             {
                 var role = Play.Role(name);
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click(Menu + "#5");
+                Play.Click(Menu + "#6");
                 Assert.Equal("2000", Play.Text(Page + "RewardsDisplay/Grid/UIRewardItem(Clone)#4/Count"));
                 Assert.False(Play.Shown(Page + "SimpleButton_Get"));
 
@@ -339,6 +345,147 @@ namespace Game.Tests
                 Play.WaitFor(Page + "State");
                 Assert.Equal(12000, role.Props[412]);
                 Assert.False(Play.Shown(Page + "SimpleButton_Get"));
+            }
+        }
+
+        [Fact]
+        public void TheGrowthFundIsBoughtForGoldAtItsVipLevelAndGivesGoldAsTheRoleLevels()
+        {
+            const string Page = Window + "ChildWindows/Window_OpenServer(Clone)/";
+            const string Fund = Page + "ServerContent/";
+            const string Alert = "UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button";
+            string name = Play.NewName("Cao Ren ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server)
+                {
+                    role.Props[418] = 2;
+                    role.Props[409] = 500;
+                    role.Props[408] = 3;
+                    Play.Server.Online.First(s => s.Role == role).SendProps(418, 409, 408);
+                }
+                Play.Click(Play.Home + "content_top/Grid/BtnOpenServer");
+                Assert.Equal("Reach level 3", Play.Text(Fund + "ItemList/ScrollView/Grid/UIOpenServerItem(Clone)/Label_Desc"));
+                Assert.Equal("Not reached", Play.Text(Fund + "ItemList/ScrollView/Grid/UIOpenServerItem(Clone)/State/Label_State"));
+                Assert.Equal("1000 gold", Play.Text(Fund + "GlodValueLabel"));
+                // The client checks the VIP level only; the server finds the gold short.
+                Play.Click(Fund + "SimpleButton_Buy");
+                Play.Click(Alert);
+                Assert.Equal("Not enough gold.", Play.Text(Refusal));
+                Assert.False(role.FundBought);
+
+                lock (Play.Server)
+                {
+                    role.Props[409] = 1500;
+                    Play.Server.Online.First(s => s.Role == role).SendProps(409);
+                }
+                Play.Click(Fund + "SimpleButton_Buy");
+                Play.Click(Alert);
+                Assert.Equal("Bought", Play.Text(Fund + "StausBar/Label_BuyState"));
+                Assert.Equal(500, role.Props[409]);
+                // Level 3 reached: its 200 gold (Reward.json 2201).
+                Play.Click(Fund + "ItemList/ScrollView/Grid/UIOpenServerItem(Clone)/SimpleButton_Get");
+                Assert.Equal("Received", Until(Fund + "ItemList/ScrollView/Grid/UIOpenServerItem(Clone)/State/Label_State", "Received"));
+                Assert.Equal(700, role.Props[409]);
+                // The welfare of one buyer or more is now the buyer's to receive.
+                Play.Click(Page + "MenuGroup/Tab1/Button");
+                Assert.Equal("Receive", Play.Text(Page + "WelfareContent/ItemList/ScrollView/Grid/UIOpenServerItem(Clone)/SimpleButton_Get/Label"));
+            }
+        }
+
+        [Fact]
+        public void AnExchangeTakesItsPriceForItsRewardUpToItsMostAndIsRefusedWithoutThePrice()
+        {
+            string name = Play.NewName("Xun Yu ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                var session = Play.Server.Online.First(s => s.Role == role);
+                lock (Play.Server)
+                {
+                    role.Props[409] = 200;
+                    session.SendProps(409);
+                }
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#2");
+                Assert.Equal("Gold for silver", Play.Text(Target + "/Label_ItemName"));
+                Assert.Equal("Exchanged:(0/3)", Play.Text(Target + "/Label_Progress"));
+                Play.Click(Target + "/SimpleButton_Get");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button");
+                Assert.Equal("Exchanged:(1/3)", Until(Target + "/Label_Progress", "Exchanged:(1/3)"));
+                // 50 gold for reward row 2 (5000 silver).
+                Assert.Equal(150, role.Props[409]);
+                Assert.Equal(15000, role.Props[412]);
+
+                // Without three exp potions the page still sends; the server refuses.
+                Play.Click(Target + "#2/SimpleButton_Get");
+                Assert.Equal("Not enough items to exchange.", Play.Text(Refusal));
+                lock (Play.Server) session.Give(GameServer.Session.RewardItem, 30001, 3);
+                Play.Click(Target + "#2/SimpleButton_Get");
+                Assert.Equal("Exchanged:(1/2)", Until(Target + "#2/Label_Progress", "Exchanged:(1/2)"));
+                Assert.Equal(0, session.Has(GameServer.Session.RewardItem, 30001));
+            }
+        }
+
+        [Fact]
+        public void TheSpreadPageShowsTheRolesIdAndInviteesAndItsCollectedPointsReachItsTargets()
+        {
+            const string Page = Window + "ChildWindows/Window_SpreadWelfare(Clone)/";
+            const string Score = "UI Root/WindowLayer/Window_SpreadGetScore(Clone)/";
+            const string Goal = Page + "SpreadObj/SpreadList/ScrollView/Grid/UISpreadItem(Clone)";
+            string invitee = Play.NewName("Fa Zheng "), name = Play.NewName("Zhang Song ");
+            using (Play.Start(invitee)) { }
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server)
+                {
+                    Play.Role(invitee).Inviter = role.Uuid;
+                    role.ExpandPending = 150;
+                }
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#7");
+                Assert.Equal("Players who joined with your id: 1", Play.Text(Page + "SpreadObj/Label_PersonNum"));
+                Assert.Equal("0/100", Play.Text(Goal + "/SimpleLabel_Progress/Content"));
+                Play.Click(Page + "SpreadObj/SimpleButton_Spread");
+                Assert.Contains("my id " + role.Uuid + " ", Play.Text("UI Root/WindowLayer/Window_SpreadPartner(Clone)/Label_Desc"));
+                Play.Click("UI Root/WindowLayer/Window_SpreadPartner(Clone)/IconButton_Close");
+
+                Play.Click(Page + "IconButton_AddScore");
+                Assert.Equal("150", Play.Text(Score + "RewardItem/UIRewardItem(Clone)/Count"));
+                Play.Click(Score + "SimpleButton_Get");
+                Assert.Equal("Points collected so far: 150", Until(Score + "Label_TotalScore", "Points collected so far: 150"));
+                Assert.Equal(150, role.Props[450]);
+                Play.Click(Score + "IconButton_Close");
+                // 150 points reach the first target: its reward row 2 (5000 silver).
+                Assert.Equal("150/100", Until(Goal + "/SimpleLabel_Progress/Content", "150/100"));
+                Play.Click(Goal + "/SimpleButton_Get");
+                Play.WaitFor(Goal + "/State");
+                Assert.Equal(15000, role.Props[412]);
+            }
+        }
+
+        [Fact]
+        public void AShareTaskOpensItsConfirmationAndAShareThatFailsLeavesItToShare()
+        {
+            const string Task = Window + "ChildWindows/Window_Share(Clone)/ShareList/ScrollView/Grid/UIShareItem(Clone)";
+            const string Confirm = "UI Root/WindowLayer/Window_ShareGetReward(Clone)/";
+            using (Play.Start(Play.NewName("Jian Yong ")))
+            {
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#8");
+                Assert.Equal("Share the game once", Play.Text(Task + "/Label_ItemName"));
+                // Reward row 2201: 200 gold.
+                Assert.Equal("x200", Play.Text(Task + "/SimpleLabel_Reward/Content"));
+                Play.Click(Task + "/SimpleButton_Share");
+                Assert.Equal("Share to finish: Share the game once", Play.Text(Confirm + "Label_Desc"));
+                // No share service here: the window closes and nothing is reported, so the task stays to share.
+                Play.Click(Confirm + "SimpleButton_Share");
+                Play.Frames(10);
+                Assert.False(Play.Shown(Confirm + "Label_Desc"));
+                Assert.True(Play.Shown(Task + "/SimpleButton_Share"));
+                Assert.False(Play.Shown(Task + "/SimpleButton_Get"));
             }
         }
     }
