@@ -366,7 +366,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Composing short is refused. A small truce flag (one hour) used from the plunder's truce window shows
+        /// <summary>Composing short is refused. A small truce flag (one hour) bought and used from the plunder's truce window shows
         /// its time and the server keeps the deadline. A holder under a truce is not listed, and plundering a fragment
         /// the holder no longer holds is refused (the role's own truce stays).</summary>
         [Fact]
@@ -379,9 +379,14 @@ namespace Game.Tests
                 Assert.Equal("Not enough fragments to compose.", Play.Text(Bubble));
 
                 var me = Play.Role(name);
-                lock (Play.Server) Play.Server.Online.First(s => s.Role == me).Give(GameServer.Session.RewardItem, 31022, 1);
+                // No flag held: the small flag's entry opens its shop, and buying one takes 20 gold.
                 Play.Click(Plunder + "ContentPlunder/IconButton_OpenProtect");
+                Play.Click("UI Root/WindowLayer/Window_Protect(Clone)/Item2");
+                Play.Click("UI Root/WindowLayer/Window_BuyItem(Clone)/SimpleButton_Buy");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
                 Assert.Equal("1", Until("UI Root/WindowLayer/Window_Protect(Clone)/Item2/Label_ItemCount", "1"));
+                Assert.Equal("80", Until(Play.Home + "content_top/layer_gold/Label", "80"));
+                Play.Click("UI Root/WindowLayer/Window_BuyItem(Clone)/Sprite_Exit");
                 Play.Click("UI Root/WindowLayer/Window_Protect(Clone)/Item2");
                 Assert.StartsWith("00:59:", Until(Plunder + "ContentPlunder/SimpleLabel_ProtectTime/Content", "00:59:59"));
                 Assert.False(Play.Shown(Plunder + "ContentPlunder/IconButton_OpenProtect"));
