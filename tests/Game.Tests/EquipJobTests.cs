@@ -181,6 +181,30 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The 5-star Tiger Tally casts into its CastingOutPut, the Dragon Tally, for 1000 gold; the cast result
+        /// window shows the new treasure.</summary>
+        [Fact]
+        public void ATreasureCastsIntoItsCastingOutPutForGold()
+        {
+            string name = Play.NewName("Caster ");
+            System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "409=2000");
+            try
+            {
+                using (Play.Start(name))
+                {
+                    Play.Click(Play.Home + "layerBottomRight/Buttons/Treasure");
+                    Play.Click(Treasures + "TreasureList/ScrollView/Grid/UITreasureItem(Clone)/SimpleButton_Up/Button");
+                    Play.Click(TreasureUp + "MenuGroup/Tab2/Button");
+                    Play.Click(TreasureUp + "Content_Cast(Clone)/SimpleButton_Cast/Button");
+                    Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                    Assert.Equal("Dragon Tally", Play.Text("UI Root/WindowLayer/Window_CastSuccess(Clone)/Label_EquipName"));
+                    Assert.Equal("1000", Until(Play.Home + "content_top/layer_gold/Label", "1000"));
+                    lock (Play.Server) Assert.Contains(Play.Role(name).Items, i => i.TemplateId == 50006);
+                }
+            }
+            finally { System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+        }
+
         const string Refinery = "UI Root/WindowLayer/Window_Refine(Clone)/";
 
         [Fact]

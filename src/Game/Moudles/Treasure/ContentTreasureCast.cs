@@ -162,8 +162,8 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 
         private void GC_TREASURE_CASTING_SUCC(MessageObject eb)
         {
-            // MsgValue holds the bag index of the recast treasure (ItemHandler sends it as { index }).
-            short index = (short)((object[])eb.MsgValue)[0];
+            // MsgValue holds the bag index of the recast treasure.
+            short index = (short)eb.MsgValue;
 
             SetLoading(false, 5);
 
