@@ -182,6 +182,30 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The 5-star Tiger Tally casts into its CastingOutPut, the Dragon Tally, for 1000 gold; the cast result
+        /// window shows the new treasure.</summary>
+        [Fact]
+        public void ATreasureCastsIntoItsCastingOutPutForGold()
+        {
+            string name = Play.NewName("Caster ");
+            System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "409=2000");
+            try
+            {
+                using (Play.Start(name))
+                {
+                    Play.Click(Play.Home + "layerBottomRight/Buttons/Treasure");
+                    Play.Click(Treasures + "TreasureList/ScrollView/Grid/UITreasureItem(Clone)/SimpleButton_Up/Button");
+                    Play.Click(TreasureUp + "MenuGroup/Tab2/Button");
+                    Play.Click(TreasureUp + "Content_Cast(Clone)/SimpleButton_Cast/Button");
+                    Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
+                    Assert.Equal("Dragon Tally", Play.Text("UI Root/WindowLayer/Window_CastSuccess(Clone)/Label_EquipName"));
+                    Assert.Equal("1000", Until(Play.Home + "content_top/layer_gold/Label", "1000"));
+                    lock (Play.Server) Assert.Contains(Play.Role(name).Items, i => i.TemplateId == 50006);
+                }
+            }
+            finally { System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+        }
+
         const string Refinery = "UI Root/WindowLayer/Window_Refine(Clone)/";
 
         [Fact]
@@ -367,7 +391,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Composing short is refused. A small truce flag (one hour) used from the plunder's truce window shows
+        /// <summary>Composing short is refused. A small truce flag (one hour) bought and used from the plunder's truce window shows
         /// its time and the server keeps the deadline. A holder under a truce is not listed, and plundering a fragment
         /// the holder no longer holds is refused (the role's own truce stays).</summary>
         [Fact]
@@ -380,9 +404,14 @@ namespace Game.Tests
                 Assert.Equal("Not enough fragments to compose.", Play.Text(Bubble));
 
                 var me = Play.Role(name);
-                lock (Play.Server) Play.Server.Online.First(s => s.Role == me).Give(GameServer.Session.RewardItem, 31022, 1);
+                // No flag held: the small flag's entry opens its shop, and buying one takes 20 gold.
                 Play.Click(Plunder + "ContentPlunder/IconButton_OpenProtect");
+                Play.Click("UI Root/WindowLayer/Window_Protect(Clone)/Item2");
+                Play.Click("UI Root/WindowLayer/Window_BuyItem(Clone)/SimpleButton_Buy");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
                 Assert.Equal("1", Until("UI Root/WindowLayer/Window_Protect(Clone)/Item2/Label_ItemCount", "1"));
+                Assert.Equal("80", Until(Play.Home + "content_top/layer_gold/Label", "80"));
+                Play.Click("UI Root/WindowLayer/Window_BuyItem(Clone)/Sprite_Exit");
                 Play.Click("UI Root/WindowLayer/Window_Protect(Clone)/Item2");
                 Assert.StartsWith("00:59:", Until(Plunder + "ContentPlunder/SimpleLabel_ProtectTime/Content", "00:59:59"));
                 Assert.False(Play.Shown(Plunder + "ContentPlunder/IconButton_OpenProtect"));
