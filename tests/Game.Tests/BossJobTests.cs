@@ -384,14 +384,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheMeritRankingPlacesTheRolesByTheirMerit()
+        public void TheMeritRankingPlacesTheRolesByTheirMeritAndShowsALineUp()
         {
             GameServer.Role role = null;
             using (InWelfare(r => { role = r; r.PanjunMerit = 150; }))
             {
+                string rivalName = NewName("Rival ");
                 lock (Server)
                 {
-                    var rival = Server.CreateRole(Server.Accounts[NewName("rival")] = new GameServer.Account(), 1, NewName("Rival "));
+                    var rival = Server.CreateRole(Server.Accounts[NewName("rival")] = new GameServer.Account(), 1, rivalName);
                     rival.PanjunMerit = 1000000;
                 }
                 Click(Home + "content_top/Grid/BtnPanjun");
@@ -402,6 +403,9 @@ namespace Game.Tests
                 Assert.Equal(place.ToString(), Text(rank + "CurRank/RankValue"));
                 Assert.Equal((place - 1).ToString(), Text(rank + "NextRank/RankValue"));
                 Assert.Equal("1000000", Text(rank + "RankList/ScrollView/Grid/UIPanJunRankItem(Clone)/ValueLbl"));
+                // The first's line-up (CG_OTHER_CHARACTER_INFO) opens in the line-up window, read only.
+                Click(rank + "RankList/ScrollView/Grid/UIPanJunRankItem(Clone)/IconButton_View");
+                Assert.Equal(rivalName, Text("UI Root/WindowLayer/Window_Formation(Clone)/FormationBaseInfo/Name"));
             }
         }
     }
