@@ -195,6 +195,7 @@ namespace GameServer
             Prizes(null);
             SendEquipment();
             SendBuffs();
+            SendActivityPushes();
         }
 
         /// <summary>A reconnect names the role and the token handed out with GC_CHARACTER_DETAIL_INFO.</summary>

@@ -1,0 +1,40 @@
+// Stand-in for the game server's limited resource-double activities (ResDoubleType 1 arena, 2 unique, 3 missions,
+// 4 rebels, 5 world): the ones it runs (GAMESERVER_RES_DOUBLE, e.g. "1,3"; none by default) are pushed with the role's
+// data (GC_ALLACTIVITY_LIMIT); the activity window lists them (pages 108-112) and the mission window marks its double.
+using System;
+using System.Linq;
+using static Assets.Scripts.Game.Message.MessageType;
+
+namespace GameServer
+{
+    public partial class State
+    {
+        /// <summary>The resource-double activities the server runs (read each time, so a run or a test can set them).</summary>
+        public int[] ResDoubles => (Environment.GetEnvironmentVariable("GAMESERVER_RES_DOUBLE") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries)
+            .Select(int.Parse).Where(t => t >= 1 && t <= 5).ToArray();
+    }
+
+    public partial class Session
+    {
+        /// <summary>Each kind's name in the server's own configuration (no client table has them).</summary>
+        static readonly string[] ResDoubleNames = { "", "Arena", "Unique", "Missions", "Rebels", "World" };
+
+        /// <summary>What the activity pages push with the role's data: the resource doubles and the rating link.</summary>
+        void SendActivityPushes()
+        {
+            SendResDoubles();
+            SendOutlink();
+        }
+
+        /// <summary>The running resource-double activities, each for a week from the role's creation.</summary>
+        void SendResDoubles()
+        {
+            var types = state.ResDoubles;
+            var o = new Out().Short(types.Length);
+            foreach (int t in types)
+                o.Int(t).Int(900021).Str(ResDoubleNames[t]).Str("Double " + ResDoubleNames[t].ToLowerInvariant())
+                    .Str(ResDoubleNames[t] + " resources are doubled while this runs.").Long(role.CreateTime + 7L * 24 * 3600 * 1000).Str("");
+            Send(GC_ALLACTIVITY_LIMIT, o.Str(""));
+        }
+    }
+}

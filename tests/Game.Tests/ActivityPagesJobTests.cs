@@ -1,0 +1,81 @@
+using System;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The activity window's fixed pages as a user runs them from home: the god of wealth's collects and its bowl.
+    /// </summary>
+    [Collection("Game")]
+    public class ActivityPagesJobTests
+    {
+        const string Window = "UI Root/WindowLayer/Window_Activitys(Clone)/";
+        const string Menu = Window + "ActivityList/ScrollView/Grid/UIActMenuItem(Clone)";
+        const string Silver = Play.Home + "content_top/layer_coin/Label";
+        const string Refusal = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
+        const string Prize = "UI Root/TipLayer/Window_PrizeTip(Clone)/Tweener/";
+
+        /// <summary>The silver the prize tip shows, once the collect's animation let go of the buttons.</summary>
+        static string PrizeSilver()
+        {
+            string count = Play.Text(Prize + "Prizes/Grid/UIRewardItem(Clone)/Count");
+            Play.Frames(100);
+            return count;
+        }
+
+        static void OpenGodOfWealth()
+        {
+            Play.Click(Play.Home + "content_top/Grid/BtnActive");
+            // The server's five groups, then the fixed entries by type downwards: 107, 105, 104.
+            Play.Click(Menu + "#8");
+        }
+
+        [Fact]
+        public void TheGodOfWealthGivesEachCollectsSilverAndTheFullBowlsSumOnce()
+        {
+            string name = Play.NewName("Mi "), account = Play.NewName("mammon");
+            const string Page = Window + "ChildWindows/Window_YingCaiShen(Clone)/";
+            const string Bowl = "UI Root/WindowLayer/Window_CaiShenReward(Clone)/";
+            using (Play.Start(name, account))
+            {
+                OpenGodOfWealth();
+                Assert.Equal("Collected today: 0/3", Play.Text(Page + "TodayGreetLbl"));
+                Play.Click(Page + "SimpleButton_Greet");
+                // Engage.json: the level 1 row's first CumulativeSilvers entry, 1000, into the bowl and to the role.
+                Assert.Equal("11000", WheelJobTests.Until(Silver, "11000"));
+                Assert.Equal("1000", PrizeSilver());
+                Assert.Equal("1000 silver in the bowl; collect 2 more times to fill it.", Play.Text(Page + "GreetTipLbl"));
+                Assert.Equal("Collected today: 1/3", Play.Text(Page + "TodayGreetLbl"));
+                // The 60 s cooldown counts down.
+                Assert.StartsWith("00:00:", Play.Text(Page + "NextGreetTimeLbl"));
+            }
+
+            // The next day, the bowl full (three collects: MaxCumulativeTime): collecting waits for its claim.
+            var role = Play.Role(name);
+            lock (Play.Server)
+            {
+                role.MammonDay = DateTime.UtcNow.Date.AddDays(-1);
+                role.MammonTotal = 3;
+                role.MammonNext = 0;
+            }
+            using (Play.Login(account))
+            {
+                OpenGodOfWealth();
+                Assert.Equal("Collected today: 0/3", Play.Text(Page + "TodayGreetLbl"));
+                Assert.Equal("The bowl is full: claim its silver.", Play.Text(Page + "GreetTipLbl"));
+                Play.Click(Page + "SimpleButton_Greet");
+                Assert.Equal("Claim the bowl's silver first.", Play.Text(Refusal));
+
+                // The bowl: 1000 + 2000 + 3000, claimed once.
+                Play.Click(Page + "Sprite_MoneyBowl");
+                Assert.Equal("6000", Play.Text(Bowl + "Reward/UIRewardItem(Clone)/Count"));
+                Play.Click(Bowl + "SimpleButton_Get");
+                Assert.Equal("17000", WheelJobTests.Until(Silver, "17000"));
+                Assert.Equal("6000", PrizeSilver());
+                Assert.Equal(0, role.MammonTotal);
+                Assert.Equal(DateTime.UtcNow.Date, role.MammonClaimDay);
+                Assert.Equal("Collect the god of wealth's silver.", Play.Text(Page + "SpeakGreetTip/SpeakGreetTipLbl"));
+            }
+        }
+    }
+}
