@@ -1,5 +1,5 @@
 // Stand-in for the game server's rating link (the five-star prompt): while the role has not followed it, the link and the
-// gold it gives (GC_OUTLINK_INFO's gainDiamond) are pushed with the role's data; following it (CG_CLICK_OUTLINK, "the
+// gold it gives (GC_OUTLINK_INFO's gainDiamond) are pushed when the role enters the game; following it (CG_CLICK_OUTLINK, "the
 // link's reward") gives that gold once. The link and gold are the server's own configuration: GAMESERVER_OUTLINK="link|gold",
 // none by default.
 using System;

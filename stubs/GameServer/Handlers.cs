@@ -77,6 +77,7 @@ namespace GameServer
                         if (role != null) SendGuide();
                         if (role != null) SendBossActivity();
                         if (role != null) SendConsumeActivities();
+                        if (role != null) SendActivityPushes();
                         break;
                     case CG_RECONNECTION: Reconnect(r.Long(), r.Str()); break;
                     case CG_REPORT_DEVICE:
@@ -195,7 +196,6 @@ namespace GameServer
             Prizes(null);
             SendEquipment();
             SendBuffs();
-            SendActivityPushes();
         }
 
         /// <summary>A reconnect names the role and the token handed out with GC_CHARACTER_DETAIL_INFO.</summary>

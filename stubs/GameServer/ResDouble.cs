@@ -1,6 +1,6 @@
 // Stand-in for the game server's limited resource-double activities (ResDoubleType 1 arena, 2 unique, 3 missions,
-// 4 rebels, 5 world): the ones it runs (GAMESERVER_RES_DOUBLE, e.g. "1,3"; none by default) are pushed with the role's
-// data (GC_ALLACTIVITY_LIMIT); the activity window lists them (pages 108-112) and the mission window marks its double.
+// 4 rebels, 5 world): the ones it runs (GAMESERVER_RES_DOUBLE, e.g. "1,3"; none by default) are pushed when the role enters the game
+// (GC_ALLACTIVITY_LIMIT); the activity window lists them (pages 108-112) and the mission window marks its double.
 using System;
 using System.Linq;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -17,9 +17,9 @@ namespace GameServer
     public partial class Session
     {
         /// <summary>Each kind's name in the server's own configuration (no client table has them).</summary>
-        static readonly string[] ResDoubleNames = { "", "Arena", "Unique", "Missions", "Rebels", "World" };
+        static readonly string[] ResDoubleNames = { "", "arena", "unique", "mission", "rebel", "world" };
 
-        /// <summary>What the activity pages push with the role's data: the resource doubles and the rating link.</summary>
+        /// <summary>What the activity pages push when the role enters the game: the resource doubles and the rating link.</summary>
         void SendActivityPushes()
         {
             SendResDoubles();
@@ -32,8 +32,8 @@ namespace GameServer
             var types = state.ResDoubles;
             var o = new Out().Short(types.Length);
             foreach (int t in types)
-                o.Int(t).Int(900021).Str(ResDoubleNames[t]).Str("Double " + ResDoubleNames[t].ToLowerInvariant())
-                    .Str(ResDoubleNames[t] + " resources are doubled while this runs.").Long(role.CreateTime + 7L * 24 * 3600 * 1000).Str("");
+                o.Int(t).Int(900021).Str(ResDoubleNames[t]).Str("Double " + ResDoubleNames[t] + " rewards")
+                    .Str("The " + ResDoubleNames[t] + " gives double resources until this activity ends.").Long(role.CreateTime + 7L * 24 * 3600 * 1000).Str("");
             Send(GC_ALLACTIVITY_LIMIT, o.Str(""));
         }
     }

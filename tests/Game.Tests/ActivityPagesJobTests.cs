@@ -4,7 +4,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The activity window's fixed pages as a user runs them from home: the god of wealth's collects and its bowl.
+    /// The activity window's fixed pages as a user runs them from home: the god of wealth's collects and its bowl, the
+    /// server's resource-double activities and its rating link.
     /// </summary>
     [Collection("Game")]
     public class ActivityPagesJobTests
@@ -75,6 +76,38 @@ namespace Game.Tests
                 Assert.Equal(0, role.MammonTotal);
                 Assert.Equal(DateTime.UtcNow.Date, role.MammonClaimDay);
                 Assert.Equal("Collect the god of wealth's silver.", Play.Text(Page + "SpeakGreetTip/SpeakGreetTipLbl"));
+            }
+        }
+
+        [Fact]
+        public void TheServersResourceDoubleAndRatingLinkShowOnEnteringAndTheLinkGivesItsGoldOnce()
+        {
+            const string Star = "UI Root/WindowLayer/Window_FiveStar(Clone)/";
+            const string Page = Window + "ChildWindows/Window_ResDouble(Clone)/";
+            Environment.SetEnvironmentVariable("GAMESERVER_RES_DOUBLE", "3");
+            Environment.SetEnvironmentVariable("GAMESERVER_OUTLINK", "http://127.0.0.1/rate|50");
+            try
+            {
+                string name = Play.NewName("Ding ");
+                using (Play.Start(name))
+                {
+                    Assert.Equal("Enjoying the game? Rate it five stars!", Play.Text(Star + "Label_Title"));
+                    Play.Click(Star + "SimpleButton_Go");
+                    Assert.Equal("150", WheelJobTests.Until(Play.Home + "content_top/layer_gold/Label", "150"));
+                    Assert.True(Play.Role(name).OutlinkClicked);
+
+                    // The mission double (110) follows the server's five groups.
+                    Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                    Play.Click(Menu + "#6");
+                    Assert.Equal("Double mission rewards", Play.Text(Page + "Label_Title"));
+                    Play.Click(Page + "SimpleButton_Jump");
+                    Play.WaitFor("UI Root/WindowLayer/WindowSelectMap(Clone)");
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAMESERVER_RES_DOUBLE", null);
+                Environment.SetEnvironmentVariable("GAMESERVER_OUTLINK", null);
             }
         }
     }

@@ -63,7 +63,7 @@ namespace Assets.Scripts.Game.Manager
         {
             if ((this.isCanShow && !GuideManager.Singleton.IsRunning) && (!GuideManager.Singleton.isExistNotice && (BattleResult.CurBattleStatus == BattleResult.BATTLESTATUS.NONE)))
             {
-                WindowManager.ToggleView(0x131d, null);
+                WindowManager.ToggleView(WindowType.WINDOW_FIVE_STAR, null);
             }
         }
 
