@@ -26,9 +26,11 @@ namespace Game.Tests
 
         static void OpenGodOfWealth()
         {
-            Play.Click(Play.Home + "content_top/Grid/BtnActive");
-            // The server's five groups, then the fixed entries by type downwards: 107, 105, 104.
-            Play.Click(Menu + "#8");
+            // The server's nine groups, then the fixed entries by type downwards: 107, 105, 104 second from the end,
+            // reached once the sign button has scrolled the menu to its end.
+            Play.Click(Play.Home + "content_top/Grid/BtnSign");
+            Play.WaitFor(Menu + "#5/Sprite_Select");
+            Play.Click(Menu + "#2");
         }
 
         [Fact]
@@ -96,9 +98,9 @@ namespace Game.Tests
                     Assert.Equal("150", WheelJobTests.Until(Play.Home + "content_top/layer_gold/Label", "150"));
                     Assert.True(Play.Role(name).OutlinkClicked);
 
-                    // The mission double (110) follows the server's five groups.
+                    // The mission double (110) follows the server's nine groups.
                     Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                    Play.Click(Menu + "#6");
+                    Play.Click(Menu + "#10");
                     Assert.Equal("Double mission rewards", Play.Text(Page + "Label_Title"));
                     Play.Click(Page + "SimpleButton_Jump");
                     Play.WaitFor("UI Root/WindowLayer/WindowSelectMap(Clone)");
