@@ -231,7 +231,8 @@ namespace GameServer
 
         /// <summary>A won stage's count and what it gives: exp is the level times ExpMultiply (RaidManager.GetExpDropCount),
         /// silver the level's RaidDropBaseSilver times the difficulty's DropSilver plus the stage's DropSilver
-        /// (RaidManager.GetSliverDropCount), and one of the first item of the stage's shown drop.</summary>
+        /// (RaidManager.GetSliverDropCount), and one of the first item of the stage's shown drop; twice those while the
+        /// missions' resource double runs.</summary>
         void StageWon(int stageId, int difficulty, out List<(int Type, int Id, int Count)> drops, out int exp)
         {
             var stage = Stage(stageId);
@@ -244,6 +245,7 @@ namespace GameServer
             var shown = state.Row("Reward", "RewardTmpls", I(stage, "DisplayDrop"));
             var item = shown?.GetProperty("Rewards").EnumerateArray().FirstOrDefault(x => I(x, "RewardType") == RewardItem);
             if (item is JsonElement it && it.ValueKind == JsonValueKind.Object) drops.Add((RewardItem, I(it, "Id"), 1));
+            if (ResDoubling(3)) drops = drops.Select(d => (d.Type, d.Id, d.Count * 2)).ToList();
         }
 
         static Out Drops(Out o, List<(int Type, int Id, int Count)> drops)

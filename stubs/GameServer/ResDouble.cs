@@ -1,6 +1,7 @@
 // Stand-in for the game server's limited resource-double activities (ResDoubleType 1 arena, 2 unique, 3 missions,
 // 4 rebels, 5 world): the ones it runs (GAMESERVER_RES_DOUBLE, e.g. "1,3"; none by default) are pushed when the role enters the game
-// (GC_ALLACTIVITY_LIMIT); the activity window lists them (pages 108-112) and the mission window marks its double.
+// (GC_ALLACTIVITY_LIMIT); the activity window lists them (pages 108-112) and the mission window marks its double, and a
+// won stage's drops count twice while the missions' double runs (Mission.cs StageWon).
 using System;
 using System.Linq;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -25,6 +26,9 @@ namespace GameServer
             SendResDoubles();
             SendOutlink();
         }
+
+        /// <summary>Whether a resource double of the kind runs for the role (its week from the role's creation).</summary>
+        bool ResDoubling(int type) => state.ResDoubles.Contains(type) && Now < role.CreateTime + 7L * 24 * 3600 * 1000;
 
         /// <summary>The running resource-double activities, each for a week from the role's creation.</summary>
         void SendResDoubles()

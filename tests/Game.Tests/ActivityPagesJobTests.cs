@@ -82,7 +82,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheServersResourceDoubleAndRatingLinkShowOnEnteringAndTheLinkGivesItsGoldOnce()
+        public void TheServersResourceDoubleAndRatingLinkShowOnEnteringTheLinkGivesItsGoldOnceAndAStageItsDoubleDrops()
         {
             const string Star = "UI Root/WindowLayer/Window_FiveStar(Clone)/";
             const string Page = Window + "ChildWindows/Window_ResDouble(Clone)/";
@@ -103,7 +103,14 @@ namespace Game.Tests
                     Play.Click(Menu + "#10");
                     Assert.Equal("Double mission rewards", Play.Text(Page + "Label_Title"));
                     Play.Click(Page + "SimpleButton_Jump");
-                    Play.WaitFor("UI Root/WindowLayer/WindowSelectMap(Clone)");
+                    // The first stage, marked double, gives twice its 210 silver.
+                    Play.Click("UI Root/WindowLayer/WindowSelectMap(Clone)/MapMainHero/ItemList/UIMainMapItem(Clone)");
+                    Play.Click("UI Root/WindowLayer/Window_EnterAndFinishMisson(Clone)/TextureBg");
+                    Play.Click("UI Root/WindowLayer/WindowSelectMission(Clone)/MapItem/UIRaidItem(Clone)");
+                    Assert.True(Play.Shown("UI Root/WindowLayer/WindowMission(Clone)/Label_ResDouble"));
+                    Play.Click("UI Root/WindowLayer/WindowMission(Clone)/ChanllengeBtn");
+                    MissionJobTests.AwaitBattleEnd("UI Root/WindowLayer/WindowBattleWin(Clone)/MoneyGet/Value");
+                    lock (Play.Server) Assert.Equal(10420, Play.Role(name).Props[412]);
                 }
             }
             finally
