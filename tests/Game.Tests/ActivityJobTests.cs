@@ -24,7 +24,7 @@ namespace Game.Tests
 
         /// <summary>The sign button opens the menu on sign-in, its 15th and last entry, and scrolls the ten views there: they are
         /// reused in turn, so the 11th to 15th entries are then in the first to fifth views (sign-in's shows it selected).</summary>
-        static void OpenMenuAtItsEnd()
+        internal static void OpenMenuAtItsEnd()
         {
             Play.Click(Play.Home + "content_top/Grid/BtnSign");
             Play.WaitFor(Menu + "#5/Sprite_Select");

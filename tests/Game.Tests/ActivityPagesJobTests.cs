@@ -26,10 +26,9 @@ namespace Game.Tests
 
         static void OpenGodOfWealth()
         {
-            // The server's nine groups, then the fixed entries by type downwards: 107, 105, 104 second from the end,
-            // reached once the sign button has scrolled the menu to its end.
-            Play.Click(Play.Home + "content_top/Grid/BtnSign");
-            Play.WaitFor(Menu + "#5/Sprite_Select");
+            // The server's nine groups, then the fixed entries by type downwards: 107, 105, 104 the 12th entry, in the second
+            // view once the sign button has scrolled the menu to its end.
+            ActivityJobTests.OpenMenuAtItsEnd();
             Play.Click(Menu + "#2");
         }
 

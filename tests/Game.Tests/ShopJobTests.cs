@@ -334,8 +334,10 @@ namespace Game.Tests
                 var role = Play.Role(name);
                 int gold;
                 lock (Play.Server) { role.MonthCards[2] = (System.DateTime.UtcNow.Date, default); gold = role.Prop(409); }
-                Play.Click(Play.Home + "content_top/Grid/BtnActive");
-                Play.Click("UI Root/WindowLayer/Window_Activitys(Clone)/ActivityList/ScrollView/Grid/UIActMenuItem(Clone)#9");
+                // The month card is the menu's 13th entry, in the third view once the sign button has scrolled to the end.
+                const string Menu = "UI Root/WindowLayer/Window_Activitys(Clone)/ActivityList/ScrollView/Grid/UIActMenuItem(Clone)";
+                ActivityJobTests.OpenMenuAtItsEnd();
+                Play.Click(Menu + "#3");
                 Assert.Equal("Gold every day for 30 days", Play.Text(Card + "MonthCard_25/Label_Tip"));
                 Assert.Equal("30 days left", Play.Text(Card + "MonthCard_50/Label_Tip"));
                 Play.Click(Card + "MonthCard_50/SimpleButton_Get/Button");
