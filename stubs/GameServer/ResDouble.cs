@@ -27,8 +27,11 @@ namespace GameServer
             SendOutlink();
         }
 
-        /// <summary>Whether a resource double of the kind runs for the role (its week from the role's creation).</summary>
-        bool ResDoubling(int type) => state.ResDoubles.Contains(type) && Now < role.CreateTime + 7L * 24 * 3600 * 1000;
+        /// <summary>The end of the role's resource doubles: a week from its creation.</summary>
+        long ResDoubleEnd => role.CreateTime + 7L * 24 * 3600 * 1000;
+
+        /// <summary>Whether a resource double of the kind runs for the role.</summary>
+        bool ResDoubling(int type) => state.ResDoubles.Contains(type) && Now < ResDoubleEnd;
 
         /// <summary>The running resource-double activities, each for a week from the role's creation.</summary>
         void SendResDoubles()
@@ -37,7 +40,7 @@ namespace GameServer
             var o = new Out().Short(types.Length);
             foreach (int t in types)
                 o.Int(t).Int(900021).Str(ResDoubleNames[t]).Str("Double " + ResDoubleNames[t] + " rewards")
-                    .Str("The " + ResDoubleNames[t] + " gives double resources until this activity ends.").Long(role.CreateTime + 7L * 24 * 3600 * 1000).Str("");
+                    .Str("The " + ResDoubleNames[t] + " gives double resources until this activity ends.").Long(ResDoubleEnd).Str("");
             Send(GC_ALLACTIVITY_LIMIT, o.Str(""));
         }
     }
