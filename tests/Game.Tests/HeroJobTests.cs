@@ -102,6 +102,7 @@ namespace Game.Tests
                 Assert.Equal("40/40", Text(souls + "UISoulItem(Clone)#1/SimpleLabel_Count/Content"));
                 Click(souls + "UISoulItem(Clone)#1/SimpleButton_Fire");
                 Assert.Equal("Zhang Fei", Text("UI Root/WindowLayer/Window_RecruitHeroSuccess(Clone)/Label_HeroName"));
+                Assert.Equal("Hero composed.", Text(ServerBubble));
                 lock (Server) Assert.Contains(Role(name).Heroes, h => h.TemplateId == 11002);
 
                 // The other hero's fragments fall short: its row offers where to get them instead.
@@ -119,6 +120,7 @@ namespace Game.Tests
             using (Start(name))
             {
                 LordTab(3);
+                Assert.Equal("Cost:", Text(Detail + "Content_Break(Clone)/Cost_Gold/Label_Title"));
                 Assert.Equal("2000", Text(Detail + "Content_Break(Clone)/Cost_Gold/Label_Value"));
                 Click(Detail + "Content_Break(Clone)/SimpleButton_WakeUp");
                 Assert.Equal("Needs level 5", Text(Bubble));
