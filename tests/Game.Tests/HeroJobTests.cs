@@ -210,6 +210,7 @@ namespace Game.Tests
                 Click(destiny + "CanLight/SimpleButton_Light");
                 Frames(30);
                 Assert.Equal("Destiny 2", Text(destiny + "CanLight/SimpleLabel_AttrAdd/Content"));
+                Assert.Equal("+10", Text(destiny + "Label_AttackValue"));
                 Assert.Equal("9/2", Text(destiny + "CanLight/Label_CostTipValue"));
                 lock (Server)
                 {
