@@ -207,7 +207,7 @@ namespace Assets.Scripts.Game.Manager
 
         public List<CommonItemData> GetAllRebornTreasureItem()
         {
-            return GetAllRefineTreasureItem().FindAll(d => d.level > 1 || d.refineLevel > 0);
+            return GetAllRefineTreasureItem().FindAll(d => d.level > 1 || d.washLevel > 0);
         }
 
         /// <summary>
