@@ -158,7 +158,7 @@ namespace Game.Tests
         const string TreasureUp = "UI Root/WindowLayer/Window_TreasureDetail(Clone)/Content_Upgrade/";
 
         [Fact]
-        public void TreasureRefinesForStoneAndSilverAndSells()
+        public void TreasureRefinesForStoneAndSilverIsRebornWashedAndSells()
         {
             string name = Play.NewName("Jeweler ");
             using (Play.Start(name))
@@ -171,14 +171,31 @@ namespace Game.Tests
                 Assert.Equal("Refine 1", Until(TreasureUp + "Content_Refine(Clone)/Label_CurrentTitle", "Refine 1"));
                 Assert.Equal("9000", Until(Play.Home + "content_top/layer_coin/Label", "9000"));
 
+                // A washed treasure is offered for rebirth (at level 1), and the rebirth gives the wash back.
                 Play.Click("UI Root/WindowLayer/Window_TreasureDetail(Clone)/IconButton_Close");
+                Play.Click(Treasures + "IconButton_Break");
+                Play.Click(Refinery + "MenuGroup/Tab1/Button");
+                const string picker = "UI Root/WindowLayer/Window_AddRefineItem(Clone)/";
+                Play.Click(Refinery + "Content_Reborn/CostItem0");
+                Play.Click(picker + "MenuGroup/SimpleButton_2/Button");
+                Assert.Equal("Tiger Tally", Play.Text(picker + "Content_Item/ItemList/ScrollView/Grid/UIRefineSelTreasureItem(Clone)/Label_Name"));
+                Play.Click(picker + "Content_Item/ItemList/ScrollView/Grid/UIRefineSelTreasureItem(Clone)/SelectBox");
+                Play.Click(picker + "Content_Item/OkButton/Button");
+                Play.Click(Refinery + "Content_Reborn/OkButton");
+                Assert.Equal("Reborn: what it cost is back.", Until(Bubble, "Reborn: what it cost is back."));
+                lock (Play.Server)
+                {
+                    Assert.Equal(0, Play.Role(name).Items.Single(i => i.TemplateId == 50005).WashLevel);
+                    Assert.Equal(10000, Play.Role(name).Props[412]);
+                }
+                Play.Click(Refinery + "IconButton_Close");
                 Play.Click(Treasures + "IconButton_Sale");
                 const string sale = "UI Root/WindowLayer/Window_SaleTreasure(Clone)/";
                 Play.Click(sale + "TreatureList/ScrollView/Grid/UISaleTreasureItem(Clone)/SelectBox");
                 Play.Click(sale + "SimpleButton_Sale/Button");
                 Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
                 // Art of War sells for 300.
-                Assert.Equal("9300", Until(Play.Home + "content_top/layer_coin/Label", "9300"));
+                Assert.Equal("10300", Until(Play.Home + "content_top/layer_coin/Label", "10300"));
             }
         }
 
