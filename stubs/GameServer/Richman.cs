@@ -141,13 +141,19 @@ namespace GameServer
                 }
             }
             foreach (var d in drops) Give(d.Type, d.Id, d.Count);
-            role.ActivityPoints[ActivityRichman] = role.ActivityPoints.GetValueOrDefault(ActivityRichman) + score;
             if (role.RichCycles != cycles) Send(GC_RICH_UPDATE_TOTAL_CYCLE, new Out().Int(role.RichCycles).Str(""));
             Send(GC_RICH_UPDATE_MULTI, new Out().Int(role.RichMulti).Str(""));
-            Send(GC_RICH_UPDATE_SCORE, new Out().Int(role.ActivityPoints[ActivityRichman]).Int(state.ActivityRank(role, ActivityRichman)).Str(""));
+            AddRichPoints(score);
             var o = new Out().Int(rollType).Short(points.Count);
             foreach (int p in points) o.Int(p);
             Send(GC_RICH_DICE_RESULT, Drops(o.Int(role.RichPos), drops).Int(role.RichStores).Str(""));
+        }
+
+        /// <summary>Adds treasure-hole points (a roll's, or a hole shop purchase's) and sends the points and rank.</summary>
+        void AddRichPoints(int points)
+        {
+            role.ActivityPoints[ActivityRichman] = role.ActivityPoints.GetValueOrDefault(ActivityRichman) + points;
+            Send(GC_RICH_UPDATE_SCORE, new Out().Int(role.ActivityPoints[ActivityRichman]).Int(state.ActivityRank(role, ActivityRichman)).Str(""));
         }
 
         /// <summary>Moves the piece steps squares on (a lap each time it passes the last square); the square reached.</summary>

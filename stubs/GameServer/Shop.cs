@@ -24,15 +24,16 @@ namespace GameServer
         const int LimitNone = 1, LimitDaily = 2, LimitWeekly = 3, LimitVipDaily = 5;
         // What no table holds: refreshes a day, and how many goods a refreshing shop shows.
         const int ShopDailyRefreshes = 10, ShelfSize = 6;
-        const int ShopCommon = 1, ShopSpecial = 3, ShopGranary = 11, ShopAwake = 12;
+        const int ShopCommon = 1, ShopSpecial = 3, ShopGranary = 11, ShopAwake = 12, ShopTreasureHole = 15;
 
         /// <summary>A goods row of Shop.json. ShopParams holds, by position (a missing one takes the default):
-        /// [0] shop type (0: the common shop), [1] items a purchase (1), [2] buy limit type (daily by VIP level when
+        /// [0] shop type (0: the common shop), or, in a row that names its shop in a Shop field, the number that shop's
+        /// client row reads there (the treasure hole's goods: the points a purchase gives), [1] items a purchase (1), [2] buy limit type (daily by VIP level when
         /// BuyVipLimitCounts is given, else none), [3] buy limit count (0), [4] least level, [5] least VIP level,
         /// [6] cost item id, [7] cost item count, [8] discounted price in tenths of the price (0: none).</summary>
         sealed class Goods
         {
-            public int Id, Shop, ItemType, ItemId, Currency, PerBuy, LimitType, Limit, MinLevel, MinVip, CostItem, CostItemCount, Tenths;
+            public int Id, Shop, Points, ItemType, ItemId, Currency, PerBuy, LimitType, Limit, MinLevel, MinVip, CostItem, CostItemCount, Tenths;
             public List<int> Prices, VipLimits;
 
             public Goods(int id, JsonElement row)
@@ -45,7 +46,9 @@ namespace GameServer
                 VipLimits = row.GetProperty("BuyVipLimitCounts").EnumerateArray().Select(x => x.GetInt32()).ToList();
                 var p = row.GetProperty("ShopParams").EnumerateArray().Select(x => x.GetInt32()).ToList();
                 int At(int i, int d) => i < p.Count ? p[i] : d;
-                Shop = At(0, 0) == 0 ? ShopCommon : At(0, 0);
+                bool named = row.TryGetProperty("Shop", out var shop);
+                Shop = named ? shop.GetInt32() : At(0, 0) == 0 ? ShopCommon : At(0, 0);
+                Points = named ? At(0, 0) : 0;
                 PerBuy = Math.Max(1, At(1, 1));
                 LimitType = At(2, VipLimits.Count > 0 ? LimitVipDaily : LimitNone);
                 Limit = At(3, 0);
@@ -167,6 +170,7 @@ namespace GameServer
             }
             role.ShopBuys[(shop, goodsId)] = (bought + count, Now);
             Give(g.ItemType, g.ItemId, g.PerBuy * count);
+            if (shop == ShopTreasureHole) AddRichPoints(g.Points * count);
             Send(GC_BUY_GOODS_RESULT, new Out().Int(shop).Int(g.ItemId).Int(g.PerBuy * count).Int(g.Currency).Int(cost).Int(goodsId).Str(""));
             if (g.Currency == 0) GuildPropTo(role);
         }

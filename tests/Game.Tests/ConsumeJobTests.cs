@@ -24,7 +24,7 @@ namespace Game.Tests
             {
                 role.Props[408] = 30;
                 setUp(role);
-                Play.Server.Online.Single(s => s.Role == role).SendProps(408, 409, 410, 474, 475);
+                Play.Server.Online.Single(s => s.Role == role).SendProps(408, 409, 410, 412, 474, 475);
             }
             Play.Click(Play.Home + "content_top/BtnConsume");
             Assert.Equal("Treasure Hole", Play.Text(Activities + "ScrollView/Wrap Content/1/Title_label"));
@@ -123,6 +123,38 @@ namespace Game.Tests
                 {
                     Assert.Equal((1, 10, 0), (role.RichPos, role.Props[409], role.RichBought));
                     Assert.False(role.ActivityPoints.ContainsKey(2));
+                }
+            }
+        }
+
+        /// <summary>A lucky die of 1 reaches square 2, a shop square: its shop opens, and each goods bought adds the points its
+        /// row shows (ShopParams[0]) to the hole's; a goods the silver does not pay is refused by the row.</summary>
+        [Fact]
+        public void AHoleShopPurchaseAddsItsPointsAndOneTheSilverDoesNotPayIsRefused()
+        {
+            const string Goods = "UI Root/WindowLayer/Window_TreasureHoleShop(Clone)/ShopList/ScrollView/Grid/Item_TresureHoleShop(Clone)";
+            const string Buy = "UI Root/WindowLayer/Window_Buy(Clone)/";
+            string name = Play.NewName("Hole ");
+            using (Play.Start(name))
+            {
+                var role = OpenHole(name, r => { r.Props[475] = 1; r.Props[412] = 500; });
+                Play.Click(Hole + "HideObject/IconButton_LuckyDice");
+                Play.Click("UI Root/WindowLayer/Window_LuckyDice(Clone)/SelectPoint_1");
+                Assert.Equal("+15 points", Play.Text(Goods + "/Label_Desc"));
+                Assert.Equal("10", Until(Hole + "Label_PointValue", "10"));
+                Play.Click(Goods + "/SimpleButton_Buy/Button");
+                Play.Click(Buy + "Sprite_Add");
+                Play.Click(Buy + "SimpleButton_Buy/Button");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button");
+                Assert.Equal("40", Until(Hole + "Label_PointValue", "40"));
+                Assert.Equal("1 left today", Play.Text(Goods + "/Label_BuyCountLimit"));
+                Play.Click(Goods + "#2/SimpleButton_Buy/Button");
+                Assert.Equal("Not enough Silver.", Play.Text(Refusal));
+                lock (Play.Server)
+                {
+                    Assert.Equal((40, 500), (role.ActivityPoints[2], role.Props[412]));
+                    // The other tests count their ranks from a board without these points.
+                    role.ActivityPoints.Remove(2);
                 }
             }
         }
