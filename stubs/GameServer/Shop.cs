@@ -29,10 +29,11 @@ namespace GameServer
         /// <summary>A goods row of Shop.json. ShopParams holds, by position (a missing one takes the default):
         /// [0] shop type (0: the common shop), [1] items a purchase (1), [2] buy limit type (daily by VIP level when
         /// BuyVipLimitCounts is given, else none), [3] buy limit count (0), [4] least level, [5] least VIP level,
-        /// [6] cost item id, [7] cost item count, [8] discounted price in tenths of the price (0: none).</summary>
+        /// [6] cost item id, [7] cost item count, [8] discounted price in tenths of the price (0: none), [9] stars of
+        /// the role's best trial run needed (the unique shop's gifts; 0: none).</summary>
         sealed class Goods
         {
-            public int Id, Shop, ItemType, ItemId, Currency, PerBuy, LimitType, Limit, MinLevel, MinVip, CostItem, CostItemCount, Tenths;
+            public int Id, Shop, ItemType, ItemId, Currency, PerBuy, LimitType, Limit, MinLevel, MinVip, CostItem, CostItemCount, Tenths, NeedStars;
             public List<int> Prices, VipLimits;
 
             public Goods(int id, JsonElement row)
@@ -54,6 +55,7 @@ namespace GameServer
                 CostItem = At(6, 0);
                 CostItemCount = At(7, 0);
                 Tenths = At(8, 0);
+                NeedStars = At(9, 0);
             }
 
             bool Escalates => (LimitType == LimitDaily || LimitType == LimitVipDaily) && Prices.Count > 0;
@@ -116,7 +118,7 @@ namespace GameServer
                 role.ShopBuys.TryGetValue((shop, g.Id), out var b);
                 o.Int(g.Id).Int(bought).Long(b.Time).Int(g.PerBuy).Int(g.Price(bought)).Int(g.CurPrice(bought)).Int(g.MinLevel).Int(g.MinVip)
                     .Int(g.Id).Int(g.LimitType).Int(g.LimitType == LimitNone ? 0 : g.MaxBuys(Prop(418))).Int(0).Long(0).Long(0).Long(0).Long(0)
-                    .Int(0).Int(0).Int(g.CostItem).Int(g.CostItemCount);
+                    .Int(g.NeedStars).Int(0).Int(g.CostItem).Int(g.CostItemCount);
                 var f = BitConverter.GetBytes(g.Tenths > 0 ? g.Tenths : 0f);
                 Array.Reverse(f);
                 o.B.WriteBytes(f);
@@ -146,6 +148,7 @@ namespace GameServer
             string error = g == null || count <= 0 ? "This shop does not sell that."
                 : role.Level < g.MinLevel ? "Your level is too low for this."
                 : Prop(418) < g.MinVip ? "Your VIP level is too low for this."
+                : (role.Unique?.Top ?? 0) < g.NeedStars ? "Your best trial run has too few stars for this."
                 : (long)bought + count > g.MaxBuys(Prop(418)) ? "The buy limit of this item is reached."
                 : own == false || own == null && (Held(shop, g.Currency) < cost || g.CostItem > 0 && Has(RewardItem, g.CostItem) < g.CostItemCount * count) ? "Not enough to pay for this."
                 : null;

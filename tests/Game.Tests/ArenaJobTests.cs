@@ -551,5 +551,34 @@ namespace Game.Tests
                 Assert.Equal("5", Text(ranking + "SelfRankParent/UIStarRankingItem(Clone)/StarCount"));
             }
         }
+
+        [Fact]
+        public void UniqueShopGiftsOpenAtTheStarsOfTheBestRun()
+        {
+            string name = NewName("Ling Tong ");
+            using (StartAt(name, 2, role => { role.Unique = new GameServer.UniqueRun { Stage = 50201, Top = 9 }; role.Props[439] = 100; }))
+            {
+                int Packs() { lock (Server) return Role(name).Items.Where(i => i.TemplateId == 31001).Sum(i => i.Count); }
+                int packs = Packs();
+                OpenTrial();
+                Click(Trial + "IconButton_MysteryShop");
+                const string shop = "UI Root/WindowLayer/Window_UniqueShop(Clone)/", buy = "UI Root/WindowLayer/Window_Buy(Clone)/SimpleButton_Buy";
+                Click(shop + "MenuGroup/Tab4/Button");
+                string pack = RowNamed(shop + "ShopList/", "Starter Pack"), chest = RowNamed(shop + "ShopList/", "Hero Chest");
+                Assert.Equal(("Needs 9 stars", "Needs 18 stars"), (Text(pack + "Label_BuyCountLimit"), Text(chest + "Label_BuyCountLimit")));
+                // Below its stars a gift's button takes no tap; the server refuses one all the same (a best run lowered meanwhile).
+                Assert.Throws<Xunit.Sdk.DoesNotContainException>(() => Click(chest + "SimpleButton_Buy"));
+                lock (Server) Role(name).Unique.Top = 8;
+                Click(pack + "SimpleButton_Buy");
+                Click(buy);
+                WaitBubble("Your best trial run has too few stars for this.");
+                lock (Server) Role(name).Unique.Top = 9;
+                Click(pack + "SimpleButton_Buy");
+                Click(buy);
+                Assert.Equal("Bought", Until(pack + "SimpleButton_Buy/Label", "Bought"));
+                lock (Server) Assert.Equal(70, Role(name).Props[439]);
+                Assert.Equal(packs + 1, Packs());
+            }
+        }
     }
 }
