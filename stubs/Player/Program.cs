@@ -1,5 +1,5 @@
 // Stand-in for the Unity player: creates the Main GameObject, runs the frame loop, and reads the user's
-// screen and touches as text commands: screen, click <path>, type <path> <text>, frames <n>, quit.
+// screen and touches as text commands: screen, click <path>, type <path> <text>, where <path>, frames <n>, quit.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,8 +34,9 @@ namespace Player
                     case "click": Report(Touch(Find(rest)), line); break;
                     case "type": Report(Type(rest), line); break;
                     case "drag": Report(Drag(rest), line); break;
+                    case "where": Console.WriteLine(Where(Find(rest)) ?? "nothing there: " + line); continue;
                     case "quit": Application.Quit(); break;
-                    default: Console.WriteLine("commands: screen | click <path> | type <path> <text> | drag <path> -> <path> | frames <n> | quit"); continue;
+                    default: Console.WriteLine("commands: screen | click <path> | type <path> <text> | drag <path> -> <path> | where <path> | frames <n> | quit"); continue;
                 }
                 Frames(FramesBetweenCommands);
             }
@@ -81,6 +82,14 @@ namespace Player
             Input.SetMouseButton(0, false);
             EngineLoop.RunFrame();
             return true;
+        }
+
+        /// <summary>Where an object stands: its local position, rotation and scale (what a tween moves).</summary>
+        static string Where(GameObject target)
+        {
+            if (target == null) return null;
+            Transform t = target.transform;
+            return "position " + t.localPosition + " rotation " + t.localEulerAngles + " scale " + t.localScale;
         }
 
         static void Report(bool hit, string command)
