@@ -118,7 +118,7 @@ namespace GameServer
             x.GiftsFrom.Remove(role);
         }
 
-        /// <summary>Puts a role on the black list (0; no longer a friend nor an applicant) or takes it off (1).</summary>
+        /// <summary>Puts a role on the black list (0; no longer a friend nor an applicant either way) or takes it off (1).</summary>
         [On(CG_ADD_BLACK_LIST)]
         void AddBlack(In r)
         {
@@ -136,6 +136,7 @@ namespace GameServer
             {
                 Unfriend(x);
                 role.Applicants.Remove(x);
+                x.Applicants.Remove(role);
                 role.Black.Add(x);
             }
             else role.Black.Remove(x);
