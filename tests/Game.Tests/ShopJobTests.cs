@@ -101,8 +101,9 @@ namespace Game.Tests
                 string item = Recharge + "ChargeContent/ItemList/ScrollView/Grid/UIReChargeItem(Clone)";
                 Assert.Equal("Month card 1", Play.Text(item + "/money_Label"));
                 Assert.Equal("60", Play.Text(Recharge + "TopContent/VipLevelContent/GlodValueLabel"));
+                // The dev platform asks no order: the game says so (an SDK's order and unpaid billing: PlatformJobTests).
                 Play.Click(item);
-                Assert.Equal("Recharging is closed on this server.", Play.Text(Bubble));
+                Assert.Equal("Recharging is not available on this device.", Play.Text(Bubble));
                 Assert.Equal("100", Play.Text(Gold));
             }
         }
