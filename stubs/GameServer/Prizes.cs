@@ -1,5 +1,6 @@
 // Stand-in for the game server's prize box: prizes other modules give a role (ranking rewards, compensation),
-// kept until the player receives them.
+// kept until the player receives them; and the prizes an operator posts to every role.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -18,6 +19,16 @@ namespace GameServer
     public partial class Role
     {
         public List<Prize> Prizes = new List<Prize>();
+        /// <summary>How many of the posted prizes this role's box has been given.</summary>
+        public int PostedPrizesGiven;
+    }
+
+    public partial class State
+    {
+        /// <summary>The prizes posted to every role (title, text, a Reward.json row): on a server started with
+        /// GAMESERVER_PRIZES="title|text|rewardId;title|text|rewardId" (none without it).</summary>
+        public readonly List<(string Title, string Text, int RewardId)> PostedPrizes = (Environment.GetEnvironmentVariable("GAMESERVER_PRIZES") ?? "")
+            .Split(';', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('|')).Select(p => (p[0], p[1], int.Parse(p[2]))).ToList();
     }
 
     public partial class Session
@@ -39,9 +50,17 @@ namespace GameServer
             return p;
         }
 
+        /// <summary>The prize box; a prize posted since the role last looked is put in it first, once a role.</summary>
         [On(CG_PRIZES)]
         void Prizes(In r)
         {
+            for (; role.PostedPrizesGiven < state.PostedPrizes.Count; role.PostedPrizesGiven++)
+            {
+                var (title, text, rewardId) = state.PostedPrizes[role.PostedPrizesGiven];
+                var rewards = state.Row("Reward", "RewardTmpls", rewardId)?.GetProperty("Rewards").EnumerateArray()
+                    .Select(x => (x.GetProperty("RewardType").GetInt32(), x.GetProperty("Id").GetInt32(), x.GetProperty("Count").GetInt32()));
+                role.Prizes.Add(new Prize { Id = state.NewId(), Title = title, Desc = text, Time = Now, Rewards = rewards?.ToList() ?? new List<(int, int, int)>() });
+            }
             var o = new Out().Short(role.Prizes.Count);
             foreach (var p in role.Prizes) PrizeRecord(o, p);
             Send(GC_PRIZES, o.Str(""));

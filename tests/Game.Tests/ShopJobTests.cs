@@ -125,6 +125,42 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A prize posted to every role (GAMESERVER_PRIZES) is in the box of a role entering after it: received
+        /// once, its reward paid; a second player on the same role, still showing it, is refused.</summary>
+        [Fact]
+        public void APostedPrizeIsReceivedOnceAndASecondReceiveIsRefused()
+        {
+            const string Row = "UI Root/WindowLayer/Window_Prizes(Clone)/PrizesTypeList/ScrollView/Grid/PrizesTypeItem(Clone)/";
+            string name = Play.NewName("Posted "), account = Play.NewName("post");
+            var posted = ("Compensation", "Sorry for the maintenance.", 2);
+            using (Play.Start(name, account))
+            {
+                lock (Play.Server) Play.Server.PostedPrizes.Add(posted);
+                try
+                {
+                    using (var showing = Play.Login(account))
+                    {
+                        Play.Click(Play.Home + "content_top/Grid/BtnPrizes");
+                        Assert.Equal("Sorry for the maintenance.", Play.Text(Row + "Label_TypeDes"));
+                        using (Play.Login(account))
+                        {
+                            Play.Click(Play.Home + "content_top/Grid/BtnPrizes");
+                            Play.Click(Row + "SimpleButton_Get/Button");
+                            Assert.Equal("15000", Play.Text(Silver));
+                        }
+                        Play.Use(showing);
+                        Play.Click(Row + "SimpleButton_Get/Button");
+                        Assert.Equal("This prize was already received.", Play.Text(Refusal));
+                        lock (Play.Server) Assert.Equal(15000, Play.Role(name).Prop(412));
+                    }
+                }
+                finally
+                {
+                    lock (Play.Server) Play.Server.PostedPrizes.Remove(posted);
+                }
+            }
+        }
+
         [Fact]
         public void ThePubDrawsFreeThenRefusesAPaidDrawWithoutGold()
         {
