@@ -197,6 +197,36 @@ namespace Game.Tests
         /// <summary>The session of a role in play, to give it things as another job would.</summary>
         static GameServer.Session SessionOf(string name) => Play.Server.Online.First(s => s.Role?.Name == name);
 
+        /// <summary>The normal pub's ten draws paid by ten of its cost item (the free draws used up), then a draw with none
+        /// left refused.</summary>
+        [Fact]
+        public void TenNormalDrawsTakeTenCostItemsAndADrawWithoutOneIsRefused()
+        {
+            const string Info = "UI Root/WindowLayer/Window_PubInfo(Clone)/";
+            string name = Play.NewName("Tokens ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server)
+                {
+                    role.FreeDraws[1] = (5, System.DateTime.UtcNow.Date);
+                    Play.Server.Online.First(s => s.Role == role).Give(1, 30001, 10);
+                }
+                int heroes = role.Heroes.Count;
+                Play.Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_jiuguan_01_collider");
+                Play.Click("UI Root/WindowLayer/Window_Pub(Clone)/IconButtonObj/IconButton_Zhanjiang");
+                Assert.Equal("10", Play.Text(Info + "SimpleLabel_Money1/Content"));
+                Play.Click(Info + "IconButton_Ten");
+                Assert.Equal("0", Play.Text("UI Root/WindowLayer/Window_PubCalling(Clone)/SimpleLabel_Money2/Content"));
+                lock (Play.Server) Assert.Equal((heroes + 10, 20000), (role.Heroes.Count, role.Prop(412)));
+                Play.Click("UI Root/WindowLayer/Window_PubCalling(Clone)/IconButton_Close");
+                Play.Click("UI Root/WindowLayer/Window_Pub(Clone)/IconButtonObj/IconButton_Zhanjiang");
+                Assert.False(Play.Shown(Info + "IconButton_Ten"));
+                Play.Click(Info + "IconButton_One");
+                Assert.Equal("Not enough recruiting tokens.", Play.Text(Refusal));
+            }
+        }
+
         [Fact]
         public void TheMarketOpensFromTheRefineryAndARefreshTakesTheTokenFirstThenGold()
         {
