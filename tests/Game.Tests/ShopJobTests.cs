@@ -101,8 +101,9 @@ namespace Game.Tests
                 string item = Recharge + "ChargeContent/ItemList/ScrollView/Grid/UIReChargeItem(Clone)";
                 Assert.Equal("Month card 1", Play.Text(item + "/money_Label"));
                 Assert.Equal("60", Play.Text(Recharge + "TopContent/VipLevelContent/GlodValueLabel"));
+                // The dev platform asks no order: the game says so (an SDK's order and unpaid billing: PlatformJobTests).
                 Play.Click(item);
-                Assert.Equal("Recharging is closed on this server.", Play.Text(Bubble));
+                Assert.Equal("Recharging is not available on this device.", Play.Text(Bubble));
                 Assert.Equal("100", Play.Text(Gold));
             }
         }
@@ -121,6 +122,42 @@ namespace Game.Tests
                 Assert.Equal("10500", Play.Text(Silver));
                 Assert.Empty(Play.Role(name).Prizes);
                 Assert.False(Play.Shown(Play.Home + "content_top/Grid/BtnPrizes"));
+            }
+        }
+
+        /// <summary>A prize posted to every role (GAMESERVER_PRIZES) is in the box of a role entering after it: received
+        /// once, its reward paid; a second player on the same role, still showing it, is refused.</summary>
+        [Fact]
+        public void APostedPrizeIsReceivedOnceAndASecondReceiveIsRefused()
+        {
+            const string Row = "UI Root/WindowLayer/Window_Prizes(Clone)/PrizesTypeList/ScrollView/Grid/PrizesTypeItem(Clone)/";
+            string name = Play.NewName("Posted "), account = Play.NewName("post");
+            var posted = ("Compensation", "Sorry for the maintenance.", 2);
+            using (Play.Start(name, account))
+            {
+                lock (Play.Server) Play.Server.PostedPrizes.Add(posted);
+                try
+                {
+                    using (var showing = Play.Login(account))
+                    {
+                        Play.Click(Play.Home + "content_top/Grid/BtnPrizes");
+                        Assert.Equal("Sorry for the maintenance.", Play.Text(Row + "Label_TypeDes"));
+                        using (Play.Login(account))
+                        {
+                            Play.Click(Play.Home + "content_top/Grid/BtnPrizes");
+                            Play.Click(Row + "SimpleButton_Get/Button");
+                            Assert.Equal("15000", Play.Text(Silver));
+                        }
+                        Play.Use(showing);
+                        Play.Click(Row + "SimpleButton_Get/Button");
+                        Assert.Equal("This prize was already received.", Play.Text(Refusal));
+                        lock (Play.Server) Assert.Equal(15000, Play.Role(name).Prop(412));
+                    }
+                }
+                finally
+                {
+                    lock (Play.Server) Play.Server.PostedPrizes.Remove(posted);
+                }
             }
         }
 
@@ -159,6 +196,36 @@ namespace Game.Tests
 
         /// <summary>The session of a role in play, to give it things as another job would.</summary>
         static GameServer.Session SessionOf(string name) => Play.Server.Online.First(s => s.Role?.Name == name);
+
+        /// <summary>The normal pub's ten draws paid by ten of its cost item (the free draws used up), then a draw with none
+        /// left refused.</summary>
+        [Fact]
+        public void TenNormalDrawsTakeTenCostItemsAndADrawWithoutOneIsRefused()
+        {
+            const string Info = "UI Root/WindowLayer/Window_PubInfo(Clone)/";
+            string name = Play.NewName("Tokens ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                lock (Play.Server)
+                {
+                    role.FreeDraws[1] = (5, System.DateTime.UtcNow.Date);
+                    Play.Server.Online.First(s => s.Role == role).Give(1, 30001, 10);
+                }
+                int heroes = role.Heroes.Count;
+                Play.Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_jiuguan_01_collider");
+                Play.Click("UI Root/WindowLayer/Window_Pub(Clone)/IconButtonObj/IconButton_Zhanjiang");
+                Assert.Equal("10", Play.Text(Info + "SimpleLabel_Money1/Content"));
+                Play.Click(Info + "IconButton_Ten");
+                Assert.Equal("0", Play.Text("UI Root/WindowLayer/Window_PubCalling(Clone)/SimpleLabel_Money2/Content"));
+                lock (Play.Server) Assert.Equal((heroes + 10, 20000), (role.Heroes.Count, role.Prop(412)));
+                Play.Click("UI Root/WindowLayer/Window_PubCalling(Clone)/IconButton_Close");
+                Play.Click("UI Root/WindowLayer/Window_Pub(Clone)/IconButtonObj/IconButton_Zhanjiang");
+                Assert.False(Play.Shown(Info + "IconButton_Ten"));
+                Play.Click(Info + "IconButton_One");
+                Assert.Equal("Not enough recruiting tokens.", Play.Text(Refusal));
+            }
+        }
 
         [Fact]
         public void TheMarketOpensFromTheRefineryAndARefreshTakesTheTokenFirstThenGold()
