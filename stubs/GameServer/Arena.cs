@@ -69,7 +69,7 @@ namespace GameServer
         {
             var prize = state.Row("Reward", "RewardTmpls", State.ArenaRewardId(state.ArenaRank(foe))).Value.GetProperty("Rewards").EnumerateArray()
                 .First(x => x.GetProperty("RewardType").GetInt32() == RewardCurrency);
-            var pay = (won ? ArenaWinHonour : ArenaLoseHonour, won ? ArenaWinSilver : ArenaLoseSilver, ArenaExp * role.Level,
+            var pay = (ResDoubled(1, won ? ArenaWinHonour : ArenaLoseHonour), won ? ArenaWinSilver : ArenaLoseSilver, ArenaExp * role.Level,
                 prize.GetProperty("Id").GetInt32(), won ? prize.GetProperty("Count").GetInt32() / 10 : 0);
             Take(RewardCurrency, CurrencyEndurance, ArenaCost);
             Give(RewardCurrency, CurrencyHonour, pay.Item1);
@@ -104,7 +104,7 @@ namespace GameServer
             int newRank = state.ArenaRank(role), gold = best == 0 || newRank >= best ? 0 : (best - newRank) * ArenaTopGold;
             int exp = ArenaExp * role.Level;
             Send(GC_ARENA_RESULT, new Out().Int(outcome.Stars).Int(exp).Int(outcome.Win ? ArenaWinSilver : ArenaLoseSilver)
-                .Int(outcome.Win ? ArenaWinHonour : ArenaLoseHonour).Str(""));
+                .Int(ResDoubled(1, outcome.Win ? ArenaWinHonour : ArenaLoseHonour)).Str(""));
             Send(GC_ARENA_UPDATE_RANK, new Out().Int(oldRank).Int(newRank).Int(gold).Str(""));
             var pay = ArenaPay(foe, outcome.Win);
             // Three cards: the first is the drop given, the other two show what the other tiers would have given.

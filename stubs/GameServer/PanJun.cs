@@ -133,12 +133,12 @@ namespace GameServer
             rebel.Hp = Math.Max(0, rebel.Hp - outcome.Damage);
             bool killed = rebel.Hp == 0;
             if (killed) rebel.Status = 1;
-            int merit = outcome.Damage / 10 + (killed ? 10 * rebel.Level : 0);
+            int merit = outcome.Damage / 10 + (killed ? 10 * rebel.Level : 0), feats = ResDoubled(4, merit);
             role.PanjunMerit += merit;
             role.PanjunDamage += outcome.Damage;
-            role.Props[441] = Prop(441) + merit;
+            role.Props[441] = Prop(441) + feats;
             SendProps(441);
-            Send(GC_PANJUN_BATTLE_RESULT, new Out().Int(outcome.Damage).Int(merit).Int(merit).Str(""));
+            Send(GC_PANJUN_BATTLE_RESULT, new Out().Int(outcome.Damage).Int(merit).Int(feats).Str(""));
             foreach (var s in state.Online.Where(s => s.Role != null))
             {
                 s.Send(GC_PANJUN_UPDATE_HP, new Out().Long(rebel.Uuid).Str(role.Name).Int(outcome.Damage).Int(rebel.Hp).Str(RebelHp(rebel)));

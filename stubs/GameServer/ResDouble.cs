@@ -1,7 +1,9 @@
 // Stand-in for the game server's limited resource-double activities (ResDoubleType 1 arena, 2 unique, 3 missions,
 // 4 rebels, 5 world): the ones it runs (GAMESERVER_RES_DOUBLE, e.g. "1,3"; none by default) are pushed when the role enters the game
-// (GC_ALLACTIVITY_LIMIT); the activity window lists them (pages 108-112) and the mission window marks its double, and a
-// won stage's drops count twice while the missions' double runs (Mission.cs StageWon).
+// (GC_ALLACTIVITY_LIMIT); the activity window lists them (pages 108-112) and the mission window marks its double. While a
+// kind runs, its answer pays twice what its result window marks "x 2": a won stage's drops (Mission.cs StageWon), the
+// arena's honour (Arena.cs), the trial's prestige (Unique.cs), the rebels' feats (PanJun.cs). The world's (5) page leads
+// to the same stage map as the missions' and no window marks it, so nothing pays it twice.
 using System;
 using System.Linq;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -32,6 +34,15 @@ namespace GameServer
 
         /// <summary>Whether a resource double of the kind runs for the role.</summary>
         bool ResDoubling(int type) => state.ResDoubles.Contains(type) && Now < ResDoubleEnd;
+
+        /// <summary>A count the kind's running double pays twice; the client is told (GC_RAID_DOUBLE), so the coming result
+        /// window shows it as "half x 2".</summary>
+        int ResDoubled(int type, int count)
+        {
+            if (!ResDoubling(type)) return count;
+            Send(GC_RAID_DOUBLE, new Out().Str(""));
+            return count * 2;
+        }
 
         /// <summary>The running resource-double activities, each for a week from the role's creation.</summary>
         void SendResDoubles()

@@ -164,15 +164,15 @@ namespace GameServer
         }
 
         /// <summary>A stage's result record of GC_UNIQUE_COMBAT: its silver and prestige (no crits).</summary>
-        static void UniqueResult(Out o, int stageId, System.Text.Json.JsonElement cfg) =>
-            o.Int(stageId).Int(I(cfg, "Sliver")).Int(0).Int(I(cfg, "Prestige")).Int(0).Str("");
+        void UniqueResult(Out o, int stageId, System.Text.Json.JsonElement cfg) =>
+            o.Int(stageId).Int(I(cfg, "Sliver")).Int(0).Int(ResDoubled(2, I(cfg, "Prestige"))).Int(0).Str("");
 
         /// <summary>Gives a won stage's silver and prestige, and a done floor's reward: its raid's AllStarRewardItem
         /// tier by the floor's stars (3, 6, 9), as Window_UniqueGetReward shows it.</summary>
         void UniquePay(UniqueRun u, System.Text.Json.JsonElement stage, System.Text.Json.JsonElement cfg, bool floorDone, int floorStars)
         {
             Give(RewardCurrency, CurrencySilver, I(cfg, "Sliver"));
-            Give(RewardCurrency, CurrencyPrestige, I(cfg, "Prestige"));
+            Give(RewardCurrency, CurrencyPrestige, ResDoubled(2, I(cfg, "Prestige")));
             var tiers = Raid(I(stage, "RaidId")).GetProperty("AllStarRewardItem");
             int tier = floorStars >= 9 ? 2 : floorStars >= 6 ? 1 : 0;
             if (floorDone && tier < tiers.GetArrayLength()) GiveReward(tiers[tier].GetInt32());

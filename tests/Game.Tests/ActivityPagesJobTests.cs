@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -81,11 +82,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheServersResourceDoubleAndRatingLinkShowOnEnteringTheLinkGivesItsGoldOnceAndAStageItsDoubleDrops()
+        public void TheServersResourceDoublesAndRatingLinkShowOnEnteringTheLinkGivesItsGoldOnceAndAStageAndAnArenaWinPayDouble()
         {
             const string Star = "UI Root/WindowLayer/Window_FiveStar(Clone)/";
             const string Page = Window + "ChildWindows/Window_ResDouble(Clone)/";
-            Environment.SetEnvironmentVariable("GAMESERVER_RES_DOUBLE", "3");
+            Environment.SetEnvironmentVariable("GAMESERVER_RES_DOUBLE", "1,3");
             Environment.SetEnvironmentVariable("GAMESERVER_OUTLINK", "http://127.0.0.1/rate|50");
             try
             {
@@ -110,6 +111,27 @@ namespace Game.Tests
                     Play.Click("UI Root/WindowLayer/WindowMission(Clone)/ChanllengeBtn");
                     MissionJobTests.AwaitBattleEnd("UI Root/WindowLayer/WindowBattleWin(Clone)/MoneyGet/Value");
                     lock (Play.Server) Assert.Equal(10420, Play.Role(name).Props[412]);
+
+                    // The arena's double (108): the win, at level 2, pays twice its 20 honour, and its window marks it.
+                    Play.Click("UI Root/WindowLayer/WindowBattleWin(Clone)/BackGround");
+                    Play.Click("UI Root/WindowLayer/WindowPlayerLevelUp(Clone)/IconButton_Close");
+                    Play.Click("UI Root/WindowLayer/WindowSelectMission(Clone)/Close");
+                    Play.Click("UI Root/WindowLayer/WindowSelectMap(Clone)/Close");
+                    string foeName;
+                    lock (Play.Server)
+                    {
+                        // An older role of one hero: it joins the ladder just above the role and falls to its team.
+                        var foe = Play.Server.CreateRole(Play.Server.Accounts[Play.NewName("foe")] = new GameServer.Account { Name = "foe", Password = "secret" }, 1, Play.NewName("Pang De "));
+                        foe.Props[408] = 2;
+                        foe.CreateTime = 0;
+                        foreach (var h in foe.Heroes.Skip(1)) h.TeamPosition = 255;
+                        foeName = foe.Name;
+                    }
+                    ArenaJobTests.OpenArena();
+                    Play.Click(ArenaJobTests.ArenaSlot(foeName).TrimEnd('/'));
+                    MissionJobTests.AwaitBattleEnd("UI Root/WindowLayer/WindowArenaBattleWin(Clone)/RankTo");
+                    Assert.True(Play.Shown("UI Root/WindowLayer/WindowArenaBattleWin(Clone)/Label_ResDouble"));
+                    lock (Play.Server) Assert.Equal(2 * 20, Play.Role(name).Props[439]);
                 }
             }
             finally

@@ -125,7 +125,7 @@ namespace Game.Tests
         const string Arena = "UI Root/WindowLayer/Window_Arena(Clone)/";
 
         /// <summary>From home: the arena stage opens the challenge window, its arena item the arena.</summary>
-        static void OpenArena()
+        internal static void OpenArena()
         {
             Click(Map + "Pb_leitai_01_collider");
             Click("UI Root/WindowLayer/Window_Challenge(Clone)/Arena");
@@ -133,7 +133,7 @@ namespace Game.Tests
         }
 
         /// <summary>The opponent slot showing a role's name.</summary>
-        static string ArenaSlot(string name) => RowNamed(Arena + "ArenaScrollView/Items/", name, "Content/Name");
+        internal static string ArenaSlot(string name) => RowNamed(Arena + "ArenaScrollView/Items/", name, "Content/Name");
 
         [Fact]
         public void ArenaShowsTheRoleRankAndItsOpponentsAndTheRanking()
