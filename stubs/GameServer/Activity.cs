@@ -18,14 +18,16 @@ namespace GameServer
         public HashSet<string> UsedGiftCodes = new HashSet<string>();
         /// <summary>When the role last rested (unix ms).</summary>
         public long LastRest;
+        /// <summary>Share targets the client reported shared (CG_CLIENT_EVENT): (activity id, target id).</summary>
+        public HashSet<(int, int)> Shared = new HashSet<(int, int)>();
     }
 
     public partial class Session
     {
         /// <summary>A target: its condition (ConditionType: 2 player level, 24 power, 29 the growth fund bought and that many
         /// roles of the server bought it, 30 the fund bought and that level reached; 26 and 35 exchanges of Cost gold or Cost of
-        /// the item CostItem for the reward, at most Req times; 100 spread points gathered; 0 a share, which a share reported
-        /// by the client would reach: the share stand-in never succeeds) and the count it asks, its reward row.</summary>
+        /// the item CostItem for the reward, at most Req times; 100 spread points gathered; 0 a share, reached once the client
+        /// reports it, CG_CLIENT_EVENT) and the count it asks, its reward row.</summary>
         record Dest(int Id, short Type, string Desc, long Req, int RewardId, int Cost = 0, int CostItem = 0);
 
         /// <summary>A running activity group (id 8 first recharge, 2 and 3 the open-server page's growth fund and fund welfare;
@@ -81,7 +83,8 @@ namespace GameServer
         static bool IsExchange(Dest d) => d.Type == 26 || d.Type == 35;
 
         long DestGot(int group, Dest d) => IsExchange(d) ? role.Exchanges.GetValueOrDefault((group, d.Id))
-            : d.Type == 2 || d.Type == 30 ? role.Level : d.Type == 24 ? state.Power(role) : d.Type == 29 ? FundBuyers : d.Type == 100 ? role.ExpandTotal : 0;
+            : d.Type == 2 || d.Type == 30 ? role.Level : d.Type == 24 ? state.Power(role) : d.Type == 29 ? FundBuyers : d.Type == 100 ? role.ExpandTotal
+            : role.Shared.Contains((group, d.Id)) ? 1 : 0;
 
         /// <summary>An exchange's price: gold, or the item CostItem (as the client reads extraInfo's "p1").</summary>
         (int Type, int Id) Price(Dest d) => d.CostItem == 0 ? (RewardCurrency, 1) : (RewardItem, d.CostItem);
@@ -118,6 +121,22 @@ namespace GameServer
                     .Short(d.Type).Str(d.Desc).Long(d.Req).Long(DestGot(id, d)).Int(d.Cost)
                     .Str(d.CostItem == 0 ? "" : "{\"p1\":{\"" + d.CostItem + "\":\"" + d.Cost + "\"}}").Str("");
             Send(GC_ACTIVITY_GROUPS, o.Str(""));
+        }
+
+        /// <summary>A share the client reports (its share SDK's success): the share target (type 0) is reached. Refused for
+        /// any other target.</summary>
+        [On(CG_CLIENT_EVENT)]
+        void ClientEvent(In r)
+        {
+            int id = r.Int(), destId = r.Int();
+            var d = Groups.FirstOrDefault(g => g.Id == id)?.Dests.FirstOrDefault(x => x.Id == destId);
+            if (d == null || d.Type != 0)
+            {
+                Refuse("No such share task.");
+                return;
+            }
+            role.Shared.Add((id, destId));
+            Send(GC_ACTIVITYL_UPDATE, new Out().Int(id).Int(destId).Int((int)DestGot(id, d)).Short(DestStatus(id, d)).Str(""));
         }
 
         /// <summary>Receives a reached target's reward (the choice-th of a choose-one row); refused when not reached or received.</summary>

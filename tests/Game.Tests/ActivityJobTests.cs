@@ -467,11 +467,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AShareTaskOpensItsConfirmationAndAShareThatFailsLeavesItToShare()
+        public void AShareTaskOpensItsConfirmationAndAReportedShareGivesItsReward()
         {
             const string Task = Window + "ChildWindows/Window_Share(Clone)/ShareList/ScrollView/Grid/UIShareItem(Clone)";
             const string Confirm = "UI Root/WindowLayer/Window_ShareGetReward(Clone)/";
-            using (Play.Start(Play.NewName("Jian Yong ")))
+            string account = Play.NewName("share"), role = Play.NewName("Jian Yong ");
+            // Only the qq and xiaomi builds share; on xiaomi the share SDK's stand-in answers Fail, and the install check
+            // right after the request reports the share all the same (CG_CLIENT_EVENT).
+            using (new PlatformJobTests.Device("xiaomi", "Android", account))
+            using (PlatformJobTests.SignIn(account, role))
             {
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
                 Play.Click(Menu + "#8");
@@ -480,12 +484,11 @@ namespace Game.Tests
                 Assert.Equal("x200", Play.Text(Task + "/SimpleLabel_Reward/Content"));
                 Play.Click(Task + "/SimpleButton_Share");
                 Assert.Equal("Share to finish: Share the game once", Play.Text(Confirm + "Label_Desc"));
-                // No share service here: the window closes and nothing is reported, so the task stays to share.
                 Play.Click(Confirm + "SimpleButton_Share");
-                Play.Frames(10);
-                Assert.False(Play.Shown(Confirm + "Label_Desc"));
-                Assert.True(Play.Shown(Task + "/SimpleButton_Share"));
-                Assert.False(Play.Shown(Task + "/SimpleButton_Get"));
+                Play.Click(Task + "/SimpleButton_Get");
+                Assert.Equal("300", WheelJobTests.Until(Play.Home + "content_top/layer_gold/Label", "300"));
+                Assert.True(Play.Shown(Task + "/State"));
+                Assert.False(Play.Shown(Task + "/SimpleButton_Share"));
             }
         }
     }

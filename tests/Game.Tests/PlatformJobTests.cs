@@ -21,7 +21,7 @@ namespace Game.Tests
 
         /// <summary>The next players run on a copy of Resources whose app setting names the SDK and whose service
         /// list is changed, on the player's platform, signing in to the SDK as the account; Dispose undoes it.</summary>
-        sealed class Device : IDisposable
+        internal sealed class Device : IDisposable
         {
             readonly string root = UnityEngine.Resources.RootFolder, copy = Directory.CreateTempSubdirectory("resources").FullName;
 
@@ -59,7 +59,7 @@ namespace Game.Tests
 
         /// <summary>A new player at the login scene starts the game; the adapter signs in through the SDK stand-in
         /// (no login window) and the account's new role comes home.</summary>
-        static Play SignIn(string account, string role)
+        internal static Play SignIn(string account, string role)
         {
             var play = new Play();
             Play.Click(Login + "SelectBox");
