@@ -47,7 +47,8 @@ namespace GameServer
         public JsonElement ItemCfg => ItemTable("CfgTmpls").EnumerateObject().First().Value;
 
         /// <summary>The role's starting kit: more pieces than the defaults (ItemConfig), refine and star stones and
-        /// fragments to act on; the lord wears the best weapon, hat, clothes and necklace.</summary>
+        /// fragments to act on (two full sets: a cap, and a second spear with chips left for two star-ups); the lord
+        /// wears the best weapon, hat, clothes and necklace.</summary>
         public void SeedEquipment(Role role)
         {
             foreach (int id in new[] { 40103, 40001, 40101, 40102 })
@@ -62,8 +63,8 @@ namespace GameServer
             }
             int stone = ItemTable("EquipStarBaseTmpls").EnumerateObject().First().Value.GetProperty("ItemId").GetInt32();
             role.Items.Add(new Item { Uuid = NewId().ToString(), TemplateId = stone, BagId = 1, ItemType = 1, Count = 25 });
+            role.EquipChips[40103] = 42;
             role.EquipChips[40002] = 10;
-            role.EquipChips[40103] = 12;
             SeedTreasures(role);
         }
     }

@@ -10,10 +10,11 @@ namespace GameServer
 {
     public partial class State
     {
-        /// <summary>Treasures to act on: two to keep, two exp scrolls to feed and a 5-star tally to cast.</summary>
+        /// <summary>Treasures to act on: two to keep, two exp scrolls to feed, a 5-star tally to cast and the other
+        /// tally (SubType 6, the line-up's last slot; a second to melt).</summary>
         void SeedTreasures(Role role)
         {
-            foreach (int id in new[] { 50001, 50002, 50004, 50004, 50005 })
+            foreach (int id in new[] { 50001, 50002, 50004, 50004, 50005, 50006 })
             {
                 role.Items.Add(new Item { Uuid = NewId().ToString(), TemplateId = id, BagId = 3, ItemType = 4 });
             }

@@ -86,7 +86,7 @@ namespace Game.Tests
                 Play.Click(Upgrade + "Content_StarUp(Clone)/AddStar/SimpleButton_Up/Button");
                 Play.Frames(150);
                 Assert.Equal("Star 1", Until(Upgrade + "Content_StarUp(Clone)/Label_CurrentLevel", "Star 1"));
-                Assert.Equal(12 - 5, Play.Role(name).EquipChips[40103]);
+                Assert.Equal(42 - 5, Play.Role(name).EquipChips[40103]);
             }
         }
 
@@ -110,6 +110,10 @@ namespace Game.Tests
                 Play.Click(Bag + "MenuGroup/Tab1/Button");
                 Play.Click(Bag + "List_EquipFrag/ScrollView/Grid/UIEquipmentFragItem(Clone)/SimpleButton_Combine/Button");
                 Assert.Equal(2, Play.Role(name).Items.Count(i => i.TemplateId == 40002));
+                // The spear's 42/30 row now sorts first: a second spear.
+                Play.Click(Bag + "List_EquipFrag/ScrollView/Grid/UIEquipmentFragItem(Clone)/SimpleButton_Combine/Button");
+                Assert.Equal("12/30", Until(Bag + "List_EquipFrag/ScrollView/Grid/UIEquipmentFragItem(Clone)/FragCount/SimpleLabel_FragCount/Content", "12/30"));
+                lock (Play.Server) Assert.Equal(2, Play.Role(name).Items.Count(i => i.TemplateId == 40103));
             }
         }
 
@@ -217,7 +221,8 @@ namespace Game.Tests
                     Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit");
                     Assert.Equal("Dragon Tally", Play.Text("UI Root/WindowLayer/Window_CastSuccess(Clone)/Label_EquipName"));
                     Assert.Equal("1000", Until(Play.Home + "content_top/layer_gold/Label", "1000"));
-                    lock (Play.Server) Assert.Contains(Play.Role(name).Items, i => i.TemplateId == 50006);
+                    // The kit's Dragon Tally and the cast one.
+                    lock (Play.Server) Assert.Equal(2, Play.Role(name).Items.Count(i => i.TemplateId == 50006));
                 }
             }
             finally { System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
@@ -267,7 +272,8 @@ namespace Game.Tests
                 Assert.Equal("3", Until(TreasureUp + "Content_LevelUp(Clone)/Label_CurrentLevel", "3"));
                 Assert.Equal("9970", Until(TreasureUp + "Content_LevelUp(Clone)/Have_Gold/Label_Value", "9970"));
                 var role = Play.Role(name);
-                Assert.Equal(2, role.Items.Count(i => i.BagId == 3));
+                // Left: the Tiger Tally, the Dragon Tally and the Jade Horse (5 and 4 stars are not fed).
+                Assert.Equal(3, role.Items.Count(i => i.BagId == 3));
                 Play.Click("UI Root/WindowLayer/Window_TreasureDetail(Clone)/IconButton_Close");
                 Play.Click(Treasures + "IconButton_Break");
                 Play.Click(Refinery + "MenuGroup/Tab1/Button");
