@@ -65,7 +65,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
         }
 
         /// <summary>
-        /// The route taken depends on the source: Minjiang raids go to their map, guild missions
+        /// The route taken depends on the source: Minjiang and epic raids go to their map, guild missions
         /// return to the guild screen and clear the flag, and everything else goes back to the
         /// mission map with its previous data.
         /// </summary>
@@ -75,7 +75,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             if (t != null)
             {
                 //明将伏影
-                if (t.RaidType == (int)RaidConstent.PveBattleType.FamousHero)
+                if (t.RaidType == (int)RaidConstent.PveBattleType.FamousHero || t.RaidType == (int)RaidConstent.PveBattleType.Epic)
                 {
                     RaidManager.Instance.EnterMissionScene(RaidConstent.SelMapType.MingJiangRaid);
                     base.OnClose(sender, e);

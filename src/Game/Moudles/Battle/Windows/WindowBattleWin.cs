@@ -149,7 +149,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             if (t != null)
             {
                 //明将伏影
-                if (t.RaidType == (int)RaidConstent.PveBattleType.FamousHero)
+                if (t.RaidType == (int)RaidConstent.PveBattleType.FamousHero || t.RaidType == (int)RaidConstent.PveBattleType.Epic)
                 {
                     MainPlayer.WindowMainPlayerLevelUp.ShowLevelUp(true, () =>
                     {
