@@ -57,14 +57,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FamousHeroStageIsFoughtFromTheFamousMapAndTakesOneOfTheDaysTries()
+        public void FamousHeroStageIsFoughtFromTheFamousMapAndTakesOneOfTheDaysTriesAndTheEpicsResultGoesBackThere()
         {
             const string Famous = "UI Root/WindowLayer/WindowFamousHeroMission(Clone)/";
             Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=5");
             try
             {
-                using (Start())
+                string name = NewName("Lord ");
+                using (Start(name))
                 {
+                    // The chain cleared on earlier days: F1-1 can be fought today and the epic after F1-2 is open.
+                    var role = Role(name);
+                    lock (Play.Server) foreach (int id in new[] { 30101, 30102 }) role.Stages[id] = new StageRecord { Star = 3 };
                     Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
                     Click(Map + "IconButton_Mingjiang");
                     Assert.Equal("3", Text(Map + "MapFamousHero/TodayCount"));
@@ -76,6 +80,11 @@ namespace Game.Tests
                     AwaitBattleEnd(Win + "MoneyGet/Value");
                     Click(Win + "BackGround");
                     Assert.Equal("2", Text(Map + "MapFamousHero/TodayCount"));
+                    Click(Map + "MapFamousHero/ItemList/UIFamousMapItem(Clone)#2/Epic");
+                    Click("UI Root/WindowLayer/WindowEpicMission(Clone)/ChanllengeBtn");
+                    AwaitBattleEnd(Win + "MoneyGet/Value");
+                    Click(Win + "BackGround");
+                    Assert.Equal("Famous Heroes", Text(Map + "TitleLabel"));
                 }
             }
             finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
