@@ -227,6 +227,7 @@ namespace GameServer
             rec.Resets++;
             rec.Today = 0;
             Send(GC_RAID_NORMAL_RESET_TIMES, new Out().Int(stageId).Int(rec.Resets).Str(""));
+            Send(GC_RAID_UPDATE_FINISH_TIMES, new Out().Int(stageId).Int(rec.Today).Str(""));
         }
 
         /// <summary>A won stage's count and what it gives: exp is the level times ExpMultiply (RaidManager.GetExpDropCount),

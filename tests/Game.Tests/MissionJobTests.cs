@@ -264,7 +264,10 @@ namespace Game.Tests
             Assert.Equal("No more tries today; reset the stage.", s.Refusal());
 
             s.Send(CG_RAID_RESET_NORMAL_TIMES, w => w.WriteInt(10101));
-            Assert.Contains(GC_RAID_NORMAL_RESET_TIMES, s.Frames().Select(f => f.Id));
+            // The finish count goes back to 0 too: the sweep window reads it (RaidModelLocator.GetRestTimesByStageId).
+            var ids = s.Frames().Select(f => f.Id).ToList();
+            Assert.Contains(GC_RAID_NORMAL_RESET_TIMES, ids);
+            Assert.Contains(GC_RAID_UPDATE_FINISH_TIMES, ids);
             Assert.Equal((0, 50), (role.Stages[10101].Today, role.Props[409]));
             s.Send(CG_RAID_RESET_NORMAL_TIMES, w => w.WriteInt(10101));
             Assert.Equal("No more resets today.", s.Refusal());
