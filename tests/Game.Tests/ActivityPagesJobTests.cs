@@ -117,18 +117,16 @@ namespace Game.Tests
                     Play.Click("UI Root/WindowLayer/WindowPlayerLevelUp(Clone)/IconButton_Close");
                     Play.Click("UI Root/WindowLayer/WindowSelectMission(Clone)/Close");
                     Play.Click("UI Root/WindowLayer/WindowSelectMap(Clone)/Close");
-                    string foeName;
+                    var foe = ArenaJobTests.OtherRole("Pang De ");
                     lock (Play.Server)
                     {
                         // An older role of one hero: it joins the ladder just above the role and falls to its team.
-                        var foe = Play.Server.CreateRole(Play.Server.Accounts[Play.NewName("foe")] = new GameServer.Account { Name = "foe", Password = "secret" }, 1, Play.NewName("Pang De "));
                         foe.Props[408] = 2;
                         foe.CreateTime = 0;
                         foreach (var h in foe.Heroes.Skip(1)) h.TeamPosition = 255;
-                        foeName = foe.Name;
                     }
                     ArenaJobTests.OpenArena();
-                    Play.Click(ArenaJobTests.ArenaSlot(foeName).TrimEnd('/'));
+                    Play.Click(ArenaJobTests.ArenaSlot(foe.Name).TrimEnd('/'));
                     MissionJobTests.AwaitBattleEnd("UI Root/WindowLayer/WindowArenaBattleWin(Clone)/RankTo");
                     Assert.True(Play.Shown("UI Root/WindowLayer/WindowArenaBattleWin(Clone)/Label_ResDouble"));
                     lock (Play.Server) Assert.Equal(2 * 20, Play.Role(name).Props[439]);

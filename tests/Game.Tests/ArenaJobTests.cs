@@ -16,7 +16,7 @@ namespace Game.Tests
         const string Bubble = "UI Root/TipLayer/UIBubbleItem(Clone)/Text";
 
         /// <summary>Another role on the server, as a second player's account would hold it.</summary>
-        static GameServer.Role OtherRole(string name)
+        internal static GameServer.Role OtherRole(string name)
         {
             lock (Server)
             {

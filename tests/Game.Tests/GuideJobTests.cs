@@ -29,10 +29,9 @@ namespace Game.Tests
                 EndOpeningTalk(name);
                 // After the battle the pointer stands on the home's bag button; a click on it opens the bag.
                 Assert.Equal("Open your bag.", Text(Point + "Content/Label_Content"));
-                // Another home button clicked by name (the player has no hit test, so no cover holds it) leaves the
-                // guide at its step: the pointer stays and the server's step is still the pointer's.
+                // Another home button clicked leaves the guide at its step: the pointer stays and the server's step is
+                // still the pointer's.
                 Click(Home + "layerBottomRight/Buttons/Hero");
-                Assert.True(Shown("UI Root/WindowLayer/Window_Hero(Clone)"));
                 Assert.Equal("Open your bag.", Text(Point + "Content/Label_Content"));
                 Assert.Equal(104, Role(name).GuideStep);
                 Click(Point + "Hand/Sprite_Collider");

@@ -76,7 +76,7 @@ namespace Game.Tests
         public void AnAndroidAdapterSignsInThroughTheSdkAndItsRechargeEndsUnpaid()
         {
             string account = Play.NewName("mi"), role = Play.NewName("Mi ");
-            using (new Device("xiaomi", "Android", account, x => x.Element("servers").Element("server").SetAttributeValue("recharge", "1")))
+            using (new Device("xiaomi", "Android", account))
             using (SignIn(account, role))
             {
                 Play.Click(Play.Home + "content_top/RechargeButton");
