@@ -56,6 +56,11 @@ namespace GameServer
         long PatrolTotal(City c) => I(LingdiRow("PatrolCostTmpls", c.TimeType), "PatrolTotalTime") * 3600000L;
         long PatrolInterval(City c) => I(LingdiRow("PatrolTmpls", c.PatrolType), "PatrolInterval") * 1000L;
 
+        /// <summary>A new patrol's start: now, or on a run's server with GAMESERVER_PATROL_SECONDS set, put back so that
+        /// the patrol ends that many seconds after it is sent (the intervals before reached already).</summary>
+        long PatrolStart(City c) => int.TryParse(Environment.GetEnvironmentVariable("GAMESERVER_PATROL_SECONDS"), out int s)
+            && s * 1000L < PatrolTotal(c) ? Now - PatrolTotal(c) + s * 1000L : Now;
+
         /// <summary>1 free, 2 patrolling, 3 patrol over (its rewards wait).</summary>
         static byte CityStatus(City c, long total) => (byte)(c.Start == 0 ? 1 : Now < c.Start + total ? 2 : 3);
 
@@ -154,7 +159,7 @@ namespace GameServer
             city.HeroId = heroId;
             city.PatrolType = way;
             city.TimeType = time;
-            city.Start = Now;
+            city.Start = PatrolStart(city);
             var random = new Random((int)(city.Start % int.MaxValue));
             var drops = state.Rows("Lingdi", "DropTmpls").Select(d => d.Id).ToList();
             int times = (int)(PatrolTotal(city) / PatrolInterval(city));
