@@ -193,6 +193,11 @@ namespace Game.Tests
                 Click(Boss + "IconButton_Close");
                 OpenBoss();
                 Click(Boss + "RankPanel/SimpleButton_Award");
+                // A row's own Claim: the best hit row shows its silver and takes it; Take all takes the rest.
+                const string best = "UI Root/WindowLayer/Window_BossAward(Clone)/RankList/ScrollView/Grid/BossAwardItem(Clone)#2/";
+                Assert.Equal("2000", Text(best + "Reward/UIRewardItem(Clone)/Count"));
+                Click(best + "SimpleButton_Get");
+                WaitUntil(() => { lock (Server) return me.BossRankTaken.Contains(2); });
                 Click("UI Root/WindowLayer/Window_BossAward(Clone)/AwardButton");
                 WaitUntil(() => { lock (Server) return me.BossRankTaken.Count == 2; });
                 Assert.Equal(12000, me.Props[412]);
