@@ -28,10 +28,10 @@ namespace GameServer
 
         /// <summary>A goods row of Shop.json. ShopParams holds, by position (a missing one takes the default):
         /// [0] shop type (0: the common shop), or, in a row that names its shop in a Shop field, the number that shop's
-        /// client row reads there (the treasure hole's goods: the points a purchase gives), [1] items a purchase (1), [2] buy limit type (daily by VIP level when
-        /// BuyVipLimitCounts is given, else none), [3] buy limit count (0), [4] least level, [5] least VIP level,
-        /// [6] cost item id, [7] cost item count, [8] discounted price in tenths of the price (0: none), [9] stars of
-        /// the role's best trial run needed (the unique shop's gifts; 0: none).</summary>
+        /// client row reads there (the treasure hole's goods: the points a purchase gives), [1] items a purchase (1),
+        /// [2] buy limit type (daily by VIP level when BuyVipLimitCounts is given, else none), [3] buy limit count (0),
+        /// [4] least level, [5] least VIP level, [6] cost item id, [7] cost item count, [8] discounted price in tenths of
+        /// the price (0: none), [9] stars of the role's best trial run needed (the unique shop's gifts; 0: none).</summary>
         sealed class Goods
         {
             public int Id, Shop, Points, ItemType, ItemId, Currency, PerBuy, LimitType, Limit, MinLevel, MinVip, CostItem, CostItemCount, Tenths, NeedStars;
