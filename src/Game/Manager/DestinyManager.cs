@@ -365,7 +365,7 @@ namespace Assets.Scripts.Game.Manager
             // until this is called again.
             HeroData hero = HeroManager.Singleton.GetPlayerHero();
             starCount = HeroManager.Singleton.GetHeroTemplate(hero.templateId).Star;
-            starAtk = HeroManager.Singleton.GetHeroProperty(hero, RoleProperties.HERO_PHY_ATK);
+            starAtk = HeroManager.Singleton.GetHeroProperty(hero, RoleProperties.HERO_ATK);
             starHp = HeroManager.Singleton.GetHeroProperty(hero, RoleProperties.HERO_HP);
             starPhyDef = HeroManager.Singleton.GetHeroProperty(hero, RoleProperties.HERO_PHY_DEFENCE);
             starMagicDef = HeroManager.Singleton.GetHeroProperty(hero, RoleProperties.HERO_MAGIC_DEFENCE);
