@@ -222,6 +222,39 @@ namespace Game.Tests
                 lock (Server) Assert.Equal(1, Role(name).DestinyId);
             }
         }
+        [Fact]
+        public void TheLastStarOfAChapterRaisesTheLordAStarAndGivesThePickedRewardOnce()
+        {
+            string name = NewName("Chapter ");
+            const string destiny = "UI Root/WindowLayer/Window_Destiny(Clone)/";
+            const string success = "UI Root/WindowLayer/Window_StarLevelSuccess(Clone)/";
+            const string picker = "UI Root/WindowLayer/Window_SelectItemReward(Clone)/";
+            using (Start(name))
+            {
+                Click(Home + "layerBottomRight/Buttons/Destiny");
+                for (int i = 0; i < 3; i++)
+                {
+                    Click(destiny + "CanLight/SimpleButton_Light");
+                    Frames(30);
+                }
+                // The five-star lord's attack before, the six-star row's after.
+                Assert.Equal("200", Text(success + "Attr1_Atk/Label_LastValue"));
+                Assert.Equal("240", Text(success + "Attr1_Atk/Label_CurrentValue"));
+                lock (Server) Assert.Equal(6, Role(name).Heroes[0].Star);
+                Click(picker + "RewardList/ScrollView/UISelectRewardItem(Clone)#2");
+                Click(picker + "SimpleButton_Ok");
+                Frames();
+                var role = Role(name);
+                lock (Server) Assert.Equal(10 + 2, role.Items.Where(i => i.TemplateId == 30002).Sum(i => i.Count));
+                // A second receive for the chapter is refused.
+                var b = new Assets.Scripts.Game.Net.ByteArray(8);
+                b.WriteInt(7);
+                b.WriteInt(0);
+                Server.Online.Single(s => s.Role == role).Handle(Assets.Scripts.Game.Message.MessageType.CG_DESTINY_RECIEVE, new Assets.Scripts.Game.Net.ByteArray(b.GetBytes()));
+                Assert.Equal("No destiny reward to receive.", Text(ServerBubble));
+                lock (Server) Assert.DoesNotContain(role.Items, i => i.TemplateId == 30001);
+            }
+        }
             [Fact]
         public void TheLineUpPutsBenchHeroesIntoATeamAndACheerPositionAndShowsTheLevelOfALockedOne()
         {
