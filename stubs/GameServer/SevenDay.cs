@@ -1,5 +1,6 @@
 // Stand-in for the game server's seven-day carnival: its days from the role's creation, each day's targets
-// (reached from the role's state) and receiving a reached target's reward (Reward.json).
+// (reached from the role's state), receiving a reached target's reward (Reward.json) and each day's half-price goods
+// (shop 7, a stock shared by the server).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,8 +34,20 @@ namespace GameServer
 
         const long DayMs = 24L * 3600 * 1000;
 
-        /// <summary>The carnival's day today (1 on the day the role was made).</summary>
-        int CarnivalToday => (int)((DateTime.UtcNow.Date - DateTimeOffset.FromUnixTimeMilliseconds(role.CreateTime).UtcDateTime.Date).TotalDays) + 1;
+        /// <summary>The carnival's first day: the day the role was made, or on a run's server started with GAMESERVER_CARNIVAL_DAY=n
+        /// put back so that today is its day n.</summary>
+        DateTime CarnivalStart => DateTimeOffset.FromUnixTimeMilliseconds(role.CreateTime).UtcDateTime.Date
+            .AddDays(1 - (int.TryParse(Environment.GetEnvironmentVariable("GAMESERVER_CARNIVAL_DAY"), out int d) ? d : 1));
+
+        /// <summary>The carnival's day today (1 on its first day).</summary>
+        int CarnivalToday => (int)((DateTime.UtcNow.Date - CarnivalStart).TotalDays) + 1;
+
+        /// <summary>How many of a half-price goods the server has left: its row's server most less those bought by every role.</summary>
+        int HalfPriceLeft(Goods g) => g.ServerMost - state.HalfPriceSold.GetValueOrDefault(g.Id);
+
+        /// <summary>A half-price goods' extraInfo, as ContentHalfPrice reads it: its carnival day (GD), how many the server
+        /// may buy (MB) and how many are left (LK).</summary>
+        string HalfPriceExtra(Goods g) => "{\"GD\":" + g.Day + ",\"MB\":" + g.ServerMost + ",\"LK\":" + HalfPriceLeft(g) + "}";
 
         long CarnivalGot(int day, Carnival c) => c.Type == 1 ? (day <= CarnivalToday ? 1 : 0) : c.Type == 2 ? role.Level : c.Type == 24 ? state.Power(role) : 0;
 
@@ -43,7 +56,7 @@ namespace GameServer
         [On(CG_ALL_GROUP_CARNIVALS)]
         void AllGroupCarnivals(In r)
         {
-            long start = new DateTimeOffset(DateTimeOffset.FromUnixTimeMilliseconds(role.CreateTime).UtcDateTime.Date).ToUnixTimeMilliseconds();
+            long start = new DateTimeOffset(CarnivalStart).ToUnixTimeMilliseconds();
             var o = new Out().Short(1).Int(1).Str("Seven-day carnival").Long(start).Long(start + 7 * DayMs).Long(start + 8 * DayMs).Short(CarnivalDays.Length);
             for (int day = 1; day <= CarnivalDays.Length; day++)
                 o.Int(day).Str("Day " + day).Bool(day <= CarnivalToday).Int(day <= CarnivalToday ? CarnivalDays[day - 1].Count(c => CarnivalStatus(day, c) == 1) : 0).Str("");

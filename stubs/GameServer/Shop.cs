@@ -24,17 +24,18 @@ namespace GameServer
         const int LimitNone = 1, LimitDaily = 2, LimitWeekly = 3, LimitVipDaily = 5;
         // What no table holds: refreshes a day, and how many goods a refreshing shop shows.
         const int ShopDailyRefreshes = 10, ShelfSize = 6;
-        const int ShopCommon = 1, ShopSpecial = 3, ShopGranary = 11, ShopAwake = 12, ShopTreasureHole = 15;
+        const int ShopCommon = 1, ShopSpecial = 3, ShopHalfPrice = 7, ShopGranary = 11, ShopAwake = 12, ShopTreasureHole = 15;
 
         /// <summary>A goods row of Shop.json. ShopParams holds, by position (a missing one takes the default):
         /// [0] shop type (0: the common shop), or, in a row that names its shop in a Shop field, the number that shop's
         /// client row reads there (the treasure hole's goods: the points a purchase gives), [1] items a purchase (1),
         /// [2] buy limit type (daily by VIP level when BuyVipLimitCounts is given, else none), [3] buy limit count (0),
         /// [4] least level, [5] least VIP level, [6] cost item id, [7] cost item count, [8] discounted price in tenths of
-        /// the price (0: none), [9] stars of the role's best trial run needed (the unique shop's gifts; 0: none).</summary>
+        /// the price (0: none), [9] stars of the role's best trial run needed (the unique shop's gifts; 0: none), [10] the
+        /// carnival day of a half-price goods (shop 7), [11] how many of it the whole server may buy.</summary>
         sealed class Goods
         {
-            public int Id, Shop, Points, ItemType, ItemId, Currency, PerBuy, LimitType, Limit, MinLevel, MinVip, CostItem, CostItemCount, Tenths, NeedStars;
+            public int Id, Shop, Points, ItemType, ItemId, Currency, PerBuy, LimitType, Limit, MinLevel, MinVip, CostItem, CostItemCount, Tenths, NeedStars, Day, ServerMost;
             public List<int> Prices, VipLimits;
 
             public Goods(int id, JsonElement row)
@@ -59,6 +60,8 @@ namespace GameServer
                 CostItemCount = At(7, 0);
                 Tenths = At(8, 0);
                 NeedStars = At(9, 0);
+                Day = At(10, 0);
+                ServerMost = At(11, 0);
             }
 
             bool Escalates => (LimitType == LimitDaily || LimitType == LimitVipDaily) && Prices.Count > 0;
@@ -118,6 +121,7 @@ namespace GameServer
                 int bought = Bought(shop, g);
                 string extra = "";
                 GoodsExtra(shop, g.Id, ref extra);
+                if (shop == ShopHalfPrice) extra = HalfPriceExtra(g);
                 role.ShopBuys.TryGetValue((shop, g.Id), out var b);
                 o.Int(g.Id).Int(bought).Long(b.Time).Int(g.PerBuy).Int(g.Price(bought)).Int(g.CurPrice(bought)).Int(g.MinLevel).Int(g.MinVip)
                     .Int(g.Id).Int(g.LimitType).Int(g.LimitType == LimitNone ? 0 : g.MaxBuys(Prop(418))).Int(0).Long(0).Long(0).Long(0).Long(0)
@@ -137,8 +141,8 @@ namespace GameServer
             Send(GC_GOODS_LIST_RESULT, GoodsRecords(new Out().Int(shop), shop, ShopGoods(shop)).Str(""));
         }
 
-        /// <summary>Buys count of a goods: level, VIP level and buy limit checked, the price taken in the goods'
-        /// currency (and its cost item), the items given; refused as the game's failure message.</summary>
+        /// <summary>Buys count of a goods: level, VIP level, buy limit and a half-price goods' server stock checked, the price
+        /// taken in the goods' currency (and its cost item), the items given; refused as the game's failure message.</summary>
         [On(CG_BUY_GOODS)]
         void BuyGoods(In r)
         {
@@ -153,6 +157,7 @@ namespace GameServer
                 : Prop(418) < g.MinVip ? "Your VIP level is too low for this."
                 : (role.Unique?.Top ?? 0) < g.NeedStars ? "Your best trial run has too few stars for this."
                 : (long)bought + count > g.MaxBuys(Prop(418)) ? "The buy limit of this item is reached."
+                : shop == ShopHalfPrice && HalfPriceLeft(g) < count ? "None of these are left on the server."
                 : own == false || own == null && (Held(shop, g.Currency) < cost || g.CostItem > 0 && Has(RewardItem, g.CostItem) < g.CostItemCount * count) ? "Not enough to pay for this."
                 : null;
             if (error != null)
@@ -174,7 +179,9 @@ namespace GameServer
             role.ShopBuys[(shop, goodsId)] = (bought + count, Now);
             Give(g.ItemType, g.ItemId, g.PerBuy * count);
             if (shop == ShopTreasureHole) AddRichPoints(g.Points * count);
-            Send(GC_BUY_GOODS_RESULT, new Out().Int(shop).Int(g.ItemId).Int(g.PerBuy * count).Int(g.Currency).Int(cost).Int(goodsId).Str(""));
+            if (shop == ShopHalfPrice) state.HalfPriceSold[g.Id] = state.HalfPriceSold.GetValueOrDefault(g.Id) + count;
+            Send(GC_BUY_GOODS_RESULT, new Out().Int(shop).Int(g.ItemId).Int(g.PerBuy * count).Int(g.Currency).Int(cost).Int(goodsId)
+                .Str(shop == ShopHalfPrice ? HalfPriceExtra(g) : ""));
             if (g.Currency == 0) GuildPropTo(role);
         }
 

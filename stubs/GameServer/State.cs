@@ -46,6 +46,8 @@ namespace GameServer
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
         /// <summary>The links open now, for answers that reach other players (chat, friends, guild).</summary>
         public readonly List<Session> Online = new List<Session>();
+        /// <summary>The half-price goods (shop 7) bought on the whole server, per goods id.</summary>
+        public readonly Dictionary<int, int> HalfPriceSold = new Dictionary<int, int>();
         readonly JsonElement heroRoot, heroTmpls, heroLvlUp, levelUp, funcTmpls, recover, itemCfg;
         readonly Random random = new Random();
         long nextId = DateTimeOffset.UtcNow.ToUnixTimeSeconds() * 1000;

@@ -204,6 +204,49 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A carnival day's half-price goods (shop 7, Shop.json 701 on day 1, 702 on day 2) sell once a role at half
+        /// their price from a stock of two the whole server shares: the next role sees one fewer, and one bought out meanwhile
+        /// the server refuses.</summary>
+        [Fact]
+        public void TheCarnivalsHalfPriceGoodsSellOnceARoleFromTheServersStock()
+        {
+            const string Seven = "UI Root/WindowLayer/Window_SevenDay(Clone)/";
+            const string Half = Seven + "Content_HalfPrice/";
+            string first = Play.NewName("Lu Meng "), second = Play.NewName("Lu Xun ");
+            using (Play.Start(first))
+            {
+                var role = Play.Role(first);
+                lock (Play.Server) Play.Server.HalfPriceSold.Remove(701);
+                int jades = role.Items.Where(i => i.TemplateId == 30003).Sum(i => i.Count);
+                Play.Click(Play.Home + "content_top/BtnSeven");
+                Play.Click(Seven + "MenuGroup/Tab3/Button");
+                Assert.Equal("Fate Jade", Play.Text(Half + "ProductItem/UIRewardItem(Clone)/Name"));
+                Assert.Equal(("100", "50"), (Play.Text(Half + "SimpleLabel_PrePrice/Content"), Play.Text(Half + "SimpleLabel_NowPrice/Content")));
+                Play.Click(Half + "SimpleButton_Buy");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button");
+                Assert.Equal("The server may buy 2; 1 left.", Until(Half + "Label_ProductTip", "The server may buy 2; 1 left."));
+                Assert.Throws<Xunit.Sdk.DoesNotContainException>(() => Play.Click(Half + "SimpleButton_Buy"));
+                lock (Play.Server) Assert.Equal((50, jades + 1), (role.Props[409], role.Items.Where(i => i.TemplateId == 30003).Sum(i => i.Count)));
+            }
+            using (Play.Start(second))
+            {
+                var role = Play.Role(second);
+                // Made a day ago, the role is on the carnival's day 2, which the window opens on.
+                lock (Play.Server) role.CreateTime -= 24L * 3600 * 1000;
+                Play.Click(Play.Home + "content_top/BtnSeven");
+                Play.Click(Seven + "MenuGroup/Tab3/Button");
+                Assert.Equal("Train Pill", Play.Text(Half + "ProductItem/UIRewardItem(Clone)/Name"));
+                Assert.Equal("40", Play.Text(Half + "SimpleLabel_NowPrice/Content"));
+                Play.Click(Seven + "DayList/ScrollView/Grid/UISevenDayItem(Clone)");
+                Assert.Equal("The server may buy 2; 1 left.", Until(Half + "Label_ProductTip", "The server may buy 2; 1 left."));
+                lock (Play.Server) Play.Server.HalfPriceSold[701] = 2;
+                Play.Click(Half + "SimpleButton_Buy");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button");
+                Assert.Equal("None of these are left on the server.", Play.Text(Refusal));
+                lock (Play.Server) Assert.Equal(100, role.Props[409]);
+            }
+        }
+
         [Fact]
         public void RestGivesEnergyOnceInAnOpenWindowAndShowsTheDaysState()
         {
