@@ -2,7 +2,8 @@
 // (bought once for gold, giving back a random amount of gold up to its most), the new-player gift (given once
 // after the player wrote the id of the role that invited it) and the open-server page's growth fund (bought once
 // for gold at a VIP level; its targets are activity groups 2 and 3), the spread page (the role's id, the roles that wrote it
-// as their inviter, score targets of group 5) and the spread points to collect (CG_EXPANDPOINTS_INFO, CG_GET_EXPANDPOINTS).
+// as their inviter, score targets of group 5) and the spread points to collect (CG_EXPANDPOINTS_INFO, CG_GET_EXPANDPOINTS), which
+// a role writing another's id as its inviter brings that one.
 using System;
 using System.Linq;
 using static Assets.Scripts.Game.Message.MessageType;
@@ -18,8 +19,7 @@ namespace GameServer
         public bool NewGiftPicked;
         /// <summary>Whether the growth fund was bought.</summary>
         public bool FundBought;
-        /// <summary>Spread points waiting to be collected, and all collected so far. No client table says what brings
-        /// points, so nothing here adds to the waiting ones.</summary>
+        /// <summary>Spread points waiting to be collected (InvitePoints for each role that wrote this one's id), and all collected so far.</summary>
         public int ExpandPending, ExpandTotal;
     }
 
@@ -33,6 +33,9 @@ namespace GameServer
 
         /// <summary>The server's growth fund (its own configuration): its cost in gold and the VIP level it needs.</summary>
         const int FundCost = 1000, FundVip = 2;
+
+        /// <summary>The spread points a role brings the inviter whose id it writes (the server's own configuration).</summary>
+        const int InvitePoints = 100;
 
         /// <summary>The role property of the spread points (CHARACTER_EXPAND_POINTS).</summary>
         const int PropExpandPoints = 450;
@@ -128,8 +131,8 @@ namespace GameServer
         [On(CG_NEWGIFT_INFO)]
         void NewGiftInfo(In r) => Send(GC_NEWGIFT_INFO, new Out().Byte(NewGiftState).Str(""));
 
-        /// <summary>Writes the inviter: another role's id (its uuid, the id its spread page shows); refused when unknown,
-        /// the role's own, or already written.</summary>
+        /// <summary>Writes the inviter: another role's id (its uuid, the id its spread page shows), which brings the inviter
+        /// InvitePoints spread points to collect; refused when unknown, the role's own, or already written.</summary>
         [On(CG_EXCHANGE_NEWGIFT)]
         void ExchangeNewGift(In r)
         {
@@ -143,6 +146,7 @@ namespace GameServer
                 return;
             }
             role.Inviter = inviter.Uuid;
+            inviter.ExpandPending += InvitePoints;
             Send(GC_NEWGIFT_INFO, new Out().Byte(NewGiftState).Str(""));
         }
 

@@ -471,22 +471,29 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A role writing another's id as its inviter brings that one 100 spread points to collect.</summary>
         [Fact]
         public void TheSpreadPageShowsTheRolesIdAndInviteesAndItsCollectedPointsReachItsTargets()
         {
             const string Page = Window + "ChildWindows/Window_SpreadWelfare(Clone)/";
             const string Score = "UI Root/WindowLayer/Window_SpreadGetScore(Clone)/";
             const string Goal = Page + "SpreadObj/SpreadList/ScrollView/Grid/UISpreadItem(Clone)";
+            const string Write = "UI Root/WindowLayer/Window_WriteID(Clone)/";
             string invitee = Play.NewName("Fa Zheng "), name = Play.NewName("Zhang Song ");
-            using (Play.Start(invitee)) { }
-            using (Play.Start(name))
+            using (var play = Play.Start(name))
             {
                 var role = Play.Role(name);
-                lock (Play.Server)
+                using (Play.Start(invitee))
                 {
-                    Play.Role(invitee).Inviter = role.Uuid;
-                    role.ExpandPending = 150;
+                    Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                    Play.Click(Menu + "#6");
+                    Play.Click(Window + "ChildWindows/Window_NewPerson(Clone)/SimpleButton_Write");
+                    Play.Type(Write + "Input", role.Uuid.ToString());
+                    Play.Click(Write + "SimpleButton_Ok");
+                    Play.Click("UI Root/TipLayer/GameAlert(Clone)/Btn_Submit/Button");
+                    Play.WaitFor(Window + "ChildWindows/Window_NewPerson(Clone)/SimpleButton_Get");
                 }
+                Play.Use(play);
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
                 Play.Click(Menu + "#7");
                 Assert.Equal("Players who joined with your id: 1", Play.Text(Page + "SpreadObj/Label_PersonNum"));
@@ -496,13 +503,16 @@ namespace Game.Tests
                 Play.Click("UI Root/WindowLayer/Window_SpreadPartner(Clone)/IconButton_Close");
 
                 Play.Click(Page + "IconButton_AddScore");
-                Assert.Equal("150", Play.Text(Score + "RewardItem/UIRewardItem(Clone)/Count"));
+                Assert.Equal("100", Play.Text(Score + "RewardItem/UIRewardItem(Clone)/Count"));
                 Play.Click(Score + "SimpleButton_Get");
-                Assert.Equal("Points collected so far: 150", Until(Score + "Label_TotalScore", "Points collected so far: 150"));
-                Assert.Equal(150, role.Props[450]);
+                Assert.Equal("Points collected so far: 100", Until(Score + "Label_TotalScore", "Points collected so far: 100"));
+                Assert.Equal(100, role.Props[450]);
+                // None wait now: Receive takes no tap.
+                Assert.Throws<Xunit.Sdk.DoesNotContainException>(() => Play.Click(Score + "SimpleButton_Get"));
                 Play.Click(Score + "IconButton_Close");
-                // 150 points reach the first target: its reward row 2 (5000 silver).
-                Assert.Equal("150/100", Until(Goal + "/SimpleLabel_Progress/Content", "150/100"));
+                Assert.Equal("100", Play.Text(Page + "SimpleLabel_Score/Content"));
+                // 100 points reach the first target: its reward row 2 (5000 silver).
+                Assert.Equal("100/100", Until(Goal + "/SimpleLabel_Progress/Content", "100/100"));
                 Play.Click(Goal + "/SimpleButton_Get");
                 Play.WaitFor(Goal + "/State");
                 Assert.Equal(15000, role.Props[412]);
