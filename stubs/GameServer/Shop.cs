@@ -24,7 +24,7 @@ namespace GameServer
         const int LimitNone = 1, LimitDaily = 2, LimitWeekly = 3, LimitVipDaily = 5;
         // What no table holds: refreshes a day, and how many goods a refreshing shop shows.
         const int ShopDailyRefreshes = 10, ShelfSize = 6;
-        const int ShopCommon = 1, ShopSpecial = 3, ShopHalfPrice = 7, ShopGranary = 11, ShopAwake = 12, ShopTreasureHole = 15;
+        const int ShopCommon = 1, ShopSpecial = 3, ShopHalfPrice = 7, ShopPoints = 10, ShopGranary = 11, ShopAwake = 12, ShopTreasureHole = 15;
 
         /// <summary>A goods row of Shop.json. ShopParams holds, by position (a missing one takes the default):
         /// [0] shop type (0: the common shop), or, in a row that names its shop in a Shop field, the number that shop's
@@ -80,8 +80,9 @@ namespace GameServer
         }
 
         /// <summary>What the role holds of a shop's price: the granary shop prices in the member's own provisions (16)
-        /// or honour (any other), which the granary keeps (ItemGranaryShop).</summary>
-        int Held(int shop, int currency) => shop != ShopGranary ? Purse(currency) : currency == 16 ? role.Provisions : role.Honor;
+        /// or honour (any other), which the granary keeps (ItemGranaryShop); the points shop in the spread points.</summary>
+        int Held(int shop, int currency) => shop == ShopPoints ? Prop(PropExpandPoints) : shop != ShopGranary ? Purse(currency)
+            : currency == 16 ? role.Provisions : role.Honor;
 
         IEnumerable<Goods> AllGoods => state.Table("Shop").GetProperty("GoodsTmpls").EnumerateObject().Select(p => new Goods(int.Parse(p.Name), p.Value));
 
@@ -168,7 +169,12 @@ namespace GameServer
             if (own != null) OwnPrice(shop, g, count, cost, true, ref own);
             else
             {
-                if (shop != ShopGranary) Pay(g.Currency, cost);
+                if (shop == ShopPoints)
+                {
+                    role.Props[PropExpandPoints] -= cost;
+                    SendProps(PropExpandPoints);
+                }
+                else if (shop != ShopGranary) Pay(g.Currency, cost);
                 else
                 {
                     if (g.Currency == 16) role.Provisions -= cost; else role.Honor -= cost;

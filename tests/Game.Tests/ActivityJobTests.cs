@@ -519,6 +519,35 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The spread page's points shop (mall 10, Shop.json 1001 and 1002) prices in the spread points (property 450).</summary>
+        [Fact]
+        public void ThePointsShopTakesTheSpreadPointsAndRefusesABuyTheyDoNotCover()
+        {
+            const string Page = Window + "ChildWindows/Window_SpreadWelfare(Clone)/";
+            const string Row = Page + "ShopObj/ShopList/ScrollView/Grid/UIScoreShopItem(Clone)/";
+            string name = Play.NewName("Peng Yang ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                int stones = role.Items.Where(i => i.TemplateId == 30002).Sum(i => i.Count);
+                lock (Play.Server)
+                {
+                    role.Props[450] = 100;
+                    Play.Server.Online.First(s => s.Role == role).SendProps(450);
+                }
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#7");
+                Play.Click(Page + "MenuGroup/Tab1/Button");
+                Assert.Equal(("Break Stone", "60", "3 left"), (Play.Text(Row + "Label_ItemName"), Play.Text(Row + "SimpleLabel_Price/Content"), Play.Text(Row + "Label_BuyCount")));
+                Play.Click(Row + "SimpleButton_Buy");
+                Assert.Equal("2 left", Until(Row + "Label_BuyCount", "2 left"));
+                Assert.Equal("40", Play.Text(Page + "SimpleLabel_Score/Content"));
+                Play.Click(Row + "SimpleButton_Buy");
+                Assert.Equal("Not enough to pay for this.", Play.Text(Refusal));
+                lock (Play.Server) Assert.Equal((40, stones + 1), (role.Props[450], role.Items.Where(i => i.TemplateId == 30002).Sum(i => i.Count)));
+            }
+        }
+
         [Fact]
         public void AShareTaskOpensItsConfirmationAndAReportedShareGivesItsReward()
         {
