@@ -204,6 +204,49 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A carnival day's half-price goods (shop 7, Shop.json 701 on day 1, 702 on day 2) sell once a role at half
+        /// their price from a stock of two the whole server shares: the next role sees one fewer, and one bought out meanwhile
+        /// the server refuses.</summary>
+        [Fact]
+        public void TheCarnivalsHalfPriceGoodsSellOnceARoleFromTheServersStock()
+        {
+            const string Seven = "UI Root/WindowLayer/Window_SevenDay(Clone)/";
+            const string Half = Seven + "Content_HalfPrice/";
+            string first = Play.NewName("Lu Meng "), second = Play.NewName("Lu Xun ");
+            using (Play.Start(first))
+            {
+                var role = Play.Role(first);
+                lock (Play.Server) Play.Server.HalfPriceSold.Remove(701);
+                int jades = role.Items.Where(i => i.TemplateId == 30003).Sum(i => i.Count);
+                Play.Click(Play.Home + "content_top/BtnSeven");
+                Play.Click(Seven + "MenuGroup/Tab3/Button");
+                Assert.Equal("Fate Jade", Play.Text(Half + "ProductItem/UIRewardItem(Clone)/Name"));
+                Assert.Equal(("100", "50"), (Play.Text(Half + "SimpleLabel_PrePrice/Content"), Play.Text(Half + "SimpleLabel_NowPrice/Content")));
+                Play.Click(Half + "SimpleButton_Buy");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button");
+                Assert.Equal("The server may buy 2; 1 left.", Until(Half + "Label_ProductTip", "The server may buy 2; 1 left."));
+                Assert.Throws<Xunit.Sdk.DoesNotContainException>(() => Play.Click(Half + "SimpleButton_Buy"));
+                lock (Play.Server) Assert.Equal((50, jades + 1), (role.Props[409], role.Items.Where(i => i.TemplateId == 30003).Sum(i => i.Count)));
+            }
+            using (Play.Start(second))
+            {
+                var role = Play.Role(second);
+                // Made a day ago, the role is on the carnival's day 2, which the window opens on.
+                lock (Play.Server) role.CreateTime -= 24L * 3600 * 1000;
+                Play.Click(Play.Home + "content_top/BtnSeven");
+                Play.Click(Seven + "MenuGroup/Tab3/Button");
+                Assert.Equal("Train Pill", Play.Text(Half + "ProductItem/UIRewardItem(Clone)/Name"));
+                Assert.Equal("40", Play.Text(Half + "SimpleLabel_NowPrice/Content"));
+                Play.Click(Seven + "DayList/ScrollView/Grid/UISevenDayItem(Clone)");
+                Assert.Equal("The server may buy 2; 1 left.", Until(Half + "Label_ProductTip", "The server may buy 2; 1 left."));
+                lock (Play.Server) Play.Server.HalfPriceSold[701] = 2;
+                Play.Click(Half + "SimpleButton_Buy");
+                Play.Click("UI Root/TipLayer/CommonAlert(Clone)/Btn_Submit/Button");
+                Assert.Equal("None of these are left on the server.", Play.Text(Refusal));
+                lock (Play.Server) Assert.Equal(100, role.Props[409]);
+            }
+        }
+
         [Fact]
         public void RestGivesEnergyOnceInAnOpenWindowAndShowsTheDaysState()
         {
@@ -428,22 +471,29 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A role writing another's id as its inviter brings that one 100 spread points to collect.</summary>
         [Fact]
         public void TheSpreadPageShowsTheRolesIdAndInviteesAndItsCollectedPointsReachItsTargets()
         {
             const string Page = Window + "ChildWindows/Window_SpreadWelfare(Clone)/";
             const string Score = "UI Root/WindowLayer/Window_SpreadGetScore(Clone)/";
             const string Goal = Page + "SpreadObj/SpreadList/ScrollView/Grid/UISpreadItem(Clone)";
+            const string Write = "UI Root/WindowLayer/Window_WriteID(Clone)/";
             string invitee = Play.NewName("Fa Zheng "), name = Play.NewName("Zhang Song ");
-            using (Play.Start(invitee)) { }
-            using (Play.Start(name))
+            using (var play = Play.Start(name))
             {
                 var role = Play.Role(name);
-                lock (Play.Server)
+                using (Play.Start(invitee))
                 {
-                    Play.Role(invitee).Inviter = role.Uuid;
-                    role.ExpandPending = 150;
+                    Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                    Play.Click(Menu + "#6");
+                    Play.Click(Window + "ChildWindows/Window_NewPerson(Clone)/SimpleButton_Write");
+                    Play.Type(Write + "Input", role.Uuid.ToString());
+                    Play.Click(Write + "SimpleButton_Ok");
+                    Play.Click("UI Root/TipLayer/GameAlert(Clone)/Btn_Submit/Button");
+                    Play.WaitFor(Window + "ChildWindows/Window_NewPerson(Clone)/SimpleButton_Get");
                 }
+                Play.Use(play);
                 Play.Click(Play.Home + "content_top/Grid/BtnActive");
                 Play.Click(Menu + "#7");
                 Assert.Equal("Players who joined with your id: 1", Play.Text(Page + "SpreadObj/Label_PersonNum"));
@@ -453,16 +503,48 @@ namespace Game.Tests
                 Play.Click("UI Root/WindowLayer/Window_SpreadPartner(Clone)/IconButton_Close");
 
                 Play.Click(Page + "IconButton_AddScore");
-                Assert.Equal("150", Play.Text(Score + "RewardItem/UIRewardItem(Clone)/Count"));
+                Assert.Equal("100", Play.Text(Score + "RewardItem/UIRewardItem(Clone)/Count"));
                 Play.Click(Score + "SimpleButton_Get");
-                Assert.Equal("Points collected so far: 150", Until(Score + "Label_TotalScore", "Points collected so far: 150"));
-                Assert.Equal(150, role.Props[450]);
+                Assert.Equal("Points collected so far: 100", Until(Score + "Label_TotalScore", "Points collected so far: 100"));
+                Assert.Equal(100, role.Props[450]);
+                // None wait now: Receive takes no tap.
+                Assert.Throws<Xunit.Sdk.DoesNotContainException>(() => Play.Click(Score + "SimpleButton_Get"));
                 Play.Click(Score + "IconButton_Close");
-                // 150 points reach the first target: its reward row 2 (5000 silver).
-                Assert.Equal("150/100", Until(Goal + "/SimpleLabel_Progress/Content", "150/100"));
+                Assert.Equal("100", Play.Text(Page + "SimpleLabel_Score/Content"));
+                // 100 points reach the first target: its reward row 2 (5000 silver).
+                Assert.Equal("100/100", Until(Goal + "/SimpleLabel_Progress/Content", "100/100"));
                 Play.Click(Goal + "/SimpleButton_Get");
                 Play.WaitFor(Goal + "/State");
                 Assert.Equal(15000, role.Props[412]);
+            }
+        }
+
+        /// <summary>The spread page's points shop (mall 10, Shop.json 1001 and 1002) prices in the spread points (property 450).</summary>
+        [Fact]
+        public void ThePointsShopTakesTheSpreadPointsAndRefusesABuyTheyDoNotCover()
+        {
+            const string Page = Window + "ChildWindows/Window_SpreadWelfare(Clone)/";
+            const string Row = Page + "ShopObj/ShopList/ScrollView/Grid/UIScoreShopItem(Clone)/";
+            string name = Play.NewName("Peng Yang ");
+            using (Play.Start(name))
+            {
+                var role = Play.Role(name);
+                int stones = role.Items.Where(i => i.TemplateId == 30002).Sum(i => i.Count);
+                lock (Play.Server)
+                {
+                    role.Props[450] = 100;
+                    Play.Server.Online.First(s => s.Role == role).SendProps(450);
+                }
+                Play.Click(Play.Home + "content_top/Grid/BtnActive");
+                Play.Click(Menu + "#7");
+                Play.Click(Page + "MenuGroup/Tab1/Button");
+                Assert.Equal(("Break Stone", "60", "3 left"), (Play.Text(Row + "Label_ItemName"), Play.Text(Row + "SimpleLabel_Price/Content"), Play.Text(Row + "Label_BuyCount")));
+                Play.Click(Row + "SimpleButton_Buy");
+                Assert.Equal("2 left", Until(Row + "Label_BuyCount", "2 left"));
+                Assert.Equal("40", Play.Text(Page + "SimpleLabel_Score/Content"));
+                Play.Click(Row + "SimpleButton_Buy");
+                Assert.Equal("Not enough to pay for this.", Play.Text(Refusal));
+                lock (Play.Server) Assert.Equal((40, stones + 1), (role.Props[450], role.Items.Where(i => i.TemplateId == 30002).Sum(i => i.Count)));
             }
         }
 
