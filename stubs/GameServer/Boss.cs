@@ -230,6 +230,12 @@ namespace GameServer
             return o;
         }
 
+        /// <summary>The attack inspires taken (type 1): their InspireProps summed, the percent the role's attack rises in its
+        /// boss fights, as the window shows it.</summary>
+        int BossInspireAttack() => (int)Boss.Rows("InspireTmpls").Select(p => p.Value)
+            .Where(t => t.GetProperty("InspireType").GetInt32() == 1 && t.GetProperty("InspireIndex").GetInt32() <= role.BossInspires.GetValueOrDefault(1))
+            .SelectMany(t => t.GetProperty("InspireProps").EnumerateArray()).Sum(a => a.GetProperty("AmendValue").GetSingle());
+
         /// <summary>The boss window: while fighting GC_WORLD_BOSS (kills, bought hits, own ranks, boss, inspires);
         /// once every boss is down GC_WORLD_BOSS_FINISH with the total-damage ranking.</summary>
         [On(CG_WORLD_BOSS)]
@@ -272,7 +278,9 @@ namespace GameServer
             boss[0].HpMax = (int)Boss.MaxHp;
             string name = Boss.BossName;
             int level = Boss.Level;
-            var outcome = Fight(0, LineUp(role), name, boss);
+            var mine = LineUp(role);
+            foreach (var f in mine) f.Atk += f.Atk * BossInspireAttack() / 100;
+            var outcome = Fight(0, mine, name, boss);
             bool killed = Boss.Hit(role.Uuid, outcome.Damage);
             Boss.Records.Add((role.Name, level, name, killed ? 2 : 1, new List<(int, int, int)>()));
             Send(GC_WORLD_BOSS_BATTLE_RESULT, new Out().Bool(false).Bool(killed).Int(outcome.Damage).Int(outcome.Damage).Int(0).Short(0).Short(0).Str(""));

@@ -142,6 +142,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TwoInspiresRaiseTheRolesDamageOnTheBoss()
+        {
+            static int Hit()
+            {
+                Click(Boss + "UIEffect");
+                Click("UI Root/FaceLayer/Face_Main_Battle(Clone)/SkipButton");
+                return int.Parse(Text("UI Root/WindowLayer/Window_WorldBossResult(Clone)/DamageValue"));
+            }
+            int plain, inspired;
+            using (Start())
+            {
+                FreshBoss();
+                OpenBoss();
+                plain = Hit();
+            }
+            using (Start())
+            {
+                FreshBoss();
+                OpenBoss();
+                for (int i = 0; i < 2; i++)
+                {
+                    Click(Boss + "InfoPanel/InspireButton");
+                    Click(Alert + "Btn_Submit");
+                }
+                Assert.Equal("+10", Text(Boss + "InfoPanel/Attack1/Content"));
+                inspired = Hit();
+            }
+            Assert.True(inspired > plain, inspired + " after two inspires, " + plain + " without");
+        }
+
+        [Fact]
         public void BuyingAHitCostsTheNextBuysGoldUpToTheVipLevelsBuys()
         {
             GameServer.Role role = null;
