@@ -346,12 +346,10 @@ namespace GameServer
             Send(GC_WORLD_BOSS_RANK, o.Str(""));
         }
 
-        /// <summary>The RankTmpls row of a ranking that holds a place (TopRank..FloorRank either way round).</summary>
+        /// <summary>The RankTmpls row of a ranking that holds a place (FloorRank..TopRank, as the client reads the rows).</summary>
         JsonElement? BossRankRow(int type, int rank) => Boss.Rows("RankTmpls").Select(p => p.Value).Where(t =>
-        {
-            int a = t.GetProperty("TopRank").GetInt32(), b = t.GetProperty("FloorRank").GetInt32();
-            return t.GetProperty("RankType").GetInt32() == type && rank >= Math.Min(a, b) && rank <= Math.Max(a, b);
-        }).Select(t => (JsonElement?)t).FirstOrDefault();
+            t.GetProperty("RankType").GetInt32() == type && rank >= t.GetProperty("FloorRank").GetInt32() && rank <= t.GetProperty("TopRank").GetInt32())
+            .Select(t => (JsonElement?)t).FirstOrDefault();
 
         /// <summary>The ranking rewards once the fight is over: a ranking, the role's place, whether taken.</summary>
         [On(CG_WORLD_BOSS_SHOW_RANK_BONUS)]

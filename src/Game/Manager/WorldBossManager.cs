@@ -41,7 +41,7 @@ namespace Assets.Scripts.Game.Manager
             return null;
         }
         /// <summary>
-        /// Returns the bonus list of the first band of that rank type whose TopRank..FloorRank
+        /// Returns the bonus list of the first band of that rank type whose FloorRank..TopRank
         /// contains rankIndex; both bounds are inclusive. Returns null when no band matches.
         /// </summary>
         public List<BonusInfo> getAwardsByRankIndex(int rankIndex, int rankType)
@@ -49,7 +49,7 @@ namespace Assets.Scripts.Game.Manager
             Dictionary<int, WorldBossRankTemplate> list = worldBoss.RankTmpls;
             foreach (WorldBossRankTemplate info in list.Values)
             {
-                if (rankIndex >= info.TopRank && rankIndex <= info.FloorRank && rankType == info.RankType)
+                if (rankIndex >= info.FloorRank && rankIndex <= info.TopRank && rankType == info.RankType)
                 {
                     return info.BonusList;
                 }
