@@ -1,5 +1,6 @@
 // Stand-in for the game server's consume activities: the activity list (wishing tree, treasure hole, lucky
-// wheel), their point rankings, and the lucky wheel's draws with the LuckyWheel.json bonuses.
+// wheel), their point rankings and the rank rewards mailed at their end, and the lucky wheel's draws with the
+// LuckyWheel.json bonuses.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,6 +33,8 @@ namespace GameServer
         /// after the server starts, or GAMESERVER_CONSUME_SECONDS seconds after.</summary>
         public long ConsumeActivityEnd = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
             + (long.TryParse(Environment.GetEnvironmentVariable("GAMESERVER_CONSUME_SECONDS"), out long s) ? s : 3 * 24 * 3600L) * 1000;
+        /// <summary>The rank rewards of the consume activities that have ended are given.</summary>
+        public bool ConsumeActivitiesPaid;
         /// <summary>The bonus pool of each wheel type, shared by every role.</summary>
         public readonly Dictionary<int, int> WheelPool = new Dictionary<int, int> { [1] = 1000, [2] = 5000 };
         // What no table holds, by wheel type: one draw's gold, ten draws' gold, the pool's gain and the points a draw.
@@ -61,6 +64,7 @@ namespace GameServer
         void SendConsumeActivities()
         {
             ScoreWarEnd();
+            ConsumeActivitiesEnd();
             var o = new Out().Short(state.ConsumeActivities.Count);
             foreach (var a in state.ConsumeActivities) o.Int(a.Type).Str(a.Title).Str(a.Brief).Int(a.OpenLevel).Int(ActivityState(a.Type)).Str("");
             Send(GC_CONSUME_ACTIVITY, o.Str(""));
@@ -68,6 +72,28 @@ namespace GameServer
 
         /// <summary>An activity's state: an open one is in its rewards phase (2) once its running phase has ended.</summary>
         int ActivityState(int type) => state.ConsumeActivities.FirstOrDefault(a => a.Type == type).State is int st && st == 1 && Now >= state.ConsumeActivityEnd ? 2 : st;
+
+        /// <summary>At the activities' end (their rewards phase), once, as the score war's end: each role ranked in the wishing
+        /// tree, treasure hole or lucky wheel gets by mail the reward of its place's ConsumeRankBounsTmpls row, by points
+        /// (rank type 1) and by gold spent (2), the rows their ranking windows list.</summary>
+        void ConsumeActivitiesEnd()
+        {
+            if (state.ConsumeActivitiesPaid || Now < state.ConsumeActivityEnd) return;
+            state.ConsumeActivitiesPaid = true;
+            foreach (var a in state.ConsumeActivities.Where(a => a.Type != ScoreWarType && ActivityState(a.Type) == 2))
+                foreach (int rankType in new[] { 1, 2 })
+                {
+                    var ranked = state.ActivityRanking(a.Type, rankType == 2);
+                    for (int rank = 1; rank <= ranked.Count; rank++)
+                    {
+                        var tier = state.Rows("Activity", "ConsumeRankBounsTmpls").Select(t => t.Row).FirstOrDefault(t => I(t, "ActivityType") == a.Type
+                            && I(t, "RankType") == rankType && I(t, "MinRank") <= rank && rank <= I(t, "MaxRank"));
+                        if (tier.ValueKind == System.Text.Json.JsonValueKind.Object)
+                            state.SendMail(ranked[rank - 1], 3, a.Title + " rewards", a.Title,
+                                $"The {a.Title} is over. You placed {rank} by {(rankType == 1 ? "points" : "gold spent")}.", I(tier, "RewardId"));
+                    }
+                }
+        }
 
         /// <summary>An activity's ranking (the top ten) with each role's points.</summary>
         [On(CG_CONSUME_ACTIVITY_REWARD_RANK)]

@@ -160,6 +160,43 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AtTheEndEachRankedRoleIsMailedItsPlacesReward()
+        {
+            GameServer.Role me = null, second = null, idle = null;
+            long end = 0;
+            bool paid = false;
+            // The first place enters the game once the activities have ended: the rewards go out, its own by mail.
+            using (BossJobTests.StartWith(r =>
+            {
+                second = Play.Server.CreateRole(Play.Server.Accounts[Play.NewName("spin")] = new GameServer.Account(), 1, Play.NewName("Spinner "));
+                idle = Play.Server.CreateRole(Play.Server.Accounts[Play.NewName("idle")] = new GameServer.Account(), 1, Play.NewName("Idle "));
+                (me = r).ActivityPoints[3] = 9000000;
+                second.ActivityPoints[3] = 8999999;
+                (end, paid, Play.Server.ConsumeActivityEnd, Play.Server.ConsumeActivitiesPaid) = (Play.Server.ConsumeActivityEnd, Play.Server.ConsumeActivitiesPaid, 0, false);
+            }))
+            {
+                try
+                {
+                    Play.Click(Play.Home + "layerRight/Mail");
+                    const string mail = "UI Root/WindowLayer/Window_Mail(Clone)/MailList/ScrollView/Grid/UIMailItem(Clone)/";
+                    Assert.Equal("The Lucky Wheel is over. You placed 1 by points.", Play.Text(mail + "ContentLbl"));
+                    // Reward 1 of the wheel's places 1 to 3: two kinds of items and 10000 silver, taken as the mail is read.
+                    Assert.Equal("10000", Play.Text(mail + "RightItems/Grid/UIRewardItem(Clone)#2/Count"));
+                    lock (Play.Server)
+                    {
+                        Assert.Equal(20000, me.Props[412]);
+                        Assert.Equal(("The Lucky Wheel is over. You placed 2 by points.", 1), (second.Mails.Single().Content, second.Mails.Single().Reward));
+                        Assert.Empty(idle.Mails);
+                    }
+                }
+                finally
+                {
+                    lock (Play.Server) (Play.Server.ConsumeActivityEnd, Play.Server.ConsumeActivitiesPaid) = (end, paid);
+                }
+            }
+        }
+
+        [Fact]
         public void TheHolesRankingWindowListsTheRolesByPointsAndByGoldSpent()
         {
             string other = Play.NewName("Digger "), name = Play.NewName("Hole ");
