@@ -78,6 +78,7 @@ namespace GameServer
                         if (role != null) SendBossActivity();
                         if (role != null) SendConsumeActivities();
                         if (role != null) SendActivityPushes();
+                        if (role != null) ScrollNotices();
                         break;
                     case CG_RECONNECTION: Reconnect(r.Long(), r.Str()); break;
                     case CG_REPORT_DEVICE:

@@ -1,5 +1,5 @@
-// Stand-in for the game server's notices: posted by the operator, scrolled on the homes online and listed for the home's
-// notice button.
+// Stand-in for the game server's notices: posted by the operator, scrolled on the homes online and on a role's home as it
+// comes home after login, and listed for the home's notice button.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +25,12 @@ namespace GameServer
     public partial class Session
     {
         public void ScrollNotice(string text) => Send(GC_SYSTEM_NOTICE, new Out().Str(text).Int(0).Short(0).Str(""));
+
+        /// <summary>The posted notices' titles scroll on the role's home as it comes home after login (CG_ENTER_GAME).</summary>
+        void ScrollNotices()
+        {
+            foreach (var n in state.Notices) ScrollNotice(n.Title);
+        }
 
         /// <summary>Each notice: its kind, mark (1 new, the first; 0 none), the window's heading, the list's title, the text.</summary>
         [On(CG_REQUEST_NOTICE_LIST)]

@@ -294,5 +294,25 @@ namespace Game.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ThePostedNoticesScrollOnTheHomeAfterLogin()
+        {
+            const string Marquee = Home + "Face_RollingSubtitles(Clone)/Label_Content";
+            try
+            {
+                using (BossJobTests.StartWith(r => Server.Notices.AddRange(new[] { ("Server opens", "Welcome."), ("Double drops", "Stages drop twice.") })))
+                {
+                    Assert.Equal("Server opens", Text(Marquee));
+                    // Each title crosses the home in ten seconds, then the next comes.
+                    for (int i = 0; i < 100 && Text(Marquee) != "Double drops"; i++) Frames(30);
+                    Assert.Equal("Double drops", Text(Marquee));
+                }
+            }
+            finally
+            {
+                lock (Server) Server.Notices.Clear();
+            }
+        }
     }
 }
