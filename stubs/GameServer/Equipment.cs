@@ -149,6 +149,14 @@ namespace GameServer
                 SendItem(it);
             }
             Send(GC_TEAM_CHANGE_EQUIP_SUCC, new Out().Byte(member).Byte(slot).Str(uuid).Str(""));
+            SendMemberProps(member);
+        }
+
+        /// <summary>Sends again the properties of the hero in a team position, whose worn pieces' stats changed.</summary>
+        void SendMemberProps(int member)
+        {
+            var h = role.Heroes.FirstOrDefault(x => x.TeamPosition == member && member < State.TeamSize);
+            if (h != null) SendHeroProps(h);
         }
 
         [On(CG_ENHANCE_EQUIP)]
@@ -170,6 +178,7 @@ namespace GameServer
             SendProps(412);
             SendItem(it);
             Send(GC_ENHANCE_EQUIP_SUCC, new Out().Short(it.Slot).Short(it.Level).Short(0).Short(done).Str(""));
+            SendMemberProps(it.WearIndex);
         }
 
         /// <summary>Strengthens up to `times` levels, each taking its silver (EquipEnhanceConfs by quality and

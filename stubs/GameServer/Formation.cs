@@ -95,6 +95,7 @@ namespace GameServer
             for (int slot = 0; slot < State.SlotSubTypes.Length; slot++)
                 o.Str(role.Items.FirstOrDefault(i => i.BagId >= 2 && i.WearIndex == member && i.WearSlot == slot)?.Uuid ?? "");
             Send(GC_TEAM_CHANGE_EQUIP_AUTO, o.Str("").Str(""));
+            SendMemberProps(member);
         }
 
         /// <summary>One tap: a team member's worn equipment (the first four slots) is strengthened a level at a time, piece
@@ -129,6 +130,7 @@ namespace GameServer
                 SendItem(it);
                 Send(GC_ENHANCE_EQUIP_SUCC, new Out().Short(it.Slot).Short(it.Level).Short(0).Short(done[it]).Str(""));
             }
+            SendMemberProps(member);
         }
 
         /// <summary>Swaps two places of the battle view.</summary>

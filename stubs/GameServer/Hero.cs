@@ -70,20 +70,41 @@ namespace GameServer
 
         /// <summary>A hero's properties as GC_HEROS sends them: exp, exp max, level, star, team position, break level, lock,
         /// fate level and value, awakening row, and hp/attack/defences from the template's base, its per-level gains and
-        /// break additions, plus the trained growth and the awakening row's extras.</summary>
+        /// break additions, plus the trained growth, the awakening row's extras and the worn pieces' stats (WornStats);
+        /// the attack goes again under 328, which the line-up's property panel reads.</summary>
         public (int, int)[] HeroProps(Hero h)
         {
             var t = HeroTmpl(h.TemplateId);
             var adds = t.GetProperty("ImproveAddtionProp");
             var add = adds[Math.Min(h.Improve, adds.GetArrayLength() - 1)];
             var awake = AwakeRow(h).Row;
+            var worn = WornStats(h);
             Func<string, string, int, int> stat = (init, key, trainKey) => t.GetProperty(init).GetInt32() + add.GetProperty("Addtion" + key).GetInt32()
                 + add.GetProperty("LevelAdd" + key).GetInt32() * (h.Level - 1) + h.Trained.GetValueOrDefault(trainKey)
-                + (awake?.GetProperty("AddExtra" + key + "Props").GetInt32() ?? 0);
+                + (awake?.GetProperty("AddExtra" + key + "Props").GetInt32() ?? 0) + worn.GetValueOrDefault(trainKey);
             h.ExpMax = HeroNeedExp(h.Level, h.Star);
+            int atk = stat("InitAtk", "Atk", 302);
             return new[] { (601, h.Exp), (602, h.ExpMax), (603, h.Level), (604, h.Star), (605, h.TeamPosition), (606, h.Improve), (607, 0),
                 (610, h.Fate), (611, h.FateValue), (612, h.AwakeId),
-                (301, stat("InitHp", "Hp", 301)), (302, stat("InitAtk", "Atk", 302)), (304, stat("InitPhyDef", "PhyDef", 304)), (306, stat("InitMagDef", "MagDef", 306)) };
+                (301, stat("InitHp", "Hp", 301)), (302, atk), (328, atk), (304, stat("InitPhyDef", "PhyDef", 304)), (306, stat("InitMagDef", "MagDef", 306)) };
+        }
+
+        /// <summary>The stats the equipment and treasures worn in the hero's team position add, by attribute key: each
+        /// AttrAmends row's BaseVal plus ValPL a level above 1, as the equipment and treasure windows show them.</summary>
+        Dictionary<int, int> WornStats(Hero h)
+        {
+            var owner = Accounts.Values.SelectMany(a => a.Roles).FirstOrDefault(r => r.Heroes.Contains(h));
+            var stats = new Dictionary<int, int>();
+            foreach (var it in owner?.Items.Where(i => h.TeamPosition < State.TeamSize && i.WearIndex == h.TeamPosition) ?? Enumerable.Empty<Item>())
+            {
+                var row = ItemRow(it.ItemType == 4 ? "TreasureItemTmpls" : "EquipItemTmpls", it.TemplateId).Value;
+                foreach (var a in row.GetProperty("AttrAmends").EnumerateObject().Select(p => p.Value))
+                {
+                    int key = a.GetProperty("Key").GetInt32();
+                    stats[key] = stats.GetValueOrDefault(key) + (int)(a.GetProperty("BaseVal").GetDouble() + a.GetProperty("ValPL").GetDouble() * (it.Level - 1));
+                }
+            }
+            return stats;
         }
 
         /// <summary>A hero's awakening row (Awake HeroAwakeTmpls): its AwakeId, else its template's row of AwakeBaseId 0,

@@ -73,6 +73,7 @@ namespace GameServer
             }
             // The client adds the level gain to the item it holds.
             Send(GC_ENHANCE_TREASURE_SUCC, new Out().Short(it.Slot).Short(it.Level - before).Int(it.Exp).Str(""));
+            SendMemberProps(it.WearIndex);
         }
 
         /// <summary>Refines a treasure one level: TreasureJLConfs of the next level names the items and money.</summary>

@@ -158,6 +158,26 @@ namespace Game.Tests
                 Assert.Null(Weapon());
             }
         }
+        /// <summary>A piece's attribute shows by the client's property name, and put on it adds its stat to the wearer: the
+        /// Recruit's attack (InitAtk 140) in the line-up rises by the Dragon Blade's 150.</summary>
+        [Fact]
+        public void APiecePutOnShowsItsAttributeNameAndAddsItsStatToTheWearer()
+        {
+            string name = Play.NewName("Armed ");
+            using (Play.Start(name))
+            {
+                const string lineUp = "UI Root/WindowLayer/Window_Formation(Clone)/";
+                const string choice = "UI Root/WindowLayer/Window_EquipmentSelect(Clone)/List_Equipment/ScrollView/Grid/UISelectEquipmentItem(Clone)/";
+                Play.Click(Play.Home + "layerBottomRight/Buttons/Formation");
+                Play.Click(lineUp + "FormationHeadListAndSwap/HeadList/ScrollView/Grid/FormationHeadItem(Clone)#2");
+                Assert.Equal("140", Until(lineUp + "HeroPropInfo/AtkValue", "140"));
+                Play.Click(lineUp + "FormationEquipTable/Equip1/Bg");
+                Assert.Equal("Attack:", Play.Text(choice + "Label_AttLeft"));
+                Play.Click(choice + "SimpleButton_Select/Button");
+                Assert.Equal("290", Until(lineUp + "HeroPropInfo/AtkValue", "290"));
+            }
+        }
+
         const string Treasures = "UI Root/WindowLayer/Window_Treasure(Clone)/";
         const string TreasureUp = "UI Root/WindowLayer/Window_TreasureDetail(Clone)/Content_Upgrade/";
 

@@ -156,11 +156,12 @@ namespace Game.Tests
                 Click(Detail + "MenuGroup/Tab2/Background2");
                 Click(Detail + "Content_Train(Clone)/SimpleButton_Train");
                 Assert.Equal("9", Text(Detail + "Content_Train(Clone)/SimpleLabel_HaveTrain/Content"));
-                Assert.Equal("2000", Text(Detail + "Content_Train(Clone)/Attr0_Hp/Label_CurrentValue"));
+                // HP 2000, and 150 and 50 of the Tiger Helm and Jade Necklace the lord wears.
+                Assert.Equal("2200", Text(Detail + "Content_Train(Clone)/Attr0_Hp/Label_CurrentValue"));
                 Click(Detail + "Content_Train(Clone)/SimpleButton_Change");
                 Frames(30);
                 int hp;
-                lock (Server) hp = 2000 + Role(name).Heroes[0].Trained[301];
+                lock (Server) hp = 2200 + Role(name).Heroes[0].Trained[301];
                 Assert.Equal(hp.ToString(), Text(Detail + "Content_Train(Clone)/Attr0_Hp/Label_CurrentValue"));
             }
         }
