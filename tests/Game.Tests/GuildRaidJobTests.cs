@@ -43,6 +43,8 @@ namespace Game.Tests
             using (GuildWarJobTests.Leader(",409=100", out var guild))
             {
                 var me = guild.Leader.Role;
+                // Without the lord's kit, so that the first attack leaves the monsters standing.
+                lock (Server) foreach (var it in me.Items) it.WearIndex = 255;
                 OpenFirstMap();
                 Assert.Equal("0%", Text(Stage1 + "/ProgressLabel"));
                 Fight();

@@ -216,8 +216,9 @@ namespace Game.Tests
             Assert.Contains(GC_OPEN_NEW_FUNC_LIST, ids);
             Assert.Equal((94, 2, 10210, 3), (role.Props[404], role.Level, role.Props[412], role.Stages[10101].Star));
 
-            // 1-3's monsters outmatch the new team: the battle is lost, and nothing is taken or given.
+            // 1-3's monsters outmatch the new team without the lord's kit: the battle is lost, and nothing is taken or given.
             role.Stages[10102] = new StageRecord { Star = 3 };
+            foreach (var it in role.Items) it.WearIndex = 255;
             s.Stage(CG_START_PVE_BATTLE, 10103);
             Assert.Equal(new[] { GC_BATTLE_ROLE_DATA, GC_BATTLE_RECORD }, s.Frames().Select(f => f.Id));
             Assert.Equal((94, 0), (role.Props[404], role.Stages[10103].Star));
