@@ -99,9 +99,9 @@ namespace Game.Tests
                 Assert.Equal(new short[] { 1, 5 }, Bag(ItemManager.BagType.Equipment).Select(i => i.level));
                 Assert.Single(notices);
             }
-            // Iron Sword: BaseVal 50 at level 1, +5 a level
+            // Iron Sword: attack (302) BaseVal 50 at level 1, +5 a level
             Dictionary<int, double> attrs = EquipManager.Singleton.GetEquipLevelAttrs(5, ItemManager.Singleton.GetEquipItemTemplateById(40001));
-            Assert.Equal(70, attrs[1]);
+            Assert.Equal(70, attrs[302]);
             Assert.Equal("00080BB8" + "0002" + "0005", Wire.Sent(() => ItemCGMessage.CG_ENHANCE_EQUIP(2, 5)));
         }
 
