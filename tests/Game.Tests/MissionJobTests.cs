@@ -91,6 +91,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FamousMapOpensItsOwnStagesAfterAnEliteChapterWasOpened()
+        {
+            const string Card = "UI Root/WindowLayer/Window_EnterAndFinishMisson(Clone)/";
+            Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=5");
+            try
+            {
+                using (Start())
+                {
+                    Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
+                    Click(Map + "IconButton_Jingying");
+                    Click(Map + "MapEliteHero/ItemList/UIEliteMapItem(Clone)");
+                    Click(Card + "TextureBg");
+                    Click(Stages + "Close");
+                    Click(Map + "IconButton_Mingjiang");
+                    Click(Map + "MapFamousHero/ItemList/UIFamousMapItem(Clone)");
+                    Click(Card + "TextureBg");
+                    Assert.Equal("Famous: Lu Bu", Text(Stages + "MapFamousNameLbl"));
+                    Click(Stages + "MapItem/UIRaidItem(Clone)");
+                    Assert.Equal("F1-1", Text("UI Root/WindowLayer/WindowFamousHeroMission(Clone)/Infos/MonsterName"));
+                }
+            }
+            finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+        }
+
+        [Fact]
         public void ClearedStagesBoxOpensFromTheStageMapAndPaysItsReward()
         {
             const string Box = "UI Root/WindowLayer/RaidReward(Clone)/";

@@ -106,10 +106,9 @@ namespace Assets.Scripts.Game.Moudles.Mission
             }
 
             RaidInfoData rd = Data as RaidInfoData;
+            raidInfoData = rd;
             if (rd != null)
             {
-                raidInfoData = rd;
-
                 raidTemplate = RaidManager.Instance.GetRaidTemplate(rd.raidTemplateId);
                 RefreshUi();//刷新ui
             }
