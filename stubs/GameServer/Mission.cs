@@ -29,6 +29,9 @@ namespace GameServer
         const int PropExp = 401, PropExpMax = 402, PropEnergy = 404, PropLevel = 408, PropVip = 418;
         const int CurrencyGold = 1, CurrencySilver = 3, CurrencyEnergy = 4;
         const int FamousRaidType = 3, EpicRaidType = 4;
+        /// <summary>The star rankings the stage map asks (1 normal, 3 elite: maps of raid type 2) and the role properties
+        /// of their stars (CHARACTER_RAID_STAR, CHARACTER_ELITE_STAR), which the own row reads.</summary>
+        const int EliteRankType = 3, PropRaidStar = 435, PropEliteStar = 456;
 
         JsonElement Stage(int id) => state.Row("Raid", "RaidStageTmpls", id) ?? throw new ArgumentException("no stage " + id);
         JsonElement Raid(int id) => state.Row("Raid", "RaidTmpls", id).Value;
@@ -111,14 +114,16 @@ namespace GameServer
             Send(GC_RAID, o.Int(ActivityRestTimes()).Str(""));
         }
 
+        /// <summary>A role's stars on the maps of a star ranking's type.</summary>
+        int RankStars(Role x, int type) => x.Stages.Where(s => RaidTypeOf(s.Key) == (type == EliteRankType ? 2 : type)).Sum(s => s.Value.Star);
+
         /// <summary>The star ranking of a raid type among all roles: each role's stars on maps of that type.</summary>
         [On(CG_RAID_RANK)]
         void RaidRank(In r)
         {
             int type = r.Int();
-            var typed = state.Rows("Raid", "RaidStageTmpls").Where(s => I(Raid(I(s.Row, "RaidId")), "RaidType") == type).Select(s => s.Id).ToHashSet();
             var ranked = state.Accounts.Values.SelectMany(a => a.Roles)
-                .Select(x => (Role: x, Stars: type == UniqueRankType ? x.Unique?.Top ?? 0 : x.Stages.Where(s => typed.Contains(s.Key)).Sum(s => s.Value.Star)))
+                .Select(x => (Role: x, Stars: type == UniqueRankType ? x.Unique?.Top ?? 0 : RankStars(x, type)))
                 .Where(x => x.Stars > 0 || x.Role == role).OrderByDescending(x => x.Stars).ThenBy(x => x.Role.Uuid).ToList();
             var o = new Out().Int(type).Short(Math.Min(ranked.Count, 50));
             for (int i = 0; i < ranked.Count && i < 50; i++) o.Int(i + 1).Str(ranked[i].Role.Name).Int(ranked[i].Stars).Int(ranked[i].Role.Level).Str("");
@@ -190,6 +195,9 @@ namespace GameServer
             Send(GC_RAID_DROP_INFO, Drops(new Out(), drops).Int(exp).Str(""));
             rec.Star = Math.Max(rec.Star, o.Stars);
             Send(GC_RAID_UPDATE_STAGE_STAR, new Out().Int(stageId).Int(o.Stars).Str(""));
+            role.Props[PropRaidStar] = RankStars(role, 1);
+            role.Props[PropEliteStar] = RankStars(role, EliteRankType);
+            SendProps(PropRaidStar, PropEliteStar);
             Send(GC_RAID_UPDATE_FINISH_TIMES, new Out().Int(stageId).Int(rec.Today).Str(""));
             if (first && (type == FamousRaidType || type == EpicRaidType)) Send(GC_RAID_UPDATE_MINGJIANG_FINISH, new Out().Int(stageId).Str(""));
             if (type == FamousRaidType) Send(GC_RAID_MINGJIANG_REST_TIMES, new Out().Int(FamousRestTimes()).Str(""));

@@ -57,7 +57,7 @@ namespace Game.Tests
         }
 
         /// <summary>The row of a list under prefix whose name label shows the name (waits for it).</summary>
-        static string RowNamed(string prefix, string name, string label = "Label_Name")
+        internal static string RowNamed(string prefix, string name, string label = "Label_Name")
         {
             for (int i = 0; i < 50; i++, Frames(10))
             {

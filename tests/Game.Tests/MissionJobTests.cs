@@ -116,6 +116,49 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StarRankingsOwnRowCountsTheRolesStarsAsTheListDoesOnNormalAndEliteMaps()
+        {
+            const string Ranking = "UI Root/WindowLayer/WindowStarRanking(Clone)/";
+            const string Own = Ranking + "SelfRankParent/UIStarRankingItem(Clone)/StarCount";
+            string name = NewName("Lord ");
+            Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=5");
+            try
+            {
+                using (Start(name))
+                {
+                    // E1-1 was won with two stars on an earlier day; another role has stars on both map types.
+                    var other = GuildJobTests.Other(NewName("Lord "));
+                    lock (Play.Server)
+                    {
+                        Role(name).Stages[20101] = new StageRecord { Star = 2 };
+                        foreach (int id in new[] { 10101, 10102, 20101 }) other.Stages[id] = new StageRecord { Star = 3 };
+                    }
+                    Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
+                    Click(Map + "MapMainHero/ItemList/UIMainMapItem(Clone)");
+                    Click("UI Root/WindowLayer/Window_EnterAndFinishMisson(Clone)/TextureBg");
+                    Click(Stages + "MapItem/UIRaidItem(Clone)");
+                    Click(Stage + "ChanllengeBtn");
+                    AwaitBattleEnd(Win + "MoneyGet/Value");
+                    Click(Win + "BackGround");
+                    Click(Stages + "StarRankBtn");
+                    Assert.Equal("6", Text(ArenaJobTests.RowNamed(Ranking + "OtherRankList/", other.Name, "Name") + "StarCount"));
+                    Assert.Equal("3", Text(ArenaJobTests.RowNamed(Ranking + "OtherRankList/", name, "Name") + "StarCount"));
+                    Assert.Equal("3", Text(Own));
+                    Click(Ranking + "Close");
+                    Click(Stages + "Close");
+                    Click(Map + "IconButton_Jingying");
+                    Click(Map + "MapEliteHero/ItemList/UIEliteMapItem(Clone)");
+                    Click("UI Root/WindowLayer/Window_EnterAndFinishMisson(Clone)/TextureBg");
+                    Click(Stages + "StarRankBtn");
+                    Assert.Equal("3", Text(ArenaJobTests.RowNamed(Ranking + "OtherRankList/", other.Name, "Name") + "StarCount"));
+                    Assert.Equal("2", Text(ArenaJobTests.RowNamed(Ranking + "OtherRankList/", name, "Name") + "StarCount"));
+                    Assert.Equal("2", Text(Own));
+                }
+            }
+            finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+        }
+
+        [Fact]
         public void ClearedStagesBoxOpensFromTheStageMapAndPaysItsReward()
         {
             const string Box = "UI Root/WindowLayer/RaidReward(Clone)/";
