@@ -381,6 +381,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GuildRankingShowsARoleWithoutAGuildTheGuildsAndNoPower()
+        {
+            const string Rank = W + "Window_FactionRank(Clone)/";
+            NewGuild(NewName("Shu "), Other(NewName("Liu Bei ")));
+            using (Start())
+            {
+                OpenGuild();
+                Click(List + "SimpleButton_Rank");
+                Assert.Equal("Not in a guild", Text(Rank + "RankValue"));
+                Assert.False(Shown(Rank + "MyPower"));
+                Assert.NotEmpty(Text(Rank + "RankList/ScrollView/Grid/UIFacitonRankItem(Clone)/Label_Name"));
+            }
+        }
+
+        [Fact]
         public void TheGuildShopSellsForContribution()
         {
             using (Leader("408=10,452=30", out _, out var me))
