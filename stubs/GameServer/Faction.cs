@@ -171,6 +171,10 @@ namespace GameServer
             Send(GC_OPEN_GUILD_PANEL, o.Str(""));
         }
 
+        /// <summary>The guild skills' switch ("gs", the server's own configuration): on for every member, who learn; research
+        /// stays with the leader and deputies.</summary>
+        const bool GuildSkillsOpen = true;
+
         /// <summary>The guild, the role's contribution and rank, the buildings and the switches the scene reads.</summary>
         void SendGuildInformation(Role to)
         {
@@ -180,7 +184,7 @@ namespace GameServer
             var o = GuildSummary(new Out().Str(g.Announcement), g, "").Int(to.Prop(452)).Int(me.Rank).Short(g.Buildings.Count);
             foreach (var b in g.Buildings) o.Short(b.Key).Short(b.Value).Str("");
             string flags = "{\"g\":" + (g.Level >= state.GuildConst("GranaryOpenNeedLevel") ? "true" : "false")
-                + ",\"gs\":" + (me.Rank <= 2 ? "true" : "false") + ",\"gb\":" + (WarOpen(g) ? "true" : "false") + ",\"gc\":" + g.WeekContrib + "}";
+                + ",\"gs\":" + (GuildSkillsOpen ? "true" : "false") + ",\"gb\":" + (WarOpen(g) ? "true" : "false") + ",\"gc\":" + g.WeekContrib + "}";
             foreach (var s in state.Online.Where(s => s.Role == to)) s.Send(GC_GUILD_INFORMATION, o.Str(flags));
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using GameServer;
 using Xunit;
+using static Assets.Scripts.Game.Message.MessageType;
 using static Game.Tests.Play;
 
 namespace Game.Tests
@@ -377,6 +378,38 @@ namespace Game.Tests
                 Click(Alert + "Btn_Submit/Button");
                 Assert.Equal("1/2", Text(skill + "Label_Level"));
                 Assert.Equal((80, 0), (me.Prop(452), me.Prop(409)));
+            }
+        }
+
+        [Fact]
+        public void AMemberLearnsASkillTheGuildResearchedButMayNotResearchIt()
+        {
+            string name = NewName("Zhou Tai ");
+            using (StartWith("452=80", name))
+            {
+                var guild = NewGuild(NewName("Wu "), Other(NewName("Sun Quan ")), Role(name));
+                lock (Server)
+                {
+                    foreach (var b in guild.Buildings.Keys.ToList()) guild.Buildings[b] = 2;
+                    guild.Skills[1] = 2;
+                }
+                OpenGuild();
+                Click(Scene + "SkillBtn");
+                const string skill = W + "Window_FactionSkill(Clone)/SkillList/ScrollView/Grid/ItemFactionSkill(Clone)/";
+                Assert.Equal("1/2", Text(skill + "Label_Level"));
+                // Research is offered to the leader and deputies only, and the server refuses it to a member.
+                Assert.False(Shown(skill + "Other/IconButton_Research"));
+                Click(skill + "Other/SimpleButton_Up");
+                Assert.Equal("2/2", Text(skill + "Label_Level"));
+                Assert.Equal(30, Role(name).Prop(452));
+                var s = new MissionJobTests.Server(Server);
+                lock (Server)
+                {
+                    Server.Join(guild, s.Role);
+                    s.Send(CG_GUILD_SKILL_RESEARCH, w => { w.WriteInt(1); w.WriteInt(1); });
+                }
+                Assert.Equal("Only the leader and deputies can research.", s.Refusal());
+                lock (Server) Assert.Equal(2, guild.Skills[1]);
             }
         }
 

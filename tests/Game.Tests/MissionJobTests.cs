@@ -210,7 +210,7 @@ namespace Game.Tests
         }
 
         /// <summary>A session of the stand-in driven by CG bodies; the GC frames it wrote are read back.</summary>
-        sealed class Server
+        internal sealed class Server
         {
             readonly MemoryStream written = new MemoryStream();
             public readonly Session Session;
