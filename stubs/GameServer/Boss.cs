@@ -230,8 +230,8 @@ namespace GameServer
             return o;
         }
 
-        /// <summary>The attack inspires taken (type 1): their InspireProps summed, the percent the role's attack rises in its
-        /// boss fights, as the window shows it.</summary>
+        /// <summary>The attack inspires taken (type 1): their InspireProps summed, the rise of the role's attack in its boss
+        /// fights in hundredths of a percent (key "302%"), as the window shows it.</summary>
         int BossInspireAttack() => (int)Boss.Rows("InspireTmpls").Select(p => p.Value)
             .Where(t => t.GetProperty("InspireType").GetInt32() == 1 && t.GetProperty("InspireIndex").GetInt32() <= role.BossInspires.GetValueOrDefault(1))
             .SelectMany(t => t.GetProperty("InspireProps").EnumerateArray()).Sum(a => a.GetProperty("AmendValue").GetSingle());
@@ -279,7 +279,7 @@ namespace GameServer
             string name = Boss.BossName;
             int level = Boss.Level;
             var mine = LineUp(role);
-            foreach (var f in mine) f.Atk += f.Atk * BossInspireAttack() / 100;
+            foreach (var f in mine) f.Atk += f.Atk * BossInspireAttack() / 10000;
             var outcome = Fight(0, mine, name, boss);
             bool killed = Boss.Hit(role.Uuid, outcome.Damage);
             Boss.Records.Add((role.Name, level, name, killed ? 2 : 1, new List<(int, int, int)>()));

@@ -125,7 +125,7 @@ namespace Game.Tests
                 Click(Alert + "Btn_Submit");
                 Assert.Equal("Inspired!", Text(Bubble));
                 Assert.Equal("40", Text(Boss + "InfoPanel/InspireContentLabel"));
-                Assert.Equal("+5", Text(Boss + "InfoPanel/Attack1/Content"));
+                Assert.Equal("+5.0%", Text(Boss + "InfoPanel/Attack1/Content"));
                 Assert.Equal("80", Text(Home + "content_top/layer_gold/Label"));
 
                 // The second inspire (40) is the last of its kind; with 10 gold left the lucky one (30) is refused.
@@ -166,7 +166,7 @@ namespace Game.Tests
                     Click(Boss + "InfoPanel/InspireButton");
                     Click(Alert + "Btn_Submit");
                 }
-                Assert.Equal("+10", Text(Boss + "InfoPanel/Attack1/Content"));
+                Assert.Equal("+10.0%", Text(Boss + "InfoPanel/Attack1/Content"));
                 inspired = Hit();
             }
             Assert.True(inspired > plain, inspired + " after two inspires, " + plain + " without");
