@@ -238,9 +238,9 @@ namespace Game.Tests
                     Click(destiny + "CanLight/SimpleButton_Light");
                     Frames(30);
                 }
-                // The five-star lord's attack before, the six-star row's after.
-                Assert.Equal("200", Text(success + "Attr1_Atk/Label_LastValue"));
-                Assert.Equal("240", Text(success + "Attr1_Atk/Label_CurrentValue"));
+                // The five-star lord's attack before, the six-star row's after, each with the worn Phoenix Spear's 250.
+                Assert.Equal("450", Text(success + "Attr1_Atk/Label_LastValue"));
+                Assert.Equal("490", Text(success + "Attr1_Atk/Label_CurrentValue"));
                 lock (Server) Assert.Equal(6, Role(name).Heroes[0].Star);
                 Click(picker + "RewardList/ScrollView/UISelectRewardItem(Clone)#2");
                 Click(picker + "SimpleButton_Ok");
