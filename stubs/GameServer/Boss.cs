@@ -205,18 +205,19 @@ namespace GameServer
                 .Long(Boss.Hp).Long(Boss.MaxHp).Str("");
         }
 
+        /// <summary>The InspireProps of every InspireTmpls row of a type up to the count of that type's inspires taken.</summary>
+        IEnumerable<JsonElement> BossInspireProps(int type) => Boss.Rows("InspireTmpls").Select(p => p.Value)
+            .Where(t => t.GetProperty("InspireType").GetInt32() == type && t.GetProperty("InspireIndex").GetInt32() <= role.BossInspires.GetValueOrDefault(type))
+            .SelectMany(t => t.GetProperty("InspireProps").EnumerateArray());
+
         /// <summary>Inspires taken, a type: the InspireProps of every InspireTmpls row up to the count, summed by key.</summary>
         Out BossInspireList(Out o)
         {
             o.Short(2);
             foreach (int type in new[] { 1, 2 })
             {
-                role.BossInspires.TryGetValue(type, out int count);
-                var props = Boss.Rows("InspireTmpls").Select(p => p.Value)
-                    .Where(t => t.GetProperty("InspireType").GetInt32() == type && t.GetProperty("InspireIndex").GetInt32() <= count)
-                    .SelectMany(t => t.GetProperty("InspireProps").EnumerateArray())
-                    .GroupBy(a => a.GetProperty("AmendKey").GetString(), a => a.GetProperty("AmendValue").GetSingle()).ToList();
-                o.Byte(type).Int(count).Short(props.Count);
+                var props = BossInspireProps(type).GroupBy(a => a.GetProperty("AmendKey").GetString(), a => a.GetProperty("AmendValue").GetSingle()).ToList();
+                o.Byte(type).Int(role.BossInspires.GetValueOrDefault(type)).Short(props.Count);
                 foreach (var g in props)
                 {
                     o.Str(g.Key);
@@ -229,12 +230,6 @@ namespace GameServer
             }
             return o;
         }
-
-        /// <summary>The attack inspires taken (type 1): their InspireProps summed, the rise of the role's attack in its boss
-        /// fights in hundredths of a percent (key "302%"), as the window shows it.</summary>
-        int BossInspireAttack() => (int)Boss.Rows("InspireTmpls").Select(p => p.Value)
-            .Where(t => t.GetProperty("InspireType").GetInt32() == 1 && t.GetProperty("InspireIndex").GetInt32() <= role.BossInspires.GetValueOrDefault(1))
-            .SelectMany(t => t.GetProperty("InspireProps").EnumerateArray()).Sum(a => a.GetProperty("AmendValue").GetSingle());
 
         /// <summary>The boss window: while fighting GC_WORLD_BOSS (kills, bought hits, own ranks, boss, inspires);
         /// once every boss is down GC_WORLD_BOSS_FINISH with the total-damage ranking.</summary>
@@ -279,7 +274,9 @@ namespace GameServer
             string name = Boss.BossName;
             int level = Boss.Level;
             var mine = LineUp(role);
-            foreach (var f in mine) f.Atk += f.Atk * BossInspireAttack() / 10000;
+            // The attack inspires taken (type 1) raise the role's attack in hundredths of a percent (key "302%"), as the window shows it.
+            int inspire = (int)BossInspireProps(1).Sum(a => a.GetProperty("AmendValue").GetSingle());
+            foreach (var f in mine) f.Atk += f.Atk * inspire / 10000;
             var outcome = Fight(0, mine, name, boss);
             bool killed = Boss.Hit(role.Uuid, outcome.Damage);
             Boss.Records.Add((role.Name, level, name, killed ? 2 : 1, new List<(int, int, int)>()));
