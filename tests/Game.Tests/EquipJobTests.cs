@@ -178,6 +178,35 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Each treasure slot of a level-10 line-up offers the treasures of its kind (Formation IndexSubTypePairs:
+        /// Equip4 attack, 5; Equip5 defence, 6), never the exp scrolls, and wears the one chosen.</summary>
+        [Fact]
+        public void EachTreasureSlotOffersTheTreasuresOfItsKind()
+        {
+            System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=10");
+            try
+            {
+                using (Play.Start(Play.NewName("Keeper ")))
+                {
+                    const string lineUp = "UI Root/WindowLayer/Window_Formation(Clone)/FormationEquipTable/";
+                    const string second = "UI Root/WindowLayer/Window_SelectTreasure(Clone)/TreatureList/ScrollView/Grid/UISelectTreasureItem(Clone)#2/";
+                    Play.Click(Play.Home + "layerBottomRight/Buttons/Formation");
+                    Play.Click(lineUp + "Equip4/Bg");
+                    Assert.Equal("Art of War", Play.Text(second + "Label_Name"));
+                    Assert.Equal("【Attack】", Play.Text(second + "Label_EquipType"));
+                    Assert.DoesNotContain("Exp Scroll", Play.Screen());
+                    Play.Click(second + "SimpleButton_Select/Button");
+                    Play.Click(lineUp + "Equip5/Bg");
+                    Assert.Equal("Jade Horse", Play.Text(second + "Label_Name"));
+                    Assert.Equal("【Defence】", Play.Text(second + "Label_EquipType"));
+                    Play.Click(second + "SimpleButton_Select/Button");
+                    Assert.Equal("Art of War", Until(lineUp + "Equip4/Name", "Art of War"));
+                    Assert.Equal("Jade Horse", Until(lineUp + "Equip5/Name", "Jade Horse"));
+                }
+            }
+            finally { System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
+        }
+
         const string Treasures = "UI Root/WindowLayer/Window_Treasure(Clone)/";
         const string TreasureUp = "UI Root/WindowLayer/Window_TreasureDetail(Clone)/Content_Upgrade/";
 
