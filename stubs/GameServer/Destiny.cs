@@ -42,6 +42,7 @@ namespace GameServer
             role.DestinyId = id;
             role.Props[420] = id;
             SendProps(420);
+            SendHeroProps(role.Heroes[0]);
             Send(GC_DESTINY_OPEN_SUCC, new Out().Int(id).Str(""));
             var following = state.Row("Destiny", "DesTmpls", row.Value.GetProperty("NextId").GetInt32());
             if (following != null && following.Value.GetProperty("SuperStarId").GetInt32() == row.Value.GetProperty("SuperStarId").GetInt32()) return;

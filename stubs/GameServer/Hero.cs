@@ -90,7 +90,8 @@ namespace GameServer
         }
 
         /// <summary>The stats the equipment and treasures worn in the hero's team position add, by attribute key: each
-        /// AttrAmends row's BaseVal plus ValPL a level above 1, as the equipment and treasure windows show them.</summary>
+        /// AttrAmends row's BaseVal plus ValPL a level above 1, as the equipment and treasure windows show them; for the
+        /// lord also each destiny star lit so far (Destiny DesTmpls Propertys, BeginDestinyId to the role's DestinyId).</summary>
         Dictionary<int, int> WornStats(Hero h)
         {
             var owner = Accounts.Values.SelectMany(a => a.Roles).FirstOrDefault(r => r.Heroes.Contains(h));
@@ -104,6 +105,15 @@ namespace GameServer
                     stats[key] = stats.GetValueOrDefault(key) + (int)(a.GetProperty("BaseVal").GetDouble() + a.GetProperty("ValPL").GetDouble() * (it.Level - 1));
                 }
             }
+            if (owner?.DestinyId > 0 && owner.Heroes[0] == h)
+                for (int id = Table("Destiny").GetProperty("BaseTmpls").EnumerateObject().First().Value.GetProperty("BeginDestinyId").GetInt32(); ; )
+                {
+                    var star = Row("Destiny", "DesTmpls", id).Value;
+                    foreach (var p in star.GetProperty("Propertys").EnumerateObject().Select(p => p.Value))
+                        stats[p.GetProperty("Key").GetInt32()] = stats.GetValueOrDefault(p.GetProperty("Key").GetInt32()) + (int)p.GetProperty("Val").GetDouble();
+                    if (id == owner.DestinyId) break;
+                    id = star.GetProperty("NextId").GetInt32();
+                }
             return stats;
         }
 

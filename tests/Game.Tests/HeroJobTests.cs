@@ -221,6 +221,10 @@ namespace Game.Tests
                 Click(destiny + "CanLight/SimpleButton_Light");
                 Assert.Equal("Not enough fate jade.", Text(ServerBubble));
                 lock (Server) Assert.Equal(1, Role(name).DestinyId);
+                // The lit star's Attack +10 is in the lord's stats: 450 with the worn Phoenix Spear, 460 now.
+                Click(destiny + "IconButton_Close");
+                Click(Home + "layerBottomRight/Buttons/Formation");
+                Assert.Equal("460", WheelJobTests.Until("UI Root/WindowLayer/Window_Formation(Clone)/HeroPropInfo/AtkValue", "460"));
             }
         }
         [Fact]
@@ -238,9 +242,10 @@ namespace Game.Tests
                     Click(destiny + "CanLight/SimpleButton_Light");
                     Frames(30);
                 }
-                // The five-star lord's attack before, the six-star row's after, each with the worn Phoenix Spear's 250.
-                Assert.Equal("450", Text(success + "Attr1_Atk/Label_LastValue"));
-                Assert.Equal("490", Text(success + "Attr1_Atk/Label_CurrentValue"));
+                // The five-star lord's attack as the last star was tapped, the six-star row's after, each with the worn Phoenix
+                // Spear's 250 and the stars lit: +10 +20 before, all three (+60) after.
+                Assert.Equal("480", Text(success + "Attr1_Atk/Label_LastValue"));
+                Assert.Equal("550", Text(success + "Attr1_Atk/Label_CurrentValue"));
                 lock (Server) Assert.Equal(6, Role(name).Heroes[0].Star);
                 Click(picker + "RewardList/ScrollView/UISelectRewardItem(Clone)#2");
                 Click(picker + "SimpleButton_Ok");
