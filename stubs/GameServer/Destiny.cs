@@ -1,6 +1,7 @@
 // Stand-in for the game server's destiny answers: the stars lit so far, and the next star lit for its Destiny DesTmpls
 // cost in the BaseTmpls item; a chapter's last star raises the lord a star and offers a choose-one reward.
 using System.Linq;
+using System.Text.Json;
 using static Assets.Scripts.Game.Message.MessageType;
 
 namespace GameServer
@@ -11,6 +12,12 @@ namespace GameServer
         public int DestinyId;
         /// <summary>Chapters ended whose reward has not been picked yet.</summary>
         public int DestinyRewardsDue;
+    }
+
+    public partial class State
+    {
+        /// <summary>The destiny's base row (Destiny BaseTmpls): the first star and the item the stars cost.</summary>
+        public JsonElement DestinyBase => Table("Destiny").GetProperty("BaseTmpls").EnumerateObject().First().Value;
     }
 
     public partial class Session
@@ -28,7 +35,7 @@ namespace GameServer
         void DestinyOpen(In r)
         {
             int id = r.Int();
-            var baseRow = state.Table("Destiny").GetProperty("BaseTmpls").EnumerateObject().First().Value;
+            var baseRow = state.DestinyBase;
             var current = state.Row("Destiny", "DesTmpls", role.DestinyId);
             int next = current == null ? baseRow.GetProperty("BeginDestinyId").GetInt32() : current.Value.GetProperty("NextId").GetInt32();
             var row = state.Row("Destiny", "DesTmpls", id);

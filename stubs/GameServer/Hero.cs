@@ -106,7 +106,7 @@ namespace GameServer
                 }
             }
             if (owner?.DestinyId > 0 && owner.Heroes[0] == h)
-                for (int id = Table("Destiny").GetProperty("BaseTmpls").EnumerateObject().First().Value.GetProperty("BeginDestinyId").GetInt32(); ; )
+                for (int id = DestinyBase.GetProperty("BeginDestinyId").GetInt32(); ; )
                 {
                     var star = Row("Destiny", "DesTmpls", id).Value;
                     foreach (var p in star.GetProperty("Propertys").EnumerateObject().Select(p => p.Value))
