@@ -239,7 +239,10 @@ namespace Game.Tests
                 Click(Home + "layerBottomRight/Buttons/Destiny");
                 for (int i = 0; i < 3; i++)
                 {
-                    Click(destiny + "CanLight/SimpleButton_Light");
+                    // The client handles the server's answers on its socket thread; the last star is tapped while the server
+                    // (which handles each message under this lock) waits, so the tap's snapshot of the lord comes first.
+                    if (i < 2) Click(destiny + "CanLight/SimpleButton_Light");
+                    else lock (Server) Click(destiny + "CanLight/SimpleButton_Light");
                     Frames(30);
                 }
                 // The five-star lord's attack as the last star was tapped, the six-star row's after, each with the worn Phoenix
