@@ -43,7 +43,7 @@ namespace Assets.Scripts.Core.Audio
         private List<AudioSource>                                                            m_AudioSourceStore;
         private AudioSource                      m_BgAudioSource;
 
-        private float m_fVolume;
+        private float m_fVolume = 1.0f;
         private float m_fBgVolume;
 
         private bool m_bIsMute;
@@ -142,8 +142,8 @@ namespace Assets.Scripts.Core.Audio
             ClearAudioStore();
             foreach (var elem in m_AudioSourceStore)
             {
-                // Only existing sources change; sources created later in AudioPlaySound keep the
-                // default volume.
+                // Existing sources change here; sources created later in AudioPlaySound read
+                // m_fVolume.
                 elem.volume = m_fVolume;
             }
         }
@@ -449,8 +449,8 @@ namespace Assets.Scripts.Core.Audio
             var audioSource = obj.AddComponent<AudioSource>();
 
             audioSource.clip = clip;
-            // The new source keeps its default volume and mute state and does not read m_fVolume
-            // or m_bIsMute.
+            audioSource.volume = m_fVolume;
+            // The new source keeps its default mute state and does not read m_bIsMute.
             audioSource.Play();
             m_AudioSourceStore.Add(audioSource);
         }
