@@ -298,19 +298,20 @@ namespace Assets.Scripts.Core.Load
             {
                 T mObject = request.asset as T;
 
-                // The fallback may call the callback with the substitute model, then the callback
-                // below still runs with null, so callers can see two calls.
+                // The fallback calls the callback once, with the substitute model or with null.
                 if (mObject == null)
                 { //资源读不到，用预设资源替代
                     LoadResourcesNotFound(path, fileType, callback);
                 }
-
-                callback(mObject);
+                else
+                {
+                    callback(mObject);
+                }
             }
         }
 
         /// <summary>
-        /// Missing assets still reach the callback as null after any fallback call.
+        /// Missing assets reach the callback once, as the substitute or as null.
         /// </summary>
         void LoadResourcesSync<T>(string path, string fileType, System.Action<T> callback) where T : UnityEngine.Object
         {
@@ -319,7 +320,7 @@ namespace Assets.Scripts.Core.Load
             { //资源读不到，用预设资源替代
                 LoadResourcesNotFound(path, fileType, callback);
             }
-            if (callback != null)
+            else if (callback != null)
             {
                 callback(gameObj);
             }
@@ -341,8 +342,8 @@ namespace Assets.Scripts.Core.Load
             // "Assets/Resources/Model/config".
             resourcePath = "Assets/Resources/" + resourcePath;
 
-            // Each bundle that lacks the asset triggers the fallback, so one request over three
-            // bundles can run it several times before a match.
+            // The fallback runs once, only when no bundle yields the asset.
+            bool found = false;
             foreach (var bundle in getList)
             {
                 if (bundle != null)
@@ -357,18 +358,15 @@ namespace Assets.Scripts.Core.Load
                             {
                                 callback(tempGameObj);
                             }
+                            found = true;
                             break;
                         }
-                        else
-                        {
-                            LoadAssetsNotFound(resourcePath, moduleName, callback);
-                        }
-                    }
-                    else
-                    {
-                        LoadAssetsNotFound(resourcePath, moduleName, callback);
                     }
                 }
+            }
+            if (!found)
+            {
+                LoadAssetsNotFound(resourcePath, moduleName, callback);
             }
         }
 
@@ -387,6 +385,7 @@ namespace Assets.Scripts.Core.Load
 
             resourcePath = "Assets/Resources/" + resourcePath;
 
+            bool found = false;
             foreach (var bundle in getList)
             {
                 if (bundle != null)
@@ -404,32 +403,32 @@ namespace Assets.Scripts.Core.Load
                                 callback(tempGameObj);
                             }
                         }
+                        found = true;
                         break;
                     }
-                    else
-                    {
-                        LoadAssetsNotFound(resourcePath, moduleName, callback);
-                    }
                 }
-                else
-                {
-                    LoadAssetsNotFound(resourcePath, moduleName, callback);
-                }
+            }
+            if (!found)
+            {
+                LoadAssetsNotFound(resourcePath, moduleName, callback);
             }
         }
 
         /// <summary>
-        /// Only model prefabs get the substitute model; other missing types just log.
+        /// Only model prefabs get the substitute model; other missing types log and get null.
         /// </summary>
         void LoadResourcesNotFound<T>(string path, string fileType, System.Action<T> callback) where T : UnityEngine.Object
         {
             Logger.Log("<color=red>not founded:" + path + "</color>,model用liubei_01替代");
 
-            // The substitute path itself contains "Model/Prefabs/", so if it is also missing the
-            // fallback recurses without end.
-            if (path.Contains("Model/Prefabs/"))
+            // The substitute path itself is not substituted again when it is also missing.
+            if (path.Contains("Model/Prefabs/") && path != "Model/Prefabs/liubei_01")
             {
                 LoadResourcesSync<T>("Model/Prefabs/liubei_01", fileType, callback);
+            }
+            else if (callback != null)
+            {
+                callback(null);
             }
         }
 
@@ -439,7 +438,7 @@ namespace Assets.Scripts.Core.Load
 
             // The path here already carries the "Assets/Resources/" prefix, and the recursive load
             // adds it again.
-            if (path.Contains("Model/Prefabs/"))
+            if (path.Contains("Model/Prefabs/") && path != "Assets/Resources/Model/Prefabs/liubei_01")
             {
                 LoadAssetsSync<T>("Model/Prefabs/liubei_01", fileType, callback);
             }
