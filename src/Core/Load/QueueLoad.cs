@@ -19,6 +19,8 @@ namespace Assets.Scripts.Core.Load
         private int curLoadedNum;    //当前已经下载数
         private int loadedTotal;   //需要下载总数
         private bool isWorking;
+        private bool hasError;
+        private HashSet<string> doneList = new HashSet<string>();
 
         private Dictionary<string, float> progressList;
 
@@ -48,6 +50,16 @@ namespace Assets.Scripts.Core.Load
             {
                 return;
             }
+            if (downList.Count == 0)
+            {
+                if (commpleteCallBack != null)
+                {
+                    commpleteCallBack(LoaderEvent.Complete);
+                }
+                return;
+            }
+            hasError = false;
+            doneList.Clear();
             isWorking = true;
             foreach (var mPath in downList)
             {             
@@ -93,21 +105,31 @@ namespace Assets.Scripts.Core.Load
                     progressCallBack(sum);
                 }
             }
-            else if (eventType == LoaderEvent.Complete)
+            else if (eventType == LoaderEvent.Complete || eventType == LoaderEvent.Error)
             {
+                // A file counts once: a timeout reports Error and retries, so more events for the
+                // same path may follow.
+                if (!doneList.Add(path))
+                {
+                    return;
+                }
+                if (eventType == LoaderEvent.Error)
+                {
+                    hasError = true;
+                }
                 curLoadedNum++;
                 if (progressCallBack != null)
                 {
-                    // Complete progress is a 0-1 fraction while Progress events give 0-100.
-                    progressCallBack((float)curLoadedNum / (float)loadedTotal);
+                    // Complete progress uses the same 0-100 scale as Progress events.
+                    progressCallBack((float)curLoadedNum / (float)loadedTotal * 100);
                 }
                 Logger.Log(curLoadedNum + ":" + loadedTotal);
-                // Working clears only when every file completes; an error leaves the queue locked.
+                // Working clears once every file has completed or failed.
                 if (curLoadedNum == loadedTotal)
                 {
                     if (commpleteCallBack != null)
                     {
-                        commpleteCallBack(LoaderEvent.Complete);
+                        commpleteCallBack(hasError ? LoaderEvent.Error : LoaderEvent.Complete);
                     }
                     isWorking = false;
                 }
