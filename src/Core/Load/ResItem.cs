@@ -135,8 +135,8 @@ namespace Assets.Scripts.Core.Load
         }
 
         /// <summary>
-        /// Server downloads use the bytes from WWW; local text is reread from disk unless the URL
-        /// is inside a jar, where the WWW bytes already set are kept.
+        /// Server downloads use the bytes from WWW; local text, bytes and textures are reread from
+        /// disk unless the URL is inside a jar, where the WWW bytes already set are kept.
         /// </summary>
         private byte[] GetResData()
         {
@@ -145,7 +145,7 @@ namespace Assets.Scripts.Core.Load
             {
                 bytes = mContentData;
             }
-            else if (this.fileType == FileType.res_text)
+            else if (this.fileType == FileType.res_text || this.fileType == FileType.res_bytes || this.fileType == FileType.res_texture2D)
             {
                 if (fullLoadUrl.IndexOf("jar:", StringComparison.Ordinal) == -1)
                 {
@@ -183,8 +183,7 @@ namespace Assets.Scripts.Core.Load
         }
 
         /// <summary>
-        /// Local non-text items that are not bundles get null bytes here; a res_bytes item then
-        /// finishes with null data.
+        /// Local bundles get null bytes here; their data comes from SetAssetBundleData.
         /// </summary>
         public LoaderState PraseHandler()
         {
