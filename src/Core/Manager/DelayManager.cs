@@ -44,24 +44,27 @@ namespace Assets.Scripts.Core.Manager
         }
         public void Update()
         {
-            // The next node is read before the current one is removed, so the walk continues
-            // safely after a removal.
+            // The next node is taken after the callback while the current one is still listed.
+            // If the callback removed it, the node read before is used; if that was removed too,
+            // the walk ends for this frame.
             LinkedListNode<Timer> curNode = timerList.First;
             while (curNode != null)
             {
+                LinkedListNode<Timer> nextNode = curNode.Next;
                 // Update returns true only after the callback fires on a timer with autoRelease
                 // set; only then is the timer dropped from the list.
-                if (curNode.Value.Update())
+                bool release = curNode.Value.Update();
+                if (curNode.List == timerList)
                 {
-                    LinkedListNode<Timer> removeNode = curNode;
-                    curNode = curNode.Next;
-
-                    timerList.Remove(removeNode);
+                    nextNode = curNode.Next;
+                    if (release)
+                        timerList.Remove(curNode);
                 }
-                else
+                else if (nextNode != null && nextNode.List != timerList)
                 {
-                    curNode = curNode.Next;
+                    nextNode = null;
                 }
+                curNode = nextNode;
             }
         }
     }
@@ -151,7 +154,8 @@ namespace Assets.Scripts.Core.Manager
                     // returns at once and does not run func a second time.
                     IsDestory = true;
                     func();//回调之后可能执行清除动作
-                    func = null;
+                    if (autoRelease)
+                        func = null;
                     return autoRelease;
                 }
             }
