@@ -57,7 +57,8 @@ namespace Assets.Scripts.Core.World
                     ViewData viewData = ViewMap[id];
                     if (viewData.Content != null)
                     {
-                        window = (UIWindow)viewData.Content;
+                        window = viewData.Content as UIWindow;
+                        if (window == null) return;
                         // The content object can exist before its root does, so loading is keyed
                         // on ViewRoot rather than on Content.
                         if(window.ViewRoot==null)
