@@ -82,7 +82,7 @@ namespace Assets.Scripts.Core.World
                 UIWidget uiWidget = rootObj.AddComponent<UIWidget>();
                 // The widget depth equals the layer value, so roots stack in enum order.
                 uiWidget.depth = (int) layer;
-                rootObj.transform.parent = UIRootObject.transform;
+                rootObj.transform.SetParent(UIRootObject.transform, false);
             }
 
         }
