@@ -35,9 +35,9 @@ namespace Assets.Scripts.Core.World.RenderUI
             ParticleSystem[] particleSystems = gameObject.GetComponentsInChildren<ParticleSystem>();
             foreach (ParticleSystem atom in particleSystems)
             {
-                // The scale factor is the length of the scale vector, so a uniform scale of 1
-                // gives about 1.73, not 1.
-                atom.startSize = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+                // The scale factor is the length of the scale vector relative to that of a unit
+                // scale, so a uniform scale of 1 gives 1.
+                atom.startSize = initialSizes[i++] * gameObject.transform.localScale.magnitude / Vector3.one.magnitude;
 
                 ParticleSystemRenderer r = atom.GetComponent<ParticleSystemRenderer>();
 
@@ -45,8 +45,8 @@ namespace Assets.Scripts.Core.World.RenderUI
                 {
                     // Assumes the child systems and renderers are the same as in Awake; otherwise
                     // the indices drift.
-                    r.lengthScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
-                    r.velocityScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+                    r.lengthScale = initialSizes[i++] * gameObject.transform.localScale.magnitude / Vector3.one.magnitude;
+                    r.velocityScale = initialSizes[i++] * gameObject.transform.localScale.magnitude / Vector3.one.magnitude;
                 }
             }
         }
