@@ -104,6 +104,10 @@ namespace Assets.Scripts.Core.World.RenderUI
                 {
                     Root.SetActive(true);
                     body.mainTexture = cacheTex;
+                    if (callBack != null)
+                    {
+                        callBack.Invoke(this);
+                    }
                     return;
                 }
             }
