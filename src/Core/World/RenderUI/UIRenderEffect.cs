@@ -124,7 +124,7 @@ namespace Assets.Scripts.Core.World.RenderUI
         {
             if (agentObj != null)
             {
-                agentObj.SetActive(true);
+                agentObj.SetActive(false);
             }
         }
 
