@@ -168,14 +168,14 @@ namespace Assets.Scripts.Core.World.Scene
                     }
                     scene = (GameObject.Instantiate(obj) as GameObject);
                     Scene.transform.parent = this.ViewRoot.transform;
-                    Scene.layer = SceneCamera.gameObject.layer;
+                    if (SceneCamera != null) Scene.layer = SceneCamera.gameObject.layer;
 
                     effectParticleGroup = FindSceneObj("effect_particle");
                     npcGroup = FindSceneObj("npc");
                     cameraGroup = FindSceneObj("camera_group");
                     sceneGroup = FindSceneObj("scene_group");
 
-                    if (cameraGroup != null)
+                    if (cameraGroup != null && SceneCamera != null)
                     {
                         SceneCamera.transform.parent = cameraGroup.transform;
                         SceneCamera.transform.localPosition = Vector3.zero;
