@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Base;
 using Assets.Scripts.Core.Load;
@@ -201,12 +202,12 @@ namespace Assets.Scripts.Core.World.Scene.Element
                         ModelData modelData = new ModelData();
                         modelData.Type = int.Parse(strType);
                         modelData.Rotation = int.Parse(strRotation);
-                        modelData.Scale = float.Parse(strScale);
-                        modelData.Pos = float.Parse(strPos);
-                        modelData.Height = float.Parse(strHeight);
-                        modelData.Offset = float.Parse(strOffset);
-                        modelData.OffsetY = float.Parse(strOffsetY);
-                        modelData.TextureScale = float.Parse(strTextureScale);
+                        modelData.Scale = float.Parse(strScale, CultureInfo.InvariantCulture);
+                        modelData.Pos = float.Parse(strPos, CultureInfo.InvariantCulture);
+                        modelData.Height = float.Parse(strHeight, CultureInfo.InvariantCulture);
+                        modelData.Offset = float.Parse(strOffset, CultureInfo.InvariantCulture);
+                        modelData.OffsetY = float.Parse(strOffsetY, CultureInfo.InvariantCulture);
+                        modelData.TextureScale = float.Parse(strTextureScale, CultureInfo.InvariantCulture);
                         dataList.Add(modelData.Type, modelData);
                     }
                     else
@@ -257,7 +258,7 @@ namespace Assets.Scripts.Core.World.Scene.Element
                         string strScale = arr[1];
                         ModelScale modelScale = new ModelScale();
                         modelScale.Name = name;
-                        modelScale.Scale = float.Parse(strScale);
+                        modelScale.Scale = float.Parse(strScale, CultureInfo.InvariantCulture);
                         modelScaleDataDict.Add(modelScale.Name, modelScale);
                     }
                     else
