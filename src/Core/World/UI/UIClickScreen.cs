@@ -16,12 +16,12 @@ namespace Assets.Scripts.Core.World.UI
         }
 
         /// <summary>
-        /// GetMouseButton is true on every frame the button is held, so the callback fires once per
-        /// frame for as long as it is down.
+        /// GetMouseButtonDown is true only on the frame the button is pressed, so the callback fires
+        /// once per click.
         /// </summary>
         private void Update()
         {
-            if (Input.GetMouseButton(0) == true)
+            if (Input.GetMouseButtonDown(0) == true)
             {
                 if (this.callBack != null)
                 {
