@@ -42,11 +42,9 @@ namespace Assets.Scripts.Core.World.UI
         {
             if (this.ViewRoot != null)
             {
-                // OnAttachEvent runs both inside this call and again below, so a layer show
-                // attaches twice.
+                // OnAttachEvent runs inside this call, so a layer show attaches once.
                 Show(LayerManager.Instance.GetLayerContainer(Layer));
                 this.Layer = Layer;
-                this.OnAttachEvent();
             }
         }
 
@@ -177,12 +175,13 @@ namespace Assets.Scripts.Core.World.UI
         {
             if (DefaultValue != null && label != null && Param.ModelClass != null)
             {
-                // Reads the field by reflection when any DefaultValue is given, though the value
-                // itself is not used. A missing field or a null value throws.
-                label.text = Param.ModelClass.GetType().GetField(Param.PropName
+                // Reads the field by reflection when any DefaultValue is given, and uses
+                // DefaultValue when the field is null. A missing field throws.
+                object lValue = Param.ModelClass.GetType().GetField(Param.PropName
                     , System.Reflection.BindingFlags.Public
                     | System.Reflection.BindingFlags.NonPublic
-                    | System.Reflection.BindingFlags.Instance).GetValue(Param.ModelClass).ToString();
+                    | System.Reflection.BindingFlags.Instance).GetValue(Param.ModelClass);
+                label.text = (lValue ?? DefaultValue).ToString();
             }
 
             UIBind.Singleton.Bind(label, Param.ClassName, Param.PropName, Param.CallBack);
