@@ -32,8 +32,13 @@ namespace Assets.Scripts.Core.World.UI
                 && UIViewPoolManager.poolDict[type].Count > 0)
             {
 
-                Assets.Scripts.Core.World.UI.UIView comp = UIViewPoolManager.poolDict[type][0];
-                UIViewPoolManager.poolDict[type].RemoveAt(0);
+                int index = UIViewPoolManager.poolDict[type].FindIndex(v => v is T);
+                if (index < 0)
+                {
+                    return new T();
+                }
+                Assets.Scripts.Core.World.UI.UIView comp = UIViewPoolManager.poolDict[type][index];
+                UIViewPoolManager.poolDict[type].RemoveAt(index);
                 // An entry whose root was destroyed is discarded and a fresh unloaded view is
                 // returned, which the caller must Load.
                 if (comp != null && comp.ViewRoot != null)
@@ -77,7 +82,7 @@ namespace Assets.Scripts.Core.World.UI
                 int count = list.Count;
                 for (int i = count - 1; i >= 0; i--)
                 {
-                    (list[i] as T).Destroy();
+                    list[i].Destroy();
                     list.RemoveAt(i);
                 }
 
