@@ -196,12 +196,19 @@ namespace Assets.Scripts.Core.World.View
                         // callback, so the old view stays visible until the new one is ready.
                         if (!View.IsLoaded)
                         {
+                            bool hideCurrent = bHideCurrent;
                             View.Load(_viewData.PrefabName, (GameObject) =>
                                 {
-                                    // bHideCurrent is read inside the async callback, so
-                                    // ToggleView's temporary false may already be reset by then
-                                    // and the old view will still be hidden.
-                                    if (bHideCurrent)
+                                    // A view hidden while loading stays hidden until shown again.
+                                    if (!ViewMap[View.ID].IsActive)
+                                    {
+                                        GameObject.SetActive(false);
+                                        return;
+                                    }
+                                    // bHideCurrent is captured when the load starts, so
+                                    // ToggleView's temporary false still applies when the
+                                    // async callback runs.
+                                    if (hideCurrent)
                                     {
                                         HideCurrentOpen(ViewMap[View.ID].ViewLevel);
                                     }
