@@ -114,6 +114,7 @@ namespace Assets.Scripts.Game.Config.App
             }
 
             IosStateClass iosStateClass = null;
+            IosStateClass checkStateClass = null;
             Dictionary<string, IosStateClass> iosStateClassList = new Dictionary<string, IosStateClass>();
             foreach (XElement xle in iosElements)
             {
@@ -133,6 +134,7 @@ namespace Assets.Scripts.Game.Config.App
                 if (iosStateClass.checkVersion == AppManager.Instance.AppSetting.AppVersion && iosStateClass.isCheck == "1")
                 {
                     AppManager.Instance.AppSetting.IsCheckVersion = true;
+                    checkStateClass = iosStateClass;
                 }
             }
 
@@ -162,9 +164,9 @@ namespace Assets.Scripts.Game.Config.App
                 allservers.Add(serverItem.serverName, serverItem);
                 if (AppManager.Instance.AppSetting.IsCheckVersion)
                 {
-                    // Compares against the last state entry read, not necessarily the one that
-                    // turned review mode on. The loop stops after the first match.
-                    if (iosStateClass != null && serverItem.url == iosStateClass.checkServerUrl)
+                    // Compares against the state entry that turned review mode on. The loop stops
+                    // after the first match.
+                    if (checkStateClass != null && serverItem.url == checkStateClass.checkServerUrl)
                     {
                         AppManager.Instance.GameServerSetting.servers.Add(serverItem.serverName, serverItem);
                         break;
@@ -237,7 +239,7 @@ namespace Assets.Scripts.Game.Config.App
             {
                 // The second check lets a2 > b2 succeed before the patch numbers are compared, so
                 // 1.3.0 against 1.2.5 gives true.
-                if (a1 == b1 && a2 >=b2)
+                if (a1 == b1 && a2 > b2)
                     return true;
                 else
                 {
