@@ -15,9 +15,10 @@ namespace Assets.Scripts.Game.Config.Platform
 
         public void Init()
         {
-            // On handheld devices _contex stays null, so every Call after this only logs and
+            // Off Android and iOS _contex stays null, so every Call after this only logs and
             // returns.
-            if (SystemInfo.deviceType == DeviceType.Handheld)
+            if (Application.platform != RuntimePlatform.Android &&
+                Application.platform != RuntimePlatform.IPhonePlayer)
             {
                 return;
             }
