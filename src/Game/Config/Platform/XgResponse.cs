@@ -20,9 +20,9 @@ namespace Assets.Scripts.Game.Config.Platform
                            AppManager.Instance.RemoteVersion.AppVersion.openPush;
             if (!openPush) return;
 
-            // Returns on handheld devices and on any SDK other than qq or xiaomi, so the Java
-            // class is created only when neither holds.
-            if (SystemInfo.deviceType == DeviceType.Handheld ||
+            // Returns on any platform other than Android and on any SDK other than qq or xiaomi,
+            // so the Java class is created only when neither holds.
+            if (Application.platform != RuntimePlatform.Android ||
                 (PlatformConfig.SdkType != PlatformConfig.SDKs.qq &&
                  PlatformConfig.SdkType != PlatformConfig.SDKs.xiaomi))
             {
