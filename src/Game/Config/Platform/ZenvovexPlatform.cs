@@ -66,9 +66,9 @@ namespace Assets.Scripts.Game.Config.Platform
         public override void LoginOut()
         {
             base.LoginOut();
-			// SelectServer is not null-checked here, unlike the other adapters, so it must be set
-			// whenever IsInitialized is true.
-			if (IsInitialized) 
+			// SelectServer is null-checked here, like the other adapters, since no server may be
+			// selected yet.
+			if (IsInitialized && LoginController.Instance.SelectServer != null) 
 			{
 				PlatformManager.Instance.PlatformSdkResponse.Call ("logout", LoginController.Instance.UserId,
 					LoginController.Instance.SelectServer.serverid,
