@@ -309,7 +309,7 @@ namespace Assets.Scripts.Game.Manager
                 projectString += data.FromRoleIcon.ToString() + SPLIT_CHARACTER;
                 projectString += data.FromRoleVIP.ToString() + SPLIT_CHARACTER;
                 projectString += data.Scope.ToString() + SPLIT_CHARACTER;
-                projectString += data.ToRoleName.ToString() + SPLIT_CHARACTER;
+                projectString += data.ToRoleName + SPLIT_CHARACTER;
                 projectString += data.ToRoleUuid.ToString() + SPLIT_CHARACTER;
                 projectString += data.VoiceUUID.ToString() + SPLIT_CHARACTER;
                 projectString += data.VoiceSeconds.ToString() + SPLIT_CHARACTER;
@@ -386,7 +386,7 @@ namespace Assets.Scripts.Game.Manager
             foreach (ChatPrivatePlayer data in CharacterList)
             {
                 string projectString = data.roleUUID.ToString() + SPLIT_CHARACTER;
-                projectString += data.name.ToString() + SPLIT_CHARACTER;
+                projectString += data.name + SPLIT_CHARACTER;
                 projectString += data.templateId.ToString() + SPLIT_CHARACTER;
                 projectString += data.icon.ToString();
 
