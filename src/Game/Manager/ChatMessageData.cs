@@ -37,9 +37,9 @@ namespace Assets.Scripts.Game.Manager
             VoiceUUID = voiceUUID;
             VoiceSeconds = voiceSeconds;
             Time = string.IsNullOrEmpty(time) ? string.Empty : time;
-            // Voice messages start as read and text messages as unread, so a 5-second clip gives
-            // IsRead true.
-            IsRead = voiceSeconds > 0;
+            // Voice messages start as unread and text messages as read, so a 5-second clip gives
+            // IsRead false.
+            IsRead = voiceSeconds <= 0;
             FromRoleTemplateId = fromRoleTemplateId;
         }
     }
