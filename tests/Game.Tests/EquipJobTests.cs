@@ -109,11 +109,12 @@ namespace Game.Tests
                 Play.Click("UI Root/WindowLayer/Window_SaleEquipment(Clone)/IconButton_Close");
                 Play.Click(Bag + "MenuGroup/Tab1/Button");
                 Play.Click(Bag + "List_EquipFrag/ScrollView/Grid/UIEquipmentFragItem(Clone)/SimpleButton_Combine/Button");
-                Assert.Equal(2, Play.Role(name).Items.Count(i => i.TemplateId == 40002));
-                // The spear's 42/30 row now sorts first: a second spear.
+                // Both rows can compose, so the star-5 spear's 42/30 row sorts before the star-2 cap's 10/10.
+                Assert.Equal(2, Play.Role(name).Items.Count(i => i.TemplateId == 40103));
+                // The spear is left at 12/30: the cap's row now sorts first.
                 Play.Click(Bag + "List_EquipFrag/ScrollView/Grid/UIEquipmentFragItem(Clone)/SimpleButton_Combine/Button");
                 Assert.Equal("12/30", Until(Bag + "List_EquipFrag/ScrollView/Grid/UIEquipmentFragItem(Clone)/FragCount/SimpleLabel_FragCount/Content", "12/30"));
-                lock (Play.Server) Assert.Equal(2, Play.Role(name).Items.Count(i => i.TemplateId == 40103));
+                lock (Play.Server) Assert.Equal(2, Play.Role(name).Items.Count(i => i.TemplateId == 40002));
             }
         }
 

@@ -368,13 +368,12 @@ namespace Assets.Scripts.Game.Manager
             }
 
             // Fragments that have enough to compose are moved to the front. When both sides can
-            // compose, right is checked first and returns 1, so the result depends on argument
-            // order rather than being symmetric.
-            if (right.count >= template2.ComposeNeedCount)
+            // compose, or neither can, the remaining keys below decide the order.
+            if (right.count >= template2.ComposeNeedCount && left.count < template1.ComposeNeedCount)
             {
                 return 1;
             }
-            if (left.count >= template1.ComposeNeedCount)
+            if (left.count >= template1.ComposeNeedCount && right.count < template2.ComposeNeedCount)
             {
                 return -1;
             }
