@@ -277,9 +277,8 @@ namespace Assets.Scripts.Game.Manager
                         int triggerItemId = triggers[2];
                         int triggerItemCount = triggers[3];
                         RewardData triggerRewardData = new RewardData(triggerRewardType, triggerItemId, 0);
-                        // As written, this passes when the player holds at most the configured
-                        // count, not at least that count.
-                        canTriger = triggerItemCount >= triggerRewardData.HaveCount;
+                        // This passes when the player holds at least the configured count.
+                        canTriger = triggerRewardData.HaveCount >= triggerItemCount;
                         break;
                     case GuideTrigger.Trigger_Goto:
                         int belongGuideId = triggers[1];
@@ -381,9 +380,9 @@ namespace Assets.Scripts.Game.Manager
                                 currentGuideTemplate.GuideSteps.RemoveAt(0);
                                 stepCount--;
 
-                                // If the skipped step was the last one, this indexes an empty
-                                // list. A template whose final step has Skip set will throw here.
-                                guideStepId = currentGuideTemplate.GuideSteps[0];
+                                // If the skipped step was the last one, the list is empty and the
+                                // guide is completed below.
+                                guideStepId = stepCount > 0 ? currentGuideTemplate.GuideSteps[0] : 0;
 
                             }
                             else//需要跳到特定步骤开始
@@ -587,6 +586,7 @@ namespace Assets.Scripts.Game.Manager
                 if(currentGuideTemplate.GuideSteps.Count == 0)
                 {
                     CompleteGuide();
+                    break;
                 }
             }
         }
