@@ -371,11 +371,14 @@ namespace Assets.Scripts.Game.Manager
                 int curCount = ItemManager.Singleton.GetAwakeItemCountByTemplateId(costItem.ItemId);
                 AwakeComposeTemplate tmp = GetAwakeComposeTemplate(costItem.ItemId);
                 // When a cost item is short and has its own recipe, its ingredients are counted
-                // instead of the item. Otherwise the shortfall stands and the item's own count is
-                // recorded.
+                // once for each missing unit instead of the item. Otherwise the shortfall stands
+                // and the item's own count is recorded.
                 if (curCount < costItem.ItemCount && tmp != null)
                 {
-                    GetComposeItems(costItem.ItemId, needCostDict);
+                    for (int n = curCount; n < costItem.ItemCount; n++)
+                    {
+                        GetComposeItems(costItem.ItemId, needCostDict);
+                    }
                     continue;
                 }
                 if (!needCostDict.ContainsKey(costItem.ItemId))
