@@ -32,6 +32,8 @@ namespace Assets.Scripts.Game.Manager
 
 		private Timer timer;
 
+		private bool isReset;
+
 		public RestoreItem (int key, int maxKey,int restTimeKey, int interval)
 		{
 			this.restoreKey = key;
@@ -129,6 +131,10 @@ namespace Assets.Scripts.Game.Manager
 
 		private void OnPropertyRestTimeChanged(MessageObject eb)
 		{
+			if (isReset)
+			{
+				return;
+			}
 			int restSeconds = (int) eb.MsgValue;
 			// Back-dates the start so that the next restore happens in restSeconds. For example,
 			// an interval of 300 with 120 remaining starts 180 s ago.
@@ -138,11 +144,16 @@ namespace Assets.Scripts.Game.Manager
 
 		private void OnPropertyChanged(MessageObject eb)
 		{
+			if (isReset)
+			{
+				return;
+			}
 			RestoreValue = (int)eb.MsgValue;
 		}
 
 		public void Reset()
 		{
+			isReset = true;
 			if (timer != null)
 			{
 				DelayManager.Instance.Destroy(timer);
