@@ -177,11 +177,13 @@ namespace Assets.Scripts.Game.Manager
         }
 
         /// <summary>
-        /// Searches only the last SelectStarList result; with no match it returns the previous hit,
-        /// or null on first use.
+        /// Searches the last SelectStarList result first; with no match it looks the index up in the bag,
+        /// or returns null when the bag has no such treasure.
         /// </summary>
         public CommonItemData RetrunSelectedItem(int commonItemIndex)
         {
+            mCommonItemData = null;
+            if (mSelectList != null)
             foreach (CommonItemData commonItemData in mSelectList)
                 {
                     if (commonItemData.index == commonItemIndex)
@@ -191,6 +193,10 @@ namespace Assets.Scripts.Game.Manager
                     }
                 
                 }
+            if (mCommonItemData == null)
+            {
+                mCommonItemData = ItemManager.Singleton.GetTreasureDataByIndex(commonItemIndex);
+            }
             return mCommonItemData;
         }
 
