@@ -211,11 +211,11 @@ namespace Assets.Scripts.Game.Manager
                 result = value - this.HoleCount;
             }
             
-            else if (value < 0)
+            else if (value <= 0)
             {
-                // For a negative sum the result is value + 29; for example -3 gives 26. A sum of
-                // exactly 0 falls through and returns 0.
-                result = value + this.HoleCount + 1;
+                // For a sum of zero or below the result is value + HoleCount; for example -3 gives
+                // 25 and 0 gives 28.
+                result = value + this.HoleCount;
             }
             
             else
