@@ -168,9 +168,8 @@ namespace Assets.Scripts.Game.Message.Handler
 
         public static void GC_HERO_SPIRIT_UPDATE(HeroSpiritInfoData heroChip, string extraInfo)
         {
-            // Listeners are told before the list is updated, so reading heroSpirits inside a
-            // handler gives the old entry.
-            NotificationManager.Instance.Notify(NotificationType.GC_HERO_SPIRIT_UPDATE);
+            // Listeners are told after the list is updated, so reading heroSpirits inside a
+            // handler gives the new entry.
             for (int i = PlayerModelLocator.Singleton.heroSpirits.Count, j = 0; j < i; j++)
             {
                 HeroSpiritInfoData temp = PlayerModelLocator.Singleton.heroSpirits[j];
@@ -179,10 +178,12 @@ namespace Assets.Scripts.Game.Message.Handler
                 if (heroChip.templateId == temp.templateId)
                 {
                     PlayerModelLocator.Singleton.heroSpirits[j] = heroChip;
+                    NotificationManager.Instance.Notify(NotificationType.GC_HERO_SPIRIT_UPDATE);
                     return;
                 }
             }
             PlayerModelLocator.Singleton.heroSpirits.Add(heroChip);
+            NotificationManager.Instance.Notify(NotificationType.GC_HERO_SPIRIT_UPDATE);
         }
 
         internal static void GC_HERO_AWAKE_INFO(long heroUUID, int awakeId, List<int> awakenItemIds, string extraInfo)
