@@ -51,7 +51,7 @@ namespace Assets.Scripts.Game.Message.ModelLocator
         {
             get
             {
-                return PlayerPrefs.GetInt(key, 1) == 1;
+                return PlayerPrefs.GetInt(key, 0) == 0;
             }
             set
             {
