@@ -90,8 +90,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
 
         /// <summary>
         /// Re-evaluates a locked row after a level change and rebinds it so the lock state and
-        /// labels refresh. This uses a strict greater-than, while the list window opens at level
-        /// equal to OpenLvl.
+        /// labels refresh. The row opens once the level reaches OpenLvl, matching the list window.
         /// </summary>
         private void CharLvlChangeHandler(MessageObject eb)
         {
@@ -99,7 +98,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
 
             if (raidActivityData != null && !raidActivityData.IsOpen)
             {
-                raidActivityData.IsOpen = (characterLevel > raidTemplate.OpenLvl);
+                raidActivityData.IsOpen = (characterLevel >= raidTemplate.OpenLvl);
                 Data = raidActivityData;
             }
         }
