@@ -114,7 +114,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
         
             int activityId = (int)eb.MsgValue;
             // Every open content gets this broadcast, so replies for other activities are ignored.
-            if (activityId != activityGroupInfoData.activityId)
+            if (activityGroupInfoData == null || activityId != activityGroupInfoData.activityId)
             {
                 return;
             }
@@ -132,7 +132,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             // Int16 and must be cast back to that exact type.
             object[] obj = (object[])eb.MsgValue;
             int activityId = (int)obj[0];
-            if (activityId != activityGroupInfoData.activityId)
+            if (activityGroupInfoData == null || activityId != activityGroupInfoData.activityId)
             {
                 return;
             }
@@ -178,6 +178,8 @@ namespace Assets.Scripts.Game.Moudles.Activitys
         private void RefreshUi(MessageObject eb = null)
         {
             SetLoading(false);
+            if (activityGroupInfoData == null)
+                return;
             activityInfoList = ActivitysManager.Singleton.GetActivityInfoDict(activityGroupInfoData.activityId);
             if (activityInfoList == null)
                 return;
