@@ -244,8 +244,8 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 
         /// <summary>
         /// Group 3 has no menu entry of its own, so its count is folded into entry 2. Both branches
-        /// rewrite OpenServerGroupDict and recompute the sum, and both read keys 2 and 3, so both
-        /// keys must already be set by AddDynamicActivity.
+        /// rewrite OpenServerGroupDict and recompute the sum; key 2 must already be set by
+        /// AddDynamicActivity, and a missing key 3 counts as 0.
         /// </summary>
         public void OnReceiveCountChangeToZero(int activityId,int count)
         {
@@ -258,7 +258,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                     {
                         int level = PlayerModelLocator.Singleton.GetProperty(934);
                         OpenServerGroupDict[2] = count;
-                        activityData.remindCount =OpenServerGroupDict[2] + OpenServerGroupDict[3] + level;
+                        activityData.remindCount =OpenServerGroupDict[2] + (OpenServerGroupDict.ContainsKey(3) ? OpenServerGroupDict[3] : 0) + level;
                     }
                     int index = activitys.IndexOf(activityData);
                     activityList.UpdateItemData(index, activityData,false);
@@ -277,7 +277,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
         }
 
         /// <summary>
-        /// Recomputes the open-server count after property 934 changes; reads both dictionary keys.
+        /// Recomputes the open-server count after property 934 changes; a missing key 3 counts as 0.
         /// </summary>
         public void OnChangeOpenServerReceiveCount()
         {
@@ -286,7 +286,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                 if (activityData.ActivityId == 2)
                 {
                     int level = PlayerModelLocator.Singleton.GetProperty(934);
-                    activityData.remindCount =OpenServerGroupDict[2] + OpenServerGroupDict[3] + level;
+                    activityData.remindCount =OpenServerGroupDict[2] + (OpenServerGroupDict.ContainsKey(3) ? OpenServerGroupDict[3] : 0) + level;
                     int index = activitys.IndexOf(activityData);
                     activityList.UpdateItemData(index, activityData, false);
                     break;
