@@ -123,12 +123,12 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 			}
 			long rewardLeftTime = activityGroupInfo.prizeEndTimeLong - TimeUtils.GetServerTimeStampNow;
 			// A reward window that has already closed fires the completion at once, which moves
-			// the player back to the left-side window.
-			if (rewardLeftTime <= 0)
+			// the player back to the left-side window. A zero end time means no reward deadline.
+			if (activityGroupInfo.prizeEndTimeLong > 0 && rewardLeftTime <= 0)
 			{
 				OnRewardComplete();
 			}
-			else
+			else if (rewardLeftTime > 0)
 			{
 				rewardClock = TimerManager.Instance.Add(rewardClockId, rewardLeftTime * 0.001f, -1, 1, 1000);
 				rewardClock.OnComplete += OnRewardComplete;
