@@ -52,6 +52,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             object[] data = (object[])Data;
             int resDoubleType = (int)data[0];
             var activityDataList = ActivityModelLocator.Instance.limitActivity;
+            this.limitActivityInfoData = null;
             if (activityDataList != null && activityDataList.Count > 0)
             {
                 foreach (LimitActivityInfoData item in activityDataList)
@@ -64,8 +65,14 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                     }
                 }
             }
-            // When no activity matches, limitActivityInfoData keeps the value from the previous
-            // show, or stays null on the first one.
+            // When no activity matches, limitActivityInfoData stays null and the labels are cleared.
+            if (limitActivityInfoData == null)
+            {
+                titleLbl.text = string.Empty;
+                contentLbl.text = string.Empty;
+                closeTimeLbl.text = string.Empty;
+                return;
+            }
             titleLbl.text = limitActivityInfoData.title;
             contentLbl.text = limitActivityInfoData.brief;
             closeTimeLbl.text = TimeUtils.GET_Y_M_D_H_NEW(limitActivityInfoData.endTimeLong);
@@ -80,6 +87,10 @@ namespace Assets.Scripts.Game.Moudles.Activitys
         {
             // The first Jump argument selects a sub-page in the target window, and -1 is used for
             // both Battle targets.
+            if (limitActivityInfoData == null)
+            {
+                return;
+            }
             switch ((ResDoubleType)limitActivityInfoData.activityType)
             {
                 case ResDoubleType.Arena:
