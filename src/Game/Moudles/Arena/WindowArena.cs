@@ -159,6 +159,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
                 if ((num == 5) && ((num2 - num3) > 0))
                 {
                     WindowArenaPrizes.ShowArenaPrizes(num2, num3, num4);
+                    this.data = null;
                 }
             }
             else
