@@ -169,8 +169,8 @@ namespace Assets.Scripts.Game.Moudles.Bag
                     }
                     treeItem.IsActive = true;
                     AwakeCostItem sb = composeTemplate.CostList[cIndex];
-                    // The first and last ingredients get line type -1, the middle ones 0.
-                    int lineType = cIndex == 0 ? -1 : (cIndex == treeCount - 1 ? -1 : 0);
+                    // The first ingredient gets line type -1, the last 1, the middle ones 0.
+                    int lineType = cIndex == 0 ? -1 : (cIndex == treeCount - 1 ? 1 : 0);
                     treeItem.SetData(sb, lineType);
                     treeItem.LocalPostion = new UnityEngine.Vector3(x, treeItem.LocalPostion.y);
                 }
