@@ -384,6 +384,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
         {
             if(GameWorld.Instance.Main.IsPreview)
             {
+                this.ExitBattle();
                 PreViewUtils.Instance.Exit();
                 return;
             }
