@@ -138,9 +138,12 @@ namespace Assets.Scripts.Game.Moudles.Battle
                 var total = cell.gridList.Count;
                 for (var j = 0; j < total; j++)
                 {
-                    // Uses group number i as the cell index; this only points at the cell just
-                    // built when no earlier group was missing.
-                    CheckGridIdx(i, j);
+                    // Uses the cell's position in cellList, which is the cell just built; missing
+                    // grids are skipped.
+                    if (!CheckGridIdx(cellList.Count - 1, j))
+                    {
+                        continue;
+                    }
 
                     var grid = cell.gridList[j];
 
@@ -153,13 +156,16 @@ namespace Assets.Scripts.Game.Moudles.Battle
                         grid.placeable = false;
                     }
 
-                    // Needs all 18 grids present, since the mirror of j is j±9 and both positions
-                    // feed dir and atkPos.
-                    var gridMirror = GetMirroredGrid(i, j);
-                    grid.dir = (gridMirror.pos - grid.pos).normalized;
-                    // atkPos is one grid length in front of the grid toward its mirror; with
-                    // GRID_SIZE.x = 2 it lies 2 units along dir.
-                    grid.atkPos = grid.pos + grid.dir * GRID_SIZE.x;
+                    // The mirror of j is j±9 and both positions feed dir and atkPos; they keep
+                    // their defaults when the mirror is missing.
+                    var gridMirror = GetMirroredGrid(cellList.Count - 1, j);
+                    if (gridMirror != null)
+                    {
+                        grid.dir = (gridMirror.pos - grid.pos).normalized;
+                        // atkPos is one grid length in front of the grid toward its mirror; with
+                        // GRID_SIZE.x = 2 it lies 2 units along dir.
+                        grid.atkPos = grid.pos + grid.dir * GRID_SIZE.x;
+                    }
 
                     var str = "idx_inbattle_" + j;
                     foreach (Transform trans in transArr)
@@ -709,7 +715,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
         {
             foreach (var grid in gridList)
             {
-                if (!grid.isDummy && grid.placeable)
+                if (grid != null && !grid.isDummy && grid.placeable)
                 {
                     // A grid box of zero size would be taken as unset again; GRID_SIZE must stay
                     // non-zero.
