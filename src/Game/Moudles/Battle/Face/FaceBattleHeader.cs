@@ -118,14 +118,15 @@ namespace Assets.Scripts.Game.Moudles.Battle.Face
 
 		private void RefreshBuffList()
 		{
+			int extra = 0;
 			for(int i = 0; i < maxItem; ++i)
 			{
 				UISprite cmpSprite = buffItemList[i];
 				if(cmpSprite != null)
 				{
-					if(i < buffDataList.Count)
+					if(i - extra < buffDataList.Count)
 					{
-						BuffTemplate buffData = buffDataList[i];
+						BuffTemplate buffData = buffDataList[i - extra];
 						if(buffData != null)
 						{
 							if(buffData.Icon != 0)
@@ -139,6 +140,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Face
 							if(buffData.ExtraIcon != 0)
 							{
 								i++;
+								extra++;
 								if(i < maxItem)
 								{
 									cmpSprite = buffItemList[i];
