@@ -44,9 +44,9 @@ namespace Assets.Scripts.Game.Moudles.Battle.Face
 				int passRestrictionValue = 0;
 				
 				RaidStageTemplate template = RaidManager.Instance.GetRaidStageTemplate(BattleResult.RaidStageTemplateId);
-				if(template != null && template.ConditionAndParam != null)
+				if(template != null && template.ConditionAndParam != null && template.ConditionAndParam.Count > 0)
 				{
-					// Only the first condition is read; an empty list throws here.
+					// Only the first condition is read; an empty list is skipped.
 					PassConditionAndParam condition = template.ConditionAndParam[0];
 					if(condition != null)
 					{
