@@ -118,8 +118,8 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
 			int tempExp = OldExp;
 			
 			float time;
-			// totalExp is never reduced, so a gain that spans two levels is compared against the
-			// new requirement with the original total.
+			// totalExp is reduced by each requirement, so a gain that spans two levels is compared
+			// against the new requirement with only the remainder.
 			while (totalExp >= lvlUpNeedExp)
 			{                
                 // An expAdd of 0 makes this divide by zero. Loss screens pass 0, which is fine
@@ -130,7 +130,8 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
 				Level++;
 				expBar.value = 0f;
 				finalExp = totalExp - lvlUpNeedExp;
-				tempExp = lvlUpNeedExp;
+				totalExp = finalExp;
+				tempExp = 0;
 				lvlUpNeedExp = LevelUpManager.Instance.GetLevelUpTemplate (Level).LevelUpNeedExp;
 			}
 			        
