@@ -75,13 +75,14 @@ namespace Assets.Scripts.Game.Moudles.Boss.Item
                 return;
             }
             int rewardItemCount = rewardItemList.Count;
-            // The old icons are destroyed but never removed from rewardItemList, so the list keeps
-            // growing and later binds call Destroy on them again.
+            // The old icons are destroyed and removed from rewardItemList before the new ones are
+            // added.
             for (int i = rewardItemCount - 1; i >= 0; i--)
             {
                 UIRewardItem rewardItem = rewardItemList[i];
                 rewardItem.Destroy();
             }
+            rewardItemList.Clear();
 
 
             // Rank types 1 to 4 select their own text keys. Any other type keeps the previous
