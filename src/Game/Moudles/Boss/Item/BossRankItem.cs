@@ -52,12 +52,13 @@ namespace Assets.Scripts.Game.Moudles.Boss.Item
             base.OnData();
             int rewardItemCount = rewardItems.Count;
             // The old icons are destroyed before the null check, so a null bind still clears them.
-            // They stay in rewardItems, so later binds destroy them again.
+            // The list is then emptied, so later binds destroy each icon only once.
             for (int i = rewardItemCount - 1; i >= 0; i--)
             {
                 UIRewardItem rewardItem = rewardItems[i];
                 rewardItem.Destroy();
             }
+            rewardItems.Clear();
             if (Data == null)
             {
                 return;
