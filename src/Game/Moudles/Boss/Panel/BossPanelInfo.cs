@@ -262,10 +262,10 @@ namespace Assets.Scripts.Game.Moudles.Boss.Panel
                 luckySprite.gameObject.SetActive(false);
             }
 
-            // These flags read propArr.Count directly, unlike the null checks above, so a null
-            // list throws here. The no-effect hint shows only when neither boost is active.
-            WorldBossLocator.Instance.luckyInspire = luckyInfo.propArr.Count == 0 ? false : true;
-            WorldBossLocator.Instance.hitInspire = fightInfo.propArr.Count == 0 ? false : true;
+            // These flags treat a null list like an empty one, as the checks above do. The
+            // no-effect hint shows only when neither boost is active.
+            WorldBossLocator.Instance.luckyInspire = (luckyProps == null || luckyProps.Count == 0) ? false : true;
+            WorldBossLocator.Instance.hitInspire = (fightprops == null || fightprops.Count == 0) ? false : true;
             noeffectLabel.gameObject.SetActive((WorldBossLocator.Instance.luckyInspire == false && WorldBossLocator.Instance.hitInspire == false));
 
         }
