@@ -195,13 +195,13 @@ namespace Assets.Scripts.Game.Moudles.Boss
         private void Reset()
         {
             int amount = rewardItems.Count;
-            // Destroys every icon, walking from the end of the list. The list itself keeps its
-            // entries.
+            // Destroys every icon, walking from the end of the list, then empties the list.
             for (var i = amount - 1; i >= 0; i--)
             {
                 UIRewardItem rewardV = rewardItems[i];
                 rewardV.Destroy();
             }
+            rewardItems.Clear();
 
         }
         private void onCloseHandler(object sender, System.EventArgs e)
