@@ -132,6 +132,10 @@ namespace Assets.Scripts.Game.Moudles.Chat
         /// </summary>
         private void OnBlack(object sender, EventArgs e)
         {
+            if (this.characterData == null)
+            {
+                return;
+            }
             string content = Assets.Scripts.Game.UI.Lang.GetValue(MoudleName.chatWindow, "blackTip", new object[] { this.characterData.name });
             Action<bool> ok = delegate (bool isOk) {
                 if (isOk)
@@ -151,17 +155,29 @@ namespace Assets.Scripts.Game.Moudles.Chat
 
         private void OnFight(object sender, EventArgs e)
         {
+            if (this.characterData == null)
+            {
+                return;
+            }
             this.Hide();
             BattleResult.RequestChallengeBattle(this.characterData.roleUUID);
         }
 
         private void OnFriend(object sender, EventArgs e)
         {
+            if (this.characterData == null)
+            {
+                return;
+            }
             FriendCGMessage.CG_INVITE_FRIEND(this.characterData.roleUUID, this.characterData.name);
         }
 
         private void OnPrivate(object sender, EventArgs e)
         {
+            if (this.characterData == null)
+            {
+                return;
+            }
             ChatManager.Singleton.AddPrivatePlayer(this.characterData);
             // Opens the chat window at tab index 1, the private tab, after registering this player
             // as a private chat target.
@@ -171,6 +187,10 @@ namespace Assets.Scripts.Game.Moudles.Chat
 
         private void OnViewTeam(object sender, EventArgs e)
         {
+            if (this.characterData == null)
+            {
+                return;
+            }
             this.Hide();
             FriendCGMessage.CG_OTHER_CHARACTER_INFO(this.characterData.roleUUID);
         }
