@@ -69,11 +69,11 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
         {
             foreach (ConsumeActivityInfoData a in consumeList)
             {
-                // An event marked "3" when it was entered stops the key pass, so it and every
-                // event after it keep their earlier keys. A "3" key sorts above the "2" keys.
+                // An event marked "3" when it was entered is skipped by the key pass, so it keeps
+                // its mark. A "3" key sorts above the "2" keys.
                 if (a.extraInfo == "3")
                 {
-                    break;
+                    continue;
                 }
                 if (a.state == 1 || a.state == 2)
                 {
