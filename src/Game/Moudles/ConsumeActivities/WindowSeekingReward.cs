@@ -60,6 +60,11 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
             tipLabel.text = Lang.GetValue(MoudleName.treasureHole, "seekingRewardTip", heroCount);
             rewardDisplay.Data = dropInfoList;
 
+            foreach (Transform child in grid.transform)
+            {
+                UnityEngine.Object.Destroy(child.gameObject);
+            }
+
             if (buyCount > 0)
             {
                 // A shop entry is added to the grid only when something was bought; the grid is
