@@ -123,10 +123,10 @@ namespace Assets.Scripts.Game.Moudles.Daily
             SignTemplate template = list[signInfoData.pickedDayIndex - 1];
             if (signInfoData.signType == 1)
             {
-                List<Template.reward.RewardInfo> rewardInfos = RewardManager.Instance.GetRewardTemplateById(template.RewardId).Rewards;
+                List<Template.reward.RewardInfo> rewardInfos = new List<Template.reward.RewardInfo>(RewardManager.Instance.GetRewardTemplateById(template.RewardId).Rewards);
                 string txt = Lang.GetValue(MoudleName.sign, "rewardSucc1", new object[0]);
                 // With VIP double and a high enough VIP level (property 418), the first reward is
-                // added again to show it doubled. This changes the list the template returns.
+                // added again to show it doubled. Only the local copy is changed, not the template's list.
                 if (template.VipDouble && template.VipLevel <= PlayerModelLocator.Singleton.GetProperty(418))
                 {
                     txt = txt + Lang.GetValue(MoudleName.sign, "rewardVip", new object[] { template.VipLevel });
