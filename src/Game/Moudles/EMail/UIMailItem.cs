@@ -60,9 +60,9 @@ namespace Assets.Scripts.Game.Moudles.EMail
         {
             object[] values = (object[])eb.MsgValue;
             MailInfoData updated = values[0] as MailInfoData;
-            // mailInfoData is null until Data is set, so an update arriving before then would
-            // throw here.
-            if (updated != null && mailInfoData.uuid == updated.uuid)
+            // mailInfoData is null until Data is set, so an update arriving before then is
+            // ignored here.
+            if (updated != null && mailInfoData != null && mailInfoData.uuid == updated.uuid)
             {
                 Data = updated;
             }
@@ -89,6 +89,7 @@ namespace Assets.Scripts.Game.Moudles.EMail
                 m_LabelContent.text = mailInfoData.content;
                 m_LabelDate.text = GameUtils.GetTimeUntilNow(mailInfoData.createTime);
                 int funcId = mailInfoData.funcId;
+                lvlFuncTemplate = null;
                 if (funcId > 0)
                 {
                     lvlFuncTemplate = LevelUpManager.Instance.GetLevelFunctionTemplate(funcId);
