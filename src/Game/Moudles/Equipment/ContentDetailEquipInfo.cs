@@ -47,9 +47,9 @@ namespace Assets.Scripts.Game.Moudles.Equipment
             object[] values = (object[]) eb.MsgValue;
             short index = (short) values[0];
             short level = (short) values[1];
-            // Throws if a notification arrives while itemData is null, which is the case when a
+            // Ignored while itemData is null, which is the case when a
             // template is shown without an owned item.
-            if (this.itemData.index == index)
+            if (this.itemData != null && this.itemData.index == index)
             {
                 this.itemData.level = level;
                 this.Refresh();
@@ -66,7 +66,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
             int index = (int) values[0];
             int refineLevel = (int) values[1];
             int refineExp = (int) values[2];
-            if (this.itemData.index == index)
+            if (this.itemData != null && this.itemData.index == index)
             {
                 // The refine level is narrowed to short to fit the data field.
                 this.itemData.refineLevel = (short) refineLevel;
@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
             object[] values = (object[]) eb.MsgValue;
             short index = (short) values[0];
             int star = (int) values[1];
-            if (this.itemData.index == index)
+            if (this.itemData != null && this.itemData.index == index)
             {
                 this.itemData = ItemManager.Singleton.GetEquipmentDataByIndex(index);
                 this.Refresh();
