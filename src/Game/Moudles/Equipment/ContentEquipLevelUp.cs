@@ -238,6 +238,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 				double num5 = (equipLevelAttrs.ContainsKey(currentPair.Key) ? equipLevelAttrs[currentPair.Key] : 0.0);
 				TipManager.Instance.Bubble(PropertiesType.GetNameByKey(currentPair.Key) + PropertiesType.GetAttrValue(currentPair.Key, num5 - currentPair.Value, isSymbol: true), new Vector3(0f, 0f), CSS.Styles.STYLE_GREEN_TIP_Label);
 				Refresh();
+				UpdateSilver();
 				uiEffect.IsActive = true;
 				uiEffect.Load("eff_513_zbqianghua", UIEffect.EffectLayerType.TransparentFX);
 				uiEffect.SetShaderRenderQueue(4800);
