@@ -115,8 +115,12 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			int num = ((!isMax) ? (currentLevel + 1) : currentLevel);
 			currentRefineLabel.text = Lang.GetValue(MoudleName.equipWindow, "refineLevelCount", currentLevel);
 			nextRefineLabel.text = Lang.GetValue(MoudleName.equipWindow, "refineLevelCount", num);
-			// key1 and key2 keep their old values when the table holds fewer than two entries; key
-			// 0 marks an attribute as absent and hides its row.
+			// key1 and key2 are cleared first, so they stay 0 when the table holds fewer than two
+			// entries; key 0 marks an attribute as absent and hides its row.
+			key1 = 0;
+			key2 = 0;
+			currentValue1 = 0.0;
+			currentValue2 = 0.0;
 			double num2 = 0.0;
 			double num3 = 0.0;
 			Dictionary<int, double> equipRefineAttrs = EquipManager.Singleton.GetEquipRefineAttrs(currentLevel, itemTemplate);
