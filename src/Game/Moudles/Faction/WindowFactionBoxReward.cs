@@ -56,9 +56,10 @@ namespace Assets.Scripts.Game.Moudles.Faction {
             var ts = (object[])eb.MsgValue;
             if (ts == null)
                 return;
-            // The update is applied using the stage id from the message, not the stage being
-            // shown, so the slot at that index is refreshed whichever stage it is for.
+            // The update is applied only when the stage id from the message matches the stage
+            // being shown.
             var stageId = (int)ts[0];
+            if (stageId != this.stageId) return;
             var box = ts[1] as GuildMemberRecieveBoxRecordData;
             var index = box.index;
             var rewardTemplate = RewardManager.Instance.GetRewardTemplateById(box.rewardId);
