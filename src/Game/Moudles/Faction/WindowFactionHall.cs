@@ -507,6 +507,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 dynamicLabel.gameObject.SetActive(false);
                 return;
             }
+            dynamicLabel.gameObject.SetActive(true);
             List<string> param = gri.guildRecordParams;
             // The check only needs one param, but index 1 is also read and parsed as an int, so
             // type 9 records need a numeric second entry.
