@@ -450,12 +450,13 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 factionMemberLabel.text = "(" + guildData.curMemberNum + "/" + guildData.curMemberCapacity + ")";
                 factionPowerLabel.text = guildData.totalZhanli.ToString();
                 string extraInfo = guildData.extraInfo;
+                requestStatus = false;
 
                 if (!string.IsNullOrEmpty(extraInfo))
                 {
                     var dict = Json.Deserialize(extraInfo) as Dictionary<string, object>;
-                    // requestStatus keeps its previous value when extraInfo is empty, so a reused
-                    // row can carry over an older status.
+                    // requestStatus starts false for each bound guild, so a reused row carries
+                    // over no older status.
                     requestStatus = dict.ContainsKey("s") ? (bool)dict["s"] : false;
                 }
                 bool isMemeber = GuildModelLocator.Singleton.isGuidMemeber;
