@@ -204,13 +204,15 @@ namespace Assets.Scripts.Game.Moudles.Faction
             if (eb == null)
                 return;
             object[] o = (object[])eb.MsgValue;
-            int index = (int)o[0];
+            int index = guildQuestInfoMsgs.FindIndex(q => q.id == (int)o[0]);
             int quest_guild_num = (int)o[1];
             int reset_num = (int)o[2];
 
             ShowOrHidRefreshBtn();
+            if (index < 0)
+                return;
 
-            // The message carries the list index in slot 0, the delivered count in slot 1 and the
+            // The message carries the quest id in slot 0, the delivered count in slot 1 and the
             // new status in slot 2. Only the first destination's progress is tracked.
             guildQuestInfoMsgs[index].status = reset_num;
             guildQuestInfoMsgs[index].destInfos[0].destGotNum = quest_guild_num;
@@ -770,9 +772,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 int id = (int)o[0];
                 int di = (int)o[1];
                 int status = (int)o[2];
-                // The status is stored before the id check, so this panel keeps whatever status
-                // came in last, even from another quest.
-                missionStatus = status;
+                // The status is stored only when the update is for this panel's quest.
                 int reset_num = (int)o[3];
                 // The remaining finishes for today are the template's daily count minus the count
                 // from the message. For example, 5 - 2 = 3. This value is stored on the shared
@@ -781,6 +781,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 GuildModelLocator.Singleton.canFinishCount = tmp;
                 if (guildQuestInfoMsg.id == id)
                 {
+                    missionStatus = status;
                     // After a hand-in, progress shows as full and the slot shows the item that was
                     // picked in the hand-in window.
                     if (status == 2)
