@@ -519,6 +519,12 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         private void InitMissionEffect()
         {
+            // Effect views from an earlier call are removed before new ones are created.
+            int oldCount = mapImage.transform.childCount;
+            for (int c = 0; c < oldCount; c++)
+            {
+                UnityEngine.Object.Destroy(mapImage.transform.GetChild(c).gameObject);
+            }
             // Map effects are skipped when the memory mode is below 5 or on low-end devices, so
             // the map then shows only its static image.
             if ((Int32)AppManager.Instance.MemMode < 5 || AppManager.Instance.IsPubLowDevice)
