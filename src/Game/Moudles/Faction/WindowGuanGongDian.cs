@@ -260,8 +260,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 goldUiSprite.gameObject.SetActive(true);
             }
 
-            // The button is enabled by the gold count alone, whatever the worship type.
-            if (todayGoldCount <= 0)
+            // A contribution worship keeps the button enabled; a gold worship needs gold worships
+            // left today.
+            if (type == 2 && todayGoldCount <= 0)
             {
                 simpleButton_CanBai.isEnabled = false;
             }
@@ -304,7 +305,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             }
 
             // Only gold worships need a confirm dialog; contribution worships are sent at once.
-            if (todayGoldCount > 0)
+            if (guanGongType == 1 || todayGoldCount > 0)
             {
                 if (guanGongType == 2)
                 {
@@ -392,12 +393,18 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 
 
-                // The member's contribution count is lowered on every success, gold ones too, and
-                // is clamped to 0 only when a gold worship was made.
-                todayGongXianCanBai = todayGongXianCanBai - 1;
-                if (todayGongXianCanBai <= 0 && canBaiType == 2)
+                // A contribution worship lowers the member's contribution count, clamped to 0;
+                // a gold worship lowers today's gold count.
+                if (canBaiType == 1)
                 {
-                    todayGongXianCanBai = 0;
+                    todayGongXianCanBai = todayGongXianCanBai - 1;
+                    if (todayGongXianCanBai <= 0)
+                    {
+                        todayGongXianCanBai = 0;
+                    }
+                }
+                if (canBaiType == 2)
+                {
                     todayGoldCount = todayGoldCount - 1;
                     todayGreetTimeNumLbl.text = todayGoldCount.ToString();
                 }
