@@ -208,8 +208,10 @@ namespace Assets.Scripts.Game.Moudles.Famous
             var arrayParam = (object[])eb.MsgValue;
             var uuid = (long)arrayParam[0];
             var zan = (int)arrayParam[2];
-            // Assumes SetData has already run; a like arriving before that dereferences a null
-            // field.
+            // A slot that has not been given data yet ignores the like.
+            if (myFamousInfoData == null)
+            { return; }
+
             var famousInfoData = myFamousInfoData.FamousInfoData;
             if (famousInfoData.uuid == uuid)
             {
