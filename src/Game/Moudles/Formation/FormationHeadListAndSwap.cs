@@ -122,7 +122,8 @@ namespace Assets.Scripts.Game.Moudles.Formation
             {
                 HeroData hd = HeroManager.Singleton.GetHerosById(heroUuid);
                 HeadItem.HeadItemData headItemData = new HeadItem.HeadItemData {
-                    HeroData = hd
+                    HeroData = hd,
+                    IsMainHero = pos == 0
                 };
                 this.teamHeroDatas[pos] = HeroManager.Singleton.GetHerosById(heroUuid);
                 this.heroDatas[pos] = headItemData;
