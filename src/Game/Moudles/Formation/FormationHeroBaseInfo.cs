@@ -187,8 +187,11 @@ namespace Assets.Scripts.Game.Moudles.Formation
             heroTemplate = HeroManager.Singleton.GetHeroTemplate(teamHeroInfoData.templateId);
             RefreshCommonUi(charName, index, true, teamHeroInfoData);
             lvlLbl.text = teamHeroInfoData.level.ToString();
-            // Unlike the own-hero path, this line runs even when heroTemplate is null.
-            attackTypeLabel.text = AttackType.GetHeroType(heroTemplate.AtkType);
+            // Like the own-hero path, the attack type is set only when heroTemplate is found.
+            if (heroTemplate != null)
+            {
+                attackTypeLabel.text = AttackType.GetHeroType(heroTemplate.AtkType);
+            }
         }
         /// <summary>
         /// Shared fill for both paths. With a null template it returns early, leaving whatever was
@@ -245,6 +248,11 @@ namespace Assets.Scripts.Game.Moudles.Formation
                         heroStar.Count = heroAwakeBaseTemplate.AwakeStar;
                         heroStar.ItemWidth = 55;
                         awakeSprite.gameObject.SetActive(true);
+                    }
+                    else
+                    {
+                        heroStar.Count = 0;
+                        awakeSprite.gameObject.SetActive(false);
                     }
                 }
                 else
