@@ -110,8 +110,11 @@ namespace Assets.Scripts.Game.Moudles.Formation
 
         protected virtual void UpdateBgSize()
         {
-            // Height follows the bounds of all widgets under the group; width is left unchanged.
+            // Height follows the bounds of the other widgets under the group, measured with the
+            // background disabled so its own old height is left out; width is left unchanged.
+            bg.enabled = false;
             Bounds b = NGUIMath.CalculateRelativeWidgetBounds(ViewRoot.transform);
+            bg.enabled = true;
             bg.height = (int)b.size.y;
         }
     }
