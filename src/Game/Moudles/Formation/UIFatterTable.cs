@@ -72,12 +72,13 @@ namespace Assets.Scripts.Game.Moudles.Formation
                     if (i < itemCount)
                     {
                         itemGroup = fatterItemGroups[i];
+                        itemGroup.ViewRoot.SetActive(true);
                     }
                     else
                     {
                         itemGroup = new UIFatterItemGroup(childTable.transform);
-                        // New groups are made active explicitly; reused ones rely on SetData,
-                        // which hides a group with no bonds.
+                        // New and reused groups are made active explicitly; SetData then
+                        // hides a group with no bonds.
                         itemGroup.ViewRoot.SetActive(true);
                         fatterItemGroups.Add(itemGroup);
                     }
