@@ -209,14 +209,14 @@ namespace Assets.Scripts.Game.Moudles.Formation
 
             // Dropping on the block's own background is excluded so it falls through to the
             // snap-back branch.
-            if (go.CompareTag("HeroBlockBg")&& go!=heroBlockItem.BlockBg)
+            if (go != null && go.CompareTag("HeroBlockBg")&& go!=heroBlockItem.BlockBg)
             {
                 // Relies on background objects being named "Bg" plus the slot index, e.g. "Bg4"
                 // gives 4.
                 int targetCellIndex = int.Parse(go.name.Replace("Bg",string.Empty));
                 ExchangeHeroBlock(heroBlockItem,targetCellIndex);
             }
-            else if (go.CompareTag("HeroBlock"))
+            else if (go != null && go.CompareTag("HeroBlock"))
             {
                 // If no block matches, the target stays 0 and the swap goes to slot 0.
                 int targetCellIndex = 0;
