@@ -77,18 +77,18 @@ namespace Assets.Scripts.Game.Moudles.Guide
 
             step = 0;
             contentCount = 0;
-            ShowHero();
 
             // The current time scale is saved and forced to 1 so the dialogue runs even if the
             // game is paused or slowed; it is put back when the dialogue ends.
             CacheTimeScale = Time.timeScale;
             Time.timeScale = 1f;
+            ShowHero();
         }
 
         private void ShowHero()
         {
             // step is advanced before the null check, so a missing step template is skipped by
-            // NextStep. NextStep then reads stepTemplate.Contents while stepTemplate is null.
+            // NextStep. NextStep treats a null stepTemplate as having no content left.
             stepTemplate = GuideManager.Singleton.GetDialogueStepTemplate(dialogueTemplate.DialogueSteps[step]);
             step++;
             if (stepTemplate == null)
@@ -148,7 +148,7 @@ namespace Assets.Scripts.Game.Moudles.Guide
             // its length or at the first empty line.
             bool isLastStep = (step >= dialogueTemplate.DialogueSteps.Count ||
                                dialogueTemplate.DialogueSteps[step] == 0);
-            bool isLastContent = (contentCount >= stepTemplate.Contents.Count ||
+            bool isLastContent = (stepTemplate == null || contentCount >= stepTemplate.Contents.Count ||
                                   string.IsNullOrEmpty(stepTemplate.Contents[contentCount]));
             if (isLastStep && isLastContent)
             {
