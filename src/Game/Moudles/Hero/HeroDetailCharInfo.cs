@@ -240,7 +240,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
         private void GC_HERO_PROPERTY_CHANGED(MessageObject eb)
         {
-            if (heroData != null && heroData.uuid == (long)eb.MsgValue)
+            if (heroData != null && heroTemplate != null && heroData.uuid == (long)eb.MsgValue)
             {
                 Refresh();
             }
