@@ -58,7 +58,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                     // list instead, again indexed by fate level minus one.
                     string[] skillArray = avatar.FateCombinSkillIdList.Split(new char[] { ';' });
                     int level = HeroManager.Singleton.GetHeroProperty(heroData, 610);
-                    fateSkillId = int.Parse(skillArray[level - 1]);
+                    fateSkillId = skillArray.Length >= level ? int.Parse(skillArray[level - 1]) : 0;
                 }
             }
             
