@@ -227,7 +227,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             {
                 if (selectServer != null && value != null)
                 {
-                    if (selectServer.server_ip == value.server_ip)
+                    if (!string.IsNullOrEmpty(value.server_ip) && selectServer.server_ip == value.server_ip)
                     {
                         return;
                     }
@@ -236,6 +236,7 @@ namespace Assets.Scripts.Game.Moudles.Login
                 selectServer = value;
                 if (selectServer != null && string.IsNullOrEmpty(selectServer.server_ip))
                 {
+                    Server target = selectServer;
                     Action<string, LoaderEvent, object> call = (path, eventType, data) =>
                         {
                             Debug.Log("eventType:" + eventType + " path:" + path);
@@ -252,21 +253,21 @@ namespace Assets.Scripts.Game.Moudles.Login
                                         XElement ipEle = xmlDoc.Root.Element("LoginAddress");
                                         if (ipEle != null)
                                         {
-                                            selectServer.server_ip = ipEle.Value;
+                                            target.server_ip = ipEle.Value;
                                         }
 
                                         XElement portEle = xmlDoc.Root.Element("LoginPort");
                                         if (portEle != null)
                                         {
-                                            selectServer.server_port = int.Parse(portEle.Value);
+                                            target.server_port = int.Parse(portEle.Value);
                                         }
                                         XElement strategyEle = xmlDoc.Root.Element("StrategyAddress");
                                         if (strategyEle != null)
                                         {
-                                            selectServer.server_StrategyAddress = strategyEle.Value;
+                                            target.server_StrategyAddress = strategyEle.Value;
                                         }
                                     }
-                                    Debug.Log("已選擇的服務器:" + selectServer.server_ip + ":" + selectServer.server_port);
+                                    Debug.Log("已選擇的服務器:" + target.server_ip + ":" + target.server_port);
                                 }
 
                             }
