@@ -51,6 +51,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             if (!flag)
             {
                 GameConnection.Singleton.Close(true);
+                return;
             }
             Debug.Log((object)("EnterGame:" + EnterGame + " Token:" + Token));
             if (EnterGame && !string.IsNullOrEmpty(Token) && PlayerModelLocator.Singleton.character != null)
