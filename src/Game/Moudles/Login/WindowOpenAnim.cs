@@ -110,8 +110,9 @@ namespace Assets.Scripts.Game.Moudles.Login
                 contetnBgImage.IsActive = true;
                 contentLabel.text = newBieShowTemplate.Content;
                 typewriter.ResetToBeginning();
-                // The listener is added again for each step and never removed, so later steps can
-                // have several handlers on onFinished.
+                // The listeners of the previous step are cleared first, so each step has a single
+                // handler on onFinished.
+                typewriter.onFinished.Clear();
                 typewriter.onFinished.Add(new EventDelegate(() =>
                 {
                     if (newBieShowTemplate.DialogueId != 0)
