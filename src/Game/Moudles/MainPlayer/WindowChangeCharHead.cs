@@ -107,10 +107,7 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
 
             int heroId = HeroManager.Singleton.GetHerosById(PlayerModelLocator.Singleton.teamHeroUuids[0]).templateId;
             var isSel = curIconId == heroId;
-            if (isSel)
-            {
-                CurCharImageItem = this.mainCharImageItem;
-            }
+            CurCharImageItem = isSel ? this.mainCharImageItem : null;
             mainCharImageItem.SetData(new UICharImageItem.ChangeHeadData()
             {
                 TemplateId = heroId,
@@ -118,7 +115,7 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
             });
             
             // Relies on headDatas holding one list per country; a country with no templates adds
-            // no list, so index i then points at the next country's data or runs past the end.
+            // an empty list.
             for (int i = 0; i < WindowChangeCharHead.CountryCount; i++)
             {
                 var countyHeadItems = this.countyHeadItemses[i];
@@ -205,8 +202,8 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
             {
                 var heroTempsByCounty = HeroManager.Singleton.GetHeroTempsByCounty((sbyte) (i + 1));
                 var count = heroTempsByCounty.Count;
-                // Empty countries are skipped entirely, so headDatas can have fewer than
-                // CountryCount entries.
+                // Empty countries get an empty list, so headDatas always has CountryCount
+                // entries.
                 if (count > 0)
                 {
                     var items = new List<UICharImageItem.ChangeHeadData>();
@@ -226,6 +223,10 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
                         }
                     }
                     this.headDatas.Add(items);
+                }
+                else
+                {
+                    this.headDatas.Add(new List<UICharImageItem.ChangeHeadData>());
                 }
             }
         }
