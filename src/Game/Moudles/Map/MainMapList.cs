@@ -267,9 +267,13 @@ namespace Assets.Scripts.Game.Moudles.Map
                 for (int i = 0; i < count; i++)
                 {
                     RaidInfoData data = newDatas[i];
-                    // This expects every server raid to be present in infoDatas; a raid beyond the
-                    // trimmed list gives a null record.
+                    // A server raid that is not present in infoDatas, such as one beyond the
+                    // trimmed list, gives a null record and is skipped.
                     RaidInfoData record = infoDatas.Find(info => info.raidTemplateId == data.raidTemplateId);
+                    if (record == null)
+                    {
+                        continue;
+                    }
                     record.recieveReward = data.recieveReward;
                     List<RaidStageInfoData> stageInfoDatas = data.stageInfo;
                     if (stageInfoDatas != null)
@@ -355,7 +359,8 @@ namespace Assets.Scripts.Game.Moudles.Map
 
         public void Init(GameObject root)
         {
-            target = root.transform.FindChild(ObjectName).gameObject;
+            Transform child = root.transform.FindChild(ObjectName);
+            target = child != null ? child.gameObject : null;
             if (target == null)
             {
                 return;
