@@ -37,9 +37,11 @@ namespace Assets.Scripts.Game.Moudles.Mission
                 this.clock.OnComplete -=   ClickComplete;
             }
             this.legendDesc.text = desc;
-            // Reset the tween to its start position so every SetData begins from the closed state.
+            // Reset the tween to its start position and the open flag so every SetData begins from
+            // the closed state.
             this.tweenPosition.tweenFactor = 0f;
             this.tweenPosition.transform.localPosition = this.tweenPosition.from;
+            this.isOpen = false;
             bool b = WindowManager.PreviousView == Constant.WindowType.WINDOW_ENTERANDFINISHMISSON;
 
             // It only auto-plays when the previous view was Hang. Otherwise the tween stays
@@ -48,6 +50,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
             {
                 this.tweenPosition.enabled = true;
                 this.isFristShow = true;
+                this.isOpen = true;
                 this.tweenPosition.PlayForward();
                 this.clock =   TimerManager.Instance.Add(this.clockId, 5.0, -1.0, 1, 1000);
                 this.clock.OnComplete +=   ClickComplete;
