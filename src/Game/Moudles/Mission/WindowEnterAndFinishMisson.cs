@@ -198,9 +198,11 @@ namespace Assets.Scripts.Game.Moudles.Mission
                 }
                 else
                 {
-                    // With no finish text no typewriter callback runs, so isCanClick stays false
-                    // and the card cannot be closed by clicking.
+                    // With no finish text no typewriter callback runs, so clicking is allowed
+                    // straight away.
                     passDesLabel.text = string.Empty;
+                    continueObj.SetActive(true);
+                    isCanClick = true;
                 }
             }
         }
