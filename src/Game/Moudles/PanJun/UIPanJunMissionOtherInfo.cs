@@ -93,7 +93,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
             levelTitle = FindChildComponent<UILabel>("LevelTitle");
             levelTitle.text = Lang.GetValue(MoudleName.panjun, "levelTitle");
             normalTitle = FindChildComponent<UILabel>("NormalTitle");
-            normalTitle.text = Lang.GetValue(MoudleName.panjun, "largeTitle");
+            normalTitle.text = Lang.GetValue(MoudleName.panjun, "normalTitle");
             largeTitle = FindChildComponent<UILabel>("LargeTitle");
             largeTitle.text = Lang.GetValue(MoudleName.panjun, "largeTitle");
             zhengtaolingTitle = FindChildComponent<UILabel>("zhengtaolingTitle");
