@@ -119,7 +119,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
             // no rebels or the list is null.
             if (listRefresh == true)
             {
-                panjunInfoDatas = data;
+                panjunInfoDatas = data ?? new List<PanjunInfoData>();
                 if (panjunInfoDatas == null || panjunInfoDatas.Count == 0)
                 {
                     triggerPanjunItem.Show(triggerPanjunItem.ViewRoot.transform.parent);
