@@ -75,6 +75,11 @@ namespace Assets.Scripts.Game.Moudles.Plunder
         {
             base.OnDestroy();
             TimerManager.Instance.Remove(clockId);
+            if (aviodClock != null)
+            {
+                aviodClock.OnUpdate -= OnUpdateHandler;
+                aviodClock.OnComplete -= OnCompleteHandler;
+            }
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_CANLOOT_ROLELIST, GC_CANLOOT_ROLELIST);
             NotificationManager.Instance.UnSubscribe("GC_BUFF_ADD" + 1, UpdateAvoidTime);
             NotificationManager.Instance.UnSubscribe("GC_BUFF_REMOVE" + 1, RemoveAvoidTime);
