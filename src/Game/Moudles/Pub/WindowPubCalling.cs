@@ -120,6 +120,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 					this.currentListIndex = this.heroTempList.Count - 1;
 				}
 				this.ShowOneHeroInfo();
+				NotificationManager.Instance.Subscribe(NotificationType.GC_LOTTERY_CHOOSE_RESULT, new NotificationManager.MsgCallback(this.GC_LOTTERY_CHOOSE_RESULT));
 				return;
 			}
 			this.zhenyingTipLabel.gameObject.SetActive(PubManager.Singleton.CurrenCallType == PubManager.CallType.zhenying);
