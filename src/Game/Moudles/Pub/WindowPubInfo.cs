@@ -326,21 +326,22 @@ namespace Assets.Scripts.Game.Moudles.Pub
             // another draw do not open this window's result.
             if (id != PubManager.Singleton.CurrentlotteryId) { return; }
 
-            // If both flags are set, two coroutines start and the result window is shown twice.
+            // Each result clears one flag and starts one coroutine, so a second pending draw is
+            // served by its own result.
             if (oneCallPress)
             {
                 oneCallPress = false;
-                StartCoroutine(DoShowWindow(1.2f));
+                // The mask stays up until DoShowWindow hides it after its delay, which blocks clicks
+                // while the result is pending.
+                maskSprite.gameObject.SetActive(true);
+                StartCoroutine(DoShowWindow(1.2f, heroTempList));
             }
-
-            if (tenCallPress)
+            else if (tenCallPress)
             {
                 tenCallPress = false;
-                StartCoroutine(DoShowWindow(1.2f));
+                maskSprite.gameObject.SetActive(true);
+                StartCoroutine(DoShowWindow(1.2f, heroTempList));
             }
-            // The mask stays up until DoShowWindow hides it after its delay, which blocks clicks
-            // while the result is pending.
-            maskSprite.gameObject.SetActive(true);
             if (WindowManager.CurrentWindow == (int)WindowType.WINDOW_PUB_JIANGXING)
             {
                 uiEffect.Load("eff_518_juneng", UIEffect.EffectLayerType.TransparentFX, false, 0.44f);
@@ -356,16 +357,16 @@ namespace Assets.Scripts.Game.Moudles.Pub
             PubManager.Singleton.get5StarHeroRestTimes = num;
         }
         /// <summary>
-        /// Locks the guide effect stage during the delay. heroTempList is read after the wait, so
-        /// it holds whichever result arrived last.
+        /// Locks the guide effect stage during the delay, then shows the heroes of the result that
+        /// started it.
         /// </summary>
-        IEnumerator DoShowWindow(float time)
+        IEnumerator DoShowWindow(float time, List<int> heroes)
         {
             GuideManager.Singleton.EffectStageLock(true);
             yield return new WaitForSeconds(time);
             GuideManager.Singleton.EffectStageLock(false);
             maskSprite.gameObject.SetActive(false);
-            WindowManager.ShowWindow((int)WindowType.WINDOW_PUB_CALLING, heroTempList);
+            WindowManager.ShowWindow((int)WindowType.WINDOW_PUB_CALLING, heroes);
             UpdateStarTimes();
         }
         
