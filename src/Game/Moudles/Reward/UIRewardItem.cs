@@ -107,7 +107,7 @@ namespace Assets.Scripts.Game.Moudles.Reward
             this.countLbl.text = count.ToString();
             if (this.iconImage)
             {
-                this.iconImage.gameObject.SetActive(!string.IsNullOrEmpty(data.Source));
+                this.iconImage.gameObject.SetActive(this.showIcon && !string.IsNullOrEmpty(data.Source));
                 this.iconImage.Source = data.Source;
             }
             if (this.moneySprite != null)
