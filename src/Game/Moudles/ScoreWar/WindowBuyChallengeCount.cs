@@ -141,7 +141,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             // The price of each attempt is indexed by how many were already bought; attempts past
             // the table's end reuse the last entry. With 2 bought, 3 selected and a 3-entry table
             // priced 10,20,30, the cost is 30+30+30=90.
-            if (buyTimes < templateCount && buyTimes < totalCount)
+            if (templateCount > 0 && buyTimes < totalCount)
             {
             	for (int i = buyTimes; i < buyTimes+mBuyCount; i++)
             	{
