@@ -102,7 +102,7 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
             int goodsId = (int)datas[5];
             shopList = ShopModelLocator.Instance.GetGoodsDataList(shopType);
             // goodsItemData is null until UpdatePanel has found a match for the current day.
-            if (goodsItemData.goodsId == goodsId)
+            if (goodsItemData != null && goodsItemData.goodsId == goodsId)
             {
                 UpdatePanel();
             }
@@ -127,8 +127,13 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
                     }
                 }
             }
-            // If no entry matches the day, the panel keeps whatever it showed before.
-            if (goodsItemData == null) return;
+            // If no entry matches the day, the panel keeps whatever it showed before, but buying is disabled.
+            if (goodsItemData == null)
+            {
+                buyBtn.isEnabled = false;
+                StyleManager.Singleton.SetObjectGray(buyBtn.gameObject, true);
+                return;
+            }
             var curTmp = ShopManager.Singleton.GetItemTemplateById(goodsItemData.goodsId);
             if(curTmp == null)
             {
