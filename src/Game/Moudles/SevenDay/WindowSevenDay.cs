@@ -285,6 +285,10 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
             // Enumerates the same dictionary as GC_SUB_GROUP_CARNIVALS, so flag i lines up with
             // category button i. A category is flagged if any of its tasks is finished but not yet
             // claimed.
+            if (dayInfoDict == null)
+            {
+                return;
+            }
             List<int> keys = new List<int>(dayInfoDict.Keys);
             int index = 0;
             foreach(int key in keys)
@@ -314,6 +318,7 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
             dayInfoDict = CarnivalManager.Singleton.GetDayInfoDict(selectDay);
             if (dayInfoDict == null)
             {
+                keys = null;
                 CarnivalCGMessage.CG_SUB_GROUP_CARNIVALS(selectDay);
             }
             else
