@@ -165,6 +165,10 @@ namespace Assets.Scripts.Game.Moudles.Shop
 
         void UpdateMoney(MessageObject eb = null)
         {
+            if (goodTempalte == null)
+            {
+                return;
+            }
             RewardConstent.RewardType type = (RewardConstent.RewardType)goodTempalte.ItemType;
             RewardData rewardData = new RewardData(type, goodTempalte.ItemId, goodsItemData.itemCount);
             int haveCount = rewardData.HaveCount;
