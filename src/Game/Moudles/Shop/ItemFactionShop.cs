@@ -88,6 +88,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             switch (ShopManager.Singleton.CurrentShopType)
             {
                 case ShopType.GuildMystery:
+                    factionCanBuyCount = goodsItemData.costItemCount;
                     if (!string.IsNullOrEmpty(goodsItemData.extraInfo))
                     {
                         // extraInfo is JSON; "BC" is the count already bought, and a missing key
@@ -95,8 +96,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
                         Dictionary<string, object> info = Core.Utils.Text.Json.Deserialize(goodsItemData.extraInfo) as Dictionary<string, object>;
                         int buyCount = info.ContainsKey("BC") ? Convert.ToInt32(info["BC"]) : 0;
                         // In the mystery shop costItemCount is the total allowed, so 5 allowed
-                        // with BC 2 leaves 3. When extraInfo is empty the value left over from
-                        // this row's previous data is kept.
+                        // with BC 2 leaves 3. When extraInfo is empty nothing has been bought and
+                        // the full total is left.
                         factionCanBuyCount = goodsItemData.costItemCount - buyCount;
                     }
                     LimitBuyCount(ShopType.GuildMystery);
