@@ -125,8 +125,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
             }
             buyLimitDescLabel.text = buyCountContent;
             // Remaining count is limit minus bought, for example 3 minus 3 gives 0 and disables
-            // the button. This applies even when the limit type is BUY_LIMIT_NO.
-            buyBtn.isEnabled = goodsItemData.buyLimitCount - goodsItemData.buyCount > 0;
+            // the button. Goods whose limit type is None stay enabled.
+            buyBtn.isEnabled = goodsItemData.buyLimitType == (int)(Assets.Scripts.Game.Manager.BuyLimitType.None) || goodsItemData.buyLimitCount - goodsItemData.buyCount > 0;
         }
 
         void OnBuy(object sender, System.EventArgs e)
