@@ -67,6 +67,11 @@ namespace Assets.Scripts.Game.Moudles.Shop
             if (this.goodTempalte == null)
             {
                 Debug.LogWarning("can't find goods template by id" + this.goodsItemData.goodsId);
+                if (!string.IsNullOrEmpty(this.moneyMsgType))
+                {
+                    NotificationManager.Instance.UnSubscribe(this.moneyMsgType, new NotificationManager.MsgCallback(this.UpdateMoney));
+                    this.moneyMsgType = string.Empty;
+                }
             }
             else
             {
