@@ -62,15 +62,21 @@ namespace Assets.Scripts.Game.Moudles.Shop
         /// <param name="goodsItemData"></param>
         public void SetData(GoodsItemData goodsItemData)
         {
-            // The data is stored before the null checks, so a null or unknown goods leaves the
-            // slot's old labels and reward in place.
+            // The data is stored before the null checks; a null or unknown goods clears the
+            // labels and disables the button but leaves the slot's old reward icon in place.
             this.goodsItemData = goodsItemData;
             if (goodsItemData == null)
-               return;
+            {
+                ClearSlot();
+                return;
+            }
 
             goodTempalte = ShopManager.Singleton.GetItemTemplateById(goodsItemData.goodsId);
             if (goodTempalte == null)
+            {
+                ClearSlot();
                 return;
+            }
 
             RewardConstent.RewardType rewardType = (RewardConstent.RewardType)goodTempalte.ItemType;
             rewardData = new RewardData(rewardType, goodTempalte.ItemId, goodsItemData.itemCount);
@@ -87,6 +93,14 @@ namespace Assets.Scripts.Game.Moudles.Shop
             this.buyBtn.isEnabled = !isBuied;
         }
 
+        private void ClearSlot()
+        {
+            this.m_LabelName.Text = string.Empty;
+            this.moneyLabel.Content = string.Empty;
+            StyleManager.Singleton.SetObjectGray(this.buyBtn.gameObject, true);
+            this.buyBtn.isEnabled = false;
+        }
+
         /// <summary>
         /// 购买按钮。金币类货币先确认再购买，其他直接购买商品。
         /// </summary>
@@ -96,10 +110,12 @@ namespace Assets.Scripts.Game.Moudles.Shop
         {
             // Currency types 1 and 2 ask for confirmation before buying; any other currency buys
             // at once.
+            if (goodsItemData == null || goodTempalte == null)
+                return;
             if (goodTempalte.CurrencyType == 1 || goodTempalte.CurrencyType == 2)
             {
                 // goodTempalte and rewardData come from the last SetData that found a template;
-                // the click assumes one has run.
+                // the click does nothing until one has run.
                 string content = Lang.GetValue(MoudleName.shop, "smBuyTip", goodsItemData.primPrice, rewardData.Name, rewardData.Count);
                 string title = Lang.GetValue(MoudleName.shop, "smBuyTitle");
                 // Always buys one, for the shop type current in ShopManager when the player
