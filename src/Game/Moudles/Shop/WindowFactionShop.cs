@@ -227,21 +227,21 @@ namespace Assets.Scripts.Game.Moudles.Shop
             GoodsItemData data=null;
             foreach (GoodsItemData temp in specialItemList)
             {
-                if (temp.goodsId==goodsId)
+                if (menuIndex == (int)ShopType.GuildMystery && temp.goodsId==goodsId)
                 {
                     data = ShopModelLocator.Instance.GetGoodsData(menuIndex, goodsId);
                     break;
                 }
                 listIndex++;
             }
-            // The lists are searched in order: mystery, guild, fashion. The first match by goodsId
-            // wins, even if that list is not the one currently shown.
+            // The lists are searched in order: mystery, guild, fashion. Only the list that matches
+            // the reply's shop type can match by goodsId.
             if (data == null)
             {
                 listIndex = 0;
                 foreach (GoodsItemData temp in normalItemList)
                 {
-                    if (temp.goodsId == goodsId)
+                    if (menuIndex == (int)ShopType.Guild && temp.goodsId == goodsId)
                     {
                         data = ShopModelLocator.Instance.GetGoodsData(menuIndex, goodsId);
                         break;
@@ -254,7 +254,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 listIndex = 0;
                 foreach (GoodsItemData temp in fashionItemList)
                 {
-                    if (temp.goodsId == goodsId)
+                    if (menuIndex == (int)ShopType.Fashion && temp.goodsId == goodsId)
                     {
                         data = ShopModelLocator.Instance.GetGoodsData(menuIndex, goodsId);
                         break;
