@@ -125,7 +125,12 @@ namespace Assets.Scripts.Game.Moudles.Shop
             mBuyCount = maxBuyCount == 0 ? 0 : 1;
             // Reset so a failing first ShowPrice does not restore a price from an earlier showing.
             mPrice = 0;
-            ShowPrice();
+            if (!ShowPrice())
+            {
+                // A single unit is unaffordable, so open at zero and refresh the labels.
+                mBuyCount = 0;
+                ShowPrice();
+            }
 
             var content = string.Empty;
 
