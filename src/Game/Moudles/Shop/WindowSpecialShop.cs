@@ -118,8 +118,6 @@ namespace Assets.Scripts.Game.Moudles.Shop
             // Layout read here: [0] goods list, [1] refreshes left, [3] next refresh time in
             // milliseconds, [4] shop identifier string; [2] is not read.
             object[] obj = (object[])eb.MsgValue;
-            goodsList = (List<GoodsItemData>)obj[0];
-            leftCount = (int)obj[1];
             long refreshTime = (long)obj[3];
             string shopMessage = obj[4].ToString();
             // The same notification serves other shops, so results whose type is not SpecialShop
@@ -129,6 +127,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
             {
                 return;
             }
+            goodsList = (List<GoodsItemData>)obj[0];
+            leftCount = (int)obj[1];
             this.SetLoading(false, 5);
             SetItemList();
             ShopConfigTemplate template = ShopManager.Singleton.GetShopConfigTemplate();
@@ -261,11 +261,11 @@ namespace Assets.Scripts.Game.Moudles.Shop
 
         private void OnRefresh(object sender, EventArgs e)
         {
-            // The paid-refresh check compares against this fixed 20, not the template's
-            // MRefreshCostMoneyCount shown in the label and the confirm text.
+            // The paid-refresh check compares against the template's MRefreshCostMoneyCount,
+            // the same cost shown in the label and the confirm text.
             int gold = PlayerModelLocator.Singleton.TotalGold;
-            int cost = 20;
             ShopConfigTemplate template = ShopManager.Singleton.GetShopConfigTemplate();
+            int cost = template.MRefreshCostMoneyCount;
             int tempCount = ItemManager.Singleton.GetItemCountByTemplateId(template.MRefreshItemId, ItemManager.ItemType.NormalItem);
             // The refresh limit is checked first, so with none left neither the item nor gold is
             // spent.
