@@ -90,10 +90,11 @@ namespace Assets.Scripts.Game.Moudles.Task
 
             // Setting SelectIndex to its current value may not raise OnChange, so the handler is
             // called directly to still refresh the content and title.
-            if (menuGroup.SelectIndex == 0)
+            int first = taskOpen ? 0 : (achievementOpen ? 1 : 2);
+            if (menuGroup.SelectIndex == first)
                 OnMenuChanged();
             else
-                menuGroup.SelectIndex = 0;
+                menuGroup.SelectIndex = first;
 
             OnPropertyToChangeTabFlag();
         }
