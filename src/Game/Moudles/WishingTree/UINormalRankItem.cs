@@ -79,15 +79,16 @@ namespace Assets.Scripts.Game.Moudles.WishingTree
             if (wishTreeRankData.otherVal!=null&&wishTreeRankData.otherVal.Count>0)
             {
                 this.circleLabel.gameObject.SetActive(true);
+                this.circleLabel.Content = wishTreeRankData.otherVal[0] + string.Empty;
             }
             else
             {
                 this.circleLabel.gameObject.SetActive(false);
             }
-			// Ranks outside every bonus tier get no prize update, so a recycled row can keep its
-			// earlier prizes visible.
+			// Ranks outside every bonus tier get no prizes, so the prize area is hidden.
 			if (bonusTemplate == null)
 			{
+				this.prize.IsActive = false;
 				return;
 			}
 			if (wishTreeRankData != null)
