@@ -55,9 +55,13 @@ namespace Assets.Scripts.Game.Moudles.WishingTree
             foreach (Transform item in itemsList)
             {
                 // Each child gets a drag forwarder so dragging a reward still scrolls the parent
-                // list; the view must sit under a UIScrollView. Every OnData call adds another
-                // component to the same children.
-                UIDragScrollView dragScript = item.gameObject.AddComponent<UIDragScrollView>();
+                // list; the view must sit under a UIScrollView. Later OnData calls reuse the
+                // component already on the child.
+                UIDragScrollView dragScript = item.gameObject.GetComponent<UIDragScrollView>();
+                if (dragScript == null)
+                {
+                    dragScript = item.gameObject.AddComponent<UIDragScrollView>();
+                }
                 dragScript.scrollView = ViewRoot.transform.parent.GetComponent<UIScrollView>();
             }
 
