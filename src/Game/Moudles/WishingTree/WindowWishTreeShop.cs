@@ -137,12 +137,15 @@ namespace Assets.Scripts.Game.Moudles.WishingTree
             {
                 haveCountLabel.Content = DataTypeHelper.formatRound(rewardData.HaveCount);
             }
-            // Start at one unit unless nothing is left to buy. ShowPrice may still reject that one
-            // unit; its return value is ignored here, so the counter can show a quantity the
-            // player cannot afford.
+            // Start at one unit unless nothing is left to buy. If ShowPrice rejects that one
+            // unit, the count drops to zero so the labels match this item.
             mBuyCount = maxBuyCount == 0 ? 0 : 1;
             mPrice = 0;
-            ShowPrice();
+            if (!ShowPrice())
+            {
+                mBuyCount = 0;
+                ShowPrice();
+            }
             string des = string.Empty;
             switch (goodsItemData.buyLimitType)
             {
