@@ -28,8 +28,8 @@ namespace Assets.Scripts.Game.Net
             this.CallBack = CallBack;
             this.Key = GetKey(ClassName, PropName);
             // Identifies the callback by its target and method name; a static callback has a null
-            // Target, and that would throw here.
-            this.CallbackKey = CallBack != null ? CallBack.Target.ToString() + CallBack.Method.Name : string.Empty;
+            // Target, so its declaring type is used instead.
+            this.CallbackKey = CallBack != null ? Convert.ToString(CallBack.Target ?? CallBack.Method.DeclaringType) + CallBack.Method.Name : string.Empty;
         }
 
         private string GetKey(string ClassName, string PropName)
