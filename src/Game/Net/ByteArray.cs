@@ -506,10 +506,10 @@ namespace Assets.Scripts.Game.Net
                     {
                         result |= (Int32)(tmp & 0x7F) << 21;
                         result |= (Int32)(tmp = ReadByte()) << 28;
-                        if (tmp < 0)
+                        if (tmp > 0x7F)
                         {
                             for (int i = 0; i < 5; i++)
-                                if (ReadByte() >= 0)
+                                if (ReadByte() <= 0x7F)
                                     return result;
                         }
                     }
