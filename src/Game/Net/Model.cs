@@ -72,11 +72,12 @@ namespace Assets.Scripts.Game.Net
                 Info = WatchFieldList[PropName];
                 OldValue = Info.GetValue(this);
                 // Compares references, so a boxed value type equal to the old one still counts as
-                // a change. A null Value passes the warning above and then throws on ToString.
+                // a change. A null Value is sent as a null string.
                 if (OldValue != Value)
                 {
                     Info.SetValue(this, Value);
-                    NotificationManager.Instance.Notify(UIBind.GetKey(this.ToString(), PropName), new BindArgs(this, PropName, Info.GetValue(this).ToString(), null));
+                    object NewValue = Info.GetValue(this);
+                    NotificationManager.Instance.Notify(UIBind.GetKey(this.ToString(), PropName), new BindArgs(this, PropName, NewValue == null ? null : NewValue.ToString(), null));
                 }
             }
             else
@@ -116,9 +117,9 @@ namespace Assets.Scripts.Game.Net
                         break;
                     }
                 }
-                // When no item has that key, the plain object is compared, and i equals
-                // list.Count, which marks a new item.
-                if ( IsNotEqual(OldValue, Value))
+                // When no item has that key, i equals list.Count, which marks a new item
+                // and always sends a notice.
+                if ( i == list.Count || IsNotEqual(OldValue, Value))
                 {
                     BindArgs bindargs = new BindArgs(this, ListPropName + Model.PROP_LIST_FIX, Value, null);
                     bindargs.BindItemIndex = i;
