@@ -1,6 +1,7 @@
 using Assets.Scripts.Core.Audio;
 using Assets.Scripts.Core.Utils.Text;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.UI
@@ -119,12 +120,12 @@ namespace Assets.Scripts.Game.UI
             {
                 type = type,
                 name = name,
-                color = color.r + "," + color.g + "," + color.b + "," + color.a,
+                color = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", color.r, color.g, color.b, color.a),
                 fontSize = fontSize.ToString(),
                 effectStyle = ((int)effectStyle).ToString(),
-                effectColor = effectColor.r + "," + effectColor.g + "," + effectColor.b + "," + effectColor.a,
-                topColor = topColor.r + "," + topColor.g + "," + topColor.b + "," + topColor.a,
-                bottomColor = bottomColor.r + "," + bottomColor.g + "," + bottomColor.b + "," + bottomColor.a,
+                effectColor = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", effectColor.r, effectColor.g, effectColor.b, effectColor.a),
+                topColor = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", topColor.r, topColor.g, topColor.b, topColor.a),
+                bottomColor = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", bottomColor.r, bottomColor.g, bottomColor.b, bottomColor.a),
                 gradient = gradient.ToString()
             }, true);
         }
@@ -140,16 +141,16 @@ namespace Assets.Scripts.Game.UI
             this.type = csssheet.type;
             this.name = csssheet.name;
             string[] colorArray = csssheet.color.Split(new char[] { ',' });
-            this.color = new Color(float.Parse(colorArray[0]), float.Parse(colorArray[1]), float.Parse(colorArray[2]), float.Parse(colorArray[3]));
+            this.color = new Color(float.Parse(colorArray[0], CultureInfo.InvariantCulture), float.Parse(colorArray[1], CultureInfo.InvariantCulture), float.Parse(colorArray[2], CultureInfo.InvariantCulture), float.Parse(colorArray[3], CultureInfo.InvariantCulture));
             this.fontSize = int.Parse(csssheet.fontSize);
             this.effectStyle = (UILabel.Effect)(int.Parse(csssheet.effectStyle));
             string[] effectColorArray = csssheet.effectColor.Split(new char[] { ',' });
-            this.effectColor = new Color(float.Parse(effectColorArray[0]), float.Parse(effectColorArray[1]), float.Parse(effectColorArray[2]), float.Parse(effectColorArray[3]));
+            this.effectColor = new Color(float.Parse(effectColorArray[0], CultureInfo.InvariantCulture), float.Parse(effectColorArray[1], CultureInfo.InvariantCulture), float.Parse(effectColorArray[2], CultureInfo.InvariantCulture), float.Parse(effectColorArray[3], CultureInfo.InvariantCulture));
 
             string[] topColorArray = csssheet.topColor.Split(new char[] { ',' });
-            this.topColor = new Color(float.Parse(topColorArray[0]), float.Parse(topColorArray[1]), float.Parse(topColorArray[2]), float.Parse(topColorArray[3]));
+            this.topColor = new Color(float.Parse(topColorArray[0], CultureInfo.InvariantCulture), float.Parse(topColorArray[1], CultureInfo.InvariantCulture), float.Parse(topColorArray[2], CultureInfo.InvariantCulture), float.Parse(topColorArray[3], CultureInfo.InvariantCulture));
             string[] bottomColorArray = csssheet.bottomColor.Split(new char[] { ',' });
-            this.bottomColor = new Color(float.Parse(bottomColorArray[0]), float.Parse(bottomColorArray[1]), float.Parse(bottomColorArray[2]), float.Parse(bottomColorArray[3]));
+            this.bottomColor = new Color(float.Parse(bottomColorArray[0], CultureInfo.InvariantCulture), float.Parse(bottomColorArray[1], CultureInfo.InvariantCulture), float.Parse(bottomColorArray[2], CultureInfo.InvariantCulture), float.Parse(bottomColorArray[3], CultureInfo.InvariantCulture));
 
             // Only the exact string "True" turns the gradient on.
             this.gradient = csssheet.gradient == "True";
