@@ -49,10 +49,11 @@ namespace Assets.Scripts.Game.Widget
                     }
                     if (!string.IsNullOrEmpty(mSource))
                     {
+                        string requested = mSource;
                         Assets.Scripts.Core.Load.AssetsManager.Instance.LoadTexture(mSource, new Action<Texture2D>((Texture2D obj) =>
                         {
                             // A null load result leaves the current texture in place.
-                            if (obj != null)
+                            if (obj != null && requested == mSource)
                             {
                                 mTexture.mainTexture = obj;
                             }
