@@ -81,8 +81,18 @@ namespace Assets.Scripts.Game.Widget
             this.items.RemoveAt(index);
             item.OnChange -= OnItemChange;
 
+            if (index < this.mSelectIndex)
+            {
+                this.mSelectIndex--;
+            }
+            else if (index == this.mSelectIndex && index < items.Count)
+            {
+                this.mSelectIndex = -1;
+                this.SelectIndex = index;
+            }
+
             // If the selected item went past the new end, selection moves to the new last item. A
-            // removal in front of the selection does not shift the index.
+            // removal in front of the selection shifts the index down with it.
             if (this.mSelectIndex >= items.Count)
             {
                 if (items.Count == 0)
@@ -105,6 +115,7 @@ namespace Assets.Scripts.Game.Widget
                 item.OnChange -= OnItemChange;
             }
             this.items.Clear();
+            this.mSelectIndex = -1;
         }
 
         public ToggleButton SelectItem
