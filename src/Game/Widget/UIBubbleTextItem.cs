@@ -20,7 +20,7 @@ namespace Assets.Scripts.Game.Widget
 
         private UILabel contentLbl;
 
-        private Vector3 cachedPos;
+        private static Vector3 cachedPos;
 
         private readonly Vector3 startScreenPos = new Vector3(0.5f, 0.5f);
 
