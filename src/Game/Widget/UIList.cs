@@ -107,8 +107,8 @@ namespace Assets.Scripts.Game.Widget
 				}
 				else if (mScrollview.bounds.size.y > mPanel.height)
 				{
-					float targetY = mStartPanelPos.y + value * itemHeight;
-					float maxY = mStartPanelPos.y + data.Count * itemHeight - mPanel.height;
+					float targetY = mStartPanelPos.y + value / maxPerLine * itemHeight;
+					float maxY = mStartPanelPos.y + (data.Count + maxPerLine - 1) / maxPerLine * itemHeight - mPanel.height;
 					float minY = mStartPanelPos.y;
 					targetY = Math.Min(targetY, maxY);
 					targetY = Math.Max(targetY, minY);
@@ -138,7 +138,7 @@ namespace Assets.Scripts.Game.Widget
 				else if (mScrollview.bounds.size.y > mPanel.height)
 				{
 					float targetY = mPanel.transform.localPosition.y + value;
-					float maxY = mStartPanelPos.y + data.Count * itemHeight - mPanel.height;
+					float maxY = mStartPanelPos.y + (data.Count + maxPerLine - 1) / maxPerLine * itemHeight - mPanel.height;
 					float minY = mStartPanelPos.y;
 					targetY = Math.Min(targetY, maxY);
 					targetY = Math.Max(targetY, minY);
@@ -151,7 +151,7 @@ namespace Assets.Scripts.Game.Widget
 		{
 			get
 			{
-				if (selectedIndex >= 0 && data != null && data.Count > 0)
+				if (selectedIndex >= 0 && data != null && data.Count > 0 && selectedIndex < data.Count)
 				{
 					return data[selectedIndex];
 				}
@@ -698,7 +698,7 @@ namespace Assets.Scripts.Game.Widget
 			}
 			else
 			{
-				barValue = (mPanel.transform.localPosition.x - mStartPanelPos.x) / itemWidth * (pageSize / maxPerLine);
+				barValue = (mStartPanelPos.x - mPanel.transform.localPosition.x) / (pageSize / maxPerLine * itemWidth - mPanel.finalClipRegion.z);
 			}
 			if (verticalScrollBar != null)
 			{
