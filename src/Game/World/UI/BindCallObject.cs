@@ -24,8 +24,8 @@ namespace Assets.Scripts.Game.World.UI
         {
             this.IsLabel = false;
             // The key joins the target's ToString and the method name; a static method has a null
-            // Target and would throw here.
-            this.CallbackKey = (CallBack != null ? (CallBack.Target.ToString() + CallBack.Method.Name) : string.Empty);
+            // Target, so its declaring type is used instead.
+            this.CallbackKey = (CallBack != null ? ((CallBack.Target != null ? CallBack.Target.ToString() : Convert.ToString(CallBack.Method.DeclaringType)) + CallBack.Method.Name) : string.Empty);
             this.IsLabel = false;
             this.CallBack = CallBack;
         }
