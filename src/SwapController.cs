@@ -333,7 +333,7 @@ public class SwapController : MonoBehaviour
             this.wrapItem = wrapBases[0];
         }
 
-        if (wrapItem)
+        if (wrapItem && wrapBases != null && wrapBases.Length > 0)
         {
             this.wrapItem.SetPanelDepth(this.mPanel.depth + 1);
             if (realIndex < totalCount && realIndex >= 0)
