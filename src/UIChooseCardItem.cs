@@ -13,6 +13,7 @@ public class UIChooseCardItem : UIView
 	public Action<UIChooseCardItem> FlipCardComplete;
 
 	public UISprite Card;
+	private string backSpriteName;
 
 	public UIChooseCardItem(Transform parent)
 	{
@@ -33,6 +34,7 @@ public class UIChooseCardItem : UIView
 		// it to 1.1x over 0.5 s.
 		tweenScale.enabled           = false;
 		Card                         = FindComponent<UISprite>();
+		backSpriteName               = Card.spriteName;
 	}
 
 	#region api function	
@@ -45,6 +47,7 @@ public class UIChooseCardItem : UIView
 	public void Reset()
 	{
 		ViewRoot.transform.localRotation = Quaternion.identity;
+		Card.spriteName = backSpriteName;
 	}
 
 	public void PlayTween()
