@@ -82,17 +82,16 @@ public class UIDailyRewardItem : UIView
     {
         this.rangeLbl.enabled = true;
         string str = Lang.GetValue(MoudleName.common, "textWan");
-        // If min or max equals exactly 10000 and neither branch above matches, the label keeps its
-        // old text.
+        // Every pair of min and max matches one of the branches below.
         if (max < 0x2710)
         {
             this.rangeLbl.text = min + "-" + max;
         }
-        else if (min > 0x2710)
+        else if (min >= 0x2710)
         {
             this.rangeLbl.text = ((min / 0x2710) + str) + "-" + ((max / 0x2710) + str);
         }
-        else if ((min < 0x2710) && (max > 0x2710))
+        else if ((min < 0x2710) && (max >= 0x2710))
         {
             this.rangeLbl.text = min + "-" + ((max / 0x2710) + str);
         }
