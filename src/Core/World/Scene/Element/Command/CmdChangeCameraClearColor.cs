@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Core.World.Scene.Element.Command
 {
@@ -24,13 +25,13 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
             if (paramList.Length != 3)
                 return false;
             float green;
-            if (!Single.TryParse(paramList[0], out green))
+            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out green))
                 return false;
             float red;
-            if (!Single.TryParse(paramList[1], out red))
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out red))
                 return false;
             float blue;
-            if (!Single.TryParse(paramList[2], out blue))
+            if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out blue))
                 return false;
             this.r = green;
             this.g = red;

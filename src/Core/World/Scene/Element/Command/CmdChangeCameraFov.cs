@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Core.World.Scene.Element.Command
 {
@@ -22,10 +23,10 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
             if (paramList.Length != 2)
                 return false;
             float value1;
-            if (!Single.TryParse(paramList[0], out value1))
+            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out value1))
                 return false;
             float value2;
-            if (!Single.TryParse(paramList[1], out value2))
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value2))
                 return false;
             this.beginFov = value1;
             this.endFov = value2;

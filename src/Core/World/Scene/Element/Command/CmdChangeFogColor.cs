@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Core.World.Scene.Element.Command
 {
@@ -23,22 +24,22 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
             if (paramList.Length != 6)
                 return false;
             float green;
-            if (!Single.TryParse(paramList[0], out green))
+            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out green))
                 return false;
             float red;
-            if (!Single.TryParse(paramList[1], out red))
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out red))
                 return false;
             float blue;
-            if (!Single.TryParse(paramList[2], out blue))
+            if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out blue))
                 return false;
             float green2;
-            if (!Single.TryParse(paramList[3], out green2))
+            if (!Single.TryParse(paramList[3], NumberStyles.Float, CultureInfo.InvariantCulture, out green2))
                 return false;
             float red2;
-            if (!Single.TryParse(paramList[4], out red2))
+            if (!Single.TryParse(paramList[4], NumberStyles.Float, CultureInfo.InvariantCulture, out red2))
                 return false;
             float blue2;
-            if (!Single.TryParse(paramList[5], out blue2))
+            if (!Single.TryParse(paramList[5], NumberStyles.Float, CultureInfo.InvariantCulture, out blue2))
                 return false;
             this.fogColorBegin = new UnityEngine.Color(green, red, blue, 1.0f);
             this.fogColorEnd = new UnityEngine.Color(green2, red2, blue2, 1.0f);

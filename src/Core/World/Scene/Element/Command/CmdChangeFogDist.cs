@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Core.World.Scene.Element.Command
 {
@@ -25,16 +26,16 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
             if (paramList.Length != 4)
                 return false;
             float value1;
-            if (!Single.TryParse(paramList[0], out value1))
+            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out value1))
                 return false;
             float value2;
-            if (!Single.TryParse(paramList[1], out value2))
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value2))
                 return false;
             float value3;
-            if (!Single.TryParse(paramList[2], out value3))
+            if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value3))
                 return false;
             float value4;
-            if (!Single.TryParse(paramList[3], out value4))
+            if (!Single.TryParse(paramList[3], NumberStyles.Float, CultureInfo.InvariantCulture, out value4))
                 return false;
             this.fogNearBegin = value1;
             this.fogFarBegin = value2;

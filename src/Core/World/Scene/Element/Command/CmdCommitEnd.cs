@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Core.World.Scene.Element.Command
 {
@@ -18,7 +19,7 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
             if (paramList.Length != 1)
                 return false;
             float value;
-            if (!Single.TryParse(paramList[0], out value))
+            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                 return false;
             this.delay = value;
             return true;

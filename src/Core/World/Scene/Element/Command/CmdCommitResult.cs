@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Core.World.Scene.Element.Command
 {
@@ -34,7 +35,7 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
             if (paramList.Length >= 3)
             {
                 float value3;
-                if (!Single.TryParse(paramList[2], out value3))
+                if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value3))
                     return false;
                 this.delay = value3;
             }

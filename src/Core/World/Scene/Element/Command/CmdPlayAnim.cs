@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Core.World.Scene.Element.Command
 {
@@ -28,7 +29,7 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
             if (paramList.Length >= 3)
             {
                 float value;
-                if (!Single.TryParse(paramList[2], out value))
+                if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                     return false;
                 this.delay = value;
             }

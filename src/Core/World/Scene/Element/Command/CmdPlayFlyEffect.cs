@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Core.World.Scene.Element.Command
 {
@@ -24,7 +25,7 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
                 return false;
             effect = paramList[0];
             float value;
-            if (!Single.TryParse(paramList[1], out value))
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                 return false;
             duration = value;
             if (paramList.Length >= 3)

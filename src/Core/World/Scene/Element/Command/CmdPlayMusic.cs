@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Core.World.Scene.Element.Command
 {
@@ -20,7 +21,7 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
                 return false;
             musicName = paramList[0];
             float value;
-            if (!Single.TryParse(paramList[1], out value))
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                 return false;
             this.delay = value;
             return true;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Core.World.Scene.Element.Command
 {
@@ -25,13 +26,13 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
             if (paramList.Length < 4)
                 return false;
             float green;
-            if (!Single.TryParse(paramList[1], out green))
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out green))
                 return false;
             float red;
-            if (!Single.TryParse(paramList[2], out red))
+            if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out red))
                 return false;
             float blue;
-            if (!Single.TryParse(paramList[3], out blue))
+            if (!Single.TryParse(paramList[3], NumberStyles.Float, CultureInfo.InvariantCulture, out blue))
                 return false;
             this.tag = paramList[0];
             this.r = green;
@@ -40,7 +41,7 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
             if(paramList.Length >= 5)
             {
                 float time;
-                if (!Single.TryParse(paramList[4], out time))
+                if (!Single.TryParse(paramList[4], NumberStyles.Float, CultureInfo.InvariantCulture, out time))
                     return false;
                 this.delay = time;
             }

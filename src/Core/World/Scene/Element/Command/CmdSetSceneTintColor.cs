@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Assets.Scripts.Core.World.Scene.Element.Command
 {
@@ -20,11 +21,11 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
         {
             if (paramList.Length != 4) return false;
             float green;
-            if (!Single.TryParse(paramList[0], out green)) return false;
+            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out green)) return false;
             float red;
-            if (!Single.TryParse(paramList[1], out red)) return false;
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out red)) return false;
             float blue;
-            if (!Single.TryParse(paramList[2], out blue)) return false;
+            if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out blue)) return false;
             int reset;
             if (!Int32.TryParse(paramList[3], out reset)) return false;
             this.r = green;
