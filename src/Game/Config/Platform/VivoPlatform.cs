@@ -64,8 +64,8 @@ namespace Assets.Scripts.Game.Config.Platform
         public override void LoginOut()
         {
             base.LoginOut();
-			// SelectServer is dereferenced without a null check once the SDK is initialized.
-			if (IsInitialized) 
+			// SelectServer is null-checked, since no server may be selected yet.
+			if (IsInitialized && LoginController.Instance.SelectServer != null) 
 			{
 				PlatformManager.Instance.PlatformSdkResponse.Call ("logout", LoginController.Instance.UserId,
 					LoginController.Instance.SelectServer.serverid,
