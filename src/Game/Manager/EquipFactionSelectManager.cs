@@ -240,8 +240,10 @@ namespace Assets.Scripts.Game.Manager
         /// </summary>
         public CommonItemData RetrunSelectedItem(int commonItemIndex)
         {
-            // If no match is found, this returns whatever item was stored by an earlier call, or
-            // null.
+            // If no match is found, the index is looked up in the bag, which gives null when the
+            // bag has no such equipment.
+            mCommonItemData = null;
+            if (mSelectList != null)
             foreach (var item in mSelectList)
             {
                 if (item.index == commonItemIndex)
@@ -249,6 +251,10 @@ namespace Assets.Scripts.Game.Manager
                     mCommonItemData = item;
                     break;
                 }
+            }
+            if (mCommonItemData == null)
+            {
+                mCommonItemData = ItemManager.Singleton.GetEquipmentDataByIndex(commonItemIndex);
             }
             return mCommonItemData;
         }
