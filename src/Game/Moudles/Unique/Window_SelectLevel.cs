@@ -72,7 +72,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
                 stageTemplate.UniqueStageIndex,
                 stageTemplate.StageName);
             // 加载副标题
-            if (stageTemplate.ConditionAndParam != null)
+            if (stageTemplate.ConditionAndParam != null && stageTemplate.ConditionAndParam.Count > 0)
             {
                 string str = string.Empty;
                 PassConditionAndParam param = stageTemplate.ConditionAndParam[0];

@@ -536,7 +536,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
 
 
 
-            if (template0 != null && template0.ConditionAndParam != null)
+            if (template0 != null && template0.ConditionAndParam != null && template0.ConditionAndParam.Count > 0)
             {
                 // Only the first pass condition of the first stage is shown. If the condition or
                 // its template is missing, the label keeps its earlier text.

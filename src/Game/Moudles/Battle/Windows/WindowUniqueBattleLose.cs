@@ -42,9 +42,9 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             base.OnShow();
             string str = string.Empty;
             RaidStageTemplate raidStageTemplate = RaidManager.Instance.GetRaidStageTemplate(BattleResult.RaidStageTemplateId);
-            // Each lookup is guarded: a missing stage, condition list or first condition leaves
-            // the label empty. An empty condition array would still throw when index 0 is read.
-            if (((raidStageTemplate != null) && (raidStageTemplate.ConditionAndParam != null)) && (raidStageTemplate.ConditionAndParam[0] != null))
+            // Each lookup is guarded: a missing stage, an empty condition list or a missing first
+            // condition leaves the label empty.
+            if (((raidStageTemplate != null) && (raidStageTemplate.ConditionAndParam != null)) && (raidStageTemplate.ConditionAndParam.Count > 0) && (raidStageTemplate.ConditionAndParam[0] != null))
             {
                 PassConditionAndParam param = raidStageTemplate.ConditionAndParam[0];
 

@@ -54,7 +54,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             this.PlayWinAni();
             string str = string.Empty;
             RaidStageTemplate raidStageTemplate = RaidManager.Instance.GetRaidStageTemplate(BattleResult.RaidStageTemplateId);
-            if (((raidStageTemplate != null) && (raidStageTemplate.ConditionAndParam != null)) && (raidStageTemplate.ConditionAndParam[0] != null))
+            if (((raidStageTemplate != null) && (raidStageTemplate.ConditionAndParam != null)) && (raidStageTemplate.ConditionAndParam.Count > 0) && (raidStageTemplate.ConditionAndParam[0] != null))
             {
                 PassConditionAndParam param = raidStageTemplate.ConditionAndParam[0];
 
