@@ -129,9 +129,13 @@ namespace Assets.Scripts.Game.Moudles.Faction
             List<Transform> list = grid.GetChildList();         
             foreach (Transform t in list)
             {
-                // OnData runs each time the row gets data, and AddComponent then adds one more
-                // drag component to every child on each call.
-                UIDragScrollView dragScroll = t.gameObject.AddComponent<UIDragScrollView>();
+                // OnData runs each time the row gets data; a child that already has a drag
+                // component reuses it.
+                UIDragScrollView dragScroll = t.gameObject.GetComponent<UIDragScrollView>();
+                if (dragScroll == null)
+                {
+                    dragScroll = t.gameObject.AddComponent<UIDragScrollView>();
+                }
                 dragScroll.scrollView = ViewRoot.transform.parent.GetComponent<UIScrollView>();
             }
         }

@@ -60,9 +60,12 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
                 for (int i = 0; i < childrenCount; i++)
                 {
                     Transform child = dropInfoDisplay.Grid.transform.GetChild(i);
-                    // Runs on every data set, so recycled rows can gain more than one drag
-                    // component per icon.
-                    UIDragScrollView scrollView = child.gameObject.AddComponent<UIDragScrollView>();
+                    // Runs on every data set; an icon that already has a drag component reuses it.
+                    UIDragScrollView scrollView = child.gameObject.GetComponent<UIDragScrollView>();
+                    if (scrollView == null)
+                    {
+                        scrollView = child.gameObject.AddComponent<UIDragScrollView>();
+                    }
                     scrollView.scrollView = mParentScrollView;
                 }
             }

@@ -202,20 +202,27 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
 
                         UIScrollView scrollView = ViewRoot.GetComponentInParent<UIScrollView>();
                         // Each reward cell gets a UIDragScrollView so that dragging over it still
-                        // scrolls the list. Repeated OnData calls add another component to any
-                        // child that is reused.
+                        // scrolls the list. A child that is reused keeps the one it has.
                         int itemCount = rightDisplay.Grid.transform.childCount;
                         for (int i = 0; i < itemCount; ++i)
                         {
                             Transform child = rightDisplay.Grid.transform.GetChild(i);
-                            UIDragScrollView uidrag = child.gameObject.AddComponent<UIDragScrollView>();
+                            UIDragScrollView uidrag = child.gameObject.GetComponent<UIDragScrollView>();
+                            if (uidrag == null)
+                            {
+                                uidrag = child.gameObject.AddComponent<UIDragScrollView>();
+                            }
                             uidrag.scrollView = scrollView;
                         }
                         itemCount = leftDisplay.Grid.transform.childCount;
                         for (int i = 0; i < itemCount; ++i)
                         {
                             Transform child = leftDisplay.Grid.transform.GetChild(i);
-                            UIDragScrollView uidrag = child.gameObject.AddComponent<UIDragScrollView>();
+                            UIDragScrollView uidrag = child.gameObject.GetComponent<UIDragScrollView>();
+                            if (uidrag == null)
+                            {
+                                uidrag = child.gameObject.AddComponent<UIDragScrollView>();
+                            }
                             uidrag.scrollView = scrollView;
                         }
                     }

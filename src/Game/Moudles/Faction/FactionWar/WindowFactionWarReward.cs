@@ -117,10 +117,14 @@ namespace Assets.Scripts.Game.Moudles.Faction.FactionWar
             rewardInfo.Data = starInfo.rewardId;
             var items = grid.GetChildList();
             // Reward icons get a drag forwarder so dragging over them still scrolls the parent
-            // list.
+            // list; an icon that already has one reuses it.
             foreach (var v in items)
             {
-                UIDragScrollView scroll = v.gameObject.AddComponent<UIDragScrollView>();
+                UIDragScrollView scroll = v.gameObject.GetComponent<UIDragScrollView>();
+                if (scroll == null)
+                {
+                    scroll = v.gameObject.AddComponent<UIDragScrollView>();
+                }
                 // This assumes the row's parent holds the UIScrollView.
                 scroll.scrollView = ViewRoot.transform.parent.GetComponent<UIScrollView>();
             }
