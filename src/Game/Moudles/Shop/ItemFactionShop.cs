@@ -188,9 +188,9 @@ namespace Assets.Scripts.Game.Moudles.Shop
                                 buyCountContent = Lang.GetValue(MoudleName.shop, "selfCanBuyCountTotal", goodsItemData.buyLimitCount - goodsItemData.buyCount);
                                 break;
                         }
-                        // The button follows limit minus bought even with BUY_LIMIT_NO, so
-                        // unlimited goods still need buyLimitCount above buyCount to be buyable.
-                        buyBtn.isEnabled = goodsItemData.buyLimitCount - goodsItemData.buyCount > 0;
+                        // The button follows limit minus bought; goods whose limit type is None
+                        // stay enabled.
+                        buyBtn.isEnabled = goodsItemData.buyLimitType == (int)(Assets.Scripts.Game.Manager.BuyLimitType.None) || goodsItemData.buyLimitCount - goodsItemData.buyCount > 0;
                     }
                     break;
                 case ShopType.Fashion:
@@ -208,7 +208,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                             buyCountContent = Lang.GetValue(MoudleName.shop, "selfCanBuyCountTotal", goodsItemData.buyLimitCount - goodsItemData.buyCount);
                             break;
                     }
-                    buyBtn.isEnabled = goodsItemData.buyLimitCount - goodsItemData.buyCount > 0;
+                    buyBtn.isEnabled = goodsItemData.buyLimitType == (int)(Assets.Scripts.Game.Manager.BuyLimitType.None) || goodsItemData.buyLimitCount - goodsItemData.buyCount > 0;
                     break;
             }
             buyLimitDescLabel.text = buyCountContent;

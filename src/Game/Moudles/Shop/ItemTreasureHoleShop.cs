@@ -124,7 +124,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
             int buyCountLimit = ShopManager.Singleton.GetBuyLimitCount(goodsItemData, goodTempalte);
 
             string text = string.Empty;
-            // Remaining purchases; zero or negative disables the button below.
+            // Remaining purchases; zero or negative disables the button below unless the goods
+            // has no limit.
             int num = buyCountLimit - goodsItemData.buyCount;
             switch (goodsItemData.buyLimitType)
             {
@@ -142,7 +143,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                     break;
             }
             buyCountLimitLabel.text = text;
-            buyBtn.isEnabled = num > 0;
+            buyBtn.isEnabled = goodsItemData.buyLimitType == (int)BuyLimitType.None || num > 0;
             StyleManager.Singleton.SetObjectGray(buyBtn.gameObject, !buyBtn.isEnabled);
         }
 
