@@ -127,8 +127,6 @@ namespace Assets.Scripts.Game.Moudles.Shop
 		void OnUpdateShopList(MessageObject eb)
 		{
 			object[] param = (object[])eb.MsgValue;
-			goodsList = (List<GoodsItemData>)param[0];
-			leftCount = (int)param[1];
 			// refreshTime is a server timestamp in milliseconds; param[2] is not read.
 			long refreshTime = (long)param[3];
 			string param1 = param[4].ToString();
@@ -137,6 +135,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
 			{
 				return;
 			}
+			goodsList = (List<GoodsItemData>)param[0];
+			leftCount = (int)param[1];
 			// The loading indicator is only cleared after the shop type check, so results for
 			// other shops leave it as it is.
 			SetLoading(false, 5);
