@@ -363,6 +363,10 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
         /// </summary>
         private void UpdateMoney(MessageObject eb = null) 
         {
+            if (goodTempalte == null)
+            {
+                return;
+            }
             RewardConstent.RewardType rewardType = (RewardConstent.RewardType)goodTempalte.ItemType;
             RewardData rewardData = new RewardData(rewardType, goodTempalte.ItemId, goodsItemData.itemCount);
             bool isFragment = rewardType == RewardConstent.RewardType.ItemFragment || rewardType == RewardConstent.RewardType.HeroFragmet;

@@ -241,6 +241,10 @@ namespace Assets.Scripts.Game.Moudles.WishingTree
 		/// </summary>
 		private void UpdateMoney(MessageObject eb = null)
 		{
+			if (goodTempalte == null)
+			{
+				return;
+			}
 			RewardConstent.RewardType type = (RewardConstent.RewardType)goodTempalte.ItemType;
 			RewardData rewardData = new RewardData(type, goodTempalte.ItemId, goodsItemData.itemCount);
 
