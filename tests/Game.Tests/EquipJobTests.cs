@@ -42,22 +42,29 @@ namespace Game.Tests
         public void StrengthenTakesTheLevelsSilverAndAShortPurseIsRefused()
         {
             string name = Play.NewName("Smith ");
-            using (Open(name, 0))
+            System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "408=2");
+            try
             {
-                // The client still shows 10000 silver; the server's purse holds 100.
-                var role = Play.Role(name);
-                lock (Play.Server) role.Props[412] = 100;
-                Play.Click(Upgrade + "Content_LevelUp(Clone)/SimpleButton_LevelUp/Button");
-                Assert.Equal("Not enough silver.", Play.Text(Refusal));
-                Assert.Equal(1, Worn(role, 1).Level);
+                using (Open(name, 0))
+                {
+                    // The client still shows 10000 silver; the server's purse holds 100.
+                    var role = Play.Role(name);
+                    lock (Play.Server) role.Props[412] = 100;
+                    Play.Click(Upgrade + "Content_LevelUp(Clone)/SimpleButton_LevelUp/Button");
+                    Assert.Equal("Not enough silver.", Play.Text(Refusal));
+                    Assert.Equal(1, Worn(role, 1).Level);
 
-                lock (Play.Server) role.Props[412] = 10000;
-                Play.Click(Upgrade + "Content_LevelUp(Clone)/SimpleButton_LevelUp/Button");
-                Assert.Equal("2", Until(Upgrade + "Content_LevelUp(Clone)/Label_CurrentLevel", "2"));
-                // Quality 5 weapon: CostMoneys[0] of EquipEnhanceConfs 5/1 is 500.
-                Assert.Equal("9500", Until(Upgrade + "Content_LevelUp(Clone)/Have_Gold/Label_Value", "9500"));
-                Assert.Equal(2, Worn(role, 1).Level);
+                    lock (Play.Server) role.Props[412] = 10000;
+                    Play.Click(Upgrade + "Content_LevelUp(Clone)/SimpleButton_LevelUp/Button");
+                    Assert.Equal("2", Until(Upgrade + "Content_LevelUp(Clone)/Label_CurrentLevel", "2"));
+                    // Quality 5 weapon: CostMoneys[0] of EquipEnhanceConfs 5/1 is 500.
+                    Assert.Equal("9500", Until(Upgrade + "Content_LevelUp(Clone)/Have_Gold/Label_Value", "9500"));
+                    // After the enhance the cost shown is level 2's, CostMoneys[1] (the role's level 2 keeps it under the cap).
+                    Assert.Equal("1000", Until(Upgrade + "Content_LevelUp(Clone)/Cost_Gold/Label_Value", "1000"));
+                    Assert.Equal(2, Worn(role, 1).Level);
+                }
             }
+            finally { System.Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
         }
 
         [Fact]
