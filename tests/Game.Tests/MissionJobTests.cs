@@ -19,6 +19,7 @@ namespace Game.Tests
         const string Stages = "UI Root/WindowLayer/WindowSelectMission(Clone)/";
         const string Stage = "UI Root/WindowLayer/WindowMission(Clone)/";
         const string Win = "UI Root/WindowLayer/WindowBattleWin(Clone)/";
+        const string Exp = Win + "ExpItemParent/UIExpItem(Clone)/BarContent/";
 
         /// <summary>Runs frames until the object shows, as long as a battle replays.</summary>
         internal static void AwaitBattleEnd(string path)
@@ -30,30 +31,38 @@ namespace Game.Tests
         [Fact]
         public void FirstStageIsFoughtFromHomeAndWonWithItsRewardsAndTheLevelUpAtHome()
         {
-            using (Start())
+            Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", "401=300");
+            try
             {
-                Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
-                Assert.Equal("Chapter 1 Yellow Turbans", Text(Map + "MapMainHero/ItemList/UIMainMapItem(Clone)/Chapter"));
-                Click(Map + "MapMainHero/ItemList/UIMainMapItem(Clone)");
-                Click("UI Root/WindowLayer/Window_EnterAndFinishMisson(Clone)/TextureBg");
-                Click(Stages + "MapItem/UIRaidItem(Clone)");
-                Assert.Equal("100", Text(Stage + "Infos/ExpCount"));
-                Click(Stage + "ChanllengeBtn");
-                AwaitBattleEnd(Win + "MoneyGet/Value");
-                // The window counts the silver up to its value.
-                for (int i = 0; i < 50 && Text(Win + "MoneyGet/Value") != "210"; i++) Frames(10);
-                Assert.Equal("210", Text(Win + "MoneyGet/Value"));
-                Assert.Equal("Flawless victory", Text(Win + "StarEvaluateItem/StarEvaluateValue"));
-                Click(Win + "BackGround");
-                // The win's 100 exp is level 1's LevelUpNeedExp: the level-up window shows the rise and Arena, opened at 2.
-                const string LevelUp = "UI Root/WindowLayer/WindowPlayerLevelUp(Clone)/";
-                Assert.Equal(("1", "2"), (Text(LevelUp + "layer_level/PreLbl"), Text(LevelUp + "layer_level/AfterLbl")));
-                Assert.Equal("Arena", Text(LevelUp + "FunDispList/ScrollView/Grid/UIFunDispItem(Clone)/NameLbl"));
-                Click(LevelUp + "IconButton_Close");
-                Assert.Equal("2", Text(Home + "content_top/layer_Head/label_lvl"));
-                Assert.Equal("10210", Text(Home + "content_top/layer_coin/Label"));
-                Assert.Equal("94/100", Text(Home + "content_top/EnergyLabel"));
+                using (Start())
+                {
+                    Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
+                    Assert.Equal("Chapter 1 Yellow Turbans", Text(Map + "MapMainHero/ItemList/UIMainMapItem(Clone)/Chapter"));
+                    Click(Map + "MapMainHero/ItemList/UIMainMapItem(Clone)");
+                    Click("UI Root/WindowLayer/Window_EnterAndFinishMisson(Clone)/TextureBg");
+                    Click(Stages + "MapItem/UIRaidItem(Clone)");
+                    Assert.Equal("100", Text(Stage + "Infos/ExpCount"));
+                    Click(Stage + "ChanllengeBtn");
+                    AwaitBattleEnd(Win + "MoneyGet/Value");
+                    // The window counts the silver up to its value.
+                    for (int i = 0; i < 50 && Text(Win + "MoneyGet/Value") != "210"; i++) Frames(10);
+                    Assert.Equal("210", Text(Win + "MoneyGet/Value"));
+                    // 300 exp plus the 100 won is one level up, not two: the bar ends at the server's level 2 with 300/400.
+                    for (int i = 0; i < 50 && Text(Exp + "ProcessValue") != "300/400"; i++) Frames(10);
+                    Assert.Equal(("2", "300/400"), (Text(Exp + "LvlValue"), Text(Exp + "ProcessValue")));
+                    Assert.Equal("Flawless victory", Text(Win + "StarEvaluateItem/StarEvaluateValue"));
+                    Click(Win + "BackGround");
+                    // The win's 100 exp is level 1's LevelUpNeedExp: the level-up window shows the rise and Arena, opened at 2.
+                    const string LevelUp = "UI Root/WindowLayer/WindowPlayerLevelUp(Clone)/";
+                    Assert.Equal(("1", "2"), (Text(LevelUp + "layer_level/PreLbl"), Text(LevelUp + "layer_level/AfterLbl")));
+                    Assert.Equal("Arena", Text(LevelUp + "FunDispList/ScrollView/Grid/UIFunDispItem(Clone)/NameLbl"));
+                    Click(LevelUp + "IconButton_Close");
+                    Assert.Equal("2", Text(Home + "content_top/layer_Head/label_lvl"));
+                    Assert.Equal("10210", Text(Home + "content_top/layer_coin/Label"));
+                    Assert.Equal("94/100", Text(Home + "content_top/EnergyLabel"));
+                }
             }
+            finally { Environment.SetEnvironmentVariable("GAMESERVER_START_PROPS", null); }
         }
 
         [Fact]
