@@ -24,8 +24,8 @@ namespace Assets.Scripts.Game.Message.Message
 
         public void GC_LOTTERY(MsgBuffer data)
         {
-            // Mixed widths matter: the first five values are longs, the next four ints, so
-            // swapping a ReadLong for ReadInt misaligns everything after it.
+            // Mixed widths matter: a long, an int, three longs, then four ints, so swapping a
+            // ReadLong for ReadInt misaligns everything after it.
             var nextDiscountTime = data.Body.ReadLong();
             var discount = data.Body.ReadInt();
             var coinOneCost = data.Body.ReadLong();
