@@ -19,12 +19,12 @@ namespace Assets.Scripts.Game.Message.Message
         {
 			// Registration order does not matter, but each id must map to the decoder whose field
 			// layout matches it.
-			Register(9538, GC_ARENA);
-			Register(9540, GC_ARENA_CLEAR_RESULT);
-			Register(9544, GC_ARENA_RESULT);
-			Register(9541, GC_ARENA_FANPAI_RESULT);
-			Register(9545, GC_ARENA_UPDATE_RANK);
-			Register(9543, GC_ARENA_RANK);
+			Register(MessageType.GC_ARENA, GC_ARENA);
+			Register(MessageType.GC_ARENA_CLEAR_RESULT, GC_ARENA_CLEAR_RESULT);
+			Register(MessageType.GC_ARENA_RESULT, GC_ARENA_RESULT);
+			Register(MessageType.GC_ARENA_FANPAI_RESULT, GC_ARENA_FANPAI_RESULT);
+			Register(MessageType.GC_ARENA_UPDATE_RANK, GC_ARENA_UPDATE_RANK);
+			Register(MessageType.GC_ARENA_RANK, GC_ARENA_RANK);
         }
 
         public void GC_ARENA(MsgBuffer data)

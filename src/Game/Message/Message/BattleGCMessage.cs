@@ -17,8 +17,8 @@ namespace Assets.Scripts.Game.Message.Message
 
 		public override void RegisterActions()
 		{
-			Register(5213, GC_BATTLE_ROLE_DATA);
-			Register(5214, GC_BATTLE_RECORD);
+			Register(MessageType.GC_BATTLE_ROLE_DATA, GC_BATTLE_ROLE_DATA);
+			Register(MessageType.GC_BATTLE_RECORD, GC_BATTLE_RECORD);
 		}
 
 		public void GC_BATTLE_ROLE_DATA(MsgBuffer data)

@@ -23,10 +23,10 @@ namespace Assets.Scripts.Game.Message.Message
 		/// </summary>
 		public override void RegisterActions()
 		{
-			this.Register(12730, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FAMOUS));
-			this.Register(12732, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FAMOUS_RANK));
-			this.Register(12734, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FAMOUS_ZAN_SUCC));
-			this.Register(12736, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FAMOUS_MODIFY_SIGN_SUCC));
+			this.Register(MessageType.GC_FAMOUS, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FAMOUS));
+			this.Register(MessageType.GC_FAMOUS_RANK, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FAMOUS_RANK));
+			this.Register(MessageType.GC_FAMOUS_ZAN_SUCC, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FAMOUS_ZAN_SUCC));
+			this.Register(MessageType.GC_FAMOUS_MODIFY_SIGN_SUCC, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FAMOUS_MODIFY_SIGN_SUCC));
 			return;
 		}
 

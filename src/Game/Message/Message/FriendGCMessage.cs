@@ -22,14 +22,14 @@ namespace Assets.Scripts.Game.Message.Message
 		/// </summary>
 		public override void RegisterActions()
 		{
-			this.Register(10980, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FRIEND_LIST_RESULT));
-			this.Register(10982, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_INVITE_FRIEND_RESULT));
-			this.Register(10984, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_DELETE_FRIEND_INFO));
-			this.Register(10991, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_ADD_BLACK_LIST_RESULT));
-			this.Register(10986, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_GIVE_ENERGY_RESULT));
-			this.Register(10988, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_GET_ENERGY_RESULT));
-			this.Register(1608, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_OTHER_CHARACTER_INFO));
-			this.Register(10992, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FRIEND_ALERT));
+			this.Register(MessageType.GC_FRIEND_LIST_RESULT, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FRIEND_LIST_RESULT));
+			this.Register(MessageType.GC_INVITE_FRIEND_RESULT, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_INVITE_FRIEND_RESULT));
+			this.Register(MessageType.GC_DELETE_FRIEND_INFO, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_DELETE_FRIEND_INFO));
+			this.Register(MessageType.GC_ADD_BLACK_LIST_RESULT, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_ADD_BLACK_LIST_RESULT));
+			this.Register(MessageType.GC_GIVE_ENERGY_RESULT, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_GIVE_ENERGY_RESULT));
+			this.Register(MessageType.GC_GET_ENERGY_RESULT, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_GET_ENERGY_RESULT));
+			this.Register(MessageType.GC_OTHER_CHARACTER_INFO, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_OTHER_CHARACTER_INFO));
+			this.Register(MessageType.GC_FRIEND_ALERT, new Action<Assets.Scripts.Game.Net.MsgBuffer>(this.GC_FRIEND_ALERT));
 			return;
 		}
 

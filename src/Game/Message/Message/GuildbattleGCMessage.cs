@@ -16,15 +16,15 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			// Reply IDs pair with the request IDs one above or below them; 16285, 16286, 16287,
 			// 16290 and 16295 have no matching request here.
-			base.Register(16283, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_STATE));
-			base.Register(16285, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_PEACE));
-			base.Register(16286, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_WAIT_START));
-			base.Register(16287, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_BATTLING));
-			base.Register(16289, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_BUY_ATTACKTIMES));
-			base.Register(16290, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_RESULT));
-			base.Register(16292, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_RANK));
-			base.Register(16294, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_STAR_BONUS));
-			base.Register(16295, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_IS_SHOW_ICON));
+			base.Register(MessageType.GC_GUILD_BATTLE_STATE, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_STATE));
+			base.Register(MessageType.GC_GUILD_BATTLE_PEACE, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_PEACE));
+			base.Register(MessageType.GC_GUILD_BATTLE_WAIT_START, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_WAIT_START));
+			base.Register(MessageType.GC_GUILD_BATTLE_BATTLING, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_BATTLING));
+			base.Register(MessageType.GC_GUILD_BATTLE_BUY_ATTACKTIMES, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_BUY_ATTACKTIMES));
+			base.Register(MessageType.GC_GUILD_BATTLE_RESULT, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_RESULT));
+			base.Register(MessageType.GC_GUILD_BATTLE_RANK, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_RANK));
+			base.Register(MessageType.GC_GUILD_BATTLE_STAR_BONUS, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_STAR_BONUS));
+			base.Register(MessageType.GC_GUILD_BATTLE_IS_SHOW_ICON, new Action<MsgBuffer>(this.GC_GUILD_BATTLE_IS_SHOW_ICON));
 		}
 
 		public void GC_GUILD_BATTLE_STATE(MsgBuffer data)

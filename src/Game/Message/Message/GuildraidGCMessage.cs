@@ -15,17 +15,17 @@ namespace Assets.Scripts.Game.Message.Message
 		public override void RegisterActions()
 		{
 			// 15598 is registered before 15597; registration order does not affect dispatch by ID.
-			base.Register(15583, new Action<MsgBuffer>(this.GC_GUILD_RAID));
-			base.Register(15585, new Action<MsgBuffer>(this.GC_GUILD_RAID_RESET_SUCC));
-			base.Register(15587, new Action<MsgBuffer>(this.GC_GUILD_RECIEVE_FIRST_REWARD_SUCC));
-			base.Register(15589, new Action<MsgBuffer>(this.GC_GUILD_UPDATE_INSPIRE));
-			base.Register(15590, new Action<MsgBuffer>(this.GC_GUILD_UPDATE_HP));
-			base.Register(15591, new Action<MsgBuffer>(this.GC_GUILD_UPDATE_INSPIRE_PROP));
-			base.Register(15593, new Action<MsgBuffer>(this.GC_GUILD_UPDATE_RANDOM_EVENT));
-			base.Register(15595, new Action<MsgBuffer>(this.GC_GUILD_BUY_RANDOM_EVENT_SUCC));
-			base.Register(15598, new Action<MsgBuffer>(this.GC_GUILD_UPDATE_BUY_TIMES));
-			base.Register(15597, new Action<MsgBuffer>(this.GC_GUILD_BOX_UPDATE));
-			base.Register(15600, new Action<MsgBuffer>(this.GC_GUILD_RAID_KILLER_IS_ME));
+			base.Register(MessageType.GC_GUILD_RAID, new Action<MsgBuffer>(this.GC_GUILD_RAID));
+			base.Register(MessageType.GC_GUILD_RAID_RESET_SUCC, new Action<MsgBuffer>(this.GC_GUILD_RAID_RESET_SUCC));
+			base.Register(MessageType.GC_GUILD_RECIEVE_FIRST_REWARD_SUCC, new Action<MsgBuffer>(this.GC_GUILD_RECIEVE_FIRST_REWARD_SUCC));
+			base.Register(MessageType.GC_GUILD_UPDATE_INSPIRE, new Action<MsgBuffer>(this.GC_GUILD_UPDATE_INSPIRE));
+			base.Register(MessageType.GC_GUILD_UPDATE_HP, new Action<MsgBuffer>(this.GC_GUILD_UPDATE_HP));
+			base.Register(MessageType.GC_GUILD_UPDATE_INSPIRE_PROP, new Action<MsgBuffer>(this.GC_GUILD_UPDATE_INSPIRE_PROP));
+			base.Register(MessageType.GC_GUILD_UPDATE_RANDOM_EVENT, new Action<MsgBuffer>(this.GC_GUILD_UPDATE_RANDOM_EVENT));
+			base.Register(MessageType.GC_GUILD_BUY_RANDOM_EVENT_SUCC, new Action<MsgBuffer>(this.GC_GUILD_BUY_RANDOM_EVENT_SUCC));
+			base.Register(MessageType.GC_GUILD_UPDATE_BUY_TIMES, new Action<MsgBuffer>(this.GC_GUILD_UPDATE_BUY_TIMES));
+			base.Register(MessageType.GC_GUILD_BOX_UPDATE, new Action<MsgBuffer>(this.GC_GUILD_BOX_UPDATE));
+			base.Register(MessageType.GC_GUILD_RAID_KILLER_IS_ME, new Action<MsgBuffer>(this.GC_GUILD_RAID_KILLER_IS_ME));
 		}
 
 		/// <summary>

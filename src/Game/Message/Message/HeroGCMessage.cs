@@ -25,55 +25,55 @@ namespace Assets.Scripts.Game.Message.Message
         public override void RegisterActions()
         {
             // 返回伙伴训练信息
-            Register(1998, GC_TRAIN_HERO_INFO);
+            Register(MessageType.GC_TRAIN_HERO_INFO, GC_TRAIN_HERO_INFO);
 
             // 伙伴信息
-            Register(1977, GC_HEROS);
+            Register(MessageType.GC_HEROS, GC_HEROS);
 
             // 强化伙伴成功
-            Register(1979, GC_HERO_STRENGTH_SUCC);
+            Register(MessageType.GC_HERO_STRENGTH_SUCC, GC_HERO_STRENGTH_SUCC);
 
             // 伙伴升阶成功
-            Register(1981, GC_HERO_IMPROVE_SUCC);
+            Register(MessageType.GC_HERO_IMPROVE_SUCC, GC_HERO_IMPROVE_SUCC);
 
             // 伙伴锁定/解锁成功
-            Register(1983, GC_HERO_LOCK_SUCC);
+            Register(MessageType.GC_HERO_LOCK_SUCC, GC_HERO_LOCK_SUCC);
 
             // 新增伙伴
-            Register(1984, GC_HERO_ADD);
+            Register(MessageType.GC_HERO_ADD, GC_HERO_ADD);
 
             // 移除伙伴
-            Register(1985, GC_HERO_DEL);
+            Register(MessageType.GC_HERO_DEL, GC_HERO_DEL);
 
             // 伙伴合成成功
-            Register(1987, GC_HERO_COMPOSE_SUCC);
+            Register(MessageType.GC_HERO_COMPOSE_SUCC, GC_HERO_COMPOSE_SUCC);
 
             // 主公魂魄转换结果
-            Register(1992, GC_TOP_HERO_SWITCH_GOODILITY_RESULT);
+            Register(MessageType.GC_TOP_HERO_SWITCH_GOODILITY_RESULT, GC_TOP_HERO_SWITCH_GOODILITY_RESULT);
 
             // 主公技能横版
-            Register(1994, GC_TOP_HERO_LIST_RESULT);
+            Register(MessageType.GC_TOP_HERO_LIST_RESULT, GC_TOP_HERO_LIST_RESULT);
 
             // 伙伴卖出结果
-            Register(1996, GC_HERO_SELL_RESULT);
+            Register(MessageType.GC_HERO_SELL_RESULT, GC_HERO_SELL_RESULT);
 
             // 伙伴命魂信息
-            Register(2003, GC_HERO_FATE_INFO);
+            Register(MessageType.GC_HERO_FATE_INFO, GC_HERO_FATE_INFO);
 
             // 伙伴图鉴信息
-            Register(2006, GC_HERO_ATLAS);
+            Register(MessageType.GC_HERO_ATLAS, GC_HERO_ATLAS);
 
             // 伙伴将魂数量更新
-            Register(2007, GC_HERO_SPIRIT_UPDATE);
+            Register(MessageType.GC_HERO_SPIRIT_UPDATE, GC_HERO_SPIRIT_UPDATE);
 
             // 伙伴觉醒信息
-            Register(2009, GC_HERO_AWAKE_INFO);
+            Register(MessageType.GC_HERO_AWAKE_INFO, GC_HERO_AWAKE_INFO);
 
             // 觉醒道具列表
-            Register(2012, GC_HERO_AWAKE_ITEM_LIST);
+            Register(MessageType.GC_HERO_AWAKE_ITEM_LIST, GC_HERO_AWAKE_ITEM_LIST);
 
             // 修改觉醒道具买卖标记成功
-            Register(2014, GC_HERO_AWAKE_ITEM_MARK_SUCC);
+            Register(MessageType.GC_HERO_AWAKE_ITEM_MARK_SUCC, GC_HERO_AWAKE_ITEM_MARK_SUCC);
         }
 
         /// <summary>

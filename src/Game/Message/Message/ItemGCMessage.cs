@@ -22,30 +22,30 @@ namespace Assets.Scripts.Game.Message.Message
         /// are the request opcode plus one, for example 2982 to 3005 is not, but 3000 to 3001 is.
         /// </summary>
         public override void RegisterActions() {
-            Register(2959, GC_BAG_UPDATE);
-            Register(2998, GC_EQUIP_CHIPS);
-            Register(2999, GC_EQUIP_CHIP_UPDATE);
-            Register(2951, GC_ITEM_UPDATE);
-            Register(2957, GC_RESET_CAPACITY);
-            Register(3005, GC_LOCK_ITEM_SUCC);
-            Register(2961, GC_REMOVE_ITEM);
-            Register(3001, GC_ENHANCE_EQUIP_SUCC);
-            Register(3002, GC_TREASURE_CHIPS);
-            Register(3003, GC_TREASURE_CHIP_UPDATE);
-            Register(2991, GC_ENHANCE_TREASURE_SUCC);
-            Register(2992, GC_WASH_TREASURE_SUCC);
-            Register(3007, GC_COMPOSE_ITEM_SUCC);
-            Register(3019, GC_EQUIP_REFINE_RESULT);
-            Register(3021, GC_SELL_EQUIP_RESULT);
-            Register(3023, GC_SELL_TREASURE_RESULT);
-            Register(3009, GC_BAG_CHECK_SIZE);
-            Register(3025, GC_AWAKE_ITEM_INFO);
-            Register(3026, GC_AWAKE_ITEM_UPDATE);
-            Register(3030, GC_ENHANCE_AVATAR);
-            Register(3033, GC_TREASURE_CASTING_SUCC);
-            Register(3035, GC_TREASURE_SMELTING_SUCC);
-            Register(3040, GC_EQUIP_STAR_ADD_EXP_SUCC);
-            Register(3042, GC_EQUIP_STAR_UP_SUCC);
+            Register(MessageType.GC_BAG_UPDATE, GC_BAG_UPDATE);
+            Register(MessageType.GC_EQUIP_CHIPS, GC_EQUIP_CHIPS);
+            Register(MessageType.GC_EQUIP_CHIP_UPDATE, GC_EQUIP_CHIP_UPDATE);
+            Register(MessageType.GC_ITEM_UPDATE, GC_ITEM_UPDATE);
+            Register(MessageType.GC_RESET_CAPACITY, GC_RESET_CAPACITY);
+            Register(MessageType.GC_LOCK_ITEM_SUCC, GC_LOCK_ITEM_SUCC);
+            Register(MessageType.GC_REMOVE_ITEM, GC_REMOVE_ITEM);
+            Register(MessageType.GC_ENHANCE_EQUIP_SUCC, GC_ENHANCE_EQUIP_SUCC);
+            Register(MessageType.GC_TREASURE_CHIPS, GC_TREASURE_CHIPS);
+            Register(MessageType.GC_TREASURE_CHIP_UPDATE, GC_TREASURE_CHIP_UPDATE);
+            Register(MessageType.GC_ENHANCE_TREASURE_SUCC, GC_ENHANCE_TREASURE_SUCC);
+            Register(MessageType.GC_WASH_TREASURE_SUCC, GC_WASH_TREASURE_SUCC);
+            Register(MessageType.GC_COMPOSE_ITEM_SUCC, GC_COMPOSE_ITEM_SUCC);
+            Register(MessageType.GC_EQUIP_REFINE_RESULT, GC_EQUIP_REFINE_RESULT);
+            Register(MessageType.GC_SELL_EQUIP_RESULT, GC_SELL_EQUIP_RESULT);
+            Register(MessageType.GC_SELL_TREASURE_RESULT, GC_SELL_TREASURE_RESULT);
+            Register(MessageType.GC_BAG_CHECK_SIZE, GC_BAG_CHECK_SIZE);
+            Register(MessageType.GC_AWAKE_ITEM_INFO, GC_AWAKE_ITEM_INFO);
+            Register(MessageType.GC_AWAKE_ITEM_UPDATE, GC_AWAKE_ITEM_UPDATE);
+            Register(MessageType.GC_ENHANCE_AVATAR, GC_ENHANCE_AVATAR);
+            Register(MessageType.GC_TREASURE_CASTING_SUCC, GC_TREASURE_CASTING_SUCC);
+            Register(MessageType.GC_TREASURE_SMELTING_SUCC, GC_TREASURE_SMELTING_SUCC);
+            Register(MessageType.GC_EQUIP_STAR_ADD_EXP_SUCC, GC_EQUIP_STAR_ADD_EXP_SUCC);
+            Register(MessageType.GC_EQUIP_STAR_UP_SUCC, GC_EQUIP_STAR_UP_SUCC);
         }
 
         /**

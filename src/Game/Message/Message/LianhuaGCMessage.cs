@@ -21,13 +21,13 @@ namespace Assets.Scripts.Game.Message.Message
         /// </summary>
         public override void RegisterActions()
         {
-            Register(10133, GC_RESOVLE_HERO_GETS);
-            Register(10130, GC_RESOVLE_RESULT);
-            Register(10132, GC_REBORN_HERO_GETS);
-            Register(10129, GC_RESOVLE_EQUIP_GETS);
-            Register(10127, GC_REBORN_RESULT);
-            Register(10128, GC_REBORN_TREASURE_GETS);
-            Register(3037, GC_REBORN_AVATAR_GETS);
+            Register(MessageType.GC_RESOVLE_HERO_GETS, GC_RESOVLE_HERO_GETS);
+            Register(MessageType.GC_RESOVLE_RESULT, GC_RESOVLE_RESULT);
+            Register(MessageType.GC_REBORN_HERO_GETS, GC_REBORN_HERO_GETS);
+            Register(MessageType.GC_RESOVLE_EQUIP_GETS, GC_RESOVLE_EQUIP_GETS);
+            Register(MessageType.GC_REBORN_RESULT, GC_REBORN_RESULT);
+            Register(MessageType.GC_REBORN_TREASURE_GETS, GC_REBORN_TREASURE_GETS);
+            Register(MessageType.GC_REBORN_AVATAR_GETS, GC_REBORN_AVATAR_GETS);
         }
         public void GC_RESOVLE_HERO_GETS(MsgBuffer data)
         {

@@ -18,14 +18,14 @@ namespace Assets.Scripts.Game.Message.Message
         {
             // Some of these ids have no matching request in LingdiCGMessage, so the server can
             // push them on its own.
-            Register(13430, GC_LINGDI);
-            Register(13431, GC_LINGDI_OPEN);
-            Register(13433, GC_LINGDI_PATROL);
-            Register(13435, GC_LINGDI_FRIENDS);
-            Register(13437, GC_LINGDI_FRIEND);
-            Register(13439, GC_LINGDI_ZHENYA_SUCC);
-            Register(13441, GC_LINGDI_RECIEVE_REWARD_SUCC);
-            Register(13442, GC_LINGDI_REFRESH_ZHENYA_TIMES);
+            Register(MessageType.GC_LINGDI, GC_LINGDI);
+            Register(MessageType.GC_LINGDI_OPEN, GC_LINGDI_OPEN);
+            Register(MessageType.GC_LINGDI_PATROL, GC_LINGDI_PATROL);
+            Register(MessageType.GC_LINGDI_FRIENDS, GC_LINGDI_FRIENDS);
+            Register(MessageType.GC_LINGDI_FRIEND, GC_LINGDI_FRIEND);
+            Register(MessageType.GC_LINGDI_ZHENYA_SUCC, GC_LINGDI_ZHENYA_SUCC);
+            Register(MessageType.GC_LINGDI_RECIEVE_REWARD_SUCC, GC_LINGDI_RECIEVE_REWARD_SUCC);
+            Register(MessageType.GC_LINGDI_REFRESH_ZHENYA_TIMES, GC_LINGDI_REFRESH_ZHENYA_TIMES);
         }
         public void GC_LINGDI(MsgBuffer data)
         {

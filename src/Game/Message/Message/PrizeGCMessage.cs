@@ -19,9 +19,9 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			// Each code is bound to one parser. The parser must read fields in exactly the order
 			// the server writes them, or every later field is misread.
-			Register(4437, new Action<MsgBuffer>(GC_PRIZES));
-			Register(4439, new Action<MsgBuffer>(GC_RECIEVE_PRIZE_SUCC));
-			Register(4440, new Action<MsgBuffer>(GC_ADD_PRIZE));
+			Register(MessageType.GC_PRIZES, new Action<MsgBuffer>(GC_PRIZES));
+			Register(MessageType.GC_RECIEVE_PRIZE_SUCC, new Action<MsgBuffer>(GC_RECIEVE_PRIZE_SUCC));
+			Register(MessageType.GC_ADD_PRIZE, new Action<MsgBuffer>(GC_ADD_PRIZE));
 		}
 		/// <summary>
 		/// Full reward list. A short count precedes the records. Each record carries its own

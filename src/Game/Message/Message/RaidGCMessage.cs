@@ -22,29 +22,29 @@ namespace Assets.Scripts.Game.Message.Message
 		/// </summary>
 		public override void RegisterActions()
 		{
-			Register(9962, new Action<MsgBuffer>(GC_RAID));
-			Register(9970, new Action<MsgBuffer>(GC_RAID_UPDATE_FINISH_TIMES));
-			Register(9963, new Action<MsgBuffer>(GC_RAID_DROP_INFO));
-			Register(9984, new Action<MsgBuffer>(GC_RAID_DROP_JIANGHUN_INFO));
-			Register(9965, new Action<MsgBuffer>(GC_RAID_RECEIVE_REWARDS_SUCC));
-			Register(9969, new Action<MsgBuffer>(GC_RAID_MINGJIANG_REST_TIMES));
-			Register(9994, new Action<MsgBuffer>(GC_RAID_NORMAL_RESET_TIMES));
-			Register(9967, new Action<MsgBuffer>(GC_RAID_CLEAR_REWARDS));
-			Register(9972, new Action<MsgBuffer>(GC_RAID_UPDATE_BUY_TIMES));
-			Register(9973, new Action<MsgBuffer>(GC_RAID_UPDATE_MINGJIANG_FINISH));
-			Register(9971, new Action<MsgBuffer>(GC_RAID_UPDATE_STAGE_STAR));
-			Register(9974, new Action<MsgBuffer>(GC_RAID_ENTER_FAIL));
-			Register(9977, new Action<MsgBuffer>(GC_RAID_ACTIVITY));
-			Register(9979, new Action<MsgBuffer>(GC_RAID_ACTIVITY_UPDATE_TIMES));
-			Register(9980, new Action<MsgBuffer>(GC_RAID_DAILY_RESULT));
-			Register(9981, new Action<MsgBuffer>(GC_RAID_EXTRA_REWARD));
-			Register(9983, new Action<MsgBuffer>(GC_RAID_RECEIVE_STAGE_REWARDS_SUCC));
-			Register(9986, new Action<MsgBuffer>(GC_RAID_RANK));
-			Register(9988, new Action<MsgBuffer>(GC_UNIQUE_INFO));
-			Register(9990, new Action<MsgBuffer>(GC_UNIQUE_RESET));
-			Register(9993, new Action<MsgBuffer>(GC_UNIQUE_COMBAT));
-			Register(9995, new Action<MsgBuffer>(GC_RAID_DOUBLE));
-			Register(9996, new Action<MsgBuffer>(GC_UNIQUE_FLOOR_FINISH));
+			Register(MessageType.GC_RAID, new Action<MsgBuffer>(GC_RAID));
+			Register(MessageType.GC_RAID_UPDATE_FINISH_TIMES, new Action<MsgBuffer>(GC_RAID_UPDATE_FINISH_TIMES));
+			Register(MessageType.GC_RAID_DROP_INFO, new Action<MsgBuffer>(GC_RAID_DROP_INFO));
+			Register(MessageType.GC_RAID_DROP_JIANGHUN_INFO, new Action<MsgBuffer>(GC_RAID_DROP_JIANGHUN_INFO));
+			Register(MessageType.GC_RAID_RECEIVE_REWARDS_SUCC, new Action<MsgBuffer>(GC_RAID_RECEIVE_REWARDS_SUCC));
+			Register(MessageType.GC_RAID_MINGJIANG_REST_TIMES, new Action<MsgBuffer>(GC_RAID_MINGJIANG_REST_TIMES));
+			Register(MessageType.GC_RAID_NORMAL_RESET_TIMES, new Action<MsgBuffer>(GC_RAID_NORMAL_RESET_TIMES));
+			Register(MessageType.GC_RAID_CLEAR_REWARDS, new Action<MsgBuffer>(GC_RAID_CLEAR_REWARDS));
+			Register(MessageType.GC_RAID_UPDATE_BUY_TIMES, new Action<MsgBuffer>(GC_RAID_UPDATE_BUY_TIMES));
+			Register(MessageType.GC_RAID_UPDATE_MINGJIANG_FINISH, new Action<MsgBuffer>(GC_RAID_UPDATE_MINGJIANG_FINISH));
+			Register(MessageType.GC_RAID_UPDATE_STAGE_STAR, new Action<MsgBuffer>(GC_RAID_UPDATE_STAGE_STAR));
+			Register(MessageType.GC_RAID_ENTER_FAIL, new Action<MsgBuffer>(GC_RAID_ENTER_FAIL));
+			Register(MessageType.GC_RAID_ACTIVITY, new Action<MsgBuffer>(GC_RAID_ACTIVITY));
+			Register(MessageType.GC_RAID_ACTIVITY_UPDATE_TIMES, new Action<MsgBuffer>(GC_RAID_ACTIVITY_UPDATE_TIMES));
+			Register(MessageType.GC_RAID_DAILY_RESULT, new Action<MsgBuffer>(GC_RAID_DAILY_RESULT));
+			Register(MessageType.GC_RAID_EXTRA_REWARD, new Action<MsgBuffer>(GC_RAID_EXTRA_REWARD));
+			Register(MessageType.GC_RAID_RECEIVE_STAGE_REWARDS_SUCC, new Action<MsgBuffer>(GC_RAID_RECEIVE_STAGE_REWARDS_SUCC));
+			Register(MessageType.GC_RAID_RANK, new Action<MsgBuffer>(GC_RAID_RANK));
+			Register(MessageType.GC_UNIQUE_INFO, new Action<MsgBuffer>(GC_UNIQUE_INFO));
+			Register(MessageType.GC_UNIQUE_RESET, new Action<MsgBuffer>(GC_UNIQUE_RESET));
+			Register(MessageType.GC_UNIQUE_COMBAT, new Action<MsgBuffer>(GC_UNIQUE_COMBAT));
+			Register(MessageType.GC_RAID_DOUBLE, new Action<MsgBuffer>(GC_RAID_DOUBLE));
+			Register(MessageType.GC_UNIQUE_FLOOR_FINISH, new Action<MsgBuffer>(GC_UNIQUE_FLOOR_FINISH));
 		}
 		/// <summary>
 		/// Full dungeon state. The packet is a chain of sections, each with a short count, followed

@@ -19,8 +19,8 @@ namespace Assets.Scripts.Game.Message.Message
 		/// </summary>
 		public override void RegisterActions()
 		{
-			Register(14830, GC_REQ_REST_ACTIVITY_INFO); // 请求休闲活动信息
-			Register(14832, GC_REST); // 同步休闲活动信息
+			Register(MessageType.GC_REQ_REST_ACTIVITY_INFO, GC_REQ_REST_ACTIVITY_INFO); // 请求休闲活动信息
+			Register(MessageType.GC_REST, GC_REST); // 同步休闲活动信息
 		}
 		
 		

@@ -19,13 +19,13 @@ namespace Assets.Scripts.Game.Message.Message
 		/// </summary>
 		public override void RegisterActions()
 		{
-			Register(16633, GC_RICH_MAN); // 摸一下大富翁的返回消息
-			Register(16641, GC_RICH_UPDATE_TOTAL_DICE_TIMES); // 同步大富翁的总投色子次数
-			Register(16634, GC_RICH_UPDATE_TOTAL_CYCLE); // 同步大富翁的积分
-			Register(16635, GC_RICH_UPDATE_SCORE); // 同步大富翁的积分
-			Register(16637, GC_RICH_RECIEVE_CYCLE_REWARD_SUCC); // 领取大富翁积分奖励成功
-			Register(16642, GC_RICH_UPDATE_MULTI); // 同步大富翁的倍数
-			Register(16640, GC_RICH_DICE_RESULT); // 大富翁投色子结果
+			Register(MessageType.GC_RICH_MAN, GC_RICH_MAN); // 摸一下大富翁的返回消息
+			Register(MessageType.GC_RICH_UPDATE_TOTAL_DICE_TIMES, GC_RICH_UPDATE_TOTAL_DICE_TIMES); // 同步大富翁的总投色子次数
+			Register(MessageType.GC_RICH_UPDATE_TOTAL_CYCLE, GC_RICH_UPDATE_TOTAL_CYCLE); // 同步大富翁的积分
+			Register(MessageType.GC_RICH_UPDATE_SCORE, GC_RICH_UPDATE_SCORE); // 同步大富翁的积分
+			Register(MessageType.GC_RICH_RECIEVE_CYCLE_REWARD_SUCC, GC_RICH_RECIEVE_CYCLE_REWARD_SUCC); // 领取大富翁积分奖励成功
+			Register(MessageType.GC_RICH_UPDATE_MULTI, GC_RICH_UPDATE_MULTI); // 同步大富翁的倍数
+			Register(MessageType.GC_RICH_DICE_RESULT, GC_RICH_DICE_RESULT); // 大富翁投色子结果
 		}
 		
 		

@@ -13,7 +13,7 @@ namespace Assets.Scripts.Game.Message.Message
 		
 		public override void RegisterActions()
 		{
-			Register(1220, GC_ENTER_GAME); // 告诉客户端目标场景为玩家的可用场景
+			Register(MessageType.GC_ENTER_GAME, GC_ENTER_GAME); // 告诉客户端目标场景为玩家的可用场景
 		}
 		
 		

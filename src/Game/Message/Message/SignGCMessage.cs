@@ -15,10 +15,10 @@ namespace Assets.Scripts.Game.Message.Message
 		
 		public override void RegisterActions()
 		{
-			Register(12380, GC_SIGN_INFO); // 发送签到信息
-			Register(12384, GC_SIGN_LUXRXY_RANDOMS); // 发送豪华签物品
-			Register(12382, GC_SIGN_RESULT); // 签到成功
-			Register(12383, GC_SIGN_CHARGE_SYNC); // 同步签到次数
+			Register(MessageType.GC_SIGN_INFO, GC_SIGN_INFO); // 发送签到信息
+			Register(MessageType.GC_SIGN_LUXRXY_RANDOMS, GC_SIGN_LUXRXY_RANDOMS); // 发送豪华签物品
+			Register(MessageType.GC_SIGN_RESULT, GC_SIGN_RESULT); // 签到成功
+			Register(MessageType.GC_SIGN_CHARGE_SYNC, GC_SIGN_CHARGE_SYNC); // 同步签到次数
 		}
 		
 		

@@ -15,10 +15,10 @@ namespace Assets.Scripts.Game.Message.Message
 		
 		public override void RegisterActions()
 		{
-			Register(6270, GC_GOODS_LIST_RESULT); // 请求商品列表的返回消息
-			Register(6272, GC_BUY_GOODS_RESULT); // 购买商品的反馈
-			Register(6274, GC_REFRESH_X_SHOP_RESULT); // 刷新X商店的返回
-			Register(6276, GC_REFRESH_SIMPLE_STORE); // 简易商家的返回消息
+			Register(MessageType.GC_GOODS_LIST_RESULT, GC_GOODS_LIST_RESULT); // 请求商品列表的返回消息
+			Register(MessageType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT); // 购买商品的反馈
+			Register(MessageType.GC_REFRESH_X_SHOP_RESULT, GC_REFRESH_X_SHOP_RESULT); // 刷新X商店的返回
+			Register(MessageType.GC_REFRESH_SIMPLE_STORE, GC_REFRESH_SIMPLE_STORE); // 简易商家的返回消息
 		}
 		
 		

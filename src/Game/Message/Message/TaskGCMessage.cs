@@ -15,7 +15,7 @@ namespace Assets.Scripts.Game.Message.Message
 		
 		public override void RegisterActions()
 		{
-			Register(12030, GC_TASK_INFO_LIST); // 返回任务列表
+			Register(MessageType.GC_TASK_INFO_LIST, GC_TASK_INFO_LIST); // 返回任务列表
 		}
 		
 		

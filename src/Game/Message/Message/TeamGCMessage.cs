@@ -17,12 +17,12 @@ namespace Assets.Scripts.Game.Message.Message
         {
             // Each id here is one above the matching request id, except the snapshot, which
             // answers 10067 with 10068.
-            Register(10070, GC_TEAM_CHANGE_VIEW_SUCC);
-            Register(10072, GC_TEAM_CHANGE_HERO_SUCC);
-            Register(10074, GC_TEAM_CHANGE_EQUIP_SUCC);
-            Register(10076, GC_TEAM_CHANGE_EQUIP_AUTO);
-            Register(10068, GC_TEAM);
-            Register(10079, GC_TEAM_CHANGE_ZHANHUN_SUCC);
+            Register(MessageType.GC_TEAM_CHANGE_VIEW_SUCC, GC_TEAM_CHANGE_VIEW_SUCC);
+            Register(MessageType.GC_TEAM_CHANGE_HERO_SUCC, GC_TEAM_CHANGE_HERO_SUCC);
+            Register(MessageType.GC_TEAM_CHANGE_EQUIP_SUCC, GC_TEAM_CHANGE_EQUIP_SUCC);
+            Register(MessageType.GC_TEAM_CHANGE_EQUIP_AUTO, GC_TEAM_CHANGE_EQUIP_AUTO);
+            Register(MessageType.GC_TEAM, GC_TEAM);
+            Register(MessageType.GC_TEAM_CHANGE_ZHANHUN_SUCC, GC_TEAM_CHANGE_ZHANHUN_SUCC);
         }
 
         public void GC_TEAM_CHANGE_VIEW_SUCC(MsgBuffer data)

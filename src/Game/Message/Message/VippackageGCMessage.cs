@@ -14,10 +14,10 @@ namespace Assets.Scripts.Game.Message.Message
 
         public override void RegisterActions()
         {
-            Register(14130, GC_VIP_DAILY_INFO);
-            Register(14132, GC_VIP_WEEK_INFO);
-            Register(14135, GC_PICK_VIP_REWARD);
-            Register(14136, GC_BUY_VIP_PACKAGE);
+            Register(MessageType.GC_VIP_DAILY_INFO, GC_VIP_DAILY_INFO);
+            Register(MessageType.GC_VIP_WEEK_INFO, GC_VIP_WEEK_INFO);
+            Register(MessageType.GC_PICK_VIP_REWARD, GC_PICK_VIP_REWARD);
+            Register(MessageType.GC_BUY_VIP_PACKAGE, GC_BUY_VIP_PACKAGE);
         }
 
         /// <summary>

@@ -14,13 +14,13 @@ namespace Assets.Scripts.Game.Message.Message
         { }
         public override void RegisterActions()
         {
-            Register(16983, GC_WISH_TREE_INFO);
-            Register(16984, GC_WISH_TREE_INFO_RECEIVE_STATE);
-            Register(16985, GC_WISH_TREE_INFO_OVER);
-            Register(16987, GC_WISH_TREE_PICK);
-            Register(16990, GC_WISH_TREE_REFRESH);
-            Register(16991, GC_WISH_TREE_PACKAGE_NUMBERS);
-            Register(16992, GC_WISH_TREE_STATE_CHANGED);
+            Register(MessageType.GC_WISH_TREE_INFO, GC_WISH_TREE_INFO);
+            Register(MessageType.GC_WISH_TREE_INFO_RECEIVE_STATE, GC_WISH_TREE_INFO_RECEIVE_STATE);
+            Register(MessageType.GC_WISH_TREE_INFO_OVER, GC_WISH_TREE_INFO_OVER);
+            Register(MessageType.GC_WISH_TREE_PICK, GC_WISH_TREE_PICK);
+            Register(MessageType.GC_WISH_TREE_REFRESH, GC_WISH_TREE_REFRESH);
+            Register(MessageType.GC_WISH_TREE_PACKAGE_NUMBERS, GC_WISH_TREE_PACKAGE_NUMBERS);
+            Register(MessageType.GC_WISH_TREE_STATE_CHANGED, GC_WISH_TREE_STATE_CHANGED);
         }
 
         /// <summary>

@@ -21,19 +21,19 @@ namespace Assets.Scripts.Game.Message.Message
         /// </summary>
         public override void RegisterActions()
         {
-			Register( 15933, GC_WORLD_BOSS );
-			Register( 15934, GC_WORLD_BOSS_FINISH );
-			Register( 15935, GC_WORLD_BOSS_UPDATE_HP );
-			Register( 15936, GC_WORLD_BOSS_UPDATE_STATE );
-			Register( 15939, GC_WORLD_BOSS_RANK );
-			Register( 15953, GC_WORLD_BOSS_BUY_HIT_RE );
-			Register( 15940, GC_WORLD_BOSS_BATTLE_RESULT );
-			Register( 15942, GC_WORLD_BOSS_RANK_BONUS );
-			Register( 15944, GC_WORLD_BOSS_GAIN_RANK_SUCC );
-			Register( 15946, GC_WORLD_BOSS_GAIN_REWARD_SUCC );
-			Register( 15948, GC_WORLD_BOSS_RECIEVE_LIST );
-			Register( 15955, GC_WORLD_BOSS_BATTLE_RECORD );
-			Register( 15951, GC_WORLD_BOSS_INSPIRE_INFO );
+			Register( MessageType.GC_WORLD_BOSS, GC_WORLD_BOSS );
+			Register( MessageType.GC_WORLD_BOSS_FINISH, GC_WORLD_BOSS_FINISH );
+			Register( MessageType.GC_WORLD_BOSS_UPDATE_HP, GC_WORLD_BOSS_UPDATE_HP );
+			Register( MessageType.GC_WORLD_BOSS_UPDATE_STATE, GC_WORLD_BOSS_UPDATE_STATE );
+			Register( MessageType.GC_WORLD_BOSS_RANK, GC_WORLD_BOSS_RANK );
+			Register( MessageType.GC_WORLD_BOSS_BUY_HIT_RE, GC_WORLD_BOSS_BUY_HIT_RE );
+			Register( MessageType.GC_WORLD_BOSS_BATTLE_RESULT, GC_WORLD_BOSS_BATTLE_RESULT );
+			Register( MessageType.GC_WORLD_BOSS_RANK_BONUS, GC_WORLD_BOSS_RANK_BONUS );
+			Register( MessageType.GC_WORLD_BOSS_GAIN_RANK_SUCC, GC_WORLD_BOSS_GAIN_RANK_SUCC );
+			Register( MessageType.GC_WORLD_BOSS_GAIN_REWARD_SUCC, GC_WORLD_BOSS_GAIN_REWARD_SUCC );
+			Register( MessageType.GC_WORLD_BOSS_RECIEVE_LIST, GC_WORLD_BOSS_RECIEVE_LIST );
+			Register( MessageType.GC_WORLD_BOSS_BATTLE_RECORD, GC_WORLD_BOSS_BATTLE_RECORD );
+			Register( MessageType.GC_WORLD_BOSS_INSPIRE_INFO, GC_WORLD_BOSS_INSPIRE_INFO );
 		}
 
 		/// <summary>

@@ -19,13 +19,13 @@ namespace Assets.Scripts.Game.Message.Message
         /// </summary>
         public override void RegisterActions()
         {
-			Register( 10280, GC_ZHANHUN );
-			Register( 10282, GC_ZHANHUN_UPDATE_CURRENT_INDEX );
-			Register( 10283, GC_ZHANHUN_ADD );
-			Register( 10284, GC_ZHANHUN_DEL );
-			Register( 10286, GC_ZHANHUN_LEVEL_UP );
-			Register( 10287, GC_ZHANHUN_UPDATE_TEAM_POSITION );
-			Register( 10288, GC_ZHANHUN_LIEHUN_FIFTY );
+			Register( MessageType.GC_ZHANHUN, GC_ZHANHUN );
+			Register( MessageType.GC_ZHANHUN_UPDATE_CURRENT_INDEX, GC_ZHANHUN_UPDATE_CURRENT_INDEX );
+			Register( MessageType.GC_ZHANHUN_ADD, GC_ZHANHUN_ADD );
+			Register( MessageType.GC_ZHANHUN_DEL, GC_ZHANHUN_DEL );
+			Register( MessageType.GC_ZHANHUN_LEVEL_UP, GC_ZHANHUN_LEVEL_UP );
+			Register( MessageType.GC_ZHANHUN_UPDATE_TEAM_POSITION, GC_ZHANHUN_UPDATE_TEAM_POSITION );
+			Register( MessageType.GC_ZHANHUN_LIEHUN_FIFTY, GC_ZHANHUN_LIEHUN_FIFTY );
 		}
 
 		/// <summary>
