@@ -13,14 +13,14 @@ namespace Assets.Scripts.Game.Message.Message
 			// The buffer is static and shared, so it must be reset first or leftover bytes from
 			// the last request would be sent.
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(8784, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_ALLACTIVITY_GROUPS, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_ACTIVITY_GROUPS(int activityId)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(activityId);
-			GameMessage.SendPackage(8785, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_ACTIVITY_GROUPS, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_ACTIVITYL_RECEIVE(int activityId, int destId, short index)
@@ -31,7 +31,7 @@ namespace Assets.Scripts.Game.Message.Message
 			GameMessage.MsgBuffer.Body.WriteInt(activityId);
 			GameMessage.MsgBuffer.Body.WriteInt(destId);
 			GameMessage.MsgBuffer.Body.WriteShort(index);
-			GameMessage.SendPackage(8786, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_ACTIVITYL_RECEIVE, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_ACTIVITYL_EXCHANGE(int activityId, int destId, short index)
@@ -41,13 +41,13 @@ namespace Assets.Scripts.Game.Message.Message
 			GameMessage.MsgBuffer.Body.WriteInt(activityId);
 			GameMessage.MsgBuffer.Body.WriteInt(destId);
 			GameMessage.MsgBuffer.Body.WriteShort(index);
-			GameMessage.SendPackage(8792, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_ACTIVITYL_EXCHANGE, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_BUY_FUND()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(8790, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_BUY_FUND, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_CLIENT_EVENT(int activityId, int destId)
@@ -55,26 +55,26 @@ namespace Assets.Scripts.Game.Message.Message
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(activityId);
 			GameMessage.MsgBuffer.Body.WriteInt(destId);
-			GameMessage.SendPackage(8793, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_CLIENT_EVENT, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_SPECIAL_ACTIVITYINFO(int activityId)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(activityId);
-			GameMessage.SendPackage(8794, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_SPECIAL_ACTIVITYINFO, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_BUY_LUCKY_MONEY()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(8797, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_BUY_LUCKY_MONEY, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_CONSUME_ACTIVITY()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(8809, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_CONSUME_ACTIVITY, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_CONSUME_ACTIVITY_RANK(int activityType, int rankType)
@@ -83,14 +83,14 @@ namespace Assets.Scripts.Game.Message.Message
 			// Field order matters: activityType before rankType.
 			GameMessage.MsgBuffer.Body.WriteInt(activityType);
 			GameMessage.MsgBuffer.Body.WriteInt(rankType);
-			GameMessage.SendPackage(8812, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_CONSUME_ACTIVITY_RANK, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_CONSUME_ACTIVITY_REWARD_RANK(int activityType)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(activityType);
-			GameMessage.SendPackage(8814, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_CONSUME_ACTIVITY_REWARD_RANK, GameMessage.MsgBuffer);
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace Assets.Scripts.Game.Message.Message
             // Clears the shared buffer so bytes left from a previous request are not sent again.
             ResetBuffer();
 
-            SendPackage(9537, MsgBuffer);
+            SendPackage(MessageType.CG_ARENA, MsgBuffer);
         }
         /// <summary>
         /// Sends the target character's uuid as an 8-byte long.
@@ -28,13 +28,13 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
             MsgBuffer.Body.WriteLong(charUuid);
 
-            SendPackage(9539, MsgBuffer);
+            SendPackage(MessageType.CG_ARENA_CLEAR, MsgBuffer);
         }
         public static void CG_ARENA_RANK()
         {
             ResetBuffer();
 
-            SendPackage(9542, MsgBuffer);
+            SendPackage(MessageType.CG_ARENA_RANK, MsgBuffer);
         }
     }
 }

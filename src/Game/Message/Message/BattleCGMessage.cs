@@ -18,7 +18,7 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteInt(raidId);
             MsgBuffer.Body.WriteInt(difficulty);
 
-            SendPackage(5210, MsgBuffer);
+            SendPackage(MessageType.CG_START_PVE_BATTLE, MsgBuffer);
         }
         /// <summary>
         /// Writes the character uuid as a long and then pvpType as an int, 12 bytes in total.
@@ -29,7 +29,7 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteLong(charUuid);
             MsgBuffer.Body.WriteInt(pvpType);
 
-            SendPackage(5212, MsgBuffer);
+            SendPackage(MessageType.CG_START_PVP_BATTLE, MsgBuffer);
         }
     }
 }

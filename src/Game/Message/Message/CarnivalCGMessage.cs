@@ -17,7 +17,7 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
             MsgBuffer.Body.WriteInt(subGroupId);
 
-            SendPackage(15181, MsgBuffer);
+            SendPackage(MessageType.CG_SUB_GROUP_CARNIVALS, MsgBuffer);
         }
         /// <summary>
         /// index is written as a short, so callers must keep it within the short range.
@@ -28,7 +28,7 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteInt(carnivalId);
             MsgBuffer.Body.WriteShort(index);
 
-            SendPackage(15180, MsgBuffer);
+            SendPackage(MessageType.CG_CARNIVAL_RECEIVE, MsgBuffer);
         }
         /// <summary>
         /// The message has an empty body: only the id 15179 is sent.
@@ -37,7 +37,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
 
-            SendPackage(15179, MsgBuffer);
+            SendPackage(MessageType.CG_ALL_GROUP_CARNIVALS, MsgBuffer);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteInt(rankType);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(12729, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_FAMOUS, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 
@@ -28,7 +28,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteInt(rankType);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(12731, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_FAMOUS_RANK, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 
@@ -39,7 +39,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteLong(uuid);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(12733, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_FAMOUS_ZAN, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 
@@ -50,7 +50,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteUTF(sign);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(12735, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_FAMOUS_MODIFY_SIGN, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 	}

@@ -23,7 +23,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteByte(reqType);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(10979, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_FRIEND_LIST, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 
@@ -32,7 +32,7 @@ namespace Assets.Scripts.Game.Message.Message
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteLong(roleUUID);
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteUTF(roleName);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(10981, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_INVITE_FRIEND, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 
@@ -45,7 +45,7 @@ namespace Assets.Scripts.Game.Message.Message
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteLong(roleUUID);
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteInt(operType);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(10989, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_HANDLE_INVITE_FRIEND, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 
@@ -53,7 +53,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteLong(roleUUID);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(10983, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_DELETE_FRIEND, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 
@@ -65,7 +65,7 @@ namespace Assets.Scripts.Game.Message.Message
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteLong(roleUUID);
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteByte(operType);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(10990, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_ADD_BLACK_LIST, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 
@@ -73,7 +73,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteLong(roleUUID);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(10985, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_GIVE_ENERGY, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 
@@ -82,7 +82,7 @@ namespace Assets.Scripts.Game.Message.Message
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteLong(roleUUID);
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteByte(operType);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(10987, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_GET_ENERGY, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 
@@ -94,7 +94,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			Assets.Scripts.Game.Net.GameMessage.ResetBuffer();
 			Assets.Scripts.Game.Net.GameMessage.MsgBuffer.Body.WriteLong(charId);
-			Assets.Scripts.Game.Net.GameMessage.SendPackage(1607, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
+			Assets.Scripts.Game.Net.GameMessage.SendPackage(MessageType.CG_OTHER_CHARACTER_INFO, Assets.Scripts.Game.Net.GameMessage.MsgBuffer);
 			return;
 		}
 	}

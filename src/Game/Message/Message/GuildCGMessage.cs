@@ -15,40 +15,40 @@ namespace Assets.Scripts.Game.Message.Message
 			// ResetBuffer must run before any write because MsgBuffer is shared by every sender.
 			// Without it, fields from the previous packet could be sent along with this one.
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15232, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_OPEN_GUILD_PANEL, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_INFORMATION()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15234, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_INFORMATION, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_MEMBER_LIST()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15236, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_MEMBER_LIST, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_APPLICANT_LIST()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15238, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_APPLICANT_LIST, GameMessage.MsgBuffer);
 		}
 		public static void CG_CONTRIB_GOLD(int contribType)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(contribType);
-			GameMessage.SendPackage(15240, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_CONTRIB_GOLD, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_JOIN(long guildId)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteLong(guildId);
-			GameMessage.SendPackage(15244, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_JOIN, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_CANCEL_JOIN(long guildId)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteLong(guildId);
-			GameMessage.SendPackage(15246, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_CANCEL_JOIN, GameMessage.MsgBuffer);
 		}
 		/// <summary>
 		/// The name is written before the create type. Swapping the two writes changes the packet
@@ -59,12 +59,12 @@ namespace Assets.Scripts.Game.Message.Message
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteUTF(newGuildName);
 			GameMessage.MsgBuffer.Body.WriteByte(createType);
-			GameMessage.SendPackage(15242, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_CREATE, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_QUIT()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15252, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_QUIT, GameMessage.MsgBuffer);
 		}
 		/// <summary>
 		/// This sends a role id rather than a guild id, unlike CG_GUILD_JOIN and
@@ -74,7 +74,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteLong(targetRoleId);
-			GameMessage.SendPackage(15248, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_APPLY_JOIN, GameMessage.MsgBuffer);
 		}
 		/// <summary>
 		/// This sends no target, unlike CG_GUILD_REJECT_JOIN, which names one role.
@@ -82,20 +82,20 @@ namespace Assets.Scripts.Game.Message.Message
 		public static void CG_GUILD_ALL_REJECT()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15279, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_ALL_REJECT, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_REJECT_JOIN(long targetRoleId)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteLong(targetRoleId);
-			GameMessage.SendPackage(15250, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_REJECT_JOIN, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_RANK_LEVELUP(long targetRoleId, int guildRank)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteLong(targetRoleId);
 			GameMessage.MsgBuffer.Body.WriteInt(guildRank);
-			GameMessage.SendPackage(15256, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_RANK_LEVELUP, GameMessage.MsgBuffer);
 		}
 		/// <summary>
 		/// The text goes first and the target role id second. Note that this order is the reverse
@@ -106,13 +106,13 @@ namespace Assets.Scripts.Game.Message.Message
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteUTF(messageInfo);
 			GameMessage.MsgBuffer.Body.WriteLong(targetRoleId);
-			GameMessage.SendPackage(15260, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_TRANSFER_LEADER, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_MEMBER_KICK(long targetRoleId)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteLong(targetRoleId);
-			GameMessage.SendPackage(15254, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_MEMBER_KICK, GameMessage.MsgBuffer);
 		}
 		/// <summary>
 		/// The modify type byte comes before the text here, while CG_MODIFY_GUILD_PASS writes two
@@ -123,13 +123,13 @@ namespace Assets.Scripts.Game.Message.Message
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteByte(modifyType);
 			GameMessage.MsgBuffer.Body.WriteUTF(messageInfo);
-			GameMessage.SendPackage(15258, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_MODIFY_GUILD_MESSAGE, GameMessage.MsgBuffer);
 		}
 		public static void CG_MODIFY_GUILD_NAME(string newName)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteUTF(newName);
-			GameMessage.SendPackage(15274, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_MODIFY_GUILD_NAME, GameMessage.MsgBuffer);
 		}
 		/// <summary>
 		/// The old password is written first and the new value second. Both use WriteUTF, so their
@@ -140,25 +140,25 @@ namespace Assets.Scripts.Game.Message.Message
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteUTF(oldPassword);
 			GameMessage.MsgBuffer.Body.WriteUTF(messageInfo);
-			GameMessage.SendPackage(15275, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_MODIFY_GUILD_PASS, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_LEVELUP_BUILDING(int buildingType)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(buildingType);
-			GameMessage.SendPackage(15262, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_LEVELUP_BUILDING, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_BUILDING(int buildingType)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(buildingType);
-			GameMessage.SendPackage(15264, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_BUILDING, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_GUANGONG_WORSHIP(int costType)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(costType);
-			GameMessage.SendPackage(15266, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_GUANGONG_WORSHIP, GameMessage.MsgBuffer);
 		}
 		/// <summary>
 		/// The quest id is written first and the operate type second, both as ints.
@@ -168,7 +168,7 @@ namespace Assets.Scripts.Game.Message.Message
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(id);
 			GameMessage.MsgBuffer.Body.WriteInt(operateType);
-			GameMessage.SendPackage(15272, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_QUEST_OPERATE, GameMessage.MsgBuffer);
 		}
 		/// <summary>
 		/// Packet layout: an int id, then a short count, then count ints from parameters.
@@ -192,42 +192,42 @@ namespace Assets.Scripts.Game.Message.Message
 				GameMessage.MsgBuffer.Body.WriteInt(parameters[num]);
 				num++;
 			}
-			GameMessage.SendPackage(15270, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_FINISH_QUEST, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_DISSOLVE(string pass)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteUTF(pass);
-			GameMessage.SendPackage(15280, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_DISSOLVE, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_DYNAMIC(byte dynamicType)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteByte(dynamicType);
-			GameMessage.SendPackage(15283, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_DYNAMIC, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_SET_FLAG(int flagId)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(flagId);
-			GameMessage.SendPackage(15285, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_SET_FLAG, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_PASSWORD_CHECK(string password)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteUTF(password);
-			GameMessage.SendPackage(15287, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_PASSWORD_CHECK, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_GRANARYINFO()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15289, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_GRANARYINFO, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_COLLECTION(int id)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(id);
-			GameMessage.SendPackage(15291, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_COLLECTION, GameMessage.MsgBuffer);
 		}
 		/// <summary>
 		/// This uses the same single-int body as CG_GUILD_COLLECTION but a different opcode.
@@ -236,37 +236,37 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(id);
-			GameMessage.SendPackage(15303, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_GRAINFIELD_COLLECTION_INFO, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_COLLECTION_ALL()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15293, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_COLLECTION_ALL, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_COLLECTION_BUY()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15295, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_COLLECTION_BUY, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_GIVE_PROVISIONS()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15297, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_GIVE_PROVISIONS, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_BIG_HARVEST()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15299, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_BIG_HARVEST, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_SMALL_HARVEST()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15301, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_SMALL_HARVEST, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_GIVE_PROVISIONS_INFO()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15305, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_GIVE_PROVISIONS_INFO, GameMessage.MsgBuffer);
 		}
 		/// <summary>
 		/// The big and small harvest queries each have their own opcode and carry an empty body.
@@ -274,17 +274,17 @@ namespace Assets.Scripts.Game.Message.Message
 		public static void CG_GUILD_BIG_HARVEST_LEFTTIMES()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15307, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_BIG_HARVEST_LEFTTIMES, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_SMALL_HARVEST_LEFTTIMES()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15309, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_SMALL_HARVEST_LEFTTIMES, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_SKILL_INFOS()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15313, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_SKILL_INFOS, GameMessage.MsgBuffer);
 		}
 		/// <summary>
 		/// The skill id comes first, then how many level-ups to apply. CG_GUILD_SKILL_RESEARCH uses
@@ -295,25 +295,25 @@ namespace Assets.Scripts.Game.Message.Message
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(skillId);
 			GameMessage.MsgBuffer.Body.WriteInt(levelUpTimes);
-			GameMessage.SendPackage(15315, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_SKILL_LEVEL_UP, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_SKILL_RESEARCH(int skillId, int researchTimes)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(skillId);
 			GameMessage.MsgBuffer.Body.WriteInt(researchTimes);
-			GameMessage.SendPackage(15317, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_SKILL_RESEARCH, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_SKILL_RESET()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15319, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_SKILL_RESET, GameMessage.MsgBuffer);
 		}
 		public static void CG_GUILD_IMPEACH_LEADER(long targetRoleId)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteLong(targetRoleId);
-			GameMessage.SendPackage(15322, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_IMPEACH_LEADER, GameMessage.MsgBuffer);
 		}
 	}
 }

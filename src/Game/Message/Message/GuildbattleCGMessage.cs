@@ -12,19 +12,19 @@ namespace Assets.Scripts.Game.Message.Message
 		public static void CG_GUILD_BATTLE_STATE()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(16282, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_BATTLE_STATE, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_GUILD_BATTLE_INFO()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(16284, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_BATTLE_INFO, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_GUILD_BATTLE_BUY_ATTACKTIMES()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(16288, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_BATTLE_BUY_ATTACKTIMES, GameMessage.MsgBuffer);
 		}
 
 		/// <summary>
@@ -34,13 +34,13 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(rankType);
-			GameMessage.SendPackage(16291, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_BATTLE_RANK, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_GUILD_BATTLE_STAR_BONUS()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(16293, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_BATTLE_STAR_BONUS, GameMessage.MsgBuffer);
 		}
 	}
 }

@@ -11,34 +11,34 @@ namespace Assets.Scripts.Game.Message.Message
 		public static void CG_GUILD_RAID()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15582, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_RAID, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_GUILD_RAID_RESET(int resetType)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(resetType);
-			GameMessage.SendPackage(15584, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_RAID_RESET, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_GUILD_RECIEVE_FIRST_REWARD(int raidId)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(raidId);
-			GameMessage.SendPackage(15586, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_RECIEVE_FIRST_REWARD, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_GUILD_INSPIRE(int inspireId)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(inspireId);
-			GameMessage.SendPackage(15588, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_INSPIRE, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_GUILD_BUY_TIMES()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15592, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_BUY_TIMES, GameMessage.MsgBuffer);
 		}
 
 		/// <summary>
@@ -49,7 +49,7 @@ namespace Assets.Scripts.Game.Message.Message
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(eventId);
 			GameMessage.MsgBuffer.Body.WriteInt(buyType);
-			GameMessage.SendPackage(15594, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_BUY_RANDOM_EVENT, GameMessage.MsgBuffer);
 		}
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace Assets.Scripts.Game.Message.Message
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(stageId);
 			GameMessage.MsgBuffer.Body.WriteInt(index);
-			GameMessage.SendPackage(15596, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_RECIEVE_BOX, GameMessage.MsgBuffer);
 		}
 
 		/// <summary>
@@ -70,13 +70,13 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(stageId);
-			GameMessage.SendPackage(15599, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_BATTLE, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_GUILD_RAID_REFRESH_PROPS()
 		{
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(15601, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_GUILD_RAID_REFRESH_PROPS, GameMessage.MsgBuffer);
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace Assets.Scripts.Game.Message.Message
             // these fields.
             ResetBuffer();
             MsgBuffer.Body.WriteLong(heroUUID);
-            SendPackage(1997, MsgBuffer);
+            SendPackage(MessageType.CG_REQ_TRAIN_HERO_INFO, MsgBuffer);
         }
 
         // 训练伙伴
@@ -40,7 +40,7 @@ namespace Assets.Scripts.Game.Message.Message
             // The type and count each go out as a single byte, so each is limited to 0 to 255.
             MsgBuffer.Body.WriteByte(trainType);
             MsgBuffer.Body.WriteByte(trainCount);
-            SendPackage(1999, MsgBuffer);
+            SendPackage(MessageType.CG_START_TRAIN_HERO, MsgBuffer);
         }
 
         // 保存训练结果
@@ -48,7 +48,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteLong(heroUUID);
-            SendPackage(2000, MsgBuffer);
+            SendPackage(MessageType.CG_SAVE_TRAIN_RESULT, MsgBuffer);
         }
 
         // 放弃训练结果
@@ -56,14 +56,14 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteLong(heroUUID);
-            SendPackage(2001, MsgBuffer);
+            SendPackage(MessageType.CG_DROP_TRAIN_RESULT, MsgBuffer);
         }
 
         // 请求获得所有伙伴信息
         public static void CG_HEROS()
         {
             ResetBuffer();
-            SendPackage(1976, MsgBuffer);
+            SendPackage(MessageType.CG_HEROS, MsgBuffer);
         }
 
         // 伙伴强化
@@ -86,7 +86,7 @@ namespace Assets.Scripts.Game.Message.Message
 
             MsgBuffer.Body.WriteByte(spiritStrengthTimes);
 
-            SendPackage(1978, MsgBuffer);
+            SendPackage(MessageType.CG_HERO_STRENGTH, MsgBuffer);
         }
 
         // 伙伴升阶
@@ -94,7 +94,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteLong(heroUuid);
-            SendPackage(1980, MsgBuffer);
+            SendPackage(MessageType.CG_HERO_IMPROVE, MsgBuffer);
         }
 
         // 伙伴锁定/解锁
@@ -102,7 +102,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteLong(heroUuid);
-            SendPackage(1982, MsgBuffer);
+            SendPackage(MessageType.CG_HERO_LOCK, MsgBuffer);
         }
 
         // 伙伴合成
@@ -110,7 +110,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteInt(heroTemplateId);
-            SendPackage(1986, MsgBuffer);
+            SendPackage(MessageType.CG_HERO_COMPOSE, MsgBuffer);
         }
 
         // 伙伴栏位扩充请求
@@ -118,7 +118,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteByte(extendTimes);
-            SendPackage(1988, MsgBuffer);
+            SendPackage(MessageType.CG_HERO_EXTEND, MsgBuffer);
         }
 
         // 主公魂魄转换
@@ -127,14 +127,14 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
             MsgBuffer.Body.WriteInt(activeHeroTemplateId);
             MsgBuffer.Body.WriteInt(passiveHeroTemplateId);
-            SendPackage(1991, MsgBuffer);
+            SendPackage(MessageType.CG_TOP_HERO_SWITCH_GOODILITY, MsgBuffer);
         }
 
         // 主公技能横版
         public static void CG_TOP_HERO_LIST()
         {
             ResetBuffer();
-            SendPackage(1993, MsgBuffer);
+            SendPackage(MessageType.CG_TOP_HERO_LIST, MsgBuffer);
         }
 
         // 伙伴卖出
@@ -150,7 +150,7 @@ namespace Assets.Scripts.Game.Message.Message
                 MsgBuffer.Body.WriteLong(heroUUIDs[i]);
             }
 
-            SendPackage(1995, MsgBuffer);
+            SendPackage(MessageType.CG_HERO_SELL, MsgBuffer);
         }
 
         // 伙伴命魂信息
@@ -158,7 +158,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteLong(heroUUID);
-            SendPackage(2002, MsgBuffer);
+            SendPackage(MessageType.CG_REQ_HERO_FATE, MsgBuffer);
         }
 
         // 伙伴使用命魂道具
@@ -166,14 +166,14 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteLong(heroUUID);
-            SendPackage(2004, MsgBuffer);
+            SendPackage(MessageType.CG_USE_FATE_ITEM, MsgBuffer);
         }
 
         // 请求伙伴图鉴
         public static void CG_HERO_ATLAS()
         {
             ResetBuffer();
-            SendPackage(2005, MsgBuffer);
+            SendPackage(MessageType.CG_HERO_ATLAS, MsgBuffer);
         }
 
         // 请求伙伴觉醒技能和觉醒道具信息
@@ -181,7 +181,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteLong(heroUUID);
-            SendPackage(2008, MsgBuffer);
+            SendPackage(MessageType.CG_HERO_AWAKE_INFO, MsgBuffer);
         }
 
         // 请求修改伙伴技能选项
@@ -189,7 +189,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteLong(heroUUID);
-            SendPackage(2010, MsgBuffer);
+            SendPackage(MessageType.CG_HERO_AWAKE_OPTION, MsgBuffer);
         }
 
         // 请求将觉醒道具添加到待选列表
@@ -198,7 +198,7 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
             MsgBuffer.Body.WriteLong(heroUUID);
             MsgBuffer.Body.WriteInt(itemIndex);
-            SendPackage(2011, MsgBuffer);
+            SendPackage(MessageType.CG_HERO_ADD_AWAKE_ITEM, MsgBuffer);
         }
 
         // 请求修改觉醒道具买卖标记
@@ -207,7 +207,7 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
             MsgBuffer.Body.WriteInt(itemId);
             MsgBuffer.Body.WriteInt(operType);
-            SendPackage(2013, MsgBuffer);
+            SendPackage(MessageType.CG_HERO_AWAKE_ITEM_MARK, MsgBuffer);
         }
     }
 }

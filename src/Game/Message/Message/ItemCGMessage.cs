@@ -20,7 +20,7 @@ namespace Assets.Scripts.Game.Message.Message
             // previous request's bytes would be sent along with this one.
             ResetBuffer();
             MsgBuffer.Body.WriteByte(bagId);
-            SendPackage(2954, MsgBuffer);
+            SendPackage(MessageType.CG_REQ_BAGINFO, MsgBuffer);
         }
 	    /**
 	     * 请求开启背包孔位
@@ -29,7 +29,7 @@ namespace Assets.Scripts.Game.Message.Message
     	public static void CG_OPEN_CAPACITY(byte bagId){
             ResetBuffer();
             MsgBuffer.Body.WriteByte(bagId);
-            SendPackage(2982, MsgBuffer);
+            SendPackage(MessageType.CG_OPEN_CAPACITY, MsgBuffer);
         }
     	/**
     	 *  物品上锁
@@ -44,7 +44,7 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteByte(bagId);
             MsgBuffer.Body.WriteShort(index);
             MsgBuffer.Body.WriteByte(operType);
-            SendPackage(3004, MsgBuffer);
+            SendPackage(MessageType.CG_LOCK_ITEM, MsgBuffer);
         }
         /**
          * 道具商店出售物品
@@ -57,7 +57,7 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteByte(bagId);
             MsgBuffer.Body.WriteShort(index);
             MsgBuffer.Body.WriteShort(count);
-            SendPackage(2974, MsgBuffer);
+            SendPackage(MessageType.CG_SELL_ITEM, MsgBuffer);
         }
             /**
     	 *  请求使用物品
@@ -71,7 +71,7 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteByte(bagId);
             MsgBuffer.Body.WriteShort(index);
             MsgBuffer.Body.WriteShort(count);
-            SendPackage(2962, MsgBuffer);
+            SendPackage(MessageType.CG_USE_ITEM, MsgBuffer);
         }
 
         /**
@@ -85,7 +85,7 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
             MsgBuffer.Body.WriteShort(index);
             MsgBuffer.Body.WriteShort(enhanceTimes);
-            SendPackage(3000, MsgBuffer);
+            SendPackage(MessageType.CG_ENHANCE_EQUIP, MsgBuffer);
         }
         
 	    /**
@@ -103,7 +103,7 @@ namespace Assets.Scripts.Game.Message.Message
             for (int i = 0; i < costItemIndexes.Count; ++i) {
                 MsgBuffer.Body.WriteShort(costItemIndexes[i]);
 		    }
-            SendPackage(2989, MsgBuffer);
+            SendPackage(MessageType.CG_ENHANCE_TREASURE, MsgBuffer);
         }
         
 	    /**
@@ -112,7 +112,7 @@ namespace Assets.Scripts.Game.Message.Message
         public static void CG_START_WASH_TREASURE(short index) {
             ResetBuffer();
             MsgBuffer.Body.WriteShort(index);
-            SendPackage(2990, MsgBuffer);
+            SendPackage(MessageType.CG_START_WASH_TREASURE, MsgBuffer);
         }
 
         /**
@@ -121,7 +121,7 @@ namespace Assets.Scripts.Game.Message.Message
         public static void CG_COMPOSE_ITEM(int itemId) {
             ResetBuffer();
             MsgBuffer.Body.WriteInt(itemId);
-            SendPackage(3006, MsgBuffer);
+            SendPackage(MessageType.CG_COMPOSE_ITEM, MsgBuffer);
         }
 
         /**
@@ -136,7 +136,7 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteInt(itemIndex);
             MsgBuffer.Body.WriteInt(itemCount);
             MsgBuffer.Body.WriteInt(equipIndex);
-            SendPackage(3018, MsgBuffer);
+            SendPackage(MessageType.CG_EQUIP_REFINE, MsgBuffer);
         }
         
 	    /**
@@ -151,7 +151,7 @@ namespace Assets.Scripts.Game.Message.Message
             for (int i = 0; i < equipIndex.Count; ++i) {
                 MsgBuffer.Body.WriteInt(equipIndex[i]);
 		    }
-            SendPackage(3020, MsgBuffer);
+            SendPackage(MessageType.CG_SELL_EQUIP, MsgBuffer);
         }
 
 	    /**
@@ -166,7 +166,7 @@ namespace Assets.Scripts.Game.Message.Message
             for (int i = 0; i < treasureIndex.Count; ++i) {
                 MsgBuffer.Body.WriteInt(treasureIndex[i]);
 		    }
-            SendPackage(3022, MsgBuffer);
+            SendPackage(MessageType.CG_SELL_TREASURE, MsgBuffer);
         }
         
         /**
@@ -176,7 +176,7 @@ namespace Assets.Scripts.Game.Message.Message
             // This request has an empty body, so the opcode alone carries it. The reset is still
             // needed to clear whatever the previous request left in the buffer.
             ResetBuffer();
-            SendPackage(3024, MsgBuffer);
+            SendPackage(MessageType.CG_AWAKE_ITEM_INFO, MsgBuffer);
         }
 
         /**
@@ -188,7 +188,7 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
             MsgBuffer.Body.WriteInt(itemId);
             MsgBuffer.Body.WriteInt(itemCount);
-            SendPackage(3027, MsgBuffer);
+            SendPackage(MessageType.CG_AWAKE_ITEM_DECOMPOSE, MsgBuffer);
         }
         
         /**
@@ -198,7 +198,7 @@ namespace Assets.Scripts.Game.Message.Message
         public static void CG_AWAKE_ITEM_COMPOSE_RECURSION(int itemId) {
             ResetBuffer();
             MsgBuffer.Body.WriteInt(itemId);
-            SendPackage(3028, MsgBuffer);
+            SendPackage(MessageType.CG_AWAKE_ITEM_COMPOSE_RECURSION, MsgBuffer);
         }
         
         /**
@@ -209,7 +209,7 @@ namespace Assets.Scripts.Game.Message.Message
 			// The uuid is written with WriteUTF, the same string encoding the reply parsers read
 			// with ReadUTF.
 			MsgBuffer.Body.WriteUTF(itemUuid);
-			SendPackage(3031, MsgBuffer);
+			SendPackage(MessageType.CG_EQUIP_AVATAR, MsgBuffer);
         }
         
 	    /**
@@ -219,7 +219,7 @@ namespace Assets.Scripts.Game.Message.Message
         public static void CG_ENHANCE_AVATAR(string itemUuid) {
             ResetBuffer();
             MsgBuffer.Body.WriteUTF(itemUuid);
-            SendPackage(3029, MsgBuffer);
+            SendPackage(MessageType.CG_ENHANCE_AVATAR, MsgBuffer);
         }
         
 	    /**
@@ -229,7 +229,7 @@ namespace Assets.Scripts.Game.Message.Message
         public static void CG_TREASURE_CASTING(short index) {
             ResetBuffer();
             MsgBuffer.Body.WriteShort(index);
-            SendPackage(3032, MsgBuffer);
+            SendPackage(MessageType.CG_TREASURE_CASTING, MsgBuffer);
         }
         
 	    /**
@@ -240,7 +240,7 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
             MsgBuffer.Body.WriteShort(index);
             MsgBuffer.Body.WriteInt(targetTreasureTempId);
-            SendPackage(3034, MsgBuffer);
+            SendPackage(MessageType.CG_TREASURE_SMELTING, MsgBuffer);
         }
         
 	    /**
@@ -252,7 +252,7 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
             MsgBuffer.Body.WriteShort(index);
             MsgBuffer.Body.WriteInt(operType);
-            SendPackage(3039, MsgBuffer);
+            SendPackage(MessageType.CG_EQUIP_STAR_ADD_EXP, MsgBuffer);
         }
         
 	    /**
@@ -262,7 +262,7 @@ namespace Assets.Scripts.Game.Message.Message
         public static void CG_EQUIP_STAR_UP(short index) {
             ResetBuffer();
             MsgBuffer.Body.WriteShort(index);
-            SendPackage(3041, MsgBuffer);
+            SendPackage(MessageType.CG_EQUIP_STAR_UP, MsgBuffer);
         }
 	}
 }

@@ -31,7 +31,7 @@ namespace Assets.Scripts.Game.Message.Message
 
             // Same body as the method below, sent under a different id, so the two ids tell the
             // server apart.
-            SendPackage(10123, MsgBuffer);
+            SendPackage(MessageType.CG_REQ_RESOVLE_HEROS, MsgBuffer);
         }
         static public void CG_RESOVLE_HEROS(List<long> heroUuids)
         {
@@ -44,21 +44,21 @@ namespace Assets.Scripts.Game.Message.Message
                 MsgBuffer.Body.WriteLong(heroUuids[i]);
             }
 
-            SendPackage(10125, MsgBuffer);
+            SendPackage(MessageType.CG_RESOVLE_HEROS, MsgBuffer);
         }
         static public void CG_REQ_REBORN_HERO(long heroUuid)
         {
             ResetBuffer();
 
             MsgBuffer.Body.WriteLong(heroUuid);
-            SendPackage(10121, MsgBuffer);
+            SendPackage(MessageType.CG_REQ_REBORN_HERO, MsgBuffer);
         }
         static public void CG_REBORN_HERO(long heroUuid)
         {
             ResetBuffer();
 
             MsgBuffer.Body.WriteLong(heroUuid);
-            SendPackage(10120, MsgBuffer);
+            SendPackage(MessageType.CG_REBORN_HERO, MsgBuffer);
         }
         /// <summary>
         /// The type byte must come before the count and indexes, because the receiver reads the
@@ -76,7 +76,7 @@ namespace Assets.Scripts.Game.Message.Message
                 MsgBuffer.Body.WriteShort(indexs[i]);
             }
 
-            SendPackage(10124, MsgBuffer);
+            SendPackage(MessageType.CG_REQ_RESOVLE_ITEMS, MsgBuffer);
         }
         static public void CG_RESOVLE_ITEMS(byte resolveType, List<short> indexs)
         {
@@ -90,7 +90,7 @@ namespace Assets.Scripts.Game.Message.Message
                 MsgBuffer.Body.WriteShort(indexs[i]);
             }
 
-            SendPackage(10135, MsgBuffer);
+            SendPackage(MessageType.CG_RESOVLE_ITEMS, MsgBuffer);
         }
         static public void CG_REQ_REBORN_ITEM(byte resolveType, short index)
         {
@@ -98,7 +98,7 @@ namespace Assets.Scripts.Game.Message.Message
 
             MsgBuffer.Body.WriteByte(resolveType);
             MsgBuffer.Body.WriteShort(index);
-            SendPackage(10122, MsgBuffer);
+            SendPackage(MessageType.CG_REQ_REBORN_ITEM, MsgBuffer);
         }
         static public void CG_REBORN_ITEM(byte resolveType, short index)
         {
@@ -106,7 +106,7 @@ namespace Assets.Scripts.Game.Message.Message
 
             MsgBuffer.Body.WriteByte(resolveType);
             MsgBuffer.Body.WriteShort(index);
-            SendPackage(10134, MsgBuffer);
+            SendPackage(MessageType.CG_REBORN_ITEM, MsgBuffer);
         }
         /// <summary>
         /// Avatars are named by a UTF string rather than a long id, unlike heroes.
@@ -116,14 +116,14 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
 
             MsgBuffer.Body.WriteUTF(uuid);
-            SendPackage(3036, MsgBuffer);
+            SendPackage(MessageType.CG_REQ_REBORN_AVATAR, MsgBuffer);
         }
         static public void CG_REBORN_AVATAR(string uuid)
         {
             ResetBuffer();
 
             MsgBuffer.Body.WriteUTF(uuid);
-            SendPackage(3038, MsgBuffer);
+            SendPackage(MessageType.CG_REBORN_AVATAR, MsgBuffer);
         }
 	}
 }

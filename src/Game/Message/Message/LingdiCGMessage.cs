@@ -19,7 +19,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
 
-            SendPackage(13429, MsgBuffer);
+            SendPackage(MessageType.CG_LINGDI, MsgBuffer);
         }
         static public void CG_LINGDI_PATROL(int heroTemplateId, int tempateId, int patrolType, int patrolTimeType)
         {
@@ -30,20 +30,20 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteInt(tempateId);
             MsgBuffer.Body.WriteInt(patrolType);
             MsgBuffer.Body.WriteInt(patrolTimeType);
-            SendPackage(13432, MsgBuffer);
+            SendPackage(MessageType.CG_LINGDI_PATROL, MsgBuffer);
         }
         static public void CG_LINGDI_FRIENDS()
         {
             ResetBuffer();
 
-            SendPackage(13434, MsgBuffer);
+            SendPackage(MessageType.CG_LINGDI_FRIENDS, MsgBuffer);
         }
         static public void CG_LINGDI_FRIEND(long charUuid)
         {
             ResetBuffer();
 
             MsgBuffer.Body.WriteLong(charUuid);
-            SendPackage(13436, MsgBuffer);
+            SendPackage(MessageType.CG_LINGDI_FRIEND, MsgBuffer);
         }
         /// <summary>
         /// The int comes before the long, which is the reverse of the reply, where two longs are
@@ -55,14 +55,14 @@ namespace Assets.Scripts.Game.Message.Message
 
             MsgBuffer.Body.WriteInt(templateId);
             MsgBuffer.Body.WriteLong(charUuid);
-            SendPackage(13438, MsgBuffer);
+            SendPackage(MessageType.CG_LINGDI_ZHENYA, MsgBuffer);
         }
         static public void CG_LINGDI_RECIEVE_REWARD(int templateId)
         {
             ResetBuffer();
 
             MsgBuffer.Body.WriteInt(templateId);
-            SendPackage(13440, MsgBuffer);
+            SendPackage(MessageType.CG_LINGDI_RECIEVE_REWARD, MsgBuffer);
         }
 	}
 }

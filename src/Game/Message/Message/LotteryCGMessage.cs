@@ -16,7 +16,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
 
-            SendPackage(10226, MsgBuffer);
+            SendPackage(MessageType.CG_LOTTERY, MsgBuffer);
         }
         static public void CG_LOTTERY_CHOOSE(int id, byte lotteryType)
         {
@@ -25,7 +25,7 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteInt(id);
             // The id is written as an int and the type as a byte, so the body is five bytes.
             MsgBuffer.Body.WriteByte(lotteryType);
-            SendPackage(10228, MsgBuffer);
+            SendPackage(MessageType.CG_LOTTERY_CHOOSE, MsgBuffer);
         }
         static public void CG_LOTTERY_LUCKY_BUY(int id, int index)
         {
@@ -34,7 +34,7 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteInt(id);
             // Here index is a full int, not a short as with the item indexes.
             MsgBuffer.Body.WriteInt(index);
-            SendPackage(10234, MsgBuffer);
+            SendPackage(MessageType.CG_LOTTERY_LUCKY_BUY, MsgBuffer);
         }
 	}
 }

@@ -17,7 +17,7 @@ namespace Assets.Scripts.Game.Message.Message
 			// ResetBuffer must come first, so that data from an earlier request is not sent with
 			// this one.
 			ResetBuffer();
-			SendPackage(9961, MsgBuffer);
+			SendPackage(MessageType.CG_RAID, MsgBuffer);
 		}
 		/// <summary>
 		/// The server reads raidId before difficulty, so the order of the two writes is part of the
@@ -28,14 +28,14 @@ namespace Assets.Scripts.Game.Message.Message
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(raidId);
 			MsgBuffer.Body.WriteInt(difficulty);
-			SendPackage(9964, MsgBuffer);
+			SendPackage(MessageType.CG_RAID_RECEIVE_REWARDS, MsgBuffer);
 		}
 		public static void CG_RAID_CLEAR(int stageId, int difficulty)
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(stageId);
 			MsgBuffer.Body.WriteInt(difficulty);
-			SendPackage(9966, MsgBuffer);
+			SendPackage(MessageType.CG_RAID_CLEAR, MsgBuffer);
 		}
 		/// <summary>
 		/// Sends only the buyTimes integer. A value of zero or less is passed through without a
@@ -45,13 +45,13 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(buyTimes);
-			SendPackage(9968, MsgBuffer);
+			SendPackage(MessageType.CG_RAID_BUY_REST_TIMES, MsgBuffer);
 		}
 		public static void CG_RAID_RESET_NORMAL_TIMES(int stageId)
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(stageId);
-			SendPackage(9975, MsgBuffer);
+			SendPackage(MessageType.CG_RAID_RESET_NORMAL_TIMES, MsgBuffer);
 		}
 		/// <summary>
 		/// Requests with no arguments still reset the buffer, so that an empty body is sent.
@@ -59,40 +59,40 @@ namespace Assets.Scripts.Game.Message.Message
 		public static void CG_RAID_ACTIVITY()
 		{
 			ResetBuffer();
-			SendPackage(9976, MsgBuffer);
+			SendPackage(MessageType.CG_RAID_ACTIVITY, MsgBuffer);
 		}
 		public static void CG_RAID_ACTIVITY_BUY_TIMES()
 		{
 			ResetBuffer();
-			SendPackage(9978, MsgBuffer);
+			SendPackage(MessageType.CG_RAID_ACTIVITY_BUY_TIMES, MsgBuffer);
 		}
 		public static void CG_RAID_RECEIVE_STAGE_REWARDS(int stageId)
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(stageId);
-			SendPackage(9982, MsgBuffer);
+			SendPackage(MessageType.CG_RAID_RECEIVE_STAGE_REWARDS, MsgBuffer);
 		}
 		public static void CG_RAID_RANK(int raidType)
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(raidType);
-			SendPackage(9985, MsgBuffer);
+			SendPackage(MessageType.CG_RAID_RANK, MsgBuffer);
 		}
 		public static void CG_REQ_UNIQUE_INFO()
 		{
 			ResetBuffer();
-			SendPackage(9987, MsgBuffer);
+			SendPackage(MessageType.CG_REQ_UNIQUE_INFO, MsgBuffer);
 		}
 		public static void CG_UNIQUE_RESET()
 		{
 			ResetBuffer();
-			SendPackage(9989, MsgBuffer);
+			SendPackage(MessageType.CG_UNIQUE_RESET, MsgBuffer);
 		}
 		public static void CG_UNIQUE_CHOOSE_BUFF(int index)
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(index);
-			SendPackage(9991, MsgBuffer);
+			SendPackage(MessageType.CG_UNIQUE_CHOOSE_BUFF, MsgBuffer);
 		}
 		/// <summary>
 		/// Sends the first stage of the sweep. The server reply is handled by the matching parser
@@ -102,7 +102,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(startStageId);
-			SendPackage(9992, MsgBuffer);
+			SendPackage(MessageType.CG_UNIQUE_SWEEP, MsgBuffer);
 		}
 	}
 }

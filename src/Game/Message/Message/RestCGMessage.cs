@@ -14,12 +14,12 @@ namespace Assets.Scripts.Game.Message.Message
 		public static void CG_REQ_REST_ACTIVITY_INFO()
 		{
 			ResetBuffer();
-			SendPackage(14829, MsgBuffer);
+			SendPackage(MessageType.CG_REQ_REST_ACTIVITY_INFO, MsgBuffer);
 		}
 		public static void CG_REST()
 		{
 			ResetBuffer();
-			SendPackage(14831, MsgBuffer);
+			SendPackage(MessageType.CG_REST, MsgBuffer);
 		}
 	}
 }

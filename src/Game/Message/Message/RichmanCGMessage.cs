@@ -16,7 +16,7 @@ namespace Assets.Scripts.Game.Message.Message
 			// Every request clears the shared static buffer first so bytes from an earlier send
 			// are never resent; a request with no fields sends an empty body.
 			ResetBuffer();
-			SendPackage(16632, MsgBuffer);
+			SendPackage(MessageType.CG_RICH_MAN, MsgBuffer);
 		}
 		
 		// 领取大富翁积分奖励
@@ -26,7 +26,7 @@ namespace Assets.Scripts.Game.Message.Message
 			// The body holds exactly this one int and the opcode must match what the server
 			// expects for this request.
 			MsgBuffer.Body.WriteInt(id);
-			SendPackage(16636, MsgBuffer);
+			SendPackage(MessageType.CG_RICH_RECIEVE_CYCLE_REWARD, MsgBuffer);
 		}
 		
 		// 大富翁-投骰子-选点数
@@ -34,7 +34,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(choosePoint);
-			SendPackage(16638, MsgBuffer);
+			SendPackage(MessageType.CG_RICH_ROLL_LUKY_DICE, MsgBuffer);
 		}
 		
 		// 大富翁-投骰子
@@ -42,7 +42,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(rollType);
-			SendPackage(16639, MsgBuffer);
+			SendPackage(MessageType.CG_RICH_ROLL_DICE, MsgBuffer);
 		}
 		
 		

@@ -16,14 +16,14 @@ namespace Assets.Scripts.Game.Message.Message
 			// Entering the game and entering a scene carry no body; only the opcode tells the two
 			// requests apart.
 			ResetBuffer();
-			SendPackage(1219, MsgBuffer);
+			SendPackage(MessageType.CG_ENTER_GAME, MsgBuffer);
 		}
 		
 		// CG_ENTER_SCENE
 		public static void CG_ENTER_SCENE()
 		{
 			ResetBuffer();
-			SendPackage(1218, MsgBuffer);
+			SendPackage(MessageType.CG_ENTER_SCENE, MsgBuffer);
 		}
 		
 		

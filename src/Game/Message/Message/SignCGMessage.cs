@@ -14,7 +14,7 @@ namespace Assets.Scripts.Game.Message.Message
 		public static void CG_REQUEST_SIGN_INFO()
 		{
 			ResetBuffer();
-			SendPackage(12379, MsgBuffer);
+			SendPackage(MessageType.CG_REQUEST_SIGN_INFO, MsgBuffer);
 		}
 		
 		// 签到
@@ -23,7 +23,7 @@ namespace Assets.Scripts.Game.Message.Message
 			// The sign type goes on the wire as a single byte.
 			ResetBuffer();
 			MsgBuffer.Body.WriteByte(signType);
-			SendPackage(12381, MsgBuffer);
+			SendPackage(MessageType.CG_SIGN, MsgBuffer);
 		}
 		
 		

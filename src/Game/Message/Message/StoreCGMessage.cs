@@ -16,7 +16,7 @@ namespace Assets.Scripts.Game.Message.Message
 			// The shop type is written as an int; the reply arrives on the matching list opcode.
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(shopType);
-			SendPackage(6269, MsgBuffer);
+			SendPackage(MessageType.CG_GOODS_LIST, MsgBuffer);
 		}
 		
 		// 购买商品
@@ -28,7 +28,7 @@ namespace Assets.Scripts.Game.Message.Message
 			MsgBuffer.Body.WriteInt(shopType);
 			MsgBuffer.Body.WriteInt(goodsId);
 			MsgBuffer.Body.WriteInt(goodsCount);
-			SendPackage(6271, MsgBuffer);
+			SendPackage(MessageType.CG_BUY_GOODS, MsgBuffer);
 		}
 		
 		// 刷新X商店
@@ -36,7 +36,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(operType);
-			SendPackage(6273, MsgBuffer);
+			SendPackage(MessageType.CG_REFRESH_X_SHOP, MsgBuffer);
 		}
 		
 		// 刷新商品
@@ -47,7 +47,7 @@ namespace Assets.Scripts.Game.Message.Message
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(shopType);
 			MsgBuffer.Body.WriteInt(operType);
-			SendPackage(6264, MsgBuffer);
+			SendPackage(MessageType.CG_REFRESH_SHOP, MsgBuffer);
 		}
 		
 		// 请求简易商家
@@ -55,7 +55,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(buyType);
-			SendPackage(6275, MsgBuffer);
+			SendPackage(MessageType.CG_REQ_SIMPLE_STORE, MsgBuffer);
 		}
 		
 

@@ -16,7 +16,7 @@ namespace Assets.Scripts.Game.Message.Message
 			// The task type is written as a short, not an int, so the value must fit in 16 bits.
 			ResetBuffer();
 			MsgBuffer.Body.WriteShort(taskType);
-			SendPackage(12029, MsgBuffer);
+			SendPackage(MessageType.CG_REQUEST_TASK_LIST, MsgBuffer);
 		}
 		
 		// 领取任务奖励
@@ -24,7 +24,7 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(tmplateId);
-			SendPackage(12031, MsgBuffer);
+			SendPackage(MessageType.CG_TASK_PICK_REWARD, MsgBuffer);
 		}
 		
 		// 领取日常任务荣誉奖励
@@ -33,7 +33,7 @@ namespace Assets.Scripts.Game.Message.Message
 			// Despite its name, the argument is sent as a raw int value.
 			ResetBuffer();
 			MsgBuffer.Body.WriteInt(score);
-			SendPackage(12032, MsgBuffer);
+			SendPackage(MessageType.CG_TASK_DAILY_PICK_REWARD, MsgBuffer);
 		}
 		
 

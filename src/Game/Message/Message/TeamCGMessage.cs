@@ -16,7 +16,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             // Clearing the buffer first keeps bytes from an earlier request out of this packet.
             ResetBuffer();
-            SendPackage(10067, MsgBuffer);
+            SendPackage(MessageType.CG_TEAM, MsgBuffer);
         }
 
         public static void CG_TEAM_CHANGE_VIEW(byte fromIndex, byte toIndex)
@@ -24,7 +24,7 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
             MsgBuffer.Body.WriteByte(fromIndex);
             MsgBuffer.Body.WriteByte(toIndex);
-            SendPackage(10069, MsgBuffer);
+            SendPackage(MessageType.CG_TEAM_CHANGE_VIEW, MsgBuffer);
         }
 
         public static void CG_TEAM_CHANGE_HERO(byte positionIndex, long heroUuid)
@@ -32,7 +32,7 @@ namespace Assets.Scripts.Game.Message.Message
             ResetBuffer();
             MsgBuffer.Body.WriteByte(positionIndex);
             MsgBuffer.Body.WriteLong(heroUuid);
-            SendPackage(10071, MsgBuffer);
+            SendPackage(MessageType.CG_TEAM_CHANGE_HERO, MsgBuffer);
         }
 
         /// <summary>
@@ -45,20 +45,20 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteByte(teamMemberIndex);
             MsgBuffer.Body.WriteByte(bagIndex);
             MsgBuffer.Body.WriteUTF(equipUuid);
-            SendPackage(10073, MsgBuffer);
+            SendPackage(MessageType.CG_TEAM_CHANGE_EQUIP, MsgBuffer);
         }
 
         public static void CG_TEAM_CHANGE_EQUIP_AUTO(byte teamMemberIndex)
         {
             ResetBuffer();
             MsgBuffer.Body.WriteByte(teamMemberIndex);
-            SendPackage(10075, MsgBuffer);
+            SendPackage(MessageType.CG_TEAM_CHANGE_EQUIP_AUTO, MsgBuffer);
         }
         public static void CG_TEAM_EQUIP_ENHANCE_AUTO(byte teamMemberIndex)
         {
             ResetBuffer();
             MsgBuffer.Body.WriteByte(teamMemberIndex);
-            SendPackage(10077, MsgBuffer);
+            SendPackage(MessageType.CG_TEAM_EQUIP_ENHANCE_AUTO, MsgBuffer);
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Assets.Scripts.Game.Message.Message
             MsgBuffer.Body.WriteByte(teamMemberIndex);
             MsgBuffer.Body.WriteByte(bagIndex);
             MsgBuffer.Body.WriteLong(zhanhunUuid);
-            SendPackage(10078, MsgBuffer);
+            SendPackage(MessageType.CG_TEAM_CHANGE_ZHANHUN, MsgBuffer);
         }
     }
 }

@@ -14,13 +14,13 @@ namespace Assets.Scripts.Game.Message.Message
         public static void CG_REQ_VIP_DAILY_INFO() //vip每日礼包数据请
         {
             ResetBuffer();
-            SendPackage(14129, MsgBuffer);
+            SendPackage(MessageType.CG_REQ_VIP_DAILY_INFO, MsgBuffer);
         }
 
         public static void CG_REQ_VIP_WEEK_INFO() //vip每周礼包数据请
         {
             ResetBuffer();
-            SendPackage(14131, MsgBuffer);
+            SendPackage(MessageType.CG_REQ_VIP_WEEK_INFO, MsgBuffer);
         }
 
         /// <summary>
@@ -30,14 +30,14 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteInt(vipLevel);
-            SendPackage(14133, MsgBuffer);
+            SendPackage(MessageType.CG_PICK_VIP_REWARD, MsgBuffer);
         }
 
         public static void CG_BUY_VIP_PACKAGE(int vipLevel) //购买vip每周礼包
         {
             ResetBuffer();
             MsgBuffer.Body.WriteInt(vipLevel);
-            SendPackage(14134, MsgBuffer);
+            SendPackage(MessageType.CG_BUY_VIP_PACKAGE, MsgBuffer);
         }
     }
 }

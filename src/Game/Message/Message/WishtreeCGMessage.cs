@@ -15,21 +15,21 @@ namespace Assets.Scripts.Game.Message.Message
         public static void CG_WISH_TREE_INFO()//向服务器请求许愿树信息
         {
             ResetBuffer();
-            SendPackage(16982, MsgBuffer);
+            SendPackage(MessageType.CG_WISH_TREE_INFO, MsgBuffer);
         }
 
         public static void CG_WISH_TREE_PICK()//请求领取礼包
         {
             ResetBuffer();
 
-            SendPackage(16986, MsgBuffer);
+            SendPackage(MessageType.CG_WISH_TREE_PICK, MsgBuffer);
         }
 
         public static void CG_WISH_TREE_REFRESH()//请求刷新礼包
         {
             ResetBuffer();
 
-            SendPackage(16989, MsgBuffer);
+            SendPackage(MessageType.CG_WISH_TREE_REFRESH, MsgBuffer);
         }
         /// <summary>
         /// The pick-all request uses 16988, between the single pick id and the refresh id.
@@ -37,7 +37,7 @@ namespace Assets.Scripts.Game.Message.Message
         public static void CG_WISH_TREE_PICK_ALL()
         {
             ResetBuffer();
-            SendPackage(16988, MsgBuffer);
+            SendPackage(MessageType.CG_WISH_TREE_PICK_ALL, MsgBuffer);
         }
     }
 }

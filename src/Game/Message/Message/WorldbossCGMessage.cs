@@ -13,13 +13,13 @@ namespace Assets.Scripts.Game.Message.Message
         public static void CG_WORLD_BOSS()//世界boss
         {
             ResetBuffer();
-            SendPackage(15932, MsgBuffer);
+            SendPackage(MessageType.CG_WORLD_BOSS, MsgBuffer);
         }
 
         public static void CG_WORLD_BOSS_BATTLE()//请求挑战世界boss
         {
             ResetBuffer();
-            SendPackage(15937, MsgBuffer);
+            SendPackage(MessageType.CG_WORLD_BOSS_BATTLE, MsgBuffer);
         }
 
         /// <summary>
@@ -30,13 +30,13 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteByte(rankType);
-            SendPackage(15938, MsgBuffer);
+            SendPackage(MessageType.CG_WORLD_BOSS_RANK, MsgBuffer);
         }
 
         public static void CG_WORLD_BOSS_EXIT()//退出世界boss
         {
             ResetBuffer();
-            SendPackage(15954, MsgBuffer);
+            SendPackage(MessageType.CG_WORLD_BOSS_EXIT, MsgBuffer);
         }
 
         /// <summary>
@@ -45,27 +45,27 @@ namespace Assets.Scripts.Game.Message.Message
         public static void CG_WORLD_BOSS_BUY_HIT()//购买攻击次数
         {
             ResetBuffer();
-            SendPackage(15952, MsgBuffer);
+            SendPackage(MessageType.CG_WORLD_BOSS_BUY_HIT, MsgBuffer);
         }
 
         public static void CG_WORLD_BOSS_SHOW_RANK_BONUS()//发送是否显示排行榜奖励
         {
             ResetBuffer();
-            SendPackage(15941, MsgBuffer);
+            SendPackage(MessageType.CG_WORLD_BOSS_SHOW_RANK_BONUS, MsgBuffer);
         }
 
         public static void CG_WORLD_BOSS_GAIN_RANK(int rankType)//获取排行榜
         {
             ResetBuffer();
             MsgBuffer.Body.WriteInt(rankType);
-            SendPackage(15943, MsgBuffer);
+            SendPackage(MessageType.CG_WORLD_BOSS_GAIN_RANK, MsgBuffer);
         }
 
         public static void CG_WORLD_BOSS_GAIN_REWARD(int templateId)//获取奖励
         {
             ResetBuffer();
             MsgBuffer.Body.WriteInt(templateId);
-            SendPackage(15945, MsgBuffer);
+            SendPackage(MessageType.CG_WORLD_BOSS_GAIN_REWARD, MsgBuffer);
         }
 
         /// <summary>
@@ -75,13 +75,13 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteByte(achievementType);
-            SendPackage(15947, MsgBuffer);
+            SendPackage(MessageType.CG_WORLD_BOSS_RECIEVE_LIST, MsgBuffer);
         }
 
         public static void CG_WORLD_BOSS_BATTLE_RECORD()//获取战斗记录
         {
             ResetBuffer();
-            SendPackage(15949, MsgBuffer);
+            SendPackage(MessageType.CG_WORLD_BOSS_BATTLE_RECORD, MsgBuffer);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             ResetBuffer();
             MsgBuffer.Body.WriteByte(inspireType);
-            SendPackage(15950, MsgBuffer);
+            SendPackage(MessageType.CG_WORLD_BOSS_INSPIRE, MsgBuffer);
         }
     }
 }

@@ -17,14 +17,14 @@ namespace Assets.Scripts.Game.Message.Message
 			// Clears what a previous request left in the shared buffer; without the reset, old
 			// bytes would go out with this message.
 			GameMessage.ResetBuffer();
-			GameMessage.SendPackage(10279, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_ZHANHUN, GameMessage.MsgBuffer);
 		}
 
 		public static void CG_ZHANHUN_LIEHUN(int liehunType)
 		{
 			GameMessage.ResetBuffer();
 			GameMessage.MsgBuffer.Body.WriteInt(liehunType);
-			GameMessage.SendPackage(10281, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_ZHANHUN_LIEHUN, GameMessage.MsgBuffer);
 		}
 
 		/// <summary>
@@ -41,7 +41,7 @@ namespace Assets.Scripts.Game.Message.Message
 			{
 				GameMessage.MsgBuffer.Body.WriteLong(costZhanhunId[i]);
 			}
-			GameMessage.SendPackage(10285, GameMessage.MsgBuffer);
+			GameMessage.SendPackage(MessageType.CG_ZHANHUN_LEVEL_UP, GameMessage.MsgBuffer);
 		}
     }
 }
