@@ -41,34 +41,34 @@ namespace Assets.Scripts.Game.Message.Message
 				prizes.Add(new PrizeMsgInfoData());
 				
 				int k = 0;
-				prizes[i].id = (long)data.Body.ReadLong();
-				prizes[i].prizeType = (int)data.Body.ReadInt();
-				prizes[i].title = (string)data.Body.ReadUTF();
-				prizes[i].prizeDesc = (string)data.Body.ReadUTF();
-				prizes[i].sendTime = (long)data.Body.ReadLong();
+				prizes[i].id = data.Body.ReadLong();
+				prizes[i].prizeType = data.Body.ReadInt();
+				prizes[i].title = data.Body.ReadUTF();
+				prizes[i].prizeDesc = data.Body.ReadUTF();
+				prizes[i].sendTime = data.Body.ReadLong();
 				
 				List<DropInfoData> prize  = new List<Data.DropInfoData>();
 				int l  = (int)data.Body.ReadShort();
 				for (k = 0; k < l; ++k)
 				{
 					prize.Add(new DropInfoData());
-					prize[k].dropType = (int)data.Body.ReadInt();
-					prize[k].dropTemplateId = (int)data.Body.ReadInt();
-					prize[k].dropCount = (int)data.Body.ReadInt();
-					prize[k].extraInfo = (string)data.Body.ReadUTF();
+					prize[k].dropType = data.Body.ReadInt();
+					prize[k].dropTemplateId = data.Body.ReadInt();
+					prize[k].dropCount = data.Body.ReadInt();
+					prize[k].extraInfo = data.Body.ReadUTF();
 				}
 				prizes[i].prize = prize;
 				// The record's own extra string comes after its drop list, so it must be read only
 				// once the inner loop has finished.
-				prizes[i].extraInfo = (string)data.Body.ReadUTF();
+				prizes[i].extraInfo = data.Body.ReadUTF();
 			}
-			string extraInfo = (string)data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 			PrizeHandler.GC_PRIZES(prizes, extraInfo);
 		}
 		public void GC_RECIEVE_PRIZE_SUCC(MsgBuffer data)
 		{
-			long prizeId = (long)data.Body.ReadLong();
-			string extraInfo = (string)data.Body.ReadUTF();
+			long prizeId = data.Body.ReadLong();
+			string extraInfo = data.Body.ReadUTF();
 			PrizeHandler.GC_RECIEVE_PRIZE_SUCC(prizeId, extraInfo);
 		}
 		/// <summary>
@@ -78,25 +78,25 @@ namespace Assets.Scripts.Game.Message.Message
 		public void GC_ADD_PRIZE(MsgBuffer data)
 		{
 			PrizeMsgInfoData prizeInfo = new PrizeMsgInfoData();
-			prizeInfo.id = (long)data.Body.ReadLong();
-			prizeInfo.prizeType = (int)data.Body.ReadInt();
-			prizeInfo.title = (string)data.Body.ReadUTF();
-			prizeInfo.prizeDesc = (string)data.Body.ReadUTF();
-			prizeInfo.sendTime = (long)data.Body.ReadLong();
+			prizeInfo.id = data.Body.ReadLong();
+			prizeInfo.prizeType = data.Body.ReadInt();
+			prizeInfo.title = data.Body.ReadUTF();
+			prizeInfo.prizeDesc = data.Body.ReadUTF();
+			prizeInfo.sendTime = data.Body.ReadLong();
 			
 			List<DropInfoData> prize  = new List<Data.DropInfoData>();
 			int t = data.Body.ReadShort();
 			for (int i = 0; i < t; ++i)
 			{
 				prize.Add(new DropInfoData());
-				prize[i].dropType = (int)data.Body.ReadInt();
-				prize[i].dropTemplateId = (int)data.Body.ReadInt();
-				prize[i].dropCount = (int)data.Body.ReadInt();
-				prize[i].extraInfo = (string)data.Body.ReadUTF();
+				prize[i].dropType = data.Body.ReadInt();
+				prize[i].dropTemplateId = data.Body.ReadInt();
+				prize[i].dropCount = data.Body.ReadInt();
+				prize[i].extraInfo = data.Body.ReadUTF();
 			}
 			prizeInfo.prize = prize;
-			prizeInfo.extraInfo = (string)data.Body.ReadUTF();
-			string extraInfo1 = (string)data.Body.ReadUTF();
+			prizeInfo.extraInfo = data.Body.ReadUTF();
+			string extraInfo1 = data.Body.ReadUTF();
 			PrizeHandler.GC_ADD_PRIZE(prizeInfo, extraInfo1);
 		}
 	}

@@ -65,23 +65,23 @@ namespace Assets.Scripts.Game.Message.Message
 				raidInfo.Add(new RaidInfoData());
 				
 				int k = 0;
-				raidInfo[i].raidTemplateId = (int)data.Body.ReadInt();
-				raidInfo[i].recieveReward = (int)data.Body.ReadInt();
+				raidInfo[i].raidTemplateId = data.Body.ReadInt();
+				raidInfo[i].recieveReward = data.Body.ReadInt();
 				
 				List<RaidStageInfoData> stageInfo  = new List<Data.RaidStageInfoData>();
 				int l  = (int)data.Body.ReadShort();
 				for (k = 0; k < l; ++k)
 				{
 					stageInfo.Add(new RaidStageInfoData());
-					stageInfo[k].stageTempId = (int)data.Body.ReadInt();
+					stageInfo[k].stageTempId = data.Body.ReadInt();
 					// The star value is a single byte. The nested records always have fields in
 					// the order int, byte, int, string.
-					stageInfo[k].star = (byte)data.Body.ReadByte();
-					stageInfo[k].todayFinishTimes = (int)data.Body.ReadInt();
-					stageInfo[k].extraInfo = (string)data.Body.ReadUTF();
+					stageInfo[k].star = data.Body.ReadByte();
+					stageInfo[k].todayFinishTimes = data.Body.ReadInt();
+					stageInfo[k].extraInfo = data.Body.ReadUTF();
 				}
 				raidInfo[i].stageInfo = stageInfo;
-				raidInfo[i].extraInfo = (string)data.Body.ReadUTF();
+				raidInfo[i].extraInfo = data.Body.ReadUTF();
 			}
 			// The second list reuses the same record layout as the first but is kept separate for
 			// the handler.
@@ -92,21 +92,21 @@ namespace Assets.Scripts.Game.Message.Message
 				sectionData.Add(new RaidInfoData());
 				
 				int k = 0;
-				sectionData[i].raidTemplateId = (int)data.Body.ReadInt();
-				sectionData[i].recieveReward = (int)data.Body.ReadInt();
+				sectionData[i].raidTemplateId = data.Body.ReadInt();
+				sectionData[i].recieveReward = data.Body.ReadInt();
 				
 				List<RaidStageInfoData> stageInfo  = new List<Data.RaidStageInfoData>();
 				int l  = (int)data.Body.ReadShort();
 				for (k = 0; k < l; ++k)
 				{
 					stageInfo.Add(new RaidStageInfoData());
-					stageInfo[k].stageTempId = (int)data.Body.ReadInt();
-					stageInfo[k].star = (byte)data.Body.ReadByte();
-					stageInfo[k].todayFinishTimes = (int)data.Body.ReadInt();
-					stageInfo[k].extraInfo = (string)data.Body.ReadUTF();
+					stageInfo[k].stageTempId = data.Body.ReadInt();
+					stageInfo[k].star = data.Body.ReadByte();
+					stageInfo[k].todayFinishTimes = data.Body.ReadInt();
+					stageInfo[k].extraInfo = data.Body.ReadUTF();
 				}
 				sectionData[i].stageInfo = stageInfo;
-				sectionData[i].extraInfo = (string)data.Body.ReadUTF();
+				sectionData[i].extraInfo = data.Body.ReadUTF();
 			}
 			// Reset counts per stage, three fields per entry.
 			List<RaidStageResetInfoData> stageResetCounts  = new List<Data.RaidStageResetInfoData>();
@@ -114,46 +114,46 @@ namespace Assets.Scripts.Game.Message.Message
 			for (i = 0; i < j; ++i)
 			{
 				stageResetCounts.Add(new RaidStageResetInfoData());
-				stageResetCounts[i].stageTempId = (int)data.Body.ReadInt();
-				stageResetCounts[i].todayResetTimes = (int)data.Body.ReadInt();
-				stageResetCounts[i].extraInfo = (string)data.Body.ReadUTF();
+				stageResetCounts[i].stageTempId = data.Body.ReadInt();
+				stageResetCounts[i].todayResetTimes = data.Body.ReadInt();
+				stageResetCounts[i].extraInfo = data.Body.ReadUTF();
 			}
 			List<RaidStageFinishTimesInfoData> mingjiangStageFinishInfo  = new List<Data.RaidStageFinishTimesInfoData>();
 			j = (int)data.Body.ReadShort();
 			for (i = 0; i < j; ++i)
 			{
 				mingjiangStageFinishInfo.Add(new RaidStageFinishTimesInfoData());
-				mingjiangStageFinishInfo[i].stageTempId = (int)data.Body.ReadInt();
-				mingjiangStageFinishInfo[i].finishTimes = (int)data.Body.ReadInt();
-				mingjiangStageFinishInfo[i].extraInfo = (string)data.Body.ReadUTF();
+				mingjiangStageFinishInfo[i].stageTempId = data.Body.ReadInt();
+				mingjiangStageFinishInfo[i].finishTimes = data.Body.ReadInt();
+				mingjiangStageFinishInfo[i].extraInfo = data.Body.ReadUTF();
 			}
 			// Lists made only of integers have no per-entry extra string, unlike the record lists.
 			List<int> towerStage  = new List<int>();
 			j = (int)data.Body.ReadShort();
 			for (i = 0; i < j; ++i)
 			{
-				towerStage.Add((int)data.Body.ReadInt());
+				towerStage.Add(data.Body.ReadInt());
 			}
 			// The tower floor is a single integer placed between the two integer lists. It is not
 			// part of either list.
-			int towerFloor = (int)data.Body.ReadInt();
+			int towerFloor = data.Body.ReadInt();
 			List<int> finishDailyStage  = new List<int>();
 			j = (int)data.Body.ReadShort();
 			for (i = 0; i < j; ++i)
 			{
-				finishDailyStage.Add((int)data.Body.ReadInt());
+				finishDailyStage.Add(data.Body.ReadInt());
 			}
 			// The week stage is a single integer, not a list, and is followed by the packet-level
 			// string.
-			int finishWeekStage = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int finishWeekStage = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID(raidInfo, sectionData, stageResetCounts, mingjiangStageFinishInfo, towerStage, towerFloor, finishDailyStage, finishWeekStage, extraInfo);
 		}
 		public void GC_RAID_UPDATE_FINISH_TIMES(MsgBuffer data)
 		{
-			int stageId = (int)data.Body.ReadInt();
-			int finishTimes = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int stageId = data.Body.ReadInt();
+			int finishTimes = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_UPDATE_FINISH_TIMES(stageId, finishTimes, extraInfo);
 		}
 		/// <summary>
@@ -169,40 +169,40 @@ namespace Assets.Scripts.Game.Message.Message
 			for (i = 0; i < j; ++i)
 			{
 				dropInfo.Add(new DropInfoData());
-				dropInfo[i].dropType = (int)data.Body.ReadInt();
-				dropInfo[i].dropTemplateId = (int)data.Body.ReadInt();
-				dropInfo[i].dropCount = (int)data.Body.ReadInt();
-				dropInfo[i].extraInfo = (string)data.Body.ReadUTF();
+				dropInfo[i].dropType = data.Body.ReadInt();
+				dropInfo[i].dropTemplateId = data.Body.ReadInt();
+				dropInfo[i].dropCount = data.Body.ReadInt();
+				dropInfo[i].extraInfo = data.Body.ReadUTF();
 			}
-			int stageId = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int stageId = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_DROP_INFO(dropInfo, stageId, extraInfo);
 		}
 		public void GC_RAID_DROP_JIANGHUN_INFO(MsgBuffer data)
 		{
-			int stageId = (int)data.Body.ReadInt();
-			int gainJiangHun = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int stageId = data.Body.ReadInt();
+			int gainJiangHun = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_DROP_JIANGHUN_INFO(stageId, gainJiangHun, extraInfo);
 		}
 		public void GC_RAID_RECEIVE_REWARDS_SUCC(MsgBuffer data)
 		{
-			int raidId = (int)data.Body.ReadInt();
-			int difficulty = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int raidId = data.Body.ReadInt();
+			int difficulty = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_RECEIVE_REWARDS_SUCC(raidId, difficulty, extraInfo);
 		}
 		public void GC_RAID_MINGJIANG_REST_TIMES(MsgBuffer data)
 		{
-			int restTimes = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int restTimes = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_MINGJIANG_REST_TIMES(restTimes, extraInfo);
 		}
 		public void GC_RAID_NORMAL_RESET_TIMES(MsgBuffer data)
 		{
-			int stageId = (int)data.Body.ReadInt();
-			int todayResetTimes = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int stageId = data.Body.ReadInt();
+			int todayResetTimes = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_NORMAL_RESET_TIMES(stageId, todayResetTimes, extraInfo);
 		}
 		/// <summary>
@@ -219,38 +219,38 @@ namespace Assets.Scripts.Game.Message.Message
 			for (i = 0; i < j; ++i)
 			{
 				dropInfo.Add(new DropInfoData());
-				dropInfo[i].dropType = (int)data.Body.ReadInt();
-				dropInfo[i].dropTemplateId = (int)data.Body.ReadInt();
-				dropInfo[i].dropCount = (int)data.Body.ReadInt();
-				dropInfo[i].extraInfo = (string)data.Body.ReadUTF();
+				dropInfo[i].dropType = data.Body.ReadInt();
+				dropInfo[i].dropTemplateId = data.Body.ReadInt();
+				dropInfo[i].dropCount = data.Body.ReadInt();
+				dropInfo[i].extraInfo = data.Body.ReadUTF();
 			}
 			List<int> entireDrop  = new List<int>();
 			j = (int)data.Body.ReadShort();
 			for (i = 0; i < j; ++i)
 			{
-				entireDrop.Add((int)data.Body.ReadInt());
+				entireDrop.Add(data.Body.ReadInt());
 			}
-			int clearCount = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int clearCount = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_CLEAR_REWARDS(dropInfo, entireDrop, clearCount, extraInfo);
 		}
 		public void GC_RAID_UPDATE_BUY_TIMES(MsgBuffer data)
 		{
-			int todayBuyCount = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int todayBuyCount = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_UPDATE_BUY_TIMES(todayBuyCount, extraInfo);
 		}
 		public void GC_RAID_UPDATE_MINGJIANG_FINISH(MsgBuffer data)
 		{
-			int stageId = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int stageId = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_UPDATE_MINGJIANG_FINISH(stageId, extraInfo);
 		}
 		public void GC_RAID_UPDATE_STAGE_STAR(MsgBuffer data)
 		{
-			int stageId = (int)data.Body.ReadInt();
-			int stageStar = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int stageId = data.Body.ReadInt();
+			int stageStar = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_UPDATE_STAGE_STAR(stageId, stageStar, extraInfo);
 		}
 		/// <summary>
@@ -259,9 +259,9 @@ namespace Assets.Scripts.Game.Message.Message
 		/// </summary>
 		public void GC_RAID_ENTER_FAIL(MsgBuffer data)
 		{
-			int result = (int)data.Body.ReadInt();
-			int stageId = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int result = data.Body.ReadInt();
+			int stageId = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_ENTER_FAIL(result, stageId, extraInfo);
 		}
 		/// <summary>
@@ -278,18 +278,18 @@ namespace Assets.Scripts.Game.Message.Message
 			for (i = 0; i < j; ++i)
 			{
 				raidActivityInfo.Add(new RaidActivityInfoData());
-				raidActivityInfo[i].actId = (int)data.Body.ReadInt();
-				raidActivityInfo[i].isOpen = (bool)data.Body.ReadBoolean();
-				raidActivityInfo[i].restTimes = (int)data.Body.ReadInt();
-				raidActivityInfo[i].extraInfo = (string)data.Body.ReadUTF();
+				raidActivityInfo[i].actId = data.Body.ReadInt();
+				raidActivityInfo[i].isOpen = data.Body.ReadBoolean();
+				raidActivityInfo[i].restTimes = data.Body.ReadInt();
+				raidActivityInfo[i].extraInfo = data.Body.ReadUTF();
 			}
-			string extraInfo = (string)data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_ACTIVITY(raidActivityInfo, extraInfo);
 		}
 		public void GC_RAID_ACTIVITY_UPDATE_TIMES(MsgBuffer data)
 		{
-			int remindTimes = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int remindTimes = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_ACTIVITY_UPDATE_TIMES(remindTimes, extraInfo);
 		}
 		/// <summary>
@@ -298,28 +298,28 @@ namespace Assets.Scripts.Game.Message.Message
 		/// </summary>
 		public void GC_RAID_DAILY_RESULT(MsgBuffer data)
 		{
-			int result = (int)data.Body.ReadInt();
-			int stageId = (int)data.Body.ReadInt();
-			int dropItemId = (int)data.Body.ReadInt();
-			int dropItemCount = (int)data.Body.ReadInt();
-			int gainJiangHun = (int)data.Body.ReadInt();
-			int gainSliver = (int)data.Body.ReadInt();
-			int gainPrestige = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int result = data.Body.ReadInt();
+			int stageId = data.Body.ReadInt();
+			int dropItemId = data.Body.ReadInt();
+			int dropItemCount = data.Body.ReadInt();
+			int gainJiangHun = data.Body.ReadInt();
+			int gainSliver = data.Body.ReadInt();
+			int gainPrestige = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_DAILY_RESULT(result, stageId, dropItemId, dropItemCount, gainJiangHun, gainSliver, gainPrestige, extraInfo);
 		}
 		public void GC_RAID_EXTRA_REWARD(MsgBuffer data)
 		{
-			int extraType = (int)data.Body.ReadInt();
-			int extraTemplateId = (int)data.Body.ReadInt();
-			int extraValue = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int extraType = data.Body.ReadInt();
+			int extraTemplateId = data.Body.ReadInt();
+			int extraValue = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_EXTRA_REWARD(extraType, extraTemplateId, extraValue, extraInfo);
 		}
 		public void GC_RAID_RECEIVE_STAGE_REWARDS_SUCC(MsgBuffer data)
 		{
-			int stageId = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int stageId = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_RECEIVE_STAGE_REWARDS_SUCC(stageId, extraInfo);
 		}
 		/// <summary>
@@ -329,21 +329,21 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			int i = 0;
 			int j = 0;
-			int raidType = (int)data.Body.ReadInt();
+			int raidType = data.Body.ReadInt();
 			
 			List<RaidRankData> raidRankInfo  = new List<Data.RaidRankData>();
 			j = (int)data.Body.ReadShort();
 			for (i = 0; i < j; ++i)
 			{
 				raidRankInfo.Add(new RaidRankData());
-				raidRankInfo[i].rank = (int)data.Body.ReadInt();
-				raidRankInfo[i].name = (string)data.Body.ReadUTF();
-				raidRankInfo[i].star = (int)data.Body.ReadInt();
-				raidRankInfo[i].level = (int)data.Body.ReadInt();
-				raidRankInfo[i].extraInfo = (string)data.Body.ReadUTF();
+				raidRankInfo[i].rank = data.Body.ReadInt();
+				raidRankInfo[i].name = data.Body.ReadUTF();
+				raidRankInfo[i].star = data.Body.ReadInt();
+				raidRankInfo[i].level = data.Body.ReadInt();
+				raidRankInfo[i].extraInfo = data.Body.ReadUTF();
 			}
-			int myRank = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int myRank = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_RANK(raidType, raidRankInfo, myRank, extraInfo);
 		}
 		/// <summary>
@@ -354,19 +354,19 @@ namespace Assets.Scripts.Game.Message.Message
 		public void GC_UNIQUE_INFO(MsgBuffer data)
 		{
 			int i = 0;
-			int mapId = (int)data.Body.ReadInt();
+			int mapId = data.Body.ReadInt();
 			UniqueInfoDataData uniqueInfo = new UniqueInfoDataData();
-			uniqueInfo.curStageId = (int)data.Body.ReadInt();
-			uniqueInfo.topStarNum = (int)data.Body.ReadInt();
-			uniqueInfo.totalStarNum = (int)data.Body.ReadInt();
-			uniqueInfo.curStarNum = (int)data.Body.ReadInt();
-			uniqueInfo.treasureGoodsId = (int)data.Body.ReadInt();
-			uniqueInfo.treasurePrePrice = (int)data.Body.ReadInt();
-			uniqueInfo.treasureCurPrice = (int)data.Body.ReadInt();
-			uniqueInfo.treasureItemCount = (int)data.Body.ReadInt();
-			uniqueInfo.treasureBuyOrNot = (bool)data.Body.ReadBoolean();
-			uniqueInfo.isCompleteAll = (bool)data.Body.ReadBoolean();
-			uniqueInfo.resetCount = (int)data.Body.ReadInt();
+			uniqueInfo.curStageId = data.Body.ReadInt();
+			uniqueInfo.topStarNum = data.Body.ReadInt();
+			uniqueInfo.totalStarNum = data.Body.ReadInt();
+			uniqueInfo.curStarNum = data.Body.ReadInt();
+			uniqueInfo.treasureGoodsId = data.Body.ReadInt();
+			uniqueInfo.treasurePrePrice = data.Body.ReadInt();
+			uniqueInfo.treasureCurPrice = data.Body.ReadInt();
+			uniqueInfo.treasureItemCount = data.Body.ReadInt();
+			uniqueInfo.treasureBuyOrNot = data.Body.ReadBoolean();
+			uniqueInfo.isCompleteAll = data.Body.ReadBoolean();
+			uniqueInfo.resetCount = data.Body.ReadInt();
 			// The refresh time is the only long field in the scalar block. Its width must stay
 			// eight bytes, or the lists after it are misaligned.
 			uniqueInfo.refreshTime = data.Body.ReadLong();
@@ -378,10 +378,10 @@ namespace Assets.Scripts.Game.Message.Message
 				addAttrs.Add(new UniquePropertysData());
 				// Star and property key are read as shorts, and the value as a float. This layout
 				// is shared by addAttrs and choseAttrs.
-				addAttrs[i].star = (short)data.Body.ReadShort();
-				addAttrs[i].effectPropKey = (short)data.Body.ReadShort();
-				addAttrs[i].effectPropVal = (float)data.Body.ReadFloat();
-				addAttrs[i].extraInfo = (string)data.Body.ReadUTF();
+				addAttrs[i].star = data.Body.ReadShort();
+				addAttrs[i].effectPropKey = data.Body.ReadShort();
+				addAttrs[i].effectPropVal = data.Body.ReadFloat();
+				addAttrs[i].extraInfo = data.Body.ReadUTF();
 			}
 			uniqueInfo.addAttrs = addAttrs;
 
@@ -390,10 +390,10 @@ namespace Assets.Scripts.Game.Message.Message
 			for (i = 0; i < k; ++i)
 			{
 				choseAttrs.Add(new UniquePropertysData());
-				choseAttrs[i].star = (short)data.Body.ReadShort();
-				choseAttrs[i].effectPropKey = (short)data.Body.ReadShort();
-				choseAttrs[i].effectPropVal = (float)data.Body.ReadFloat();
-				choseAttrs[i].extraInfo = (string)data.Body.ReadUTF();
+				choseAttrs[i].star = data.Body.ReadShort();
+				choseAttrs[i].effectPropKey = data.Body.ReadShort();
+				choseAttrs[i].effectPropVal = data.Body.ReadFloat();
+				choseAttrs[i].extraInfo = data.Body.ReadUTF();
 			}
 			uniqueInfo.choseAttrs = choseAttrs;
 
@@ -403,19 +403,19 @@ namespace Assets.Scripts.Game.Message.Message
 			for (i = 0; i < k; ++i)
 			{
 				curLevelGetStars.Add(new UniqueStageGetStarData());
-				curLevelGetStars[i].stageId = (int)data.Body.ReadInt();
-				curLevelGetStars[i].star = (short)data.Body.ReadShort();
-				curLevelGetStars[i].extraInfo = (string)data.Body.ReadUTF();
+				curLevelGetStars[i].stageId = data.Body.ReadInt();
+				curLevelGetStars[i].star = data.Body.ReadShort();
+				curLevelGetStars[i].extraInfo = data.Body.ReadUTF();
 			}
 			uniqueInfo.curLevelGetStars = curLevelGetStars;
-			uniqueInfo.extraInfo = (string)data.Body.ReadUTF();
-			string extraInfo = (string)data.Body.ReadUTF();
+			uniqueInfo.extraInfo = data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_UNIQUE_INFO(mapId, uniqueInfo, extraInfo);
 		}
 		public void GC_UNIQUE_RESET(MsgBuffer data)
 		{
-			int resetCount = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int resetCount = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_UNIQUE_RESET(resetCount, extraInfo);
 		}
 		/// <summary>
@@ -426,24 +426,24 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			int i = 0;
 			int j = 0;
-			byte result = (byte)data.Body.ReadByte();
-			bool isBlessOpen = (bool)data.Body.ReadBoolean();
-			int blessCost = (int)data.Body.ReadInt();
-			bool isLuckyBonus = (bool)data.Body.ReadBoolean();
+			byte result = data.Body.ReadByte();
+			bool isBlessOpen = data.Body.ReadBoolean();
+			int blessCost = data.Body.ReadInt();
+			bool isLuckyBonus = data.Body.ReadBoolean();
 			
 			List<RewardResultData> rewardResult  = new List<Data.RewardResultData>();
 			j = (int)data.Body.ReadShort();
 			for (i = 0; i < j; ++i)
 			{
 				rewardResult.Add(new RewardResultData());
-				rewardResult[i].stageId = (int)data.Body.ReadInt();
-				rewardResult[i].sliver = (int)data.Body.ReadInt();
-				rewardResult[i].sliverCritType = (int)data.Body.ReadInt();
-				rewardResult[i].prestige = (int)data.Body.ReadInt();
-				rewardResult[i].prestigeCritType = (int)data.Body.ReadInt();
-				rewardResult[i].extraInfo = (string)data.Body.ReadUTF();
+				rewardResult[i].stageId = data.Body.ReadInt();
+				rewardResult[i].sliver = data.Body.ReadInt();
+				rewardResult[i].sliverCritType = data.Body.ReadInt();
+				rewardResult[i].prestige = data.Body.ReadInt();
+				rewardResult[i].prestigeCritType = data.Body.ReadInt();
+				rewardResult[i].extraInfo = data.Body.ReadUTF();
 			}
-			string extraInfo = (string)data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_UNIQUE_COMBAT(result, isBlessOpen, blessCost, isLuckyBonus, rewardResult, extraInfo);
 		}
 		/// <summary>
@@ -451,13 +451,13 @@ namespace Assets.Scripts.Game.Message.Message
 		/// </summary>
 		public void GC_RAID_DOUBLE(MsgBuffer data)
 		{
-			string extraInfo = (string)data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_RAID_DOUBLE(extraInfo);
 		}
 		public void GC_UNIQUE_FLOOR_FINISH(MsgBuffer data)
 		{
-			int mapId = (int)data.Body.ReadInt();
-			string extraInfo = (string)data.Body.ReadUTF();
+			int mapId = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 			RaidHandler.GC_UNIQUE_FLOOR_FINISH(mapId, extraInfo);
 		}
 	}
