@@ -182,7 +182,7 @@ namespace Assets.Scripts.Game.Message.Handler
             // Remaining quests today are the template's daily cap minus the number finished. For
             // example, a cap of 10 with 3 finished leaves 7. There is no clamp, so a finish count
             // above the cap gives a negative number.
-            GuildModelLocator.Singleton.canFinishCount = (int) GuildManager.Singleton.GetGuildTemplate().TodayFinishCount - finishCount;
+            GuildModelLocator.Singleton.canFinishCount = GuildManager.Singleton.GetGuildTemplate().TodayFinishCount - finishCount;
             GuildModelLocator.Singleton.guildQuestInfoMsgs = guildQuestDests;
             NotificationManager.Instance.Notify("GC_GUILD_QUESTINFO", finishCount, guildQuestDests);
         }
@@ -200,7 +200,7 @@ namespace Assets.Scripts.Game.Message.Handler
         {
             // Recomputes the remaining count the same way as GC_GUILD_QUESTINFO. The stored quest
             // list is not updated with guildQuestDest here.
-            GuildModelLocator.Singleton.canFinishCount = (int) GuildManager.Singleton.GetGuildTemplate().TodayFinishCount - finishCount;
+            GuildModelLocator.Singleton.canFinishCount = GuildManager.Singleton.GetGuildTemplate().TodayFinishCount - finishCount;
             NotificationManager.Instance.Notify("GC_UPDATE_GUILD_QUESTINFO", finishCount,oldQuestId, guildQuestDest);           
         }
 
