@@ -141,11 +141,11 @@ namespace Assets.Scripts.Game.Message.Handler
 					{
 						PlayerModelLocator.Singleton.playerProperty.Add(key, value);
 					}
-					if (key == 457 && PlayerModelLocator.Singleton.character != null)
+					if (key == Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_TEMPLATE_ID && PlayerModelLocator.Singleton.character != null)
 					{
 						PlayerModelLocator.Singleton.character.templateId = value;
 					}
-					if (key == 470)
+					if (key == Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT_RECOVER_SECS)
 					{
 						// Value is in seconds. Example: value 30 sets the recover time to server
 						// now + 30000 ms.

@@ -42,9 +42,9 @@ namespace Assets.Scripts.Game.Message.ModelLocator
             ArenaBattleResultNeed.Star = star;
             ArenaBattleResultNeed.ExpToAdd = exp;
 
-            // Property 408 is read as the old level and 401 as the old experience.
-            ArenaBattleResultNeed.OldLevel = PlayerModelLocator.Singleton.GetProperty(408);
-            ArenaBattleResultNeed.OldExp = PlayerModelLocator.Singleton.GetProperty(401);
+            // The current level and experience are read as the old ones.
+            ArenaBattleResultNeed.OldLevel = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_LEVEL);
+            ArenaBattleResultNeed.OldExp = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_CURRENT_EXP);
 
             ArenaBattleResultNeed.SliverToAdd = silver;
             ArenaBattleResultNeed.ReputationToAdd = honor;

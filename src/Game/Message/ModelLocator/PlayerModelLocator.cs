@@ -91,9 +91,9 @@ namespace Assets.Scripts.Game.Message.ModelLocator
         {
             get
             {
-                // Sum of properties 410 and 409; for example 300 and 50 give 850 only if both are
-                // counted, here 350.
-                return GetProperty(410) + GetProperty(409);
+                // Sum of charged and gifted gold; for example 300 charged and 50 gifted give a
+                // total of 350.
+                return GetProperty(Constant.RoleProperties.CHARACTER_GOLDOFCHARGE) + GetProperty(Constant.RoleProperties.CHARACTER_GOLDOFGIFT);
             }
         }
         /// <summary>
@@ -166,11 +166,11 @@ namespace Assets.Scripts.Game.Message.ModelLocator
         }
 
         /// <summary>
-        /// True once property 408 is 5 or more; 4 gives false, 5 gives true.
+        /// True once the character level is 5 or more; 4 gives false, 5 gives true.
         /// </summary>
         public bool OpenRemindFlagFunc()
         {
-            int xianZunLv = GetProperty(408);
+            int xianZunLv = GetProperty(Constant.RoleProperties.CHARACTER_LEVEL);
             if (xianZunLv < 5)
             {
                 return false;
