@@ -39,8 +39,8 @@ namespace Assets.Scripts.Game.Message.Handler
             // to new.
             RaidConstent.BattleResultNeedData needData = RaidModelLocator.Instance.BattleResultNeed;
             needData.ExpToAdd = exp;
-            needData.OldLevel = PlayerModelLocator.Singleton.GetProperty(408);
-            needData.OldExp = PlayerModelLocator.Singleton.GetProperty(401);
+            needData.OldLevel = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
+            needData.OldExp = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_CURRENT_EXP);
 
             needData.DropInfoDatas = dropInfo;
             GuildModelLocator.Singleton.FactionDropInfoDatas = dropInfo;
@@ -73,7 +73,7 @@ namespace Assets.Scripts.Game.Message.Handler
             RaidStageTemplate stageTemp = RaidManager.Instance.GetRaidStageTemplate(stageId);
             int raidId = stageTemp.RaidId;
             int raidType = RaidManager.Instance.GetRaidTemplate(raidId).RaidType;
-            if (raidType == 1)
+            if (raidType == (int)RaidConstent.PveBattleType.Normal)
             {
                 RaidModelLocator.Instance.BattleResultNeed.Star = star;
                 RaidInfoData info = RaidModelLocator.Instance.NormalRaidInfos.Find(delegate(RaidInfoData info2) { return info2.raidTemplateId == stageTemp.RaidId; });
@@ -108,7 +108,7 @@ namespace Assets.Scripts.Game.Message.Handler
                     RaidModelLocator.Instance.NormalRaidInfos.Add(new RaidInfoData() { raidTemplateId = raidId, stageInfo = new List<RaidStageInfoData>() { new RaidStageInfoData() { stageTempId = stageId, star = (byte)star, todayFinishTimes = 1 } } });
                 }
             }
-            else if (raidType == 2)
+            else if (raidType == (int)RaidConstent.PveBattleType.Elite)
             {
                 RaidModelLocator.Instance.BattleResultNeed.Star = star;
                 RaidInfoData info = RaidModelLocator.Instance.EliteRaidInfos.Find(delegate(RaidInfoData info2) { return info2.raidTemplateId == stageTemp.RaidId; });
