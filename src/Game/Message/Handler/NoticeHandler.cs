@@ -10,9 +10,9 @@ namespace Assets.Scripts.Game.Message.Handler
     {
         internal static void GC_NOTICE_INFO_LIST(List<NoticeData> tasks, string extraInfo)
         {
-            // The list is dropped unless function 52 is open, and isExistNotice stays unchanged,
+            // The list is dropped unless the Notice function is open, and isExistNotice stays unchanged,
             // so the notice panel never gets data it cannot show.
-            if (FuncOpenManager.Instance.IsFuncOpen(52))
+            if (FuncOpenManager.Instance.IsFuncOpen((int)FuncType.Notice))
             {
                 GuideManager.Singleton.isExistNotice = true;
                 NotificationManager.Instance.Notify(NotificationType.GC_NOTICE_INFO_LIST, new object[] { tasks });
