@@ -78,7 +78,7 @@ namespace Assets.Scripts.Game.Message.ModelLocator
             MammonConfigTemplate mammonConfigTemplate = ActivitysManager.Singleton.GetMammonConfigTemplate();
 			if (totalTime >= mammonConfigTemplate.MaxCumulativeTime)
 			{
-				ReceiveState = 2;
+				ReceiveState = (int)MammonReceiveState.CanReceive;
 			}
 			
             NextMammonTime = System.DateTime.Now + new System.TimeSpan(0, 0, 0, mammonConfigTemplate.Cooling);
@@ -90,7 +90,7 @@ namespace Assets.Scripts.Game.Message.ModelLocator
 		public void ReceiveCamulativeMammonSuccessUpdate()
 		{
 			totalTime = 0;
-			ReceiveState = 3;
+			ReceiveState = (int)MammonReceiveState.Received;
 		}
 	}
 }
