@@ -164,28 +164,28 @@ namespace Assets.Scripts.Game.Message.Handler
 			}
 			else if (roleType == 2)
 			{
-				using (List<HeroData>.Enumerator enumerator = PlayerModelLocator.Singleton.heros.GetEnumerator())
+				using (List<HeroData>.Enumerator heroEnumerator = PlayerModelLocator.Singleton.heros.GetEnumerator())
 				{
-					while (enumerator.MoveNext())
+					while (heroEnumerator.MoveNext())
 					{
-						HeroData current = enumerator.Current;
+						HeroData hero = heroEnumerator.Current;
 						// Only keys already on the hero are changed; new keys in the message are
 						// not added.
-						if (current.uuid == roleUUID && properties.Count > 0)
+						if (hero.uuid == roleUUID && properties.Count > 0)
 						{
-							using (List<KeyValuePairIntData>.Enumerator enumerator2 = properties.GetEnumerator())
+							using (List<KeyValuePairIntData>.Enumerator changeEnumerator = properties.GetEnumerator())
 							{
-								while (enumerator2.MoveNext())
+								while (changeEnumerator.MoveNext())
 								{
-									KeyValuePairIntData current2 = enumerator2.Current;
-									using (List<KeyValuePairIntData>.Enumerator enumerator3 = current.intProperties.GetEnumerator())
+									KeyValuePairIntData changedProperty = changeEnumerator.Current;
+									using (List<KeyValuePairIntData>.Enumerator heroPropertyEnumerator = hero.intProperties.GetEnumerator())
 									{
-										while (enumerator3.MoveNext())
+										while (heroPropertyEnumerator.MoveNext())
 										{
-											KeyValuePairIntData current3 = enumerator3.Current;
-											if (current2.key == current3.key)
+											KeyValuePairIntData heroProperty = heroPropertyEnumerator.Current;
+											if (changedProperty.key == heroProperty.key)
 											{
-												current3.value = current2.value;
+												heroProperty.value = changedProperty.value;
 												break;
 											}
 										}
@@ -194,7 +194,7 @@ namespace Assets.Scripts.Game.Message.Handler
 							}
 							NotificationManager.Instance.Notify("GC_HERO_PROPERTY_CHANGED", new object[]
 							{
-								current.uuid
+								hero.uuid
 							});
 							// Stops at the first matching hero, so at most one hero notification
 							// is sent per message.

@@ -59,8 +59,8 @@ namespace Assets.Scripts.Game.Message.Handler
 			{
 				while (enumerator.MoveNext())
 				{
-					ChatInfoData current = enumerator.Current;
-					ChatHandler.GC_CHAT_MSG(current.content, current.fromRoleName, current.fromRoleUUID, current.fromRoleIcon, current.fromRoleVIP, current.scope, current.toRoleName, current.toRoleUUID, current.voiceUUID, current.voiceSeconds, current.time, current.leaderTempateId, current.extraInfo);
+					ChatInfoData chatInfo = enumerator.Current;
+					ChatHandler.GC_CHAT_MSG(chatInfo.content, chatInfo.fromRoleName, chatInfo.fromRoleUUID, chatInfo.fromRoleIcon, chatInfo.fromRoleVIP, chatInfo.scope, chatInfo.toRoleName, chatInfo.toRoleUUID, chatInfo.voiceUUID, chatInfo.voiceSeconds, chatInfo.time, chatInfo.leaderTempateId, chatInfo.extraInfo);
 				}
 			}
 		}

@@ -77,7 +77,7 @@ namespace Assets.Scripts.Game.Message.Handler
 
         public static void GC_HERO_DEL(List<long> heroUuid, string extraInfo)
         {
-            bool go = false;
+            bool removedAny = false;
             foreach (long uuid in heroUuid)
             {
                 // The loop bound is read once before the loop. It stays correct only because the
@@ -88,14 +88,14 @@ namespace Assets.Scripts.Game.Message.Handler
                     if (uuid == heroData.uuid)
                     {
                         PlayerModelLocator.Singleton.heros.RemoveAt(j);
-                        go = true;
+                        removedAny = true;
                         break;
                     }
                 }
             }
             // Bound views are refreshed only if something was removed. The break-flag event is
             // sent even when no uuid matched.
-            if (go)
+            if (removedAny)
             {
                 PlayerModelLocator.Singleton.SetBindListValue("heros", PlayerModelLocator.Singleton.heros);
             }
@@ -172,10 +172,10 @@ namespace Assets.Scripts.Game.Message.Handler
             // handler gives the new entry.
             for (int i = PlayerModelLocator.Singleton.heroSpirits.Count, j = 0; j < i; j++)
             {
-                HeroSpiritInfoData temp = PlayerModelLocator.Singleton.heroSpirits[j];
+                HeroSpiritInfoData existingChip = PlayerModelLocator.Singleton.heroSpirits[j];
                 // A fragment whose template already exists is replaced in place. Otherwise it is
                 // appended. Either way, no bound-list refresh happens.
-                if (heroChip.templateId == temp.templateId)
+                if (heroChip.templateId == existingChip.templateId)
                 {
                     PlayerModelLocator.Singleton.heroSpirits[j] = heroChip;
                     NotificationManager.Instance.Notify(NotificationType.GC_HERO_SPIRIT_UPDATE);

@@ -27,12 +27,12 @@ namespace Assets.Scripts.Game.Message.Handler
         {
             // Assumes the template exists; a null result would throw on Debris before any fragment
             // is removed or the notify runs.
-            TreasureItemTemplate treasureTemplateById = ItemManager.Singleton.GetTreasureTemplateById(treasureId);
+            TreasureItemTemplate treasureTemplate = ItemManager.Singleton.GetTreasureTemplateById(treasureId);
             // Every fragment listed in the treasure's template is removed, since forging the
             // treasure uses one of each.
-            foreach (int num in treasureTemplateById.Debris)
+            foreach (int debrisId in treasureTemplate.Debris)
             {
-                PlunderModelLocator.Singleton.RemoveTreasureFrag(num);
+                PlunderModelLocator.Singleton.RemoveTreasureFrag(debrisId);
             }
             NotificationManager.Instance.Notify(NotificationType.GC_GENERATE_RESULT, new object[] { treasureId });
         }

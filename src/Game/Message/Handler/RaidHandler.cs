@@ -50,10 +50,10 @@ namespace Assets.Scripts.Game.Message.Handler
         {
             // A raid id is looked up in the normal list first and then the elite list; if it is in
             // neither, info stays null and the next line throws.
-            RaidInfoData info = RaidModelLocator.Instance.NormalRaidInfos.Find(delegate(RaidInfoData info2) { return info2.raidTemplateId == raidId; });
+            RaidInfoData info = RaidModelLocator.Instance.NormalRaidInfos.Find(delegate(RaidInfoData raid) { return raid.raidTemplateId == raidId; });
             if (info == null)
             {
-                info = RaidModelLocator.Instance.EliteRaidInfos.Find(delegate(RaidInfoData info2) { return info2.raidTemplateId == raidId; });
+                info = RaidModelLocator.Instance.EliteRaidInfos.Find(delegate(RaidInfoData raid) { return raid.raidTemplateId == raidId; });
             }
             // Each difficulty sets one bit: difficulty 1 sets bit 0 (value 1), difficulty 3 sets
             // bit 2 (value 4). Difficulty is expected to be 1 or more.
@@ -76,10 +76,10 @@ namespace Assets.Scripts.Game.Message.Handler
             if (raidType == (int)RaidConstent.PveBattleType.Normal)
             {
                 RaidModelLocator.Instance.BattleResultNeed.Star = star;
-                RaidInfoData info = RaidModelLocator.Instance.NormalRaidInfos.Find(delegate(RaidInfoData info2) { return info2.raidTemplateId == stageTemp.RaidId; });
+                RaidInfoData info = RaidModelLocator.Instance.NormalRaidInfos.Find(delegate(RaidInfoData raid) { return raid.raidTemplateId == stageTemp.RaidId; });
                 if (info != null)
                 {
-                    RaidStageInfoData stage = info.stageInfo.Find(delegate(RaidStageInfoData stage2) { return stage2.stageTempId == stageId; });
+                    RaidStageInfoData stage = info.stageInfo.Find(delegate(RaidStageInfoData stageData) { return stageData.stageTempId == stageId; });
                     if (stage != null)
                     {
                         // The next mission pointer advances only on the first clear of a stage,
@@ -111,10 +111,10 @@ namespace Assets.Scripts.Game.Message.Handler
             else if (raidType == (int)RaidConstent.PveBattleType.Elite)
             {
                 RaidModelLocator.Instance.BattleResultNeed.Star = star;
-                RaidInfoData info = RaidModelLocator.Instance.EliteRaidInfos.Find(delegate(RaidInfoData info2) { return info2.raidTemplateId == stageTemp.RaidId; });
+                RaidInfoData info = RaidModelLocator.Instance.EliteRaidInfos.Find(delegate(RaidInfoData raid) { return raid.raidTemplateId == stageTemp.RaidId; });
                 if (info != null)
                 {
-                    RaidStageInfoData stage = info.stageInfo.Find(delegate(RaidStageInfoData stage2) { return stage2.stageTempId == stageId; });
+                    RaidStageInfoData stage = info.stageInfo.Find(delegate(RaidStageInfoData stageData) { return stageData.stageTempId == stageId; });
                     if (stage != null)
                     {
                         if (stage.star == 0 && star > 0)
@@ -253,9 +253,9 @@ namespace Assets.Scripts.Game.Message.Handler
             // A reset zeroes the stage's finish count in the normal raid list; this assumes the
             // stage exists there, otherwise it throws.
             int raidId = RaidManager.Instance.GetRaidStageTemplate(stageId).RaidId;
-            RaidInfoData raidInfo = RaidModelLocator.Instance.NormalRaidInfos.Find(delegate(RaidInfoData info2) { return info2.raidTemplateId == raidId; });
-            RaidStageInfoData data2 = raidInfo.stageInfo.Find(delegate(RaidStageInfoData stage) { return stage.stageTempId == stageId; });
-            data2.todayFinishTimes = 0;
+            RaidInfoData raidInfo = RaidModelLocator.Instance.NormalRaidInfos.Find(delegate(RaidInfoData raid) { return raid.raidTemplateId == raidId; });
+            RaidStageInfoData stageInfo = raidInfo.stageInfo.Find(delegate(RaidStageInfoData stage) { return stage.stageTempId == stageId; });
+            stageInfo.todayFinishTimes = 0;
             NotificationManager.Instance.Notify(NotificationType.GC_RAID_NORMAL_RESET_TIMES, stageId, todayResetTimes);
         }
 

@@ -22,21 +22,21 @@ namespace Assets.Scripts.Game.Message.Handler
 			for (int i = 0; i < count; i++)
 			{
 				TeamMemberEquipData teamMemberEquipData = equips[i];
-				List<long> zhanhunUuid2 = teamMemberEquipData.zhanhunUuid;
+				List<long> memberZhanhunUuids = teamMemberEquipData.zhanhunUuid;
 				// A fight soul's uuid may sit in at most one slot, so its old slot is cleared
 				// before it is placed; only the first match is cleared.
-				int num = zhanhunUuid2.IndexOf(zhanhunUuid);
-				if (num != -1)
+				int slotIndex = memberZhanhunUuids.IndexOf(zhanhunUuid);
+				if (slotIndex != -1)
 				{
 					// -1 marks an empty fight soul slot here.
-					zhanhunUuid2[num] = -1L;
+					memberZhanhunUuids[slotIndex] = -1L;
 					break;
 				}
 			}
 			// The index bytes are used as given; an index past the list end throws
 			// ArgumentOutOfRangeException before any notification is sent.
-			TeamMemberEquipData teamMemberEquipData2 = PlayerModelLocator.Singleton.equips[(int)teamMemberIndex];
-			teamMemberEquipData2.zhanhunUuid[(int)bagIndex] = zhanhunUuid;
+			TeamMemberEquipData targetMemberEquip = PlayerModelLocator.Singleton.equips[(int)teamMemberIndex];
+			targetMemberEquip.zhanhunUuid[(int)bagIndex] = zhanhunUuid;
 			NotificationManager.Instance.Notify(NotificationType.GC_TEAM_CHANGE_ZHANHUN_SUCC, new object[]
 			{
 				teamMemberIndex,
@@ -63,9 +63,9 @@ namespace Assets.Scripts.Game.Message.Handler
 		public static void GC_TEAM_CHANGE_VIEW_SUCC(byte fromIndex, byte toIndex, string extraInfo)
 		{
 			// Swaps two view positions in place; with equal indexes the list is unchanged.
-			byte b = PlayerModelLocator.Singleton.teamView[(int)fromIndex];
+			byte fromView = PlayerModelLocator.Singleton.teamView[(int)fromIndex];
 			PlayerModelLocator.Singleton.teamView[(int)fromIndex] = PlayerModelLocator.Singleton.teamView[(int)toIndex];
-			PlayerModelLocator.Singleton.teamView[(int)toIndex] = b;
+			PlayerModelLocator.Singleton.teamView[(int)toIndex] = fromView;
 		}
 
 		public static void GC_TEAM_CHANGE_HERO_SUCC(byte positionIndex, long heroUuid, string extraInfo)
@@ -75,16 +75,16 @@ namespace Assets.Scripts.Game.Message.Handler
 			// The old hero is read before the slot is overwritten, because the overwrite would
 			// lose which hero to detach.
 			long oldUuid = teamHeroUuids[(int)positionIndex];
-			HeroData heroData = heros.Find((HeroData hero) => hero.uuid == oldUuid);
-			if (heroData != null)
+			HeroData oldHero = heros.Find((HeroData hero) => hero.uuid == oldUuid);
+			if (oldHero != null)
 			{
 				// byte.MaxValue (255) marks a hero that is in no team position.
-				heroData.teamPosition = byte.MaxValue;
+				oldHero.teamPosition = byte.MaxValue;
 			}
-			HeroData heroData2 = heros.Find((HeroData hero) => hero.uuid == heroUuid);
-			if (heroData2 != null)
+			HeroData newHero = heros.Find((HeroData hero) => hero.uuid == heroUuid);
+			if (newHero != null)
 			{
-				heroData2.teamPosition = positionIndex;
+				newHero.teamPosition = positionIndex;
 			}
 			teamHeroUuids[(int)positionIndex] = heroUuid;
 			NotificationManager.Instance.Notify("GC_TEAM_CHANGE_HERO_SUCC", new object[]
@@ -105,18 +105,18 @@ namespace Assets.Scripts.Game.Message.Handler
 			for (int i = 0; i < count; i++)
 			{
 				TeamMemberEquipData teamMemberEquipData = equips[i];
-				List<string> equipUuid2 = teamMemberEquipData.equipUuid;
+				List<string> memberEquipUuids = teamMemberEquipData.equipUuid;
 				// As with fight souls, an equipment uuid lives in one slot only; string.Empty
 				// marks an empty slot.
-				int num = equipUuid2.IndexOf(equipUuid);
-				if (num != -1)
+				int slotIndex = memberEquipUuids.IndexOf(equipUuid);
+				if (slotIndex != -1)
 				{
-					equipUuid2[num] = string.Empty;
+					memberEquipUuids[slotIndex] = string.Empty;
 					break;
 				}
 			}
-			TeamMemberEquipData teamMemberEquipData2 = PlayerModelLocator.Singleton.equips[(int)teamMemberIndex];
-			teamMemberEquipData2.equipUuid[(int)bagIndex] = equipUuid;
+			TeamMemberEquipData targetMemberEquip = PlayerModelLocator.Singleton.equips[(int)teamMemberIndex];
+			targetMemberEquip.equipUuid[(int)bagIndex] = equipUuid;
 			NotificationManager.Instance.Notify("GC_TEAM_CHANGE_EQUIP_SUCC", new object[]
 			{
 				teamMemberIndex,
