@@ -80,11 +80,11 @@ namespace Assets.Scripts.Game.Message.Handler
                 // leave dic null.
                 if (dic.ContainsKey("GOLD"))
                 {
-                    // Despite the variable name, the GOLD value is used as the gold amount.
-                    int templateId = Convert.ToInt32(dic["GOLD"]);
-                    if (templateId > 0)
+                    // The GOLD value is the gold amount.
+                    int goldAmount = Convert.ToInt32(dic["GOLD"]);
+                    if (goldAmount > 0)
                     {
-                        list.Add(new GetItemData() {Type = GetItemType.GOLD, Num = templateId});
+                        list.Add(new GetItemData() {Type = GetItemType.GOLD, Num = goldAmount});
                     }
                 }
                 if (dic.ContainsKey("CHIPS"))
