@@ -105,8 +105,7 @@ namespace Assets.Scripts.Game.Message.Handler
 		/// </summary>
 		public static void GC_FUNC_ACTIVITY_OPEN_STATE(int actType, int actState, string extraInfo)
 		{
-			int num = actType;
-			if (num == 0)
+			if (actType == 0)
 			{
 				WorldBossLocator.Instance.activityState = actState;
 				NotificationManager.Instance.Notify(Assets.Scripts.Game.Constant.NotificationType.GC_FUNC_ACTIVITY_OPEN_STATE, new object[]
@@ -187,19 +186,19 @@ namespace Assets.Scripts.Game.Message.Handler
 			}
 			else
 			{
-				bool flag = false;
+				bool found = false;
 				foreach (ConsumeActivityInfoData current in ActivityModelLocator.Instance.consumeActivityList)
 				{
 					if (current.activityType == id)
 					{
 						current.state = state;
-						flag = true;
+						found = true;
 						break;
 					}
 				}
 				// If the id is unknown locally, the full list is requested again, and its reply
 				// rebuilds the model.
-				if (!flag)
+				if (!found)
 				{
 					Message.ActivityCGMessage.CG_CONSUME_ACTIVITY();
 				}
