@@ -35,8 +35,7 @@ namespace Assets.Scripts.Game.Message.Handler
             // The raid info object and the separate raid, stage and monster fields are set from
             // the same arguments here and in GC_GUILD_UPDATE_HP, so readers of either see the same
             // stage.
-            FactionRaidInfo factionRaidInfo = new FactionRaidInfo(currentRaidId, currentStageId, currentStageMonsters);
-            GuildModelLocator.Singleton.factionRaidInfo = factionRaidInfo;
+            GuildModelLocator.Singleton.factionRaidInfo = new FactionRaidInfo(currentRaidId, currentStageId, currentStageMonsters);
             GuildModelLocator.Singleton.currentRaidId = currentRaidId;
             GuildModelLocator.Singleton.currentStageId = currentStageId;
             // The message lists are stored by reference, not copied. Any later change to them
