@@ -89,7 +89,7 @@ namespace Assets.Scripts.Game.Message.Handler
                 ChatManager.Singleton.AddSystem(content, ChatManager.CHAT_SCOPE_FACTIONSYSTEM);
                 return;
             }
-            // Any status other than Invalid counts as being in battle, so the message is held for
+            // Any status other than NONE counts as being in battle, so the message is held for
             // PlayCacheMessage instead of popping up now.
             if (BattleResult.CurBattleStatus != BattleResult.BATTLESTATUS.NONE)
             {
