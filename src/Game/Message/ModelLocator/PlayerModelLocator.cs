@@ -129,8 +129,8 @@ namespace Assets.Scripts.Game.Message.ModelLocator
             {
                 return;
             }
-            int Nums = funcOpenList.Count;
-            for (int i = 0; i < Nums; i++)
+            int count = funcOpenList.Count;
+            for (int i = 0; i < count; i++)
             {
                 ConditionCharFuncInfoData funcOpen = funcOpenList[i];
                 // Linear search per entry, so merging n updates into m entries costs about n times

@@ -47,8 +47,8 @@ namespace Assets.Scripts.Game.Message.ModelLocator
         public void UpdateTreasureFrag(GameObjectParamData gameObjectParamData)
         {
             int i = 0;
-            int Max = TreasureDebris.Count;
-            for (; i < Max; i++)
+            int count = TreasureDebris.Count;
+            for (; i < count; i++)
             {
                 GameObjectParamData treasureFrag = TreasureDebris[i];
                 if (treasureFrag.templateId == gameObjectParamData.templateId)
@@ -57,9 +57,9 @@ namespace Assets.Scripts.Game.Message.ModelLocator
                     break;
                 }
             }
-            // i only equals Max when the loop ran to the end without a break, that is, no match
+            // i only equals count when the loop ran to the end without a break, that is, no match
             // was found.
-            if (i == Max)
+            if (i == count)
             {
                 TreasureDebris.Add(gameObjectParamData);
             }
@@ -70,11 +70,11 @@ namespace Assets.Scripts.Game.Message.ModelLocator
         /// </summary>
         public void RemoveTreasureFrag(int templateId)
         {
-            int Max = TreasureDebris.Count;
-            for (int i = 0; i < Max; i++)
+            int count = TreasureDebris.Count;
+            for (int i = 0; i < count; i++)
             {
-                GameObjectParamData obj = TreasureDebris[i];
-                if (obj.templateId == templateId)
+                GameObjectParamData treasureFrag = TreasureDebris[i];
+                if (treasureFrag.templateId == templateId)
                 {
                     TreasureDebris[i].count--;
                     if (TreasureDebris[i].count == 0)

@@ -50,8 +50,8 @@ namespace Assets.Scripts.Game.Message.ModelLocator
             List<PrizeMsgInfoData> prizeMsgInfoDatas = new List<PrizeMsgInfoData>();
 
             int i = 0;
-            int Max = PrizeMsgInfoDatas.Count;
-            for (; i < Max; i++)
+            int count = PrizeMsgInfoDatas.Count;
+            for (; i < count; i++)
             {
                 PrizeMsgInfoData prizeMsg = PrizeMsgInfoDatas[i];
                 if (prizeMsg.id == prizeMsgInfoData.id)
@@ -60,7 +60,7 @@ namespace Assets.Scripts.Game.Message.ModelLocator
                     break;
                 }
             }
-            if (i == Max)
+            if (i == count)
             {
                 prizeMsgInfoDatas.Add(prizeMsgInfoData);
                 prizeMsgInfoDatas.AddRange(PrizeMsgInfoDatas);
@@ -71,15 +71,15 @@ namespace Assets.Scripts.Game.Message.ModelLocator
         /// The removed entry is kept in dPrizeMsgInfoData; if no id matches, that field keeps its
         /// previous value.
         /// </summary>
-        public void RemovePrizeMsgInfoData(long templateId)
+        public void RemovePrizeMsgInfoData(long prizeId)
         {
-            int Max = PrizeMsgInfoDatas.Count;
-            for (int i = 0; i < Max; i++)
+            int count = PrizeMsgInfoDatas.Count;
+            for (int i = 0; i < count; i++)
             {
-                PrizeMsgInfoData obj = PrizeMsgInfoDatas[i];
-                if (obj.id == templateId)
+                PrizeMsgInfoData prizeMsg = PrizeMsgInfoDatas[i];
+                if (prizeMsg.id == prizeId)
                 {
-                    dPrizeMsgInfoData = obj;
+                    dPrizeMsgInfoData = prizeMsg;
                     PrizeMsgInfoDatas.RemoveAt(i);
                     break;
                 }

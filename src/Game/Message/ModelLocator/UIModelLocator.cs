@@ -143,16 +143,16 @@ namespace Assets.Scripts.Game.Message.ModelLocator
                 }
                 if (this.gameObject != null)
                 {
-                    Vector3 v3 = gameObject.transform.position;
+                    Vector3 position = gameObject.transform.position;
                     // 3D model anchors are projected from the main 3D camera to screen space, then
                     // into the UI camera's world space, with z flattened to 0.
                     if (isModel == true)
                     {
-                        v3 = Core.World.LayerManager.Instance.Main3dCamera.WorldToScreenPoint(v3);
-                        v3 = UICamera.currentCamera.ScreenToWorldPoint(v3);
-                        v3.z = 0;
+                        position = Core.World.LayerManager.Instance.Main3dCamera.WorldToScreenPoint(position);
+                        position = UICamera.currentCamera.ScreenToWorldPoint(position);
+                        position.z = 0;
                     }
-                    return v3;
+                    return position;
                 }
                 // Vector3.zero means no target could be resolved.
                 return Vector3.zero;
