@@ -174,8 +174,8 @@ namespace Assets.Scripts.Game.Message.Handler
 
         internal static void GC_ENHANCE_AVATAR(String itemUuid, short enhanceLvl, String extraInfo)
         {
-            // Faction items are looked up by uuid string, not by bag and index.
-            ItemModelLocator.Singleton.UpdateFactionLevel(itemUuid, enhanceLvl);
+            // Fashion items are looked up by uuid string, not by bag and index.
+            ItemModelLocator.Singleton.UpdateFashionLevel(itemUuid, enhanceLvl);
             NotificationManager.Instance.Notify(NotificationType.GC_ENHANCE_AVATAR,
                                                 new Object[] {itemUuid, enhanceLvl});
         }

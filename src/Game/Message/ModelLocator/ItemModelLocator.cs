@@ -53,10 +53,10 @@ namespace Assets.Scripts.Game.Message.ModelLocator
 			
 			EquipChips = new List<EquipChipInfoData>();
 			
-			foreach(ItemManager.BagType item in Enum.GetValues(typeof(ItemManager.BagType))) 
+			foreach(ItemManager.BagType bagType in Enum.GetValues(typeof(ItemManager.BagType))) 
 			{
-				itemDict.Add((int)item, new List<CommonItemData>());
-				bagDict.Add((int)item, 0);
+				itemDict.Add((int)bagType, new List<CommonItemData>());
+				bagDict.Add((int)bagType, 0);
 			}
 		}
 		
@@ -294,9 +294,9 @@ namespace Assets.Scripts.Game.Message.ModelLocator
 		}
 
 		/// <summary>
-		/// Matched by uuid in the Faction bag, not by slot index.
+		/// Matched by uuid in the Fashion bag, not by slot index.
 		/// </summary>
-		public void UpdateFactionLevel(string itemUuid, short enhanceLvl)
+		public void UpdateFashionLevel(string itemUuid, short enhanceLvl)
 		{
 			int key = (int)ItemManager.BagType.Fashion;
 			if (itemDict.ContainsKey(key))
