@@ -29,14 +29,14 @@ namespace Assets.Scripts.Game.Message.ModelLocator
         /// <summary>
         /// The keys carry the roleUUID, so each role on the device keeps its own flags.
         /// </summary>
-        private string key
+        private string raidFirstKey
         {
             get
             {
                 return PlayerModelLocator.Singleton.character.roleUUID + "_RAID_FIRST";
             }
         }
-        private string key1
+        private string clickKey
         {
             get
             {
@@ -51,13 +51,11 @@ namespace Assets.Scripts.Game.Message.ModelLocator
         {
             get
             {
-                return PlayerPrefs.GetInt(key, 0) == 0;
+                return PlayerPrefs.GetInt(raidFirstKey, 0) == 0;
             }
             set
             {
-                int val = value ? 0 : 1;
-
-                PlayerPrefs.SetInt(key, val);
+                PlayerPrefs.SetInt(raidFirstKey, value ? 0 : 1);
             }
         }
 
@@ -68,13 +66,11 @@ namespace Assets.Scripts.Game.Message.ModelLocator
         {
             get
             {
-                return PlayerPrefs.GetInt(key1, 0) == 1;
+                return PlayerPrefs.GetInt(clickKey, 0) == 1;
             }
             set
             {
-                int val = value ? 1 : 0;
-
-                PlayerPrefs.SetInt(key1, val);
+                PlayerPrefs.SetInt(clickKey, value ? 1 : 0);
             }
         }
 
