@@ -32,86 +32,86 @@ namespace Assets.Scripts.Game.Message.Message
 
 		public void GC_FAMOUS(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			int index_1 = 0;
-			int length_1 = 0;
-			int rankType_1 = data.Body.ReadInt();
-			int zanNum_1 = data.Body.ReadInt();
-			System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FamousInfoData> firstInfos_1 = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FamousInfoData>();
+			int index = 0;
+			int length = 0;
+			int rankType = data.Body.ReadInt();
+			int zanNum = data.Body.ReadInt();
+			System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FamousInfoData> firstInfos = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FamousInfoData>();
 			// The count is a short, so a list holds at most 32767 entries; a negative count yields
 			// an empty list and leaves the loop unread.
-			length_1 = data.Body.ReadShort();
-			index_1 = 0;
-			while (index_1 < length_1)
+			length = data.Body.ReadShort();
+			index = 0;
+			while (index < length)
 			{
 				{
 					// The entry is appended first and then filled through its index, which only
 					// works because the list started empty and grows by one per pass.
-					firstInfos_1.Add(new Assets.Scripts.Game.Message.Data.FamousInfoData());
-					firstInfos_1[index_1].uuid = data.Body.ReadLong();
-					firstInfos_1[index_1].name = data.Body.ReadUTF();
-					firstInfos_1[index_1].leaderTempateId = data.Body.ReadInt();
-					firstInfos_1[index_1].vipLevel = data.Body.ReadInt();
-					firstInfos_1[index_1].rankVal = data.Body.ReadInt();
-					firstInfos_1[index_1].zan = data.Body.ReadInt();
-					firstInfos_1[index_1].sign = data.Body.ReadUTF();
-					firstInfos_1[index_1].extraInfo = data.Body.ReadUTF();
+					firstInfos.Add(new Assets.Scripts.Game.Message.Data.FamousInfoData());
+					firstInfos[index].uuid = data.Body.ReadLong();
+					firstInfos[index].name = data.Body.ReadUTF();
+					firstInfos[index].leaderTempateId = data.Body.ReadInt();
+					firstInfos[index].vipLevel = data.Body.ReadInt();
+					firstInfos[index].rankVal = data.Body.ReadInt();
+					firstInfos[index].zan = data.Body.ReadInt();
+					firstInfos[index].sign = data.Body.ReadUTF();
+					firstInfos[index].extraInfo = data.Body.ReadUTF();
 				}
-				index_1 = index_1 + 1;
+				index = index + 1;
 			}
 			// The trailing extraInfo follows the whole list, so it is read only after every entry
 			// has been consumed.
-			string extraInfo_1 = data.Body.ReadUTF();
-			FamousHandler.GC_FAMOUS(rankType_1, zanNum_1, firstInfos_1, extraInfo_1);
+			string extraInfo = data.Body.ReadUTF();
+			FamousHandler.GC_FAMOUS(rankType, zanNum, firstInfos, extraInfo);
 			return;
 		}
 
 		public void GC_FAMOUS_RANK(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			int index_1 = 0;
-			int length_1 = 0;
-			int rankType_1 = data.Body.ReadInt();
-			System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FamousRankInfoData> infos_1 = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FamousRankInfoData>();
+			int index = 0;
+			int length = 0;
+			int rankType = data.Body.ReadInt();
+			System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FamousRankInfoData> infos = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FamousRankInfoData>();
 			// Same short-count rule as GC_FAMOUS: zero entries still leave the trailing extraInfo
 			// to read.
-			length_1 = data.Body.ReadShort();
-			index_1 = 0;
-			while (index_1 < length_1)
+			length = data.Body.ReadShort();
+			index = 0;
+			while (index < length)
 			{
 				{
-					infos_1.Add(new Assets.Scripts.Game.Message.Data.FamousRankInfoData());
-					infos_1[index_1].uuid = data.Body.ReadLong();
-					infos_1[index_1].name = data.Body.ReadUTF();
+					infos.Add(new Assets.Scripts.Game.Message.Data.FamousRankInfoData());
+					infos[index].uuid = data.Body.ReadLong();
+					infos[index].name = data.Body.ReadUTF();
 					// Field order here differs from FamousInfoData, with Icon and level between
 					// name and leaderTempateId.
-					infos_1[index_1].Icon = data.Body.ReadInt();
-					infos_1[index_1].vipLevel = data.Body.ReadInt();
-					infos_1[index_1].level = data.Body.ReadInt();
-					infos_1[index_1].pwoer = data.Body.ReadInt();
-					infos_1[index_1].armyName = data.Body.ReadUTF();
-					infos_1[index_1].leaderTempateId = data.Body.ReadInt();
-					infos_1[index_1].extraInfo = data.Body.ReadUTF();
+					infos[index].Icon = data.Body.ReadInt();
+					infos[index].vipLevel = data.Body.ReadInt();
+					infos[index].level = data.Body.ReadInt();
+					infos[index].pwoer = data.Body.ReadInt();
+					infos[index].armyName = data.Body.ReadUTF();
+					infos[index].leaderTempateId = data.Body.ReadInt();
+					infos[index].extraInfo = data.Body.ReadUTF();
 				}
-				index_1 = index_1 + 1;
+				index = index + 1;
 			}
-			string extraInfo_1 = data.Body.ReadUTF();
-			FamousHandler.GC_FAMOUS_RANK(rankType_1, infos_1, extraInfo_1);
+			string extraInfo = data.Body.ReadUTF();
+			FamousHandler.GC_FAMOUS_RANK(rankType, infos, extraInfo);
 			return;
 		}
 
 		public void GC_FAMOUS_ZAN_SUCC(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			long uuid_1 = data.Body.ReadLong();
-			int rankType_1 = data.Body.ReadInt();
-			int zanNum_1 = data.Body.ReadInt();
-			string extraInfo_1 = data.Body.ReadUTF();
-			FamousHandler.GC_FAMOUS_ZAN_SUCC(uuid_1, rankType_1, zanNum_1, extraInfo_1);
+			long uuid = data.Body.ReadLong();
+			int rankType = data.Body.ReadInt();
+			int zanNum = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
+			FamousHandler.GC_FAMOUS_ZAN_SUCC(uuid, rankType, zanNum, extraInfo);
 			return;
 		}
 
 		public void GC_FAMOUS_MODIFY_SIGN_SUCC(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			string sign_1 = data.Body.ReadUTF();
-			FamousHandler.GC_FAMOUS_MODIFY_SIGN_SUCC(sign_1);
+			string sign = data.Body.ReadUTF();
+			FamousHandler.GC_FAMOUS_MODIFY_SIGN_SUCC(sign);
 			return;
 		}
 	}

@@ -35,187 +35,187 @@ namespace Assets.Scripts.Game.Message.Message
 
 		public void GC_FRIEND_LIST_RESULT(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			int index_1 = 0;
-			int length_1 = 0;
-			byte reqType_1 = data.Body.ReadByte();
-			System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FriendInfoData> friendInfos_1 = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FriendInfoData>();
+			int index = 0;
+			int length = 0;
+			byte reqType = data.Body.ReadByte();
+			System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FriendInfoData> friendInfos = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FriendInfoData>();
 			// Friend count is a short, so at most 32767 entries; a zero or negative count leaves
 			// the list empty.
-			length_1 = data.Body.ReadShort();
-			index_1 = 0;
-			while (index_1 < length_1)
+			length = data.Body.ReadShort();
+			index = 0;
+			while (index < length)
 			{
 				{
-					friendInfos_1.Add(new Assets.Scripts.Game.Message.Data.FriendInfoData());
-					friendInfos_1[index_1].roleUUID = data.Body.ReadLong();
-					friendInfos_1[index_1].name = data.Body.ReadUTF();
+					friendInfos.Add(new Assets.Scripts.Game.Message.Data.FriendInfoData());
+					friendInfos[index].roleUUID = data.Body.ReadLong();
+					friendInfos[index].name = data.Body.ReadUTF();
 					// Level is a short and vipLevel a byte here, unlike the int widths in the
 					// famous-ranking entries.
-					friendInfos_1[index_1].level = data.Body.ReadShort();
-					friendInfos_1[index_1].icon = data.Body.ReadInt();
-					friendInfos_1[index_1].canGet = data.Body.ReadBoolean();
-					friendInfos_1[index_1].canGive = data.Body.ReadBoolean();
-					friendInfos_1[index_1].isOnline = data.Body.ReadBoolean();
-					friendInfos_1[index_1].power = data.Body.ReadInt();
-					friendInfos_1[index_1].vipLevel = data.Body.ReadByte();
-					friendInfos_1[index_1].armyName = data.Body.ReadUTF();
-					friendInfos_1[index_1].lastLogoutTime = data.Body.ReadLong();
-					friendInfos_1[index_1].leaderTempateId = data.Body.ReadInt();
-					friendInfos_1[index_1].extraInfo = data.Body.ReadUTF();
+					friendInfos[index].level = data.Body.ReadShort();
+					friendInfos[index].icon = data.Body.ReadInt();
+					friendInfos[index].canGet = data.Body.ReadBoolean();
+					friendInfos[index].canGive = data.Body.ReadBoolean();
+					friendInfos[index].isOnline = data.Body.ReadBoolean();
+					friendInfos[index].power = data.Body.ReadInt();
+					friendInfos[index].vipLevel = data.Body.ReadByte();
+					friendInfos[index].armyName = data.Body.ReadUTF();
+					friendInfos[index].lastLogoutTime = data.Body.ReadLong();
+					friendInfos[index].leaderTempateId = data.Body.ReadInt();
+					friendInfos[index].extraInfo = data.Body.ReadUTF();
 				}
-				index_1 = index_1 + 1;
+				index = index + 1;
 			}
 			// The block list uses the same entry layout as the friend list and is read straight
 			// after it.
-			System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FriendInfoData> blackInfos_1 = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FriendInfoData>();
-			// length_1 is reused, so the friend count must be fully consumed before this second
+			System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FriendInfoData> blackInfos = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.FriendInfoData>();
+			// length is reused, so the friend count must be fully consumed before this second
 			// count is read.
-			length_1 = data.Body.ReadShort();
-			index_1 = 0;
-			while (index_1 < length_1)
+			length = data.Body.ReadShort();
+			index = 0;
+			while (index < length)
 			{
 				{
-					blackInfos_1.Add(new Assets.Scripts.Game.Message.Data.FriendInfoData());
-					blackInfos_1[index_1].roleUUID = data.Body.ReadLong();
-					blackInfos_1[index_1].name = data.Body.ReadUTF();
-					blackInfos_1[index_1].level = data.Body.ReadShort();
-					blackInfos_1[index_1].icon = data.Body.ReadInt();
-					blackInfos_1[index_1].canGet = data.Body.ReadBoolean();
-					blackInfos_1[index_1].canGive = data.Body.ReadBoolean();
-					blackInfos_1[index_1].isOnline = data.Body.ReadBoolean();
-					blackInfos_1[index_1].power = data.Body.ReadInt();
-					blackInfos_1[index_1].vipLevel = data.Body.ReadByte();
-					blackInfos_1[index_1].armyName = data.Body.ReadUTF();
-					blackInfos_1[index_1].lastLogoutTime = data.Body.ReadLong();
-					blackInfos_1[index_1].leaderTempateId = data.Body.ReadInt();
-					blackInfos_1[index_1].extraInfo = data.Body.ReadUTF();
+					blackInfos.Add(new Assets.Scripts.Game.Message.Data.FriendInfoData());
+					blackInfos[index].roleUUID = data.Body.ReadLong();
+					blackInfos[index].name = data.Body.ReadUTF();
+					blackInfos[index].level = data.Body.ReadShort();
+					blackInfos[index].icon = data.Body.ReadInt();
+					blackInfos[index].canGet = data.Body.ReadBoolean();
+					blackInfos[index].canGive = data.Body.ReadBoolean();
+					blackInfos[index].isOnline = data.Body.ReadBoolean();
+					blackInfos[index].power = data.Body.ReadInt();
+					blackInfos[index].vipLevel = data.Body.ReadByte();
+					blackInfos[index].armyName = data.Body.ReadUTF();
+					blackInfos[index].lastLogoutTime = data.Body.ReadLong();
+					blackInfos[index].leaderTempateId = data.Body.ReadInt();
+					blackInfos[index].extraInfo = data.Body.ReadUTF();
 				}
-				index_1 = index_1 + 1;
+				index = index + 1;
 			}
 			// friendAmount and friendMaxAmount follow both lists, so neither list can be skipped.
-			int friendAmount_1 = data.Body.ReadInt();
-			int friendMaxAmount_1 = data.Body.ReadInt();
-			string extraInfo_1 = data.Body.ReadUTF();
-			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_FRIEND_LIST_RESULT(reqType_1, friendInfos_1, blackInfos_1, friendAmount_1, friendMaxAmount_1, extraInfo_1);
+			int friendAmount = data.Body.ReadInt();
+			int friendMaxAmount = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
+			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_FRIEND_LIST_RESULT(reqType, friendInfos, blackInfos, friendAmount, friendMaxAmount, extraInfo);
 			return;
 		}
 
 		public void GC_INVITE_FRIEND_RESULT(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			long roleUUID_1 = data.Body.ReadLong();
-			string reqName_1 = data.Body.ReadUTF();
-			string message_1 = data.Body.ReadUTF();
-			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_INVITE_FRIEND_RESULT(roleUUID_1, reqName_1, message_1);
+			long roleUUID = data.Body.ReadLong();
+			string reqName = data.Body.ReadUTF();
+			string message = data.Body.ReadUTF();
+			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_INVITE_FRIEND_RESULT(roleUUID, reqName, message);
 			return;
 		}
 
 		public void GC_DELETE_FRIEND_INFO(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			long roleUUID_1 = data.Body.ReadLong();
-			string message_1 = data.Body.ReadUTF();
-			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_DELETE_FRIEND_INFO(roleUUID_1, message_1);
+			long roleUUID = data.Body.ReadLong();
+			string message = data.Body.ReadUTF();
+			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_DELETE_FRIEND_INFO(roleUUID, message);
 			return;
 		}
 
 		public void GC_ADD_BLACK_LIST_RESULT(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			long roleUUID_1 = data.Body.ReadLong();
-			byte operType_1 = data.Body.ReadByte();
-			string message_1 = data.Body.ReadUTF();
-			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_ADD_BLACK_LIST_RESULT(roleUUID_1, operType_1, message_1);
+			long roleUUID = data.Body.ReadLong();
+			byte operType = data.Body.ReadByte();
+			string message = data.Body.ReadUTF();
+			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_ADD_BLACK_LIST_RESULT(roleUUID, operType, message);
 			return;
 		}
 
 		public void GC_GIVE_ENERGY_RESULT(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			long roleUUID_1 = data.Body.ReadLong();
-			string message_1 = data.Body.ReadUTF();
-			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_GIVE_ENERGY_RESULT(roleUUID_1, message_1);
+			long roleUUID = data.Body.ReadLong();
+			string message = data.Body.ReadUTF();
+			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_GIVE_ENERGY_RESULT(roleUUID, message);
 			return;
 		}
 
 		public void GC_GET_ENERGY_RESULT(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			int index_1 = 0;
-			int length_1 = 0;
+			int index = 0;
+			int length = 0;
 
-			System.Collections.Generic.List<long> roleUUIDs_1 = new System.Collections.Generic.List<long>();
+			System.Collections.Generic.List<long> roleUUIDs = new System.Collections.Generic.List<long>();
 			// A list of role ids, one long each, for example 3 ids take 24 bytes after the 2-byte
 			// count.
-			length_1 = data.Body.ReadShort();
-			index_1 = 0;
-			while (index_1 < length_1)
+			length = data.Body.ReadShort();
+			index = 0;
+			while (index < length)
 			{
 				{
-					roleUUIDs_1.Add(data.Body.ReadLong());
+					roleUUIDs.Add(data.Body.ReadLong());
 				}
-				index_1 = index_1 + 1;
+				index = index + 1;
 			}
-			int amount_1 = data.Body.ReadInt();
-			string message_1 = data.Body.ReadUTF();
-			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_GET_ENERGY_RESULT(roleUUIDs_1, amount_1, message_1);
+			int amount = data.Body.ReadInt();
+			string message = data.Body.ReadUTF();
+			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_GET_ENERGY_RESULT(roleUUIDs, amount, message);
 			return;
 		}
 
 		public void GC_OTHER_CHARACTER_INFO(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			int index_1 = 0;
-			int length_1 = 0;
+			int index = 0;
+			int length = 0;
 
-			long roleUUID_1 = data.Body.ReadLong();
-			string roleName_1 = data.Body.ReadUTF();
-			System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.TeamHeroInfoData> heroInfos_1 = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.TeamHeroInfoData>();
-			length_1 = data.Body.ReadShort();
-			index_1 = 0;
-			while (index_1 < length_1)
+			long roleUUID = data.Body.ReadLong();
+			string roleName = data.Body.ReadUTF();
+			System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.TeamHeroInfoData> heroInfos = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.TeamHeroInfoData>();
+			length = data.Body.ReadShort();
+			index = 0;
+			while (index < length)
 			{
 				{
-					heroInfos_1.Add(new Assets.Scripts.Game.Message.Data.TeamHeroInfoData());
-					// index_2 and length_2 are declared per hero so each equip list starts its
+					heroInfos.Add(new Assets.Scripts.Game.Message.Data.TeamHeroInfoData());
+					// innerIndex and innerLength are declared per hero so each equip list starts its
 					// count from zero.
-					int index_2 = 0;
-					int length_2 = 0;
-					heroInfos_1[index_1].templateId = data.Body.ReadInt();
-					heroInfos_1[index_1].level = data.Body.ReadInt();
-					heroInfos_1[index_1].improveLevel = data.Body.ReadInt();
-					heroInfos_1[index_1].fetters = data.Body.ReadInt();
-					heroInfos_1[index_1].hp = data.Body.ReadInt();
-					heroInfos_1[index_1].atk = data.Body.ReadInt();
-					heroInfos_1[index_1].phyDef = data.Body.ReadInt();
-					heroInfos_1[index_1].magicDef = data.Body.ReadInt();
-					heroInfos_1[index_1].fateLevel = data.Body.ReadInt();
+					int innerIndex = 0;
+					int innerLength = 0;
+					heroInfos[index].templateId = data.Body.ReadInt();
+					heroInfos[index].level = data.Body.ReadInt();
+					heroInfos[index].improveLevel = data.Body.ReadInt();
+					heroInfos[index].fetters = data.Body.ReadInt();
+					heroInfos[index].hp = data.Body.ReadInt();
+					heroInfos[index].atk = data.Body.ReadInt();
+					heroInfos[index].phyDef = data.Body.ReadInt();
+					heroInfos[index].magicDef = data.Body.ReadInt();
+					heroInfos[index].fateLevel = data.Body.ReadInt();
 					// A fresh list per hero, so heroes never share equips; an equip count of zero
 					// gives the hero an empty list.
-					System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.TeamHeroEquipInfoData> equipInfos_1 = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.TeamHeroEquipInfoData>();
-					length_2 = data.Body.ReadShort();
-					index_2 = 0;
-					while (index_2 < length_2)
+					System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.TeamHeroEquipInfoData> equipInfos = new System.Collections.Generic.List<Assets.Scripts.Game.Message.Data.TeamHeroEquipInfoData>();
+					innerLength = data.Body.ReadShort();
+					innerIndex = 0;
+					while (innerIndex < innerLength)
 					{
 						{
-							equipInfos_1.Add(new Assets.Scripts.Game.Message.Data.TeamHeroEquipInfoData());
-							equipInfos_1[index_2].templateId = data.Body.ReadInt();
-							equipInfos_1[index_2].level = data.Body.ReadInt();
-							equipInfos_1[index_2].extraInfo = data.Body.ReadUTF();
+							equipInfos.Add(new Assets.Scripts.Game.Message.Data.TeamHeroEquipInfoData());
+							equipInfos[innerIndex].templateId = data.Body.ReadInt();
+							equipInfos[innerIndex].level = data.Body.ReadInt();
+							equipInfos[innerIndex].extraInfo = data.Body.ReadUTF();
 						}
-						index_2 = index_2 + 1;
+						innerIndex = innerIndex + 1;
 					}
-					heroInfos_1[index_1].equips = equipInfos_1;
+					heroInfos[index].equips = equipInfos;
 					// The hero's extraInfo follows its equip list, so it is read only after every
 					// equip of that hero.
-					heroInfos_1[index_1].extraInfo = data.Body.ReadUTF();
+					heroInfos[index].extraInfo = data.Body.ReadUTF();
 				}
-				index_1 = index_1 + 1;
+				index = index + 1;
 			}
 			// The trailing extraInfo follows all heroes and their equips.
-			string extraInfo_1 = data.Body.ReadUTF();
-			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_OTHER_CHARACTER_INFO(roleUUID_1, roleName_1, heroInfos_1, extraInfo_1);
+			string extraInfo = data.Body.ReadUTF();
+			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_OTHER_CHARACTER_INFO(roleUUID, roleName, heroInfos, extraInfo);
 			return;
 		}
 
 		public void GC_FRIEND_ALERT(Assets.Scripts.Game.Net.MsgBuffer data)
 		{
-			string message_1 = data.Body.ReadUTF();
-			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_FRIEND_ALERT(message_1);
+			string message = data.Body.ReadUTF();
+			Assets.Scripts.Game.Message.Handler.FriendHandler.GC_FRIEND_ALERT(message);
 			return;
 		}
 	}
