@@ -29,129 +29,129 @@ namespace Assets.Scripts.Game.Message.Message
 		}
 
 		/// <summary>
-		/// Full raid snapshot. In order it reads monsters, box records (each with nested receive
-		/// records), inspire settings, two property lists, event lists and trailing flags. len and
-		/// startId are reused for every list and must be reset before each one.
+		/// Full raid snapshot. In order it reads raid and stage ids, monsters, box records (each with
+		/// nested receive records), event and progress ids, two inspire property lists, daily finish
+		/// lists and trailing flags. len and index are reused and must be reset before each list.
 		/// </summary>
 		public void GC_GUILD_RAID(MsgBuffer data)
 		{
-			int startId = 0;
+			int index = 0;
 			int len = 0;
-			int stageId = data.Body.ReadInt();
-			int monsterIndex = data.Body.ReadInt();
+			int currentRaidId = data.Body.ReadInt();
+			int currentStageId = data.Body.ReadInt();
 			List<MonsterMsgInfoData> monsters = new List<MonsterMsgInfoData>();
 			// Each monster is templateId, totalHp, currentHp and extraInfo, the same layout that
 			// GC_GUILD_UPDATE_HP reads.
 			len = (int)data.Body.ReadShort();
-			startId = 0;
-			while (startId < len)
+			index = 0;
+			while (index < len)
 			{
 				MonsterMsgInfoData monsterMsgInfoDataItem = new MonsterMsgInfoData();
 				monsters.Add(monsterMsgInfoDataItem);
-				monsters[startId].templateId = data.Body.ReadInt();
-				monsters[startId].totalHp = data.Body.ReadInt();
-				monsters[startId].currentHp = data.Body.ReadInt();
-				monsters[startId].extraInfo = data.Body.ReadUTF();
-				startId++;
+				monsters[index].templateId = data.Body.ReadInt();
+				monsters[index].totalHp = data.Body.ReadInt();
+				monsters[index].currentHp = data.Body.ReadInt();
+				monsters[index].extraInfo = data.Body.ReadUTF();
+				index++;
 			}
 			List<GuildBoxRecordsData> guildBoxs = new List<GuildBoxRecordsData>();
 			len = (int)data.Body.ReadShort();
-			startId = 0;
-			while (startId < len)
+			index = 0;
+			while (index < len)
 			{
 				GuildBoxRecordsData guildBoxRecordsDataItem = new GuildBoxRecordsData();
 				guildBoxs.Add(guildBoxRecordsDataItem);
-				int recieveRecordsLen = 0;
-				guildBoxs[startId].stageId = data.Body.ReadInt();
+				int recieveRecordIndex = 0;
+				guildBoxs[index].stageId = data.Body.ReadInt();
 				List<GuildMemberRecieveBoxRecordData> recieveRecords = new List<GuildMemberRecieveBoxRecordData>();
 				// This nested count is separate from len, so the outer loop's count is not
 				// overwritten while a box is being read.
 				int recieveRecordsSize = (int)data.Body.ReadShort();
-				recieveRecordsLen = 0;
-				while (recieveRecordsLen < recieveRecordsSize)
+				recieveRecordIndex = 0;
+				while (recieveRecordIndex < recieveRecordsSize)
 				{
 					GuildMemberRecieveBoxRecordData guildMemberRecieveBoxRecordDataItem = new GuildMemberRecieveBoxRecordData();
 					recieveRecords.Add(guildMemberRecieveBoxRecordDataItem);
-					recieveRecords[recieveRecordsLen].index = data.Body.ReadInt();
-					recieveRecords[recieveRecordsLen].rewardId = data.Body.ReadInt();
-					recieveRecords[recieveRecordsLen].reciever = data.Body.ReadUTF();
-					recieveRecords[recieveRecordsLen].extraInfo = data.Body.ReadUTF();
-					recieveRecordsLen++;
+					recieveRecords[recieveRecordIndex].index = data.Body.ReadInt();
+					recieveRecords[recieveRecordIndex].rewardId = data.Body.ReadInt();
+					recieveRecords[recieveRecordIndex].reciever = data.Body.ReadUTF();
+					recieveRecords[recieveRecordIndex].extraInfo = data.Body.ReadUTF();
+					recieveRecordIndex++;
 				}
-				guildBoxs[startId].recieveRecords = recieveRecords;
-				guildBoxs[startId].extraInfo = data.Body.ReadUTF();
-				startId++;
+				guildBoxs[index].recieveRecords = recieveRecords;
+				guildBoxs[index].extraInfo = data.Body.ReadUTF();
+				index++;
 			}
-			int shopId = data.Body.ReadInt();
-			int inspireGold = data.Body.ReadInt();
-			int maxInspire = data.Body.ReadInt();
-			// inspireTab is a plain list of ints: a short count, then that many ints with no
-			// per-item extraInfo.
-			List<int> inspireTab = new List<int>();
+			int randomEventId = data.Body.ReadInt();
+			int randomEventRestTime = data.Body.ReadInt();
+			int maxClearRaidId = data.Body.ReadInt();
+			// recievedFristClearRewards is a plain list of ints: a short count, then that many ints
+			// with no per-item extraInfo.
+			List<int> recievedFristClearRewards = new List<int>();
 			len = (int)data.Body.ReadShort();
-			startId = 0;
-			while (startId < len)
+			index = 0;
+			while (index < len)
 			{
-				inspireTab.Add(data.Body.ReadInt());
-				startId++;
+				recievedFristClearRewards.Add(data.Body.ReadInt());
+				index++;
 			}
-			int buyTimes = data.Body.ReadInt();
-			// properties and propertiesShow share one layout (int key, float value, extraInfo) but
-			// arrive as two separate counted lists.
-			List<KeyValuePairFloatData> properties = new List<KeyValuePairFloatData>();
+			int currentInspireId = data.Body.ReadInt();
+			// inspirePropertiesAdd and inspirePropertiesPercent share one layout (int key, float value,
+			// extraInfo) but arrive as two separate counted lists.
+			List<KeyValuePairFloatData> inspirePropertiesAdd = new List<KeyValuePairFloatData>();
 			len = (int)data.Body.ReadShort();
-			startId = 0;
-			while (startId < len)
+			index = 0;
+			while (index < len)
 			{
 				KeyValuePairFloatData keyValuePairFloatDataItem = new KeyValuePairFloatData();
-				properties.Add(keyValuePairFloatDataItem);
-				properties[startId].key = data.Body.ReadInt();
-				properties[startId].value = data.Body.ReadFloat();
-				properties[startId].extraInfo = data.Body.ReadUTF();
-				startId++;
+				inspirePropertiesAdd.Add(keyValuePairFloatDataItem);
+				inspirePropertiesAdd[index].key = data.Body.ReadInt();
+				inspirePropertiesAdd[index].value = data.Body.ReadFloat();
+				inspirePropertiesAdd[index].extraInfo = data.Body.ReadUTF();
+				index++;
 			}
-			List<KeyValuePairFloatData> propertiesShow = new List<KeyValuePairFloatData>();
+			List<KeyValuePairFloatData> inspirePropertiesPercent = new List<KeyValuePairFloatData>();
 			len = (int)data.Body.ReadShort();
-			startId = 0;
-			while (startId < len)
+			index = 0;
+			while (index < len)
 			{
 				KeyValuePairFloatData keyValuePairFloatDataItem2 = new KeyValuePairFloatData();
-				propertiesShow.Add(keyValuePairFloatDataItem2);
-				propertiesShow[startId].key = data.Body.ReadInt();
-				propertiesShow[startId].value = data.Body.ReadFloat();
-				propertiesShow[startId].extraInfo = data.Body.ReadUTF();
-				startId++;
+				inspirePropertiesPercent.Add(keyValuePairFloatDataItem2);
+				inspirePropertiesPercent[index].key = data.Body.ReadInt();
+				inspirePropertiesPercent[index].value = data.Body.ReadFloat();
+				inspirePropertiesPercent[index].extraInfo = data.Body.ReadUTF();
+				index++;
 			}
-			int eventId = data.Body.ReadInt();
-			List<int> eventTab = new List<int>();
+			int buyTimes = data.Body.ReadInt();
+			List<int> dailyFinishedRaidIds = new List<int>();
 			len = (int)data.Body.ReadShort();
-			startId = 0;
-			while (startId < len)
+			index = 0;
+			while (index < len)
 			{
-				eventTab.Add(data.Body.ReadInt());
-				startId++;
+				dailyFinishedRaidIds.Add(data.Body.ReadInt());
+				index++;
 			}
-			// zeroEventTab follows eventTab directly and has its own short count.
-			List<int> zeroEventTab = new List<int>();
+			// dailyFinishStageIds follows dailyFinishedRaidIds directly and has its own short count.
+			List<int> dailyFinishStageIds = new List<int>();
 			len = (int)data.Body.ReadShort();
-			startId = 0;
-			while (startId < len)
+			index = 0;
+			while (index < len)
 			{
-				zeroEventTab.Add(data.Body.ReadInt());
-				startId++;
+				dailyFinishStageIds.Add(data.Body.ReadInt());
+				index++;
 			}
-			// isToday arrives as an int, not a boolean.
-			int isToday = data.Body.ReadInt();
-			bool showBuy = data.Body.ReadBoolean();
+			// resetType arrives as an int, not a boolean.
+			int resetType = data.Body.ReadInt();
+			bool openStatus = data.Body.ReadBoolean();
 			string extraInfo = data.Body.ReadUTF();
-			GuildraidHandler.GC_GUILD_RAID(stageId, monsterIndex, monsters, guildBoxs, shopId, inspireGold, maxInspire, inspireTab, buyTimes, properties, propertiesShow, eventId, eventTab, zeroEventTab, isToday, showBuy, extraInfo);
+			GuildraidHandler.GC_GUILD_RAID(currentRaidId, currentStageId, monsters, guildBoxs, randomEventId, randomEventRestTime, maxClearRaidId, recievedFristClearRewards, currentInspireId, inspirePropertiesAdd, inspirePropertiesPercent, buyTimes, dailyFinishedRaidIds, dailyFinishStageIds, resetType, openStatus, extraInfo);
 		}
 
 		public void GC_GUILD_RAID_RESET_SUCC(MsgBuffer data)
 		{
-			int maxInspire = data.Body.ReadInt();
+			int resetType = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			GuildraidHandler.GC_GUILD_RAID_RESET_SUCC(maxInspire, extraInfo);
+			GuildraidHandler.GC_GUILD_RAID_RESET_SUCC(resetType, extraInfo);
 		}
 
 		public void GC_GUILD_RECIEVE_FIRST_REWARD_SUCC(MsgBuffer data)
@@ -163,76 +163,76 @@ namespace Assets.Scripts.Game.Message.Message
 
 		public void GC_GUILD_UPDATE_INSPIRE(MsgBuffer data)
 		{
-			int maxInspire = data.Body.ReadInt();
+			int inspireId = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			GuildraidHandler.GC_GUILD_UPDATE_INSPIRE(maxInspire, extraInfo);
+			GuildraidHandler.GC_GUILD_UPDATE_INSPIRE(inspireId, extraInfo);
 		}
 
 		/// <summary>
-		/// Reads the same stage, index and monster layout as the start of GC_GUILD_RAID, then only
+		/// Reads the same raid, stage and monster layout as the start of GC_GUILD_RAID, then only
 		/// extraInfo.
 		/// </summary>
 		public void GC_GUILD_UPDATE_HP(MsgBuffer data)
 		{
-			int startId = 0;
+			int index = 0;
 			int len = 0;
-			int stageId = data.Body.ReadInt();
-			int monsterIndex = data.Body.ReadInt();
+			int currentRaidId = data.Body.ReadInt();
+			int currentStageId = data.Body.ReadInt();
 			List<MonsterMsgInfoData> monsters = new List<MonsterMsgInfoData>();
 			len = (int)data.Body.ReadShort();
-			startId = 0;
-			while (startId < len)
+			index = 0;
+			while (index < len)
 			{
 				MonsterMsgInfoData monsterMsgInfoDataItem = new MonsterMsgInfoData();
 				monsters.Add(monsterMsgInfoDataItem);
-				monsters[startId].templateId = data.Body.ReadInt();
-				monsters[startId].totalHp = data.Body.ReadInt();
-				monsters[startId].currentHp = data.Body.ReadInt();
-				monsters[startId].extraInfo = data.Body.ReadUTF();
-				startId++;
+				monsters[index].templateId = data.Body.ReadInt();
+				monsters[index].totalHp = data.Body.ReadInt();
+				monsters[index].currentHp = data.Body.ReadInt();
+				monsters[index].extraInfo = data.Body.ReadUTF();
+				index++;
 			}
 			string extraInfo = data.Body.ReadUTF();
-			GuildraidHandler.GC_GUILD_UPDATE_HP(stageId, monsterIndex, monsters, extraInfo);
+			GuildraidHandler.GC_GUILD_UPDATE_HP(currentRaidId, currentStageId, monsters, extraInfo);
 		}
 
 		public void GC_GUILD_UPDATE_INSPIRE_PROP(MsgBuffer data)
 		{
-			int startId = 0;
+			int index = 0;
 			int len = 0;
-			List<KeyValuePairFloatData> properties = new List<KeyValuePairFloatData>();
+			List<KeyValuePairFloatData> inspirePropertiesAdd = new List<KeyValuePairFloatData>();
 			len = (int)data.Body.ReadShort();
-			startId = 0;
-			while (startId < len)
+			index = 0;
+			while (index < len)
 			{
 				KeyValuePairFloatData keyValuePairFloatDataItem = new KeyValuePairFloatData();
-				properties.Add(keyValuePairFloatDataItem);
-				properties[startId].key = data.Body.ReadInt();
-				properties[startId].value = data.Body.ReadFloat();
-				properties[startId].extraInfo = data.Body.ReadUTF();
-				startId++;
+				inspirePropertiesAdd.Add(keyValuePairFloatDataItem);
+				inspirePropertiesAdd[index].key = data.Body.ReadInt();
+				inspirePropertiesAdd[index].value = data.Body.ReadFloat();
+				inspirePropertiesAdd[index].extraInfo = data.Body.ReadUTF();
+				index++;
 			}
-			List<KeyValuePairFloatData> propertiesShow = new List<KeyValuePairFloatData>();
+			List<KeyValuePairFloatData> inspirePropertiesPercent = new List<KeyValuePairFloatData>();
 			len = (int)data.Body.ReadShort();
-			startId = 0;
-			while (startId < len)
+			index = 0;
+			while (index < len)
 			{
 				KeyValuePairFloatData keyValuePairFloatDataItem2 = new KeyValuePairFloatData();
-				propertiesShow.Add(keyValuePairFloatDataItem2);
-				propertiesShow[startId].key = data.Body.ReadInt();
-				propertiesShow[startId].value = data.Body.ReadFloat();
-				propertiesShow[startId].extraInfo = data.Body.ReadUTF();
-				startId++;
+				inspirePropertiesPercent.Add(keyValuePairFloatDataItem2);
+				inspirePropertiesPercent[index].key = data.Body.ReadInt();
+				inspirePropertiesPercent[index].value = data.Body.ReadFloat();
+				inspirePropertiesPercent[index].extraInfo = data.Body.ReadUTF();
+				index++;
 			}
 			string extraInfo = data.Body.ReadUTF();
-			GuildraidHandler.GC_GUILD_UPDATE_INSPIRE_PROP(properties, propertiesShow, extraInfo);
+			GuildraidHandler.GC_GUILD_UPDATE_INSPIRE_PROP(inspirePropertiesAdd, inspirePropertiesPercent, extraInfo);
 		}
 
 		public void GC_GUILD_UPDATE_RANDOM_EVENT(MsgBuffer data)
 		{
 			int eventId = data.Body.ReadInt();
-			int isToday = data.Body.ReadInt();
+			int randomEventRestTime = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			GuildraidHandler.GC_GUILD_UPDATE_RANDOM_EVENT(eventId, isToday, extraInfo);
+			GuildraidHandler.GC_GUILD_UPDATE_RANDOM_EVENT(eventId, randomEventRestTime, extraInfo);
 		}
 
 		public void GC_GUILD_BUY_RANDOM_EVENT_SUCC(MsgBuffer data)
