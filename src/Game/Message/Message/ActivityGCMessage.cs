@@ -63,17 +63,17 @@ namespace Assets.Scripts.Game.Message.Message
 			}
 			// This trailing string follows the list, so it can only be read after every element
 			// has been consumed.
-			string extraIntfo = data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_ALLACTIVITY_GROUPS(activities, extraIntfo);
+			ActivityHandler.GC_ALLACTIVITY_GROUPS(activities, extraInfo);
 		}
 		public void GC_ACTIVITY_GROUPS(MsgBuffer data)
 		{
 			int loop0 = 0;
 			int numberOf0 = 0;
-			// carnivalId comes before the list count; swapping these reads would misalign every
+			// activityId comes before the list count; swapping these reads would misalign every
 			// later field.
-			int carnivalId = data.Body.ReadInt();
+			int activityId = data.Body.ReadInt();
 			List<ActivityDestMsgData> carnivalDests = new List<ActivityDestMsgData>();
 			numberOf0 = data.Body.ReadShort();
 			for (loop0 = 0; loop0 < numberOf0; ++loop0)
@@ -102,32 +102,32 @@ namespace Assets.Scripts.Game.Message.Message
 				// The entry's extraInfo follows its nested list, not the scalar fields above it.
 				carnivalDests[loop0].extraInfo = data.Body.ReadUTF();
 			}
-			string extraIntfo = data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_ACTIVITY_GROUPS(carnivalId, carnivalDests, extraIntfo);
+			ActivityHandler.GC_ACTIVITY_GROUPS(activityId, carnivalDests, extraInfo);
 		}
 		public void GC_ACTIVITYL_UPDATE(MsgBuffer data)
 		{
 			int activityId = data.Body.ReadInt();
 			int destId = data.Body.ReadInt();
-			int rewardId = data.Body.ReadInt();
-			short status = data.Body.ReadShort();
-			// Field order here is int, int, int, short, string. status is a short, so reading it
+			int destFinishNum = data.Body.ReadInt();
+			short carnivalStatus = data.Body.ReadShort();
+			// Field order here is int, int, int, short, string. carnivalStatus is a short, so reading it
 			// as an int would consume two extra bytes.
-			string extraIntfo = data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_ACTIVITYL_UPDATE(activityId, destId, rewardId, status, extraIntfo);
+			ActivityHandler.GC_ACTIVITYL_UPDATE(activityId, destId, destFinishNum, carnivalStatus, extraInfo);
 		}
 		public void GC_FUND_INFO(MsgBuffer data)
 		{
-			int fundId = data.Body.ReadInt();
-			int expireTime = data.Body.ReadInt();
-			int buyCount = data.Body.ReadInt();
-			int maxBuyGold = data.Body.ReadInt();
-			int buyGoldReward = data.Body.ReadInt();
-			string extraIntfo = data.Body.ReadUTF();
+			int buyNumber = data.Body.ReadInt();
+			int fundState = data.Body.ReadInt();
+			int needYuanbao = data.Body.ReadInt();
+			int getYuanbao = data.Body.ReadInt();
+			int vipLvl = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_FUND_INFO(fundId, expireTime, buyCount, maxBuyGold, buyGoldReward, extraIntfo);
+			ActivityHandler.GC_FUND_INFO(buyNumber, fundState, needYuanbao, getYuanbao, vipLvl, extraInfo);
 		}
 		public void GC_ALLACTIVITY_LIMIT(MsgBuffer data)
 		{
@@ -146,44 +146,44 @@ namespace Assets.Scripts.Game.Message.Message
 				activities[loop0].endTimeLong = data.Body.ReadLong();
 				activities[loop0].extraInfo = data.Body.ReadUTF();
 			}
-			string extraIntfo = data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_ALLACTIVITY_LIMIT(activities, extraIntfo);
+			ActivityHandler.GC_ALLACTIVITY_LIMIT(activities, extraInfo);
 		}
 		public void GC_EXPAND_INFO(MsgBuffer data)
 		{
-			int expandId = data.Body.ReadInt();
-			string title = data.Body.ReadUTF();
-			string url = data.Body.ReadUTF();
+			int expandFriendSize = data.Body.ReadInt();
+			string expandId = data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_EXPAND_INFO(expandId, title, url);
+			ActivityHandler.GC_EXPAND_INFO(expandFriendSize, expandId, extraInfo);
 		}
 		public void GC_NEW_GIFT(MsgBuffer data)
 		{
-			int stateId = data.Body.ReadInt();
-			string extraIntfo = data.Body.ReadUTF();
+			int rewardId = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_NEW_GIFT(stateId, extraIntfo);
+			ActivityHandler.GC_NEW_GIFT(rewardId, extraInfo);
 		}
 		public void GC_LUCKY_MONEY(MsgBuffer data)
 		{
-			int moneyId = data.Body.ReadInt();
-			int amount = data.Body.ReadInt();
-			// angpowGetTimeLong is an 8-byte long sitting between two ints. Its width must match
+			int costMoney = data.Body.ReadInt();
+			int maxMoney = data.Body.ReadInt();
+			// leftTime is an 8-byte long sitting between two ints. Its width must match
 			// the server for the reads after it to line up.
-			long angpowGetTimeLong = data.Body.ReadLong();
-			int money = data.Body.ReadInt();
-			string extraIntfo = data.Body.ReadUTF();
+			long leftTime = data.Body.ReadLong();
+			int leftBuyCount = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_LUCKY_MONEY(moneyId, amount, angpowGetTimeLong, money, extraIntfo);
+			ActivityHandler.GC_LUCKY_MONEY(costMoney, maxMoney, leftTime, leftBuyCount, extraInfo);
 		}
 		public void GC_FUNC_ACTIVITY_OPEN_STATE(MsgBuffer data)
 		{
-			int funcIcon = data.Body.ReadInt();
-			int state = data.Body.ReadInt();
-			string extraIntfo = data.Body.ReadUTF();
+			int actType = data.Body.ReadInt();
+			int actState = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_FUNC_ACTIVITY_OPEN_STATE(funcIcon, state, extraIntfo);
+			ActivityHandler.GC_FUNC_ACTIVITY_OPEN_STATE(actType, actState, extraInfo);
 		}
 		public void GC_CONSUME_ACTIVITY(MsgBuffer data)
 		{
@@ -201,21 +201,21 @@ namespace Assets.Scripts.Game.Message.Message
 				activities[loop0].state = data.Body.ReadInt();
 				activities[loop0].extraInfo = data.Body.ReadUTF();
 			}
-			string extraIntfo = data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_CONSUME_ACTIVITY(activities, extraIntfo);
+			ActivityHandler.GC_CONSUME_ACTIVITY(activities, extraInfo);
 		}
 		public void GC_CONSUME_ACTIVITY_UPDATE_STATE(MsgBuffer data)
 		{
-			int activityType = data.Body.ReadInt();
+			int id = data.Body.ReadInt();
 			int state = data.Body.ReadInt();
-			int updateTime = data.Body.ReadInt();
-			string extraIntfo = data.Body.ReadUTF();
+			int leftTime = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_CONSUME_ACTIVITY_UPDATE_STATE(activityType, state, updateTime, extraIntfo);
+			ActivityHandler.GC_CONSUME_ACTIVITY_UPDATE_STATE(id, state, leftTime, extraInfo);
 		}
 		/// <summary>
-		/// activityType and myRank precede the list. Each entry holds a nested int list (otherVal)
+		/// activityType and rankType precede the list. Each entry holds a nested int list (otherVal)
 		/// followed by its own extraInfo.
 		/// </summary>
 		public void GC_CONSUME_ACTIVITY_RANK(MsgBuffer data)
@@ -223,7 +223,7 @@ namespace Assets.Scripts.Game.Message.Message
 			int loop0 = 0;
 			int numberOf0 = 0;
 			int activityType = data.Body.ReadInt();
-			int myRank = data.Body.ReadInt();
+			int rankType = data.Body.ReadInt();
 			List<ConsumeActivityRankInfoData> standbyContents = new List<ConsumeActivityRankInfoData>();
 			numberOf0 = data.Body.ReadShort();
 			for (loop0 = 0; loop0 < numberOf0; ++loop0)
@@ -247,12 +247,12 @@ namespace Assets.Scripts.Game.Message.Message
 				standbyContents[loop0].otherVal = otherVal;
 				standbyContents[loop0].extraInfo = data.Body.ReadUTF();
 			}
-			string extraIntfo = data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_CONSUME_ACTIVITY_RANK(activityType, myRank, standbyContents, extraIntfo);
+			ActivityHandler.GC_CONSUME_ACTIVITY_RANK(activityType, rankType, standbyContents, extraInfo);
 		}
 		/// <summary>
-		/// Same entry layout as GC_CONSUME_ACTIVITY_RANK, except there is no myRank field after
+		/// Same entry layout as GC_CONSUME_ACTIVITY_RANK, except there is no rankType field after
 		/// activityType.
 		/// </summary>
 		public void GC_CONSUME_ACTIVITY_REWARD_RANK(MsgBuffer data)
@@ -281,17 +281,17 @@ namespace Assets.Scripts.Game.Message.Message
 				standbyContents[loop0].otherVal = otherVal;
 				standbyContents[loop0].extraInfo = data.Body.ReadUTF();
 			}
-			string extraIntfo = data.Body.ReadUTF();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_CONSUME_ACTIVITY_REWARD_RANK(activityType, standbyContents, extraIntfo);
+			ActivityHandler.GC_CONSUME_ACTIVITY_REWARD_RANK(activityType, standbyContents, extraInfo);
 		}
 		public void GC_CONSUME_ACTIVITY_RANK_UPDATE(MsgBuffer data)
 		{
 			int activityType = data.Body.ReadInt();
-			int msgType = data.Body.ReadInt();
-			string extraIntfo = data.Body.ReadUTF();
+			int rank = data.Body.ReadInt();
+			string extraInfo = data.Body.ReadUTF();
 
-			ActivityHandler.GC_CONSUME_ACTIVITY_RANK_UPDATE(activityType, msgType, extraIntfo);
+			ActivityHandler.GC_CONSUME_ACTIVITY_RANK_UPDATE(activityType, rank, extraInfo);
 		}
 	}
 }

@@ -31,8 +31,8 @@ namespace Assets.Scripts.Game.Message.Message
         {
             #region Body
 			int loop0 = 0, numberOf0 = 0;
-			int remainTimes = data.Body.ReadInt();
-			int skipTimes = data.Body.ReadInt();
+			int rank = data.Body.ReadInt();
+			int rankRewardId = data.Body.ReadInt();
 			List<ArenaFighterData> actorList = new List<ArenaFighterData>();
 			// Two lists are sent back to back with the same element layout. numberOf0 is reused,
 			// so the second count must only be read after the first list is fully consumed.
@@ -64,17 +64,17 @@ namespace Assets.Scripts.Game.Message.Message
 			string extraInfo = data.Body.ReadUTF();
 			#endregion
 
-            ArenaHandler.GC_ARENA(remainTimes, skipTimes, actorList, rankList, extraInfo);
+            ArenaHandler.GC_ARENA(rank, rankRewardId, actorList, rankList, extraInfo);
        }
         public void GC_ARENA_CLEAR_RESULT(MsgBuffer data)
         {
             #region Body
-			// result is a single byte here, while GC_ARENA_RESULT reads its result as a 4-byte
+			// win is a single byte here, while GC_ARENA_RESULT reads its star as a 4-byte
 			// int.
-			byte result = data.Body.ReadByte();
-			int sweepTimes = data.Body.ReadInt();
-			int remainTimes = data.Body.ReadInt();
-			int commitTimes = data.Body.ReadInt();
+			byte win = data.Body.ReadByte();
+			int exp = data.Body.ReadInt();
+			int silver = data.Body.ReadInt();
+			int honor = data.Body.ReadInt();
 			// A single drop is inlined, with no count prefix. Its own extraInfo comes before the
 			// message-level extraInfo.
 			DropInfoData dropInfo = new DropInfoData();
@@ -85,19 +85,19 @@ namespace Assets.Scripts.Game.Message.Message
 			string extraInfo = data.Body.ReadUTF();
 			#endregion
 
-            ArenaHandler.GC_ARENA_CLEAR_RESULT(result, sweepTimes, remainTimes, commitTimes, dropInfo, extraInfo);
+            ArenaHandler.GC_ARENA_CLEAR_RESULT(win, exp, silver, honor, dropInfo, extraInfo);
        }
         public void GC_ARENA_RESULT(MsgBuffer data)
         {
             #region Body
-			int result = data.Body.ReadInt();
-			int remainTimes = data.Body.ReadInt();
-			int commitTimes = data.Body.ReadInt();
-			int drawTimes = data.Body.ReadInt();
+			int star = data.Body.ReadInt();
+			int exp = data.Body.ReadInt();
+			int silver = data.Body.ReadInt();
+			int honor = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
 			#endregion
 
-            ArenaHandler.GC_ARENA_RESULT(result, remainTimes, commitTimes, drawTimes, extraInfo);
+            ArenaHandler.GC_ARENA_RESULT(star, exp, silver, honor, extraInfo);
        }
         public void GC_ARENA_FANPAI_RESULT(MsgBuffer data)
         {
@@ -124,13 +124,13 @@ namespace Assets.Scripts.Game.Message.Message
         public void GC_ARENA_UPDATE_RANK(MsgBuffer data)
         {
             #region Body
-			int msgLevel = data.Body.ReadInt();
-			int type = data.Body.ReadInt();
-			int param = data.Body.ReadInt();
+			int oldRank = data.Body.ReadInt();
+			int newRank = data.Body.ReadInt();
+			int newTopYuanbao = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
 			#endregion
 
-            ArenaHandler.GC_ARENA_UPDATE_RANK(msgLevel, type, param, extraInfo);
+            ArenaHandler.GC_ARENA_UPDATE_RANK(oldRank, newRank, newTopYuanbao, extraInfo);
        }
         public void GC_ARENA_RANK(MsgBuffer data)
         {
@@ -151,14 +151,14 @@ namespace Assets.Scripts.Game.Message.Message
 				rankList[loop0].extraInfo = data.Body.ReadUTF();
 				
 			}
-			// myRank and arenaPoint come after the list, so they cannot be read until every rank
+			// nextRank and nextRankRewardId come after the list, so they cannot be read until every rank
 			// entry has been parsed.
-			int myRank = data.Body.ReadInt();
-			int arenaPoint = data.Body.ReadInt();
+			int nextRank = data.Body.ReadInt();
+			int nextRankRewardId = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
 			#endregion
 
-            ArenaHandler.GC_ARENA_RANK(rankList, myRank, arenaPoint, extraInfo);
+            ArenaHandler.GC_ARENA_RANK(rankList, nextRank, nextRankRewardId, extraInfo);
        }
     }
 }

@@ -27,13 +27,13 @@ namespace Assets.Scripts.Game.Message.Message
 			int numberOf0 = 0;
 			// Seven header fields precede the rounds list, and the two strings among them are
 			// length-prefixed. Every one of them must be consumed in order before the round count.
-			int result = data.Body.ReadInt();
-			int templateId = data.Body.ReadInt();
-			string name = data.Body.ReadUTF();
-			int type = data.Body.ReadInt();
-			int param = data.Body.ReadInt();
-			string heroName = data.Body.ReadUTF();
-			int clearNum = data.Body.ReadInt();
+			int mapId = data.Body.ReadInt();
+			int attackerLeaderTemplateId = data.Body.ReadInt();
+			string attackerName = data.Body.ReadUTF();
+			int attackerPower = data.Body.ReadInt();
+			int defancerrLeaderTemplateId = data.Body.ReadInt();
+			string defancerName = data.Body.ReadUTF();
+			int defancerPower = data.Body.ReadInt();
 			List<BattleRecordData> roundsInfo = new List<BattleRecordData>();
 			// Each round holds two role lists, attackers and then defenders, each with its own
 			// short count. The round's extraInfo comes after both lists.
@@ -80,13 +80,13 @@ namespace Assets.Scripts.Game.Message.Message
 				roundsInfo[loop0].defanceBattleRoles = defanceBattleRoles;
 				roundsInfo[loop0].extraInfo = data.Body.ReadUTF();
 			}
-			// isAttacker and pvpResult are single bytes read after all rounds, so any miscount
+			// win and result are single bytes read after all rounds, so any miscount
 			// inside the rounds corrupts them.
-			byte isAttacker = data.Body.ReadByte();
-			byte pvpResult = data.Body.ReadByte();
-			string extraIntfo = data.Body.ReadUTF();
+			byte win = data.Body.ReadByte();
+			byte result = data.Body.ReadByte();
+			string extraInfo = data.Body.ReadUTF();
 
-			BattleHandler.GC_BATTLE_ROLE_DATA(result, templateId, name, type, param, heroName, clearNum, roundsInfo, isAttacker, pvpResult, extraIntfo);
+			BattleHandler.GC_BATTLE_ROLE_DATA(mapId, attackerLeaderTemplateId, attackerName, attackerPower, defancerrLeaderTemplateId, defancerName, defancerPower, roundsInfo, win, result, extraInfo);
 		}
 		public void GC_BATTLE_RECORD(MsgBuffer data)
 		{
@@ -146,13 +146,13 @@ namespace Assets.Scripts.Game.Message.Message
 				roundsInfo[loop0].defenseHeros = defenseHeros;
 				roundsInfo[loop0].extraInfo = data.Body.ReadUTF();
 			}
-			// campDeadCount and camp follow the last round. camp is a boolean here, while
+			// page and hasMore follow the last round. hasMore is a boolean, while the
 			// per-action camp is a byte.
-			int campDeadCount = data.Body.ReadInt();
-			bool camp = data.Body.ReadBoolean();
-			string extraIntfo = data.Body.ReadUTF();
+			int page = data.Body.ReadInt();
+			bool hasMore = data.Body.ReadBoolean();
+			string extraInfo = data.Body.ReadUTF();
 
-			BattleHandler.GC_BATTLE_RECORD(roundsInfo, campDeadCount, camp, extraIntfo);
+			BattleHandler.GC_BATTLE_RECORD(roundsInfo, page, hasMore, extraInfo);
 		}
 	}
 }

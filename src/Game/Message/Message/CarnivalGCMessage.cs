@@ -69,7 +69,7 @@ namespace Assets.Scripts.Game.Message.Message
 			int i = 0;
 			int nCnt = 0;
 			// The sub group id precedes the count, so it is read before the list.
-			int subGroudId = data.Body.ReadInt();
+			int subGroupId = data.Body.ReadInt();
 			 List<CarnivalInfo> carnivalInfo = new  List<CarnivalInfo>();
 			nCnt = data.Body.ReadShort();
 			for (i=0; i<nCnt; i++) 
@@ -100,15 +100,15 @@ namespace Assets.Scripts.Game.Message.Message
 				carnivalInfo[i].extraInfo = data.Body.ReadUTF();
 			}
 			string extraInfo = data.Body.ReadUTF(); 
-			CarnivalHandler.GC_SUB_GROUP_CARNIVALS(subGroudId ,carnivalInfo ,extraInfo); 
+			CarnivalHandler.GC_SUB_GROUP_CARNIVALS(subGroupId ,carnivalInfo ,extraInfo); 
 		}
 		public void GC_CARNIVAL_UPDATE (MsgBuffer data)
 		{
 			int carnivalId = data.Body.ReadInt();
-			int groupId = data.Body.ReadInt();
+			int destFinishNum = data.Body.ReadInt();
 			short carnivalStatus = data.Body.ReadShort();
 			string extraInfo = data.Body.ReadUTF(); 
-			CarnivalHandler.GC_CARNIVAL_UPDATE(carnivalId ,groupId ,carnivalStatus ,extraInfo); 
+			CarnivalHandler.GC_CARNIVAL_UPDATE(carnivalId ,destFinishNum ,carnivalStatus ,extraInfo); 
 		}
 	}
 }

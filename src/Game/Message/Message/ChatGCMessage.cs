@@ -54,7 +54,7 @@ namespace Assets.Scripts.Game.Message.Message
                     chatlist[i].voiceUUID = data.Body.ReadLong();
                     chatlist[i].voiceSeconds = data.Body.ReadInt();
                     chatlist[i].time = data.Body.ReadLong();
-                    // Here readed is a short, while the single-message packet reads it as an int.
+                    // Here readed is a short; the single-message packet has no readed field.
                     // The two layouts differ and must each match their own packet.
                     chatlist[i].readed = data.Body.ReadShort();
                     chatlist[i].leaderTempateId = data.Body.ReadInt();
@@ -67,7 +67,7 @@ namespace Assets.Scripts.Game.Message.Message
             }
             /// <summary>
             /// A single chat message carries the same fields as a list record but has no
-            /// leaderTempateId. Its readed is an int and its extraInfo ends the packet.
+            /// readed field. Its leaderTempateId is an int and its extraInfo ends the packet.
             /// </summary>
             public void GC_CHAT_MSG(MsgBuffer data)
             {
@@ -83,23 +83,23 @@ namespace Assets.Scripts.Game.Message.Message
                 long voiceUUID = data.Body.ReadLong();
                 int voiceSeconds = data.Body.ReadInt();
                 long time = data.Body.ReadLong();
-                int readed = data.Body.ReadInt();
+                int leaderTempateId = data.Body.ReadInt();
                 string extraInfo = data.Body.ReadUTF();
-                ChatHandler.GC_CHAT_MSG(content, fromRoleName, fromRoleUUID, fromRoleIcon, fromRoleVIP, scope, toRoleName, toRoleUUID, voiceUUID, voiceSeconds, time, readed, extraInfo);
+                ChatHandler.GC_CHAT_MSG(content, fromRoleName, fromRoleUUID, fromRoleIcon, fromRoleVIP, scope, toRoleName, toRoleUUID, voiceUUID, voiceSeconds, time, leaderTempateId, extraInfo);
         }
             public void GC_ROLE_INFO_RESULT(MsgBuffer data)
             {
-                long charId = data.Body.ReadLong();
-                int sex = data.Body.ReadInt();
+                long roleUUID = data.Body.ReadLong();
+                int roleIcon = data.Body.ReadInt();
+                int roleVIP = data.Body.ReadInt();
+                int roleLevel = data.Body.ReadInt();
+                string roleName = data.Body.ReadUTF();
+                string guildName = data.Body.ReadUTF();
+                long guildUUID = data.Body.ReadLong();
                 int power = data.Body.ReadInt();
-                int lordLevel = data.Body.ReadInt();
-                string lordName = data.Body.ReadUTF();
-                string familyName = data.Body.ReadUTF();
-                long updateTime = data.Body.ReadLong();
-                int vip = data.Body.ReadInt();
-                int vipBackLong = data.Body.ReadInt();
+                int leaderTempateId = data.Body.ReadInt();
                 string extraInfo = data.Body.ReadUTF();
-                ChatHandler.GC_ROLE_INFO_RESULT(charId, sex, power, lordLevel, lordName, familyName, updateTime, vip, vipBackLong, extraInfo);
+                ChatHandler.GC_ROLE_INFO_RESULT(roleUUID, roleIcon, roleVIP, roleLevel, roleName, guildName, guildUUID, power, leaderTempateId, extraInfo);
             }
             /// <summary>
             /// Voice data arrives as a short byte count followed by that many bytes, one ReadByte
@@ -118,18 +118,18 @@ namespace Assets.Scripts.Game.Message.Message
                 }
                 // The message id and extraInfo come after the byte block. Reading them earlier
                 // would misalign the whole packet.
-                long msgUuid = data.Body.ReadLong();
+                long voiceUUID = data.Body.ReadLong();
                 string extraInfo = data.Body.ReadUTF();
 
-                ChatHandler.GC_VOICE_RESULT(bytes, msgUuid, extraInfo);
+                ChatHandler.GC_VOICE_RESULT(bytes, voiceUUID, extraInfo);
             }
             public void GC_CHAT_PLAYER_INFO_RESULT(MsgBuffer data)
             {
-                long roleId = data.Body.ReadLong();
-                string roleName = data.Body.ReadUTF();
+                long findRoleUuid = data.Body.ReadLong();
+                string findRoleName = data.Body.ReadUTF();
                 string extraInfo = data.Body.ReadUTF();
 
-                ChatHandler.GC_CHAT_PLAYER_INFO_RESULT(roleId, roleName, extraInfo);
+                ChatHandler.GC_CHAT_PLAYER_INFO_RESULT(findRoleUuid, findRoleName, extraInfo);
         }
     }
 }

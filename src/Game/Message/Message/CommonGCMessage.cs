@@ -32,29 +32,29 @@ namespace Assets.Scripts.Game.Message.Message
             public void GC_SYSTEM_MESSAGE(MsgBuffer data)
             {
                 string content = data.Body.ReadUTF();
-                int noticeType  = data.Body.ReadInt();
-                short backShort = data.Body.ReadShort();
-                string RebackString = data.Body.ReadUTF();
-                CommonHandler.GC_SYSTEM_MESSAGE(content, noticeType, backShort, RebackString); 
+                int color  = data.Body.ReadInt();
+                short showType = data.Body.ReadShort();
+                string extraInfo = data.Body.ReadUTF();
+                CommonHandler.GC_SYSTEM_MESSAGE(content, color, showType, extraInfo); 
             }
 
             public void GC_SYSTEM_NOTICE(MsgBuffer data)
             {
                 string content = data.Body.ReadUTF();
-                int noticeType = data.Body.ReadInt();
-                short backShort = data.Body.ReadShort();
-                string RebackString = data.Body.ReadUTF();
-                CommonHandler.GC_SYSTEM_NOTICE(content, noticeType, backShort, RebackString);
+                int color = data.Body.ReadInt();
+                short speed = data.Body.ReadShort();
+                string extraInfo = data.Body.ReadUTF();
+                CommonHandler.GC_SYSTEM_NOTICE(content, color, speed, extraInfo);
             }
             public void GC_PING(MsgBuffer data)
             {
 	            // The server echoes back the client timestamp sent with CG_PING alongside its own.
 	            // The handler can compare the two, for example to measure round-trip time.
-	            int clientTimeStamp = data.Body.ReadInt();
-                int serverTimeStamp = data.Body.ReadInt();
-                string RebackString = data.Body.ReadUTF();
+	            int clientTimestamp = data.Body.ReadInt();
+                int serverTimestamp = data.Body.ReadInt();
+                string extraInfo = data.Body.ReadUTF();
 
-	            CommonHandler.GC_PING(clientTimeStamp, serverTimeStamp, RebackString);
+	            CommonHandler.GC_PING(clientTimestamp, serverTimestamp, extraInfo);
             }
             public void GC_CONSUME_COST(MsgBuffer data)
             {
@@ -62,7 +62,7 @@ namespace Assets.Scripts.Game.Message.Message
                 int consumeType = data.Body.ReadInt();
                 var resultListCount = 0;
                 List<int> resultList = new List<int>();
-                // A short count is followed by int results, then resultFlag and extraInfo come
+                // A short count is followed by int results, then cost and extraInfo come
                 // after the list.
                 resultListCount = data.Body.ReadShort();
                 while (i < resultListCount)
@@ -70,10 +70,10 @@ namespace Assets.Scripts.Game.Message.Message
                     resultList.Add(data.Body.ReadInt());
                     i++;
                 }
-                int resultFlag = data.Body.ReadInt();
+                int cost = data.Body.ReadInt();
                 string extraInfo = data.Body.ReadUTF();
 
-                CommonHandler.GC_CONSUME_COST(consumeType, resultList, resultFlag, extraInfo);
+                CommonHandler.GC_CONSUME_COST(consumeType, resultList, cost, extraInfo);
             }
             public void GC_POP_MESSAGE(MsgBuffer data)
             {
@@ -97,12 +97,12 @@ namespace Assets.Scripts.Game.Message.Message
                     noticeList[i].extraInfo = data.Body.ReadUTF();
                     i++;
                 }
-                // pendingSize and extraInfo follow the whole notice list and are read only after
+                // isPop and extraInfo follow the whole notice list and are read only after
                 // every notice.
-                int pendingSize = data.Body.ReadInt();
+                int isPop = data.Body.ReadInt();
                 string extraInfo = data.Body.ReadUTF();
 
-                CommonHandler.GC_POP_MESSAGE(noticeList, pendingSize, extraInfo);
+                CommonHandler.GC_POP_MESSAGE(noticeList, isPop, extraInfo);
             }
             public void GC_WEBURL_RESPONSE(MsgBuffer data)
             {
@@ -114,12 +114,12 @@ namespace Assets.Scripts.Game.Message.Message
             public void GC_ALERT_BOX(MsgBuffer data)
             {
                 int alertType = data.Body.ReadInt();
-                string message = data.Body.ReadUTF();
-                string confrim = data.Body.ReadUTF();
-                string cancel = data.Body.ReadUTF();
+                string alertContent = data.Body.ReadUTF();
+                string parameter = data.Body.ReadUTF();
+                string mainButtontText = data.Body.ReadUTF();
                 string extraInfo = data.Body.ReadUTF();
 
-                CommonHandler.GC_ALERT_BOX(alertType, message, confrim, cancel, extraInfo);
+                CommonHandler.GC_ALERT_BOX(alertType, alertContent, parameter, mainButtontText, extraInfo);
             }
             public void GC_SYS_CONST(MsgBuffer data)
             {

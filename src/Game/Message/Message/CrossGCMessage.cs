@@ -31,14 +31,14 @@ namespace Assets.Scripts.Game.Message.Message
         }
 
         /// <summary>
-        /// Layout is parentServerId and score, then a short-counted history list, then a trailing
+        /// Layout is selfScore and selfRank, then a short-counted history list, then a trailing
         /// extraInfo.
         /// </summary>
         public void GC_CROSS_SCORE_INFO(MsgBuffer data)
         {
             int i = 0;
-            int parentServerId = data.Body.ReadInt();
-            int score = data.Body.ReadInt();
+            int selfScore = data.Body.ReadInt();
+            int selfRank = data.Body.ReadInt();
             var historyCount = 0;
             // History and challenge-list entries use the same nine-field record. Changing the
             // record layout means updating both loops.
@@ -62,7 +62,7 @@ namespace Assets.Scripts.Game.Message.Message
             }
             string extraInfo = data.Body.ReadUTF();
 
-            CrossHandler.GC_CROSS_SCORE_INFO(parentServerId, score, history, extraInfo);
+            CrossHandler.GC_CROSS_SCORE_INFO(selfScore, selfRank, history, extraInfo);
         }
         public void GC_CROSS_SCORE_CHALLENGE_LIST(MsgBuffer data)
         {
@@ -93,10 +93,10 @@ namespace Assets.Scripts.Game.Message.Message
         public void GC_CROSS_SCORE_WIN_BONUS(MsgBuffer data)
         {
             int i = 0;
-            int winNum = data.Body.ReadInt();
+            int curWin = data.Body.ReadInt();
             var bonusListCount = 0;
             List<int> bonusList = new List<int>();
-            // winNum is read before the bonus list, so the list's short count comes second in the
+            // curWin is read before the bonus list, so the list's short count comes second in the
             // packet.
             bonusListCount = data.Body.ReadShort();
             while (i < bonusListCount)
@@ -106,7 +106,7 @@ namespace Assets.Scripts.Game.Message.Message
             }
             string extraInfo = data.Body.ReadUTF();
 
-            CrossHandler.GC_CROSS_SCORE_WIN_BONUS(winNum, bonusList, extraInfo);
+            CrossHandler.GC_CROSS_SCORE_WIN_BONUS(curWin, bonusList, extraInfo);
         }
         public void GC_CROSS_SCORE_GAIN_BONUS_SUCC(MsgBuffer data)
         {
@@ -119,32 +119,32 @@ namespace Assets.Scripts.Game.Message.Message
         {
             // The boolean result comes first, then five ints in fixed order, then extraInfo.
             // Reordering any of them would swap their values.
-            bool battleResult = data.Body.ReadBoolean();
-            int costTime = data.Body.ReadInt();
-            int scoreChanged = data.Body.ReadInt();
-            int curScore = data.Body.ReadInt();
-            int winNum = data.Body.ReadInt();
-            int resultParam = data.Body.ReadInt();
+            bool winFlag = data.Body.ReadBoolean();
+            int crit = data.Body.ReadInt();
+            int score = data.Body.ReadInt();
+            int medal = data.Body.ReadInt();
+            int feat = data.Body.ReadInt();
+            int curWin = data.Body.ReadInt();
             string extraInfo = data.Body.ReadUTF();
 
-            CrossHandler.GC_CROSS_SCORE_BATTLE_RESULT(battleResult, costTime, scoreChanged, curScore, winNum, resultParam, extraInfo);
+            CrossHandler.GC_CROSS_SCORE_BATTLE_RESULT(winFlag, crit, score, medal, feat, curWin, extraInfo);
         }
 
         public void GC_CROSS_REFRESH_CHALLENGE_TIMES(MsgBuffer data)
         {
-            int vipLvl = data.Body.ReadInt();
             int challengeTimes = data.Body.ReadInt();
+            int totalBuyTimes = data.Body.ReadInt();
             string extraInfo = data.Body.ReadUTF();
 
-            CrossHandler.GC_CROSS_REFRESH_CHALLENGE_TIMES(vipLvl, challengeTimes, extraInfo);
+            CrossHandler.GC_CROSS_REFRESH_CHALLENGE_TIMES(challengeTimes, totalBuyTimes, extraInfo);
         }
         public void GC_CROSS_UPDATE_REFRESH_TIMES(MsgBuffer data)
         {
-            int vipLvl = data.Body.ReadInt();
-            int refreshTimes = data.Body.ReadInt();
+            int restFreeTimes = data.Body.ReadInt();
+            int totalBuyTimes = data.Body.ReadInt();
             string extraInfo = data.Body.ReadUTF();
 
-            CrossHandler.GC_CROSS_UPDATE_REFRESH_TIMES(vipLvl, refreshTimes, extraInfo);
+            CrossHandler.GC_CROSS_UPDATE_REFRESH_TIMES(restFreeTimes, totalBuyTimes, extraInfo);
         }
         public void GC_CROSS_ACTIVITY_OVER_TIME(MsgBuffer data)
         {

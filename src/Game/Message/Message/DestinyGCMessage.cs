@@ -26,17 +26,17 @@ namespace Assets.Scripts.Game.Message.Message
 
         public void GC_DESTINY(MsgBuffer data)
         {
-            int draw = data.Body.ReadInt();
+            int currId = data.Body.ReadInt();
             string extraInfo = data.Body.ReadUTF();
 
-            DestinyHandler.GC_DESTINY(draw, extraInfo);
+            DestinyHandler.GC_DESTINY(currId, extraInfo);
         }
         public void GC_DESTINY_OPEN_SUCC(MsgBuffer data)
         {
-            int templateId = data.Body.ReadInt();
+            int id = data.Body.ReadInt();
             string extraInfo = data.Body.ReadUTF();
 
-            DestinyHandler.GC_DESTINY_OPEN_SUCC(templateId, extraInfo);
+            DestinyHandler.GC_DESTINY_OPEN_SUCC(id, extraInfo);
         }
         public void GC_DESTINY_CHANGE_TEMPLATE(MsgBuffer data)
         {
@@ -47,10 +47,10 @@ namespace Assets.Scripts.Game.Message.Message
         }
         public void GC_DESTINY_CHOOSE_REWARD(MsgBuffer data)
         {
-            int reward_index = data.Body.ReadInt();
+            int templateId = data.Body.ReadInt();
             string extraInfo = data.Body.ReadUTF();
 
-            DestinyHandler.GC_DESTINY_CHOOSE_REWARD(reward_index, extraInfo);
+            DestinyHandler.GC_DESTINY_CHOOSE_REWARD(templateId, extraInfo);
         }
         public void GC_DESTINY_RECIEVE_SUCC(MsgBuffer data)
         {

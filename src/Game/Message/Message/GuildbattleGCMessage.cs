@@ -29,35 +29,35 @@ namespace Assets.Scripts.Game.Message.Message
 
 		public void GC_GUILD_BATTLE_STATE(MsgBuffer data)
 		{
-			int actId = data.Body.ReadInt();
-			int battleEndTime = data.Body.ReadInt();
-			int peaceEndTime = data.Body.ReadInt();
-			int getReadyTime = data.Body.ReadInt();
-			int refreshTime = data.Body.ReadInt();
+			int state = data.Body.ReadInt();
+			int leftDays = data.Body.ReadInt();
+			int needGuildLevel = data.Body.ReadInt();
+			int needGuildMembers = data.Body.ReadInt();
+			int needGuildWeekContrib = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			GuildbattleHandler.GC_GUILD_BATTLE_STATE(actId, battleEndTime, peaceEndTime, getReadyTime, refreshTime, extraInfo);
+			GuildbattleHandler.GC_GUILD_BATTLE_STATE(state, leftDays, needGuildLevel, needGuildMembers, needGuildWeekContrib, extraInfo);
 		}
 
 		public void GC_GUILD_BATTLE_PEACE(MsgBuffer data)
 		{
-			bool showRewardBuy = data.Body.ReadBoolean();
-			long nextEndTime = data.Body.ReadLong();
-			bool canAttack = data.Body.ReadBoolean();
-			bool showScene = data.Body.ReadBoolean();
+			bool isBattleCancel = data.Body.ReadBoolean();
+			long timeToApply = data.Body.ReadLong();
+			bool isMyGuildCanJoin = data.Body.ReadBoolean();
+			bool isShowRankList = data.Body.ReadBoolean();
 			string extraInfo = data.Body.ReadUTF();
-			GuildbattleHandler.GC_GUILD_BATTLE_PEACE(showRewardBuy, nextEndTime, canAttack, showScene, extraInfo);
+			GuildbattleHandler.GC_GUILD_BATTLE_PEACE(isBattleCancel, timeToApply, isMyGuildCanJoin, isShowRankList, extraInfo);
 		}
 
 		public void GC_GUILD_BATTLE_WAIT_START(MsgBuffer data)
 		{
-			long startTime = data.Body.ReadLong();
-			bool canAttack = data.Body.ReadBoolean();
-			bool showScene = data.Body.ReadBoolean();
-			string deskTop = data.Body.ReadUTF();
+			long timeToStart = data.Body.ReadLong();
+			bool isMyGuildCanJoin = data.Body.ReadBoolean();
+			bool isHaveEnemy = data.Body.ReadBoolean();
+			string myGuildName = data.Body.ReadUTF();
+			string enemyGuildName = data.Body.ReadUTF();
+			bool isShowRankList = data.Body.ReadBoolean();
 			string extraInfo = data.Body.ReadUTF();
-			bool isStart = data.Body.ReadBoolean();
-			string sName = data.Body.ReadUTF();
-			GuildbattleHandler.GC_GUILD_BATTLE_WAIT_START(startTime, canAttack, showScene, deskTop, extraInfo, isStart, sName);
+			GuildbattleHandler.GC_GUILD_BATTLE_WAIT_START(timeToStart, isMyGuildCanJoin, isHaveEnemy, myGuildName, enemyGuildName, isShowRankList, extraInfo);
 		}
 
 		/// <summary>
@@ -68,18 +68,18 @@ namespace Assets.Scripts.Game.Message.Message
 		{
 			int starCount = 0;
 			int len = 0;
-			bool canAttack = data.Body.ReadBoolean();
-			bool showScene = data.Body.ReadBoolean();
-			bool isEnd = data.Body.ReadBoolean();
-			string deskTop = data.Body.ReadUTF();
-			int buyTimes = data.Body.ReadInt();
-			string myBattleData = data.Body.ReadUTF();
-			int myStarCount = data.Body.ReadInt();
-			int myScore = data.Body.ReadInt();
-			int myRank = data.Body.ReadInt();
-			int totalStarCount = data.Body.ReadInt();
-			int redGetRes = data.Body.ReadInt();
-			int blueGetRes = data.Body.ReadInt();
+			bool isMyGuildJoined = data.Body.ReadBoolean();
+			bool isHaveEnemy = data.Body.ReadBoolean();
+			bool isPersonJoined = data.Body.ReadBoolean();
+			string myGuildName = data.Body.ReadUTF();
+			int myGuildRes = data.Body.ReadInt();
+			string enemyGuildName = data.Body.ReadUTF();
+			int enemyGuildRes = data.Body.ReadInt();
+			int myRes = data.Body.ReadInt();
+			int starLv = data.Body.ReadInt();
+			int leftAttackTimes = data.Body.ReadInt();
+			int leftBuyTimes = data.Body.ReadInt();
+			int buyCost = data.Body.ReadInt();
 			List<GuildBattleCityData> citys = new List<GuildBattleCityData>();
 			// The count is a 16-bit short widened to int. A zero count gives an empty list and
 			// reading continues with the next field.
@@ -116,27 +116,27 @@ namespace Assets.Scripts.Game.Message.Message
 				starCount++;
 			}
 			string extraInfo = data.Body.ReadUTF();
-			GuildbattleHandler.GC_GUILD_BATTLE_BATTLING(canAttack, showScene, isEnd, deskTop, buyTimes, myBattleData, myStarCount, myScore, myRank, totalStarCount, redGetRes, blueGetRes, citys, extraInfo);
+			GuildbattleHandler.GC_GUILD_BATTLE_BATTLING(isMyGuildJoined, isHaveEnemy, isPersonJoined, myGuildName, myGuildRes, enemyGuildName, enemyGuildRes, myRes, starLv, leftAttackTimes, leftBuyTimes, buyCost, citys, extraInfo);
 		}
 
 		public void GC_GUILD_BATTLE_BUY_ATTACKTIMES(MsgBuffer data)
 		{
 			// The fail type is a single byte, unlike the int fields that follow it.
-			byte failType = data.Body.ReadByte();
-			int costGold = data.Body.ReadInt();
-			int vipLevel = data.Body.ReadInt();
-			int times = data.Body.ReadInt();
+			byte result = data.Body.ReadByte();
+			int leftAttackTimes = data.Body.ReadInt();
+			int leftBuyTimes = data.Body.ReadInt();
+			int buyCost = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			GuildbattleHandler.GC_GUILD_BATTLE_BUY_ATTACKTIMES(failType, costGold, vipLevel, times, extraInfo);
+			GuildbattleHandler.GC_GUILD_BATTLE_BUY_ATTACKTIMES(result, leftAttackTimes, leftBuyTimes, buyCost, extraInfo);
 		}
 
 		public void GC_GUILD_BATTLE_RESULT(MsgBuffer data)
 		{
-			bool isWin = data.Body.ReadBoolean();
-			int getTermStarCount = data.Body.ReadInt();
-			int incomingScore = data.Body.ReadInt();
+			bool result = data.Body.ReadBoolean();
+			int gerRes = data.Body.ReadInt();
+			int honor = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			GuildbattleHandler.GC_GUILD_BATTLE_RESULT(isWin, getTermStarCount, incomingScore, extraInfo);
+			GuildbattleHandler.GC_GUILD_BATTLE_RESULT(result, gerRes, honor, extraInfo);
 		}
 
 		/// <summary>
@@ -169,17 +169,17 @@ namespace Assets.Scripts.Game.Message.Message
 				top5[starCount].extraInfo = data.Body.ReadUTF();
 				starCount++;
 			}
-			// After the list come the player's own rank, star and score, then the guild's name,
-			// stars, score and rank, in this fixed order.
-			int rank = data.Body.ReadInt();
-			int star = data.Body.ReadInt();
-			int score = data.Body.ReadInt();
+			// After the list come the player's own rank, resources and next-round extra times, then
+			// the guild's name, rank, resources and wins, in this fixed order.
+			int myRank = data.Body.ReadInt();
+			int myRes = data.Body.ReadInt();
+			int nextRoundExtroTimes = data.Body.ReadInt();
 			string guildName = data.Body.ReadUTF();
-			int guildStarCount = data.Body.ReadInt();
-			int guildScore = data.Body.ReadInt();
 			int guildRank = data.Body.ReadInt();
+			int guildRes = data.Body.ReadInt();
+			int guildWinTiems = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			GuildbattleHandler.GC_GUILD_BATTLE_RANK(rankType, top5, rank, star, score, guildName, guildStarCount, guildScore, guildRank, extraInfo);
+			GuildbattleHandler.GC_GUILD_BATTLE_RANK(rankType, top5, myRank, myRes, nextRoundExtroTimes, guildName, guildRank, guildRes, guildWinTiems, extraInfo);
 		}
 
 		public void GC_GUILD_BATTLE_STAR_BONUS(MsgBuffer data)
@@ -206,9 +206,9 @@ namespace Assets.Scripts.Game.Message.Message
 
 		public void GC_GUILD_BATTLE_IS_SHOW_ICON(MsgBuffer data)
 		{
-			bool isShow = data.Body.ReadBoolean();
+			bool isShowIcon = data.Body.ReadBoolean();
 			string extraInfo = data.Body.ReadUTF();
-			GuildbattleHandler.GC_GUILD_BATTLE_IS_SHOW_ICON(isShow, extraInfo);
+			GuildbattleHandler.GC_GUILD_BATTLE_IS_SHOW_ICON(isShowIcon, extraInfo);
 		}
 	}
 }
