@@ -237,9 +237,9 @@ namespace Assets.Scripts.Game.Message.Message
             byte bagId = data.Body.ReadByte();
 			short index = data.Body.ReadShort();
             // The lock status is read as a byte, matching the operType byte sent by CG_LOCK_ITEM.
-            byte locakStatus = data.Body.ReadByte();
+            byte operType = data.Body.ReadByte();
 			string extraInfo = data.Body.ReadUTF();
-			ItemHandler.GC_LOCK_ITEM_SUCC(bagId,index,locakStatus,extraInfo);
+			ItemHandler.GC_LOCK_ITEM_SUCC(bagId,index,operType,extraInfo);
 		}
 
         /**
@@ -256,13 +256,13 @@ namespace Assets.Scripts.Game.Message.Message
 		 * 强化装备成功 
 		 */ 
 		public void GC_ENHANCE_EQUIP_SUCC(MsgBuffer data) {
-			// The order of fields is update count, index, before, after, all as shorts.
-			short updateCount = data.Body.ReadShort();
-            short index       = data.Body.ReadShort();
-            short before = data.Body.ReadShort();
-            short after = data.Body.ReadShort();
+			// The order of fields is index, enhance level, crit count, enhance times, all as shorts.
+			short index = data.Body.ReadShort();
+            short enhanceLvl       = data.Body.ReadShort();
+            short critCount = data.Body.ReadShort();
+            short enhanceTimes = data.Body.ReadShort();
 			string     extraInfo   = data.Body.ReadUTF();
-			ItemHandler.GC_ENHANCE_EQUIP_SUCC(updateCount,index,before,after,extraInfo);
+			ItemHandler.GC_ENHANCE_EQUIP_SUCC(index,enhanceLvl,critCount,enhanceTimes,extraInfo);
 		}
 
         /**
@@ -298,12 +298,12 @@ namespace Assets.Scripts.Game.Message.Message
 		 * 强化宝物 
 		 */ 
 		public void GC_ENHANCE_TREASURE_SUCC(MsgBuffer data) {
-			short updateCount = data.Body.ReadShort();
-			short index       = data.Body.ReadShort();
-			// The level arrives as an int here, while the index and update count are shorts.
-			int lv        = data.Body.ReadInt();
+			short index = data.Body.ReadShort();
+			short enhanceLvl       = data.Body.ReadShort();
+			// The current exp arrives as an int here, while the index and level are shorts.
+			int curExp        = data.Body.ReadInt();
 			string extraInfo   = data.Body.ReadUTF();
-			ItemHandler.GC_ENHANCE_TREASURE_SUCC(updateCount,index,lv,extraInfo);
+			ItemHandler.GC_ENHANCE_TREASURE_SUCC(index,enhanceLvl,curExp,extraInfo);
 		}
 
         /**
@@ -329,11 +329,11 @@ namespace Assets.Scripts.Game.Message.Message
 		public void GC_EQUIP_REFINE_RESULT (MsgBuffer data) {
             // The refine result uses ints throughout, matching the int-based CG_EQUIP_REFINE
             // request.
-            int before = data.Body.ReadInt();
-			int after = data.Body.ReadInt();
-			int equipIndex = data.Body.ReadInt();
+            int equipIndex = data.Body.ReadInt();
+			int refineLvl = data.Body.ReadInt();
+			int refineExp = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			ItemHandler.GC_EQUIP_REFINE_RESULT(before, after, equipIndex, extraInfo);
+			ItemHandler.GC_EQUIP_REFINE_RESULT(equipIndex, refineLvl, refineExp, extraInfo);
 		}
 
         /**
@@ -404,9 +404,9 @@ namespace Assets.Scripts.Game.Message.Message
 		*/
 		public void GC_ENHANCE_AVATAR(MsgBuffer data) {
 			string itemUuid = data.Body.ReadUTF();
-			short lv = data.Body.ReadShort();
+			short enhanceLvl = data.Body.ReadShort();
 			string extraInfo  = data.Body.ReadUTF();
-			ItemHandler.GC_ENHANCE_AVATAR(itemUuid,lv,extraInfo); 
+			ItemHandler.GC_ENHANCE_AVATAR(itemUuid,enhanceLvl,extraInfo); 
 		}
 
         /**
@@ -431,12 +431,12 @@ namespace Assets.Scripts.Game.Message.Message
 		*/
 		public void GC_EQUIP_STAR_ADD_EXP_SUCC(MsgBuffer data) {
             short index = data.Body.ReadShort();
-			int lv = data.Body.ReadInt();
-            // isFull is read as a boolean between the level and extraInfo, so this layout differs
+			int exp = data.Body.ReadInt();
+            // doubleHit is read as a boolean between the level and extraInfo, so this layout differs
             // from GC_EQUIP_STAR_UP_SUCC.
-            bool isFull = data.Body.ReadBoolean();
+            bool doubleHit = data.Body.ReadBoolean();
             string extraInfo = data.Body.ReadUTF();
-			ItemHandler.GC_EQUIP_STAR_ADD_EXP_SUCC(index,lv, isFull, extraInfo); 
+			ItemHandler.GC_EQUIP_STAR_ADD_EXP_SUCC(index,exp, doubleHit, extraInfo); 
 		}
         
 	    /**
@@ -444,9 +444,9 @@ namespace Assets.Scripts.Game.Message.Message
 		*/
 		public void GC_EQUIP_STAR_UP_SUCC(MsgBuffer data) {
             short index = data.Body.ReadShort();
-			int lv = data.Body.ReadInt();
+			int starLevel = data.Body.ReadInt();
             string extraInfo = data.Body.ReadUTF();
-			ItemHandler.GC_EQUIP_STAR_UP_SUCC(index,lv, extraInfo); 
+			ItemHandler.GC_EQUIP_STAR_UP_SUCC(index,starLevel, extraInfo); 
 		}
 	}
 }

@@ -33,11 +33,11 @@ namespace Assets.Scripts.Game.Message.Message
         {
             int i = 0;
             int count = 0;
-            // The three ints come before either list, and chipByColorCount is read separately from
+            // The three ints come before either list, and heroSpirit is read separately from
             // the chipByColor list length, which is its own short.
-            int goldCount = data.Body.ReadInt();
-            int chipByColorCount = data.Body.ReadInt();
-            int chipBeyondRateCount = data.Body.ReadInt();
+            int silver = data.Body.ReadInt();
+            int heroSpirit = data.Body.ReadInt();
+            int heroGodSpirit = data.Body.ReadInt();
             List<GameObjectParamData> chipByColor = new List<GameObjectParamData>();
             // The list length is a short placed just before its entries; a count of zero gives an
             // empty list and reads nothing more.
@@ -63,22 +63,22 @@ namespace Assets.Scripts.Game.Message.Message
             // The trailing string is read only after both lists have been fully used up.
             string extraInfo = data.Body.ReadUTF();
             
-            LianhuaHandler.GC_RESOVLE_HERO_GETS(goldCount, chipByColorCount, chipBeyondRateCount, chipByColor, chipBeyondRate, extraInfo);
+            LianhuaHandler.GC_RESOVLE_HERO_GETS(silver, heroSpirit, heroGodSpirit, chipByColor, chipBeyondRate, extraInfo);
         }
         public void GC_RESOVLE_RESULT(MsgBuffer data)
         {
             // Both counts are single bytes, so each one runs from 0 to 255.
-            byte heroesCount = data.Body.ReadByte();
-            byte itemsCount = data.Body.ReadByte();
+            byte resolveType = data.Body.ReadByte();
+            byte result = data.Body.ReadByte();
             string extraInfo = data.Body.ReadUTF();
             
-            LianhuaHandler.GC_RESOVLE_RESULT(heroesCount, itemsCount, extraInfo);
+            LianhuaHandler.GC_RESOVLE_RESULT(resolveType, result, extraInfo);
         }
         public void GC_REBORN_HERO_GETS(MsgBuffer data)
         {
             int i = 0;
             int count = 0;
-            int goldCount = data.Body.ReadInt();
+            int silver = data.Body.ReadInt();
             List<GameObjectParamData> playerGets = new List<GameObjectParamData>();
             count = data.Body.ReadShort();
             for (i = 0; i < count; ++i)
@@ -97,21 +97,21 @@ namespace Assets.Scripts.Game.Message.Message
                 givebacks[i].count = data.Body.ReadInt();
                 givebacks[i].extraInfo = data.Body.ReadUTF();
             }
-            // tianshenGuoyuCount comes after both lists, not next to goldCount as in the equip
+            // costGold comes after both lists, not next to silver as in the equip
             // reply below.
-            int tianshenGuoyuCount = data.Body.ReadInt();
+            int costGold = data.Body.ReadInt();
             string extraInfo = data.Body.ReadUTF();
             
-            LianhuaHandler.GC_REBORN_HERO_GETS(goldCount, playerGets, givebacks, tianshenGuoyuCount, extraInfo);
+            LianhuaHandler.GC_REBORN_HERO_GETS(silver, playerGets, givebacks, costGold, extraInfo);
         }
         public void GC_RESOVLE_EQUIP_GETS(MsgBuffer data)
         {
             int i = 0;
             int count = 0;
-            int goldCount = data.Body.ReadInt();
-            // In this reply tianshenGuoyuCount comes before the list, so it cannot share a parser
+            int silver = data.Body.ReadInt();
+            // In this reply prestige comes before the list, so it cannot share a parser
             // with the reborn replies.
-            int tianshenGuoyuCount = data.Body.ReadInt();
+            int prestige = data.Body.ReadInt();
             List<GameObjectParamData> chips = new List<GameObjectParamData>();
             count = data.Body.ReadShort();
             for (i = 0; i < count; ++i)
@@ -123,21 +123,21 @@ namespace Assets.Scripts.Game.Message.Message
             }
             string extraInfo = data.Body.ReadUTF();
             
-            LianhuaHandler.GC_RESOVLE_EQUIP_GETS(goldCount, tianshenGuoyuCount, chips, extraInfo);
+            LianhuaHandler.GC_RESOVLE_EQUIP_GETS(silver, prestige, chips, extraInfo);
         }
         public void GC_REBORN_RESULT(MsgBuffer data)
         {
-            byte heroesCount = data.Body.ReadByte();
-            byte itemsCount = data.Body.ReadByte();
+            byte resolveType = data.Body.ReadByte();
+            byte result = data.Body.ReadByte();
             string extraInfo = data.Body.ReadUTF();
             
-            LianhuaHandler.GC_REBORN_RESULT(heroesCount, itemsCount, extraInfo);
+            LianhuaHandler.GC_REBORN_RESULT(resolveType, result, extraInfo);
         }
         public void GC_REBORN_TREASURE_GETS(MsgBuffer data)
         {
             int i = 0;
             int count = 0;
-            int goldCount = data.Body.ReadInt();
+            int silver = data.Body.ReadInt();
             List<GameObjectParamData> playerGets = new List<GameObjectParamData>();
             count = data.Body.ReadShort();
             for (i = 0; i < count; ++i)
@@ -156,10 +156,10 @@ namespace Assets.Scripts.Game.Message.Message
                 givebacks[i].count = data.Body.ReadInt();
                 givebacks[i].extraInfo = data.Body.ReadUTF();
             }
-            int tianshenGuoyuCount = data.Body.ReadInt();
+            int costGold = data.Body.ReadInt();
             string extraInfo = data.Body.ReadUTF();
             
-            LianhuaHandler.GC_REBORN_TREASURE_GETS(goldCount, playerGets, givebacks, tianshenGuoyuCount, extraInfo);
+            LianhuaHandler.GC_REBORN_TREASURE_GETS(silver, playerGets, givebacks, costGold, extraInfo);
         }
         /// <summary>
         /// Same layout as the reborn treasure reply, except that there is no playerGets list.
@@ -168,7 +168,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             int i = 0;
             int count = 0;
-            int goldCount = data.Body.ReadInt();
+            int silver = data.Body.ReadInt();
             List<GameObjectParamData> givebacks = new List<GameObjectParamData>();
             count = data.Body.ReadShort();
             for (i = 0; i < count; ++i)
@@ -178,10 +178,10 @@ namespace Assets.Scripts.Game.Message.Message
                 givebacks[i].count = data.Body.ReadInt();
                 givebacks[i].extraInfo = data.Body.ReadUTF();
             }
-            int tianshenGuoyuCount = data.Body.ReadInt();
+            int costGold = data.Body.ReadInt();
             string extraInfo = data.Body.ReadUTF();
             
-            LianhuaHandler.GC_REBORN_AVATAR_GETS(goldCount, givebacks, tianshenGuoyuCount, extraInfo);
+            LianhuaHandler.GC_REBORN_AVATAR_GETS(silver, givebacks, costGold, extraInfo);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace Assets.Scripts.Game.Message.Message
         {
             int i = 0;
             int count = 0;
-            int openLingdiCount = data.Body.ReadInt();
+            int restZhenyaTimes = data.Body.ReadInt();
             List<LingdiInfoData> lingdiInfos = new List<LingdiInfoData>();
             // Each record reads seven fixed fields, a reward id list, a chip count, a disturbance
             // list and a string. This must stay identical to the record reads in GC_LINGDI_PATROL
@@ -72,21 +72,21 @@ namespace Assets.Scripts.Game.Message.Message
                 lingdiInfos[i].baodongInfo = baodongInfo;
                 lingdiInfos[i].extraInfo = data.Body.ReadUTF();
             }
-            // buttonAdSec is the last field of the reply and is read only after every record.
-            string buttonAdSec = data.Body.ReadUTF();
+            // extraInfo is the last field of the reply and is read only after every record.
+            string extraInfo = data.Body.ReadUTF();
             
-            LingdiHandler.GC_LINGDI(openLingdiCount, lingdiInfos, buttonAdSec);
+            LingdiHandler.GC_LINGDI(restZhenyaTimes, lingdiInfos, extraInfo);
         }
         public void GC_LINGDI_OPEN(MsgBuffer data)
         {
-            int lingdiTemplateId = data.Body.ReadInt();
-            string buttonAdSec = data.Body.ReadUTF();
+            int tempateId = data.Body.ReadInt();
+            string extraInfo = data.Body.ReadUTF();
             
-            LingdiHandler.GC_LINGDI_OPEN(lingdiTemplateId, buttonAdSec);
+            LingdiHandler.GC_LINGDI_OPEN(tempateId, extraInfo);
         }
         public void GC_LINGDI_PATROL(MsgBuffer data)
         {
-            // A single record with no count in front, followed by buttonAdSec.
+            // A single record with no count in front, followed by extraInfo.
             LingdiInfoData lingdiInfo = new LingdiInfoData();
             lingdiInfo.tempateId = data.Body.ReadInt();
             lingdiInfo.heroTemplateId = data.Body.ReadInt();
@@ -118,9 +118,9 @@ namespace Assets.Scripts.Game.Message.Message
             }
             lingdiInfo.baodongInfo = baodongInfo;
             lingdiInfo.extraInfo = data.Body.ReadUTF();
-            string buttonAdSec = data.Body.ReadUTF();
+            string extraInfo = data.Body.ReadUTF();
             
-            LingdiHandler.GC_LINGDI_PATROL(lingdiInfo, buttonAdSec);
+            LingdiHandler.GC_LINGDI_PATROL(lingdiInfo, extraInfo);
         }
         public void GC_LINGDI_FRIENDS(MsgBuffer data)
         {
@@ -145,9 +145,9 @@ namespace Assets.Scripts.Game.Message.Message
                 lingdiFriendInfos[i].leaderTempateId = data.Body.ReadInt();
                 lingdiFriendInfos[i].extraInfo = data.Body.ReadUTF();
             }
-            string buttonAdSec = data.Body.ReadUTF();
+            string extraInfo = data.Body.ReadUTF();
             
-            LingdiHandler.GC_LINGDI_FRIENDS(lingdiFriendInfos, buttonAdSec);
+            LingdiHandler.GC_LINGDI_FRIENDS(lingdiFriendInfos, extraInfo);
         }
         public void GC_LINGDI_FRIEND(MsgBuffer data)
         {
@@ -155,7 +155,7 @@ namespace Assets.Scripts.Game.Message.Message
             int count = 0;
             // The friend's uuid comes ahead of the record list, which uses the same layout as
             // GC_LINGDI.
-            long charUuid = data.Body.ReadLong();
+            long friendUuid = data.Body.ReadLong();
             List<LingdiInfoData> lingdiInfos = new List<LingdiInfoData>();
             count = data.Body.ReadShort();
             for (i = 0; i < count; ++i)
@@ -190,32 +190,32 @@ namespace Assets.Scripts.Game.Message.Message
                 lingdiInfos[i].baodongInfo = baodongInfo;
                 lingdiInfos[i].extraInfo = data.Body.ReadUTF();
             }
-            string buttonAdSec = data.Body.ReadUTF();
+            string extraInfo = data.Body.ReadUTF();
             
-            LingdiHandler.GC_LINGDI_FRIEND(charUuid, lingdiInfos, buttonAdSec);
+            LingdiHandler.GC_LINGDI_FRIEND(friendUuid, lingdiInfos, extraInfo);
         }
         public void GC_LINGDI_ZHENYA_SUCC(MsgBuffer data)
         {
-            // Two longs are read in order, charUuid first and then playerUuid.
+            // Two longs are read in order, charUuid first and then zhenyaTime.
             long charUuid = data.Body.ReadLong();
-            long playerUuid = data.Body.ReadLong();
-            string buttonAdSec = data.Body.ReadUTF();
+            long zhenyaTime = data.Body.ReadLong();
+            string extraInfo = data.Body.ReadUTF();
             
-            LingdiHandler.GC_LINGDI_ZHENYA_SUCC(charUuid, playerUuid, buttonAdSec);
+            LingdiHandler.GC_LINGDI_ZHENYA_SUCC(charUuid, zhenyaTime, extraInfo);
         }
         public void GC_LINGDI_RECIEVE_REWARD_SUCC(MsgBuffer data)
         {
-            int lingdiTemplateId = data.Body.ReadInt();
-            string buttonAdSec = data.Body.ReadUTF();
+            int templateId = data.Body.ReadInt();
+            string extraInfo = data.Body.ReadUTF();
             
-            LingdiHandler.GC_LINGDI_RECIEVE_REWARD_SUCC(lingdiTemplateId, buttonAdSec);
+            LingdiHandler.GC_LINGDI_RECIEVE_REWARD_SUCC(templateId, extraInfo);
         }
         public void GC_LINGDI_REFRESH_ZHENYA_TIMES(MsgBuffer data)
         {
-            int freeRefreshZhenyaTimes = data.Body.ReadInt();
-            string buttonAdSec = data.Body.ReadUTF();
+            int restZhenyaTimes = data.Body.ReadInt();
+            string extraInfo = data.Body.ReadUTF();
             
-            LingdiHandler.GC_LINGDI_REFRESH_ZHENYA_TIMES(freeRefreshZhenyaTimes, buttonAdSec);
+            LingdiHandler.GC_LINGDI_REFRESH_ZHENYA_TIMES(restZhenyaTimes, extraInfo);
         }
 	}
 }

@@ -26,34 +26,34 @@ namespace Assets.Scripts.Game.Message.Message
         {
             // Mixed widths matter: a long, an int, three longs, then four ints, so swapping a
             // ReadLong for ReadInt misaligns everything after it.
-            var nextDiscountTime = data.Body.ReadLong();
-            var discount = data.Body.ReadInt();
-            var coinOneCost = data.Body.ReadLong();
-            var coinTenCost = data.Body.ReadLong();
-            var goldOneCost = data.Body.ReadLong();
-            var goldDiscount = data.Body.ReadInt();
-            var goldOneDiscountCost = data.Body.ReadInt();
-            var goldOneCost1 = data.Body.ReadInt();
-            var goldTenCost2 = data.Body.ReadInt();
+            var zhanjiangFreeTime = data.Body.ReadLong();
+            var zhanjiangFreeLotteryTimes = data.Body.ReadInt();
+            var mingjiangFreeTime = data.Body.ReadLong();
+            var shenjiangFreeTime = data.Body.ReadLong();
+            var countryRestTime = data.Body.ReadLong();
+            var countryLotteryRestTimes = data.Body.ReadInt();
+            var country = data.Body.ReadInt();
+            var get5StarHeroRestTimes = data.Body.ReadInt();
+            var countryLotteryFreeTimes = data.Body.ReadInt();
             // The trailing string is read last in every reply; it must stay after the fixed
             // fields.
             var extraInfo = data.Body.ReadUTF();
-            Handler.LotteryHandler.GC_LOTTERY(nextDiscountTime, discount, coinOneCost, coinTenCost, goldOneCost, goldDiscount, goldOneDiscountCost, goldOneCost1, goldTenCost2, extraInfo);
+            Handler.LotteryHandler.GC_LOTTERY(zhanjiangFreeTime, zhanjiangFreeLotteryTimes, mingjiangFreeTime, shenjiangFreeTime, countryRestTime, countryLotteryRestTimes, country, get5StarHeroRestTimes, countryLotteryFreeTimes, extraInfo);
         }
 
         public void GC_LOTTERY_UPDATE_FREE_TIME(MsgBuffer data)
         {
-            var freeCoinTimeToday = data.Body.ReadInt();
-            var nextCoinFreeTime = data.Body.ReadLong();
+            var id = data.Body.ReadInt();
+            var freeTime = data.Body.ReadLong();
             var extraInfo = data.Body.ReadUTF();
-            Handler.LotteryHandler.GC_LOTTERY_UPDATE_FREE_TIME(freeCoinTimeToday, nextCoinFreeTime, extraInfo);
+            Handler.LotteryHandler.GC_LOTTERY_UPDATE_FREE_TIME(id, freeTime, extraInfo);
         }
 
         public void GC_LOTTERY_UPDATE_5STAR_TIMES(MsgBuffer data)
         {
-            var cardKevin5StarTimes = data.Body.ReadInt();
+            var get5StarHeroRestTimes = data.Body.ReadInt();
             var extraInfo = data.Body.ReadUTF();
-            Handler.LotteryHandler.GC_LOTTERY_UPDATE_5STAR_TIMES(cardKevin5StarTimes, extraInfo);
+            Handler.LotteryHandler.GC_LOTTERY_UPDATE_5STAR_TIMES(get5StarHeroRestTimes, extraInfo);
         }
 
         public void GC_LOTTERY_CHOOSE_RESULT(MsgBuffer data)
@@ -73,32 +73,32 @@ namespace Assets.Scripts.Game.Message.Message
             for (i = 0; i < j; i++) {
                 shadowCardTemplateIds.Add(data.Body.ReadInt());
             }
-            var chooseIndex = data.Body.ReadInt();
+            var id = data.Body.ReadInt();
             var extraInfo = data.Body.ReadUTF();
-            Handler.LotteryHandler.GC_LOTTERY_CHOOSE_RESULT(fiveStarCardIds, shadowCardTemplateIds, chooseIndex, extraInfo);
+            Handler.LotteryHandler.GC_LOTTERY_CHOOSE_RESULT(fiveStarCardIds, shadowCardTemplateIds, id, extraInfo);
         }
 
         public void GC_LOTTERY_COUNTRY_TIMES(MsgBuffer data)
         {
-            var allChoose = data.Body.ReadInt();
+            var countryLotteryTimes = data.Body.ReadInt();
             var extraInfo = data.Body.ReadUTF();
-            Handler.LotteryHandler.GC_LOTTERY_COUNTRY_TIMES(allChoose, extraInfo);
+            Handler.LotteryHandler.GC_LOTTERY_COUNTRY_TIMES(countryLotteryTimes, extraInfo);
         }
 
         public void GC_LOTTERY_FREE_TIMES(MsgBuffer data)
         {
-            var freeTimes = data.Body.ReadInt();
-            var buyTimes = data.Body.ReadInt();
+            var id = data.Body.ReadInt();
+            var hasLotteryFreeTimes = data.Body.ReadInt();
             var extraInfo = data.Body.ReadUTF();
-            Handler.LotteryHandler.GC_LOTTERY_FREE_TIMES(freeTimes, buyTimes, extraInfo);
+            Handler.LotteryHandler.GC_LOTTERY_FREE_TIMES(id, hasLotteryFreeTimes, extraInfo);
         }
 
         public void GC_LOTTERY_LUCKY_BUY_SUCC(MsgBuffer data)
         {
-            var cost = data.Body.ReadInt();
-            var drawTimes = data.Body.ReadInt();
+            var id = data.Body.ReadInt();
+            var index = data.Body.ReadInt();
             var extraInfo = data.Body.ReadUTF();
-            Handler.LotteryHandler.GC_LOTTERY_LUCKY_BUY_SUCC(cost, drawTimes, extraInfo);
+            Handler.LotteryHandler.GC_LOTTERY_LUCKY_BUY_SUCC(id, index, extraInfo);
         }
     }
 }

@@ -18,30 +18,30 @@ namespace Assets.Scripts.Game.Message.Message
         {
             // Despite the name, this is read as a 32-bit int, while the following free-draw time
             // is a 64-bit long.
-            var startTimeMills = data.Body.ReadInt();
-            var contevenDays = data.Body.ReadInt();
-            var nextLuckyFreeDrawTime = data.Body.ReadLong();
-            var normalLuckyDrawTimes = data.Body.ReadInt();
-            var normalChargeDrawId = data.Body.ReadInt();
-            var normalLuckyDrawId = data.Body.ReadInt();
-            var vipLuckyDrawTimes = data.Body.ReadInt();
-            var vipLuckyDrawId = data.Body.ReadInt();
-            var specialLuckyDrawTimes = data.Body.ReadInt();
-            var specialLuckyDrawId = data.Body.ReadInt();
-            var goldDrawOneCost = data.Body.ReadInt();
-            var coinDrawOneCost = data.Body.ReadInt();
-            var advancedDrawOneCost = data.Body.ReadInt();
-            var drawTenCost = data.Body.ReadInt();
+            var point = data.Body.ReadInt();
+            var rank = data.Body.ReadInt();
+            var leftTime = data.Body.ReadLong();
+            var state = data.Body.ReadInt();
+            var commonTotalGold = data.Body.ReadInt();
+            var deluxeTotalGold = data.Body.ReadInt();
+            var commonFreeTimes = data.Body.ReadInt();
+            var deluxeFreeTimes = data.Body.ReadInt();
+            var commonSingleCost = data.Body.ReadInt();
+            var deluxeSingleCost = data.Body.ReadInt();
+            var commonMultipleCost = data.Body.ReadInt();
+            var deluxeMultipleCost = data.Body.ReadInt();
+            var commonAddGold = data.Body.ReadInt();
+            var deluxeAddGold = data.Body.ReadInt();
             var extraInfo = data.Body.ReadUTF();
-            Handler.LuckywheelHandler.GC_LUCKY_WHEEL_INFO(startTimeMills, contevenDays, nextLuckyFreeDrawTime, normalLuckyDrawTimes, normalChargeDrawId, normalLuckyDrawId, vipLuckyDrawTimes, vipLuckyDrawId, specialLuckyDrawTimes, specialLuckyDrawId, goldDrawOneCost, coinDrawOneCost, advancedDrawOneCost, drawTenCost, extraInfo);
+            Handler.LuckywheelHandler.GC_LUCKY_WHEEL_INFO(point, rank, leftTime, state, commonTotalGold, deluxeTotalGold, commonFreeTimes, deluxeFreeTimes, commonSingleCost, deluxeSingleCost, commonMultipleCost, deluxeMultipleCost, commonAddGold, deluxeAddGold, extraInfo);
         }
 
         public void GC_LUCKY_WHEEL_DRAW(MsgBuffer data)
         {
             var i = 0; var j = 0;
             // The type comes back as a single byte here, though the request sends it as an int.
-            var wheepType = data.Body.ReadByte();
-            var position = data.Body.ReadInt();
+            var result = data.Body.ReadByte();
+            var wheepType = data.Body.ReadInt();
             var appearList= new System.Collections.Generic.List<int>();
             // Short count prefix; the ints after it belong to this list until the count is used
             // up, then draw times follows.
@@ -49,10 +49,10 @@ namespace Assets.Scripts.Game.Message.Message
             for (i = 0; i < j; i++) {
                 appearList.Add(data.Body.ReadInt());
             }
-            var drawTimes = data.Body.ReadInt();
-            var awardGood = data.Body.ReadInt();
+            var gold = data.Body.ReadInt();
+            var ponitBonus = data.Body.ReadInt();
             var extraInfo = data.Body.ReadUTF();
-            Handler.LuckywheelHandler.GC_LUCKY_WHEEL_DRAW(wheepType, position, appearList, drawTimes, awardGood, extraInfo);
+            Handler.LuckywheelHandler.GC_LUCKY_WHEEL_DRAW(result, wheepType, appearList, gold, ponitBonus, extraInfo);
         }
 
 

@@ -79,10 +79,10 @@ namespace Assets.Scripts.Game.Message.Message
         public void GC_SEND_MAIL(MsgBuffer data)
         {
             // Result is a single byte, read before the id of the sent mail.
-            var result = data.Body.ReadByte();
-            var uuid = data.Body.ReadUTF();
+            var resultCode = data.Body.ReadByte();
+            var resultMsg = data.Body.ReadUTF();
             var extraInfo = data.Body.ReadUTF();
-            Handler.MailHandler.GC_SEND_MAIL(result, uuid, extraInfo);
+            Handler.MailHandler.GC_SEND_MAIL(resultCode, resultMsg, extraInfo);
         }
 
         public void GC_HAS_NEW_MAIL(MsgBuffer data)

@@ -18,12 +18,12 @@ namespace Assets.Scripts.Game.Message.Message
 
         public void GC_MAMMON_INFO(MsgBuffer data)
         {
-            var currentMammon = data.Body.ReadInt();
-            var mammonAdditionRate = data.Body.ReadInt();
-            var cumulativeLeftDays = data.Body.ReadInt();
-            var cumulativeMammon = data.Body.ReadInt();
+            var leftTime = data.Body.ReadInt();
+            var totalTime = data.Body.ReadInt();
+            var cd = data.Body.ReadInt();
+            var mammonButton = data.Body.ReadInt();
             var extraInfo = data.Body.ReadUTF();
-            Handler.MammonHandler.GC_MAMMON_INFO(currentMammon, mammonAdditionRate, cumulativeLeftDays, cumulativeMammon, extraInfo);
+            Handler.MammonHandler.GC_MAMMON_INFO(leftTime, totalTime, cd, mammonButton, extraInfo);
         }
 
         public void GC_RECEIVE_MAMMON_SUCCESS(MsgBuffer data)

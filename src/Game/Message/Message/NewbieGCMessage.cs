@@ -36,15 +36,15 @@ namespace Assets.Scripts.Game.Message.Message
         {
             var i = 0; var j = 0;
             var newbieID= new System.Collections.Generic.List<int>();
-            // Short count of ids; step and result are read only after the whole list.
+            // Short count of ids; the current newbie and step ids are read only after the whole list.
             j = data.Body.ReadShort();
             for (i = 0; i < j; i++) {
                 newbieID.Add(data.Body.ReadInt());
             }
-            var stepID = data.Body.ReadInt();
-            var result = data.Body.ReadInt();
+            var currentNewbieID = data.Body.ReadInt();
+            var currentStepID = data.Body.ReadInt();
             var extraInfo = data.Body.ReadUTF();
-            Handler.NewbieHandler.GC_FINISH_NEWBIE_STEP(newbieID, stepID, result, extraInfo);
+            Handler.NewbieHandler.GC_FINISH_NEWBIE_STEP(newbieID, currentNewbieID, currentStepID, extraInfo);
         }
     }
 }

@@ -96,8 +96,8 @@ namespace Assets.Scripts.Game.Message.Message
 			}
 			prizeInfo.prize = prize;
 			prizeInfo.extraInfo = data.Body.ReadUTF();
-			string extraInfo1 = data.Body.ReadUTF();
-			PrizeHandler.GC_ADD_PRIZE(prizeInfo, extraInfo1);
+			string extraInfo = data.Body.ReadUTF();
+			PrizeHandler.GC_ADD_PRIZE(prizeInfo, extraInfo);
 		}
 	}
 }

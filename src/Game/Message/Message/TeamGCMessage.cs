@@ -27,36 +27,36 @@ namespace Assets.Scripts.Game.Message.Message
 
         public void GC_TEAM_CHANGE_VIEW_SUCC(MsgBuffer data)
         {
-            byte anIndex = data.Body.ReadByte();
-            byte anNewAnIndex = data.Body.ReadByte();
+            byte fromIndex = data.Body.ReadByte();
+            byte toIndex = data.Body.ReadByte();
             string extraInfo = data.Body.ReadUTF();
-            Handler.TeamHandler.GC_TEAM_CHANGE_VIEW_SUCC(anIndex, anNewAnIndex, extraInfo);
+            Handler.TeamHandler.GC_TEAM_CHANGE_VIEW_SUCC(fromIndex, toIndex, extraInfo);
         }
 
         public void GC_TEAM_CHANGE_HERO_SUCC(MsgBuffer data)
         {
-            byte anIndex = data.Body.ReadByte();
+            byte positionIndex = data.Body.ReadByte();
             long heroUuid = data.Body.ReadLong();
-            string result = data.Body.ReadUTF();
-            Handler.TeamHandler.GC_TEAM_CHANGE_HERO_SUCC(anIndex, heroUuid, result);
+            string extraInfo = data.Body.ReadUTF();
+            Handler.TeamHandler.GC_TEAM_CHANGE_HERO_SUCC(positionIndex, heroUuid, extraInfo);
         }
 
         public void GC_TEAM_CHANGE_EQUIP_SUCC(MsgBuffer data)
         {
-            byte anIndex = data.Body.ReadByte();
-            byte anEquipIndex = data.Body.ReadByte();
-            string result = data.Body.ReadUTF();
-            string vipEnhanceInfo = data.Body.ReadUTF();
-            Handler.TeamHandler.GC_TEAM_CHANGE_EQUIP_SUCC(anIndex, anEquipIndex, result, vipEnhanceInfo);
+            byte teamMemberIndex = data.Body.ReadByte();
+            byte bagIndex = data.Body.ReadByte();
+            string equipUuid = data.Body.ReadUTF();
+            string extraInfo = data.Body.ReadUTF();
+            Handler.TeamHandler.GC_TEAM_CHANGE_EQUIP_SUCC(teamMemberIndex, bagIndex, equipUuid, extraInfo);
         }
 
         /// <summary>
-        /// The extra info belongs to the equip data, and the result string follows it, so these two
+        /// The extra info belongs to the equip data, and the message extraInfo follows it, so these two
         /// reads cannot be swapped.
         /// </summary>
         public void GC_TEAM_CHANGE_EQUIP_AUTO(MsgBuffer data)
         {
-            byte anIndex = data.Body.ReadByte();
+            byte teamMemberIndex = data.Body.ReadByte();
             var teamMemberEquipData = new TeamMemberEquipData();
 
             int anInt32Arg = 0;
@@ -72,13 +72,13 @@ namespace Assets.Scripts.Game.Message.Message
             teamMemberEquipData.equipUuid = arrayEquipUuid;
             teamMemberEquipData.extraInfo = data.Body.ReadUTF();
 
-            string result = data.Body.ReadUTF();
-            Handler.TeamHandler.GC_TEAM_CHANGE_EQUIP_AUTO(anIndex, teamMemberEquipData, result);
+            string extraInfo = data.Body.ReadUTF();
+            Handler.TeamHandler.GC_TEAM_CHANGE_EQUIP_AUTO(teamMemberIndex, teamMemberEquipData, extraInfo);
         }
 
         /// <summary>
         /// Snapshot layout: hero ids, then per-member gear blocks, then checked indexes, then the
-        /// result string.
+        /// extraInfo string.
         /// </summary>
         public void GC_TEAM(MsgBuffer data)
         {
@@ -128,17 +128,17 @@ namespace Assets.Scripts.Game.Message.Message
                 arrayACheckedHeroIndexes.Add(data.Body.ReadByte());
             }
 
-            string result = data.Body.ReadUTF();
-            Handler.TeamHandler.GC_TEAM(arrayHeros, arrayTeamMemberEquipDatas, arrayACheckedHeroIndexes, result);
+            string extraInfo = data.Body.ReadUTF();
+            Handler.TeamHandler.GC_TEAM(arrayHeros, arrayTeamMemberEquipDatas, arrayACheckedHeroIndexes, extraInfo);
         }
 
         public void GC_TEAM_CHANGE_ZHANHUN_SUCC(MsgBuffer data)
         {
-            byte anIndex = data.Body.ReadByte();
-            byte zhanhunGridIndex = data.Body.ReadByte();
+            byte teamMemberIndex = data.Body.ReadByte();
+            byte bagIndex = data.Body.ReadByte();
             long zhanhunUuid = data.Body.ReadLong();
             string extraInfo = data.Body.ReadUTF();
-            Handler.TeamHandler.GC_TEAM_CHANGE_ZHANHUN_SUCC(anIndex, zhanhunGridIndex, zhanhunUuid, extraInfo);
+            Handler.TeamHandler.GC_TEAM_CHANGE_ZHANHUN_SUCC(teamMemberIndex, bagIndex, zhanhunUuid, extraInfo);
         }
     }
 }

@@ -24,8 +24,8 @@ namespace Assets.Scripts.Game.Message.Message
         }
 
         /// <summary>
-        /// Layout: common block, counted package list, then template id, gold cost, refresh cost,
-        /// over state and result.
+        /// Layout: common block, counted package list, then pick cost, refreshes left, refresh cost,
+        /// pick-all cost and extraInfo.
         /// </summary>
         public void GC_WISH_TREE_INFO(MsgBuffer data)
         {
@@ -53,12 +53,12 @@ namespace Assets.Scripts.Game.Message.Message
                 arrayPackages[i].extraInfo = data.Body.ReadUTF();
             }
 
-            int templateId = data.Body.ReadInt();
-            int goldCost = data.Body.ReadInt();
-            int refreshCost = data.Body.ReadInt();
-            int stateOver = data.Body.ReadInt();
-            string result = data.Body.ReadUTF();
-            Handler.WishtreeHandler.GC_WISH_TREE_INFO(wishTreeCommonData, arrayPackages, templateId, goldCost, refreshCost, stateOver, result);
+            int pickNeedGold = data.Body.ReadInt();
+            int leftRefreshTimes = data.Body.ReadInt();
+            int refreshNeedGold = data.Body.ReadInt();
+            int pickAllNeedGold = data.Body.ReadInt();
+            string extraInfo = data.Body.ReadUTF();
+            Handler.WishtreeHandler.GC_WISH_TREE_INFO(wishTreeCommonData, arrayPackages, pickNeedGold, leftRefreshTimes, refreshNeedGold, pickAllNeedGold, extraInfo);
         }
 
         /// <summary>
@@ -99,14 +99,14 @@ namespace Assets.Scripts.Game.Message.Message
                 rankInfos[anInt32Arg].otherVal = arrayOtherVal;
                 rankInfos[anInt32Arg].extraInfo = data.Body.ReadUTF();
             }
-            string result = data.Body.ReadUTF();
-            Handler.WishtreeHandler.GC_WISH_TREE_INFO_RECEIVE_STATE(wishTreeCommonData,rankInfos, result);
+            string extraInfo = data.Body.ReadUTF();
+            Handler.WishtreeHandler.GC_WISH_TREE_INFO_RECEIVE_STATE(wishTreeCommonData,rankInfos, extraInfo);
         }
 
         public void GC_WISH_TREE_INFO_OVER(MsgBuffer data)
         {
-            string result = data.Body.ReadUTF();
-            Handler.WishtreeHandler.GC_WISH_TREE_INFO_OVER(result);
+            string extraInfo = data.Body.ReadUTF();
+            Handler.WishtreeHandler.GC_WISH_TREE_INFO_OVER(extraInfo);
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace Assets.Scripts.Game.Message.Message
             int anInt32Arg = 0;
             int anInt16Arg = 0;
             // The material list comes before the common block in this reply.
-            byte packageId = data.Body.ReadByte();
+            byte result = data.Body.ReadByte();
             List<int> materials = new List<int>();
             anInt16Arg = data.Body.ReadShort();
             for (anInt32Arg = 0; anInt32Arg < anInt16Arg; anInt32Arg++)
@@ -134,23 +134,23 @@ namespace Assets.Scripts.Game.Message.Message
             wishTreeCommonData.bluePackage = data.Body.ReadInt();
             wishTreeCommonData.extraInfo = data.Body.ReadUTF();
 
-            int templateId = data.Body.ReadInt();
-            int goldCost = data.Body.ReadInt();
-            int refreshCost = data.Body.ReadInt();
-            int stateOver = data.Body.ReadInt();
-            string result = data.Body.ReadUTF();
-            Handler.WishtreeHandler.GC_WISH_TREE_PICK(packageId, materials, wishTreeCommonData, templateId, goldCost, refreshCost, stateOver, result);
+            int pickNeedGold = data.Body.ReadInt();
+            int leftRefreshTimes = data.Body.ReadInt();
+            int refreshNeedGold = data.Body.ReadInt();
+            int pickAllNeedGold = data.Body.ReadInt();
+            string extraInfo = data.Body.ReadUTF();
+            Handler.WishtreeHandler.GC_WISH_TREE_PICK(result, materials, wishTreeCommonData, pickNeedGold, leftRefreshTimes, refreshNeedGold, pickAllNeedGold, extraInfo);
         }
 
         /// <summary>
-        /// Refresh sends the template id as a byte, unlike the int in the info and pick replies,
-        /// and adds one more int before the result.
+        /// Refresh starts with a byte result instead of the common block, then the package list,
+        /// the same four ints as the info reply and extraInfo.
         /// </summary>
         public void GC_WISH_TREE_REFRESH(MsgBuffer data)
         {
             int anInt32Arg = 0;
             int anInt16Arg = 0;
-            byte templateId = data.Body.ReadByte();
+            byte result = data.Body.ReadByte();
             List<WishTreePackageData> arrayPackages = new List<WishTreePackageData>();
             anInt16Arg = data.Body.ReadShort();
             for (anInt32Arg = 0; anInt32Arg < anInt16Arg; anInt32Arg++)
@@ -160,30 +160,30 @@ namespace Assets.Scripts.Game.Message.Message
                 arrayPackages[anInt32Arg].packageState = data.Body.ReadInt();
                 arrayPackages[anInt32Arg].extraInfo = data.Body.ReadUTF();
             }
-            int goldCost = data.Body.ReadInt();
-            int refreshCost = data.Body.ReadInt();
-            int stateOver = data.Body.ReadInt();
-            int extraValue = data.Body.ReadInt();
-            string result = data.Body.ReadUTF();
-            Handler.WishtreeHandler.GC_WISH_TREE_REFRESH(templateId, arrayPackages, goldCost, refreshCost, stateOver, extraValue, result);
+            int pickNeedGold = data.Body.ReadInt();
+            int leftRefreshTimes = data.Body.ReadInt();
+            int refreshNeedGold = data.Body.ReadInt();
+            int pickAllNeedGold = data.Body.ReadInt();
+            string extraInfo = data.Body.ReadUTF();
+            Handler.WishtreeHandler.GC_WISH_TREE_REFRESH(result, arrayPackages, pickNeedGold, leftRefreshTimes, refreshNeedGold, pickAllNeedGold, extraInfo);
         }
 
         /// <summary>
-        /// This reply carries only the gold package count, the refresh cost and the result, without
+        /// This reply carries only the package colour, its package count and extraInfo, without
         /// the common block.
         /// </summary>
         public void GC_WISH_TREE_PACKAGE_NUMBERS(MsgBuffer data)
         {
-            int goldPackageNum = data.Body.ReadInt();
-            int refreshCost = data.Body.ReadInt();
-            string result = data.Body.ReadUTF();
-            Handler.WishtreeHandler.GC_WISH_TREE_PACKAGE_NUMBERS(goldPackageNum, refreshCost, result);
+            int packageColor = data.Body.ReadInt();
+            int packageNumber = data.Body.ReadInt();
+            string extraInfo = data.Body.ReadUTF();
+            Handler.WishtreeHandler.GC_WISH_TREE_PACKAGE_NUMBERS(packageColor, packageNumber, extraInfo);
         }
 
         public void GC_WISH_TREE_STATE_CHANGED(MsgBuffer data)
         {
-            string result = data.Body.ReadUTF();
-            Handler.WishtreeHandler.GC_WISH_TREE_STATE_CHANGED(result);
+            string extraInfo = data.Body.ReadUTF();
+            Handler.WishtreeHandler.GC_WISH_TREE_STATE_CHANGED(extraInfo);
         }
     }
 }

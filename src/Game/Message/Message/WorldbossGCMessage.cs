@@ -37,7 +37,7 @@ namespace Assets.Scripts.Game.Message.Message
 		}
 
 		/// <summary>
-		/// Full world-boss snapshot: result, remaining time, ranking list, boss list, inspiration
+		/// Full world-boss snapshot: total kills, bought hits, ranking list, boss list, inspiration
 		/// list, then a trailing extra string.
 		/// </summary>
 		public void GC_WORLD_BOSS(MsgBuffer data)
@@ -45,8 +45,8 @@ namespace Assets.Scripts.Game.Message.Message
 			// One counter serves all three list lengths; it is overwritten before each loop, so it
 			// holds no value between lists.
 			int i = 0, lenrankMsgList = 0;
-			int result = data.Body.ReadInt();
-			int leftTime = data.Body.ReadInt();
+			int totalKill = data.Body.ReadInt();
+			int buyHitCount = data.Body.ReadInt();
 			List<RankMsgInfoData> rankMsgList = new List<RankMsgInfoData>();
 			// List lengths are read as shorts, so one list holds at most 32767 entries; a negative
 			// count leaves the list empty.
@@ -106,7 +106,7 @@ namespace Assets.Scripts.Game.Message.Message
 				inspireArr[i].extraInfo = data.Body.ReadUTF();
 			}
 			string extraInfo = data.Body.ReadUTF();
-			WorldbossHandler.GC_WORLD_BOSS(result, leftTime, rankMsgList, worldBossMsgList, inspireArr, extraInfo);
+			WorldbossHandler.GC_WORLD_BOSS(totalKill, buyHitCount, rankMsgList, worldBossMsgList, inspireArr, extraInfo);
         }
 
 		/// <summary>
@@ -116,7 +116,7 @@ namespace Assets.Scripts.Game.Message.Message
 		public void GC_WORLD_BOSS_FINISH(MsgBuffer data)
         {
 			int i = 0, lenrankMsgList = 0;
-			int result = data.Body.ReadInt();
+			int totalKill = data.Body.ReadInt();
 			List<RankMsgInfoData> rankMsgList = new List<RankMsgInfoData>();
 			lenrankMsgList = data.Body.ReadShort();
 			for (i = 0; i < lenrankMsgList; i++)
@@ -155,24 +155,24 @@ namespace Assets.Scripts.Game.Message.Message
 				extraRankMsgArr[i].extraInfo = data.Body.ReadUTF();
 			}
 			string extraInfo = data.Body.ReadUTF();
-			WorldbossHandler.GC_WORLD_BOSS_FINISH(result, rankMsgList, worldBossMsgList, extraRankMsgArr, extraInfo);
+			WorldbossHandler.GC_WORLD_BOSS_FINISH(totalKill, rankMsgList, worldBossMsgList, extraRankMsgArr, extraInfo);
         }
 
 		public void GC_WORLD_BOSS_UPDATE_HP(MsgBuffer data)
         {
 			// The boss is identified by a string here, not by the int template id used in the boss
 			// lists.
-			string bossId = data.Body.ReadUTF();
-			int status = data.Body.ReadInt();
-			long hp = data.Body.ReadLong();
+			string attacker = data.Body.ReadUTF();
+			int changeHp = data.Body.ReadInt();
+			long restHp = data.Body.ReadLong();
 			string extraInfo = data.Body.ReadUTF();
-			WorldbossHandler.GC_WORLD_BOSS_UPDATE_HP(bossId, status, hp, extraInfo);
+			WorldbossHandler.GC_WORLD_BOSS_UPDATE_HP(attacker, changeHp, restHp, extraInfo);
         }
 
 		public void GC_WORLD_BOSS_UPDATE_STATE(MsgBuffer data)
         {
 			int i = 0, lenbossMsgList = 0;
-			int result = data.Body.ReadInt();
+			int totalKill = data.Body.ReadInt();
 			List<WorldBossMsgInfoData> bossMsgList = new List<WorldBossMsgInfoData>();
 			lenbossMsgList = data.Body.ReadShort();
 			for (i = 0; i < lenbossMsgList; i++)
@@ -187,18 +187,18 @@ namespace Assets.Scripts.Game.Message.Message
 				bossMsgList[i].extraInfo = data.Body.ReadUTF();
 			}
 			string extraInfo = data.Body.ReadUTF();
-			WorldbossHandler.GC_WORLD_BOSS_UPDATE_STATE(result, bossMsgList, extraInfo);
+			WorldbossHandler.GC_WORLD_BOSS_UPDATE_STATE(totalKill, bossMsgList, extraInfo);
         }
 
 		public void GC_WORLD_BOSS_RANK(MsgBuffer data)
         {
 			int i = 0, lenrankMsgList = 0;
 			// Result is a single byte here, while most other messages send it as an int.
-			byte result = data.Body.ReadByte();
-			int rankType = data.Body.ReadInt();
+			byte rankType = data.Body.ReadByte();
+			int currRank = data.Body.ReadInt();
 			// The player's own rank is a long and is sent apart from the list, so it is available
 			// even when the player is not in the listed entries.
-			long selfRank = data.Body.ReadLong();
+			long currValue = data.Body.ReadLong();
 			List<RankMsgInfoData> rankMsgList = new List<RankMsgInfoData>();
 			lenrankMsgList = data.Body.ReadShort();
 			for (i = 0; i < lenrankMsgList; i++)
@@ -212,15 +212,15 @@ namespace Assets.Scripts.Game.Message.Message
 				rankMsgList[i].extraInfo = data.Body.ReadUTF();
 			}
 			string extraInfo = data.Body.ReadUTF();
-			WorldbossHandler.GC_WORLD_BOSS_RANK(result, rankType, selfRank, rankMsgList, extraInfo);
+			WorldbossHandler.GC_WORLD_BOSS_RANK(rankType, currRank, currValue, rankMsgList, extraInfo);
         }
 
 		public void GC_WORLD_BOSS_BUY_HIT_RE(MsgBuffer data)
         {
-			bool buySucc = data.Body.ReadBoolean();
-			int addTimeHit = data.Body.ReadInt();
+			bool succ = data.Body.ReadBoolean();
+			int curCount = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			WorldbossHandler.GC_WORLD_BOSS_BUY_HIT_RE(buySucc, addTimeHit, extraInfo);
+			WorldbossHandler.GC_WORLD_BOSS_BUY_HIT_RE(succ, curCount, extraInfo);
         }
 
 		public void GC_WORLD_BOSS_BATTLE_RESULT(MsgBuffer data)
@@ -228,11 +228,11 @@ namespace Assets.Scripts.Game.Message.Message
 			int i = 0, lendropInfoArr = 0, lenbonusInfoArr = 0;
 			// Two flags, then three ints, then two drop lists sharing one entry layout; the order
 			// must match the server exactly.
+			bool lucky = data.Body.ReadBoolean();
 			bool kill = data.Body.ReadBoolean();
-			bool harm = data.Body.ReadBoolean();
-			int wipe = data.Body.ReadInt();
-			int damage = data.Body.ReadInt();
-			int pointGain = data.Body.ReadInt();
+			int damange = data.Body.ReadInt();
+			int gongxun = data.Body.ReadInt();
+			int coin = data.Body.ReadInt();
 			List<DropInfoData> dropInfoArr = new List<DropInfoData>();
 			lendropInfoArr = data.Body.ReadShort();
 			for (i = 0; i < lendropInfoArr; i++)
@@ -254,7 +254,7 @@ namespace Assets.Scripts.Game.Message.Message
 				bonusInfoArr[i].extraInfo = data.Body.ReadUTF();
 			}
 			string extraInfo = data.Body.ReadUTF();
-			WorldbossHandler.GC_WORLD_BOSS_BATTLE_RESULT(kill, harm, wipe, damage, pointGain, dropInfoArr, bonusInfoArr, extraInfo);
+			WorldbossHandler.GC_WORLD_BOSS_BATTLE_RESULT(lucky, kill, damange, gongxun, coin, dropInfoArr, bonusInfoArr, extraInfo);
         }
 
 		public void GC_WORLD_BOSS_RANK_BONUS(MsgBuffer data)
@@ -285,17 +285,17 @@ namespace Assets.Scripts.Game.Message.Message
 
 		public void GC_WORLD_BOSS_GAIN_REWARD_SUCC(MsgBuffer data)
         {
-			int rankType = data.Body.ReadInt();
+			int templateId = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			WorldbossHandler.GC_WORLD_BOSS_GAIN_REWARD_SUCC(rankType, extraInfo);
+			WorldbossHandler.GC_WORLD_BOSS_GAIN_REWARD_SUCC(templateId, extraInfo);
         }
 
 		public void GC_WORLD_BOSS_RECIEVE_LIST(MsgBuffer data)
         {
 			int i = 0, lenrecieveList = 0;
-			int pageIndex = data.Body.ReadInt();
+			int totalKill = data.Body.ReadInt();
 			// Header ints come before the count-prefixed list of ints.
-			int min = data.Body.ReadInt();
+			int totalDamage = data.Body.ReadInt();
 			List<int> recieveList = new List<int>();
 			lenrecieveList = data.Body.ReadShort();
 			for (i = 0; i < lenrecieveList; i++)
@@ -303,7 +303,7 @@ namespace Assets.Scripts.Game.Message.Message
 				recieveList.Add(data.Body.ReadInt());
 			}
 			string extraInfo = data.Body.ReadUTF();
-			WorldbossHandler.GC_WORLD_BOSS_RECIEVE_LIST(pageIndex, min, recieveList, extraInfo);
+			WorldbossHandler.GC_WORLD_BOSS_RECIEVE_LIST(totalKill, totalDamage, recieveList, extraInfo);
         }
 
 		public void GC_WORLD_BOSS_BATTLE_RECORD(MsgBuffer data)
@@ -343,8 +343,8 @@ namespace Assets.Scripts.Game.Message.Message
 			int i = 0, leninspireArr = 0;
 			// Remaining count and win flag come before the inspiration list, which uses the same
 			// nested layout as in the snapshot.
-			int remained = data.Body.ReadInt();
-			bool battleWon = data.Body.ReadBoolean();
+			int inspireType = data.Body.ReadInt();
+			bool success = data.Body.ReadBoolean();
 			List<InspireMsgInfoData> inspireArr = new List<InspireMsgInfoData>();
 			leninspireArr = data.Body.ReadShort();
 			for (i = 0; i < leninspireArr; i++)
@@ -366,7 +366,7 @@ namespace Assets.Scripts.Game.Message.Message
 				inspireArr[i].extraInfo = data.Body.ReadUTF();
 			}
 			string extraInfo = data.Body.ReadUTF();
-			WorldbossHandler.GC_WORLD_BOSS_INSPIRE_INFO(remained, battleWon, inspireArr, extraInfo);
+			WorldbossHandler.GC_WORLD_BOSS_INSPIRE_INFO(inspireType, success, inspireArr, extraInfo);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Assets.Scripts.Game.Message.Message
 		public void GC_ZHANHUN(MsgBuffer data)
         {
 			int i = 0, lenzhanhunList = 0;
-			int result = data.Body.ReadInt();
+			int currentZhanhunIndex = data.Body.ReadInt();
 			List<ZhanhunData> zhanhunList = new List<ZhanhunData>();
 			// The count is a short, so a negative value gives an empty list instead of an error.
 			lenzhanhunList = data.Body.ReadShort();
@@ -51,14 +51,14 @@ namespace Assets.Scripts.Game.Message.Message
 				zhanhunList[i].extraInfo = data.Body.ReadUTF();
 			}
 			string extraInfo = data.Body.ReadUTF();
-			ZhanhunHandler.GC_ZHANHUN(result, zhanhunList, extraInfo);
+			ZhanhunHandler.GC_ZHANHUN(currentZhanhunIndex, zhanhunList, extraInfo);
         }
 
 		public void GC_ZHANHUN_UPDATE_CURRENT_INDEX(MsgBuffer data)
         {
-			int newPage = data.Body.ReadInt();
+			int currentZhanhunIndex = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			ZhanhunHandler.GC_ZHANHUN_UPDATE_CURRENT_INDEX(newPage, extraInfo);
+			ZhanhunHandler.GC_ZHANHUN_UPDATE_CURRENT_INDEX(currentZhanhunIndex, extraInfo);
         }
 
 		public void GC_ZHANHUN_ADD(MsgBuffer data)
@@ -100,9 +100,9 @@ namespace Assets.Scripts.Game.Message.Message
         {
 			long zhanhunId = data.Body.ReadLong();
 			int level = data.Body.ReadInt();
-			int level_exp = data.Body.ReadInt();
+			int exp = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			ZhanhunHandler.GC_ZHANHUN_LEVEL_UP(zhanhunId, level, level_exp, extraInfo);
+			ZhanhunHandler.GC_ZHANHUN_LEVEL_UP(zhanhunId, level, exp, extraInfo);
         }
 
 		public void GC_ZHANHUN_UPDATE_TEAM_POSITION(MsgBuffer data)
@@ -115,7 +115,7 @@ namespace Assets.Scripts.Game.Message.Message
 
 		public void GC_ZHANHUN_LIEHUN_FIFTY(MsgBuffer data)
         {
-			// Here the template-id list is read before the type and count ints, unlike most
+			// Here the template-id list is read before the total exp and money cost ints, unlike most
 			// readers, which put header fields first.
 			int i = 0, lengetzhanhunTmplIds = 0;
 			List<int> getzhanhunTmplIds = new List<int>();
@@ -124,10 +124,10 @@ namespace Assets.Scripts.Game.Message.Message
 			{
 				getzhanhunTmplIds.Add(data.Body.ReadInt());
 			}
-			int type = data.Body.ReadInt();
-			int fiftycount = data.Body.ReadInt();
+			int totalExp = data.Body.ReadInt();
+			int costMoney = data.Body.ReadInt();
 			string extraInfo = data.Body.ReadUTF();
-			ZhanhunHandler.GC_ZHANHUN_LIEHUN_FIFTY(getzhanhunTmplIds, type, fiftycount, extraInfo);
+			ZhanhunHandler.GC_ZHANHUN_LIEHUN_FIFTY(getzhanhunTmplIds, totalExp, costMoney, extraInfo);
         }
     }
 }
