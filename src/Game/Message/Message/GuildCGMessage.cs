@@ -176,21 +176,21 @@ namespace Assets.Scripts.Game.Message.Message
 		public static void CG_GUILD_FINISH_QUEST(int id, List<int> parameters)
 		{
 			GameMessage.ResetBuffer();
-			// num is reset again before the loop, so this first assignment has no effect on the
+			// index is reset again before the loop, so this first assignment has no effect on the
 			// packet.
-			int num = 0;
+			int index = 0;
 			GameMessage.MsgBuffer.Body.WriteInt(id);
 			// The element count goes out through WriteShort although Count is an int. A list
 			// longer than a short can hold would make the count disagree with the ints that
 			// follow.
 			GameMessage.MsgBuffer.Body.WriteShort(parameters.Count);
-			num = 0;
+			index = 0;
 			// One int per element, in list order, right after the count. An empty list sends a
 			// count of zero and no elements. A null list throws before anything is sent.
-			while (num < parameters.Count)
+			while (index < parameters.Count)
 			{
-				GameMessage.MsgBuffer.Body.WriteInt(parameters[num]);
-				num++;
+				GameMessage.MsgBuffer.Body.WriteInt(parameters[index]);
+				index++;
 			}
 			GameMessage.SendPackage(MessageType.CG_GUILD_FINISH_QUEST, GameMessage.MsgBuffer);
 		}
