@@ -345,7 +345,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             }
             // The gold shown as owned is read from player property 412, while the cost comes from
             // the rank template; the gold amount is not checked before sending the request.
-            haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(412));
+            haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SILVER));
             costGoldItem.SetData(3, false, costGold);
 
             needTitleLabel.gameObject.SetActive(!isMaxLevel);

@@ -129,7 +129,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
     void UpdateGold()
     {
       trainPillLabel.Content = DataTypeHelper.formatRound(ItemManager.Singleton.GetItemCountByTemplateId(HeroManager.Singleton.GetHeroConfigTemplate.TrainItemId, ItemManager.ItemType.NormalItem));
-      silverLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(412));
+      silverLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SILVER));
       goldLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.TotalGold);
     }
 
@@ -247,7 +247,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         return;
       }
 
-      int playerPower = PlayerModelLocator.Singleton.GetProperty(449);
+      int playerPower = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_POWER);
       int tempValue = playerPower - replacePower;
       if (tempValue > 0)
       {
@@ -298,7 +298,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
       isReplaceSucc = true;
       // Records total power before the save; UpdatePower shows the difference from this value as a
       // tip, e.g. 5200 then 5350 shows "+150".
-      replacePower = PlayerModelLocator.Singleton.GetProperty(449);
+      replacePower = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_POWER);
       AudioManager.Instance.PlayEffectSound(AudioEffectSoundType.OnCardlevelup);
     }
   }

@@ -128,7 +128,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             this.expLabel.Content = HeroDetailManager.Singleton.TargetExp.ToString();
             this.heroCountLabel.Content = HeroDetailManager.Singleton.testCostList.Count.ToString();
             
-            int playerMaxLevel = PlayerModelLocator.Singleton.GetProperty(408);
+            int playerMaxLevel = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             int currentLevel = HeroDetailManager.Singleton.TargetLevel;
             // Warns only when the preview level would pass the cap taken from player property 408;
             // selection is not changed.

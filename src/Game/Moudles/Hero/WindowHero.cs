@@ -241,7 +241,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
         private void OnChangeBagSize(MessageObject eb)
         {
-            int bagCapacity = PlayerModelLocator.Singleton.GetProperty(417);
+            int bagCapacity = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_HERO_BAG_SIZE);
 
             // Shows owned hero count over capacity, for example "12/50".
             this.capacityLabel.Content = PlayerModelLocator.Singleton.heros.Count + "/" + bagCapacity;
