@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void BossActityStateChange(MessageObject eb)
         {
-            int num = PlayerModelLocator.Singleton.GetProperty(0x198);
+            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             // This is the same condition used in OnInitComponents. The button needs an active boss
             // event and property 0x198 at or above the world-boss unlock level. It reruns on
             // changes to 0x198 and on activity open-state messages.
@@ -112,13 +112,13 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnSliverChanged(MessageObject eb)
         {
-            this.coinItem.SetValue(PlayerModelLocator.Singleton.GetProperty(0x19c));
+            this.coinItem.SetValue(PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SILVER));
         }
 
         private void OnEnegryChanged(MessageObject eb)
         {
-            int num = PlayerModelLocator.Singleton.GetProperty(0x194);
-            int num2 = PlayerModelLocator.Singleton.GetProperty(0x195);
+            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY);
+            int num2 = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY_MAX);
             RecoverBaseTemplate recoverBaseTemplate = LevelUpManager.Instance.GetRecoverBaseTemplate();
             int energyNextRestoreSeconds = RestoreManager.Instance.EnergyNextRestoreSeconds;
             // Reminders are only scheduled while energy is below its cap, the player has energy
@@ -154,8 +154,8 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnEnduranceChanged(MessageObject eb)
         {
-            int num = PlayerModelLocator.Singleton.GetProperty(0x196);
-            int num2 = PlayerModelLocator.Singleton.GetProperty(0x197);
+            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDURANCE);
+            int num2 = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDUR_MAX);
             RecoverBaseTemplate recoverBaseTemplate = LevelUpManager.Instance.GetRecoverBaseTemplate();
             int staminaNextRestoreSeconds = RestoreManager.Instance.StaminaNextRestoreSeconds;
             // Same rules as the energy handler, using the stamina properties, the stamina setting
@@ -185,7 +185,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             // 0 means no meal bonus and returns early. 1 is lunch and 2 is dinner, each gated by
             // its own setting. Any other value still clears pending reminders but adds none,
             // because str stays empty.
-            int num = PlayerModelLocator.Singleton.GetProperty(0x390);
+            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_REST_PROMPT);
             if (num != 0)
             {
                 if ((num != 1) || SettingManager.Singleton.LunchNotice)
@@ -251,7 +251,7 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             if (this.btnLuckyMoney != null)
             {
-                int num = PlayerModelLocator.Singleton.GetProperty(0x3a5);
+                int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_LUCK_MONEY);
                 // The flag is only refreshed while the button is shown. When the button is hidden,
                 // the flag keeps whatever state it last had.
                 if (num > 0)
@@ -318,7 +318,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             this.btnWorldBoss = base.FindChildComponent<UISprite>("BtnWorldBoss");
             // The world-boss button is set here from current state. Later changes arrive through
             // BossActityStateChange.
-            int num = PlayerModelLocator.Singleton.GetProperty(0x198);
+            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             this.btnWorldBoss.gameObject.SetActive((WorldBossLocator.Instance.activityState > 0) && (LevelUpManager.Instance.GetFuncOpenLevel(FuncType.WorldBoss) <= num));
             this.btnLuckyMoney = base.FindChildComponent<UISprite>("BtnLuckyMoney");
             this.btnLuckyMoney.gameObject.SetActive(false);
@@ -374,7 +374,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             // models, so the bar is correct even if nothing has been received since it was last
             // shown.
             base.OnShow();
-            int num = PlayerModelLocator.Singleton.GetProperty(0x19c);
+            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SILVER);
             int totalGold = PlayerModelLocator.Singleton.TotalGold;
             this.coinItem.SetValue(num);
             this.goldenItem.SetValue(totalGold);
@@ -552,7 +552,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             {
                 // Property 0x1c6 equal to 1 opens window 0x1a32 and toggles 0x1bbc. Any other
                 // value opens 0x1a38.
-                int num = PlayerModelLocator.Singleton.GetProperty(0x1c6);
+                int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
                 if (num == 1)
                 {
                     WindowManager.CurrentWindow = 0x1a32;

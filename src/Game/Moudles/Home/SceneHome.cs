@@ -339,7 +339,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                     {
                         return;
                     }
-                    int state = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(454);
+                    int state = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
                     // Property 454 equal to 1 opens one guild window; any other value, including
                     // 0, opens the other.
                     if (1 == state)

@@ -99,10 +99,10 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             RefreshExpBar();
             RefreshImage();
-            Lvl = PlayerModelLocator.Singleton.GetProperty(408);
-            Vip = PlayerModelLocator.Singleton.GetProperty(418);
-            PowerValue = PlayerModelLocator.Singleton.GetProperty(449).formatRound();
-            Name = PlayerModelLocator.Singleton.GetStringProperty(502);
+            Lvl = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
+            Vip = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_VIP_LEVEL);
+            PowerValue = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_POWER).formatRound();
+            Name = PlayerModelLocator.Singleton.GetStringProperty(RoleProperties.CHARACTER_NAME);
             RefreshStar();
         }
 
@@ -159,7 +159,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnChangePower(MessageObject eb)
         {
-            PowerValue = PlayerModelLocator.Singleton.GetProperty(449).formatRound();
+            PowerValue = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_POWER).formatRound();
         }
 
         //监听头像改变
@@ -177,19 +177,19 @@ namespace Assets.Scripts.Game.Moudles.Home
         //监听等级改变
         private void OnChangeLvl(MessageObject eb)
         {
-            Lvl = PlayerModelLocator.Singleton.GetProperty(408);
+            Lvl = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
         }
 
         //监听vip等级改变
         private void OnChangeVipLvl(MessageObject eb)
         {
-            Vip = PlayerModelLocator.Singleton.GetProperty(418);
+            Vip = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_VIP_LEVEL);
         }
 
         //监听主人名字改变
         private void OnChangeName(MessageObject eb)
         {
-            Name = PlayerModelLocator.Singleton.GetStringProperty(502);
+            Name = PlayerModelLocator.Singleton.GetStringProperty(RoleProperties.CHARACTER_NAME);
         }
 
         private void OnHead(object sender, EventArgs e)
@@ -203,7 +203,7 @@ namespace Assets.Scripts.Game.Moudles.Home
         //刷新头像
         private void RefreshImage()
         {
-            var iconId = PlayerModelLocator.Singleton.GetProperty(447);
+            var iconId = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ICON_TEMPLATE_ID);
             HeroTemplate pheroTemplate = HeroManager.Singleton.GetHeroTemplate(iconId);
             // An unknown icon id leaves the previous portrait in place.
             if (pheroTemplate!=null)
@@ -231,8 +231,8 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             if (expBar != null)
             {
-                var exp = PlayerModelLocator.Singleton.GetProperty(401);
-                var maxExp = PlayerModelLocator.Singleton.GetProperty(402);
+                var exp = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_CURRENT_EXP);
+                var maxExp = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_EXP_MAX);
                 // The float multiply avoids integer division: 30 exp of 120 gives 0.25 rather than
                 // 0. A max of zero yields infinity or NaN.
                 ExpBarValue = exp / (maxExp * 1.0f);
