@@ -57,9 +57,9 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
             // Snapshot of level, energy and stamina taken before a change, so OnShow can show the
             // before and after values side by side. Call this before the change, or the window
             // shows the same value twice.
-            lvlUpInfoData.PreLvl = PlayerModelLocator.Singleton.GetProperty(408);
-            lvlUpInfoData.PreEnergy = PlayerModelLocator.Singleton.GetProperty(404);
-            lvlUpInfoData.PreStamina = PlayerModelLocator.Singleton.GetProperty(406);
+            lvlUpInfoData.PreLvl = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
+            lvlUpInfoData.PreEnergy = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY);
+            lvlUpInfoData.PreStamina = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDURANCE);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
         public static void ShowLevelUp(bool isToggle = false, Action callBack = null)
         {
             mcallBack = callBack;
-            int currentLv = PlayerModelLocator.Singleton.GetProperty(408);
+            int currentLv = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             // Only a real level gain opens the window; otherwise the cached raid message window is
             // shown at once instead of when the window hides.
             bool isLv = currentLv > lvlUpInfoData.PreLvl;
@@ -133,13 +133,13 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
         {
             base.OnShow();
             
-            int currentLevel = PlayerModelLocator.Singleton.GetProperty(408);
+            int currentLevel = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
 
             lvlChangedItem.SetData(lvlUpInfoData.PreLvl, currentLevel);
 
-            energyChangedItem.SetData(lvlUpInfoData.PreEnergy, PlayerModelLocator.Singleton.GetProperty(404));
+            energyChangedItem.SetData(lvlUpInfoData.PreEnergy, PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY));
 
-            staminaChangedItem.SetData(lvlUpInfoData.PreStamina, PlayerModelLocator.Singleton.GetProperty(406));
+            staminaChangedItem.SetData(lvlUpInfoData.PreStamina, PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDURANCE));
 
             // The energy and stamina "after" values can still change while the window is open, so
             // the labels follow those property events. OnHide must unsubscribe with the same keys.
@@ -165,7 +165,7 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
         {
             if (lvlUpInfoData != null)
             {
-                energyChangedItem.SetData(lvlUpInfoData.PreEnergy, PlayerModelLocator.Singleton.GetProperty(404));
+                energyChangedItem.SetData(lvlUpInfoData.PreEnergy, PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY));
             }
         }
 
@@ -173,7 +173,7 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
         {
             if (lvlUpInfoData != null)
             {
-                staminaChangedItem.SetData(lvlUpInfoData.PreStamina, PlayerModelLocator.Singleton.GetProperty(406));
+                staminaChangedItem.SetData(lvlUpInfoData.PreStamina, PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDURANCE));
             }
         }
 
@@ -306,7 +306,7 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
             nameLbl.text = lvlFuncTemp.Name;
             desLbl.text = lvlFuncTemp.Desc;
             iconImage.Source = LevelUpManager.Instance.GetFuncIcon(id);
-            int level = PlayerModelLocator.Singleton.GetProperty(408);
+            int level = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             // A function counts as open only if it is unlocked and the service has not closed it.
             // The goto button also needs a jump target, with JumpUI 0 meaning there is none.
             bool isFunOpen = FuncOpenManager.Instance.IsFuncOpen(id) && !FuncOpenManager.Instance.IsCloseFuncByService(id);
