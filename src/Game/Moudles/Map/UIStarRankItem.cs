@@ -53,12 +53,12 @@ namespace Assets.Scripts.Game.Moudles.Map
             }
             // A row counts as the player's own when its name equals player string property 502;
             // name is the only key compared.
-            bool flag = data.name == PlayerModelLocator.Singleton.GetStringProperty(502);
+            bool flag = data.name == PlayerModelLocator.Singleton.GetStringProperty(Constant.RoleProperties.CHARACTER_NAME);
             rankTextItem.SetRank(data.rank, false);
             playerNameLbl.text = data.name;
             // Reset to defaultBg for other rows so a recycled row does not keep the own-row
             // background.
-            spBg.spriteName = (data.name == PlayerModelLocator.Singleton.GetStringProperty(502)) ? "bg2" : defaultBg;
+            spBg.spriteName = (data.name == PlayerModelLocator.Singleton.GetStringProperty(Constant.RoleProperties.CHARACTER_NAME)) ? "bg2" : defaultBg;
             starCountLbl.text = data.star.ToString();
             playerLv.text = data.level.ToString();
             // Colours are only set to white, never restored, so a recycled row that once showed

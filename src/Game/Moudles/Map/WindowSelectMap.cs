@@ -268,12 +268,12 @@ namespace Assets.Scripts.Game.Moudles.Map
                 bool flag = PlayerModelLocator.Singleton.OpenRemindFlagFunc();
                 if (flag)
                 {
-                    int property = PlayerModelLocator.Singleton.GetProperty(0x38d);
+                    int property = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_MINGJIANG_RAID_PROMPT);
                     bool famousMapRemindFlagShow = RemindFlagManager.Singleton.GetFamousMapRemindFlagShow();
                     // Famous-hero badge shows if property 0x38d is positive or the remind manager
                     // requests it.
                     mingjiangFlag.gameObject.SetActive((property > 0) || famousMapRemindFlagShow);
-                    int num3 = PlayerModelLocator.Singleton.GetProperty(0x38c);
+                    int num3 = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_DAILY_RAID_PROMPT);
                     activityFlag.gameObject.SetActive(num3 > 0);
                 }
             }
@@ -288,7 +288,7 @@ namespace Assets.Scripts.Game.Moudles.Map
             }
             if (mingjiangFlag != null)
             {
-                int property = PlayerModelLocator.Singleton.GetProperty(0x38d);
+                int property = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_MINGJIANG_RAID_PROMPT);
                 bool famousMapRemindFlagShow = RemindFlagManager.Singleton.GetFamousMapRemindFlagShow();
                 mingjiangFlag.gameObject.SetActive((property > 0) || famousMapRemindFlagShow);
             }

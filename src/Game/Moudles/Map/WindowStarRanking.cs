@@ -77,8 +77,8 @@ namespace Assets.Scripts.Game.Moudles.Map
                 selfRankItem.ViewRoot.transform.Find("Bg").gameObject.SetActive(false);
             }
             RaidRankData data2 = new RaidRankData {
-                name = PlayerModelLocator.Singleton.GetStringProperty(502),
-                level = PlayerModelLocator.Singleton.GetProperty(408),
+                name = PlayerModelLocator.Singleton.GetStringProperty(RoleProperties.CHARACTER_NAME),
+                level = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL),
                 rank = (int) objArray[2]
             };
             // The player's star count comes from a different source for each type; any other type
@@ -86,7 +86,7 @@ namespace Assets.Scripts.Game.Moudles.Map
             switch (num)
             {
                 case 1:
-                    data2.star = PlayerModelLocator.Singleton.GetProperty(0x1b3);
+                    data2.star = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_RAID_STAR);
                     titlelabel.text = Lang.GetValue(MoudleName.unique, "starRank");
                     break;
 
@@ -96,7 +96,7 @@ namespace Assets.Scripts.Game.Moudles.Map
                     break;
 
                 case 3:
-                    data2.star = PlayerModelLocator.Singleton.GetProperty(0x1c8);
+                    data2.star = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ELITE_STAR);
                     titlelabel.text = Lang.GetValue(MoudleName.unique, "starRank") + "【" + Lang.GetValue(MoudleName.raid, "eliteContent") + "】";
                     break;
             }
