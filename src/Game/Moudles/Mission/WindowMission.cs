@@ -241,7 +241,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 
 		private void OnChanllenge(object sender, EventArgs e)
 		{
-			int property = PlayerModelLocator.Singleton.GetProperty(404);
+			int property = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY);
 			// Property 404 is compared with the stage's energy cost. When it is too low, the buy
 			// window opens instead of a battle.
 			if (property < this.stageTemplate.CostEnergy)
