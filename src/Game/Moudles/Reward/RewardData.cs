@@ -131,7 +131,7 @@ namespace Assets.Scripts.Game.Moudles.Reward
                 {
                     // The shop avatar template is chosen by id together with a player property
                     // value.
-                    int property = PlayerModelLocator.Singleton.GetProperty(0x1a3);
+                    int property = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_SEX);
                     AvatarItemTemplate shopAvatarItemTemplate = FashionManager.Singleton.GetShopAvatarItemTemplate(id, property);
                     if (shopAvatarItemTemplate != null)
                     {
