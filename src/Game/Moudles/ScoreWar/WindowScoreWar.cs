@@ -233,7 +233,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             this.rewardFlagSprite.gameObject.SetActive(false);
             this.endHideObj.SetActive(false);
             this.UpdateHonor(null);
-            this.selfPowerLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(0x1c1).ToString();
+            this.selfPowerLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_POWER).ToString();
         }
 
         protected override void OnAttachEvent()
@@ -318,7 +318,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
 
         private void UpdateHonor(MessageObject eb = null)
         {
-            this.selfHonorLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(0x1dc).ToString();
+            this.selfHonorLabel.Content = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_CROSS_MEDAL).ToString();
         }
 
         private void UpdateRefreshCount(MessageObject eb = null)
