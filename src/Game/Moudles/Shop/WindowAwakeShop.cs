@@ -249,7 +249,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 		/// <param name="eb"></param>
 		private void UpdateJiangHun(MessageObject eb = null)
 		{
-			shenhunLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(433));
+			shenhunLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SHEN_SPIRIT));
 		}
 
 		/// <summary>

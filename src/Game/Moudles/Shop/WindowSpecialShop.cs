@@ -247,7 +247,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
         /// <param name="eb"></param>
         private void UpdateJiangHun(MessageObject eb = null)
         {
-            this.jianghunLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(432));
+            this.jianghunLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_JIANG_SPIRIT));
         }
 
         /// <summary>

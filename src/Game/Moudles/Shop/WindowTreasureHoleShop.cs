@@ -88,7 +88,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 
         private void OnSliverChanged(MessageObject eb = null)
         {
-            int sliver = PlayerModelLocator.Singleton.GetProperty(412);
+            int sliver = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SILVER);
             this.silverLabel.Content = DataTypeHelper.formatRound(sliver);
         }
 

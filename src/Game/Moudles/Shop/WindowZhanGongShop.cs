@@ -125,7 +125,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 
         private void UpdateFeat(MessageObject eb)
         {
-            this.featLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(441));
+            this.featLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_FEAT));
         }
 
         private void UpdateItemCost(MessageObject eb = null)
