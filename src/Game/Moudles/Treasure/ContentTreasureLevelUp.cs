@@ -218,7 +218,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 
         void ON_CHARACTER_SILVER_CHANGED(MessageObject eb)
         {
-            haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(412), false);
+            haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SILVER), false);
             costGoldItem.SetData(3, false, TreasureDetailManager.Singleton.Sliver);
         }
 

@@ -200,7 +200,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 		private void ON_CHARACTER_SILVER_CHANGED(MessageObject eb)
 		{
 			// Currency type 3 with the player's property 412 as the owned amount.
-			this.haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(412), false);
+			this.haveGoldItem.SetData(3, true, PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SILVER), false);
 		}
 		/// <summary>
 		/// Blocks the request at max level with a tip; material sufficiency is not checked here.
