@@ -92,7 +92,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
                 : string.Empty;
 
             // Player power is read from property 449 and rounded for display.
-            myPowerValueLabel.text = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(449));
+            myPowerValueLabel.text = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_POWER));
             // Difficulty indexes 0 to 2 select both the reward row and the DifficultyGroup entry,
             // so both lists need at least three items.
             levelContent0.SetData(stageTemplate, 0);
