@@ -136,7 +136,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
     void OnSelectTimes(object sender, EventArgs e)
     {
       HeroDetailManager.Singleton.SelectTrainTime = new Action<int>(SelectComplete);
-      WindowManager.ToggleView(3408, null);
+      WindowManager.ToggleView(WindowType.WINDOW_SELECT_TRAIN_TIMES, null);
     }
 
     void SelectComplete(int times)

@@ -439,7 +439,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                 if(lastWakeStar < currentHeroAwakeBaseTemplate.AwakeStar)
                 {
                     //觉醒成功
-                    WindowManager.HideWindow(3402);
+                    WindowManager.HideWindow(WindowType.WINDOW_HERO_DETAIL);
                     WindowManager.ToggleView(WindowType.WINDOW_WAKE_SUCCESS);
                 }
                 else

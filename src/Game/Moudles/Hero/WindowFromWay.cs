@@ -93,7 +93,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             rewardType = theRewardType;
             rewardId = id;
             rewardCount = count;
-            WindowManager.ToggleView(3407);
+            WindowManager.ToggleView(WindowType.WINDOW_FROM_WAY);
         }
     }
 
@@ -163,11 +163,11 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
             // Closes this window and the other windows in the chain that led here before jumping,
             // so none of them remain stacked over the destination.
-            WindowManager.HideWindow(3407);
-            WindowManager.HideWindow(3208);
-            WindowManager.HideWindow(3209);
-            WindowManager.HideWindow(3211);
-            WindowManager.HideWindow(3413);
+            WindowManager.HideWindow(WindowType.WINDOW_FROM_WAY);
+            WindowManager.HideWindow(WindowType.WINDOW_WAKEITEM_INFO);
+            WindowManager.HideWindow(WindowType.WINDOW_WAKEITEM_COMPOSE);
+            WindowManager.HideWindow(WindowType.WINDOW_WAKEITEM_CHECK);
+            WindowManager.HideWindow(WindowType.WINDOW_WAKEITEM_PREVIEW);
             JumpUIManager.Singleton.Jump(this.productWay);
             return;
         }

@@ -216,7 +216,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             // Expects MsgValue to be an object array with the composed id at index 1.
             object[] objs = (object[])eb.MsgValue;
             int id = (int)objs[1];
-            WindowManager.ToggleView(3414, id);
+            WindowManager.ToggleView(WindowType.Window_RECRUITHEROSUCCESS, id);
         }
 
         private void RefreshView(MessageObject eb)
@@ -236,7 +236,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         private void OnClickSale(object sender, EventArgs e)
         {
             //卖武将
-            WindowManager.CurrentWindow = 3409;
+            WindowManager.CurrentWindow = WindowType.WINDOW_SALE_HERO;
         }
 
         private void OnChangeBagSize(MessageObject eb)
