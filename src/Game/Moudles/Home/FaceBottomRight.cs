@@ -124,7 +124,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         void OnQuick(object sender, System.EventArgs e)
         {
-            WindowManager.ShowWindow(2802, WindowReg.OpenType.BIND);
+            WindowManager.ShowWindow(WindowType.WINDOW_CREATE_ACCOUNT, WindowReg.OpenType.BIND);
         }
 
         public void SetQuickState()
@@ -161,7 +161,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         void OnHero(object sender, System.EventArgs e)
         {
-            WindowManager.CurrentWindow = 3401;
+            WindowManager.CurrentWindow = WindowType.WINDOW_HERO;
         }
 
         void OnFormation(object sender, System.EventArgs e)
@@ -176,17 +176,17 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         void OnEquip(object sender, System.EventArgs e)
         {
-            WindowManager.CurrentWindow = 2901;
+            WindowManager.CurrentWindow = WindowType.WINDOW_EQUIPMENT;
         }
 
         void OnBag(object sender, System.EventArgs e)
         {
-            WindowManager.CurrentWindow = 3201;
+            WindowManager.CurrentWindow = WindowType.WINDOW_BAG;
         }
 
         void OnTreasure(object sender, System.EventArgs e)
         {
-            WindowManager.CurrentWindow = 3501;
+            WindowManager.CurrentWindow = WindowType.WINDOW_TREASURE;
         }
 
         void OnDestiny(object sender, System.EventArgs e)

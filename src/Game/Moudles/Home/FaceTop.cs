@@ -98,7 +98,7 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             if (FuncOpenManager.Instance.CheckFun(0x3a))
             {
-                WindowManager.ShowWindow(0x1a91, null, null, 0);
+                WindowManager.ShowWindow(WindowType.WINDOW_BOSS, null, null, 0);
             }
         }
 
@@ -301,7 +301,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             new UIRestoreItem(base.FindChildComponent<UILabel>("EnergyLabel"), 0x194, 0x195);
             new UIRestoreItem(base.FindChildComponent<UILabel>("StaminaLabel"), 0x196, 0x197);
             this.mainCharInfo = new UIMainCharInfo(base.FindChild("layer_Head", null), delegate {
-                WindowManager.CurrentWindow = 0x1195;
+                WindowManager.CurrentWindow = WindowType.WINDOW_MAIN_PLAYER_INFO;
             });
             this.btnPrizesSprite = base.FindChildComponent<UISprite>("BtnPrizes");
             this.sevenDaySprite = base.FindChildComponent<UISprite>("BtnSeven");
@@ -475,12 +475,12 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnAddGolden()
         {
-            WindowManager.ToggleView(0x125d, 1);
+            WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
         }
 
         private void OnRecharge(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(0x125d, 1);
+            WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
         }
 
         private void OnNotice(object sender, EventArgs e)
@@ -490,17 +490,17 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnSign(object sender, EventArgs e)
         {
-            WindowManager.ShowWindow(0x1324, 100, null, 0);
+            WindowManager.ShowWindow(WindowType.WINDOW_ACTIVITYS, 100, null, 0);
         }
 
         private void OnSevenDay(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = 0x1965;
+            WindowManager.CurrentWindow = WindowType.WINDOW_SEVEN_DAY;
         }
 
         private void OnPrizes(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = 0x19c9;
+            WindowManager.CurrentWindow = WindowType.WINDOW_PRIZES;
         }
 
         private void OnAddSilver(object sender, EventArgs e)
@@ -520,27 +520,27 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnActivity(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = 0x1324;
+            WindowManager.CurrentWindow = WindowType.WINDOW_ACTIVITYS;
         }
 
         private void OnFirstRecharge(object sender, EventArgs e)
         {
-            WindowManager.ShowWindow(0x1324, 8, null, 0);
+            WindowManager.ShowWindow(WindowType.WINDOW_ACTIVITYS, 8, null, 0);
         }
 
         private void OnPanjun(object sender, EventArgs e)
         {
-            WindowManager.ShowWindow(0x170d, null, null, 0);
+            WindowManager.ShowWindow(WindowType.WINDOW_PANJUN, null, null, 0);
         }
 
         private void OnOpenServer(object sender, EventArgs e)
         {
-            WindowManager.ShowWindow(0x1324, 2, null, 0);
+            WindowManager.ShowWindow(WindowType.WINDOW_ACTIVITYS, 2, null, 0);
         }
 
         private void OnLuckyMoney(object sender, EventArgs e)
         {
-            WindowManager.ShowWindow(0x1324, 7, null, 0);
+            WindowManager.ShowWindow(WindowType.WINDOW_ACTIVITYS, 7, null, 0);
         }
 
         private void OnFactionWar(object sender, EventArgs e)
@@ -555,19 +555,19 @@ namespace Assets.Scripts.Game.Moudles.Home
                 int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
                 if (num == 1)
                 {
-                    WindowManager.CurrentWindow = 0x1a32;
-                    WindowManager.ToggleView(0x1bbc, null);
+                    WindowManager.CurrentWindow = WindowType.WINDOW_FACTIONSCENE;
+                    WindowManager.ToggleView(WindowType.WINDOW_FACTIONWAR, null);
                 }
                 else
                 {
-                    WindowManager.CurrentWindow = 0x1a38;
+                    WindowManager.CurrentWindow = WindowType.WINDOW_FACTIONLIST;
                 }
             }
         }
 
         private void OnConsume(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = 0x1bd0;
+            WindowManager.CurrentWindow = WindowType.WINDOW_CONSUMEACTIVITIES;
         }
 
 

@@ -308,28 +308,28 @@ namespace Assets.Scripts.Game.Moudles.Home
             switch (name)
             {
                 case HOME_SHANG_CHEN:
-                    Core.World.WindowManager.CurrentWindow = 3001;
+                    Core.World.WindowManager.CurrentWindow = WindowType.WINDOW_SHOP;
                     break;
                 case SHANG_REN:
-                    Core.World.WindowManager.CurrentWindow = 3003;
+                    Core.World.WindowManager.CurrentWindow = WindowType.WINDOW_SPECIAL_SHOP;
                     break;
                 case HOME_JIU_GUAN:
-                    Core.World.WindowManager.CurrentWindow = 3701;
+                    Core.World.WindowManager.CurrentWindow = WindowType.WINDOW_PUB;
                     break;
                 case HOME_ZHEN_ZHAN:
                     RaidManager.Instance.EnterMissionScene(RaidConstent.SelMapType.NormalRaid);
                     break;
                 case HOME_SHI_LIAN:
-                    Core.World.WindowManager.CurrentWindow = 5602;
+                    Core.World.WindowManager.CurrentWindow = WindowType.WINDOW_CHALLENGE_TOWER;
                     break;
                 case HOME_LEI_TAI:
-                    Core.World.WindowManager.CurrentWindow = 5601;
+                    Core.World.WindowManager.CurrentWindow = WindowType.WINDOW_CHALLENGE;
                     break;
                 case HOME_HUO_DONG:
-                    Core.World.WindowManager.CurrentWindow = 6001;
+                    Core.World.WindowManager.CurrentWindow = WindowType.WINDOW_FAMOUS;
                     break;
                 case HOME_ZHAO_JIANG:
-                    Core.World.WindowManager.CurrentWindow = 4900;
+                    Core.World.WindowManager.CurrentWindow = WindowType.WINDOW_ACTIVITYS;
                     break;
                 // The guild is checked a second time through CheckFun(54), on top of the generic
                 // lock check above, and returns quietly if that fails.
@@ -344,11 +344,11 @@ namespace Assets.Scripts.Game.Moudles.Home
                     // 0, opens the other.
                     if (1 == state)
                     {
-                        Core.World.WindowManager.CurrentWindow = 6706;
+                        Core.World.WindowManager.CurrentWindow = WindowType.WINDOW_FACTIONSCENE;
                     }
                     else
                     {
-                        Core.World.WindowManager.CurrentWindow = 6712;
+                        Core.World.WindowManager.CurrentWindow = WindowType.WINDOW_FACTIONLIST;
                     }
                     break;
                 default:
