@@ -44,7 +44,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         private void OnAddHero(object sender, System.EventArgs e)
         {
             // Switches the current window to id 6203 rather than opening it on top of this one.
-            WindowManager.CurrentWindow = 6203;
+            WindowManager.CurrentWindow = Constant.WindowType.WINDOW_CITY_SELECT_HERO;
         }
 
         internal void SetData(LingdiInfoData lingdiInfoData, LingdiTemplate lingdiTemplate)

@@ -80,7 +80,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         {
             // The parent window 6202 is hidden before the battle request, and the stage id is
             // recorded first so the battle result can find which territory was fought.
-            WindowManager.HideWindow(6202);
+            WindowManager.HideWindow(Constant.WindowType.WINDOW_CITY_INFO);
             LingDiManager.Singleton.battleStageId = stageTemplate.Id;
             BattleResult.SetBattleTypeViaPveType(RaidConstent.PveBattleType.Lingdi);
             // Requires SetData to have run; stageTemplate is null otherwise.

@@ -167,7 +167,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         {
             if (modelChar!=null)
             {
-                WindowManager.CurrentWindow = 6203;
+                WindowManager.CurrentWindow = WindowType.WINDOW_CITY_SELECT_HERO;
             }
         }
 

@@ -79,7 +79,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
                 // The selection is stored on the manager; reopening the city window then shows
                 // mode selection in place of the picker.
                 LingDiManager.Singleton.selectHeroTemplateId = heroData.templateId;
-                WindowManager.ShowWindow(6202, LingDiManager.Singleton.currentLingdiInfoData);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_CITY_INFO, LingDiManager.Singleton.currentLingdiInfoData);
             }
         }
 

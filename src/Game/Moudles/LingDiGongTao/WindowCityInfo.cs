@@ -151,7 +151,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
 
         private void OnClose(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = 6201;
+            WindowManager.CurrentWindow = WindowType.WINDOW_LINGDIGONGTAO;
         }
 
         protected override void OnHide()

@@ -37,7 +37,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         private void OnClose(object sender, EventArgs e)
         {
             // Returns to the city window with the shared territory data, not the previous Data.
-            WindowManager.ShowWindow(6202, LingDiManager.Singleton.currentLingdiInfoData);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_CITY_INFO, LingDiManager.Singleton.currentLingdiInfoData);
         }
     }
 }

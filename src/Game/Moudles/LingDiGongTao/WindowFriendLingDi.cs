@@ -61,7 +61,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
 
         private void OnGoto(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(4802, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_RECOMMEND_FRIEND, null);
             Hide();
         }
 
