@@ -216,7 +216,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             if (AppManager.Instance.RemoteVersion.AppVersion.openMaintain)
             {
                 Debug.Log("server is Maintaining");
-                WindowManager.ShowWindow(2806, AppManager.Instance.RemoteVersion.AppVersion.maintainNotice);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_MAINTAIN_NOTICE, AppManager.Instance.RemoteVersion.AppVersion.maintainNotice);
                 return;
             }
             // With saved credentials, login goes straight in behind the waiting screen. Otherwise
@@ -247,7 +247,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             if (AppManager.Instance.RemoteVersion.AppVersion.openMaintain)
             {
                 Debug.Log("server is Maintaining");
-                WindowManager.ShowWindow(2806, AppManager.Instance.RemoteVersion.AppVersion.maintainNotice);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_MAINTAIN_NOTICE, AppManager.Instance.RemoteVersion.AppVersion.maintainNotice);
             }
             else
             {
@@ -262,7 +262,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             if (AppManager.Instance.RemoteVersion.AppVersion.openMaintain)
             {
                 Debug.Log("server is Maintaining");
-                WindowManager.ShowWindow(2806, AppManager.Instance.RemoteVersion.AppVersion.maintainNotice);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_MAINTAIN_NOTICE, AppManager.Instance.RemoteVersion.AppVersion.maintainNotice);
             }
             else
             {
@@ -289,7 +289,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             if (AppManager.Instance.RemoteVersion.AppVersion.openMaintain)
             {
                 Debug.Log("server is Maintaining");
-                WindowManager.ShowWindow(2806, AppManager.Instance.RemoteVersion.AppVersion.maintainNotice);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_MAINTAIN_NOTICE, AppManager.Instance.RemoteVersion.AppVersion.maintainNotice);
                 return;
             }
             // Logs out first, then logs in again: a quick user goes through type 0, any other user
@@ -314,7 +314,7 @@ namespace Assets.Scripts.Game.Moudles.Login
             }
             else
             {
-                WindowManager.CurrentWindow = 2804;
+                WindowManager.CurrentWindow = Constant.WindowType.WINDOW_SERVERS;
             }
         }
 
