@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
             // Tapping the character block opens the same view as the change-head button, id 4502.
             this.mainCharInfo = new UIMainCharInfo(FindChild("LayerMainChar"), () =>
             {
-                WindowManager.ToggleView(4502, null);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_CHANGE_CHAR_HEAD, null);
             });
             this.mainCharInfo.SetBarValueStyle(UIMainCharInfo.ExpBarValueStyle.Slash);
 
@@ -132,7 +132,7 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
 
         private void OnHeroAtlas(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(3410, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_HERO_ATLAS, null);
         }
 
         private void OnAccount(object sender, System.EventArgs e)
@@ -162,18 +162,18 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
 
         private void OnSetting(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(2701, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_SYSTEMSETTING, null);
         }
 
         private void OnChangeHead(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(4502, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_CHANGE_CHAR_HEAD, null);
         }
 
 
         private void OnBindAccount(object sender, System.EventArgs e)
         {
-            WindowManager.ShowWindow(2802, Login.WindowReg.OpenType.BIND);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_CREATE_ACCOUNT, Login.WindowReg.OpenType.BIND);
         }
 
         /// <summary>

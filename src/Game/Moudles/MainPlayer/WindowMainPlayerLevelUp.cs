@@ -85,9 +85,9 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
                 GuideManager.Singleton.CheckGuide(true, GuideTrigger.Trigger_Level);
 
                 if (isToggle)
-                    WindowManager.ToggleView(6301);
+                    WindowManager.ToggleView(WindowType.WINDOW_MAIN_PLAYER_LEVELUP);
                 else
-                    WindowManager.CurrentWindow = 6301;
+                    WindowManager.CurrentWindow = WindowType.WINDOW_MAIN_PLAYER_LEVELUP;
 
             }
             else
