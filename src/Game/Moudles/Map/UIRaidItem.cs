@@ -251,7 +251,7 @@ namespace Assets.Scripts.Game.Moudles.Map
         {
             // ToggleView opens window 3123 if it is closed; the window is only filled when
             // GetWindow returns the reward panel.
-            WindowManager.ToggleView(3123);
+            WindowManager.ToggleView(WindowType.WINDOW_STAGE_REWARD);
             Moudles.Mission.WindowStageReward window = WindowManager.GetWindow(3123) as Moudles.Mission.WindowStageReward;
             if (window != null)
             {
@@ -279,11 +279,11 @@ namespace Assets.Scripts.Game.Moudles.Map
             // null decides which info window opens.
             if (raidStageInfoData != null)
             {
-                WindowManager.ToggleView(3117, raidStageInfoData);
+                WindowManager.ToggleView(WindowType.WINDOW_MISSION, raidStageInfoData);
             }
             else
             {
-                WindowManager.ToggleView(3121, famousStageInfoData);
+                WindowManager.ToggleView(WindowType.WINDOW_FAMOUS_HERO_MISSION, famousStageInfoData);
             }
         }
 

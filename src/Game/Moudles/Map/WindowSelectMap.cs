@@ -181,7 +181,7 @@ namespace Assets.Scripts.Game.Moudles.Map
                     {
                         return;
                     }
-                    WindowManager.ToggleView(0xc36, null);
+                    WindowManager.ToggleView(WindowType.WINDOW_ACTIVITYRAID, null);
                 }
             }
             else
