@@ -220,11 +220,11 @@ namespace Assets.Scripts.Game.Moudles.Mission
             {
                 // After completion the window returns to window 3118; an intro instead opens 3120
                 // with the same raid data.
-                WindowManager.CurrentWindow = 3118;
+                WindowManager.CurrentWindow = WindowType.WINDOW_SELECTMAP;
             }
             else
             {
-                WindowManager.ShowWindow(3120, raidInfoData != null ? (object)raidInfoData : raidTemplate);
+                WindowManager.ShowWindow(WindowType.WINDOW_SELECT_MISSION, raidInfoData != null ? (object)raidInfoData : raidTemplate);
                 GuideManager.Singleton.CheckStageLock();
 
                 if (!string.IsNullOrEmpty(raidTemplate.TheySayWhat))

@@ -58,9 +58,9 @@ namespace Assets.Scripts.Game.Moudles.Mission
             WindowMission.CurRaidStageTemplate = stageTemplate;
             BattleResult.SetBattleTypeViaRaidId(this.stageTemplate.RaidId, this.stageTemplate.Id);
             // Windows 3118, 3117 and 3119 are hidden before the battle request goes out.
-            WindowManager.HideWindow(3118, false, false);
-            WindowManager.HideWindow(3117, false, false);
-            WindowManager.HideWindow(3119, false, false);
+            WindowManager.HideWindow(WindowType.WINDOW_SELECTMAP, false, false);
+            WindowManager.HideWindow(WindowType.WINDOW_MISSION, false, false);
+            WindowManager.HideWindow(WindowType.WINDOWE_PIC_MISSION, false, false);
             // Unlike the hero stage window, this sends the request with no energy or attempt-count
             // check.
             BattleResult.RequestPveBattle(stageTemplate.Id, 1);
@@ -101,12 +101,12 @@ namespace Assets.Scripts.Game.Moudles.Mission
             Hide();
             dropInfos.Clear();
             // Closing returns to the normal raid map.
-            WindowManager.ShowWindow(3118, RaidConstent.SelMapType.NormalRaid);
+            WindowManager.ShowWindow(WindowType.WINDOW_SELECTMAP, RaidConstent.SelMapType.NormalRaid);
         }
 
         private void OnFormation(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = 3801;
+            WindowManager.CurrentWindow = WindowType.WINDOW_SETFORMATION;
         }
 
     }

@@ -113,8 +113,8 @@ namespace Assets.Scripts.Game.Moudles.Mission
             // The current stage is stored and windows 3121 and 3120 are hidden before the battle
             // request.
             WindowMission.CurRaidStageTemplate = stageTemplate;
-            WindowManager.HideWindow(3121);
-            WindowManager.HideWindow(3120);
+            WindowManager.HideWindow(Constant.WindowType.WINDOW_FAMOUS_HERO_MISSION);
+            WindowManager.HideWindow(Constant.WindowType.WINDOW_SELECT_MISSION);
             BattleResult.SetBattleTypeViaRaidId(this.stageTemplate.RaidId, famousStageInfoData.StageId);
             WindowMainPlayerLevelUp.StartCacheData();
 
@@ -126,7 +126,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 
         private void OnSetFormation(object sender, System.EventArgs e)
         {
-            WindowManager.CurrentWindow = 3801;
+            WindowManager.CurrentWindow = Constant.WindowType.WINDOW_SETFORMATION;
         }
 
         protected override void OnData()

@@ -221,7 +221,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 				{
 					if (FuncOpenManager.Instance.CheckFun(50))
 					{
-						WindowManager.ToggleView(3125, new object[]
+						WindowManager.ToggleView(WindowType.WINDOW_STAGE_SWEEP, new object[]
 						{
 							this.stageTemplate,
 							1
@@ -264,8 +264,8 @@ namespace Assets.Scripts.Game.Moudles.Mission
 					WindowMainPlayerLevelUp.StartCacheData();
 					WindowMission.CurRaidStageTemplate = RaidManager.Instance.GetRaidStageTemplate(this.raidStageInfoData.stageTempId);
 					BattleResult.SetBattleTypeViaRaidId(this.stageTemplate.RaidId, this.raidStageInfoData.stageTempId);
-					WindowManager.HideWindow(3117, false, false);
-					WindowManager.HideWindow(3120, false, false);
+					WindowManager.HideWindow(WindowType.WINDOW_MISSION, false, false);
+					WindowManager.HideWindow(WindowType.WINDOW_SELECT_MISSION, false, false);
 					BattleResult.RequestPveBattle(this.raidStageInfoData.stageTempId, 1);
 					GuideManager.Singleton.CheckRaidTalkState(this.stageTemplate.Id);
 				}
@@ -312,7 +312,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 					{
 						if (isOk)
 						{
-							WindowManager.ToggleView(4701, 1);
+							WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
 						}
 					}, Lang.GetValue(MoudleName.raid, "gotoVip", new object[0]), Lang.GetValue(MoudleName.raid, "thinkDesc", new object[0]), string.Empty);
 				}
@@ -332,7 +332,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 
 		private void OnSetFormation(object sender, EventArgs e)
 		{
-			WindowManager.CurrentWindow = 3801;
+			WindowManager.CurrentWindow = WindowType.WINDOW_SETFORMATION;
 		}
 	}
 }

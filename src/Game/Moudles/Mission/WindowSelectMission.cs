@@ -172,18 +172,18 @@ namespace Assets.Scripts.Game.Moudles.Mission
 			}
 			// Return path: views 3800 and 2901 jump back, hero detail is reopened if a menu was
 			// open, and anything else shows the chapter select with the current map type.
-			if (WindowManager.PreviousView == 3800 || WindowManager.PreviousView == 2901)
+			if (WindowManager.PreviousView == WindowType.WINDOW_FORMATION || WindowManager.PreviousView == WindowType.WINDOW_EQUIPMENT)
 			{
 				JumpUIManager.Singleton.Jump(0, WindowManager.PreviousView, 0);
 			}
-			else if (WindowManager.PreviousView == 3402 && HeroDetailManager.Singleton.currentMenuId != 0)
+			else if (WindowManager.PreviousView == WindowType.WINDOW_HERO_DETAIL && HeroDetailManager.Singleton.currentMenuId != 0)
 			{
-				WindowManager.CurrentWindow = 3401;
+				WindowManager.CurrentWindow = WindowType.WINDOW_HERO;
 				HeroDetailManager.Singleton.OpenHeroDetail(HeroDetailManager.Singleton.currentHeroData, HeroDetailManager.Singleton.curretnTemplateID, HeroDetailManager.Singleton.currentMenuId, false, false, false);
 			}
 			else
 			{
-				WindowManager.ShowWindow(3118, this.currentSelectMap, null, 0);
+				WindowManager.ShowWindow(WindowType.WINDOW_SELECTMAP, this.currentSelectMap, null, 0);
 			}
 		}
 
@@ -396,7 +396,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 			{
 				raidType = 3;
 			}
-			WindowManager.ToggleView(3114, raidType);
+			WindowManager.ToggleView(WindowType.WINDOW_STARRANKING, raidType);
 		}
 
 		protected override void OnHide()
