@@ -532,12 +532,12 @@ namespace Assets.Scripts.Game.Moudles.Pub
 
         private void OnClickHelp(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(3705);
+            WindowManager.ToggleView(WindowType.WINDOW_PUB_ZHENYING_INFO);
         }
 
         void OnClose(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = 3701;
+            WindowManager.CurrentWindow = WindowType.WINDOW_PUB;
         }
 
         protected override void OnHide()

@@ -265,7 +265,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 
 		private void OnCharge(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(4701, 1);
+			WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
 			SceneManager.Instance.CurMain3DScene.SetEnable(false);
 		}
 
@@ -475,7 +475,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 
 		private void OnClose(object sender, EventArgs e)
 		{
-			WindowManager.CurrentWindow = 3701;
+			WindowManager.CurrentWindow = WindowType.WINDOW_PUB;
 		}
 	}
 }
