@@ -41,7 +41,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
             RefineManager.Singleton.CheckPurpleEquip((Action) (() =>
             {
                 RefineManager.Singleton.SaveEquipListFromTemp();
-                WindowManager.HideWindow(5402, false, false);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_ADD_REFINE_ITEM, false, false);
                 NotificationManager.Instance.Notify("REFINE_SELECTED");
             }));
         }

@@ -37,7 +37,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
         private void OnSubmitButton(object sender, EventArgs e)
         {
             RefineManager.Singleton.SaveItemListFromTemp();
-            WindowManager.HideWindow(5402, false, false);
+            WindowManager.HideWindow(Constant.WindowType.WINDOW_ADD_REFINE_ITEM, false, false);
             NotificationManager.Instance.Notify("REFINE_SELECTED");
         }
 

@@ -64,7 +64,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
                 {
                     case ItemManager.ItemType.NormalItem:
                     case ItemManager.ItemType.UseItem:
-                        WindowManager.ToggleView(3202, itemData.TemplateId);
+                        WindowManager.ToggleView(Constant.WindowType.WINDOW_ITEM_DETAIL, itemData.TemplateId);
                         break;
                     case ItemManager.ItemType.Equipment:
                         // Equipment opens its own detail panel with no owned instance (null) and
@@ -73,7 +73,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
                         EquipDetailManager.Singleton.OpenEquipDetail(null, ItemManager.Singleton.GetEquipItemTemplateById(itemData.TemplateId), 0, false, false);//装备会区分已有没，所以用自己的描述
                         break;
                     case ItemManager.ItemType.Treasure:
-                        WindowManager.ToggleView(3502, itemData.TemplateId);
+                        WindowManager.ToggleView(Constant.WindowType.WINDOW_TREASURE_DETAIL, itemData.TemplateId);
                         break;
                     // Fragments fall through with no action, the same as an unknown type.
                     case ItemManager.ItemType.Fragment:

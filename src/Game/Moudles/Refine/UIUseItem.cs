@@ -227,7 +227,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
                         RefineManager.Singleton.CopyItemListToTemp();
                         break;
                 }
-                WindowManager.ToggleView(5402, RefineManager.Singleton.CurState);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_ADD_REFINE_ITEM, RefineManager.Singleton.CurState);
             }
         }
 

@@ -207,7 +207,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
             RefineManager.Singleton.CheckPurpleHero(()=>
             {
                 RefineManager.Singleton.SaveHeroListFromTemp();
-                WindowManager.HideWindow(5402, false, false);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_ADD_REFINE_ITEM, false, false);
                 NotificationManager.Instance.Notify("REFINE_SELECTED");
             });
         }

@@ -158,7 +158,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
     {
       if (!FuncOpenManager.Instance.CheckFun(17))
         return;
-      WindowManager.CurrentWindow = 3003;
+      WindowManager.CurrentWindow = Constant.WindowType.WINDOW_SPECIAL_SHOP;
     }
 
     private void OnClickClose(object sender, EventArgs e)
@@ -177,10 +177,10 @@ namespace Assets.Scripts.Game.Moudles.Refine
       switch (RefineManager.Singleton.CurOperationState)
       {
         case WindowRefine.OperationType.Refine:
-          WindowManager.ToggleView(7200, (object)HelpType.refineBreak);
+          WindowManager.ToggleView(Constant.WindowType.WINDOW_COMMON_HELP, (object)HelpType.refineBreak);
           break;
         case WindowRefine.OperationType.Reborn:
-          WindowManager.ToggleView(7200, (object)HelpType.refineRelive);
+          WindowManager.ToggleView(Constant.WindowType.WINDOW_COMMON_HELP, (object)HelpType.refineRelive);
           break;
       }
     }
