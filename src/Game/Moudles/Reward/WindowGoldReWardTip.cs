@@ -44,7 +44,7 @@ namespace Assets.Scripts.Game.Moudles.Reward
             PlayerName = name;
             ImageSource = image;
             ImageReflection = imageReflection;
-            WindowManager.ToggleView(6402, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_GOLD_REWARD_TIP, null);
         }
 
         protected override void OnInitComponents()
