@@ -241,7 +241,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                         {
                             if (isOk)
                             {
-                                WindowManager.ToggleView(4701, 1);
+                                WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
                             }
                         });
                 }
@@ -272,7 +272,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                         {
                             if (isOk)
                             {
-                                WindowManager.ToggleView(4701, 1);
+                                WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
                             }
                         }
                         );

@@ -174,7 +174,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                         if (isOk)
                         {
                             // Declining the shortage alert leaves the dialog open.
-                            WindowManager.ToggleView(4701, 1);
+                            WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
                         }
                     });
                     return;

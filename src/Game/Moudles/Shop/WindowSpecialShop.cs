@@ -283,7 +283,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 {
                     if (isOk)
                     {
-                        WindowManager.ToggleView(4701, 1);
+                        WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
                     }
             }
                 );
