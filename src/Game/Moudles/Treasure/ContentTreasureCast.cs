@@ -55,7 +55,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 
         private void OnClickHelp(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(7200, HelpType.treasureCast);
+            WindowManager.ToggleView(WindowType.WINDOW_COMMON_HELP, HelpType.treasureCast);
         }
 
         public void SetData(CommonItemData data, Template.item.TreasureItemTemplate template)
