@@ -213,7 +213,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
             // Only open stages react to clicks; locked and passed cards ignore them.
             if(status == LevelStatus.Open)
             {
-                Core.World.WindowManager.ToggleView(5804, stageTemplate);
+                Core.World.WindowManager.ToggleView(WindowType.WINDOW_UNIQUESELECTLEVEL, stageTemplate);
             }
         }
 

@@ -112,7 +112,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
 
         private void OnFormation(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = 3801;
+            WindowManager.CurrentWindow = WindowType.WINDOW_SETFORMATION;
         }
 
         protected override void OnShow()
@@ -202,8 +202,8 @@ namespace Assets.Scripts.Game.Moudles.Unique
 
             // Both windows are hidden before the battle request so they do not stay open over the
             // battle.
-            WindowManager.HideWindow(5801);
-            WindowManager.HideWindow(5804);
+            WindowManager.HideWindow(WindowType.WINDOW_UNIQUE);
+            WindowManager.HideWindow(WindowType.WINDOW_UNIQUESELECTLEVEL);
             BattleResult.SetFaceData(BattleResult.FACESTATUS.UNIQUE_BATTLE, null);
 
             BattleResult.SetBattleTypeViaRaidId(stageTemplate.RaidId, stageTemplate.Id);
