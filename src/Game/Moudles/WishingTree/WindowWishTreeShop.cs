@@ -187,7 +187,7 @@ namespace Assets.Scripts.Game.Moudles.WishingTree
                     {
                         if (isOk)
                         {
-                            WindowManager.ToggleView(4701, 1);
+                            WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
                         }
                     });
                     return;

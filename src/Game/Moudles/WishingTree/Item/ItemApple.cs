@@ -106,7 +106,7 @@ namespace Assets.Scripts.Game.Moudles.WishingTree.Item
         private void OnAppleHandler(object sender,EventArgs e)
         {
             // Passes the reward id as window data; the award window casts it back to int.
-            WindowManager.ToggleView(7304, config.RewardId);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_WISHINGTREEAWRAD, config.RewardId);
         }
 
         /// <summary>

@@ -262,7 +262,7 @@ namespace Assets.Scripts.Game.Moudles.WishingTree.Panel
         IEnumerator WaitAndReFresh(List<int> list)
         {
             yield return new WaitForSeconds(2f);
-            WindowManager.ToggleView(7305, list);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_WISHINGTREEONEKEY, list);
        
         }
         /// <summary>
