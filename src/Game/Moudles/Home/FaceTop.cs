@@ -84,11 +84,11 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void BossActityStateChange(MessageObject eb)
         {
-            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
+            int level = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             // This is the same condition used in OnInitComponents. The button needs an active boss
-            // event and property 0x198 at or above the world-boss unlock level. It reruns on
-            // changes to 0x198 and on activity open-state messages.
-            this.btnWorldBoss.gameObject.SetActive((WorldBossLocator.Instance.activityState > 0) && (LevelUpManager.Instance.GetFuncOpenLevel(FuncType.WorldBoss) <= num));
+            // event and a level at or above the world-boss unlock level. It reruns on level
+            // changes and on activity open-state messages.
+            this.btnWorldBoss.gameObject.SetActive((WorldBossLocator.Instance.activityState > 0) && (LevelUpManager.Instance.GetFuncOpenLevel(FuncType.WorldBoss) <= level));
             // NGUI repositions the grid's children on its next update, so the visible buttons
             // close up around ones that were just hidden or shown.
             this.grid.repositionNow = true;
@@ -117,14 +117,14 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnEnegryChanged(MessageObject eb)
         {
-            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY);
-            int num2 = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY_MAX);
+            int energy = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY);
+            int energyMax = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY_MAX);
             RecoverBaseTemplate recoverBaseTemplate = LevelUpManager.Instance.GetRecoverBaseTemplate();
             int energyNextRestoreSeconds = RestoreManager.Instance.EnergyNextRestoreSeconds;
             // Reminders are only scheduled while energy is below its cap, the player has energy
             // reminders on, and a recover template exists. Reaching the cap clears nothing, so a
             // reminder already scheduled is left in place.
-            if (((num < num2) && SettingManager.Singleton.EnergyNotice) && (recoverBaseTemplate != null))
+            if (((energy < energyMax) && SettingManager.Singleton.EnergyNotice) && (recoverBaseTemplate != null))
             {
                 // The QQ and Xiaomi builds take an absolute date, hour and minute, while every
                 // other build takes a delay in seconds. Both paths must be given the same refill
@@ -133,7 +133,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                 {
                     // Seconds are dropped here. For example, at 14:50:40 a delay of 1200 seconds
                     // gives 15:10:40, which is passed on as hour 15, minute 10.
-                    DateTime time = DateTime.Now + new TimeSpan(0, 0, 0, UIMainPlayerRestoreItem.GetTotalSeconds(num, num2, energyNextRestoreSeconds, recoverBaseTemplate.EnergyRecoverTimeSecs));
+                    DateTime time = DateTime.Now + new TimeSpan(0, 0, 0, UIMainPlayerRestoreItem.GetTotalSeconds(energy, energyMax, energyNextRestoreSeconds, recoverBaseTemplate.EnergyRecoverTimeSecs));
                     string date = XingGeSdk.GetTimeStr(time.Year) + XingGeSdk.GetTimeStr(time.Month) + XingGeSdk.GetTimeStr(time.Day);
                     string hour = XingGeSdk.GetTimeStr(time.Hour);
                     string minutes = XingGeSdk.GetTimeStr(time.Minute);
@@ -146,25 +146,25 @@ namespace Assets.Scripts.Game.Moudles.Home
                 else
                 {
                     LocalNotificationUtil.ClearLocalNotification();
-                    int time2 = UIMainPlayerRestoreItem.GetTotalSeconds(num, num2, energyNextRestoreSeconds, recoverBaseTemplate.EnergyRecoverTimeSecs);
-                    LocalNotificationUtil.AddLocalNotification(AppManager.Instance.AppSetting.GameName, AppManager.Instance.AppSetting.GameName, Lang.GetValue(MoudleName.system, "enegry", new object[0]), time2, false, "UNITY_NOTIFICATOR_ENEGRY");
+                    int delaySeconds = UIMainPlayerRestoreItem.GetTotalSeconds(energy, energyMax, energyNextRestoreSeconds, recoverBaseTemplate.EnergyRecoverTimeSecs);
+                    LocalNotificationUtil.AddLocalNotification(AppManager.Instance.AppSetting.GameName, AppManager.Instance.AppSetting.GameName, Lang.GetValue(MoudleName.system, "enegry", new object[0]), delaySeconds, false, "UNITY_NOTIFICATOR_ENEGRY");
                 }
             }
         }
 
         private void OnEnduranceChanged(MessageObject eb)
         {
-            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDURANCE);
-            int num2 = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDUR_MAX);
+            int endurance = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDURANCE);
+            int enduranceMax = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDUR_MAX);
             RecoverBaseTemplate recoverBaseTemplate = LevelUpManager.Instance.GetRecoverBaseTemplate();
             int staminaNextRestoreSeconds = RestoreManager.Instance.StaminaNextRestoreSeconds;
             // Same rules as the energy handler, using the stamina properties, the stamina setting
             // and EnduranceRecoverTimeSecs. Keep the two handlers in step.
-            if (((num < num2) && SettingManager.Singleton.StaminaNotice) && (recoverBaseTemplate != null))
+            if (((endurance < enduranceMax) && SettingManager.Singleton.StaminaNotice) && (recoverBaseTemplate != null))
             {
                 if ((PlatformConfig.SdkType == PlatformConfig.SDKs.qq) || (PlatformConfig.SdkType == PlatformConfig.SDKs.xiaomi))
                 {
-                    DateTime time = DateTime.Now + new TimeSpan(0, 0, 0, UIMainPlayerRestoreItem.GetTotalSeconds(num, num2, staminaNextRestoreSeconds, recoverBaseTemplate.EnduranceRecoverTimeSecs));
+                    DateTime time = DateTime.Now + new TimeSpan(0, 0, 0, UIMainPlayerRestoreItem.GetTotalSeconds(endurance, enduranceMax, staminaNextRestoreSeconds, recoverBaseTemplate.EnduranceRecoverTimeSecs));
                     string date = XingGeSdk.GetTimeStr(time.Year) + XingGeSdk.GetTimeStr(time.Month) + XingGeSdk.GetTimeStr(time.Day);
                     string hour = XingGeSdk.GetTimeStr(time.Hour);
                     string minutes = XingGeSdk.GetTimeStr(time.Minute);
@@ -174,8 +174,8 @@ namespace Assets.Scripts.Game.Moudles.Home
                 else
                 {
                     LocalNotificationUtil.ClearLocalNotification();
-                    int time2 = UIMainPlayerRestoreItem.GetTotalSeconds(num, num2, staminaNextRestoreSeconds, recoverBaseTemplate.EnduranceRecoverTimeSecs);
-                    LocalNotificationUtil.AddLocalNotification(AppManager.Instance.AppSetting.GameName, AppManager.Instance.AppSetting.GameName, Lang.GetValue(MoudleName.system, "endurance", new object[0]), time2, false, "UNITY_NOTIFICATOR_ENDURANCE");
+                    int delaySeconds = UIMainPlayerRestoreItem.GetTotalSeconds(endurance, enduranceMax, staminaNextRestoreSeconds, recoverBaseTemplate.EnduranceRecoverTimeSecs);
+                    LocalNotificationUtil.AddLocalNotification(AppManager.Instance.AppSetting.GameName, AppManager.Instance.AppSetting.GameName, Lang.GetValue(MoudleName.system, "endurance", new object[0]), delaySeconds, false, "UNITY_NOTIFICATOR_ENDURANCE");
                 }
             }
         }
@@ -185,19 +185,19 @@ namespace Assets.Scripts.Game.Moudles.Home
             // 0 means no meal bonus and returns early. 1 is lunch and 2 is dinner, each gated by
             // its own setting. Any other value still clears pending reminders but adds none,
             // because str stays empty.
-            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_REST_PROMPT);
-            if (num != 0)
+            int mealState = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_REST_PROMPT);
+            if (mealState != 0)
             {
-                if ((num != 1) || SettingManager.Singleton.LunchNotice)
+                if ((mealState != 1) || SettingManager.Singleton.LunchNotice)
                 {
-                    if ((num != 2) || SettingManager.Singleton.DinnerNotice)
+                    if ((mealState != 2) || SettingManager.Singleton.DinnerNotice)
                     {
                         string str = string.Empty;
-                        if (num == 1)
+                        if (mealState == 1)
                         {
                             str = Lang.GetValue(MoudleName.system, "lunch", new object[0]);
                         }
-                        else if (num == 2)
+                        else if (mealState == 2)
                         {
                             str = Lang.GetValue(MoudleName.system, "dinner", new object[0]);
                         }
@@ -251,10 +251,10 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             if (this.btnLuckyMoney != null)
             {
-                int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_LUCK_MONEY);
+                int luckyMoneyPrompt = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_LUCK_MONEY);
                 // The flag is only refreshed while the button is shown. When the button is hidden,
                 // the flag keeps whatever state it last had.
-                if (num > 0)
+                if (luckyMoneyPrompt > 0)
                 {
                     this.btnLuckyMoney.gameObject.SetActive(true);
                     this.SetLuckyMoneyFlagState();
@@ -318,8 +318,8 @@ namespace Assets.Scripts.Game.Moudles.Home
             this.btnWorldBoss = base.FindChildComponent<UISprite>("BtnWorldBoss");
             // The world-boss button is set here from current state. Later changes arrive through
             // BossActityStateChange.
-            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
-            this.btnWorldBoss.gameObject.SetActive((WorldBossLocator.Instance.activityState > 0) && (LevelUpManager.Instance.GetFuncOpenLevel(FuncType.WorldBoss) <= num));
+            int level = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
+            this.btnWorldBoss.gameObject.SetActive((WorldBossLocator.Instance.activityState > 0) && (LevelUpManager.Instance.GetFuncOpenLevel(FuncType.WorldBoss) <= level));
             this.btnLuckyMoney = base.FindChildComponent<UISprite>("BtnLuckyMoney");
             this.btnLuckyMoney.gameObject.SetActive(false);
             this.flagLuckyMoney = base.FindChildComponent<UISprite>("RemindFlag_luckyMoney");
@@ -374,9 +374,9 @@ namespace Assets.Scripts.Game.Moudles.Home
             // models, so the bar is correct even if nothing has been received since it was last
             // shown.
             base.OnShow();
-            int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SILVER);
+            int silver = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SILVER);
             int totalGold = PlayerModelLocator.Singleton.TotalGold;
-            this.coinItem.SetValue(num);
+            this.coinItem.SetValue(silver);
             this.goldenItem.SetValue(totalGold);
             this.mainCharInfo.RefreshUi();
             this.SetSevenDayChangeShow(FuncOpenManager.Instance.IsFuncOpen(0x63));
@@ -436,9 +436,9 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             // A null list is treated like an empty one: the button is hidden and the glow effect
             // is cleared.
-            bool flag = (PrizeModelLocator.Singleton.PrizeMsgInfoDatas != null) && (PrizeModelLocator.Singleton.PrizeMsgInfoDatas.Count > 0);
-            this.btnPrizesSprite.gameObject.SetActive(flag);
-            if (flag)
+            bool hasPrizes = (PrizeModelLocator.Singleton.PrizeMsgInfoDatas != null) && (PrizeModelLocator.Singleton.PrizeMsgInfoDatas.Count > 0);
+            this.btnPrizesSprite.gameObject.SetActive(hasPrizes);
+            if (hasPrizes)
             {
                 // The effect is loaded again on every prize message while prizes exist, not only
                 // on the first.
@@ -547,13 +547,12 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             // CheckFun is called before opening, unlike most buttons here, which open their window
             // directly.
-            bool flag = FuncOpenManager.Instance.CheckFun(0x36);
-            if (flag)
+            if (FuncOpenManager.Instance.CheckFun(0x36))
             {
-                // Property 0x1c6 equal to 1 opens window 0x1a32 and toggles 0x1bbc. Any other
-                // value opens 0x1a38.
-                int num = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
-                if (num == 1)
+                // Guild member state 1 opens the faction scene and toggles the faction war window.
+                // Any other value opens the faction list.
+                int memberState = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
+                if (memberState == 1)
                 {
                     WindowManager.CurrentWindow = WindowType.WINDOW_FACTIONSCENE;
                     WindowManager.ToggleView(WindowType.WINDOW_FACTIONWAR, null);
