@@ -179,15 +179,15 @@ namespace Assets.Scripts.Game.Moudles.Home
             {
                 return;
             }
-            bool flag;
+            bool showFlag;
             // Any positive value counts as "show". Zero or a negative value hides the dot.
             if (newMoneyValue > 0)
             {
-                flag = true;
+                showFlag = true;
             }
             else
             {
-                flag = false;
+                showFlag = false;
             }
 
             // Each activity property is stored in ActivityDic under a fixed activity key (100,
@@ -282,7 +282,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 
             // Runs for every property id, including those the switch above ignores.
             // SetHomeFuncFlagState then routes it to whichever dot or window uses it.
-            SetHomeFuncFlagState(notifyPropId, flag);
+            SetHomeFuncFlagState(notifyPropId, showFlag);
         }
 
         /// <summary>
@@ -372,8 +372,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                 {
                     return;
                 }
-                bool flag = chip.count >= template.ComposeNeedCount;
-                if (flag)
+                if (chip.count >= template.ComposeNeedCount)
                 {
                     isShowFlag = true;
                     break;
@@ -470,8 +469,8 @@ namespace Assets.Scripts.Game.Moudles.Home
             {
                 if (RemindFlagManager.Singleton.FormationFlags.ContainsKey(i))
                 {
-                    List<bool> flag = RemindFlagManager.Singleton.FormationFlags[i];
-                    foreach (bool val in flag)
+                    List<bool> slotFlags = RemindFlagManager.Singleton.FormationFlags[i];
+                    foreach (bool val in slotFlags)
                     {
                         if (val)
                         {
@@ -491,15 +490,15 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void TaskIconFlagShow()
         {
-            int val1 = PlayerModelLocator.Singleton.GetProperty(PlayerPropertyType.PRO_PLAYERTASK_MODULEFLAG);
-            bool flag1 = val1 > 0 ? true : false;
+            int playerTaskFlag = PlayerModelLocator.Singleton.GetProperty(PlayerPropertyType.PRO_PLAYERTASK_MODULEFLAG);
+            bool showPlayerTask = playerTaskFlag > 0 ? true : false;
             // Index 0 is the player-task button and index 1 is the activity-task button on the
             // right panel.
-            faceRight.SetTaskFlagState(0, flag1);
+            faceRight.SetTaskFlagState(0, showPlayerTask);
 
-            int val2 = PlayerModelLocator.Singleton.GetProperty(PlayerPropertyType.PRO_ACTIVITYTASK_MODULEFLAG);
-            bool flag2 = val2 > 0 ? true : false;
-            faceRight.SetTaskFlagState(1, flag2);
+            int activityTaskFlag = PlayerModelLocator.Singleton.GetProperty(PlayerPropertyType.PRO_ACTIVITYTASK_MODULEFLAG);
+            bool showActivityTask = activityTaskFlag > 0 ? true : false;
+            faceRight.SetTaskFlagState(1, showActivityTask);
         }
 
         private void SevenDayFlagShow()
@@ -524,9 +523,9 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             // A NotifyFlag value is used directly as a property id here. It is summed with the VIP
             // store flag, so either being positive lights the dot.
-            int val1 = PlayerModelLocator.Singleton.GetProperty((int)NotifyFlag.ICON_OPENSERVETARGETS);
-            int val2 = PlayerModelLocator.Singleton.GetProperty(PlayerPropertyType.PRO_VIPSTORE_FLAGDATA);
-            faceTop.SetOpenServerFlagState(val1 + val2 > 0);
+            int openServerTargets = PlayerModelLocator.Singleton.GetProperty((int)NotifyFlag.ICON_OPENSERVETARGETS);
+            int vipStoreFlag = PlayerModelLocator.Singleton.GetProperty(PlayerPropertyType.PRO_VIPSTORE_FLAGDATA);
+            faceTop.SetOpenServerFlagState(openServerTargets + vipStoreFlag > 0);
         }
 
         private void ActivityFlagShow()
@@ -628,7 +627,7 @@ namespace Assets.Scripts.Game.Moudles.Home
                 case (int)NotifyFlag.ICON_EXCHANGE_SHOP:
                     OnChallengeTowerState();
                     break;
-                case (int)NotifyFlag.ICON_ACTIVITY4://bug0054819
+                case (int)NotifyFlag.ICON_ACTIVITY4:
                 case (int)NotifyFlag.ICON_DIVINER_BOX:
                     OnChangeSelectMapFlag();
                     break;
