@@ -38,15 +38,15 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
         {
             // The payload is an object array of a category and a rank. Only category 4 belongs to
             // this screen, and other categories are ignored.
-            object[] objArray = (object[]) eb.MsgValue;
-            int num = (int) objArray[0];
-            int num2 = (int) objArray[1];
-            if (num == 4)
+            object[] payload = (object[]) eb.MsgValue;
+            int category = (int) payload[0];
+            int rank = (int) payload[1];
+            if (category == 4)
             {
-                Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.myRank = num2;
+                Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.myRank = rank;
                 // A negative rank means the player is not ranked yet, so a localized text is shown
                 // in place of the number.
-                this.selfRankLabel.Content = (num2 >= 0) ? num2.ToString() : Lang.GetValue(MoudleName.arena, "arenaWeiShangBang", new object[0]);
+                this.selfRankLabel.Content = (rank >= 0) ? rank.ToString() : Lang.GetValue(MoudleName.arena, "arenaWeiShangBang", new object[0]);
             }
         }
 
@@ -63,12 +63,12 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
         {
             // The payload holds the score, the rank and the opponent list, in that order. The
             // casts throw if the sender changes the layout.
-            object[] objArray = (object[]) eb.MsgValue;
-            int num = (int) objArray[0];
-            int num2 = (int) objArray[1];
-            List<CrossScoreCharMsgInfoData> challengeList = (List<CrossScoreCharMsgInfoData>) objArray[2];
-            this.currScoreLabel.Content = num.ToString();
-            this.selfRankLabel.Content = (num2 >= 0) ? num2.ToString() : Lang.GetValue(MoudleName.arena, "arenaWeiShangBang", new object[0]);
+            object[] payload = (object[]) eb.MsgValue;
+            int score = (int) payload[0];
+            int rank = (int) payload[1];
+            List<CrossScoreCharMsgInfoData> challengeList = (List<CrossScoreCharMsgInfoData>) payload[2];
+            this.currScoreLabel.Content = score.ToString();
+            this.selfRankLabel.Content = (rank >= 0) ? rank.ToString() : Lang.GetValue(MoudleName.arena, "arenaWeiShangBang", new object[0]);
             this.UpdateChallengePlayer(challengeList);
             ConsumeActivityInfoData consumeActivityInfoData = Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.consumeActivityInfoData;
             if (this.leftClock != null)
@@ -80,15 +80,14 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             // Opponents can be challenged and the countdown runs only while the activity state is
             // 1. Any other state, or no activity data, clears the time and hides the EndHide
             // group.
-            bool flag = (consumeActivityInfoData != null) && (consumeActivityInfoData.state == 1);
-            if (flag)
+            if ((consumeActivityInfoData != null) && (consumeActivityInfoData.state == 1))
             {
                 this.endHideObj.SetActive(true);
-                long num3 = Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.activityEndTime - TimeUtils.GetServerTimeStampNow;
+                long millisecondsLeft = Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.activityEndTime - TimeUtils.GetServerTimeStampNow;
                 // The end time and server time are in milliseconds, so the gap is scaled to
                 // seconds. For example, 90000 ms left gives a 90 second clock that ticks every
                 // 1000 ms.
-                this.leftClock = TimerManager.Instance.Add(Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.scoreWarClockId, (double) (((float) num3) * 0.001f), -1.0, 1, 0x3e8);
+                this.leftClock = TimerManager.Instance.Add(Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.scoreWarClockId, (double) (((float) millisecondsLeft) * 0.001f), -1.0, 1, 0x3e8);
                 this.leftClock.OnUpdate += new Action<float>(this.UpdateClock);
                 this.leftClock.OnComplete += new Action(this.CompleteClock);
                 // This fills the label at once instead of waiting for the first tick.
@@ -357,24 +356,24 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
 
         private void UpdateRewardFlag(MessageObject eb)
         {
-            bool flag = false;
+            bool hasReward = false;
             // Achievements already claimed are removed from the list. The flag shows if any
             // unclaimed achievement has its win threshold met.
             List<int> crossScoreAchievementList = CrossScoreWarManager.Singleton.GetCrossScoreAchievementList();
-            foreach (int num in Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.getRewardIds)
+            foreach (int rewardId in Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.getRewardIds)
             {
-                crossScoreAchievementList.Remove(num);
+                crossScoreAchievementList.Remove(rewardId);
             }
-            foreach (int num2 in crossScoreAchievementList)
+            foreach (int achievementId in crossScoreAchievementList)
             {
-                CrossScoreAchievementTemplate crossScoreAchievementTemplate = CrossScoreWarManager.Singleton.GetCrossScoreAchievementTemplate(num2);
+                CrossScoreAchievementTemplate crossScoreAchievementTemplate = CrossScoreWarManager.Singleton.GetCrossScoreAchievementTemplate(achievementId);
                 if ((crossScoreAchievementTemplate != null) && (Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.curWinCount >= crossScoreAchievementTemplate.AchievementVal))
                 {
-                    flag = true;
+                    hasReward = true;
                     break;
                 }
             }
-            this.rewardFlagSprite.gameObject.SetActive(flag);
+            this.rewardFlagSprite.gameObject.SetActive(hasReward);
         }
 
         private UILabel leftTimeLabel;
