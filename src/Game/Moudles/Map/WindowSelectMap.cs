@@ -273,8 +273,8 @@ namespace Assets.Scripts.Game.Moudles.Map
                     // Famous-hero badge shows if property 0x38d is positive or the remind manager
                     // requests it.
                     mingjiangFlag.gameObject.SetActive((property > 0) || famousMapRemindFlagShow);
-                    int num3 = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_DAILY_RAID_PROMPT);
-                    activityFlag.gameObject.SetActive(num3 > 0);
+                    int dailyRaidPrompt = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_DAILY_RAID_PROMPT);
+                    activityFlag.gameObject.SetActive(dailyRaidPrompt > 0);
                 }
             }
         }
@@ -315,8 +315,8 @@ namespace Assets.Scripts.Game.Moudles.Map
                 // "112".
                 for (int i = 1; i <= 12; i++)
                 {
-                    string num2 = (i < 10) ? ("10" + i) : ("1" + i);
-                    MapBuilding item = new MapBuilding(num2, "collider/fuben_" + num2);
+                    string epicName = (i < 10) ? ("10" + i) : ("1" + i);
+                    MapBuilding item = new MapBuilding(epicName, "collider/fuben_" + epicName);
                     item.Init(scene);
                     epicList.Add(item);
                 }
@@ -325,9 +325,9 @@ namespace Assets.Scripts.Game.Moudles.Map
                 for (int j = 1; j <= 36; j++)
                 {
                     string name = (j < 10) ? ("0" + j) : ("" + j);
-                    MapBuilding building2 = new MapBuilding(name, "collider/fuben_" + name);
-                    building2.Init(scene);
-                    normalList.Add(building2);
+                    MapBuilding normalBuilding = new MapBuilding(name, "collider/fuben_" + name);
+                    normalBuilding.Init(scene);
+                    normalList.Add(normalBuilding);
                 }
                 rotate.Target = SceneManager.Instance.CurUI3DScene.SceneCamera.gameObject.transform;
                 // Runs only after the building lists exist, because ShowEpic toggles epicList.

@@ -64,9 +64,9 @@ namespace Assets.Scripts.Game.Moudles.Map
         {
             // Reply layout: [0] ranking type (1, 2 or 3), [1] the ranked rows, [2] the player's
             // own rank.
-            object[] objArray = (object[]) eb.MsgValue;
-            List<RaidRankData> datas = (List<RaidRankData>) objArray[1];
-            int num = (int) objArray[0];
+            object[] payload = (object[]) eb.MsgValue;
+            List<RaidRankData> datas = (List<RaidRankData>) payload[1];
+            int rankType = (int) payload[0];
             rankList.SetDataProvider<RaidRankData>(datas, true, true);
             if (selfRankItem == null)
             {
@@ -76,31 +76,31 @@ namespace Assets.Scripts.Game.Moudles.Map
                 GameUtils.MoveToParent(selfRankItemParent, selfRankItem.ViewRoot.transform);
                 selfRankItem.ViewRoot.transform.Find("Bg").gameObject.SetActive(false);
             }
-            RaidRankData data2 = new RaidRankData {
+            RaidRankData selfData = new RaidRankData {
                 name = PlayerModelLocator.Singleton.GetStringProperty(RoleProperties.CHARACTER_NAME),
                 level = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL),
-                rank = (int) objArray[2]
+                rank = (int) payload[2]
             };
             // The player's star count comes from a different source for each type; any other type
             // leaves star at 0 and keeps the current title.
-            switch (num)
+            switch (rankType)
             {
                 case 1:
-                    data2.star = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_RAID_STAR);
+                    selfData.star = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_RAID_STAR);
                     titlelabel.text = Lang.GetValue(MoudleName.unique, "starRank");
                     break;
 
                 case 2:
-                    data2.star = RaidHandler.UniqueInfo.topStarNum;
+                    selfData.star = RaidHandler.UniqueInfo.topStarNum;
                     titlelabel.text = Lang.GetValue(MoudleName.unique, "starRank");
                     break;
 
                 case 3:
-                    data2.star = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ELITE_STAR);
+                    selfData.star = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ELITE_STAR);
                     titlelabel.text = Lang.GetValue(MoudleName.unique, "starRank") + "【" + Lang.GetValue(MoudleName.raid, "eliteContent") + "】";
                     break;
             }
-            selfRankItem.Data = data2;
+            selfRankItem.Data = selfData;
             SetLoading(false, 5, true, false);
         }
 
