@@ -172,10 +172,10 @@ namespace Assets.Scripts.Game.Moudles.Mission
 		/// </summary>
 		private void NormalRestTimesHandler(MessageObject eb)
 		{
-			object[] array = (object[])eb.MsgValue;
-			int num = (int)array[0];
-			int todayFinishTimes = (int)array[1];
-			if (this.raidStageInfoData.stageTempId == num)
+			object[] payload = (object[])eb.MsgValue;
+			int stageTempId = (int)payload[0];
+			int todayFinishTimes = (int)payload[1];
+			if (this.raidStageInfoData.stageTempId == stageTempId)
 			{
 				this.raidStageInfoData.todayFinishTimes = todayFinishTimes;
 				this.remainTimes = this.stageTemplate.DailyLimitTimes - this.raidStageInfoData.todayFinishTimes;
@@ -196,9 +196,9 @@ namespace Assets.Scripts.Game.Moudles.Mission
 		/// </summary>
 		private void NormalResetTimesHandler(MessageObject eb)
 		{
-			object[] array = (object[])eb.MsgValue;
-			int num = (int)array[0];
-			if (this.raidStageInfoData.stageTempId == num)
+			object[] payload = (object[])eb.MsgValue;
+			int stageTempId = (int)payload[0];
+			if (this.raidStageInfoData.stageTempId == stageTempId)
 			{
 				this.raidStageInfoData.todayFinishTimes = 0;
 				this.remainTimes = this.stageTemplate.DailyLimitTimes - this.raidStageInfoData.todayFinishTimes;

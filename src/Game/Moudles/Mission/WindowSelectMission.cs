@@ -284,7 +284,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 			{
 				return;
 			}
-			int num = 0;
+			int effectIndex = 0;
 			switch (this.raidTemplate.MapId)
 			{
 			case 1:
@@ -294,7 +294,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 					// keeps only the last one, and OnHide cleans up through the children.
 					this.uiEffectTool = new UIEffectTool(this.mapImage.transform);
 					// Index 1 gets the second effect and index 0 gets the looping one.
-					if (num == 1)
+					if (effectIndex == 1)
 					{
 						this.uiEffectTool.SetData(pos, "eff_601_shuimian", false, 0.44f);
 					}
@@ -302,14 +302,14 @@ namespace Assets.Scripts.Game.Moudles.Mission
 					{
 						this.uiEffectTool.SetData(pos, "eff_602_pubu", true, 0.44f);
 					}
-					num++;
+					effectIndex++;
 				}
 				break;
 			case 2:
 				foreach (Vector3 pos2 in this.mapEffectDic[2])
 				{
 					this.uiEffectTool = new UIEffectTool(this.mapImage.transform);
-					if (num == 1)
+					if (effectIndex == 1)
 					{
 						this.uiEffectTool.SetData(pos2, "eff_603_wuqi", false, 0.44f);
 					}
@@ -317,14 +317,14 @@ namespace Assets.Scripts.Game.Moudles.Mission
 					{
 						this.uiEffectTool.SetData(pos2, "eff_605_kulou", false, 0.44f);
 					}
-					num++;
+					effectIndex++;
 				}
 				break;
 			case 3:
 				foreach (Vector3 pos3 in this.mapEffectDic[3])
 				{
 					this.uiEffectTool = new UIEffectTool(this.mapImage.transform);
-					if (num == 1)
+					if (effectIndex == 1)
 					{
 						this.uiEffectTool.SetData(pos3, "eff_606_yun01-2", false, 0.44f);
 					}
@@ -332,14 +332,14 @@ namespace Assets.Scripts.Game.Moudles.Mission
 					{
 						this.uiEffectTool.SetData(pos3, "eff_606_yun03", false, 0.44f);
 					}
-					num++;
+					effectIndex++;
 				}
 				break;
 			case 5:
 				foreach (Vector3 pos4 in this.mapEffectDic[5])
 				{
 					this.uiEffectTool = new UIEffectTool(this.mapImage.transform);
-					if (num == 1)
+					if (effectIndex == 1)
 					{
 						this.uiEffectTool.SetData(pos4, "eff_609_bing", false, 0.44f);
 					}
@@ -347,7 +347,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 					{
 						this.uiEffectTool.SetData(pos4, "eff_608_xue", false, 0.44f);
 					}
-					num++;
+					effectIndex++;
 				}
 				break;
 			case 7:
@@ -371,21 +371,21 @@ namespace Assets.Scripts.Game.Moudles.Mission
 		{
 			// Throws if this raid id has no entry in the famous-hero stage map. Stage order
 			// follows that list.
-			List<int> list = RaidManager.Instance.GetRaidAndStageMapByRaidType(RaidConstent.PveBattleType.FamousHero)[raidTemp.Id];
-			List<FamousStageInfoData> list2 = new List<FamousStageInfoData>();
+			List<int> stageIds = RaidManager.Instance.GetRaidAndStageMapByRaidType(RaidConstent.PveBattleType.FamousHero)[raidTemp.Id];
+			List<FamousStageInfoData> stageInfoDatas = new List<FamousStageInfoData>();
 			int i = 0;
-			int count = list.Count;
+			int count = stageIds.Count;
 			while (i < count)
 			{
 				FamousStageInfoData item = new FamousStageInfoData
 				{
-					StageId = list[i],
-					IsClear = RaidModelLocator.Instance.FamousClearId.Contains(list[i])
+					StageId = stageIds[i],
+					IsClear = RaidModelLocator.Instance.FamousClearId.Contains(stageIds[i])
 				};
-				list2.Add(item);
+				stageInfoDatas.Add(item);
 				i++;
 			}
-			return list2;
+			return stageInfoDatas;
 		}
 
 		private void OnStarRank(object sender, EventArgs e)
