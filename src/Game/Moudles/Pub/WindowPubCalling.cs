@@ -271,24 +271,24 @@ namespace Assets.Scripts.Game.Moudles.Pub
 
 		private void GC_LOTTERY_UPDATE_5STAR_TIMES(MessageObject eb)
 		{
-			int num = (int)eb.MsgValue;
-			PubManager.Singleton.get5StarHeroRestTimes = num;
-			this.UpdateStarTimes(num);
+			int restTimes = (int)eb.MsgValue;
+			PubManager.Singleton.get5StarHeroRestTimes = restTimes;
+			this.UpdateStarTimes(restTimes);
 		}
 
 		private void GC_LOTTERY_CHOOSE_RESULT(MessageObject eb)
 		{
-			object[] array = (object[])eb.MsgValue;
-			List<int> list = (List<int>)array[0];
-			List<int> list2 = (List<int>)array[1];
-			int num = (int)array[2];
+			object[] payload = (object[])eb.MsgValue;
+			List<int> heroTempIds = (List<int>)payload[0];
+			List<int> shadowCardTemplateIds = (List<int>)payload[1];
+			int lotteryId = (int)payload[2];
 			// Results for another lottery are ignored, so a reply meant for a different draw never
 			// replaces the heroes shown here.
-			if (num != PubManager.Singleton.CurrentlotteryId)
+			if (lotteryId != PubManager.Singleton.CurrentlotteryId)
 			{
 				return;
 			}
-			this.ShowData(list);
+			this.ShowData(heroTempIds);
 		}
 
 		private void ShowData(List<int> heroTempId)
@@ -315,8 +315,8 @@ namespace Assets.Scripts.Game.Moudles.Pub
 		/// </summary>
 		private void ShowOneHeroInfo()
 		{
-			int num = this.heroTempList[this.currentListIndex];
-			HeroTemplate heroTemplate = HeroManager.Singleton.GetHeroTemplate(num);
+			int heroTempId = this.heroTempList[this.currentListIndex];
+			HeroTemplate heroTemplate = HeroManager.Singleton.GetHeroTemplate(heroTempId);
 			this.orangeTipSprite.gameObject.SetActive(heroTemplate.Star == 5);
 			this.countrySprite.spriteName = HeroManager.Singleton.GetHeroCountrySpriteName(heroTemplate.Country);
 			this.heroNameLabel.text = ColorType.GetColorByStar(heroTemplate.Star, heroTemplate.Name, false);
@@ -341,10 +341,10 @@ namespace Assets.Scripts.Game.Moudles.Pub
 				AudioManager.Instance.PlayCustomSound(heroTemplate.Voice, CustomSoundAudioDefine.CustomSoundType.Npc, true);
 			}
 			this.currentListIndex++;
-			bool flag = this.currentListIndex < this.heroTempList.Count;
+			bool hasMore = this.currentListIndex < this.heroTempList.Count;
 			// Close only becomes available after the last hero, so playback of a multi-recruit
 			// cannot be left partway.
-			this.closeBtn.IsActive = !flag;
+			this.closeBtn.IsActive = !hasMore;
 			// Recruit again is only offered after a single recruit, and that is also the only time
 			// the next cost is shown.
 			this.continueBtn.IsActive = (this.heroTempList.Count <= 1);
@@ -359,7 +359,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 				this.nextCostLabel.IsActive = false;
 				this.shenjiangTipLabel.gameObject.SetActive(false);
 			}
-			if (flag)
+			if (hasMore)
 			{
 				GameUtils.DelayExcute(1.2f, new DelayManager.Callback(this.ShowOneHeroInfo));
 			}

@@ -48,15 +48,15 @@ namespace Assets.Scripts.Game.Moudles.Pub
 		protected override void OnShow()
 		{
 			base.OnShow();
-			int num = this.btns.Length;
+			int btnCount = this.btns.Length;
 			// Data holds a faction number from 1 to 4; only that tab stays enabled, and the list
 			// comes from the zhenying lottery's display pool.
 			if (base.Data != null)
 			{
-				int num2 = (int)base.Data - 1;
-				for (int i = 0; i < num; i++)
+				int selectedIndex = (int)base.Data - 1;
+				for (int i = 0; i < btnCount; i++)
 				{
-					bool enabled = i == num2;
+					bool enabled = i == selectedIndex;
 					this.btns[i].isEnabled = enabled;
 					StyleManager.Singleton.SetObjectGray(this.btns[i].gameObject, !enabled);
 				}
@@ -66,13 +66,13 @@ namespace Assets.Scripts.Game.Moudles.Pub
 				// Setting SelectIndex to its current value may not raise OnChange, so the list is
 				// refreshed directly in that case; with a new displayerId it would otherwise keep
 				// the old contents.
-				if (this.menuGroup.SelectIndex == num2)
+				if (this.menuGroup.SelectIndex == selectedIndex)
 				{
 					this.OnChange();
 				}
 				else
 				{
-					this.menuGroup.SelectIndex = num2;
+					this.menuGroup.SelectIndex = selectedIndex;
 				}
 			}
 			else
@@ -87,7 +87,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
 				{
 					this.displayerId = PubManager.Singleton.shenjiangTemplate.DisplayDropId;
 				}
-				for (int j = 0; j < num; j++)
+				for (int j = 0; j < btnCount; j++)
 				{
 					bool isEnabled = true;
 					this.btns[j].isEnabled = isEnabled;

@@ -351,10 +351,10 @@ namespace Assets.Scripts.Game.Moudles.Pub
 
         void GC_LOTTERY_UPDATE_5STAR_TIMES(MessageObject eb)
         {
-            int num = (int)eb.MsgValue;
+            int restTimes = (int)eb.MsgValue;
             // This only stores the new count. The tip label is refreshed on the next show or after
             // the result window opens.
-            PubManager.Singleton.get5StarHeroRestTimes = num;
+            PubManager.Singleton.get5StarHeroRestTimes = restTimes;
         }
         /// <summary>
         /// Locks the guide effect stage during the delay, then shows the heroes of the result that
