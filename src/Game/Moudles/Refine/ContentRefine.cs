@@ -137,9 +137,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
             }
             else
             {
-                bool flag = RemindFlagManager.Singleton.CanEquipBreak();
-
-                if (flag)
+                if (RemindFlagManager.Singleton.CanEquipBreak())
                 {
                     equipFlag.gameObject.SetActive(true);
                 }
@@ -155,9 +153,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
             }
             else
             {
-                bool flag = RemindFlagManager.Singleton.CanHeroBreak();
-
-                if (flag)
+                if (RemindFlagManager.Singleton.CanHeroBreak())
                 {
                     heroFlag.gameObject.SetActive(true);
                 }
@@ -257,46 +253,46 @@ namespace Assets.Scripts.Game.Moudles.Refine
         /// </summary>
         private void OnSubmit(object sender, System.EventArgs e)
         {
-            bool flag = true;
+            bool hasSelection = true;
 
             switch (RefineManager.Singleton.CurState)
             {
                 case RefineType.Hero:
-                    List<long> list1 = RefineManager.Singleton.SelectHeroList;
-                    if (list1.Count != 0)
+                    List<long> heroIds = RefineManager.Singleton.SelectHeroList;
+                    if (heroIds.Count != 0)
                     {
-                        LianhuaCGMessage.CG_RESOVLE_HEROS(list1);
+                        LianhuaCGMessage.CG_RESOVLE_HEROS(heroIds);
                     }
                     else
                     {
-                        flag = false;
+                        hasSelection = false;
                     }
                     break;
                 case RefineType.Equip:
-                    List<short> list2 = RefineManager.Singleton.GetSelectEquipIndexList();
-                    if (list2.Count != 0)
+                    List<short> equipIndexes = RefineManager.Singleton.GetSelectEquipIndexList();
+                    if (equipIndexes.Count != 0)
                     {
-                        LianhuaCGMessage.CG_RESOVLE_ITEMS((int)RefineType.Equip, list2);
+                        LianhuaCGMessage.CG_RESOVLE_ITEMS((int)RefineType.Equip, equipIndexes);
                     }
                     else
                     {
-                        flag = false;
+                        hasSelection = false;
                     }
                     break;
                 case RefineType.TreasureItem:
-                    List<short> list3 = RefineManager.Singleton.GetSelectItemIndexList();
-                    if (list3.Count != 0)
+                    List<short> itemIndexes = RefineManager.Singleton.GetSelectItemIndexList();
+                    if (itemIndexes.Count != 0)
                     {
-                        LianhuaCGMessage.CG_RESOVLE_ITEMS((int)RefineType.TreasureItem, list3);
+                        LianhuaCGMessage.CG_RESOVLE_ITEMS((int)RefineType.TreasureItem, itemIndexes);
                     }
                     else
                     {
-                        flag = false;
+                        hasSelection = false;
                     }
                     break;
             }
 
-            if (!flag)
+            if (!hasSelection)
             {
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.refine, "refineTip"), null);
             }
@@ -315,24 +311,24 @@ namespace Assets.Scripts.Game.Moudles.Refine
             switch (RefineManager.Singleton.CurState)
             {
                 case RefineType.Hero:
-                    List<long> list1 = RefineManager.Singleton.SelectHeroList;
-                    if (list1.Count != 0)
+                    List<long> heroIds = RefineManager.Singleton.SelectHeroList;
+                    if (heroIds.Count != 0)
                     {
-                        LianhuaCGMessage.CG_REQ_RESOVLE_HEROS(list1);
+                        LianhuaCGMessage.CG_REQ_RESOVLE_HEROS(heroIds);
                     }
                     break;
                 case RefineType.Equip:
-                    List<short> list2 = RefineManager.Singleton.GetSelectEquipIndexList();
-                    if (list2.Count != 0)
+                    List<short> equipIndexes = RefineManager.Singleton.GetSelectEquipIndexList();
+                    if (equipIndexes.Count != 0)
                     {
-                        LianhuaCGMessage.CG_REQ_RESOVLE_ITEMS((int)RefineType.Equip, list2);
+                        LianhuaCGMessage.CG_REQ_RESOVLE_ITEMS((int)RefineType.Equip, equipIndexes);
                     }
                     break;
                 case RefineType.TreasureItem:
-                    List<short> list3 = RefineManager.Singleton.GetSelectItemIndexList();
-                    if (list3.Count != 0)
+                    List<short> itemIndexes = RefineManager.Singleton.GetSelectItemIndexList();
+                    if (itemIndexes.Count != 0)
                     {
-                        LianhuaCGMessage.CG_REQ_RESOVLE_ITEMS((int)RefineType.TreasureItem, list3);
+                        LianhuaCGMessage.CG_REQ_RESOVLE_ITEMS((int)RefineType.TreasureItem, itemIndexes);
                     }
                     break;
             }
