@@ -50,7 +50,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
             if (this.itemData == null)
                 return;
             this.levelLabel.text = this.itemData.level.ToString();
-            this.refineLabel.text = Lang.GetValue(MoudleName.equipWindow, "textRefineLevel", (object)this.itemData.refineLevel);
+            this.refineLabel.text = Lang.GetValue(MoudleName.equipWindow, "textRefineLevel", this.itemData.refineLevel);
             EquipItemTemplate equipItemTemplateById = ItemManager.Singleton.GetEquipItemTemplateById(this.itemData.templateId);
             this.SetData(equipItemTemplateById, false, this.itemData);
             Dictionary<int, double> equipLevelAttrs = EquipManager.Singleton.GetEquipLevelAttrs(this.itemData.level, equipItemTemplateById);
@@ -59,21 +59,20 @@ namespace Assets.Scripts.Game.Moudles.Refine
             // The counter leaves out the newline after the last attribute, so both labels stay
             // line-aligned with no trailing blank line. Example: 3 attributes give 2 newlines in
             // each label.
-            int num1 = 0;
+            int attrIndex = 0;
             int count = equipLevelAttrs.Count;
             foreach (KeyValuePair<int, double> keyValuePair in equipLevelAttrs)
             {
-                UILabel local_2 = this.attrLeftLabel;
                 // Names go into the left label and values into the right, one line per attribute,
                 // so the two labels must get the same number of lines.
-                local_2.text = local_2.text + PropertiesType.GetNameByKey(keyValuePair.Key) + ":";
+                this.attrLeftLabel.text = this.attrLeftLabel.text + PropertiesType.GetNameByKey(keyValuePair.Key) + ":";
                 this.attrRightLabel.text += PropertiesType.GetAttrValue(keyValuePair.Key, keyValuePair.Value, false);
-                if (num1 < count - 1)
+                if (attrIndex < count - 1)
                 {
                     this.attrLeftLabel.text += "\n";
                     this.attrRightLabel.text += "\n";
                 }
-                ++num1;
+                ++attrIndex;
             }
             this.IsSelect = RefineManager.Singleton.IsSelectedEquip(this.itemData.uuid);
             this.selectBox.IsSelect = this.IsSelect;
@@ -87,7 +86,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
         {
             if (!this.IsSelect && RefineManager.Singleton.SelectTempEquipList.Count >= RefineManager.Singleton.GetMaxSelectCount())
             {
-                TipManager.Instance.Bubble(Lang.GetValue(MoudleName.refine, "refineTip6", (object)RefineManager.Singleton.GetMaxSelectCount()), (UnityEngine.GameObject)null, CSS.Styles.STYLE_GREEN_TIP_Label, (UIAtlas)null, string.Empty);
+                TipManager.Instance.Bubble(Lang.GetValue(MoudleName.refine, "refineTip6", RefineManager.Singleton.GetMaxSelectCount()), null, CSS.Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
                 // Untick the box the tap already ticked, because the selection was refused.
                 this.selectBox.IsSelect = false;
             }

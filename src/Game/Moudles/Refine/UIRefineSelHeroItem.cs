@@ -65,11 +65,11 @@ namespace Assets.Scripts.Game.Moudles.Refine
             this.selectBox.IsSelect = this.IsSelect;
             // Registers the select box under a per-row key using ItemIndex; the callback sets the
             // box to the flipped state and then runs the same handler a tap would.
-            UIModelLocator.Singleton.AddUI("btn_refineselecthero" + (object)this.ItemIndex, new UIPointObject(this.selectBox.gameObject, (Action<object, EventArgs>)((o, e) =>
+            UIModelLocator.Singleton.AddUI("btn_refineselecthero" + this.ItemIndex, new UIPointObject(this.selectBox.gameObject, (o, e) =>
             {
                 this.selectBox.IsSelect = !this.IsSelect;
                 this.OnSelectHero(0);
-            }), 0.0f, false, (Action<object>)null, false, true));
+            }, 0.0f, false, null, false, true));
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
         {
             if (!this.IsSelect && RefineManager.Singleton.SelectTempHeroList.Count >= RefineManager.Singleton.GetMaxSelectCount())
             {
-                TipManager.Instance.Bubble(Lang.GetValue(MoudleName.refine, "refineTip5", (object)RefineManager.Singleton.GetMaxSelectCount()), (UnityEngine.GameObject)null, CSS.Styles.STYLE_GREEN_TIP_Label, (UIAtlas)null, string.Empty);
+                TipManager.Instance.Bubble(Lang.GetValue(MoudleName.refine, "refineTip5", RefineManager.Singleton.GetMaxSelectCount()), null, CSS.Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
                 // The box has already ticked itself, so it is forced back to unticked to match the
                 // refused selection.
                 this.selectBox.IsSelect = false;

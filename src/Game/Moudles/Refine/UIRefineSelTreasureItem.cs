@@ -60,28 +60,27 @@ namespace Assets.Scripts.Game.Moudles.Refine
             this.levelLabel.text = this.itemData.level.ToString();
             this.attrLeftLabel.text = string.Empty;
             this.attrRightLabel.text = string.Empty;
-            int num1 = 0;
+            int attrIndex = 0;
             int count = treasureTemplateById.AttrAmends.Count;
             foreach (KeyValuePair<int, HeroAttrAmend> keyValuePair in treasureTemplateById.AttrAmends)
             {
                 // Value grows linearly from BaseVal at level 1. Example: BaseVal 10, ValPL 2 at
                 // level 4 gives 10 + 2 × 3 = 16.
-                double num2 = keyValuePair.Value.BaseVal + keyValuePair.Value.ValPL * (double)(level - 1);
-                UILabel local_2 = this.attrLeftLabel;
-                local_2.text = local_2.text + PropertiesType.GetNameByKey(keyValuePair.Key) + ":";
-                this.attrRightLabel.text += PropertiesType.GetAttrValue(keyValuePair.Key, keyValuePair.Value.Percent, num2, false);
+                double attrValue = keyValuePair.Value.BaseVal + keyValuePair.Value.ValPL * (double)(level - 1);
+                this.attrLeftLabel.text = this.attrLeftLabel.text + PropertiesType.GetNameByKey(keyValuePair.Key) + ":";
+                this.attrRightLabel.text += PropertiesType.GetAttrValue(keyValuePair.Key, keyValuePair.Value.Percent, attrValue, false);
                 // Newline only between entries, so the left and right labels stay the same height.
-                if (num1 < count - 1)
+                if (attrIndex < count - 1)
                 {
                     this.attrLeftLabel.text += "\n";
                     this.attrRightLabel.text += "\n";
                 }
-                ++num1;
+                ++attrIndex;
             }
             this.IsSelect = RefineManager.Singleton.IsSelectedItem(this.itemData.uuid);
             this.selectBox.IsSelect = this.IsSelect;
             // The refine label shows washLevel, not refineLevel.
-            this.refineLabel.text = Lang.GetValue(MoudleName.equipWindow, "textRefineLevel", (object)this.itemData.washLevel);
+            this.refineLabel.text = Lang.GetValue(MoudleName.equipWindow, "textRefineLevel", this.itemData.washLevel);
             // The refine-level group is hidden for experience treasures.
             this.RefineLevel.SetActive(!treasureTemplateById.ExpTreasure);
         }
@@ -91,7 +90,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
             // Adding stops at GetMaxSelectCount; removing is always allowed.
             if (!this.IsSelect && RefineManager.Singleton.SelectTempItemList.Count >= RefineManager.Singleton.GetMaxSelectCount())
             {
-                TipManager.Instance.Bubble(Lang.GetValue(MoudleName.refine, "refineTip7", (object)RefineManager.Singleton.GetMaxSelectCount()), null, CSS.Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
+                TipManager.Instance.Bubble(Lang.GetValue(MoudleName.refine, "refineTip7", RefineManager.Singleton.GetMaxSelectCount()), null, CSS.Styles.STYLE_GREEN_TIP_Label, null, string.Empty);
                 this.selectBox.IsSelect = false;
             }
             else
