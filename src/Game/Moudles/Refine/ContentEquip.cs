@@ -36,14 +36,14 @@ namespace Assets.Scripts.Game.Moudles.Refine
 
         private void OnSubmitButton(object sender, EventArgs e)
         {
-            // Saving, hiding window 5402 and notifying happen only inside the callback that
+            // Saving, hiding the add-item window and notifying happen only inside the callback that
             // CheckPurpleEquip is handed, so confirming can stop before anything is saved.
-            RefineManager.Singleton.CheckPurpleEquip((Action) (() =>
+            RefineManager.Singleton.CheckPurpleEquip(() =>
             {
                 RefineManager.Singleton.SaveEquipListFromTemp();
                 WindowManager.HideWindow(Constant.WindowType.WINDOW_ADD_REFINE_ITEM, false, false);
                 NotificationManager.Instance.Notify("REFINE_SELECTED");
-            }));
+            });
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
         new Action<object, EventArgs>(OnClickClose),
         0.0f,
         false,
-        (Action<object>)null,
+        null,
         false, false));
     }
 
@@ -108,7 +108,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
       if (this.alchemyBuilding != null)
       {
         this.alchemyBuilding.Clear();
-        this.alchemyBuilding = (AlchemyBuilding) null;
+        this.alchemyBuilding = null;
       }
       // Hiding drops the furnace and the 3D scene, so the next OnShow loads the scene again.
       SceneManager.Instance.CurUI3DScene.Clear();
@@ -177,10 +177,10 @@ namespace Assets.Scripts.Game.Moudles.Refine
       switch (RefineManager.Singleton.CurOperationState)
       {
         case WindowRefine.OperationType.Refine:
-          WindowManager.ToggleView(Constant.WindowType.WINDOW_COMMON_HELP, (object)HelpType.refineBreak);
+          WindowManager.ToggleView(Constant.WindowType.WINDOW_COMMON_HELP, HelpType.refineBreak);
           break;
         case WindowRefine.OperationType.Reborn:
-          WindowManager.ToggleView(Constant.WindowType.WINDOW_COMMON_HELP, (object)HelpType.refineRelive);
+          WindowManager.ToggleView(Constant.WindowType.WINDOW_COMMON_HELP, HelpType.refineRelive);
           break;
       }
     }

@@ -44,7 +44,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
         {
             base.OnShow();
             // For Transfer no model is found and the window shows without new text.
-            HelpModel model1 = (HelpModel)null;
+            HelpModel model1 = null;
             switch (RefineManager.Singleton.CurOperationState)
             {
                 case WindowRefine.OperationType.Refine:
