@@ -73,10 +73,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
             phyItem = new UIDestinyAttrItem(FindChild("Attr2_Phy"));
             magicItem = new UIDestinyAttrItem(FindChild("Attr3_Magic"));
 
-            hpItem.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_HP);
-            atkItem.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK);
-            phyItem.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE);
-            magicItem.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE);
+            hpItem.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_HP);
+            atkItem.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK);
+            phyItem.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE);
+            magicItem.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE);
 
             skill0 = new UIDestinyAttrItem(FindChild("Skill0"));
             skill1 = new UIDestinyAttrItem(FindChild("Skill1"));

@@ -95,10 +95,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
             phyDefAttr = new UIHeroUpAttrItem(FindChild("Attr2_PhyDefense"));
             magicDefAttr = new UIHeroUpAttrItem(FindChild("Attr3_MagicDefense"));
 
-            hpAttr.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_HP);
-            atkAttr.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK);
-            phyDefAttr.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE);
-            magicDefAttr.Title = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE);
+            hpAttr.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_HP);
+            atkAttr.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK);
+            phyDefAttr.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE);
+            magicDefAttr.Title = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE);
 
             costItemList = new List<UILevelUpCostItem>();
 
@@ -152,7 +152,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
         private void Refresh()
         {
-            int currentLevel = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
+            int currentLevel = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
             currentHeroLabel.text = currentLevel.ToString();
 
             double currentValue_hp = 0;
@@ -168,7 +168,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
           
             ShowCostHeroList();
 
-            int currentExp = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_CURRENT_EXP);
+            int currentExp = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_CURRENT_EXP);
             int needExp = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_EXP_MAX);
             // The add bar is hidden while no experience is pending.
             addProgressBar.gameObject.SetActive(HeroDetailManager.Singleton.TargetExp == 0 ? false : true);//显示进度条 0 不显示
@@ -204,7 +204,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
           
             targetHeroLabel.text = targetLevel.ToString();
 
-            int improveProp = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_IMPROVE_LEVEL);
+            int improveProp = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_IMPROVE_LEVEL);
             // The improve tier read from the hero picks the bonus table; it is stored in a field
             // because the success handler reuses it for the stat-gain bubbles.
             improveAddtionTemp = heroTemplate.ImproveAddtionProp[improveProp];
@@ -264,7 +264,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         {
             // The hero cannot go past the player's team level, so the request is refused once that
             // level is reached.
-            if (HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL) >= PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL))
+            if (HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL) >= PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL))
             {
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.heroWindow, "heroLevelFull"), null, CSS.Styles.STYLE_GREEN_TIP_Label);
                 return;
@@ -286,13 +286,13 @@ namespace Assets.Scripts.Game.Moudles.Hero
             }
             // The level before the request is saved so the success handler can tell a level-up
             // from a plain experience gain.
-            foreLevelCount = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
+            foreLevelCount = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
             HeroCGMessage.CG_HERO_STRENGTH(heroData.uuid, 1, HeroDetailManager.Singleton.realCostList, 0);
         }
 
         private void OnAutoAdd(object sender, EventArgs e)
         {
-            if (HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL) >= PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL))
+            if (HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL) >= PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL))
             {
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.heroWindow, "heroLevelFull"), null, CSS.Styles.STYLE_GREEN_TIP_Label);
                 return;
@@ -338,11 +338,11 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
                 // The level is read inside the delayed callback, after the server update has had
                 // time to arrive, and compared with the level saved before sending.
-                int currentHeroLevel = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
+                int currentHeroLevel = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_LEVEL);
                 if (foreLevelCount < currentHeroLevel)//升级
                 {
                     int upLevel = currentHeroLevel - foreLevelCount;
-                    TipManager.Instance.Bubble(Lang.GetValue(MoudleName.heroWindow, "succLevelUp", (object)currentHeroLevel), null, CSS.Styles.STYLE_GREEN_TIP_Label);
+                    TipManager.Instance.Bubble(Lang.GetValue(MoudleName.heroWindow, "succLevelUp", currentHeroLevel), null, CSS.Styles.STYLE_GREEN_TIP_Label);
 
                     // The gain shown is one per-level step for each level gained, using the
                     // improve tier from the last Refresh.
@@ -351,7 +351,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                     double currentValue_defense = upLevel * improveAddtionTemp.LevelAddPhyDef;
                     double currentValue_magic_defense = upLevel * improveAddtionTemp.LevelAddMagDef;
 
-                    string text = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_HP)+"+"+(int)currentValue_hp;
+                    string text = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_HP)+"+"+(int)currentValue_hp;
                     // A zero gain gets no bubble; each bubble is placed a little lower than the
                     // previous one so they do not overlap.
                     if (currentValue_hp != 0)
@@ -360,19 +360,19 @@ namespace Assets.Scripts.Game.Moudles.Hero
                         TipManager.Instance.Bubble(text, new Vector3(0f, -0.1f), CSS.Styles.STYLE_GREEN_TIP_Label);
                     }
 
-                    text = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK) + "+" + (int)currentValue_attack;
+                    text = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_ATK) + "+" + (int)currentValue_attack;
                     if (currentValue_attack != 0)
                     {
                         TipManager.Instance.Bubble(text,new Vector3(0f, -0.2f), CSS.Styles.STYLE_GREEN_TIP_Label);
                     }
 
-                    text = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE) + "+" + (int)currentValue_defense;
+                    text = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_MAGIC_DEFENCE) + "+" + (int)currentValue_defense;
                     if (currentValue_defense != 0)
                     {
                         TipManager.Instance.Bubble(text, new Vector3(0f, -0.3f), CSS.Styles.STYLE_GREEN_TIP_Label);
                     }
 
-                    text = PropertiesType.GetNameByKey((int)Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE) + "+" + (int)currentValue_magic_defense;
+                    text = PropertiesType.GetNameByKey(Assets.Scripts.Game.Constant.RoleProperties.HERO_PHY_DEFENCE) + "+" + (int)currentValue_magic_defense;
                     if (currentValue_magic_defense != 0)
                     {
                         TipManager.Instance.Bubble(text, new Vector3(0f, -0.4f), CSS.Styles.STYLE_GREEN_TIP_Label);

@@ -49,7 +49,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             // before this window opens.
             TeamCGMessage.CG_TEAM_CHANGE_HERO(WindowSelectHero.PositionIndex, heroData.uuid);
 
-            WindowManager.HideWindow((int)Constant.WindowType.WINDOW_SELECT_HERO);
+            WindowManager.HideWindow(Constant.WindowType.WINDOW_SELECT_HERO);
         }
         
         void OnHeroDetail(object sender, EventArgs e)
