@@ -354,7 +354,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         private void OnClickGet(object sender, EventArgs e)
         {
             // The aggregated rewards from the last SetDrop call are passed to the treasure window.
-            Assets.Scripts.Core.World.WindowManager.ToggleView((int)Constant.WindowType.WINDOW_PARTOL_REWARD, rewardInfos);
+            Assets.Scripts.Core.World.WindowManager.ToggleView(Constant.WindowType.WINDOW_PARTOL_REWARD, rewardInfos);
         }
 
         private void OnClickRoit(object sender, EventArgs e)
@@ -401,7 +401,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
                 rewardInfo.Count = LingDiManager.Singleton.LingdiBaseTemplate.ZhenyaGiveYuanbao;
 
                 string name = PlayerModelLocator.Singleton.character.name;
-                int sex = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SEX);
+                int sex = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SEX);
                 string sexTip = sex == 1 ? "boy" : "girl";
                 Moudles.Reward.WindowGoldRewardTip.OpenTip(new List<RewardInfo>() { rewardInfo }, Lang.GetValue(MoudleName.lingdi, "zhenyaRewardTitle"), Lang.GetValue(MoudleName.lingdi, "zhenyaeRewardText"), sexTip, name, false);
             });

@@ -134,7 +134,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
             LingdiCGMessage.CG_LINGDI_FRIEND(lingdiFriendInfoData.uuid);
             // The territory screen itself switches to the friend view when GC_LINGDI_FRIEND
             // arrives; this only closes the list.
-            WindowManager.HideWindow((int)Constant.WindowType.WINDOW_FRIEND_LINGDI);
+            WindowManager.HideWindow(Constant.WindowType.WINDOW_FRIEND_LINGDI);
         }
     }
 }

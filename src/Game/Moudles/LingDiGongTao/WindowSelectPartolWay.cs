@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
 
             // This is read on every OnShow, so reopening the window picks up any VIP level gained
             // since it was last shown.
-            var vipLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
+            var vipLevel = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
 
             // 普通
             if (type == LingDiManager.PatrolType.normal)
