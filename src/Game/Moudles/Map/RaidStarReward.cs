@@ -134,8 +134,8 @@ namespace Assets.Scripts.Game.Moudles.Map
                 // stages, chest 2 (diff 2) needs at least 20 stars.
                 receivedState = curStarCount < stageCount * diff ? UIRewardBox.ReceiveState.CanNotReceive : UIRewardBox.ReceiveState.CanReceive;
             }
-            WindowManager.ToggleView((int)WindowType.WINDOW_STAR_REWARD);
-            WindowStarReward rewardWindow = WindowManager.GetWindow((int)WindowType.WINDOW_STAR_REWARD) as WindowStarReward;
+            WindowManager.ToggleView(WindowType.WINDOW_STAR_REWARD);
+            WindowStarReward rewardWindow = WindowManager.GetWindow(WindowType.WINDOW_STAR_REWARD) as WindowStarReward;
             if (rewardWindow != null)
             {
                 rewardWindow.SetData(raidId, diff, receivedState);    

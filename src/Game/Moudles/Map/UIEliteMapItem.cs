@@ -221,12 +221,12 @@ namespace Assets.Scripts.Game.Moudles.Map
             if (!MissonEnterLocator.Instance.isClick && finishedCount > 0)
             {
                 // 去打当前最大关卡，进入关卡页面
-                WindowManager.ShowWindow((int)Constant.WindowType.WINDOW_ENTERANDFINISHMISSON, raidInfoData);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_ENTERANDFINISHMISSON, raidInfoData);
             }
             else
             {
                 // 首次打开
-                WindowManager.ShowWindow((int)Constant.WindowType.WINDOW_ENTERANDFINISHMISSON, raidInfoData);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_ENTERANDFINISHMISSON, raidInfoData);
             }
         }
 

@@ -93,7 +93,7 @@ namespace Assets.Scripts.Game.Moudles.Map
                 else
                 {
                     BuildlingItemPos.LastClickFamousHeroItem = Chapter;
-                    WindowManager.ShowWindow((int)WindowType.WINDOW_ENTERANDFINISHMISSON, famousMapData.Raid);
+                    WindowManager.ShowWindow(WindowType.WINDOW_ENTERANDFINISHMISSON, famousMapData.Raid);
                 }
             }
             else

@@ -66,13 +66,13 @@ namespace Assets.Scripts.Game.Moudles.Map
             // Watches function ids 7, 6 and 0x37, the same ids the famous-hero, activity and elite
             // buttons check.
             funcOpenView.StartMoniterFuncOpen(new List<int> { 7, 6, 0x37 }, false);
-            GameObject gameObject = FindChild("Close", (GameObject) null);
+            GameObject gameObject = FindChild("Close", null);
             AddMouseClickEvent(gameObject, new EventHandler<EventArgs>(OnClose));
             titleLabel = FindChildComponent<UILabel>("TitleLabel", null);
             titleBg = FindChildComponent<UISprite>("TitleBg", null);
-            mainMapList = new MainMapList(FindChild("MapMainHero", (GameObject) null));
-            famousHeroHeroMapList = new FamousHeroMapList(FindChild("MapFamousHero", (GameObject) null));
-            eliteHeroMapList = new EliteHeroMapList(FindChild("MapEliteHero", (GameObject) null));
+            mainMapList = new MainMapList(FindChild("MapMainHero", null));
+            famousHeroHeroMapList = new FamousHeroMapList(FindChild("MapFamousHero", null));
+            eliteHeroMapList = new EliteHeroMapList(FindChild("MapEliteHero", null));
             mingjiangFlag = FindChildComponent<UISprite>("Mingjiang_Flag", null);
             activityFlag = FindChildComponent<UISprite>("Activity_Flag", null);
             mainMapFlag = FindChildComponent<UISprite>("MainMap_Flag", null);
@@ -81,10 +81,10 @@ namespace Assets.Scripts.Game.Moudles.Map
             activityFlag.gameObject.SetActive(false);
             mainMapFlag.gameObject.SetActive(false);
             eliteFlag.gameObject.SetActive(false);
-            mainButton = FindChild("IconButton_MainMap", (GameObject) null);
-            mingjiangButton = FindChild("IconButton_Mingjiang", (GameObject) null);
-            activityButton = FindChild("IconButton_Activity", (GameObject) null);
-            eliteButton = FindChild("IconButton_Jingying", (GameObject) null);
+            mainButton = FindChild("IconButton_MainMap", null);
+            mingjiangButton = FindChild("IconButton_Mingjiang", null);
+            activityButton = FindChild("IconButton_Activity", null);
+            eliteButton = FindChild("IconButton_Jingying", null);
             AddMouseClickEvent(mainButton, new EventHandler<EventArgs>(OnMainMapSubmit));
             AddMouseClickEvent(mingjiangButton, new EventHandler<EventArgs>(OnMingjiangSubmit));
             AddMouseClickEvent(activityButton, new EventHandler<EventArgs>(OnActivitySubmit));
@@ -101,9 +101,9 @@ namespace Assets.Scripts.Game.Moudles.Map
             isInit3DScene = false;
             NotificationManager.Instance.Subscribe(NotificationType.GC_RAID, new NotificationManager.MsgCallback(GCRaidHandler));
             RaidUIManager.Instance.Init();
-            UIModelLocator.Singleton.AddUI("btn_missionreturn", new UIPointObject(gameObject, new Action<object, EventArgs>(OnClose), 0f, false, (Action<object>) null, false, false));
-            UIModelLocator.Singleton.AddUI("btn_missionfamous", new UIPointObject(mingjiangButton, new Action<object, EventArgs>(OnMingjiangSubmit), 0.2f, false, (Action<object>) null, false, false));
-            UIModelLocator.Singleton.AddUI("btn_missiondaily", new UIPointObject(activityButton, new Action<object, EventArgs>(OnActivitySubmit), 0.2f, false, (Action<object>) null, false, false));
+            UIModelLocator.Singleton.AddUI("btn_missionreturn", new UIPointObject(gameObject, new Action<object, EventArgs>(OnClose), 0f, false, null, false, false));
+            UIModelLocator.Singleton.AddUI("btn_missionfamous", new UIPointObject(mingjiangButton, new Action<object, EventArgs>(OnMingjiangSubmit), 0.2f, false, null, false, false));
+            UIModelLocator.Singleton.AddUI("btn_missiondaily", new UIPointObject(activityButton, new Action<object, EventArgs>(OnActivitySubmit), 0.2f, false, null, false, false));
             // The loading screen stays up until both this request's GC_RAID reply and InitScene
             // have arrived; see HideLoading.
             RaidCGMessage.CG_RAID();
