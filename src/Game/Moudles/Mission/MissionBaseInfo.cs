@@ -75,7 +75,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 
                 if (sliverLbl != null)
                 {
-                    int level = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+                    int level = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
                     // The silver estimate depends on the player's current level and on the first
                     // entry of DifficultyGroup, so that group must not be empty.
                     sliverLbl.text = RaidManager.Instance.GetSliverDropCount(stageTemplate, stageTemplate.DifficultyGroup[0], level) + "";

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
         {
             base.OnInitComponents();
             restoreItem = new UIRestoreItem(FindChildComponent<UILabel>("EnergyLabel"),
-                (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY, (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY_MAX);
+                Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY, Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY_MAX);
             AddChildMouseClickEvent("EnergyExtend", OnAddEnergy);
         }
 

@@ -56,7 +56,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
             // would index out of range.
             DifficultyGrop difficultyGrop = raidStageTemplate.DifficultyGroup[diffculty - 1];
             // The silver shown depends on VIP level, so it is read fresh each time a row is bound.
-            int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
+            int vipLevel = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
             moneyLbl.text = Manager.RaidManager.Instance.GetSliverDropCount(raidStageTemplate, difficultyGrop, vipLevel).ToString();
             soulLbl.text = difficultyGrop.DropHeroSpirit.ToString();
             expLbl.text = sweepItemData.Exp.ToString();

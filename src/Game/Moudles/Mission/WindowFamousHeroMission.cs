@@ -77,7 +77,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
         /// </summary>
         private void OnChanllenge(object sender, System.EventArgs e)
         {
-            int curEnergy = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY);
+            int curEnergy = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY);
             // Too little energy opens the energy shop instead of starting the battle.
             if (curEnergy < stageTemplate.CostEnergy) 
             {

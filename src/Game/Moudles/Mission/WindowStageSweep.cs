@@ -222,7 +222,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
             GameUtils.DelayExcute(0.1f, () => { scrollView.ResetPosition(); });
 
             // The chain stops early once energy is below the stage cost, even if clears remain.
-            if (PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY) < raidStageTemplate.CostEnergy)
+            if (PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY) < raidStageTemplate.CostEnergy)
             {
                 isTimesClearing = false;
                 clearCount = 0;
@@ -289,7 +289,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 
         private void OnSweepTimes(object sender, EventArgs e)
         {
-            int playerEnergy = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY);
+            int playerEnergy = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY);
             if (playerEnergy < raidStageTemplate.CostEnergy)
             {
                 isTimesClearing = false;
@@ -319,7 +319,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
             // count + 1.
             int gold = RaidManager.Instance.GetBuyTimesTemplate(curTimes + 1).MainLineBuyCost;
 
-            int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
+            int vipLevel = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
 
             int resetLimit = ActivitysManager.Singleton.GetVipLevelTemplate(vipLevel).MainLineRaidResetLimit;
 
@@ -381,7 +381,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
                 ShowResetTimes();
                 return;
             }
-            int playerEnergy = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY);
+            int playerEnergy = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY);
             if (playerEnergy < raidStageTemplate.CostEnergy)
             {
                 WindowSimpleShop.OpenWindowBuyItem(1);
