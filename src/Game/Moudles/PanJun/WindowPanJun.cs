@@ -45,7 +45,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
         public static void OpenPanjun(bool refresh)
         {
             listRefresh = refresh;
-            WindowManager.CurrentWindow = (int)Constant.WindowType.WINDOW_PANJUN;
+            WindowManager.CurrentWindow = Constant.WindowType.WINDOW_PANJUN;
         }
 
         protected override void OnInitComponents()
@@ -190,33 +190,33 @@ namespace Assets.Scripts.Game.Moudles.PanJun
 
         private void OnMerit(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_PANJUN_REWARD, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_PANJUN_REWARD, null);
         }
 
         private void OnRank(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_PANJUN_RANK, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_PANJUN_RANK, null);
         }
 
         private void OnShop(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_ZHANGONG_SHOP, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_ZHANGONG_SHOP, null);
         }
 
         private void OnFriend(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_RECOMMEND_FRIEND, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_RECOMMEND_FRIEND, null);
         }
 
 
         private void OnClose(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = (int)Constant.WindowType.WINDOW_CHALLENGE_TOWER;
+            WindowManager.CurrentWindow = Constant.WindowType.WINDOW_CHALLENGE_TOWER;
         }
 
         private void OnHelp(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_PANJUN_HELP, HelpType.panjun);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_PANJUN_HELP, HelpType.panjun);
         }
 
         protected override void OnHide()

@@ -81,7 +81,7 @@ namespace Assets.Scripts.Game.Moudles.PanJun
                 return;
             }
             Hide();
-            WindowManager.HideWindow((int)Constant.WindowType.WINDOW_PANJUN);
+            WindowManager.HideWindow(Constant.WindowType.WINDOW_PANJUN);
             BattleResult.SetBattleTypeViaPveType(RaidConstent.PveBattleType.PanJun);
             // Uses the rebel stored by OnData; an attack before any data is bound has no rebel to
             // send.
@@ -102,14 +102,14 @@ namespace Assets.Scripts.Game.Moudles.PanJun
             // Both this window and the main event window are hidden before the battle request is
             // sent.
             Hide();
-            WindowManager.HideWindow((int) Constant.WindowType.WINDOW_PANJUN);
+            WindowManager.HideWindow(Constant.WindowType.WINDOW_PANJUN);
             BattleResult.SetBattleTypeViaPveType(RaidConstent.PveBattleType.PanJun);
             BattleResult.RequsetPanjunBattle(panjunInfoData.panjunUuid, BattleResult.PanjunAtkType.FullAtk);
         }
 
         private void OnSetFormation(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = (int) Constant.WindowType.WINDOW_SETFORMATION;
+            WindowManager.CurrentWindow = Constant.WindowType.WINDOW_SETFORMATION;
         }
 
 
