@@ -184,7 +184,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             {
                 if (!PlunderManager.Singleton.IsCanCompose(itemTemplate))
                 {
-                    WindowManager.HideWindow((int)WindowType.WINDOW_PLUNDER_LIST);
+                    WindowManager.HideWindow(WindowType.WINDOW_PLUNDER_LIST);
                 }
                 return;
             }));
@@ -360,7 +360,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
         /// <param name="e"></param>
         private void OnOpenProtect(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)WindowType.WINDOW_PLUNDER_PROTECT, null);
+            WindowManager.ToggleView(WindowType.WINDOW_PLUNDER_PROTECT, null);
         }
 
         private void OnTreasureDetail(object sender, EventArgs e)

@@ -70,12 +70,12 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             if (isNone)
             {
                 // 宝物碎片来源
-                WindowManager.ToggleView((int)Constant.WindowType.WINDOW_PLUNDER_LIST, treasureDebrisTemplate.Id);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_PLUNDER_LIST, treasureDebrisTemplate.Id);
             }
             else
             {
                 // 宝物碎片详情
-                WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FRAG_DETAIL, treasureDebrisTemplate);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_FRAG_DETAIL, treasureDebrisTemplate);
             }
         }
 

@@ -122,7 +122,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             aviodClock = TimerManager.Instance.Get("PLUNDER_AVOID_CLOCK");
 
             // Running short on stamina opens the shop without raiding.
-            if (PlunderManager.Singleton.PlunderNeedCost > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.CHARACTER_ENDURANCE))
+            if (PlunderManager.Singleton.PlunderNeedCost > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_ENDURANCE))
             {
                 WindowSimpleShop.OpenWindowBuyItem(WindowSimpleShop.StaminaBuyType);
                 return;
@@ -169,7 +169,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             // Does nothing when the feature is locked.
             if (FuncOpenManager.Instance.CheckFun(FuncType.PlunderFiveCount))
             {
-                if (PlunderManager.Singleton.PlunderNeedCost > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.CHARACTER_ENDURANCE))
+                if (PlunderManager.Singleton.PlunderNeedCost > Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_ENDURANCE))
                 {
                     WindowSimpleShop.OpenWindowBuyItem(WindowSimpleShop.StaminaBuyType);
                     return;
