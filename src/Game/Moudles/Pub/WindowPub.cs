@@ -202,10 +202,10 @@ namespace Assets.Scripts.Game.Moudles.Pub
             
             // The shared 3D scene and windows are torn down only if no draw window opened from
             // here is active, since those windows keep using the tavern scene.
-            if (!WindowManager.IsActive((int)WindowType.WINDOW_PUB_INFO)
-                && !WindowManager.IsActive((int)WindowType.WINDOW_PUB_CALLING)
-                && !WindowManager.IsActive((int)WindowType.WINDOW_PUB)
-                && !WindowManager.IsActive((int)WindowType.WINDOW_PUB_JIANGXING))
+            if (!WindowManager.IsActive(WindowType.WINDOW_PUB_INFO)
+                && !WindowManager.IsActive(WindowType.WINDOW_PUB_CALLING)
+                && !WindowManager.IsActive(WindowType.WINDOW_PUB)
+                && !WindowManager.IsActive(WindowType.WINDOW_PUB_JIANGXING))
             {
                 SceneManager.Instance.CurUI3DScene.Clear();
                 WindowManager.ClearAllWindow();

@@ -306,7 +306,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
             base.OnHide();
             // The shared 3D UI scene is cleared only when none of the related pub windows are
             // still open, since they may still be using it.
-            if(WindowManager.IsActive((int)WindowType.WINDOW_PUB)==false && WindowManager.IsActive((int)WindowType.WINDOW_PUB_JIANGXING) == false && WindowManager.IsActive((int)WindowType.WINDOW_PUB_CALLING) == false && WindowManager.IsActive((int)WindowType.WINDOW_PUB_INFO) == false)
+            if(WindowManager.IsActive(WindowType.WINDOW_PUB)==false && WindowManager.IsActive(WindowType.WINDOW_PUB_JIANGXING) == false && WindowManager.IsActive(WindowType.WINDOW_PUB_CALLING) == false && WindowManager.IsActive(WindowType.WINDOW_PUB_INFO) == false)
                 SceneManager.Instance.CurUI3DScene.Clear();
             if (timerClock != null && timerClock.IsRunning)
             {
@@ -342,7 +342,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
                 maskSprite.gameObject.SetActive(true);
                 StartCoroutine(DoShowWindow(1.2f, heroTempList));
             }
-            if (WindowManager.CurrentWindow == (int)WindowType.WINDOW_PUB_JIANGXING)
+            if (WindowManager.CurrentWindow == WindowType.WINDOW_PUB_JIANGXING)
             {
                 uiEffect.Load("eff_518_juneng", UIEffect.EffectLayerType.TransparentFX, false, 0.44f);
             }
@@ -366,7 +366,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
             yield return new WaitForSeconds(time);
             GuideManager.Singleton.EffectStageLock(false);
             maskSprite.gameObject.SetActive(false);
-            WindowManager.ShowWindow((int)WindowType.WINDOW_PUB_CALLING, heroes);
+            WindowManager.ShowWindow(WindowType.WINDOW_PUB_CALLING, heroes);
             UpdateStarTimes();
         }
         
@@ -387,11 +387,11 @@ namespace Assets.Scripts.Game.Moudles.Pub
             // A non-shenjiang draw type opens the hero list without a faction argument.
             if (callType == PubManager.CallType.zhenying)
             {
-                WindowManager.ToggleView((int)WindowType.WINDOW_PUB_HERO_LIST, PubManager.Singleton.zhenyingCountry);
+                WindowManager.ToggleView(WindowType.WINDOW_PUB_HERO_LIST, PubManager.Singleton.zhenyingCountry);
             }
             else
             {
-                WindowManager.ToggleView((int)WindowType.WINDOW_PUB_HERO_LIST);
+                WindowManager.ToggleView(WindowType.WINDOW_PUB_HERO_LIST);
             }
             
         }
@@ -400,11 +400,11 @@ namespace Assets.Scripts.Game.Moudles.Pub
         {
             // Closing works by switching the current window back to the pub main window, not by
             // calling Hide.
-            WindowManager.CurrentWindow = (int)WindowType.WINDOW_PUB;
+            WindowManager.CurrentWindow = WindowType.WINDOW_PUB;
         }
         void OnCharge(object sender,EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_RECHARGE, 1);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
             // The main 3D scene is turned off while the recharge view is opened on tab 1.
             SceneManager.Instance.CurMain3DScene.SetEnable(false);
         }

@@ -81,7 +81,7 @@ namespace Assets.Scripts.Game.Moudles.Pub
         {
             // When the faction period ends, the pub main window is hidden, so the player leaves
             // the schedule that has just gone out of date.
-            WindowManager.HideWindow((int)WindowType.WINDOW_PUB, false);
+            WindowManager.HideWindow(WindowType.WINDOW_PUB, false);
         }
 
         public void ClearClock()
