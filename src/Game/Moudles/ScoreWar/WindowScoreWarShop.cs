@@ -83,8 +83,8 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             NotificationManager.Instance.Subscribe(NotificationType.GC_ITEM_UPDATE, UpdateItemCost);
             NotificationManager.Instance.Subscribe(NotificationType.GC_REMOVE_ITEM, UpdateItemCost);
             NotificationManager.Instance.Subscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateSilver);
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOR, UpdateHonor);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateSilver);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOR, UpdateHonor);
         }
 
         /// <summary>
@@ -98,8 +98,8 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_ITEM_UPDATE, UpdateItemCost);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_REMOVE_ITEM, UpdateItemCost);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateSilver);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOR, UpdateHonor);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateSilver);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOR, UpdateHonor);
         }
 
         private void GC_GOODS_LIST_RESULT(MessageObject eb)
