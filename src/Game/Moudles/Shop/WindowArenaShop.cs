@@ -76,7 +76,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             NotificationManager.Instance.Subscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
             // The attribute-change notification key is the base type plus the property id, so this
             // subscribes to copper changes only; OnDestroy must unsubscribe with the same sum.
-            NotificationManager.Instance.Subscribe(NotificationType.CHARACTER_ATTRIBUTE_CHANG+(int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateGold);
+            NotificationManager.Instance.Subscribe(NotificationType.CHARACTER_ATTRIBUTE_CHANG+Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateGold);
 
             isfrist = true;
             goodsList = null;
@@ -377,7 +377,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_REMOVE_ITEM, UpdateItemCost);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GOODS_LIST_RESULT, OnUpdateShopList);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
-            NotificationManager.Instance.UnSubscribe(NotificationType.CHARACTER_ATTRIBUTE_CHANG + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateGold);
+            NotificationManager.Instance.UnSubscribe(NotificationType.CHARACTER_ATTRIBUTE_CHANG + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER, UpdateGold);
 
         }
     }

@@ -97,8 +97,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
             NotificationManager.Instance.Subscribe(NotificationType.GC_UPDATE_GUILD_PROP, GC_UPDATE_GUILD_PROP);
 
             // Both gold and bound gold changes refresh the one gold label, which shows TotalGold.
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
-            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
+            NotificationManager.Instance.Subscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
 
             // These lists are created once and cleared on each refresh, never replaced. The buy
             // handler searches them by goodsId.
@@ -396,8 +396,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_UPDATE_GUILD_PROP, GC_UPDATE_GUILD_PROP);
 
             //元宝和绑定金币角色属性发生变化时
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
-            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
+            NotificationManager.Instance.UnSubscribe(NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
         }
              
     }
