@@ -369,7 +369,7 @@ namespace Assets.Scripts.Game.Moudles.Task
 			// The template and both state flags are passed so the box window can show the right
 			// claim state.
 			object[] parms = new object[] { dailyTaskScoreRewardTemplate, isFinish, isCanGet};
-			WindowManager.ToggleView((int) WindowType.WINDOW_TASK_REWARD, parms);
+			WindowManager.ToggleView(WindowType.WINDOW_TASK_REWARD, parms);
 		}
 	}
 }
