@@ -327,7 +327,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
                     }
                 }
                 if (uniqueInfo != null) {
-                    WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUESTAR, uniqueInfo);
+                    WindowManager.ToggleView(WindowType.WINDOW_UNIQUESTAR, uniqueInfo);
                 }
             }
         }
@@ -336,19 +336,19 @@ namespace Assets.Scripts.Game.Moudles.Unique
         {
             if (uniqueInfo != null)
             {
-                WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUEREWARDLIST, uniqueInfo);
+                WindowManager.ToggleView(WindowType.WINDOW_UNIQUEREWARDLIST, uniqueInfo);
             }
         }
 
         private void OnClickRank(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView((int)WindowType.WINDOW_STARRANKING, 2);
+            WindowManager.ToggleView(WindowType.WINDOW_STARRANKING, 2);
         }
 
         private void OnClickShop(object sender, System.EventArgs e)
         {
             //go shop
-            WindowManager.ToggleView((int)WindowType.WINDOW_SHOP_UNIQUE, null);
+            WindowManager.ToggleView(WindowType.WINDOW_SHOP_UNIQUE, null);
 
         }
 
@@ -356,7 +356,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
         {
             if (uniqueInfo != null)
             {
-                WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUEGOODS, uniqueInfo);
+                WindowManager.ToggleView(WindowType.WINDOW_UNIQUEGOODS, uniqueInfo);
             }
         }
 
@@ -430,7 +430,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
                     RaidModelLocator.Instance.isUniqueBattleLose = false;
                     DelayManager.Callback cb = new DelayManager.Callback(()=>
                     {
-                        WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUEGOODS, uniqueInfo);
+                        WindowManager.ToggleView(WindowType.WINDOW_UNIQUEGOODS, uniqueInfo);
                     });
                     // Timers are kept so that OnHide can cancel any callback that has not run yet.
                     timerList.Add(GameUtils.DelayExcute(1f, cb));
@@ -441,7 +441,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
 
         private void OpenUniqueReward()
         {
-            WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUEGETREWARD, data);
+            WindowManager.ToggleView(WindowType.WINDOW_UNIQUEGETREWARD, data);
             // Puts the box button back at a fixed spot after the tween has moved it.
             iconButton_Box.transform.localPosition = new Vector3(-68, -116, 0);
         }
@@ -496,10 +496,10 @@ namespace Assets.Scripts.Game.Moudles.Unique
                 // object, and the check on the rest window keeps it from opening over the sweep
                 // window.
                 if (stat == (int)UniqueStatus.Add &&
-                    !WindowManager.IsOpen((int)WindowType.WINDOW_UNIQUESTAR) &&
-                    WindowManager.GetWindow((int)WindowType.WINDOW_UNIQUESELECTBUFF).Data != uniqueInfo) // 重打当前关卡
+                    !WindowManager.IsOpen(WindowType.WINDOW_UNIQUESTAR) &&
+                    WindowManager.GetWindow(WindowType.WINDOW_UNIQUESELECTBUFF).Data != uniqueInfo) // 重打当前关卡
                 {
-                    WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUESELECTBUFF, uniqueInfo);
+                    WindowManager.ToggleView(WindowType.WINDOW_UNIQUESELECTBUFF, uniqueInfo);
                 }
             }
         }
@@ -826,7 +826,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
         /// </summary>
         private void OnClickClose(object sender, System.EventArgs e)
         {
-            WindowManager.CurrentWindow= (int)WindowType.WINDOW_CHALLENGE_TOWER;
+            WindowManager.CurrentWindow= WindowType.WINDOW_CHALLENGE_TOWER;
         }
 
         private void ShowPanel(MessageObject eb)
@@ -839,9 +839,9 @@ namespace Assets.Scripts.Game.Moudles.Unique
                 if (value == 0)
                 {
                     if (stat == (int)UniqueStatus.Add &&
-                        WindowManager.GetWindow((int)WindowType.WINDOW_UNIQUESELECTBUFF).Data != uniqueInfo) // 重打当前关卡
+                        WindowManager.GetWindow(WindowType.WINDOW_UNIQUESELECTBUFF).Data != uniqueInfo) // 重打当前关卡
                     {
-                        WindowManager.ToggleView((int)WindowType.WINDOW_UNIQUESELECTBUFF, uniqueInfo);
+                        WindowManager.ToggleView(WindowType.WINDOW_UNIQUESELECTBUFF, uniqueInfo);
                     }
                     else if (stat == (int)UniqueStatus.Pass) // 重打第3关
                     {
@@ -907,7 +907,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
             modelContent1.Hide();
             modelContent2.Hide();
             // The sweep window is hidden together with this window.
-            WindowManager.HideWindow((int)WindowType.WINDOW_UNIQUESTAR);
+            WindowManager.HideWindow(WindowType.WINDOW_UNIQUESTAR);
             
             // Pending delayed callbacks are cancelled, so none of them runs on a hidden window.
             foreach(Timer timer in timerList)
