@@ -319,13 +319,13 @@ namespace  Assets.Scripts.Game.Moudles.WishingTree{
 
         private void OnRankHandler(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int) Constant.WindowType.WINDOW_WISHINGTREERANK,1);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_WISHINGTREERANK,1);
 
         }
 
         private void OnAppleExchangleHandler(object sender, EventArgs e)
         {
-          WindowManager.ToggleView((int)Constant.WindowType.WINDOW_WISHINGTREEEXCHANGE);
+          WindowManager.ToggleView(Constant.WindowType.WINDOW_WISHINGTREEEXCHANGE);
         }
 
         /// <summary>
@@ -335,7 +335,7 @@ namespace  Assets.Scripts.Game.Moudles.WishingTree{
         private void OnCloseHandler(object sender, EventArgs e)
         {
             Hide();
-            WindowManager.ShowWindow((int)Constant.WindowType.WINDOW_CONSUMEACTIVITIES) ;
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_CONSUMEACTIVITIES) ;
 
             if (activityBattleTimeClock != null)
             {
