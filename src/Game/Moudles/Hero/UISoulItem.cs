@@ -76,9 +76,9 @@ namespace Assets.Scripts.Game.Moudles.Hero
 			});
             // Compose needs both enough fragments and a template that allows composing; with 30 of
             // 50 the "get" button shows instead. Exactly one of the two buttons is visible.
-            bool flag = this.heroSpiritData.count >= this.heroTemplate.ComposeCount && this.heroTemplate.CanCompose;
-            this.fireBtn.IsActive = flag;
-            this.getBtn.IsActive = !flag;
+            bool canCompose = this.heroSpiritData.count >= this.heroTemplate.ComposeCount && this.heroTemplate.CanCompose;
+            this.fireBtn.IsActive = canCompose;
+            this.getBtn.IsActive = !canCompose;
 
             bool hasFormation = HeroManager.Singleton.HasFormationByTempId(this.heroSpiritData.templateId);
             bool hasPatner = HeroManager.Singleton.HasPartnerByTempId(this.heroSpiritData.templateId);

@@ -124,10 +124,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
             bool isOpen = PlayerModelLocator.Singleton.OpenRemindFlagFunc();
             if (!isOpen)//提醒开关
                 return;
-            bool flag = RemindFlagManager.Singleton.CanHeroBreak();
+            bool canBreak = RemindFlagManager.Singleton.CanHeroBreak();
             // The null check covers only the true branch; the else branch dereferences
             // breakRemindFlag regardless.
-            if (flag && this.breakRemindFlag != null)
+            if (canBreak && this.breakRemindFlag != null)
             {
                 this.breakRemindFlag.gameObject.SetActive(true);
             }
@@ -139,21 +139,21 @@ namespace Assets.Scripts.Game.Moudles.Hero
         private void HeroChipRemindFlag()
         {
             var datas = PlayerModelLocator.Singleton.heroSpirits;
-            bool flag = false;
+            bool canCompose = false;
             // Stops at the first fragment that has enough count and can be composed. Fragments
             // with no template are skipped.
             foreach (var d in datas)
             {
                 var template = HeroManager.Singleton.GetHeroTemplate(d.templateId);
                 if (template == null) continue;
-                flag = d.count >= template.ComposeCount ? true : false;
-                flag = flag && template.CanCompose;
-                if (flag)
+                canCompose = d.count >= template.ComposeCount ? true : false;
+                canCompose = canCompose && template.CanCompose;
+                if (canCompose)
                 {
                     break;
                 }
             }
-            if (flag)
+            if (canCompose)
             {
                 this.heroRemindFlag.gameObject.SetActive(true);
             }
@@ -164,7 +164,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             bool heroBreak = RemindFlagManager.Singleton.CanHeroBreak();
             // Home function badge 3 is lit when either a fragment can be composed or a hero can
             // break.
-            if (flag || heroBreak)
+            if (canCompose || heroBreak)
             {
                 RemindFlagManager.Singleton.OnChangeHomeFuncFlagState(3, true);
             }
