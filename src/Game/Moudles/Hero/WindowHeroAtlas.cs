@@ -88,16 +88,16 @@ namespace Assets.Scripts.Game.Moudles.Hero
                 sbyte country = (sbyte)i;
                 List<HeroTemplate> heroTemplates = HeroManager.Singleton.GetHeroTempsByCounty(country);
                 int totalCount = 0;
-                bool flag;
+                bool isDisplayed;
                 // A hero counts only when AtlasDisplay is non-zero and the player grade has
                 // reached it; zero means never shown.
                 int playerLv = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
                 foreach (HeroTemplate template in heroTemplates)
                 {
-                    flag = playerLv >= template.AtlasDisplay && template.AtlasDisplay != 0;
+                    isDisplayed = playerLv >= template.AtlasDisplay && template.AtlasDisplay != 0;
                     // The faction total ignores heroes below MinStar, matching the lit count in
                     // UIAtlasProgressBar, which also requires Star >= 2.
-                    if (flag && template.Star >= MinStar)
+                    if (isDisplayed && template.Star >= MinStar)
                     {
                         totalCount++;
                     }
@@ -114,13 +114,13 @@ namespace Assets.Scripts.Game.Moudles.Hero
                 {
                     // Copied into a local so the lambda captures this pass's star rather than the
                     // loop variable.
-                    var temp = star;
-                    List<int> list = heroTemplates.Where(temp1 =>
+                    var currentStar = star;
+                    List<int> tempIds = heroTemplates.Where(hero =>
                     {
-                        flag = temp1.Star == temp && playerLv >= temp1.AtlasDisplay && temp1.AtlasDisplay != 0;
-                        return flag;
-                    }).Select(temp2 => temp2.Id).ToList();
-                    itemDatas.Add(new HeroAtlasItemData() { Star = star, TempIds = list});
+                        isDisplayed = hero.Star == currentStar && playerLv >= hero.AtlasDisplay && hero.AtlasDisplay != 0;
+                        return isDisplayed;
+                    }).Select(hero => hero.Id).ToList();
+                    itemDatas.Add(new HeroAtlasItemData() { Star = star, TempIds = tempIds});
                 }
                 allHeroAtlasItemDatas.Add(itemDatas);
             }
@@ -243,9 +243,9 @@ namespace Assets.Scripts.Game.Moudles.Hero
             int playerLv = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             for (int i = 0; i < count; i++)
             {
-                HeroTemplate temp = HeroManager.Singleton.GetHeroTemplate(hTempIds[i]);
-                bool flag = playerLv >= temp.AtlasDisplay && temp.AtlasDisplay != 0;
-                if (temp.Country == country && flag && temp.Star >= 2)
+                HeroTemplate heroTemplate = HeroManager.Singleton.GetHeroTemplate(hTempIds[i]);
+                bool isDisplayed = playerLv >= heroTemplate.AtlasDisplay && heroTemplate.AtlasDisplay != 0;
+                if (heroTemplate.Country == country && isDisplayed && heroTemplate.Star >= 2)
                 {
                     lightCount++;
                 }
