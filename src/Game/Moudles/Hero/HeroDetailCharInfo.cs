@@ -177,10 +177,10 @@ namespace Assets.Scripts.Game.Moudles.Hero
             if (isPlayerHero)
             {
                 int avfatarId = FashionManager.Singleton.WearAvatarId; ;
-                var t = ItemManager.Singleton.GetAvatarItemTemplate(avfatarId);
-                if (t != null)
+                var avatarTemplate = ItemManager.Singleton.GetAvatarItemTemplate(avfatarId);
+                if (avatarTemplate != null)
                 {
-                    modelId = t.ModelId.ToString();
+                    modelId = avatarTemplate.ModelId.ToString();
                 }
             }
 

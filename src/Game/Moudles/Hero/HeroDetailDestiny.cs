@@ -120,9 +120,9 @@ namespace Assets.Scripts.Game.Moudles.Hero
 
         private void GC_HERO_FATE_INFO(MessageObject eb)
         {
-            object[] obj = (object[])eb.MsgValue;
-            long uuid = (long)obj[0];
-            int rateAddValue = (int)obj[1];
+            object[] payload = (object[])eb.MsgValue;
+            long uuid = (long)payload[0];
+            int rateAddValue = (int)payload[1];
 
             // Fate info is broadcast to every subscriber, so replies for any hero other than the
             // one shown are ignored.
