@@ -23,7 +23,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 		private Material remindFlagMat = null;
 		private List<Material> mtrlList;
 
-        private int flag = 1;
+        private int redPointIndex = 1;
         private bool isAddtion = true;
         public HomeBuilding(string _name)
         {
@@ -172,7 +172,7 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             if(remindFlagMat!=null)
             {
-                AssetsManager.Instance.LoadTexture(ResourcePath.GetRedPoint(flag),delegate(Texture2D obj){
+                AssetsManager.Instance.LoadTexture(ResourcePath.GetRedPoint(redPointIndex),delegate(Texture2D obj){
                     if(obj!=null)
                         remindFlagMat.mainTexture = obj;
                 });                
@@ -182,16 +182,16 @@ namespace Assets.Scripts.Game.Moudles.Home
             GameUtils.DelayExcute(0.4f,delegate{
                         if (isAddtion)
                         {
-                            flag += 1;
-                			if (flag >= 4)
+                            redPointIndex += 1;
+                			if (redPointIndex >= 4)
                     		{
                         		isAddtion = false;
                     		}  
                         }
                         else
                         {
-                            flag -= 1;
-                			if (flag <= 1)
+                            redPointIndex -= 1;
+                			if (redPointIndex <= 1)
                     		{
                         		isAddtion = true;
                     		}  
