@@ -168,11 +168,11 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             // The payload is [propertyId, newValue], both boxed ints. Any other shape throws
             // InvalidCastException before the remind-flag check is reached.
-            object[] obj = (object[])msg.MsgValue;
+            object[] payload = (object[])msg.MsgValue;
 
-            int notifyPropId = (int)obj[0];
+            int notifyPropId = (int)payload[0];
 
-            int newMoneyValue = (int)obj[1];
+            int newMoneyValue = (int)payload[1];
 
             bool isOpenFlagFunc = PlayerModelLocator.Singleton.OpenRemindFlagFunc();
             if (isOpenFlagFunc == false)
@@ -299,16 +299,16 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             // The payload is [byte type, CommonItemData]. The type is 1 for a prop change and 2
             // for an equipment change, and the type is read before the remind-flag check.
-            object[] obj = (object[])msg.MsgValue;
+            object[] payload = (object[])msg.MsgValue;
 
-            byte type = (byte)obj[0];//1:道具变化，2：装备变化
+            byte type = (byte)payload[0];//1:道具变化，2：装备变化
 
             bool isOpenFlagFunc = PlayerModelLocator.Singleton.OpenRemindFlagFunc();
             if (isOpenFlagFunc == false)
             {
                 return;
             }
-            CommonItemData commonItemData = (CommonItemData)obj[1];
+            CommonItemData commonItemData = (CommonItemData)payload[1];
 
             // An update to the destiny item takes an early return, so the formation refresh at the
             // end of this method is skipped for it.

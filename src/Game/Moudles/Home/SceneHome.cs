@@ -170,9 +170,9 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             // The tap target is the "<model>_center" object under billboard_group, so each
             // building name needs a matching scene object.
-            GameObject obj = Core.World.SceneManager.Instance.CurMain3DScene.FindSceneObj("billboard_group/" + modelName + "_center");
+            GameObject centerObj = Core.World.SceneManager.Instance.CurMain3DScene.FindSceneObj("billboard_group/" + modelName + "_center");
             Assets.Scripts.Game.Message.ModelLocator.UIModelLocator.Singleton.AddUI(uiNameType, new Assets.Scripts.Game.Message.ModelLocator.UIPointObject(
-                obj,
+                centerObj,
                 (o, e) =>
                 {
                     // Taps on a billboard go straight to TriggerHomeBuilding. They bypass the drag
@@ -853,7 +853,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             // data must hold the flag id at [0] and its int value at [1]. Other shapes throw at
             // the casts.
             object[] data = msg.MsgValue as object[];
-            int flag = (int)data[0];
+            int flagId = (int)data[0];
             int value = (int)data[1];
             bool openRemindFlag = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.OpenRemindFlagFunc();
             if (!openRemindFlag)
@@ -874,7 +874,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             if (buildingRemind.Count <= 0)
                 return;
             // 商城
-            switch (flag)
+            switch (flagId)
             {
                 case 901:
                     OnChangeBuildingFlag(buildingRemind[HOME_JIU_GUAN], newValue);
