@@ -139,16 +139,16 @@ namespace Assets.Scripts.Game.Moudles.Mission
 				this.finishTimes.text = this.remainTimes + "/" + this.stageTemplate.DailyLimitTimes;
 				// Sweep/reset appears only after the stage has at least one star; otherwise the
 				// challenge button is centred at midPos.
-				bool flag = this.raidStageInfoData.star > 0;
-				this.sweepOrResetBtn.gameObject.SetActive(flag);
-				if (flag)
+				bool hasStar = this.raidStageInfoData.star > 0;
+				this.sweepOrResetBtn.gameObject.SetActive(hasStar);
+				if (hasStar)
 				{
 					// With attempts left the button sweeps; at zero the same button offers a
 					// reset.
 					this.isSweep = (this.remainTimes > 0);
 					this.sweepOrResetBtn.Label = ((!this.isSweep) ? Lang.GetValue(MoudleName.raid, "btnReset", new object[0]) : Lang.GetValue(MoudleName.raid, "btnSweep", new object[0]));
 				}
-				this.chanllengeBtn.transform.localPosition = ((!flag) ? this.midPos : this.chanllengePosCached);
+				this.chanllengeBtn.transform.localPosition = ((!hasStar) ? this.midPos : this.chanllengePosCached);
 				this.dropInfos.Data = this.stageTemplate.DisplayDrop;
 				this.resDoubleLabel.gameObject.SetActive(ActivitysManager.Singleton.IsDouble(ResDoubleType.Mission));
 			}
