@@ -58,26 +58,25 @@ namespace Assets.Scripts.Game.Moudles.Plunder
                 this.levelLabel.text = this.treasureData.level.ToString();
                 this.attrLeftLabel.text = string.Empty;
                 this.attrRightLabel.text = string.Empty;
-                int num = 0;
+                int attrIndex = 0;
                 int count = this.treasureItemTemplate.AttrAmends.Count;
                 foreach (KeyValuePair<int, HeroAttrAmend> pair in this.treasureItemTemplate.AttrAmends)
                 {
                     // Value grows linearly from level 1: BaseVal 10, ValPL 2 at level 5 gives 10 +
                     // 2*4 = 18.
                     double baseVal = pair.Value.BaseVal + (pair.Value.ValPL * (this.treasureData.level - 1));
-                    UILabel label1 = this.attrLeftLabel;
                     // Names and values go into two parallel labels, one line per attribute, so
                     // both must gain lines together.
-                    label1.text = label1.text + PropertiesType.GetNameByKey(pair.Key) + "：";
+                    this.attrLeftLabel.text = this.attrLeftLabel.text + PropertiesType.GetNameByKey(pair.Key) + "：";
                     this.attrRightLabel.text = this.attrRightLabel.text + PropertiesType.GetAttrValue(pair.Key, pair.Value.Percent, baseVal, false);
                     // Newlines go between entries only, so the last attribute leaves no trailing
                     // blank line.
-                    if (num < (count - 1))
+                    if (attrIndex < (count - 1))
                     {
                         this.attrLeftLabel.text = this.attrLeftLabel.text + "\n";
                         this.attrRightLabel.text = this.attrRightLabel.text + "\n";
                     }
-                    num++;
+                    attrIndex++;
                 }
                 this.refineLabel.text = Lang.GetValue(MoudleName.equipWindow, "textRefineLevel", new object[] { this.treasureData.washLevel });
             }

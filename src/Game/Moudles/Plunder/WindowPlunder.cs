@@ -109,13 +109,13 @@ namespace Assets.Scripts.Game.Moudles.Plunder
         {
             // Both checks must pass: the function is unlocked for the player and not shut off by
             // the server.
-            var flag = FuncOpenManager.Instance.IsFuncOpen(62)
+            var isMeltOpen = FuncOpenManager.Instance.IsFuncOpen(62)
                 && !FuncOpenManager.Instance.IsCloseFuncByService(62);
-            this.meltBtn.IsActive = flag;
-            this.listLineSprite.gameObject.SetActive(flag);
+            this.meltBtn.IsActive = isMeltOpen;
+            this.listLineSprite.gameObject.SetActive(isMeltOpen);
             // Moves the list's top edge down when the melt button and divider are shown (-180) and
             // up when they are hidden (-68).
-            this.listWidget.topAnchor.absolute = flag ?  -180 : -68;
+            this.listWidget.topAnchor.absolute = isMeltOpen ?  -180 : -68;
         }
 
         /// <summary>

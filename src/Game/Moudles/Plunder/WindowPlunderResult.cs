@@ -73,9 +73,9 @@ namespace Assets.Scripts.Game.Moudles.Plunder
                 this.closeBtn.isEnable = this.isFinish;
                 this.okBtn.isEnabled = this.isFinish;
                 StyleManager.Singleton.SetObjectGray(this.closeBtn.gameObject, !this.isFinish);
-                int num = (int) base.Data;
+                int roleUUID = (int) base.Data;
                 WindowMainPlayerLevelUp.StartCacheData();
-                PlunderCGMessage.CG_START_PLUNDERING(num);
+                PlunderCGMessage.CG_START_PLUNDERING(roleUUID);
                 this.resultList.gameObject.SetActive(false);
                 base.SetLoading(true, 5, true, false);
             }
