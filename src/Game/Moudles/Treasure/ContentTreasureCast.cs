@@ -70,11 +70,11 @@ namespace Assets.Scripts.Game.Moudles.Treasure
             {
                 currentCastItem.ViewRoot.transform.localPosition = new Vector3(-300f, 21f);
                 targetCastItem.IsActive = true;
-                var tmp = ItemManager.Singleton.GetTreasureTemplateById(template.CastingOutPut);
+                var targetTemplate = ItemManager.Singleton.GetTreasureTemplateById(template.CastingOutPut);
                 // Target level is found by spending the accumulated experience on the target
                 // template's level table.
-                int lvl = GetCastLevel(data.level, data.curExp, template, tmp);
-                targetCastItem.SetData(tmp, lvl, data.washLevel, false);
+                int lvl = GetCastLevel(data.level, data.curExp, template, targetTemplate);
+                targetCastItem.SetData(targetTemplate, lvl, data.washLevel, false);
                 goldLabel.Content = GetCost().ToString();
             }
             else

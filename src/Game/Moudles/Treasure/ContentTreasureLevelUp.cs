@@ -257,10 +257,10 @@ namespace Assets.Scripts.Game.Moudles.Treasure
                     foreach (int key in template.AttrAmends.Keys)
                     {
                         double value = enhanceLvl * TreasureManager.Singleton.GetTreasureAddValue(template, key);
-                        string str = PropertiesType.GetNameByKey(key) + PropertiesType.GetAttrValue(key, value, true);
+                        string tipText = PropertiesType.GetNameByKey(key) + PropertiesType.GetAttrValue(key, value, true);
                         // Each stat tip is stacked 0.1 higher than the one before, and the level
                         // tip takes the next step up.
-                        TipManager.Instance.Bubble(str, new UnityEngine.Vector3(0, 0.1f * offset), Styles.STYLE_GREEN_TIP_Label);
+                        TipManager.Instance.Bubble(tipText, new UnityEngine.Vector3(0, 0.1f * offset), Styles.STYLE_GREEN_TIP_Label);
                         offset++;
                     }
 

@@ -93,23 +93,23 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 
             // Only the first two attributes are shown, since rows 1 and 2 are the only slots for
             // level attributes.
-            int num = 0;
+            int attrIndex = 0;
             foreach (var kv in lastAttrs)
             {
                 int key = kv.Key;
-                if (num == 0)
+                if (attrIndex == 0)
                 {
                     attrItems[1].Title = PropertiesType.GetNameByKey(key);
                     attrItems[1].Current = PropertiesType.GetAttrValue(key, kv.Value,true);
                     attrItems[1].Target = PropertiesType.GetAttrValue(key, currentAttrs[key], true);
                 }
-                else if (num == 1)
+                else if (attrIndex == 1)
                 {
                     attrItems[2].Title = PropertiesType.GetNameByKey(key);
                     attrItems[2].Current = PropertiesType.GetAttrValue(key, kv.Value, true);
                     attrItems[2].Target = PropertiesType.GetAttrValue(key, currentAttrs[key], true);
                 }
-                num++;
+                attrIndex++;
             }
 
             attrItems[3].Title = Lang.GetValue(MoudleName.equipWindow,"refineLevelTitle"); 
@@ -119,17 +119,17 @@ namespace Assets.Scripts.Game.Moudles.Treasure
             lastAttrs = TreasureManager.Singleton.GetTreasureRefineAttrs(LastRefine, lasttreasureItemTemplate);
             currentAttrs = TreasureManager.Singleton.GetTreasureRefineAttrs(CurrentRefine, treasureItemTemplate);
 
-            num = 0;
+            attrIndex = 0;
             foreach (var kv in lastAttrs)
             {
                 int key = kv.Key;
-                if (num == 0)
+                if (attrIndex == 0)
                 {
                     attrItems[4].Title = PropertiesType.GetNameByKey(key);
                     attrItems[4].Current = PropertiesType.GetAttrValue(key, kv.Value, true);
                     attrItems[4].Target = PropertiesType.GetAttrValue(key, currentAttrs[key], true);
                 }
-                else if (num == 1)
+                else if (attrIndex == 1)
                 {
                     attrItems[5].Title = PropertiesType.GetNameByKey(key);
                     attrItems[5].Current = PropertiesType.GetAttrValue(key, kv.Value, true);
@@ -138,7 +138,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
                     // slots.
                     break;
                 }
-                num++;
+                attrIndex++;
             }
             // Removed first so repeated shows do not stack handlers, then re-added after a delay
             // of 2 so an early click cannot close the result at once.
