@@ -74,17 +74,17 @@ namespace Assets.Scripts.Game.Moudles.Unique
             // 加载副标题
             if (stageTemplate.ConditionAndParam != null && stageTemplate.ConditionAndParam.Count > 0)
             {
-                string str = string.Empty;
+                string conditionText = string.Empty;
                 PassConditionAndParam param = stageTemplate.ConditionAndParam[0];
                 if (param != null)
                 {
                     PassConditionTemplate template = RaidManager.Instance.GetPassConditionTemplate(param.Type);
                     if (template != null)
                     {
-                        str = string.Format(template.Desc, param.Param);
+                        conditionText = string.Format(template.Desc, param.Param);
                     }
                 }
-                chanllengeCountValue.text = str;
+                chanllengeCountValue.text = conditionText;
             }
 
             monsterSlogan.text = (!string.IsNullOrEmpty(stageTemplate.Cry))
@@ -177,10 +177,10 @@ namespace Assets.Scripts.Game.Moudles.Unique
         {
             this.stageTemplate = stageTemplate;
             this.index = index;
-            List<UniqueBaseReward> list = RaidManager.Instance.GetBaseRaidTemplate().UniqueBaseRewardCfgs;
+            List<UniqueBaseReward> rewardCfgs = RaidManager.Instance.GetBaseRaidTemplate().UniqueBaseRewardCfgs;
             // Reward rows are shared by every stage, so only recommended power changes between
             // stages.
-            UniqueBaseReward reward = list[index];
+            UniqueBaseReward reward = rewardCfgs[index];
             if (reward != null)
             {
                 starCount.text = reward.Star.ToString();

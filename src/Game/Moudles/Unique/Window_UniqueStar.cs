@@ -81,26 +81,26 @@ namespace Assets.Scripts.Game.Moudles.Unique
             // The stage range title uses the first and third stage templates, so the list must
             // hold at least three entries.
             List< RaidStageTemplate> templates = RaidManager.Instance.GetUniqueTemplateList(uniqueInfo.curStageId);
-            RaidStageTemplate template = templates[0];
-            RaidStageTemplate template2 = templates[2];
-            string str = string.Empty;
-            if (template != null && template2 != null)
+            RaidStageTemplate firstTemplate = templates[0];
+            RaidStageTemplate lastTemplate = templates[2];
+            string stageRange = string.Empty;
+            if (firstTemplate != null && lastTemplate != null)
             {
                 // Shows the range, e.g. stages 4 and 6 give "4-6".
-                str = template.UniqueStageIndex + "-" + template2.UniqueStageIndex;
+                stageRange = firstTemplate.UniqueStageIndex + "-" + lastTemplate.UniqueStageIndex;
             }
             else
             {
-                str = string.Empty;
+                stageRange = string.Empty;
             }
 
             int totalStarCount = (int)objects[1];
             string starCountStr = totalStarCount.ToString();
-            label_LevelTitle.text = Lang.GetValue(MoudleName.unique, "getAllStar", str, starCountStr);
+            label_LevelTitle.text = Lang.GetValue(MoudleName.unique, "getAllStar", stageRange, starCountStr);
             
 
-            List<int> list = RaidManager.Instance.GetUniqueRewardList(uniqueInfo.curStageId);
-            if (list != null)
+            List<int> rewardIds = RaidManager.Instance.GetUniqueRewardList(uniqueInfo.curStageId);
+            if (rewardIds != null)
             {
                 int count = 0;
                 if (totalStarCount >= 0 && totalStarCount <= 3)
@@ -118,7 +118,7 @@ namespace Assets.Scripts.Game.Moudles.Unique
 
                 }
                 // A tier past the configured rewards shows no chest instead of throwing.
-                dropInfosDisplay0.Data = count <= list.Count - 1 ? (object)list[count] : null;
+                dropInfosDisplay0.Data = count <= rewardIds.Count - 1 ? (object)rewardIds[count] : null;
             }
         }
 
@@ -214,12 +214,12 @@ namespace Assets.Scripts.Game.Moudles.Unique
                 
 
                 // Bonus note for silver; missing or empty descriptions leave the note blank.
-                UniqueRewardCritTemplate temp1
+                UniqueRewardCritTemplate silverCrit
                     = RaidManager.Instance.GetUniqueRewardCrit(resultData.sliverCritType);
-                if (temp1 != null)
+                if (silverCrit != null)
                 {
-                    baoTitle1.text = (!string.IsNullOrEmpty(temp1.Desc)) ? "(" + temp1.Desc + ")" : string.Empty;
-                    baoTitle1.color = GetColor(temp1);
+                    baoTitle1.text = (!string.IsNullOrEmpty(silverCrit.Desc)) ? "(" + silverCrit.Desc + ")" : string.Empty;
+                    baoTitle1.color = GetColor(silverCrit);
                 }
                 else
                 {
@@ -227,12 +227,12 @@ namespace Assets.Scripts.Game.Moudles.Unique
                 }
 
 
-                UniqueRewardCritTemplate temp2
+                UniqueRewardCritTemplate prestigeCrit
                     = RaidManager.Instance.GetUniqueRewardCrit(resultData.prestigeCritType);
-                if (temp2 != null)
+                if (prestigeCrit != null)
                 {
-                    baoTitle2.text = (!string.IsNullOrEmpty(temp2.Desc)) ? "(" + temp2.Desc + ")" : string.Empty;
-                    baoTitle2.color = GetColor(temp2);
+                    baoTitle2.text = (!string.IsNullOrEmpty(prestigeCrit.Desc)) ? "(" + prestigeCrit.Desc + ")" : string.Empty;
+                    baoTitle2.color = GetColor(prestigeCrit);
                 }
                 else
                 {
