@@ -154,15 +154,13 @@ namespace Assets.Scripts.Game.Moudles.Reward
         {
             if (this.bgSprite != null)
             {
-                UISprite bgSprite = this.bgSprite;
-                int num = this.bgSprite.width = size;
-                bgSprite.height = num;
+                this.bgSprite.width = size;
+                this.bgSprite.height = size;
             }
             if (this.widget != null)
             {
-                UIWidget widget = this.widget;
-                int num2 = this.widget.width = size;
-                widget.height = num2;
+                this.widget.width = size;
+                this.widget.height = size;
             }
         }
 

@@ -126,9 +126,9 @@ namespace Assets.Scripts.Game.Moudles.Reward
                     }
                     // Assumes the "Prizes" container is a UIGrid. Children destroyed by Clear may
                     // still be counted this frame.
-                    int num3 = prizes.Grid.transform.childCount;
+                    int tileCount = prizes.Grid.transform.childCount;
                     // Dragging is enabled only for four or more tiles.
-                    dragArea.gameObject.SetActive(num3 >= 4);
+                    dragArea.gameObject.SetActive(tileCount >= 4);
                 });
                 tweenPosition.SetOnFinished(@delegate);
             }
