@@ -91,8 +91,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             }
             this.bodyModel.Load(model, 0f, 1.5f, 0f, 1f, null, false, TextureLevelEnum.DEFAULT);
             ConsumeActivityInfoData consumeActivityInfoData = Assets.Scripts.Game.Message.ModelLocator.CrossScoreWarModelLocator.Instance.consumeActivityInfoData;
-            bool flag = (consumeActivityInfoData != null) && (consumeActivityInfoData.state == 1);
-            if (flag)
+            if ((consumeActivityInfoData != null) && (consumeActivityInfoData.state == 1))
             {
                 this.succHonorLabel.Title = Lang.GetValue(MoudleName.scoreWar, "succGetTitle", new object[0]);
                 this.succHonorLabel.Content = DataTypeHelper.formatRound(crossScoreCharMsgInfoData.bonusScore);
@@ -116,10 +115,10 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
                 this.rankSprite.gameObject.SetActive(true);
                 // The index is zero based while the sprite names are one based. Index 0 gives
                 // text_ rank 1 and bg_site_1.
-                int num = index + 1;
-                this.rankSprite.spriteName = UIRankTextItem.GetRankSpriteName("text_", num);
+                int rankNumber = index + 1;
+                this.rankSprite.spriteName = UIRankTextItem.GetRankSpriteName("text_", rankNumber);
                 this.diZuoSprite.gameObject.SetActive(true);
-                this.diZuoSprite.spriteName = "bg_site_" + num;
+                this.diZuoSprite.spriteName = "bg_site_" + rankNumber;
             }
             // The refresh effect is loaded only when the caller reports a fresh list. Clear() is
             // the only place it is reset.

@@ -280,7 +280,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
 
         private void UpdateChallengePlayer(List<CrossScoreCharMsgInfoData> challengeList)
         {
-            int num = challengeList.Count;
+            int challengeCount = challengeList.Count;
             int index = 0;
             // The refresh effect plays only when no listed opponent has been challenged yet,
             // meaning the list is fresh. An empty list also counts as fresh.
@@ -297,7 +297,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             // list entries beyond three are ignored.
             foreach (UIScoreWarItem item in this.scoreItemList)
             {
-                if (index < num)
+                if (index < challengeCount)
                 {
                     item.IsActive = true;
                     item.SetData(challengeList[index], index, isFirstChallange);
