@@ -132,14 +132,14 @@ namespace Assets.Scripts.Game.Moudles.Task
         {
             // Player property 916 counts daily task changes; any positive value lights the task
             // tab flag.
-            int val = PlayerModelLocator.Singleton.GetProperty(916);//每日任务变化标签
-            if (val > 0)
+            int taskFlag = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_TASK_PROMPT);//每日任务变化标签
+            if (taskFlag > 0)
                 SetTaskTabFlagState(0, true);
             else
                 SetTaskTabFlagState(0, false);
 
-            int val2 = PlayerModelLocator.Singleton.GetProperty(917);//成就任务变化标签
-            if (val2 > 0)
+            int achievementFlag = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_ACHIEVE_PROMPT);//成就任务变化标签
+            if (achievementFlag > 0)
                 SetTaskTabFlagState(1, true);
             else
                 SetTaskTabFlagState(1, false);
