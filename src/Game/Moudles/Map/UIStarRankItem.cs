@@ -53,7 +53,7 @@ namespace Assets.Scripts.Game.Moudles.Map
             }
             // A row counts as the player's own when its name equals player string property 502;
             // name is the only key compared.
-            bool flag = data.name == PlayerModelLocator.Singleton.GetStringProperty(Constant.RoleProperties.CHARACTER_NAME);
+            bool isSelf = data.name == PlayerModelLocator.Singleton.GetStringProperty(Constant.RoleProperties.CHARACTER_NAME);
             rankTextItem.SetRank(data.rank, false);
             playerNameLbl.text = data.name;
             // Reset to defaultBg for other rows so a recycled row does not keep the own-row
@@ -63,7 +63,7 @@ namespace Assets.Scripts.Game.Moudles.Map
             playerLv.text = data.level.ToString();
             // Colours are only set to white, never restored, so a recycled row that once showed
             // the player keeps white text.
-            if (flag)
+            if (isSelf)
             {
                 playerLvNameLabel.color = playerNameLbl.color = playerLv.color = starCountLbl.color = Color.white;
             }

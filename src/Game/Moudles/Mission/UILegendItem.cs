@@ -42,11 +42,11 @@ namespace Assets.Scripts.Game.Moudles.Mission
             this.tweenPosition.tweenFactor = 0f;
             this.tweenPosition.transform.localPosition = this.tweenPosition.from;
             this.isOpen = false;
-            bool b = WindowManager.PreviousView == Constant.WindowType.WINDOW_ENTERANDFINISHMISSON;
+            bool fromMissionWindow = WindowManager.PreviousView == Constant.WindowType.WINDOW_ENTERANDFINISHMISSON;
 
             // It only auto-plays when the previous view was Hang. Otherwise the tween stays
             // disabled until the player clicks.
-            if(b)
+            if(fromMissionWindow)
             {
                 this.tweenPosition.enabled = true;
                 this.isFristShow = true;

@@ -81,9 +81,9 @@ namespace Assets.Scripts.Game.Moudles.PanJun
         private void OnPanJunReceiveListHandler(MessageObject eb)
         {            
             isInit = true;
-            var obj = (object[])eb.MsgValue;
-            var receiveLvl = (int)obj[0];
-            var receivedTempIds = (List<int>)obj[1];
+            var payload = (object[])eb.MsgValue;
+            var receiveLvl = (int)payload[0];
+            var receivedTempIds = (List<int>)payload[1];
             // Keeps unclaimed templates whose level range contains receiveLvl (both ends
             // included), in NeedFeat order. Claimed ids are then appended in server order whatever
             // their level range.
