@@ -220,10 +220,10 @@ namespace Assets.Scripts.Game.Moudles.Pub
 				}
 				return;
 			}
-			object[] array = (object[])eb.MsgValue;
-			byte b = (byte)array[0];
-			CommonItemData commonItemData = (CommonItemData)array[1];
-			if ((int)b != 1)
+			object[] payload = (object[])eb.MsgValue;
+			byte changeType = (byte)payload[0];
+			CommonItemData commonItemData = (CommonItemData)payload[1];
+			if (changeType != 1)
 			{
 				return;
 			}
@@ -245,9 +245,9 @@ namespace Assets.Scripts.Game.Moudles.Pub
 		{
 			// eb must not be null here, unlike UpdateItemOrder; this is only reached from the
 			// GC_REMOVE_ITEM subscription.
-			object[] array = (object[])eb.MsgValue;
-			byte b = (byte)array[0];
-			if ((int)b != 1)
+			object[] payload = (object[])eb.MsgValue;
+			byte changeType = (byte)payload[0];
+			if (changeType != 1)
 			{
 				return;
 			}
