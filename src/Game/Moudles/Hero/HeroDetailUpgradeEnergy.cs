@@ -206,13 +206,13 @@ namespace Assets.Scripts.Game.Moudles.Hero
                     default:
                         break;
                     case 2:
-                        FuncOpenManager.Instance.CheckFun(12);
+                        FuncOpenManager.Instance.CheckFun(FuncType.HeroTrain);
                         break;
                     case 3:
-                        FuncOpenManager.Instance.CheckFun(44);
+                        FuncOpenManager.Instance.CheckFun(FuncType.CharacterThrough);
                         break;
                     case 5:
-                        bool isOpen = FuncOpenManager.Instance.CheckFun(56);
+                        bool isOpen = FuncOpenManager.Instance.CheckFun(FuncType.HeroAwake);
                         if (isOpen)
                         {
                             // When the awakening function is open, the reason shown depends on the
@@ -230,7 +230,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
                         }
                         break;
                     case 4:
-                        FuncOpenManager.Instance.CheckFun(13);
+                        FuncOpenManager.Instance.CheckFun(FuncType.HeroFate);
                         break;
                 }
             }

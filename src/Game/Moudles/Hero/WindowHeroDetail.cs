@@ -152,9 +152,9 @@ namespace Assets.Scripts.Game.Moudles.Hero
         /// </summary>
         private bool CheckFun()
         {
-            return FuncOpenManager.Instance.IsFuncOpen(40) || FuncOpenManager.Instance.IsFuncOpen(44)
-                || FuncOpenManager.Instance.IsFuncOpen(12) || FuncOpenManager.Instance.IsFuncOpen(13)
-                || FuncOpenManager.Instance.IsFuncOpen(56);
+            return FuncOpenManager.Instance.IsFuncOpen(FuncType.HeroUpgrade) || FuncOpenManager.Instance.IsFuncOpen(FuncType.CharacterThrough)
+                || FuncOpenManager.Instance.IsFuncOpen(FuncType.HeroTrain) || FuncOpenManager.Instance.IsFuncOpen(FuncType.HeroFate)
+                || FuncOpenManager.Instance.IsFuncOpen(FuncType.HeroAwake);
         }
 
         void OnClickClose(object sender, System.EventArgs e)
