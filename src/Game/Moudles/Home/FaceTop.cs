@@ -71,7 +71,7 @@ namespace Assets.Scripts.Game.Moudles.Home
             // With function 0x63 open, the seven-day button takes the top slot at y 131 and the
             // consume button drops to y 40. Otherwise the consume button takes the top slot. These
             // are fixed coordinates; the grid does not move them.
-            if (FuncOpenManager.Instance.IsFuncOpen(0x63))
+            if (FuncOpenManager.Instance.IsFuncOpen(FuncType.SEVEN_DAY))
             {
                 this.sevenDaySprite.transform.localPosition = new Vector3(-571f, 131f, 0f);
                 this.btnConsume.transform.localPosition = new Vector3(-571f, 40f, 0f);
@@ -96,7 +96,7 @@ namespace Assets.Scripts.Game.Moudles.Home
 
         private void OnWorldBoss(object sender, EventArgs e)
         {
-            if (FuncOpenManager.Instance.CheckFun(0x3a))
+            if (FuncOpenManager.Instance.CheckFun(FuncType.WorldBoss))
             {
                 WindowManager.ShowWindow(WindowType.WINDOW_BOSS, null, null, 0);
             }
@@ -379,8 +379,8 @@ namespace Assets.Scripts.Game.Moudles.Home
             this.coinItem.SetValue(silver);
             this.goldenItem.SetValue(totalGold);
             this.mainCharInfo.RefreshUi();
-            this.SetSevenDayChangeShow(FuncOpenManager.Instance.IsFuncOpen(0x63));
-            this.SetNoticeChangeShow(FuncOpenManager.Instance.IsFuncOpen(0x34));
+            this.SetSevenDayChangeShow(FuncOpenManager.Instance.IsFuncOpen(FuncType.SEVEN_DAY));
+            this.SetNoticeChangeShow(FuncOpenManager.Instance.IsFuncOpen(FuncType.Notice));
             this.SetFirstRechargeShow(FuncOpenManager.Instance.IsFuncOpen(0x62));
             this.CheckPrizeActive();
             this.SetFactionWarIconShow(GuildModelLocator.Singleton.FactionWarIconShow);
@@ -547,7 +547,7 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             // CheckFun is called before opening, unlike most buttons here, which open their window
             // directly.
-            if (FuncOpenManager.Instance.CheckFun(0x36))
+            if (FuncOpenManager.Instance.CheckFun(FuncType.Faction))
             {
                 // Guild member state 1 opens the faction scene and toggles the faction war window.
                 // Any other value opens the faction list.
@@ -574,8 +574,8 @@ namespace Assets.Scripts.Game.Moudles.Home
         {
             // These are the same three unlock checks as in OnShow. Keep both lists in step when
             // adding a gated button.
-            this.SetSevenDayChangeShow(FuncOpenManager.Instance.IsFuncOpen(0x63));
-            this.SetNoticeChangeShow(FuncOpenManager.Instance.IsFuncOpen(0x34));
+            this.SetSevenDayChangeShow(FuncOpenManager.Instance.IsFuncOpen(FuncType.SEVEN_DAY));
+            this.SetNoticeChangeShow(FuncOpenManager.Instance.IsFuncOpen(FuncType.Notice));
             this.SetFirstRechargeShow(FuncOpenManager.Instance.IsFuncOpen(0x62));
         }
     }

@@ -331,10 +331,10 @@ namespace Assets.Scripts.Game.Moudles.Home
                 case HOME_ZHAO_JIANG:
                     Core.World.WindowManager.CurrentWindow = WindowType.WINDOW_ACTIVITYS;
                     break;
-                // The guild is checked a second time through CheckFun(54), on top of the generic
+                // The guild is checked a second time through the Faction CheckFun, on top of the generic
                 // lock check above, and returns quietly if that fails.
                 case HOME_GONG_HUI:
-                    bool isOpen = FuncOpenManager.Instance.CheckFun(54);
+                    bool isOpen = FuncOpenManager.Instance.CheckFun(FuncType.Faction);
                     if (!isOpen)
                     {
                         return;
