@@ -173,7 +173,7 @@ namespace Assets.Scripts.Game.Moudles.Map
         {
             if (type == RaidConstent.SelMapType.ActivityRaid)
             {
-                if (FuncOpenManager.Instance.IsFuncOpen(6))
+                if (FuncOpenManager.Instance.IsFuncOpen(FuncType.DailyRaid))
                 {
                     // Toggling would close the window if it were already open, so an open window
                     // is left as is.
@@ -488,7 +488,7 @@ namespace Assets.Scripts.Game.Moudles.Map
         /// </summary>
         private void OnMingjiangSubmit(object sender, EventArgs e)
         {
-            if (FuncOpenManager.Instance.CheckFun(7))
+            if (FuncOpenManager.Instance.CheckFun(FuncType.MingjiangRaid))
             {
                 if (hiedType == RaidConstent.SelMapType.EliteRaid)
                 {
@@ -507,7 +507,7 @@ namespace Assets.Scripts.Game.Moudles.Map
         {
             // The main map is gated by function 0x25, which is not among the ids watched in
             // OnInitComponents.
-            if (FuncOpenManager.Instance.CheckFun(0x25))
+            if (FuncOpenManager.Instance.CheckFun(FuncType.RaidMainLine))
             {
                 if (hiedType == RaidConstent.SelMapType.EliteRaid)
                 {
@@ -524,7 +524,7 @@ namespace Assets.Scripts.Game.Moudles.Map
 
         private void OnActivitySubmit(object sender, EventArgs e)
         {
-            if (FuncOpenManager.Instance.CheckFun(6))
+            if (FuncOpenManager.Instance.CheckFun(FuncType.DailyRaid))
             {
                 selectType = RaidConstent.SelMapType.ActivityRaid;
                 OnMenuChange(selectType);
@@ -533,7 +533,7 @@ namespace Assets.Scripts.Game.Moudles.Map
 
         private void OnEliteMapSubmit(object sender, EventArgs e)
         {
-            if (FuncOpenManager.Instance.CheckFun(0x37))
+            if (FuncOpenManager.Instance.CheckFun(FuncType.EliteRaid))
             {
                 if (hiedType == RaidConstent.SelMapType.MingJiangRaid)
                 {
