@@ -219,7 +219,7 @@ namespace Assets.Scripts.Game.Moudles.Mission
 				// locked, nothing happens here.
 				if (this.raidStageInfoData.star == 3)
 				{
-					if (FuncOpenManager.Instance.CheckFun(50))
+					if (FuncOpenManager.Instance.CheckFun(FuncType.RaidEliminate))
 					{
 						WindowManager.ToggleView(WindowType.WINDOW_STAGE_SWEEP, new object[]
 						{
