@@ -109,8 +109,8 @@ namespace Assets.Scripts.Game.Moudles.Plunder
         {
             // Both checks must pass: the function is unlocked for the player and not shut off by
             // the server.
-            var isMeltOpen = FuncOpenManager.Instance.IsFuncOpen(62)
-                && !FuncOpenManager.Instance.IsCloseFuncByService(62);
+            var isMeltOpen = FuncOpenManager.Instance.IsFuncOpen(FuncType.TreasureMelt)
+                && !FuncOpenManager.Instance.IsCloseFuncByService(FuncType.TreasureMelt);
             this.meltBtn.IsActive = isMeltOpen;
             this.listLineSprite.gameObject.SetActive(isMeltOpen);
             // Moves the list's top edge down when the melt button and divider are shown (-180) and
@@ -256,7 +256,7 @@ namespace Assets.Scripts.Game.Moudles.Plunder
             // Uses the same server shutdown check as CheckMeltFunc, so the button and the action
             // agree.
             if (FuncOpenManager.Instance.CheckFun(FuncType.TreasureMelt) &&
-                !FuncOpenManager.Instance.IsCloseFuncByService(62))
+                !FuncOpenManager.Instance.IsCloseFuncByService(FuncType.TreasureMelt))
             {
                 Switch(2);
                 contentMelt.SetData();
