@@ -107,7 +107,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
                             iconSprite.Source = null;
                         }
                         //装备星级
-                        bool isShowEquipStar = !FuncOpenManager.Instance.IsCloseFuncByService(63);
+                        bool isShowEquipStar = !FuncOpenManager.Instance.IsCloseFuncByService(FuncType.EquipStarUp);
                         if (isShowEquipStar && equipStar)
                         {
                             int maxStar = 0;

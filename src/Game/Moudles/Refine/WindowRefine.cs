@@ -156,7 +156,7 @@ namespace Assets.Scripts.Game.Moudles.Refine
 
     private void OnClickSpecialShop(object sender, EventArgs e)
     {
-      if (!FuncOpenManager.Instance.CheckFun(17))
+      if (!FuncOpenManager.Instance.CheckFun(FuncType.MysteryShop))
         return;
       WindowManager.CurrentWindow = Constant.WindowType.WINDOW_SPECIAL_SHOP;
     }
