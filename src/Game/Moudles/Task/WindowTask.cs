@@ -78,8 +78,8 @@ namespace Assets.Scripts.Game.Moudles.Task
         {
             base.OnShow();
 
-            bool taskOpen = FuncOpenManager.Instance.IsFuncOpen(9);// 任务
-            bool achievementOpen = FuncOpenManager.Instance.IsFuncOpen(8);// 成就
+            bool taskOpen = FuncOpenManager.Instance.IsFuncOpen(FuncType.DailyTask);// 任务
+            bool achievementOpen = FuncOpenManager.Instance.IsFuncOpen(FuncType.GoalTask);// 成就
 
             // Locked functions hide their tab button; the guide tab is always shown. Grid is
             // repositioned so the visible buttons close the gaps.
