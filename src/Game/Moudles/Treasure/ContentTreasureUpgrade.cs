@@ -52,7 +52,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 			});
 			// The cast button is hidden when service function 61 is closed; the grid is
 			// repositioned so the remaining buttons close the gap.
-			componentsInChildren[2].gameObject.SetActive(!FuncOpenManager.Instance.IsCloseFuncByService(61));
+			componentsInChildren[2].gameObject.SetActive(!FuncOpenManager.Instance.IsCloseFuncByService(FuncType.TreasureCast));
 			UIGrid component = this.menuGroup.GetComponent<UIGrid>();
 			if (component)
 			{
@@ -86,7 +86,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 					break;
 				case 1:
 				{
-					FuncOpenManager.Instance.CheckFun(49);
+					FuncOpenManager.Instance.CheckFun(FuncType.TreasureRefine);
 					break;
 				}
 				case 2:
@@ -94,7 +94,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 					// Casting needs a 5-star template; otherwise a "cannot cast" bubble is shown.
 					if (this.itemTemplate.Star == 5)
 					{
-						FuncOpenManager.Instance.CheckFun(61);
+						FuncOpenManager.Instance.CheckFun(FuncType.TreasureCast);
 					}
 					else
 					{
@@ -117,13 +117,13 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 			this.itemTemplate = itemTemplate;
 			this.treasureInfoContent = treasureInfoContent;
 			ToggleButton toggleButton = this.menuGroup.AllItems[1];
-			toggleButton.isEnabled = FuncOpenManager.Instance.IsFuncOpen(49);
+			toggleButton.isEnabled = FuncOpenManager.Instance.IsFuncOpen(FuncType.TreasureRefine);
 			if (index == 2 && !toggleButton.isEnabled)
 			{
 				index = 1;
 			}
 			toggleButton = this.menuGroup.AllItems[2];
-			toggleButton.isEnabled = (itemTemplate.Star == 5 && FuncOpenManager.Instance.IsFuncOpen(61));
+			toggleButton.isEnabled = (itemTemplate.Star == 5 && FuncOpenManager.Instance.IsFuncOpen(FuncType.TreasureCast));
 			if (index == 3 && !toggleButton.isEnabled)
 			{
 				index = 1;
