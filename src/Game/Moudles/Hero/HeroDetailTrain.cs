@@ -96,7 +96,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
       // The property subscription key is the event name followed by 449, the same property id
       // UpdatePower reads as total power.
       NotificationManager.Instance.Subscribe("GC_TRAIN_HERO_INFO", GC_TRAIN_HERO_INFO);
-      NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 449, UpdatePower);
+      NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_POWER, UpdatePower);
 
       UIModelLocator.Singleton.AddUI("btn_herotrain", new UIPointObject(tarinBtn.gameObject, OnGuideTrain));
       UIModelLocator.Singleton.AddUI("btn_heroreplace", new UIPointObject(changeBtn.gameObject, OnChange));
@@ -107,7 +107,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
       base.OnDestroy();
       // Both subscriptions are removed here so a destroyed window stops receiving handlers.
       NotificationManager.Instance.UnSubscribe("GC_TRAIN_HERO_INFO", GC_TRAIN_HERO_INFO);
-      NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 449, UpdatePower);
+      NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_POWER, UpdatePower);
     }
 
     internal void SetData(Game.Message.Data.HeroData heroData, HeroTemplate heroTemplate)

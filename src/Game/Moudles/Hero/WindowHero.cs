@@ -72,7 +72,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
             // The property-change topic for bag capacity is keyed by property id 417, the same id
             // read in OnChangeBagSize. Every subscription here is removed in OnDestroy.
             NotificationManager.Instance.Subscribe("REFINE_RFRESHVIW", this.RefreshView);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 417, this.OnChangeBagSize);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_HERO_BAG_SIZE, this.OnChangeBagSize);
             NotificationManager.Instance.Subscribe("GC_HERO_COMPOSE_SUCC", this.GC_HERO_COMPOSE_SUCC);
             // Hero-list changes rebuild the view only while the hero tab is selected; the fragment
             // tab ignores them.
@@ -95,7 +95,7 @@ namespace Assets.Scripts.Game.Moudles.Hero
         {
             base.OnDestroy();
             NotificationManager.Instance.UnSubscribe("REFINE_RFRESHVIW", this.RefreshView);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 417, this.OnChangeBagSize);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_HERO_BAG_SIZE, this.OnChangeBagSize);
             NotificationManager.Instance.UnSubscribe("GC_HERO_COMPOSE_SUCC", this.GC_HERO_COMPOSE_SUCC);
             this.heroList.Clear();
             this.UnBind(this.bindArgs);
