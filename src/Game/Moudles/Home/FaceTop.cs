@@ -348,18 +348,18 @@ namespace Assets.Scripts.Game.Moudles.Home
             UIView.AddMouseClickEvent(this.btnPanjun.gameObject, new EventHandler<EventArgs>(this.OnPanjun));
             this.btnNotice = base.FindChild("BtnNotice", null);
             PlatformManager.Instance.InitXg();
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 0x19c, new NotificationManager.MsgCallback(this.OnSliverChanged));
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_SILVER, new NotificationManager.MsgCallback(this.OnSliverChanged));
             // Both gold properties go to OnGoldenChanged, which shows TotalGold rather than either
             // property on its own.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 0x199, new NotificationManager.MsgCallback(this.OnGoldenChanged));
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 0x19a, new NotificationManager.MsgCallback(this.OnGoldenChanged));
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFGIFT, new NotificationManager.MsgCallback(this.OnGoldenChanged));
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFCHARGE, new NotificationManager.MsgCallback(this.OnGoldenChanged));
             NotificationManager.Instance.Subscribe(NotificationType.GC_ADD_PRIZE, new NotificationManager.MsgCallback(this.GC_ADD_PRIZE));
             NotificationManager.Instance.Subscribe(NotificationType.GC_RECIEVE_PRIZE_SUCC, new NotificationManager.MsgCallback(this.GC_RECIEVE_PRIZE_SUCC));
             NotificationManager.Instance.Subscribe(NotificationType.GC_PRIZES, new NotificationManager.MsgCallback(this.GC_PRIZES));
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 0x194, new NotificationManager.MsgCallback(this.OnEnegryChanged));
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 0x196, new NotificationManager.MsgCallback(this.OnEnduranceChanged));
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 0x390, new NotificationManager.MsgCallback(this.OnTongQueTaiChanged));
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 0x198, new NotificationManager.MsgCallback(this.BossActityStateChange));
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_ENERGY, new NotificationManager.MsgCallback(this.OnEnegryChanged));
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_ENDURANCE, new NotificationManager.MsgCallback(this.OnEnduranceChanged));
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.PROMPT_REST_PROMPT, new NotificationManager.MsgCallback(this.OnTongQueTaiChanged));
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_LEVEL, new NotificationManager.MsgCallback(this.BossActityStateChange));
             NotificationManager.Instance.Subscribe("GC_CONDITION_CHAR_FUNC_STATES", new NotificationManager.MsgCallback(this.FuncStatsChangedHandler));
             NotificationManager.Instance.Subscribe(NotificationType.GC_FUNC_ACTIVITY_OPEN_STATE, new NotificationManager.MsgCallback(this.BossActityStateChange));
             NotificationManager.Instance.Subscribe("GC_GUILD_BATTLE_IS_SHOW_ICON", new NotificationManager.MsgCallback(this.GC_GUILD_BATTLE_IS_SHOW_ICON));

@@ -125,14 +125,14 @@ namespace Assets.Scripts.Game.Moudles.Home
 
             // Each property id gets its own channel named by appending the id. Every subscription
             // here must be matched in OnDestroy or handlers outlive the view.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 502, OnChangeName);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 418, OnChangeVipLvl);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 408, OnChangeLvl);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_NAME, OnChangeName);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_VIP_LEVEL, OnChangeVipLvl);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_LEVEL, OnChangeLvl);
             // Both 401 and 402 feed the exp bar, so either value changing recomputes the ratio.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 401, OnChangeExp);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 402, OnChangeExp);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 447, OnChangeIcon);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 449, OnChangePower);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_CURRENT_EXP, OnChangeExp);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_EXP_MAX, OnChangeExp);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_ICON_TEMPLATE_ID, OnChangeIcon);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_POWER, OnChangePower);
             // A template change affects the frame and name colour, which depend on the hero's
             // star.
             NotificationManager.Instance.Subscribe(NotificationType.GC_DESTINY_CHANGE_TEMPLATE, OnChangeTemplate);
@@ -141,13 +141,13 @@ namespace Assets.Scripts.Game.Moudles.Home
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 502, OnChangeName);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 418, OnChangeVipLvl);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 408, OnChangeLvl);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 401, OnChangeExp);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 402, OnChangeExp);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 447, OnChangeIcon);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 449, OnChangePower);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_NAME, OnChangeName);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_VIP_LEVEL, OnChangeVipLvl);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_LEVEL, OnChangeLvl);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_CURRENT_EXP, OnChangeExp);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_EXP_MAX, OnChangeExp);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_ICON_TEMPLATE_ID, OnChangeIcon);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_POWER, OnChangePower);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_DESTINY_CHANGE_TEMPLATE, OnChangeTemplate);
         }
 
