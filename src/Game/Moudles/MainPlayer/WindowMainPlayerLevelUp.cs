@@ -143,8 +143,8 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
 
             // The energy and stamina "after" values can still change while the window is open, so
             // the labels follow those property events. OnHide must unsubscribe with the same keys.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 404, OnEnegryChanged);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 406, OnEnduranceChanged);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_ENERGY, OnEnegryChanged);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_ENDURANCE, OnEnduranceChanged);
 
             funcDisplayList.SetDataProvider(GetFunIds(currentLevel), true);
 
@@ -211,8 +211,8 @@ namespace Assets.Scripts.Game.Moudles.MainPlayer
             }
             IsLevelSkipMission = false;
 
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 404, OnEnegryChanged);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 406, OnEnduranceChanged);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_ENERGY, OnEnegryChanged);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_ENDURANCE, OnEnduranceChanged);
             FiveStarManager.Singleton.CheckFiveStar();
             // The window is destroyed on every hide, so OnInitComponents runs again the next time
             // it is shown.
