@@ -109,8 +109,8 @@ namespace Assets.Scripts.Game.Moudles.Pub
             NotificationManager.Instance.Subscribe(NotificationType.GC_LOTTERY_UPDATE_FREE_TIME, GC_LOTTERY_UPDATE_FREE_TIME);
             // Both property IDs route to UpdateGold, so either change refreshes the gold balance;
             // OnDestroy unsubscribes the same pair.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 410, UpdateGold);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 409, UpdateGold);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
             goldLabel.IconName = MoneyType.GetMoneySpriteName(2);
             zhanjianglingLabel.IconName = MoneyType.GetMoneySpriteName(1003);
             shenjianglingLabel.IconName = MoneyType.GetMoneySpriteName(1004);
@@ -595,8 +595,8 @@ namespace Assets.Scripts.Game.Moudles.Pub
             base.OnDestroy();
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_LOTTERY, GC_LOTTERY);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_LOTTERY_UPDATE_FREE_TIME, GC_LOTTERY_UPDATE_FREE_TIME);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 410, UpdateGold);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 409, UpdateGold);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
 
             // Clocks are stopped and their shared ids removed, so a reopened window does not
             // inherit running timers or handlers bound to this instance.

@@ -98,8 +98,8 @@ namespace Assets.Scripts.Game.Moudles.Pub
 			UIView.AddMouseClickEvent(this.continueBtn.gameObject, new EventHandler<EventArgs>(this.OnContinue));
 			this.moneyLabel1.IconName = MoneyType.GetMoneySpriteName(2);
 			NotificationManager.Instance.Subscribe(NotificationType.GC_LOTTERY_UPDATE_5STAR_TIMES, new NotificationManager.MsgCallback(this.GC_LOTTERY_UPDATE_5STAR_TIMES));
-			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 410, new NotificationManager.MsgCallback(this.UpdateGold));
-			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 409, new NotificationManager.MsgCallback(this.UpdateGold));
+			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFCHARGE, new NotificationManager.MsgCallback(this.UpdateGold));
+			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFGIFT, new NotificationManager.MsgCallback(this.UpdateGold));
 			NotificationManager.Instance.Subscribe("GC_ITEM_UPDATE", new NotificationManager.MsgCallback(this.UpdateItemOrder));
 			NotificationManager.Instance.Subscribe("GC_REMOVE_ITEM", new NotificationManager.MsgCallback(this.RemoveItemOrder));
 			Assets.Scripts.Game.Message.ModelLocator.UIModelLocator.Singleton.AddUI("btn_callreturn", new UIPointObject(this.closeBtn.gameObject, new Action<object, EventArgs>(this.OnClose), 0f, false, null, false, false));
@@ -467,8 +467,8 @@ namespace Assets.Scripts.Game.Moudles.Pub
 			base.OnDestroy();
 			NotificationManager.Instance.UnSubscribe(NotificationType.GC_LOTTERY_UPDATE_5STAR_TIMES, new NotificationManager.MsgCallback(this.GC_LOTTERY_UPDATE_5STAR_TIMES));
 			NotificationManager.Instance.UnSubscribe(NotificationType.GC_LOTTERY_CHOOSE_RESULT, new NotificationManager.MsgCallback(this.GC_LOTTERY_CHOOSE_RESULT));
-			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 410, new NotificationManager.MsgCallback(this.UpdateGold));
-			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 409, new NotificationManager.MsgCallback(this.UpdateGold));
+			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFCHARGE, new NotificationManager.MsgCallback(this.UpdateGold));
+			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFGIFT, new NotificationManager.MsgCallback(this.UpdateGold));
 			NotificationManager.Instance.UnSubscribe("GC_ITEM_UPDATE", new NotificationManager.MsgCallback(this.UpdateItemOrder));
 			NotificationManager.Instance.UnSubscribe("GC_REMOVE_ITEM", new NotificationManager.MsgCallback(this.RemoveItemOrder));
 		}
