@@ -154,7 +154,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             NotificationManager.Instance.UnSubscribe("GC_CROSS_SCORE_INFO", new NotificationManager.MsgCallback(this.GC_CROSS_SCORE_INFO));
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_CROSS_REFRESH_CHALLENGE_TIMES, new NotificationManager.MsgCallback(this.UpdateChallengeCount));
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_CROSS_UPDATE_REFRESH_TIMES, new NotificationManager.MsgCallback(this.UpdateRefreshCount));
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 0x1dc, new NotificationManager.MsgCallback(this.UpdateHonor));
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_CROSS_MEDAL, new NotificationManager.MsgCallback(this.UpdateHonor));
             NotificationManager.Instance.UnSubscribe("GC_CONSUME_ACTIVITY_UPDATE_STATE", new NotificationManager.MsgCallback(this.GC_CONSUME_ACTIVITY_UPDATE_STATE));
             NotificationManager.Instance.UnSubscribe("GC_CROSS_SCORE_WIN_BONUS", new NotificationManager.MsgCallback(this.UpdateRewardFlag));
             NotificationManager.Instance.UnSubscribe("GC_CROSS_SCORE_GAIN_BONUS_SUCC", new NotificationManager.MsgCallback(this.UpdateRewardFlag));
@@ -241,7 +241,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
             NotificationManager.Instance.Subscribe("GC_CROSS_SCORE_INFO", new NotificationManager.MsgCallback(this.GC_CROSS_SCORE_INFO));
             NotificationManager.Instance.Subscribe(NotificationType.GC_CROSS_REFRESH_CHALLENGE_TIMES, new NotificationManager.MsgCallback(this.UpdateChallengeCount));
             NotificationManager.Instance.Subscribe(NotificationType.GC_CROSS_UPDATE_REFRESH_TIMES, new NotificationManager.MsgCallback(this.UpdateRefreshCount));
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 0x1dc, new NotificationManager.MsgCallback(this.UpdateHonor));
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_CROSS_MEDAL, new NotificationManager.MsgCallback(this.UpdateHonor));
             NotificationManager.Instance.Subscribe("GC_CONSUME_ACTIVITY_UPDATE_STATE", new NotificationManager.MsgCallback(this.GC_CONSUME_ACTIVITY_UPDATE_STATE));
             NotificationManager.Instance.Subscribe("GC_CROSS_SCORE_WIN_BONUS", new NotificationManager.MsgCallback(this.UpdateRewardFlag));
             NotificationManager.Instance.Subscribe("GC_CROSS_SCORE_GAIN_BONUS_SUCC", new NotificationManager.MsgCallback(this.UpdateRewardFlag));
