@@ -91,9 +91,9 @@ namespace Assets.Scripts.Game.Moudles.Shop
 
 			// Property ids 410 and 409 both repaint the gold label, and 433 repaints the other
 			// currency; these match the ids read in UpdateGold and UpdateJiangHun.
-			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 410, UpdateGold);
-			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 409, UpdateGold);
-			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 433, UpdateJiangHun);
+			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
+			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
+			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_SHEN_SPIRIT, UpdateJiangHun);
 			
 			goodsList = new List<GoodsItemData>();
 			
@@ -323,9 +323,9 @@ namespace Assets.Scripts.Game.Moudles.Shop
 			TimerManager.Instance.Remove(clockId);
 			NotificationManager.Instance.UnSubscribe(NotificationType.GC_REFRESH_X_SHOP_RESULT, OnUpdateShopList);
 			NotificationManager.Instance.UnSubscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
-			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 410, UpdateGold);
-			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 409, UpdateGold);
-			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 433, UpdateJiangHun);
+			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFCHARGE, UpdateGold);
+			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFGIFT, UpdateGold);
+			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_SHEN_SPIRIT, UpdateJiangHun);
 			// Each slot removes its own mark subscription in its Destroy.
 			foreach (AwakeShopItem item in m_ItemList)
 			{

@@ -42,10 +42,10 @@ namespace Assets.Scripts.Game.Moudles.Shop
             // stated.
             shopList.Initialize<ItemTreasureHoleShop>(5);
             this.AddChildMouseClickEvent("IconButton_Close", this.OnClose);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 410, this.UpdateGold);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 409, this.UpdateGold);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFCHARGE, this.UpdateGold);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFGIFT, this.UpdateGold);
             // Silver is property 412; gold uses 410 and 409, like the special shop.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 412, this.OnSliverChanged);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_SILVER, this.OnSliverChanged);
             NotificationManager.Instance.Subscribe(NotificationType.GC_GOODS_LIST_RESULT, this.OnUpdateShopList);
             NotificationManager.Instance.Subscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
         }
@@ -69,9 +69,9 @@ namespace Assets.Scripts.Game.Moudles.Shop
         {
             base.OnDestroy();
             this.shopList.Clear();
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 410, this.UpdateGold);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 409, this.UpdateGold);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 412, this.OnSliverChanged);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFCHARGE, this.UpdateGold);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GOLDOFGIFT, this.UpdateGold);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_SILVER, this.OnSliverChanged);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GOODS_LIST_RESULT, this.OnUpdateShopList);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
         }

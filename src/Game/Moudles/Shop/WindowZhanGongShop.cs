@@ -39,7 +39,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             NotificationManager.Instance.UnSubscribe("GC_REMOVE_ITEM", new NotificationManager.MsgCallback(this.UpdateItemCost));
             // Property 441 is the merit shown by UpdateFeat; the event name must match the one
             // used when subscribing.
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 441, new NotificationManager.MsgCallback(this.UpdateFeat));
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_FEAT, new NotificationManager.MsgCallback(this.UpdateFeat));
         }
 
         private void GC_BUY_GOODS_RESULT(MessageObject eb)
@@ -80,7 +80,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
             NotificationManager.Instance.Subscribe(NotificationType.GC_BUY_GOODS_RESULT, new NotificationManager.MsgCallback(this.GC_BUY_GOODS_RESULT));
             NotificationManager.Instance.Subscribe("GC_ITEM_UPDATE", new NotificationManager.MsgCallback(this.UpdateItemCost));
             NotificationManager.Instance.Subscribe("GC_REMOVE_ITEM", new NotificationManager.MsgCallback(this.UpdateItemCost));
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 441, new NotificationManager.MsgCallback(this.UpdateFeat));
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_FEAT, new NotificationManager.MsgCallback(this.UpdateFeat));
             string key = string.Format("{0}", "btn_panjunshopclose");
             UIModelLocator.Singleton.AddUI(key, new UIPointObject(base.FindChild("IconButton_Close", null), new Action<object, EventArgs>(this.OnClose), 0f, false, null, false, false));
         }
