@@ -97,7 +97,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
 
             // 412 is the player property id read for current silver in
             // ON_CHARACTER_SILVER_CHANGED; both must use the same id.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 412, ON_CHARACTER_SILVER_CHANGED);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_SILVER, ON_CHARACTER_SILVER_CHANGED);
             NotificationManager.Instance.Subscribe(TreasureDetailManager.TEST_TREATURE_LEVELUP_RESULT, TEST_TREATURE_LEVELUP_RESULT);
             NotificationManager.Instance.Subscribe(NotificationType.GC_ENHANCE_TREASURE_SUCC, GC_ENHANCE_TREASURE_SUCC);
         }
@@ -109,7 +109,7 @@ namespace Assets.Scripts.Game.Moudles.Treasure
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 412, ON_CHARACTER_SILVER_CHANGED);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_SILVER, ON_CHARACTER_SILVER_CHANGED);
             NotificationManager.Instance.UnSubscribe(TreasureDetailManager.TEST_TREATURE_LEVELUP_RESULT, TEST_TREATURE_LEVELUP_RESULT);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_ENHANCE_TREASURE_SUCC, GC_ENHANCE_TREASURE_SUCC);
         }
