@@ -78,7 +78,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 RewardData data = new RewardData(itemType, this.goodTempalte.ItemId, this.goodsItemData.itemCount);
                 // Fragment goods show owned against needed, for example "12/50", while other goods
                 // show only the owned count.
-                bool flag = (itemType == RewardConstent.RewardType.ItemFragment) || (itemType == RewardConstent.RewardType.HeroFragmet);
+                bool isFragment = (itemType == RewardConstent.RewardType.ItemFragment) || (itemType == RewardConstent.RewardType.HeroFragmet);
                 this.rewardItem.SetData(itemType, this.goodTempalte.ItemId, this.goodsItemData.itemCount);
                 this.m_LabelName.Text = data.Name;
                 this.m_LabelName.Color = ColorType.GetColorByStar(data.Star);
@@ -155,15 +155,15 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 this.priceLabel.Content = this.goodsItemData.primPrice.ToString();
                 // The extra item cost is shown only when both the id and the count are positive;
                 // otherwise its whole parent group is hidden.
-                bool flag5 = (this.goodsItemData.costItemId > 0) && (this.goodsItemData.costItemCount > 0);
-                this.costItemImage.transform.parent.gameObject.SetActive(flag5);
-                if (flag5)
+                bool hasCostItem = (this.goodsItemData.costItemId > 0) && (this.goodsItemData.costItemCount > 0);
+                this.costItemImage.transform.parent.gameObject.SetActive(hasCostItem);
+                if (hasCostItem)
                 {
                     this.costItemImage.Source = ResourcePath.GetItemImage(ItemManager.Singleton.GetItemIconByTempId(this.goodsItemData.costItemId));
                     this.costCountLabel.text = this.goodsItemData.costItemCount.ToString();
                 }
-                int num = data.HaveCount;
-                this.haveCountLabel.text = Lang.GetValue(MoudleName.unique, "haveHad", new object[0]) + (flag ? $"{DataTypeHelper.formatRound(num)}/{DataTypeHelper.formatRound(data.NeedCount)}" : DataTypeHelper.formatRound(num));
+                int haveCount = data.HaveCount;
+                this.haveCountLabel.text = Lang.GetValue(MoudleName.unique, "haveHad", new object[0]) + (isFragment ? $"{DataTypeHelper.formatRound(haveCount)}/{DataTypeHelper.formatRound(data.NeedCount)}" : DataTypeHelper.formatRound(haveCount));
                 // The guide key includes ItemIndex so that each row in the list gets its own
                 // entry.
                 UIModelLocator.Singleton.AddUI("btn_composeitem" + base.ItemIndex, new UIPointObject(this.m_SimpleButtonBuy, new Action<object, EventArgs>(this.OnBuy), 0.2f, false, null, false, false));
@@ -224,9 +224,9 @@ namespace Assets.Scripts.Game.Moudles.Shop
         {
             RewardConstent.RewardType itemType = (RewardConstent.RewardType) this.goodTempalte.ItemType;
             RewardData data = new RewardData(itemType, this.goodTempalte.ItemId, this.goodsItemData.itemCount);
-            bool flag = (itemType == RewardConstent.RewardType.ItemFragment) || (itemType == RewardConstent.RewardType.HeroFragmet);
-            int num = data.HaveCount;
-            this.haveCountLabel.text = Lang.GetValue(MoudleName.unique, "haveHad", new object[0]) + (flag ? $"{DataTypeHelper.formatRound(num)}/{DataTypeHelper.formatRound(data.NeedCount)}" : DataTypeHelper.formatRound(num));
+            bool isFragment = (itemType == RewardConstent.RewardType.ItemFragment) || (itemType == RewardConstent.RewardType.HeroFragmet);
+            int haveCount = data.HaveCount;
+            this.haveCountLabel.text = Lang.GetValue(MoudleName.unique, "haveHad", new object[0]) + (isFragment ? $"{DataTypeHelper.formatRound(haveCount)}/{DataTypeHelper.formatRound(data.NeedCount)}" : DataTypeHelper.formatRound(haveCount));
         }
 
         private void GC_ITEM_UPDATE(MessageObject eb)

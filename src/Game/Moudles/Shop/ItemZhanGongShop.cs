@@ -80,8 +80,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 this.rewardItem.SetData(itemType, this.goodTempalte.ItemId, this.goodsItemData.itemCount);
                 this.m_LabelName.Text = data.Name;
                 this.m_LabelName.Color = ColorType.GetColorByStar(data.Star);
-                bool flag = (itemType == RewardConstent.RewardType.ItemFragment) || (itemType == RewardConstent.RewardType.HeroFragmet);
-                this.haveCountLabel.text = Lang.GetValue(MoudleName.unique, "haveHad", new object[0]) + (flag ? $"{DataTypeHelper.formatRound(data.HaveCount)}/{DataTypeHelper.formatRound(data.NeedCount)}" : DataTypeHelper.formatRound(data.HaveCount));
+                bool isFragment = (itemType == RewardConstent.RewardType.ItemFragment) || (itemType == RewardConstent.RewardType.HeroFragmet);
+                this.haveCountLabel.text = Lang.GetValue(MoudleName.unique, "haveHad", new object[0]) + (isFragment ? $"{DataTypeHelper.formatRound(data.HaveCount)}/{DataTypeHelper.formatRound(data.NeedCount)}" : DataTypeHelper.formatRound(data.HaveCount));
                 string str = string.Empty;
                 int buyLimitCount = this.goodsItemData.buyLimitCount;
                 // Starts at int.MaxValue so that any limit type other than 2, 3 or 4 counts as
@@ -112,9 +112,9 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 this.priceLabel.Content = this.goodsItemData.primPrice.ToString();
                 // The extra item cost is shown only when both the id and the count are positive;
                 // otherwise its parent group is hidden.
-                bool flag2 = (this.goodsItemData.costItemId > 0) && (this.goodsItemData.costItemCount > 0);
-                this.costItemImage.transform.parent.gameObject.SetActive(flag2);
-                if (flag2)
+                bool hasCostItem = (this.goodsItemData.costItemId > 0) && (this.goodsItemData.costItemCount > 0);
+                this.costItemImage.transform.parent.gameObject.SetActive(hasCostItem);
+                if (hasCostItem)
                 {
                     this.costItemImage.Source = ResourcePath.GetItemImage(ItemManager.Singleton.GetItemIconByTempId(this.goodsItemData.costItemId));
                     this.costCountLabel.text = this.goodsItemData.costItemCount.ToString();
@@ -184,8 +184,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
         {
             RewardConstent.RewardType itemType = (RewardConstent.RewardType) this.goodTempalte.ItemType;
             RewardData data = new RewardData(itemType, this.goodTempalte.ItemId, this.goodsItemData.itemCount);
-            bool flag = (itemType == RewardConstent.RewardType.ItemFragment) || (itemType == RewardConstent.RewardType.HeroFragmet);
-            this.haveCountLabel.text = Lang.GetValue(MoudleName.unique, "haveHad", new object[0]) + (flag ? $"{DataTypeHelper.formatRound(data.HaveCount)}/{data.NeedCount}" : DataTypeHelper.formatRound(data.HaveCount));
+            bool isFragment = (itemType == RewardConstent.RewardType.ItemFragment) || (itemType == RewardConstent.RewardType.HeroFragmet);
+            this.haveCountLabel.text = Lang.GetValue(MoudleName.unique, "haveHad", new object[0]) + (isFragment ? $"{DataTypeHelper.formatRound(data.HaveCount)}/{data.NeedCount}" : DataTypeHelper.formatRound(data.HaveCount));
         }
 
         /// <summary>
