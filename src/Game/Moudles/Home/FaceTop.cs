@@ -298,8 +298,8 @@ namespace Assets.Scripts.Game.Moudles.Home
             this.goldenItem = new UIHomeCurrencyItem(base.FindChild("layer_gold", null), new System.Action(this.OnAddGolden));
             // These two items are not stored in fields; they are constructed only for their own
             // wiring to the energy and stamina labels and properties.
-            new UIRestoreItem(base.FindChildComponent<UILabel>("EnergyLabel"), 0x194, 0x195);
-            new UIRestoreItem(base.FindChildComponent<UILabel>("StaminaLabel"), 0x196, 0x197);
+            new UIRestoreItem(base.FindChildComponent<UILabel>("EnergyLabel"), RoleProperties.CHARACTER_ENERGY, RoleProperties.CHARACTER_ENERGY_MAX);
+            new UIRestoreItem(base.FindChildComponent<UILabel>("StaminaLabel"), RoleProperties.CHARACTER_ENDURANCE, RoleProperties.CHARACTER_ENDUR_MAX);
             this.mainCharInfo = new UIMainCharInfo(base.FindChild("layer_Head", null), delegate {
                 WindowManager.CurrentWindow = WindowType.WINDOW_MAIN_PLAYER_INFO;
             });
