@@ -164,11 +164,11 @@ namespace Assets.Scripts.Game.Moudles.Shop
                 menuGroup.SelectIndex = defaultSelectIndex;
             }
 			
-            GuildTemplate temp1 = GuildManager.Singleton.GetGuildTemplate();
+            GuildTemplate guildTemplate = GuildManager.Singleton.GetGuildTemplate();
 
-            if (temp1 != null)
+            if (guildTemplate != null)
             {
-                timeTipLabel.text = Lang.GetValue(MoudleName.shop, "refreshTime", temp1.GuildShopMysteryTime);
+                timeTipLabel.text = Lang.GetValue(MoudleName.shop, "refreshTime", guildTemplate.GuildShopMysteryTime);
             }
             contriLabel.Content = DataTypeHelper.formatRound(GuildModelLocator.Singleton.curSelfContirb);
             goldLabel.Content = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.TotalGold);

@@ -45,18 +45,18 @@ namespace Assets.Scripts.Game.Moudles.Shop
         private void GC_BUY_GOODS_RESULT(MessageObject eb)
         {
             object[] msgValue = eb.MsgValue as object[];
-            int num = (int) msgValue[0];
+            int shopId = (int) msgValue[0];
             // Element 0 is the shop id, so results from other shops are ignored; element 5 is the
             // goods id that was bought.
-            if (num == 6)
+            if (shopId == 6)
             {
-                int num2 = (int) msgValue[5];
+                int goodsId = (int) msgValue[5];
                 int itemIndex = 0;
                 foreach (GoodsItemData data in this.shopList.DataProvider)
                 {
-                    if (data.goodsId == num2)
+                    if (data.goodsId == goodsId)
                     {
-                        GoodsItemData goodsData = ShopModelLocator.Instance.GetGoodsData(num, num2);
+                        GoodsItemData goodsData = ShopModelLocator.Instance.GetGoodsData(shopId, goodsId);
                         // Only the row for that goods is refreshed, with data from the model, so
                         // the scroll position and the other rows stay as they are.
                         this.shopList.UpdateItemData(itemIndex, goodsData, false);
@@ -110,9 +110,9 @@ namespace Assets.Scripts.Game.Moudles.Shop
         private void OnUpdateShopList(MessageObject eb)
         {
             object[] msgValue = eb.MsgValue as object[];
-            int num = (int) msgValue[0];
+            int shopId = (int) msgValue[0];
             // The list reply is shared by every shop, so it is applied only when its shop id is 6.
-            if (num == 6)
+            if (shopId == 6)
             {
                 this.goodsList = (List<GoodsItemData>) msgValue[1];
                 base.SetLoading(false, 5, true, false);
@@ -135,8 +135,8 @@ namespace Assets.Scripts.Game.Moudles.Shop
             if (eb != null)
             {
                 object[] msgValue = eb.MsgValue as object[];
-                byte num = (byte) msgValue[0];
-                if (num != 1)
+                byte changeType = (byte) msgValue[0];
+                if (changeType != 1)
                 {
                     return;
                 }
