@@ -188,10 +188,10 @@ namespace Assets.Scripts.Game.Moudles.LingDiGongTao
         {
             nextTimeLabel.Title = string.Empty;
             nextTimeLabel.Content = Lang.GetValue(MoudleName.lingdi, "patrolSuccTip2");
-            // The reward clock is created again only while further rewards remain. When
-            // GetNextRewardTime returns zero or less, the label keeps the completion text and no
-            // new clock is made. The re-created clock gets no update or complete handlers, so its
-            // later ticks do not update this window.
+            // The reward clock is started again only while further rewards remain. When
+            // GetNextRewardTime returns zero or less, the label keeps the completion text and the
+            // clock is not restarted. TimerManager.Add restarts the clock of the same name, which
+            // keeps its update and complete handlers, so its later ticks update this window.
             int nextRewardTime = LingDiManager.Singleton.GetNextRewardTime(lingdiInfoData);
             if (nextRewardTime > 0)
             {
