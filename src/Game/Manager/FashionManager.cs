@@ -224,28 +224,28 @@ namespace Assets.Scripts.Game.Manager
         public List<AvatarSuitTemplate> GetActiveSuitList(int sex)
         {
             List<AvatarSuitTemplate> avatarSuitTemplateList = this.GetAvatarSuitTemplateList(sex);
-            List<AvatarSuitTemplate> list = new List<AvatarSuitTemplate>();
+            List<AvatarSuitTemplate> activeSuits = new List<AvatarSuitTemplate>();
             foreach (AvatarSuitTemplate current in avatarSuitTemplateList)
             {
-                bool flag = true;
-                foreach (int current2 in current.EquipIds)
+                bool ownsAll = true;
+                foreach (int equipId in current.EquipIds)
                 {
                     // A zero id is treated as an empty slot and does not block the suit.
-                    if (current2 != 0)
+                    if (equipId != 0)
                     {
-                        if (!this.IsContainEquips(current2))
+                        if (!this.IsContainEquips(equipId))
                         {
-                            flag = false;
+                            ownsAll = false;
                             break;
                         }
                     }
                 }
-                if (flag)
+                if (ownsAll)
                 {
-                    list.Add(current);
+                    activeSuits.Add(current);
                 }
             }
-            return list;
+            return activeSuits;
         }
 
         /// <summary>
@@ -295,15 +295,15 @@ namespace Assets.Scripts.Game.Manager
         public Dictionary<string, string> GetSuitAttrDict(AvatarSuitTemplate avatarSuitTemplate)
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
-            string text = string.Empty;
+            string attrName = string.Empty;
             if (avatarSuitTemplate.NoramlProps != null)
             {
                 foreach (AmendTemplate amendTemplate in avatarSuitTemplate.NoramlProps)
                 {
-                    text = PropertiesType.GetNameByAmendKey(amendTemplate.AmendKey);
-                    if (!dictionary.ContainsKey(text))
+                    attrName = PropertiesType.GetNameByAmendKey(amendTemplate.AmendKey);
+                    if (!dictionary.ContainsKey(attrName))
                     {
-                        dictionary.Add(text, PropertiesType.GetValueByAmendKey(amendTemplate.AmendKey, amendTemplate.AmendValue));
+                        dictionary.Add(attrName, PropertiesType.GetValueByAmendKey(amendTemplate.AmendKey, amendTemplate.AmendValue));
                     }
                 }
             }
@@ -311,10 +311,10 @@ namespace Assets.Scripts.Game.Manager
             {
                 foreach (AmendTemplate amendTemplate2 in avatarSuitTemplate.PvpProps)
                 {
-                    text = this.GetPVPAttrName(amendTemplate2.AmendKey);
-                    if (!dictionary.ContainsKey(text))
+                    attrName = this.GetPVPAttrName(amendTemplate2.AmendKey);
+                    if (!dictionary.ContainsKey(attrName))
                     {
-                        dictionary.Add(text, PropertiesType.GetValueByAmendKey(amendTemplate2.AmendKey, amendTemplate2.AmendValue));
+                        dictionary.Add(attrName, PropertiesType.GetValueByAmendKey(amendTemplate2.AmendKey, amendTemplate2.AmendValue));
                     }
                 }
             }
@@ -327,16 +327,16 @@ namespace Assets.Scripts.Game.Manager
         private string GetPVPAttrName(string amendKey)
         {
             int keyByAmendKey = PropertiesType.GetKeyByAmendKey(amendKey);
-            string text = string.Empty;
+            string attrName = string.Empty;
             if (keyByAmendKey == 319)
             {
-                text = Lang.GetValue(MoudleName.roleProperties, "pvpReduce");
+                attrName = Lang.GetValue(MoudleName.roleProperties, "pvpReduce");
             }
             else if (keyByAmendKey == 318)
             {
-                text = Lang.GetValue(MoudleName.roleProperties, "pvpAdd");
+                attrName = Lang.GetValue(MoudleName.roleProperties, "pvpAdd");
             }
-            return text;
+            return attrName;
         }
 
         /// <summary>
@@ -470,23 +470,23 @@ namespace Assets.Scripts.Game.Manager
         /// </summary>
         public int FashionSort(AvatarItemTemplate leftTemplate, AvatarItemTemplate rightTemplate)
         {
-            CommonItemData commomItemData = this.GetCommomItemData(leftTemplate.Id);
-            CommonItemData commomItemData2 = this.GetCommomItemData(rightTemplate.Id);
-            if (commomItemData != null && commomItemData2 == null)
+            CommonItemData leftItemData = this.GetCommomItemData(leftTemplate.Id);
+            CommonItemData rightItemData = this.GetCommomItemData(rightTemplate.Id);
+            if (leftItemData != null && rightItemData == null)
             {
                 return -1;
             }
-            if (commomItemData == null && commomItemData2 != null)
+            if (leftItemData == null && rightItemData != null)
             {
                 return 1;
             }
-            bool flag = commomItemData != null && commomItemData.wearIndex == 0;
-            bool flag2 = commomItemData2 != null && commomItemData2.wearIndex == 0;
-            if (flag && !flag2)
+            bool leftWorn = leftItemData != null && leftItemData.wearIndex == 0;
+            bool rightWorn = rightItemData != null && rightItemData.wearIndex == 0;
+            if (leftWorn && !rightWorn)
             {
                 return -1;
             }
-            if (!flag && flag2)
+            if (!leftWorn && rightWorn)
             {
                 return 1;
             }
@@ -498,33 +498,33 @@ namespace Assets.Scripts.Game.Manager
             {
                 return 1;
             }
-            int quality = leftTemplate.Quality;
-            int quality2 = rightTemplate.Quality;
-            if (quality > quality2)
+            int leftQuality = leftTemplate.Quality;
+            int rightQuality = rightTemplate.Quality;
+            if (leftQuality > rightQuality)
             {
                 return -1;
             }
-            if (quality < quality2)
+            if (leftQuality < rightQuality)
             {
                 return 1;
             }
-            int num = (commomItemData == null) ? 1 : commomItemData.level;
-            int num2 = (commomItemData2 == null) ? 1 : commomItemData2.level;
-            if (num > num2)
+            int leftLevel = (leftItemData == null) ? 1 : leftItemData.level;
+            int rightLevel = (rightItemData == null) ? 1 : rightItemData.level;
+            if (leftLevel > rightLevel)
             {
                 return -1;
             }
-            if (num < num2)
+            if (leftLevel < rightLevel)
             {
                 return 1;
             }
-            int id = leftTemplate.Id;
-            int id2 = rightTemplate.Id;
-            if (id < id2)
+            int leftId = leftTemplate.Id;
+            int rightId = rightTemplate.Id;
+            if (leftId < rightId)
             {
                 return -1;
             }
-            if (id > id2)
+            if (leftId > rightId)
             {
                 return 1;
             }
@@ -537,33 +537,33 @@ namespace Assets.Scripts.Game.Manager
         /// </summary>
         public int SuitSort(AvatarSuitTemplate left, AvatarSuitTemplate right)
         {
-            AvatarItemTemplate avatarItemTemplate = ItemManager.Singleton.GetAvatarItemTemplate(left.EquipIds[0]);
-            AvatarItemTemplate avatarItemTemplate2 = ItemManager.Singleton.GetAvatarItemTemplate(right.EquipIds[0]);
-            if (avatarItemTemplate.Star > avatarItemTemplate2.Star)
+            AvatarItemTemplate leftTemplate = ItemManager.Singleton.GetAvatarItemTemplate(left.EquipIds[0]);
+            AvatarItemTemplate rightTemplate = ItemManager.Singleton.GetAvatarItemTemplate(right.EquipIds[0]);
+            if (leftTemplate.Star > rightTemplate.Star)
             {
                 return 1;
             }
-            if (avatarItemTemplate.Star < avatarItemTemplate2.Star)
+            if (leftTemplate.Star < rightTemplate.Star)
             {
                 return -1;
             }
-            int quality = avatarItemTemplate.Quality;
-            int quality2 = avatarItemTemplate2.Quality;
-            if (quality > quality2)
+            int leftQuality = leftTemplate.Quality;
+            int rightQuality = rightTemplate.Quality;
+            if (leftQuality > rightQuality)
             {
                 return 1;
             }
-            if (quality < quality2)
+            if (leftQuality < rightQuality)
             {
                 return -1;
             }
-            int id = avatarItemTemplate.Id;
-            int id2 = avatarItemTemplate2.Id;
-            if (id < id2)
+            int leftId = leftTemplate.Id;
+            int rightId = rightTemplate.Id;
+            if (leftId < rightId)
             {
                 return -1;
             }
-            if (id > id2)
+            if (leftId > rightId)
             {
                 return 1;
             }
