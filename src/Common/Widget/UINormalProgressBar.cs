@@ -75,11 +75,11 @@ namespace Assets.Scripts.Common.Widget
 		{
 			// Fill is (current - min) / (max - min), capped at 1; worked example: 30 within 10..60
 			// gives 0.4. Max equal to min divides by zero.
-			float num = Convert.ToSingle(mCurrentValue - mMinValue);
-			float num2 = Convert.ToSingle(mMaxValue - mMinValue);
+			float progress = Convert.ToSingle(mCurrentValue - mMinValue);
+			float range = Convert.ToSingle(mMaxValue - mMinValue);
 			if (mSlider != null)
 			{
-				mSlider.value = Math.Min(num / num2, 1f);
+				mSlider.value = Math.Min(progress / range, 1f);
 			}
 			if (this.mLabelState != null)
 			{
