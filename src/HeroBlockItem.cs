@@ -100,14 +100,14 @@ public class HeroBlockItem : UIView
     /// </summary>
     void DragStart()
     {
-        string str1 = string.Empty;
-        str1 = BlockObj.name;
+        string blockName = string.Empty;
+        blockName = BlockObj.name;
         int chilCount = BlockObj.transform.parent.childCount;
         for (int i = 0; i < chilCount; i++)
         {
-            string str2 = BlockObj.transform.parent.GetChild(i).name;
+            string childName = BlockObj.transform.parent.GetChild(i).name;
             Transform headFrame = BlockObj.transform.parent.GetChild(i);
-            if (str2 != str1)
+            if (childName != blockName)
             {   
                 headFrame.Find("HeadFrame").gameObject.SetActive(false);
             }
