@@ -143,14 +143,14 @@ namespace Assets.Scripts.Game.Widget
 		/// </summary>
 		private void CheckObjState(int funcId)
 		{
-			bool flag = buildingOpenFuncs[funcId];
+			bool isOpen = buildingOpenFuncs[funcId];
 			GameObject objectGo = funcIdObjs[funcId];
 			GameObject overLayObj = null;
 			if (funOverlayObjs.ContainsKey(funcId))
 			{
 				overLayObj = funOverlayObjs[funcId].gameObject;
 			}
-			if (flag)
+			if (isOpen)
 			{
 				objectGo.SetActive(true);
 				if (overLayObj != null)
@@ -160,15 +160,15 @@ namespace Assets.Scripts.Game.Widget
 			}
 			else
 			{
-				LevelFunctionTemplate l = LevelUpManager.Instance.GetLevelFunctionTemplate(funcId);
-				bool flag2 = !FuncOpenManager.Instance.IsFuncGmOpen(funcId);
-				bool flag3 = l.GmCloseClientOperType == 1;
-				if (flag2)
+				LevelFunctionTemplate levelFunction = LevelUpManager.Instance.GetLevelFunctionTemplate(funcId);
+				bool gmClosed = !FuncOpenManager.Instance.IsFuncGmOpen(funcId);
+				bool hideButton = levelFunction.GmCloseClientOperType == 1;
+				if (gmClosed)
 				{
-					objectGo.SetActive(!flag3);
+					objectGo.SetActive(!hideButton);
 					if (overLayObj != null)
 					{
-						overLayObj.SetActive(!flag3 && l.GmCloseClientTips != string.Empty);
+						overLayObj.SetActive(!hideButton && levelFunction.GmCloseClientTips != string.Empty);
 					}
 				}
 			}
