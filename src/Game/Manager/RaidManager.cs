@@ -346,11 +346,10 @@ namespace Assets.Scripts.Game.Manager
         }
         public int GetCurFamousMissionId(int curStageId)
         {
-            // b is true when curStageId is not an epic stage. Only then does the walk skip an epic
+            // notEpic is true when curStageId is not an epic stage. Only then does the walk skip an epic
             // stage that follows a cleared famous stage, by jumping to its NextStageId.
-            bool b = this.GetEpic(curStageId) == null;
-            int firstMingjiangStageId = this.GetBaseRaidTemplate().FirstMingjiangStageId;
-            int id = firstMingjiangStageId;
+            bool notEpic = this.GetEpic(curStageId) == null;
+            int id = this.GetBaseRaidTemplate().FirstMingjiangStageId;
             // The result is the first stage on the famous chain that is not in FamousClearId, or 0
             // once the whole chain is cleared. The loop assumes every cleared id has a template;
             // otherwise raidStageTemplate is null and dereferencing it throws.
@@ -358,7 +357,7 @@ namespace Assets.Scripts.Game.Manager
             {
                 RaidStageTemplate raidStageTemplate = this.GetRaidStageTemplate(id);
                 id = raidStageTemplate.NextStageId;
-                if (b)
+                if (notEpic)
                 {
                     RaidStageTemplate epic = this.GetEpic(id);
                     if (epic != null)
@@ -371,8 +370,7 @@ namespace Assets.Scripts.Game.Manager
         }
         public int GetCurFactionMissionId(int curStageId)
         {
-            int firstMingjiangStageId = this.GetBaseRaidTemplate().FirstGuildRaidStageId;
-            int id = firstMingjiangStageId;
+            int id = this.GetBaseRaidTemplate().FirstGuildRaidStageId;
             while (id != 0 && GuildModelLocator.Singleton.AllClearFactionIds.Contains(id))
             {
                 RaidStageTemplate raidStageTemplate = this.GetRaidStageTemplate(id);
@@ -469,12 +467,12 @@ namespace Assets.Scripts.Game.Manager
             RaidStageTemplate stageTemplate = GetRaidStageTemplate(curStageId);
             if (stageTemplate != null)
             {
-                List<RaidStageTemplate> list0 = this.GetStagesByRaidId(stageTemplate.RaidId);
-                if (list0 != null)
+                List<RaidStageTemplate> raidStages = this.GetStagesByRaidId(stageTemplate.RaidId);
+                if (raidStages != null)
                 {
                     // The list from GetStagesByRaidId is freshly built, so sorting it in place
                     // does not touch the template tables.
-                    tempList = list0;
+                    tempList = raidStages;
                 }
             }
             //按UniqueStageIndex排序
@@ -682,8 +680,8 @@ namespace Assets.Scripts.Game.Manager
                 int stageId = preStageId[i];
                 if (stageId > 0)
                 {
-                    bool b = this.IsStageClear(stageId);
-                    if (!b)
+                    bool cleared = this.IsStageClear(stageId);
+                    if (!cleared)
                     {
                         return false;
                     }
@@ -793,13 +791,13 @@ namespace Assets.Scripts.Game.Manager
         /// <returns></returns>
         public int GetSliverDropCount(RaidStageTemplate raidStageTemplate, DifficultyGrop difficultyGrop, int level=0)
         {
-            int k2 = raidStageTemplate.DropSilver;
+            int stageSilver = raidStageTemplate.DropSilver;
 
             LevelUpTemplate levelUpTemplate = LevelUpManager.Instance.GetLevelUpTemplate(level);
             // Example: base silver 50 at this level, a difficulty factor of 2 and a stage bonus of
             // 10 give 50*2+10=110. level defaults to 0, so a template for level 0 must exist or
             // this dereferences null.
-            return levelUpTemplate.RaidDropBaseSilver * difficultyGrop.DropSilver + k2;
+            return levelUpTemplate.RaidDropBaseSilver * difficultyGrop.DropSilver + stageSilver;
         }
         /// <summary>
         /// 计算经验的掉落
