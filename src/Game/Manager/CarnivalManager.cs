@@ -164,56 +164,56 @@ namespace Assets.Scripts.Game.Manager
                 case ConditionType.PlayerLevel://角色达到x级
                 case ConditionType.RaidFinish://扫荡次数达到x次
                 case ConditionType.ChapterFinish://通过第x章
-                    menuId = (int)WindowType.WINDOW_MAINRAID;
+                    menuId = WindowType.WINDOW_MAINRAID;
                     page = 37;
                     break;
                 case ConditionType.ArenaRank://竞技场排名已达x名
-                    menuId = (int)WindowType.WINDOW_ARENA;
+                    menuId = WindowType.WINDOW_ARENA;
                     page = 1;
                     break;
                 case ConditionType.BuyItemCount://购买道具x次
-                    menuId = (int)WindowType.WINDOW_SHOP;
+                    menuId = WindowType.WINDOW_SHOP;
                     page = 15;
                     break;
                 case ConditionType.EquipRefineLevel://任意装备洗练等级达到x级
-                    menuId = (int)WindowType.WINDOW_EQUIPMENT;
+                    menuId = WindowType.WINDOW_EQUIPMENT;
                     break;
                 case ConditionType.ComposeTreasure://合成X个紫色宝物
-                    menuId = (int)WindowType.WINDOW_PLUNDER;
+                    menuId = WindowType.WINDOW_PLUNDER;
                     page = 2;
                     break;
                 case ConditionType.HeroFateLevel://任意武将缘分达到x级
-                    menuId = (int)WindowType.WINDOW_HERO;
+                    menuId = WindowType.WINDOW_HERO;
                     break;
                 case ConditionType.SpecialShopBuyCount:
                 case ConditionType.SpecialShopRefreshCount:
-                    menuId = (int)WindowType.WINDOW_SPECIAL_SHOP;
+                    menuId = WindowType.WINDOW_SPECIAL_SHOP;
                     page = 17;
                     break;
                 case ConditionType.PanjunDamage://叛军伤害达到X
                 case ConditionType.PanjunDayExploit://叛军日贡献达到X
-                    menuId = (int)WindowType.WINDOW_PANJUN;
+                    menuId = WindowType.WINDOW_PANJUN;
                     page = 5;
                     break;
                 case ConditionType.TeamAllEquipStar:
                 case ConditionType.TeamAllEquipLevel:
                 case ConditionType.TeamAllEquipRefine:
                 case ConditionType.TeamAllHeroFate:
-                    menuId = (int)WindowType.WINDOW_FORMATION;
+                    menuId = WindowType.WINDOW_FORMATION;
                     page = 39;
                     break;
                 case ConditionType.UniqueRank://阵营战积分达到X
                 case ConditionType.UniqueRestCount://阵营福利达到X
                 case ConditionType.UniqueStar://阵营主城升级
-                    menuId = (int)WindowType.WINDOW_UNIQUE;
+                    menuId = WindowType.WINDOW_UNIQUE;
                     page = 3;
                     break;
                 case ConditionType.TeamAllTreasureRefine://全队洗练
-                    menuId = (int)WindowType.WINDOW_FORMATION;
+                    menuId = WindowType.WINDOW_FORMATION;
                     page = 39;
                     break;
                 case ConditionType.PlayerPower://角色战力达到x
-                    menuId = (int)WindowType.WINDOW_FORMATION;
+                    menuId = WindowType.WINDOW_FORMATION;
                     page = 39;
                     break;
 
@@ -222,24 +222,24 @@ namespace Assets.Scripts.Game.Manager
                 case ConditionType.ContinuousLogin://连续登录x天
                     break;
                 case ConditionType.PlunderCount://掠夺次数达到X
-                    menuId = (int)WindowType.WINDOW_PLUNDER;
+                    menuId = WindowType.WINDOW_PLUNDER;
                     page = 2;
                     break;
 
                 case ConditionType.BuyFundReached:
                 case ConditionType.BuyFundAndLevlReached:
-                    menuId = (int)WindowType.WINDOW_ACTIVITYS;
+                    menuId = WindowType.WINDOW_ACTIVITYS;
                     break;
 
                 case ConditionType.OnceCharge://首次充值X
                 case ConditionType.TotalCharge://累计充值X
                 case ConditionType.OnceChargeCycle://单笔充值X
                 case ConditionType.TotalCharge2://累计充值X
-                    menuId = (int)WindowType.WINDOW_ACTIVITYS;
+                    menuId = WindowType.WINDOW_ACTIVITYS;
                     break;
 
                 case ConditionType.GetHeroByStar://获得X个X星以上的英雄
-                    menuId = (int)WindowType.WINDOW_PUB;
+                    menuId = WindowType.WINDOW_PUB;
                     break;
             }
 

@@ -47,7 +47,7 @@ namespace Assets.Scripts.Game.Manager
 
         public void OpenRefine()
         {
-            WindowManager.ToggleView((int)WindowType.WINDOW_REFINE, null);
+            WindowManager.ToggleView(WindowType.WINDOW_REFINE, null);
         }
 
         public void CloseRefine()

@@ -85,7 +85,7 @@ namespace Assets.Scripts.Game.Manager
             // Remembered so CloseDetail can refresh the strengthen master window if that is where
             // the user came from.
             previousView = WindowManager.CurrentWindow;
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_TREASURE_DETAIL, index);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_TREASURE_DETAIL, index);
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace Assets.Scripts.Game.Manager
         public void CloseDetail()
         {
             ResetData();
-            WindowManager.HideWindow((int)Constant.WindowType.WINDOW_TREASURE_DETAIL);
+            WindowManager.HideWindow(Constant.WindowType.WINDOW_TREASURE_DETAIL);
             if (previousView == (int)Assets.Scripts.Game.Constant.WindowType.WINDOW_STRENGTHEN_MASTER)
             {
                 WindowStrengthenMaster wsm = WindowManager.GetWindow((int)Assets.Scripts.Game.Constant.WindowType.WINDOW_STRENGTHEN_MASTER) as WindowStrengthenMaster;
