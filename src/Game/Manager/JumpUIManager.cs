@@ -98,11 +98,11 @@ namespace Assets.Scripts.Game.Manager
                     // pointer step still runs.
                     if (raidTemplate.RaidType == 1 || raidTemplate.RaidType == 2)
                     {
-                        WindowManager.ShowWindow((int)WindowType.WINDOW_SELECT_MISSION, raidInfoData);
+                        WindowManager.ShowWindow(WindowType.WINDOW_SELECT_MISSION, raidInfoData);
                     }
                     else if (raidTemplate.RaidType == 3)
                     {
-                        WindowManager.ShowWindow((int)WindowType.WINDOW_SELECT_MISSION, raidTemplate);
+                        WindowManager.ShowWindow(WindowType.WINDOW_SELECT_MISSION, raidTemplate);
                     }
                     //定位调用
                     int index = 0;
@@ -156,33 +156,33 @@ namespace Assets.Scripts.Game.Manager
         {
             switch (windowId)
             {
-                case (int)WindowType.WINDOW_FRIEND:
-                case (int)WindowType.WINDOW_RECOMMEND_FRIEND:
+                case WindowType.WINDOW_FRIEND:
+                case WindowType.WINDOW_RECOMMEND_FRIEND:
                     {
                         WindowManager.HideAllWindow(false, false);
                         NotificationManager.Instance.Notify(NotificationType.OPEN_FRIEND_WINDOW);
                     }
                     break;
-                case (int)WindowType.WINDOW_FORMATION:
+                case WindowType.WINDOW_FORMATION:
                     {
                         WindowManager.HideAllWindow(false, false);
-                        WindowManager.ShowWindow((int)WindowType.WINDOW_FORMATION, true);
+                        WindowManager.ShowWindow(WindowType.WINDOW_FORMATION, true);
                     }
                     break;
-                case (int)WindowType.WINDOW_FORMATION_PARTNER:
+                case WindowType.WINDOW_FORMATION_PARTNER:
                     {
                         WindowManager.HideAllWindow(false, false);
                         // The fashion jump opens the skill window with this flag raised.
                         JumpUIManager.Singleton.isJumpPartner = true;
-                        WindowManager.ShowWindow((int)WindowType.WINDOW_FORMATION, true);
+                        WindowManager.ShowWindow(WindowType.WINDOW_FORMATION, true);
                     }
                     break;
-                case (int)WindowType.WINDOW_EQUIPMENT_SALE:
+                case WindowType.WINDOW_EQUIPMENT_SALE:
                     {
-                        WindowManager.ToggleView((int)WindowType.WINDOW_EQUIPMENT_SALE, (int)1);
+                        WindowManager.ToggleView(WindowType.WINDOW_EQUIPMENT_SALE, 1);
                     }
                     break;
-                case (int)WindowType.WINDOW_MAINRAID://主线
+                case WindowType.WINDOW_MAINRAID://主线
                     {
                         WindowManager.HideAllWindow(false, false);
                         // windowParam selects the map type: 0 normal, 1 MingJiang, 2 activity, 3
@@ -210,45 +210,45 @@ namespace Assets.Scripts.Game.Manager
 
                     }
                     break;
-                case (int)WindowType.WINDOW_MISSION://卡路里
+                case WindowType.WINDOW_MISSION://卡路里
                     {
                         WindowManager.HideAllWindow(false, false);
                         RaidManager.Instance.EnterMissionScene(RaidConstent.SelMapType.NormalRaid);
                     }
                     break;
-                case (int)WindowType.WINDOW_CHALLENGE://存在上层明降挑战和挑战
-                case (int)WindowType.WINDOW_MINGJIANGRAID:
+                case WindowType.WINDOW_CHALLENGE://存在上层明降挑战和挑战
+                case WindowType.WINDOW_MINGJIANGRAID:
                     {
                         WindowManager.HideAllWindow(false, false);
                         RaidManager.Instance.EnterMissionScene(RaidConstent.SelMapType.MingJiangRaid);
                     }
                     break;
-                case (int)WindowType.WINDOW_SELECT_MISSION://副本活动存在2个界面
-                case (int)WindowType.WINDOW_ACTIVITYRAID:
+                case WindowType.WINDOW_SELECT_MISSION://副本活动存在2个界面
+                case WindowType.WINDOW_ACTIVITYRAID:
                     {
                         WindowManager.HideAllWindow(false, false);
                         RaidManager.Instance.EnterMissionScene(RaidConstent.SelMapType.ActivityRaid);
                     }
                     break;
-                case (int)WindowType.WINDOW_ELITERAID:
+                case WindowType.WINDOW_ELITERAID:
                     {
                         WindowManager.HideAllWindow(false, false);
                         RaidManager.Instance.EnterMissionScene(RaidConstent.SelMapType.EliteRaid);
                     }
                     break;
-                case (int)WindowType.WINDOW_FAMOUS:
+                case WindowType.WINDOW_FAMOUS:
                     {
                         WindowManager.HideAllWindow(false, false);
-                        WindowManager.ShowWindow((int)WindowType.WINDOW_FAMOUS, true);
+                        WindowManager.ShowWindow(WindowType.WINDOW_FAMOUS, true);
                     }
                     break;
-                case (int)WindowType.WINDOW_REFINE:
+                case WindowType.WINDOW_REFINE:
                     {
                         WindowManager.HideAllWindow(false, false);
                         RefineManager.Singleton.OpenRefine();
                     }
                     break;
-                case (int)WindowType.WINDOW_EQUIPMENT:
+                case WindowType.WINDOW_EQUIPMENT:
                     {
                         WindowManager.HideAllWindow(false, false);
                         // A NEW_ART_MODULE property of 1 routes to window 6706 instead of the
@@ -260,12 +260,12 @@ namespace Assets.Scripts.Game.Manager
                         }
                         else
                         {
-                            WindowManager.CurrentWindow = (int)WindowType.WINDOW_EQUIPMENT;
+                            WindowManager.CurrentWindow = WindowType.WINDOW_EQUIPMENT;
                         }
                     }
                     break;
-                case (int)WindowType.WINDOW_EQUIPMENT_DETAIL:
-                case (int)WindowType.WINDOW_STRENGTHEN_MASTER:
+                case WindowType.WINDOW_EQUIPMENT_DETAIL:
+                case WindowType.WINDOW_STRENGTHEN_MASTER:
                     {
                         WindowManager.HideAllWindow(false, false);
                         var oldArtProVal = PlayerModelLocator.Singleton.GetProperty((int)PropertyTypeData.NEW_ART_MODULE);
@@ -275,34 +275,34 @@ namespace Assets.Scripts.Game.Manager
                         if (oldArtProVal == 1)
                         {
                             int tab = 0;
-                            if (windowId == (int)WindowType.WINDOW_STRENGTHEN_MASTER)
+                            if (windowId == WindowType.WINDOW_STRENGTHEN_MASTER)
                             {
                                 tab = 2;
                             }
-                            WindowManager.ShowWindow((int)WindowType.WINDOW_EQUIPMENT_DETAIL, tab);
+                            WindowManager.ShowWindow(WindowType.WINDOW_EQUIPMENT_DETAIL, tab);
                         }
                         else
                         {
-                            WindowManager.CurrentWindow = (int)WindowType.WINDOW_EQUIPMENT;
+                            WindowManager.CurrentWindow = WindowType.WINDOW_EQUIPMENT;
                         }
                     }
                     break;
-                case (int)WindowType.WINDOW_EQUIPMENT_INTENSIFY:
+                case WindowType.WINDOW_EQUIPMENT_INTENSIFY:
                     {
                         // The strengthen window is opened with windowParam as its argument, so the
                         // caller's -1 default reaches it unchanged.
-                        WindowManager.ToggleView((int)WindowType.WINDOW_EQUIPMENT_INTENSIFY, (int)windowParam);
+                        WindowManager.ToggleView(WindowType.WINDOW_EQUIPMENT_INTENSIFY, (int)windowParam);
                     }
                     break;
-                case (int)WindowType.WINDOW_EQUIP_STAR_PREVIEW:
+                case WindowType.WINDOW_EQUIP_STAR_PREVIEW:
                     {
-                        WindowManager.ToggleView((int)WindowType.WINDOW_EQUIP_STAR_PREVIEW, null);
+                        WindowManager.ToggleView(WindowType.WINDOW_EQUIP_STAR_PREVIEW, null);
                     }
                     break;
-                case (int)WindowType.WINDOW_SELECT_HERO:
+                case WindowType.WINDOW_SELECT_HERO:
                     {
                         // Opens window 5501 with argument 2.
-                        WindowManager.ShowWindow(5501, (int)2);
+                        WindowManager.ShowWindow(5501, 2);
                     }
                     break;
                 // Unlisted ids hide everything and become the current window as they are.
