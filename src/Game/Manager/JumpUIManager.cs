@@ -301,8 +301,8 @@ namespace Assets.Scripts.Game.Manager
                     break;
                 case WindowType.WINDOW_SELECT_HERO:
                     {
-                        // Opens window 5501 with argument 2.
-                        WindowManager.ShowWindow(5501, 2);
+                        // Opens the plunder window with argument 2.
+                        WindowManager.ShowWindow(WindowType.WINDOW_PLUNDER, 2);
                     }
                     break;
                 // Unlisted ids hide everything and become the current window as they are.
