@@ -94,7 +94,7 @@ namespace Assets.Scripts.Game.Manager
 			this.isFrag = isFrag;
 
 
-			Assets.Scripts.Core.World.WindowManager.ToggleView(2902, index);
+			Assets.Scripts.Core.World.WindowManager.ToggleView(Constant.WindowType.WINDOW_EQUIPMENT_DETAIL, index);
         }
 
         /// <summary>
@@ -102,12 +102,12 @@ namespace Assets.Scripts.Game.Manager
         /// </summary>
         public void CloseDetail()
         {
-			WindowManager.HideWindow(2902, false, false);
-			// When the detail view was opened from window 2906, that window is told to refresh
+			WindowManager.HideWindow(Constant.WindowType.WINDOW_EQUIPMENT_DETAIL, false, false);
+			// When the detail view was opened from the strengthen master window, that window is told to refresh
 			// after the detail window is hidden; the cast result is not null-checked.
-			if(previousView == 2906)
+			if(previousView == Constant.WindowType.WINDOW_STRENGTHEN_MASTER)
 			{
-				var window = Assets.Scripts.Core.World.WindowManager.GetWindow(2906) as WindowStrengthenMaster;
+				var window = Assets.Scripts.Core.World.WindowManager.GetWindow(Constant.WindowType.WINDOW_STRENGTHEN_MASTER) as WindowStrengthenMaster;
 				window.OnChange();
 			}
         }

@@ -292,7 +292,7 @@ namespace Assets.Scripts.Game.Manager
                     // Runs only after the player confirms; the selection list is read at that
                     // moment, not when the alert opened.
                     GuildCGMessage.CG_GUILD_FINISH_QUEST(factionId, selectEquips);
-                    WindowManager.HideWindow(6728, false, false);
+                    WindowManager.HideWindow(Constant.WindowType.WINDOW_FACTIONSELECTEQUIP, false, false);
                 }
             }, null, null, string.Empty, string.Empty, false, false);              
         }

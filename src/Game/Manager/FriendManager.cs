@@ -337,7 +337,7 @@ namespace Assets.Scripts.Game.Manager
                 CharName = (string)objArray1[1],
                 Heros = (List<TeamHeroInfoData>)objArray1[2]
             };
-            WindowManager.ToggleView(3800, info);
+            WindowManager.ToggleView(WindowType.WINDOW_FORMATION, info);
         }
 
         public bool IsBlack(long roleUUID)

@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game.Manager
             // This is read before ToggleView, so it holds the window that was open before the
             // detail screen.
             previousView = WindowManager.CurrentWindow;
-            WindowManager.ToggleView(3402, index);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_HERO_DETAIL, index);
 
             int actualTemplateId = templateID;
             if (actualTemplateId == 0 && heroData != null)
@@ -105,7 +105,7 @@ namespace Assets.Scripts.Game.Manager
 
         public void CloseHeroDetail()
         {
-            WindowManager.HideWindow(3402);
+            WindowManager.HideWindow(Constant.WindowType.WINDOW_HERO_DETAIL);
         }
         public int TargetExp
         {

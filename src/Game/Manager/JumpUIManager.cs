@@ -251,12 +251,12 @@ namespace Assets.Scripts.Game.Manager
                 case WindowType.WINDOW_EQUIPMENT:
                     {
                         WindowManager.HideAllWindow(false, false);
-                        // A NEW_ART_MODULE property of 1 routes to window 6706 instead of the
+                        // A NEW_ART_MODULE property of 1 routes to the faction scene window instead of the
                         // strengthen-to-refine window.
                         var oldArtProVal = PlayerModelLocator.Singleton.GetProperty((int)PropertyTypeData.NEW_ART_MODULE);
                         if (oldArtProVal == 1)
                         {
-                            WindowManager.CurrentWindow = 6706;
+                            WindowManager.CurrentWindow = WindowType.WINDOW_FACTIONSCENE;
                         }
                         else
                         {

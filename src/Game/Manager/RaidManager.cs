@@ -983,7 +983,7 @@ namespace Assets.Scripts.Game.Manager
             WindowManager.ClearAllWindow();
             try
             {
-                WindowManager.ShowWindow(3118, type, null, 0);
+                WindowManager.ShowWindow(WindowType.WINDOW_SELECTMAP, type, null, 0);
             }
             catch (Exception e)
             {

@@ -159,7 +159,7 @@ namespace Assets.Scripts.Game.Manager
 		/// </summary>
 		public void ActivityFlagChange(int activityId, int count)
 		{
-			WindowActivitys windowActivitys = WindowManager.GetWindow(4900) as WindowActivitys;
+			WindowActivitys windowActivitys = WindowManager.GetWindow(WindowType.WINDOW_ACTIVITYS) as WindowActivitys;
 			if (windowActivitys != null)
 				windowActivitys.OnReceiveCountChangeToZero(activityId, count);
 		}
@@ -169,7 +169,7 @@ namespace Assets.Scripts.Game.Manager
 		/// </summary>
 		public void OpenServerActivityFlagChange()
 		{
-			WindowActivitys window = WindowManager.GetWindow(4900) as WindowActivitys;
+			WindowActivitys window = WindowManager.GetWindow(WindowType.WINDOW_ACTIVITYS) as WindowActivitys;
 			if (window != null)
 			{
 				window.OnChangeOpenServerReceiveCount();
