@@ -22,9 +22,9 @@ namespace Assets.Scripts.Core.World.View
             for (int i = 0; i < count; i++)
             {
                 int windowId = ActiveViews[i];
-                // While 3120 is active the method reports true at once, ahead of any
+                // While the mission select window is active the method reports true at once, ahead of any
                 // exclude-render view lower in the list.
-                if(windowId == 3120)
+                if(windowId == Assets.Scripts.Game.Constant.WindowType.WINDOW_SELECT_MISSION)
                 {
                     return true;
                 }
