@@ -177,27 +177,27 @@ namespace Assets.Scripts.Game.Manager
                 FriendInfoData friendData = null;
                 for (int j = 0; j < list.Count; j++)
                 {
-                    FriendInfoData data2 = list[j];
-                    if (data2.roleUUID == roleUuid)
+                    FriendInfoData entry = list[j];
+                    if (entry.roleUUID == roleUuid)
                     {
-                        friendData = data2;
-                        list.Remove(data2);
+                        friendData = entry;
+                        list.Remove(entry);
                         break;
                     }
                 }
                 if ((friendData != null) && (operType == 0))
                 {
-                    bool flag = false;
+                    bool alreadyBlocked = false;
                     for (int n = 0; n < this.blackList.Count; n++)
                     {
-                        FriendInfoData data3 = this.blackList[n];
-                        if (data3.roleUUID == friendData.roleUUID)
+                        FriendInfoData blocked = this.blackList[n];
+                        if (blocked.roleUUID == friendData.roleUUID)
                         {
-                            flag = true;
+                            alreadyBlocked = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!alreadyBlocked)
                     {
                         this.blackList.Add(friendData);
                     }
@@ -227,17 +227,17 @@ namespace Assets.Scripts.Game.Manager
                 this.UpdateView(FriendType.Apply);
                 if (operType == 1)
                 {
-                    bool flag = false;
+                    bool alreadyFriend = false;
                     for (int i = 0; i < this.friendList.Count; i++)
                     {
                         FriendInfoData data = this.friendList[i];
                         if (data.roleUUID == roleData.roleUUID)
                         {
-                            flag = true;
+                            alreadyFriend = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!alreadyFriend)
                     {
                         this.friendList.Add(roleData);
                     }
@@ -330,12 +330,12 @@ namespace Assets.Scripts.Game.Manager
         /// </summary>
         private void OnViewFriendHandler(MessageObject eb)
         {
-            object[] objArray1 = (object[])eb.MsgValue;
+            object[] friendValues = (object[])eb.MsgValue;
             ViewFriendInfoData info = new ViewFriendInfoData
             {
-                CharUuid = (long)objArray1[0],
-                CharName = (string)objArray1[1],
-                Heros = (List<TeamHeroInfoData>)objArray1[2]
+                CharUuid = (long)friendValues[0],
+                CharName = (string)friendValues[1],
+                Heros = (List<TeamHeroInfoData>)friendValues[2]
             };
             WindowManager.ToggleView(WindowType.WINDOW_FORMATION, info);
         }
