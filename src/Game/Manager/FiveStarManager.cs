@@ -48,9 +48,9 @@ namespace Assets.Scripts.Game.Manager
         /// </summary>
         private void GC_OUTLINK_INFO(MessageObject eb)
         {
-            object[] objArray1 = (object[])eb.MsgValue;
-            this.address = (string)objArray1[0];
-            this.rewardId = (int)objArray1[1];
+            object[] values = (object[])eb.MsgValue;
+            this.address = (string)values[0];
+            this.rewardId = (int)values[1];
             this.isCanShow = true;
             this.CheckFiveStar();
         }
