@@ -25,18 +25,18 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
         {
             if (paramList.Length < 4)
                 return false;
-            float green;
-            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out green))
-                return false;
             float red;
-            if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out red))
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out red))
+                return false;
+            float green;
+            if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out green))
                 return false;
             float blue;
             if (!Single.TryParse(paramList[3], NumberStyles.Float, CultureInfo.InvariantCulture, out blue))
                 return false;
             this.tag = paramList[0];
-            this.r = green;
-            this.g = red;
+            this.r = red;
+            this.g = green;
             this.b = blue;
             if(paramList.Length >= 5)
             {

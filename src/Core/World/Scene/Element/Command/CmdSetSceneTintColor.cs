@@ -20,16 +20,16 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
         public override bool Parse(string[] paramList)
         {
             if (paramList.Length != 4) return false;
-            float green;
-            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out green)) return false;
             float red;
-            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out red)) return false;
+            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out red)) return false;
+            float green;
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out green)) return false;
             float blue;
             if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out blue)) return false;
             int reset;
             if (!Int32.TryParse(paramList[3], out reset)) return false;
-            this.r = green;
-            this.g = red;
+            this.r = red;
+            this.g = green;
             this.b = blue;
             this.reset = reset == 1 ? true : false;
             return true;
