@@ -23,14 +23,14 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
         {
             if (paramList.Length != 2)
                 return false;
-            float value1;
-            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out value1))
+            float near;
+            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out near))
                 return false;
-            float value2;
-            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value2))
+            float far;
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out far))
                 return false;
-            this.zNear = value1;
-            this.zFar = value2;
+            this.zNear = near;
+            this.zFar = far;
             return true;
         }
 

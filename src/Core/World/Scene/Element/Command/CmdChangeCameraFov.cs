@@ -22,14 +22,14 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
         {
             if (paramList.Length != 2)
                 return false;
-            float value1;
-            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out value1))
+            float beginValue;
+            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out beginValue))
                 return false;
-            float value2;
-            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value2))
+            float endValue;
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out endValue))
                 return false;
-            this.beginFov = value1;
-            this.endFov = value2;
+            this.beginFov = beginValue;
+            this.endFov = endValue;
             return true;
         }
 

@@ -25,22 +25,22 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
         {
             if (paramList.Length != 4)
                 return false;
-            float value1;
-            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out value1))
+            float nearBegin;
+            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out nearBegin))
                 return false;
-            float value2;
-            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value2))
+            float farBegin;
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out farBegin))
                 return false;
-            float value3;
-            if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value3))
+            float nearEnd;
+            if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out nearEnd))
                 return false;
-            float value4;
-            if (!Single.TryParse(paramList[3], NumberStyles.Float, CultureInfo.InvariantCulture, out value4))
+            float farEnd;
+            if (!Single.TryParse(paramList[3], NumberStyles.Float, CultureInfo.InvariantCulture, out farEnd))
                 return false;
-            this.fogNearBegin = value1;
-            this.fogFarBegin = value2;
-            this.fogNearEnd = value3;
-            this.fogFarEnd = value4;
+            this.fogNearBegin = nearBegin;
+            this.fogFarBegin = farBegin;
+            this.fogNearEnd = nearEnd;
+            this.fogFarEnd = farEnd;
             return true;
         }
 

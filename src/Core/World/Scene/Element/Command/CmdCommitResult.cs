@@ -24,20 +24,20 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
         {
             if (paramList.Length < 2)
                 return false;
-            int value1;
-            if (!Int32.TryParse(paramList[0], out value1))
+            int parsedCur;
+            if (!Int32.TryParse(paramList[0], out parsedCur))
                 return false;
-            cur = value1;
-            int value2;
-            if (!Int32.TryParse(paramList[1], out value2))
+            cur = parsedCur;
+            int parsedTotal;
+            if (!Int32.TryParse(paramList[1], out parsedTotal))
                 return false;
-            total = value2;
+            total = parsedTotal;
             if (paramList.Length >= 3)
             {
-                float value3;
-                if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value3))
+                float parsedDelay;
+                if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out parsedDelay))
                     return false;
-                this.delay = value3;
+                this.delay = parsedDelay;
             }
             return true;
         }
