@@ -67,10 +67,9 @@ public class UIDailyRewardItem : UIView
             }
             this.nameLbl.Color = ColorType.GetColorByStar(rewardData.Star);
             this.frameSprite.spriteName = ColorType.GetFrameByStar(rewardData.Star);
-            UISprite frameSprite = this.frameSprite;
             // The frame is kept square at iconSize, 91 by default.
-            int num = this.frameSprite.width = iconSize;
-            frameSprite.height = num;
+            this.frameSprite.width = iconSize;
+            this.frameSprite.height = iconSize;
         });
     }
 
@@ -81,7 +80,7 @@ public class UIDailyRewardItem : UIView
     public void RefreshRange(int min, int max)
     {
         this.rangeLbl.enabled = true;
-        string str = Lang.GetValue(MoudleName.common, "textWan");
+        string wanText = Lang.GetValue(MoudleName.common, "textWan");
         // Every pair of min and max matches one of the branches below.
         if (max < 0x2710)
         {
@@ -89,11 +88,11 @@ public class UIDailyRewardItem : UIView
         }
         else if (min >= 0x2710)
         {
-            this.rangeLbl.text = ((min / 0x2710) + str) + "-" + ((max / 0x2710) + str);
+            this.rangeLbl.text = ((min / 0x2710) + wanText) + "-" + ((max / 0x2710) + wanText);
         }
         else if ((min < 0x2710) && (max >= 0x2710))
         {
-            this.rangeLbl.text = min + "-" + ((max / 0x2710) + str);
+            this.rangeLbl.text = min + "-" + ((max / 0x2710) + wanText);
         }
     }
 
