@@ -69,19 +69,19 @@ namespace Assets.Scripts.Game.Manager
             }
 
             List<string> dirs = new List<string>(System.IO.Directory.GetDirectories(path));
-            int num = dirs.Count;
+            int folderCount = dirs.Count;
             // Keeps at most five per-player folders. It walks from the end and stops at index 1,
             // so the first listed folder and the current player's folder are never deleted.
-            if (num > 5)
+            if (folderCount > 5)
             {
-                for (int index = num - 1; index > 0; --index)
+                for (int index = folderCount - 1; index > 0; --index)
                 {
                     string folder = Path.GetFileName(dirs[index]);
                     if (folder != PlayerUUID.ToString())
                     {
-                        --num;
+                        --folderCount;
                         Directory.Delete(dirs[index], true);
-                        if (num <= 5)
+                        if (folderCount <= 5)
                         {
                             break;
                         }
