@@ -266,11 +266,11 @@ namespace Assets.Scripts.Core.Load
                 string fileName = Path.GetFileName(this.loadUrl);
                 if (fileName != null)
                 {
-                    ResInfo info1 = null;
-                    info.FileMd5Lists.TryGetValue(fileName, out info1);
-                    if (info1 != null)
+                    ResInfo resInfo = null;
+                    info.FileMd5Lists.TryGetValue(fileName, out resInfo);
+                    if (resInfo != null)
                     {
-                        version = info1.Md5;
+                        version = resInfo.Md5;
                     }
                 }
             }
