@@ -23,26 +23,26 @@ namespace Assets.Scripts.Core.World.Scene.Element.Command
         {
             if (paramList.Length != 6)
                 return false;
-            float green;
-            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out green))
+            float beginRed;
+            if (!Single.TryParse(paramList[0], NumberStyles.Float, CultureInfo.InvariantCulture, out beginRed))
                 return false;
-            float red;
-            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out red))
+            float beginGreen;
+            if (!Single.TryParse(paramList[1], NumberStyles.Float, CultureInfo.InvariantCulture, out beginGreen))
                 return false;
-            float blue;
-            if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out blue))
+            float beginBlue;
+            if (!Single.TryParse(paramList[2], NumberStyles.Float, CultureInfo.InvariantCulture, out beginBlue))
                 return false;
-            float green2;
-            if (!Single.TryParse(paramList[3], NumberStyles.Float, CultureInfo.InvariantCulture, out green2))
+            float endRed;
+            if (!Single.TryParse(paramList[3], NumberStyles.Float, CultureInfo.InvariantCulture, out endRed))
                 return false;
-            float red2;
-            if (!Single.TryParse(paramList[4], NumberStyles.Float, CultureInfo.InvariantCulture, out red2))
+            float endGreen;
+            if (!Single.TryParse(paramList[4], NumberStyles.Float, CultureInfo.InvariantCulture, out endGreen))
                 return false;
-            float blue2;
-            if (!Single.TryParse(paramList[5], NumberStyles.Float, CultureInfo.InvariantCulture, out blue2))
+            float endBlue;
+            if (!Single.TryParse(paramList[5], NumberStyles.Float, CultureInfo.InvariantCulture, out endBlue))
                 return false;
-            this.fogColorBegin = new UnityEngine.Color(green, red, blue, 1.0f);
-            this.fogColorEnd = new UnityEngine.Color(green2, red2, blue2, 1.0f);
+            this.fogColorBegin = new UnityEngine.Color(beginRed, beginGreen, beginBlue, 1.0f);
+            this.fogColorEnd = new UnityEngine.Color(endRed, endGreen, endBlue, 1.0f);
             return true;
         }
 
