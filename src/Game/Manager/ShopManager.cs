@@ -169,8 +169,7 @@ namespace Assets.Scripts.Game.Manager
             0, false);
                             break;
                         case ItemManager.ItemType.Fashion:
-                            AvatarItemTemplate item1 = ItemManager.Singleton.GetAvatarItemTemplate(templateId);
-                            WindowManager.ToggleView(Constant.WindowType.WINDOW_FASHION_DETAIL, item1);
+                            WindowManager.ToggleView(Constant.WindowType.WINDOW_FASHION_DETAIL, ItemManager.Singleton.GetAvatarItemTemplate(templateId));
                             break;
                     }
                     break;
