@@ -284,8 +284,8 @@ namespace Assets.Scripts.Game.Manager
             this.CanGet = false;
             for (int k = 0; k < this.getList.Count; k++)
             {
-                FriendInfoData data2 = this.getList[k];
-                if (data2.canGet)
+                FriendInfoData entry = this.getList[k];
+                if (entry.canGet)
                 {
                     this.CanGet = true;
                     break;
