@@ -281,10 +281,9 @@ namespace Assets.Scripts.Core.World
             DeviceWidth = Screen.width;
             DeviceHeight = Screen.height;
             float ratio = DeviceWidth / DeviceHeight;
-            float ratio2 = ratio;
             // This is true for aspect ratios from 1.5 to 1.9, which covers 16:9 at about 1.78.
             // Portrait screens fall below 1 and never pass.
-            return Math.Abs(ratio2 - 1.7f) <= 0.2f;
+            return Math.Abs(ratio - 1.7f) <= 0.2f;
         }
 
         //根据适配方式调整背景比例
