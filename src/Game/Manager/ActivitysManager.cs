@@ -639,7 +639,7 @@ namespace Assets.Scripts.Game.Manager {
                 return false;
             }
             //从model中获得level判断
-           int level = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+           int level = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
            if(level>=currentData.openLevel)
             return true;
            else

@@ -65,7 +65,7 @@ namespace Assets.Scripts.Game.Manager
                     count = PlayerModelLocator.Singleton.TotalGold;
                     break;
                 case RewardConstent.CurrencyRewardType.Siliver:
-                    count = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER);
+                    count = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER);
                     break;
             }
 
@@ -137,40 +137,40 @@ namespace Assets.Scripts.Game.Manager
             switch (type)
             {
                 case RewardConstent.CurrencyRewardType.GivenCoins:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFGIFT;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFGIFT;
                 case RewardConstent.CurrencyRewardType.ChargeCoins:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFCHARGE;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GOLDOFCHARGE;
                 case RewardConstent.CurrencyRewardType.Siliver:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SILVER;
                 case RewardConstent.CurrencyRewardType.Energy:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY;
                 // SpecialToken is stored under the SPECIALTOKEN property.
                 case RewardConstent.CurrencyRewardType.SpecialToken:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SPECIALTOKEN;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SPECIALTOKEN;
                 case RewardConstent.CurrencyRewardType.Coupon:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_COUPON;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_COUPON;
                 case RewardConstent.CurrencyRewardType.HeroSprit:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_JIANG_SPIRIT;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_JIANG_SPIRIT;
                 case RewardConstent.CurrencyRewardType.Shenghun:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SHEN_SPIRIT;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_SHEN_SPIRIT;
                 case RewardConstent.CurrencyRewardType.RaidStar:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_RAID_STAR;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_RAID_STAR;
                 case RewardConstent.CurrencyRewardType.Prestige:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR;
                 case RewardConstent.CurrencyRewardType.Reputation:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_PRESTIGE;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_PRESTIGE;
                 case RewardConstent.CurrencyRewardType.Feat:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_FEAT;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_FEAT;
                 case RewardConstent.CurrencyRewardType.AtkFlag:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ATTACK_FLAG;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ATTACK_FLAG;
                 case RewardConstent.CurrencyRewardType.Stamina:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE;
                 case RewardConstent.CurrencyRewardType.Score:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOR;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOR;
                 case RewardConstent.CurrencyRewardType.EliteRaidStar:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ELITE_STAR;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ELITE_STAR;
                 case RewardConstent.CurrencyRewardType.Medal:
-                    return (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_CROSS_MEDAL;
+                    return Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_CROSS_MEDAL;
                 default:
                     return -1;
             }

@@ -95,9 +95,9 @@ namespace Assets.Scripts.Game.Manager
         {
             ResetData();
             WindowManager.HideWindow(Constant.WindowType.WINDOW_TREASURE_DETAIL);
-            if (previousView == (int)Assets.Scripts.Game.Constant.WindowType.WINDOW_STRENGTHEN_MASTER)
+            if (previousView == Assets.Scripts.Game.Constant.WindowType.WINDOW_STRENGTHEN_MASTER)
             {
-                WindowStrengthenMaster wsm = WindowManager.GetWindow((int)Assets.Scripts.Game.Constant.WindowType.WINDOW_STRENGTHEN_MASTER) as WindowStrengthenMaster;
+                WindowStrengthenMaster wsm = WindowManager.GetWindow(Assets.Scripts.Game.Constant.WindowType.WINDOW_STRENGTHEN_MASTER) as WindowStrengthenMaster;
                 // Assumes the strengthen master window still exists; GetWindow returning null
                 // would throw here.
                 wsm.OnChange();
