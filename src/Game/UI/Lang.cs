@@ -37,20 +37,20 @@ namespace Assets.Scripts.Game.UI
                 Debug.LogWarning("Lang has not ready ! pls use it after AppInit");
                 return key;
             }
-            string r = string.Empty;
-            var k = new System.Text.StringBuilder(((int)MoudleName).ToString());
-            k.Append('_');
-            k.Append(key);
-            if (value.ContainsKey(k.ToString()))
+            string text = string.Empty;
+            var fullKey = new System.Text.StringBuilder(((int)MoudleName).ToString());
+            fullKey.Append('_');
+            fullKey.Append(key);
+            if (value.ContainsKey(fullKey.ToString()))
             {
-                r = value[k.ToString()];
+                text = value[fullKey.ToString()];
                 // The text is formatted only when arguments are given, so braces in texts used
                 // without arguments stay literal.
                 if (param != null && param.Length > 0)
                 {
-                    r = string.Format(r, param);
+                    text = string.Format(text, param);
                 }
-                return r;
+                return text;
             }
             else
             {
