@@ -167,26 +167,26 @@ namespace Assets.Scripts.Game.Widget
         /// </summary>
         private void MoveTo(MoveItem targetItem, Vector3 targetPos, Vector3 targetScale, float theTime)
         {
-            var hs = new Hashtable();
+            var moveArgs = new Hashtable();
             //设置移动信息
-            hs.Add("position", targetPos);
-            hs.Add("easeType", iTween.EaseType.linear);
-            hs.Add("movetopath", true);
-            hs.Add("time", theTime);
-            hs.Add("looptype", iTween.LoopType.none);
+            moveArgs.Add("position", targetPos);
+            moveArgs.Add("easeType", iTween.EaseType.linear);
+            moveArgs.Add("movetopath", true);
+            moveArgs.Add("time", theTime);
+            moveArgs.Add("looptype", iTween.LoopType.none);
             // Positions are local, matching the local placement set from paths.
-            hs.Add("isLocal", true);
+            moveArgs.Add("isLocal", true);
 
-            iTween.MoveTo(targetItem.ViewRoot, hs);
+            iTween.MoveTo(targetItem.ViewRoot, moveArgs);
 
             //设置缩放信息
-            var hs1 = new Hashtable();
-            hs1.Add("scale", targetScale);
-            hs1.Add("easeType", iTween.EaseType.easeInOutQuad);
-            hs1.Add("time", theTime);
-            hs1.Add("isLocal", true);
+            var scaleArgs = new Hashtable();
+            scaleArgs.Add("scale", targetScale);
+            scaleArgs.Add("easeType", iTween.EaseType.easeInOutQuad);
+            scaleArgs.Add("time", theTime);
+            scaleArgs.Add("isLocal", true);
 
-            iTween.ScaleTo(targetItem.ViewRoot, hs1);
+            iTween.ScaleTo(targetItem.ViewRoot, scaleArgs);
         }
 
         /// <summary>
