@@ -62,13 +62,13 @@ namespace Assets.Scripts.Game.Widget
 							int max = GameUtils.GetMaxLayer(gameObjectInView) + 1;
 							GameObject overLayblockObj = NGUITools.AddChild(gameObjectInView);
 							overLayblockObj.name = gameObjectInView.name + "Mask";
-							UIWidget w = overLayblockObj.AddComponent<UIWidget>();
+							UIWidget maskWidget = overLayblockObj.AddComponent<UIWidget>();
 							// Mask size copies the button's BoxCollider, so a button with no
 							// BoxCollider in its children fails here.
-							w.width = (int)collider.size.x;
-							w.height = (int)collider.size.y;
+							maskWidget.width = (int)collider.size.x;
+							maskWidget.height = (int)collider.size.y;
 							NGUITools.AddWidgetCollider(overLayblockObj);
-							w.depth = max;
+							maskWidget.depth = max;
 							UIView.AddMouseClickEvent(overLayblockObj, delegate(object sender, EventArgs args)
 							{
 								GameObject overLayObj = (GameObject)sender;
@@ -89,7 +89,7 @@ namespace Assets.Scripts.Game.Widget
 									}
 								}
 							});
-							funOverlayObjs.Add(funcId, w);
+							funOverlayObjs.Add(funcId, maskWidget);
 						}
 						// The grid is looked up only from the first id in the list; if that button
 						// is not in the view, no grid is found.
@@ -106,9 +106,9 @@ namespace Assets.Scripts.Game.Widget
 				{
 					while (enumerator2.MoveNext())
 					{
-						KeyValuePair<int, GameObject> current2 = enumerator2.Current;
-						int id2 = current2.Key;
-						CheckObjState(id2);
+						KeyValuePair<int, GameObject> tracked = enumerator2.Current;
+						int trackedFuncId = tracked.Key;
+						CheckObjState(trackedFuncId);
 					}
 				}
 				if (grid != null)
