@@ -277,13 +277,13 @@ namespace Assets.Scripts.Game.Manager
 			// Worn gear sorts first, ordered by wear index, and unworn gear (255) goes last. After
 			// that the order is by star, then quality, then refine, then level, all descending.
 			// Ties fall back to template id and then index, both ascending.
-			int ft1 = left.wearIndex == 0xff ? -1 : (int)left.wearIndex;
-			int ft2 = right.wearIndex == 0xff ? -1 : (int)right.wearIndex;
-            if (((ft1 != -1 && (ft1 < ft2 || ft2 == -1))))
+			int leftWear = left.wearIndex == 0xff ? -1 : (int)left.wearIndex;
+			int rightWear = right.wearIndex == 0xff ? -1 : (int)right.wearIndex;
+            if (((leftWear != -1 && (leftWear < rightWear || rightWear == -1))))
             {
                 return -1;
             }
-            if (ft2 != -1 && ( ft1 > ft2 || ft1 == -1 ))
+            if (rightWear != -1 && ( leftWear > rightWear || leftWear == -1 ))
             {
                 return 1;
             }
