@@ -298,25 +298,25 @@ namespace Assets.Scripts.Game.Manager
         /// </summary>
         public static int Sort(CarnivalInfo left, CarnivalInfo right)
         {
-            int l = GetSortValue(left.carnivalStatus);
-            int r = GetSortValue(right.carnivalStatus);
-            if (l > r)
+            int leftRank = GetSortValue(left.carnivalStatus);
+            int rightRank = GetSortValue(right.carnivalStatus);
+            if (leftRank > rightRank)
             {
                 return 1;
             }
-            if (l < r)
+            if (leftRank < rightRank)
             {
                 return -1;
             }
             else
             {
-                int l1 = left.carnivalId;
-                int r1 = right.carnivalId;
-                if (l1 < r1)
+                int leftId = left.carnivalId;
+                int rightId = right.carnivalId;
+                if (leftId < rightId)
                 {
                     return -1;
                 }
-                if (l1 > r1)
+                if (leftId > rightId)
                 {
                     return 1;
                 }
