@@ -564,26 +564,26 @@ namespace Assets.Scripts.Game.Manager {
         /// </summary>
         public bool IsCloseActivity(int activityType)
         {
-            bool bl = false;
+            bool closed = false;
             //客户端控制
             string closeString = AppManager.Instance.RemoteVersion.AppVersion.closeActivity;
             if (!string.IsNullOrEmpty(closeString))
             {
                 string[] arr = closeString.Split(',');
-                bl = arr.Contains(activityType.ToString());
+                closed = arr.Contains(activityType.ToString());
             }
             // 区服控制
-            if (!bl)
+            if (!closed)
             {
                 // Assumes a server has been selected; a null SelectServer here would throw.
                 Config.App.Server server = LoginController.Instance.SelectServer;
                 if (!string.IsNullOrEmpty(server.closeActivity))
                 {
                     string[] arr = server.closeActivity.Split(',');
-                    bl = arr.Contains(activityType.ToString());
+                    closed = arr.Contains(activityType.ToString());
                 }
             }
-            return bl;
+            return closed;
         }
 
         // 横幅“活动”按钮是否显示（服务器下发开启任一活动显示）
