@@ -199,18 +199,17 @@ namespace Assets.Scripts.Game.Manager
 
         public GuildGrainfieldConfigTemplate GetGuildGrainfieldConfigTemplatesByLevel(int level)
         {
-            var tmp = guild.GuildGrainfieldConfigTemplates;
-            GuildGrainfieldConfigTemplate temp = null;
+            GuildGrainfieldConfigTemplate found = null;
             // Returns the first row whose Level matches, or null if none does.
-            foreach (var item in tmp)
+            foreach (var item in guild.GuildGrainfieldConfigTemplates)
             {
                 if (item.Value.Level == level)
                 {
-                    temp = item.Value;
+                    found = item.Value;
                     break;
                 }
             }
-            return temp;
+            return found;
         }
 
         public int GetGranaryCollectTotalBuyTimes()
