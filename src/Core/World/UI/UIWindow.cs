@@ -40,11 +40,11 @@ namespace Assets.Scripts.Core.World.UI
             {
                 // Panels get consecutive depths starting at depth. For example, 3 panels from 10
                 // get 10, 11 and 12.
-                int d = depth;
+                int panelDepth = depth;
                 for (int j = 0; j < panels.Length; j++)
                 {
-                    panels[j].depth = d;
-                    d++;
+                    panels[j].depth = panelDepth;
+                    panelDepth++;
                 }
             }
         }
