@@ -44,8 +44,8 @@ namespace Assets.Scripts.Core.Manager
         {
             get
             {
-                long s = LeftTime / 1000;
-                return string.Format("{0:00}:{1:00}:{2:00}", s / 3600, s / 60 % 60, s % 60);
+                long seconds = LeftTime / 1000;
+                return string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600, seconds / 60 % 60, seconds % 60);
             }
         }
 
