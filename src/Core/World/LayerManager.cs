@@ -267,8 +267,7 @@ namespace Assets.Scripts.Core.World
         {
             // This returns null if Init has not built the root, and the callers dereference that
             // result.
-            Transform t = UIRootObject.transform.FindChild(layer.ToString());
-            return t;
+            return UIRootObject.transform.FindChild(layer.ToString());
         }
 
         public int GetUILayer()

@@ -76,8 +76,7 @@ namespace Assets.Scripts.Core.World.View
             {
                 if (item.Value.fullList != null && item.Value.fullList.Contains(windowID))
                 {
-                    int result = item.Key;
-                    return result;
+                    return item.Key;
                 }
             }
             return windowID;

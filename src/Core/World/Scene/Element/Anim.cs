@@ -128,8 +128,7 @@ namespace Assets.Scripts.Core.World.Scene.Element
         /// </summary>
         public float GetAnimLength(string animName)
         {
-            float animLength = Animation[animName].length;
-            return animLength;
+            return Animation[animName].length;
         }
 
         public void Play(string animName, float speed = 1.0f)
