@@ -212,8 +212,7 @@ namespace Assets.Scripts.Game.Manager
             long singleMills = singleEpoch * 1000;
             // Slot boundaries are in milliseconds from the patrol start. Slot 0 begins exactly at
             // patrolStartTime.
-            long dropMills = lingdiInfoData.patrolStartTime + singleMills * index;
-            return dropMills;
+            return lingdiInfoData.patrolStartTime + singleMills * index;
         }
 
         /// <summary>

@@ -89,8 +89,7 @@ namespace Assets.Scripts.Game.Manager
         {
             if (task.TaskTmpls.ContainsKey(templateId))
             {
-                TaskTemplate template = task.TaskTmpls[templateId];
-                return template;
+                return task.TaskTmpls[templateId];
             }
             else
             {

@@ -117,8 +117,7 @@ namespace Assets.Scripts.Game.Manager
             get
             {
                 int currentLevel = currentTreasureData.level;
-                int expUp=TreasureManager.Singleton.GetTreasureLevelExp(currentItemTemplate, currentLevel);
-                return expUp;
+                return TreasureManager.Singleton.GetTreasureLevelExp(currentItemTemplate, currentLevel);
             }
         }
 

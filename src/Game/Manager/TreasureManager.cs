@@ -62,8 +62,7 @@ namespace Assets.Scripts.Game.Manager
         }
         // IsWear has already confirmed the index is in range of teamHeroUuids.
         long heropID = PlayerModelLocator.Singleton.teamHeroUuids[itemData.wearIndex];
-        HeroData herodata = HeroManager.Singleton.GetHerosById(heropID);
-        return herodata;
+        return HeroManager.Singleton.GetHerosById(heropID);
     }
 
     public HeroTemplate GetWearInHeroTemplate(CommonItemData itemData)

@@ -213,8 +213,7 @@ namespace Assets.Scripts.Game.Net
                 --i;
                 ++j;
             }
-            float num = BitConverter.ToSingle(result, 0);
-            return num;
+            return BitConverter.ToSingle(result, 0);
         }
 
         public void WriteShort( int i)

@@ -198,8 +198,7 @@ namespace Assets.Scripts.Game.Widget
             // Depth is the distance from the middle slot. With 5 slots, positions 0 to 4 get 2, 1,
             // 0, 1, 2; with 4 slots the middle is 2, giving 2, 1, 0, 1.
             var middlePos = visableSize / 2;
-            var depth = Math.Abs(pos - middlePos);
-            return depth;
+            return Math.Abs(pos - middlePos);
         }
 
         /// <summary>
