@@ -273,7 +273,7 @@ namespace Assets.Scripts.Game.Manager
             {
                 // Property 419 selects between two backgrounds; any value other than 2 falls back
                 // to the first one.
-                int vipLevel = PlayerModelLocator.Singleton.GetProperty(419);
+                int vipLevel = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SEX);
                 if(vipLevel == 2)
                 {
                     return Config.ResourcePath.GetDestinyBg("bg_tm" + 2);

@@ -136,7 +136,7 @@ namespace Assets.Scripts.Game.Manager
             {
                 // Property 605 is read as the hero's formation slot, and that slot then indexes
                 // the equips array.
-                int formation = HeroManager.Singleton.GetHeroProperty(heroData, 605);
+                int formation = HeroManager.Singleton.GetHeroProperty(heroData, Constant.RoleProperties.HERO_TEAM_POSITION);
                 int dataLength = 0;
                 int i = 0;
 				switch (type)

@@ -216,7 +216,7 @@ namespace Assets.Scripts.Game.Manager
                 RemoveNewbie(i);
             }
 
-            int playerLevel = PlayerModelLocator.Singleton.GetProperty(408);
+            int playerLevel = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             // This must come after the finished guides are removed, so that guides already past
             // their CloseLvl are reported only when they are still in allGuides.
             LevelCloseGuide(playerLevel);
@@ -250,7 +250,7 @@ namespace Assets.Scripts.Game.Manager
             if (currentGuideTemplate != null)
                 return;
 
-            int playerLevel = PlayerModelLocator.Singleton.GetProperty(408);
+            int playerLevel = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             
             LevelCloseGuide(playerLevel);
 

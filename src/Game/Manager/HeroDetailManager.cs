@@ -189,7 +189,7 @@ namespace Assets.Scripts.Game.Manager
             foreach (HeroData h in PlayerModelLocator.Singleton.heros)
             {
                 var template = HeroManager.Singleton.GetHeroTemplate(h.templateId);
-                int heroPos = HeroManager.Singleton.GetHeroProperty(h, 605);
+                int heroPos = HeroManager.Singleton.GetHeroProperty(h, Constant.RoleProperties.HERO_TEAM_POSITION);
                 if (heroPos == -1 || heroPos == 255)
                 {
                     if (template.CanBeEat && h.uuid != currentHeroData.uuid)
@@ -226,7 +226,7 @@ namespace Assets.Scripts.Game.Manager
                     break; // 如果已达上限则跳出
                 }
                 var template = HeroManager.Singleton.GetHeroTemplate(h.templateId);
-                int heroPos = HeroManager.Singleton.GetHeroProperty(h, 605);
+                int heroPos = HeroManager.Singleton.GetHeroProperty(h, Constant.RoleProperties.HERO_TEAM_POSITION);
                 if (heroPos == -1 || heroPos == 255)
                 {
                     // The hero being upgraded is never offered as its own material.
@@ -243,7 +243,7 @@ namespace Assets.Scripts.Game.Manager
                 // target level passes property 408. The hero that crosses that line stays in the
                 // list.
                 GetHeroLevelUpExp(realCostList); // 5.再重算经验和等级
-                if (_mTargetLevel > PlayerModelLocator.Singleton.GetProperty(408))
+                if (_mTargetLevel > PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_LEVEL))
                 {
                     break;
                 }
@@ -265,13 +265,13 @@ namespace Assets.Scripts.Game.Manager
             // current level minus one is charged at the material's own star. For example, base 50,
             // at level 3, with costs 100 and 200 and 30 current exp gives 50+100+200+30=380. A
             // level-1 material adds only base and current exp.
-            for (int i = 1; i < HeroManager.Singleton.GetHeroProperty(heroData.uuid, 603); i++)  // 603 表示升级次数
+            for (int i = 1; i < HeroManager.Singleton.GetHeroProperty(heroData.uuid, Constant.RoleProperties.HERO_LEVEL); i++)  // 603 表示升级次数
             {
                 // NeedExp is indexed by star minus one, so Star must be at least 1 and within the
                 // array.
                 heroExp += HeroManager.Singleton.GetHeroLevelUpTemplate(i).NeedExp[template.Star - 1]; // 因为不同星级是不同的
             }
-            heroExp += HeroManager.Singleton.GetHeroProperty(heroData.uuid, 601); // 601 表示当前经验值
+            heroExp += HeroManager.Singleton.GetHeroProperty(heroData.uuid, Constant.RoleProperties.HERO_CURRENT_EXP); // 601 表示当前经验值
             return heroExp;
         }
         /// <summary>
@@ -298,10 +298,10 @@ namespace Assets.Scripts.Game.Manager
             _mTargetExp = totalExp; // 记录所有材料英雄总共的经验
 
             // 2. 预计算英雄经验
-            int level = HeroManager.Singleton.GetHeroProperty(currentHeroData.uuid, 603);  // 当前英雄的603为升级次数
+            int level = HeroManager.Singleton.GetHeroProperty(currentHeroData.uuid, Constant.RoleProperties.HERO_LEVEL);  // 当前英雄的603为升级次数
             var cfg = HeroManager.Singleton.GetHeroConfigTemplate;
             var currentMaxLevel = cfg.MaxLevel;
-            int totalHeroExp = totalExp + HeroManager.Singleton.GetHeroProperty(currentHeroData.uuid, 601); // 当前英雄总经验=材料英雄经验(上面计算的)+自身的当前经验(601)
+            int totalHeroExp = totalExp + HeroManager.Singleton.GetHeroProperty(currentHeroData.uuid, Constant.RoleProperties.HERO_CURRENT_EXP); // 当前英雄总经验=材料英雄经验(上面计算的)+自身的当前经验(601)
             var template = HeroManager.Singleton.GetHeroTemplate(currentHeroData.templateId);
 
             // Each pass spends one level's cost for the target's star, and levels stop at
@@ -357,8 +357,8 @@ namespace Assets.Scripts.Game.Manager
                 return 1;
             }
 
-            int leftLevel = HeroManager.Singleton.GetHeroProperty(left, 603);
-            int rightLevel = HeroManager.Singleton.GetHeroProperty(right, 603);
+            int leftLevel = HeroManager.Singleton.GetHeroProperty(left, Constant.RoleProperties.HERO_LEVEL);
+            int rightLevel = HeroManager.Singleton.GetHeroProperty(right, Constant.RoleProperties.HERO_LEVEL);
             if (leftLevel < rightLevel)
             {
                 return -1;
@@ -368,8 +368,8 @@ namespace Assets.Scripts.Game.Manager
                 return 1;
             }
 
-            int leftStar = HeroManager.Singleton.GetHeroProperty(left, 610);
-            int rightStar = HeroManager.Singleton.GetHeroProperty(right, 610);
+            int leftStar = HeroManager.Singleton.GetHeroProperty(left, Constant.RoleProperties.HERO_FATE_LEVEL);
+            int rightStar = HeroManager.Singleton.GetHeroProperty(right, Constant.RoleProperties.HERO_FATE_LEVEL);
             if (leftStar < rightStar)
             {
                 return -1;
@@ -396,7 +396,7 @@ namespace Assets.Scripts.Game.Manager
         /// </summary>
         public void CheckOutFate(Action cancelAction)
         {
-            int fate = HeroManager.Singleton.GetHeroProperty(currentHeroData, 611);
+            int fate = HeroManager.Singleton.GetHeroProperty(currentHeroData, Constant.RoleProperties.HERO_FATE_VALUE);
             // The prompt appears only on the destiny tab when property 611 is positive. Otherwise
             // cancelAction runs immediately.
             if (currentMenuId == destiny_up && fate > 0)
@@ -422,10 +422,10 @@ namespace Assets.Scripts.Game.Manager
                     continue;
                 }
 
-                int heroLevel = HeroManager.Singleton.GetHeroProperty(h, 603);
-                int heroExp = HeroManager.Singleton.GetHeroProperty(h, 601);
-                int heroVipLevel = HeroManager.Singleton.GetHeroProperty(h, 606);
-                int heroAdvanceLevel = HeroManager.Singleton.GetHeroProperty(h, 610);
+                int heroLevel = HeroManager.Singleton.GetHeroProperty(h, Constant.RoleProperties.HERO_LEVEL);
+                int heroExp = HeroManager.Singleton.GetHeroProperty(h, Constant.RoleProperties.HERO_CURRENT_EXP);
+                int heroVipLevel = HeroManager.Singleton.GetHeroProperty(h, Constant.RoleProperties.HERO_IMPROVE_LEVEL);
+                int heroAdvanceLevel = HeroManager.Singleton.GetHeroProperty(h, Constant.RoleProperties.HERO_FATE_LEVEL);
                 // Only untouched copies are counted: level 1, zero exp, property 606 at 0 and 610
                 // at 1. The hero passed in is never counted.
                 if (heroLevel != 1 || heroExp != 0 || heroVipLevel != 0 || heroAdvanceLevel != 1 || h.uuid == heroData.uuid)

@@ -663,7 +663,7 @@ namespace Assets.Scripts.Game.Manager
         {
             int openLv = raidTemplate.OpenLvl;
             // Property 408 is read as the player's level here and in GetExpDropCount.
-            int playerLvl = PlayerModelLocator.Singleton.GetProperty(408);
+            int playerLvl = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             if (playerLvl < openLv)
             {
                 return false;
@@ -806,7 +806,7 @@ namespace Assets.Scripts.Game.Manager
         /// <returns></returns>
         public int GetExpDropCount(RaidStageTemplate raidStageTemplate)
         {
-            int playerLvl = PlayerModelLocator.Singleton.GetProperty(408);
+            int playerLvl = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
 
             // Experience grows linearly with player level. For example, level 30 with a multiplier
             // of 4 gives 120.

@@ -649,13 +649,13 @@ namespace Assets.Scripts.Game.Manager
 				if (HeroManager.Singleton.IsPartner(heroData)) 
 					continue;
 
-				int pos = HeroManager.Singleton.GetHeroProperty(heroData, 605);
+				int pos = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_TEAM_POSITION);
 				//英雄装备
 				bool flagEquip = false;
 				if (HeroManager.Singleton.IsCanWake(heroData))
 				{
 					//是否有升级配置
-					int awakeId = HeroManager.Singleton.GetHeroProperty(heroData, 612);
+					int awakeId = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_AWAKE_ID);
 					HeroAwakeTemplate heroAwakeTemp = HeroAwakeManager.Singleton.GetHeroAwakeTemplate(awakeId);
 					// Both the awake template and its base template are assumed to exist for any
 					// hero that can wake.
@@ -700,8 +700,8 @@ namespace Assets.Scripts.Game.Manager
 						{
 
 							//消耗材料数量
-							bool notGet = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(412) < heroAwakeBaseTemp.CostCurrencyValue;//金币不足
-							bool needLv = HeroManager.Singleton.GetHeroProperty(heroData, 603) < heroAwakeBaseTemp.AwakeHeroLevel;//等级不足
+							bool notGet = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SILVER) < heroAwakeBaseTemp.CostCurrencyValue;//金币不足
+							bool needLv = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_LEVEL) < heroAwakeBaseTemp.AwakeHeroLevel;//等级不足
 							ItemManager.ItemType itemType = ItemManager.Singleton.GetItemTypeByTemplateId(heroAwakeBaseTemp.CostItemId);
 							bool notHave = ItemManager.Singleton.GetItemCountByTemplateId(heroAwakeBaseTemp.CostItemId,itemType) < heroAwakeBaseTemp.CostItemCount;  //道具不足
 							bool cardNotEnough =  HeroDetailManager.Singleton.GetCostCardCount(heroData) < heroAwakeTemp.CostHeroCount;

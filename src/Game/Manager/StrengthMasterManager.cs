@@ -208,7 +208,7 @@ namespace Assets.Scripts.Game.Manager
             if (HeroManager.Singleton.IsFarmation(heroData) && !HeroManager.Singleton.IsPartner(heroData))
             {
                 // Property 605 is used as the index into PlayerModelLocator equips.
-                int farmationPosition = HeroManager.Singleton.GetHeroProperty(heroData, 605);
+                int farmationPosition = HeroManager.Singleton.GetHeroProperty(heroData, Constant.RoleProperties.HERO_TEAM_POSITION);
                 List<string> equipList = PlayerModelLocator.Singleton.equips[farmationPosition].equipUuid;
                 level = GetMasterLevel(masterType, equipList);
             }
