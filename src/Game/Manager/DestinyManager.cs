@@ -271,10 +271,10 @@ namespace Assets.Scripts.Game.Manager
         {
             get
             {
-                // Property 419 selects between two backgrounds; any value other than 2 falls back
+                // The player's sex selects between two backgrounds; any value other than 2 falls back
                 // to the first one.
-                int vipLevel = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SEX);
-                if(vipLevel == 2)
+                int sex = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SEX);
+                if(sex == 2)
                 {
                     return Config.ResourcePath.GetDestinyBg("bg_tm" + 2);
                 }

@@ -424,11 +424,11 @@ namespace Assets.Scripts.Game.Manager
 
                 int heroLevel = HeroManager.Singleton.GetHeroProperty(h, Constant.RoleProperties.HERO_LEVEL);
                 int heroExp = HeroManager.Singleton.GetHeroProperty(h, Constant.RoleProperties.HERO_CURRENT_EXP);
-                int heroVipLevel = HeroManager.Singleton.GetHeroProperty(h, Constant.RoleProperties.HERO_IMPROVE_LEVEL);
+                int heroImproveLevel = HeroManager.Singleton.GetHeroProperty(h, Constant.RoleProperties.HERO_IMPROVE_LEVEL);
                 int heroAdvanceLevel = HeroManager.Singleton.GetHeroProperty(h, Constant.RoleProperties.HERO_FATE_LEVEL);
                 // Only untouched copies are counted: level 1, zero exp, property 606 at 0 and 610
                 // at 1. The hero passed in is never counted.
-                if (heroLevel != 1 || heroExp != 0 || heroVipLevel != 0 || heroAdvanceLevel != 1 || h.uuid == heroData.uuid)
+                if (heroLevel != 1 || heroExp != 0 || heroImproveLevel != 0 || heroAdvanceLevel != 1 || h.uuid == heroData.uuid)
                 {
                     continue;
                 }
