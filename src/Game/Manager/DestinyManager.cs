@@ -274,7 +274,7 @@ namespace Assets.Scripts.Game.Manager
                 // The player's sex selects between two backgrounds; any value other than 2 falls back
                 // to the first one.
                 int sex = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SEX);
-                if(sex == 2)
+                if(sex == SexType.female)
                 {
                     return Config.ResourcePath.GetDestinyBg("bg_tm" + 2);
                 }
