@@ -107,7 +107,7 @@ namespace Assets.Scripts.Game.Manager
 				return;
 			}
 
-			FaceHome faceHome = FaceUIManager.Instance.GetUIElement (1) as FaceHome;
+			FaceHome faceHome = FaceUIManager.Instance.GetUIElement (FaceUIType.MAIN_FACE) as FaceHome;
 			if (faceHome != null) 
 			{
 				faceHome.SetHomeFuncFlagState (propId, state);
@@ -119,7 +119,7 @@ namespace Assets.Scripts.Game.Manager
 		/// </summary>
 		public void DestinyFlagChange()
 		{
-			bool show = FuncOpenManager.Instance.IsFuncOpen(10);
+			bool show = FuncOpenManager.Instance.IsFuncOpen(FuncType.Destiny);
 			if(!show)
 			{
 				return;
@@ -184,8 +184,8 @@ namespace Assets.Scripts.Game.Manager
 		public void PlunderFlagChange()
 		{
 
-			bool show = FuncOpenManager.Instance.IsFuncOpen(2);
-			FaceHome faceHome = FaceUIManager.Instance.GetUIElement (1) as FaceHome;
+			bool show = FuncOpenManager.Instance.IsFuncOpen(FuncType.Plunder);
+			FaceHome faceHome = FaceUIManager.Instance.GetUIElement (FaceUIType.MAIN_FACE) as FaceHome;
 			if(faceHome != null)
 			{
 				// The home face badge depends on both the function being open and a treasure being
