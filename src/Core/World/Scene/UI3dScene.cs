@@ -14,7 +14,7 @@ namespace Assets.Scripts.Core.World.Scene
             SceneCamera = LayerManager.Instance.UI3dCamera;
         }
         /// <summary>
-        /// Turning off the UI camera, showing face UI 1 again and resetting the main scene light
+        /// Turning off the UI camera, showing the main face UI again and resetting the main scene light
         /// reverse what LoadScene and the scene itself changed.
         /// </summary>
         public override void Clear()
@@ -25,7 +25,7 @@ namespace Assets.Scripts.Core.World.Scene
             {
                 SceneCamera.gameObject.SetActive(false);
             }
-            FaceUIManager.Instance.Show(1);
+            FaceUIManager.Instance.Show(Assets.Scripts.Game.Constant.FaceUIType.MAIN_FACE);
             SceneManager.Instance.CurMain3DScene.ResetLight();
 
             GameUtils.ClearResource();
@@ -34,8 +34,8 @@ namespace Assets.Scripts.Core.World.Scene
         public override void LoadScene(string _name, Action<GameObject> callBack, bool isAsync = false)
         {
             base.LoadScene(_name, callBack, isAsync);
-            // Face UI 1 stays hidden while this scene is loaded; Clear shows it again.
-            FaceUIManager.Instance.Hide(1);
+            // The main face UI stays hidden while this scene is loaded; Clear shows it again.
+            FaceUIManager.Instance.Hide(Assets.Scripts.Game.Constant.FaceUIType.MAIN_FACE);
         }
     }
 }
