@@ -96,11 +96,11 @@ namespace Assets.Scripts.Game.Manager
                     // Raid types 1 and 2 pass the player's raid progress data to the window, while
                     // type 3 passes the raid template. Any other type opens no window, but the
                     // pointer step still runs.
-                    if (raidTemplate.RaidType == 1 || raidTemplate.RaidType == 2)
+                    if (raidTemplate.RaidType == (int)RaidConstent.PveBattleType.Normal || raidTemplate.RaidType == (int)RaidConstent.PveBattleType.Elite)
                     {
                         WindowManager.ShowWindow(WindowType.WINDOW_SELECT_MISSION, raidInfoData);
                     }
-                    else if (raidTemplate.RaidType == 3)
+                    else if (raidTemplate.RaidType == (int)RaidConstent.PveBattleType.FamousHero)
                     {
                         WindowManager.ShowWindow(WindowType.WINDOW_SELECT_MISSION, raidTemplate);
                     }

@@ -386,7 +386,7 @@ namespace Assets.Scripts.Game.Manager
                 RaidTemplate raidTemplate = RaidManager.Instance.GetRaidTemplate(stageTemp.RaidId);
                 // The raid template is dereferenced without a null check, so every stage's RaidId
                 // must exist in RaidTmpls. RaidType 4 marks an epic chapter here.
-                if (raidTemplate.RaidType == 4)
+                if (raidTemplate.RaidType == (int)RaidConstent.PveBattleType.Epic)
                 {
                     return stageTemp;
                 }
@@ -950,7 +950,7 @@ namespace Assets.Scripts.Game.Manager
             {
                 // With exactly two prerequisites, epic chapters (type 4) name the first one and
                 // all others name the second. For any other count the result is an empty string.
-                int stageId = raidTemplate.RaidType == 4 ? stageIds[0] : stageIds[1];
+                int stageId = raidTemplate.RaidType == (int)RaidConstent.PveBattleType.Epic ? stageIds[0] : stageIds[1];
                 RaidStageTemplate preStageTemp = GetRaidStageTemplate(stageId);
                 if (preStageTemp != null)
                 {
@@ -958,11 +958,11 @@ namespace Assets.Scripts.Game.Manager
                     RaidTemplate preRaidTemp = GetRaidTemplate(preRaidId);
                     if (preRaidTemp != null)
                     {
-                        if (raidTemplate.RaidType == 3)
+                        if (raidTemplate.RaidType == (int)RaidConstent.PveBattleType.FamousHero)
                         {
                             str = string.Format(Lang.GetValue(MoudleName.raid, "openTip1"), preRaidTemp.Chapter, preRaidTemp.RaidName);
                         }
-                        else if (raidTemplate.RaidType == 4)
+                        else if (raidTemplate.RaidType == (int)RaidConstent.PveBattleType.Epic)
                         {
                             str = string.Format(Lang.GetValue(MoudleName.raid, "openTip2"), preRaidTemp.RaidName);
                         }
