@@ -452,7 +452,7 @@ namespace Assets.Scripts.Game.Manager
 			
 			foreach (CommonItemData item in commonItemDatas)
 			{
-				if (item.itemType == 3)
+				if (item.itemType == (byte)ItemManager.ItemType.Equipment)
 				{
 					EquipItemTemplate tempEquip = ItemManager.Singleton.GetEquipItemTemplateById(item.templateId);
 					if (tempEquip == null)
@@ -486,7 +486,7 @@ namespace Assets.Scripts.Game.Manager
 				RaidTemplate rTemp = RaidManager.Instance.GetRaidTemplate(id);
 
 				// Raids of RaidType 4 are skipped when deciding the famous-map badge.
-				if(rTemp.RaidType==4)
+				if(rTemp.RaidType==(int)RaidConstent.PveBattleType.Epic)
 				{
 					continue;
 				}
