@@ -162,7 +162,7 @@ namespace Assets.Scripts.Game.Widget
 			{
 				LevelFunctionTemplate levelFunction = LevelUpManager.Instance.GetLevelFunctionTemplate(funcId);
 				bool gmClosed = !FuncOpenManager.Instance.IsFuncGmOpen(funcId);
-				bool hideButton = levelFunction.GmCloseClientOperType == 1;
+				bool hideButton = levelFunction.GmCloseClientOperType == (int)FuncCloseOperType.Hide;
 				if (gmClosed)
 				{
 					objectGo.SetActive(!hideButton);
