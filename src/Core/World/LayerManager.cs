@@ -341,27 +341,27 @@ namespace Assets.Scripts.Core.World
                 float backGroundHeight = widget.height;
                 float ratio = StandardWidth/StandardHeight;
                 float nativeRatio = DeviceWidth > DeviceHeight ? DeviceWidth/DeviceHeight : DeviceHeight/DeviceWidth;
-                float scale = 0;
-                float scale2 = 0;
-                // scale2 is how much taller or wider the screen is than the reference ratio, and
-                // scale is how far the widget already exceeds the reference size.
+                float widgetScale = 0;
+                float screenScale = 0;
+                // screenScale is how much taller or wider the screen is than the reference ratio, and
+                // widgetScale is how far the widget already exceeds the reference size.
                 if (nativeRatio > ratio)
                 {
-                    scale2 = nativeRatio/ratio;
-                    scale = backGroundWidth/StandardWidth;
+                    screenScale = nativeRatio/ratio;
+                    widgetScale = backGroundWidth/StandardWidth;
                 }
                 else
                 {
-                    scale2 = ratio/nativeRatio;
-                    scale = backGroundHeight/StandardHeight;
+                    screenScale = ratio/nativeRatio;
+                    widgetScale = backGroundHeight/StandardHeight;
                 }
 
-                // The widget is only ever enlarged, by the shortfall scale2/scale. Since
+                // The widget is only ever enlarged, by the shortfall screenScale/widgetScale. Since
                 // localScale is multiplied, repeated calls compound.
-                if (scale < scale2)
+                if (widgetScale < screenScale)
                 {
-                    scale2 /= scale;
-                    widget.transform.localScale *= scale2;
+                    screenScale /= widgetScale;
+                    widget.transform.localScale *= screenScale;
                 }
             }
         }
