@@ -344,8 +344,8 @@ namespace Assets.Scripts.Core.World.View
             for (int i = 0; i < count; count = ActiveViews.Count, i++)
             {
                 HideView(ActiveViews[i], destroy);
-                int count2 = ActiveViews.Count;
-                i -= count - count2;
+                int countAfterHide = ActiveViews.Count;
+                i -= count - countAfterHide;
             }
 
             if(containInActive)
@@ -354,8 +354,8 @@ namespace Assets.Scripts.Core.World.View
                 for (int i = 0; i < count; count = InActiveViews.Count, i++)
                 {
                     HideView(InActiveViews[i], destroy);
-                    int count2 = InActiveViews.Count;
-                    i -= count - count2;
+                    int countAfterHide = InActiveViews.Count;
+                    i -= count - countAfterHide;
                 }
             }
         }
