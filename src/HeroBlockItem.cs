@@ -158,8 +158,8 @@ public class HeroBlockItem : UIView
         {
             // Name and colours change only when a template is found; otherwise the previous values
             // stay.
-            var heroProp = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_IMPROVE_LEVEL);
-            string heroname = HeroManager.Singleton.GetHeroName(heroProp, heroTemplate.Name, isPlayerHero);
+            var improveLevel = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_IMPROVE_LEVEL);
+            string heroname = HeroManager.Singleton.GetHeroName(improveLevel, heroTemplate.Name, isPlayerHero);
 
             nameLabel.Text = heroname;
             nameLabel.Color = ColorType.GetColorByStar(heroTemplate.Star);

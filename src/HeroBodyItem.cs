@@ -54,8 +54,8 @@ public class HeroBodyItem : UIView
             // Empty slots never reach this, so their model texture is left unloaded.
             body.Load(heroTemplate.Model, 240, 1, 0);
       
-            var heroProp = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_IMPROVE_LEVEL);
-            string heroname = HeroManager.Singleton.GetHeroName(heroProp, heroTemplate.Name, isPlayerHero);
+            var improveLevel = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.HERO_IMPROVE_LEVEL);
+            string heroname = HeroManager.Singleton.GetHeroName(improveLevel, heroTemplate.Name, isPlayerHero);
 
             nameLabel.Text = heroname;
             nameLabel.Color = ColorType.GetColorByStar(heroTemplate.Star);
