@@ -68,9 +68,9 @@ namespace Assets.Scripts.Game.Net
             // allocates 3000; only the bytes before writePos are copied.
             if (i > data.Length)
             {
-                byte[] abyte0 = new byte[i * 3 / 2];
-                Array.Copy(data, 0, abyte0, 0, writePos);
-                data = abyte0;
+                byte[] grown = new byte[i * 3 / 2];
+                Array.Copy(data, 0, grown, 0, writePos);
+                data = grown;
             }
         }
 
@@ -150,10 +150,10 @@ namespace Assets.Scripts.Game.Net
         /// </summary>
         public byte[] GetBytes()
         {
-            byte[] abyte0 = new byte[Length()];
-            Array.Copy(data, 0, abyte0, 0, abyte0.Length);
+            byte[] copy = new byte[Length()];
+            Array.Copy(data, 0, copy, 0, copy.Length);
 
-            return abyte0;
+            return copy;
         }
 
         public ByteArray Clone()
@@ -349,11 +349,11 @@ namespace Assets.Scripts.Game.Net
         /// </summary>
         public string ReadUTF()
         {
-            int i = ReadUnsignedShort();
-            if (i == 0)
+            int length = ReadUnsignedShort();
+            if (length == 0)
                 return string.Empty;
-            byte[] abyte0 = ReadBytes(i);
-            return Encoding.UTF8.GetString(abyte0, 0, i);
+            byte[] bytes = ReadBytes(length);
+            return Encoding.UTF8.GetString(bytes, 0, length);
         }
 
         public void Clear()
