@@ -252,17 +252,17 @@ namespace Assets.Scripts.Game.Net
             }
         }
 
-        public void WriteBytes( byte[] abyte0)
+        public void WriteBytes( byte[] bytes)
         {
-            WriteBytes(abyte0, 0, abyte0.Length);
+            WriteBytes(bytes, 0, bytes.Length);
         }
 
-        public void WriteBytes( byte[] abyte0, int i, int j )
+        public void WriteBytes( byte[] bytes, int offset, int count )
         {
-            EnsureCapacity(writePos + j);
-            for (int k = 0; k < j; k++)
+            EnsureCapacity(writePos + count);
+            for (int k = 0; k < count; k++)
             {
-                data[writePos++] = abyte0[i++];
+                data[writePos++] = bytes[offset++];
             }
         }
 
