@@ -291,7 +291,7 @@ namespace Assets.Scripts.Game.Manager
                     {
                         // The strengthen window is opened with windowParam as its argument, so the
                         // caller's -1 default reaches it unchanged.
-                        WindowManager.ToggleView(WindowType.WINDOW_EQUIPMENT_INTENSIFY, (int)windowParam);
+                        WindowManager.ToggleView(WindowType.WINDOW_EQUIPMENT_INTENSIFY, windowParam);
                     }
                     break;
                 case WindowType.WINDOW_EQUIP_STAR_PREVIEW:
