@@ -172,7 +172,7 @@ namespace Assets.Scripts.Game.Manager
 
         public int GetTreasureSilver(int index)
         {
-            CommonItemData dataInBag = ItemManager.Singleton.GetTreasureDataByIndex((int)index);
+            CommonItemData dataInBag = ItemManager.Singleton.GetTreasureDataByIndex(index);
             TreasureItemTemplate template = ItemManager.Singleton.GetTreasureTemplateById(dataInBag.templateId);
             ItemConfigTemplate sysItemConf = ItemManager.Singleton.GetItemConfigTemplate;
             // Without an item config the enhance cost is refunded at factor 1.
