@@ -37,12 +37,12 @@ namespace Assets.Scripts.Game.Widget
 		{
 			bool allGmClose = true;
 			int i = 0;
-			int num = funcIds.Count;
-			while (i < num)
+			int funcCount = funcIds.Count;
+			while (i < funcCount)
 			{
 				int funcId = funcIds[i];
-				bool flag = FuncOpenManager.Instance.IsFuncGmOpen(funcId);
-				if (flag)
+				bool gmOpen = FuncOpenManager.Instance.IsFuncGmOpen(funcId);
+				if (gmOpen)
 				{
 					allGmClose = false;
 				}
@@ -53,8 +53,8 @@ namespace Assets.Scripts.Game.Widget
 					GameObject gameObjectInView = view.FindChild(funcObjName, null);
 					if (gameObjectInView)
 					{
-						LevelFunctionTemplate l = LevelUpManager.Instance.GetLevelFunctionTemplate(funcId);
-						if (l.GmCloseClientTips != string.Empty)
+						LevelFunctionTemplate levelFunction = LevelUpManager.Instance.GetLevelFunctionTemplate(funcId);
+						if (levelFunction.GmCloseClientTips != string.Empty)
 						{
 							BoxCollider collider = gameObjectInView.GetComponentInChildren<BoxCollider>();
 							// The mask's depth is one above the deepest widget under the button,
@@ -181,8 +181,8 @@ namespace Assets.Scripts.Game.Widget
 			{
 				bool state = false;
 				int i = 0;
-				int num = conditionCharFuncStates.Count;
-				while (i < num)
+				int stateCount = conditionCharFuncStates.Count;
+				while (i < stateCount)
 				{
 					ConditionCharFuncInfoData funcInfo = conditionCharFuncStates[i];
 					int funcId = funcInfo.funcId;
