@@ -81,17 +81,17 @@ namespace Assets.Scripts.Game.Widget
 
         void OnDrag(Vector2 delta)
         {
-            var vec3= scrollView.transform.localPosition;
+            var startPos= scrollView.transform.localPosition;
             // Past a bound, y is pinned to that bound and the drag is dropped. Until SetRange is
             // called, both bounds are 0.
             if (scrollView.transform.localPosition.y + delta.y > maxRange)
             {
-                scrollView.transform.localPosition = new Vector3(vec3.x, maxRange, vec3.z);
+                scrollView.transform.localPosition = new Vector3(startPos.x, maxRange, startPos.z);
                 return;
             }
             if (scrollView.transform.localPosition.y + delta.y < minRange)
             {
-                scrollView.transform.localPosition = new Vector3(vec3.x, minRange, vec3.z);
+                scrollView.transform.localPosition = new Vector3(startPos.x, minRange, startPos.z);
                 return;
             }
             if (scrollView && NGUITools.GetActive(this)) scrollView.Drag();
