@@ -74,14 +74,14 @@ namespace Assets.Scripts.Core.World.Scene.Element
             var dataList = new List<FrameEventData>(128);
             int line = 0;
             string[] lines = content.Split('\n');
-            foreach (string li in lines)
+            foreach (string rawLine in lines)
             {
                 line++;
-                string str = li.Replace("\r", string.Empty);
-                if (str != string.Empty && str.IndexOf("//", StringComparison.Ordinal) != 0)
+                string lineText = rawLine.Replace("\r", string.Empty);
+                if (lineText != string.Empty && lineText.IndexOf("//", StringComparison.Ordinal) != 0)
                 {
                     int pos = 0;
-                    string[] command = str.Split('\t');
+                    string[] command = lineText.Split('\t');
                     while (true)
                     {
                         // Runs of empty fields are skipped, so two or more tabs in a row act as
@@ -181,13 +181,13 @@ namespace Assets.Scripts.Core.World.Scene.Element
             Dictionary<int, ModelData> dataList = new Dictionary<int, ModelData>();
             int line = 0;
             string[] lines = content.Split('\n');
-            foreach (string li in lines)
+            foreach (string rawLine in lines)
             {
                 line++;
-                string str = li.Replace("\r", string.Empty);
-                if (str != string.Empty && str.IndexOf("//", StringComparison.Ordinal) != 0)
+                string lineText = rawLine.Replace("\r", string.Empty);
+                if (lineText != string.Empty && lineText.IndexOf("//", StringComparison.Ordinal) != 0)
                 {
-                    string[] arr = str.Split('\t');
+                    string[] arr = lineText.Split('\t');
                     // Lines with any other field count are only logged and skipped.
                     if (arr.Length == 5 || arr.Length == 6 || arr.Length == 7 || arr.Length == 8)
                     {
@@ -212,7 +212,7 @@ namespace Assets.Scripts.Core.World.Scene.Element
                     }
                     else
                     {
-                        UnityEngine.Debug.Log("line error:" + str);
+                        UnityEngine.Debug.Log("line error:" + lineText);
                     }
                 }
             }
@@ -244,13 +244,13 @@ namespace Assets.Scripts.Core.World.Scene.Element
         {
             int line = 0;
             string[] lines = content.Split('\n');
-            foreach (string li in lines)
+            foreach (string rawLine in lines)
             {
                 line++;
-                string str = li.Replace("\r", string.Empty);
-                if (str != string.Empty && str.IndexOf("//", StringComparison.Ordinal) != 0)
+                string lineText = rawLine.Replace("\r", string.Empty);
+                if (lineText != string.Empty && lineText.IndexOf("//", StringComparison.Ordinal) != 0)
                 {
-                    string[] arr = str.Split(' ');
+                    string[] arr = lineText.Split(' ');
                     // Extra spaces change the field count, so such a line is logged and skipped.
                     if (arr.Length == 2)
                     {
@@ -263,7 +263,7 @@ namespace Assets.Scripts.Core.World.Scene.Element
                     }
                     else
                     {
-                        UnityEngine.Debug.Log("line error:" + str);
+                        UnityEngine.Debug.Log("line error:" + lineText);
                     }
                 }
             }
