@@ -429,28 +429,28 @@ namespace Assets.Scripts.Game.Net
         /// <param name="data"></param>
         private void ReceiveMessageHandler( int msgId, MsgBuffer data )
         {
-            // Ids 507, 511 and 1223 are handled here; all other ids go to the registered
+            // Ping, handshake and exception notices are handled here; all other ids go to the registered
             // GameMessage.
             if (msgId < 1)
             {
                 Logger.Log("[GC] msgId<0");
                 return;
             }
-            if (AppSetting.IsShowLog &&(msgId != 507))
+            if (AppSetting.IsShowLog &&(msgId != Message.MessageType.GC_PING))
             {
                 NotificationManager.Instance.Notify(GameConnection.TRACE_MSG ,  "◀<color=yellow>[GC]</color>" + msgId + " - " + GetMsgStr(msgId) + "(" + data.Body.Length() + ")");
 
             }
             switch (msgId)
             {
-                case 507:
+                case Message.MessageType.GC_PING:
                     OnPongTick();
                     break;
-                case 511:
+                case Message.MessageType.GC_HANDSHAKE:
                     this.Status = NetConnectionStatus.INSERVICE;
                     NotificationManager.Instance.Notify(CONNECTEDSTATUS, string.Empty);
                     break;
-                case 1223:
+                case Message.MessageType.GC_NOTIFY_EXCEPTION:
                     Logger.Log("[GC]  GC_NOTIFY_EXCEPTION");
                     NotificationManager.Instance.Notify(DISCONNECTED, DisconnectReason.SERVER_EXCEPTION);
                     break;
