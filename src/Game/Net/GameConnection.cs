@@ -152,7 +152,7 @@ namespace Assets.Scripts.Game.Net
                     lastPingTime = AppManager.ClientTimeMSec;
                     MsgBuffer bodyBuffer = new MsgBuffer();
                     bodyBuffer.Body.WriteInt(AppManager.ClientTimeSec);
-                    SendPackage(508, bodyBuffer);
+                    SendPackage(Message.MessageType.CG_PING, bodyBuffer);
                     // Reset by each pong; after six pings with no reply a PING_TIMEOUT disconnect
                     // is reported.
                     PingDelayCount++;
@@ -227,7 +227,7 @@ namespace Assets.Scripts.Game.Net
                 
                 Status = NetConnectionStatus.CONNECTED;
                 // A reconnect leaves the server-side restore to the SENDRECONNECT listener; a
-                // fresh link sends the handshake and waits for 511 to reach INSERVICE.
+                // fresh link sends the handshake and waits for GC_HANDSHAKE to reach INSERVICE.
                 if (canReConnect && reConnect)
                 {
                     NotificationManager.Instance.Notify(SENDRECONNECT);
@@ -238,7 +238,7 @@ namespace Assets.Scripts.Game.Net
                     //Establish a handshake information
                     MsgBuffer msgBuffer = new MsgBuffer();
                     msgBuffer.Body.WriteUTF("CG_HANDSHAKE");
-                    SendPackage(510, msgBuffer);
+                    SendPackage(Message.MessageType.CG_HANDSHAKE, msgBuffer);
                 }
             }
             catch (Exception e)
@@ -481,7 +481,7 @@ namespace Assets.Scripts.Game.Net
                 NotificationManager.Instance.Notify(DISCONNECTED, DisconnectReason.DISCONNECT);
                 return;
             }
-            if (AppSetting.IsShowLog && (msgId != 508))
+            if (AppSetting.IsShowLog && (msgId != Message.MessageType.CG_PING))
             {
 
                 NotificationManager.Instance.Notify(GameConnection.TRACE_MSG, "▶<color=green>[CG]</color>" + msgId + " - " + GetMsgStr(msgId) + "(" + temps.Length + ")");
