@@ -72,16 +72,16 @@ public class MoneyType
             case 24:
                 return "icon_apple3";
 
-            case 1000:
+            case TRAIN_PILL:
                 return "icon_dy";
 
-            case 1002:
+            case DESTINY:
                 return "icon_tm";
 
-            case 1003:
+            case ZHANJIANGLING:
                 return "icon_zhanjiang";
 
-            case 1004:
+            case SHENJIANGLING:
                 return "icon_shenjiang";
 
             case 25:
