@@ -364,12 +364,12 @@ namespace Assets.Scripts.Game.Manager
 			// The thresholds are multiples of the stage count. With 4 stages, the chests need 4, 8
 			// and 12 stars. This throws if the raid is not in the map.
 			int starCount = raidAndStageMap[raidInfo.raidTemplateId].Count;
-			for(int g1 =0;g1<3;g1++)
+			for(int chest =0;chest<3;chest++)
 			{
-				int index = g1+1;
+				int chestNumber = chest+1;
 				// A chest that is not yet received becomes claimable once the earned stars reach
-				// stageCount*(g1+1).
-				UIRewardBox.ReceiveState state = rewardInfo[g1]?UIRewardBox.ReceiveState.Received:(planGetStar<starCount*index?UIRewardBox.ReceiveState.CanNotReceive:UIRewardBox.ReceiveState.CanReceive);
+				// stageCount*(chest+1).
+				UIRewardBox.ReceiveState state = rewardInfo[chest]?UIRewardBox.ReceiveState.Received:(planGetStar<starCount*chestNumber?UIRewardBox.ReceiveState.CanNotReceive:UIRewardBox.ReceiveState.CanReceive);
 				if(state == UIRewardBox.ReceiveState.CanReceive)
 				{
 					isGet = true;
