@@ -124,7 +124,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
         private void OnRecharge(object sender, System.EventArgs e)
         {
             // Opens view 4701 with argument 1. The same call is used for every "go recharge" path.
-            WindowManager.ToggleView(4701, 1);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
         }
     }
 }

@@ -179,7 +179,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                 {
                     if (isOk)
                     {
-                        WindowManager.ToggleView(4701, 1);
+                        WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
                     }
                 });
                 return;
@@ -192,7 +192,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                 {
                     if (isOk)
                     {
-                        WindowManager.ToggleView(4701, 1);
+                        WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
                     }
                 });
                 return;

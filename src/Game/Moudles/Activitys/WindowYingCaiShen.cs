@@ -204,7 +204,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 
 			// mammonTemplate is passed as the window's Data; it is null if RefreshUi has not run
 			// yet.
-			WindowManager.ToggleView(4902, mammonTemplate);
+			WindowManager.ToggleView(WindowType.WINDOW_CAISHEN_REWARD, mammonTemplate);
 
         }
 

@@ -281,12 +281,12 @@ namespace Assets.Scripts.Game.Moudles.Arena
 
         private void OnShop(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(0xbbd, null);
+            WindowManager.ToggleView(WindowType.WINDOW_SHOP_ARENA, null);
         }
 
         private void OnRank(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(0x1646, this.rankRewardData);
+            WindowManager.ToggleView(WindowType.WINDOW_ARENA_RANK, this.rankRewardData);
         }
 
         private void OnPos(object sender, EventArgs e)

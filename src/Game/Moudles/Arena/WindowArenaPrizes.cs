@@ -61,7 +61,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
             RankNum = rankNum;
             RankUpNum = rankUpNum;
             RewardNum = rewardNum;
-            WindowManager.ToggleView(0x1a31, null);
+            WindowManager.ToggleView(WindowType.Window_ARENAPRIZES, null);
         }
 
         protected override void OnShow()

@@ -65,7 +65,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
             State = state;
             HeroUuid = heroUuid;
             ItemIndex = itemIndex;
-            WindowManager.ToggleView(3208, awakeItemTemplate);
+            WindowManager.ToggleView(WindowType.WINDOW_WAKEITEM_INFO, awakeItemTemplate);
         }
 
         protected override void OnInitComponents()
@@ -192,7 +192,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
         private void OnCompose(Object sender, EventArgs e)
         {
             // The bool tells the compose window whether a hero is waiting to wear the result.
-            WindowManager.ToggleView(3209, new object[] { awakeItemTemplate.Id,
+            WindowManager.ToggleView(WindowType.WINDOW_WAKEITEM_COMPOSE, new object[] { awakeItemTemplate.Id,
                 HeroUuid!=0 });
         }
 

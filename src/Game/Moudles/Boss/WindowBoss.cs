@@ -597,7 +597,7 @@ namespace Assets.Scripts.Game.Moudles.Boss
 			{
 				if (isOk)
 				{
-					WindowManager.ToggleView(4701, 1);
+					WindowManager.ToggleView(WindowType.WINDOW_RECHARGE, 1);
 					return;
 				}
 			}, null, null, string.Empty);
@@ -605,22 +605,22 @@ namespace Assets.Scripts.Game.Moudles.Boss
 
 		private void OnAwardHandler(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(6803, null);
+			WindowManager.ToggleView(WindowType.WINDOW_BOSS_ACHIEVE, null);
 		}
 
 		private void OnRankHandler(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(6802, null);
+			WindowManager.ToggleView(WindowType.WINDOW_BOSS_RANK, null);
 		}
 
 		private void OnBattleFieldHandler(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(6804, null);
+			WindowManager.ToggleView(WindowType.WINDOW_BOSS_FIGHTINGRESULT, null);
 		}
 
 		private void OnHelpHandler(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(7200, HelpType.worldboss);
+			WindowManager.ToggleView(WindowType.WINDOW_COMMON_HELP, HelpType.worldboss);
 		}
 
 		private void OnBattleClicked(object sender, EventArgs e)

@@ -169,7 +169,7 @@ namespace Assets.Scripts.Game.Moudles.Challenge
         {
             if (FuncOpenManager.Instance.CheckFun(FuncType.Arena))
             {
-                WindowManager.ShowWindow(5701, true);
+                WindowManager.ShowWindow(WindowType.WINDOW_ARENA, true);
             }
         }
 

@@ -87,7 +87,7 @@ namespace Assets.Scripts.Game.Moudles.Challenge
 
         public void OnPropertyChangeToFlagState()
         {
-            WindowPanJun w = WindowManager.GetWindow(5901) as WindowPanJun;
+            WindowPanJun w = WindowManager.GetWindow(WindowType.WINDOW_PANJUN) as WindowPanJun;
             if (w != null)
             {
                 w.SetMeritoriousFlagState();
@@ -150,7 +150,7 @@ namespace Assets.Scripts.Game.Moudles.Challenge
             }
             if (FuncOpenManager.Instance.CheckFun(FuncType.WorldBoss))
             {
-                WindowManager.ToggleView(6801,null);
+                WindowManager.ToggleView(WindowType.WINDOW_BOSS,null);
             }
         }
 

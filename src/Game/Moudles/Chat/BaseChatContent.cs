@@ -56,7 +56,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
 
         private void OnOpenChat(object sender, EventArgs e)
         {
-            WindowManager.ShowWindow(4101, null);
+            WindowManager.ShowWindow(WindowType.WINDOW_CHAT, null);
         }
         protected override void OnDestroy()
         {

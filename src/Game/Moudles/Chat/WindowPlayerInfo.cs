@@ -181,7 +181,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
             ChatManager.Singleton.AddPrivatePlayer(this.characterData);
             // Opens the chat window at tab index 1, the private tab, after registering this player
             // as a private chat target.
-            WindowManager.ShowWindow(4101, 1, null, 0);
+            WindowManager.ShowWindow(WindowType.WINDOW_CHAT, 1, null, 0);
             this.Hide();
         }
 

@@ -27,7 +27,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
             // dereference a null template.
             if (gridTemplate.GridType != 0)
             {
-                WindowManager.ToggleView(0x1bd7, gridTemplate);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_HOLEINFO, gridTemplate);
             }
         }
 

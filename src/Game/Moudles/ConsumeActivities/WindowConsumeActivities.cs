@@ -139,13 +139,13 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
                 switch (activityType)
                 {
                     case 1:
-                        WindowManager.ShowWindow(7301, null);
+                        WindowManager.ShowWindow(Constant.WindowType.WINDOW_WISHINGTREE, null);
                         break;
                     case 2:
-                        WindowManager.ShowWindow(7121, null);
+                        WindowManager.ShowWindow(Constant.WindowType.WINDOW_TREASUREHOLE, null);
                         break;
                     case 3:
-                        WindowManager.ShowWindow(7128, null);
+                        WindowManager.ShowWindow(Constant.WindowType.WINDOW_ROTARYTABLE, null);
                         break;
                 }
             }
@@ -187,7 +187,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
         private void OnHelp(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(7200, HelpType.consumeActivites);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_COMMON_HELP, HelpType.consumeActivites);
         }
 
         /// <summary>

@@ -209,7 +209,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
         void OnClose(object sender, EventArgs e)
         {
             Hide();
-            WindowManager.ShowWindow(7120);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_CONSUMEACTIVITIES);
         }
 
         #region 处理活动状态同步过来的时间
@@ -370,7 +370,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
                                 // the item tip for the single reward.
                                 if (gold > 0)
                                 {
-                                    WindowManager.ToggleView(7132, gold);
+                                    WindowManager.ToggleView(Constant.WindowType.WINDOW_POOLGETREWARD, gold);
                                 }
                                 else
                                 {
@@ -415,7 +415,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
                     // button re-enable until the ten-spin animation has finished.
                     GameUtils.DelayExcute(5.0f, () =>
                     {
-                        WindowManager.ToggleView(7131, datas);
+                        WindowManager.ToggleView(Constant.WindowType.WINDOW_BONUSRESULT, datas);
                         SetBtnsEnable(true);
                     }
                     );
@@ -708,7 +708,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
         }
         void OnRank(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(7302, 3);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_WISHINGTREERANK, 3);
         }
         private void SetBtnsEnable(bool enable)
         {

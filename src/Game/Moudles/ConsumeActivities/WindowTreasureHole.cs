@@ -644,7 +644,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 			// opens.
 			TreasureHoleManager.Singleton.HasRecieveCycleRewardIds.Clear();
 
-			WindowManager.ShowWindow(7120, null, null, 0);
+			WindowManager.ShowWindow(Constant.WindowType.WINDOW_CONSUMEACTIVITIES, null, null, 0);
 
 		}
 
@@ -654,7 +654,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 		{
 
-			WindowManager.ToggleView(7126, null);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_TREASUREHOLE_SHOP, null);
 
 		}
 
@@ -664,7 +664,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 		{
 
-			WindowManager.ToggleView(7125, null);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_ROUNDREWARD, null);
 
 		}
 
@@ -674,7 +674,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 		{
 
-			WindowManager.ToggleView(7124, null);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_LUCKYDICE, null);
 
 		}
 
@@ -684,7 +684,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 		{
 
-			WindowManager.ToggleView(7302, 2);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_WISHINGTREERANK, 2);
 
 		}
 
@@ -1313,7 +1313,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 				{
 
-					WindowManager.ToggleView(7123, this.seekingRewarDatas);
+					WindowManager.ToggleView(Constant.WindowType.WINDOW_SEEKINGREWARD, this.seekingRewarDatas);
 
 					// Buttons disabled when the roll was sent are only re-enabled here for ten
 					// rolls; for a single roll OnHandleWithHoleEvent does it.
@@ -1487,7 +1487,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 		{
 
-			WindowManager.ToggleView(7126, null);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_TREASUREHOLE_SHOP, null);
 
 		}
 

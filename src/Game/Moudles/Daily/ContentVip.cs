@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game.Moudles.Daily
 
         private void OnClickCharge(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(0x125d, 1);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
         }
 
         private void OnClickSign(object sender, EventArgs e)

@@ -162,7 +162,7 @@ namespace Assets.Scripts.Game.Moudles.Destiny {
 
         void GC_DESTINY_CHANGE_TEMPLATE(MessageObject eb) {
             int templateId = (int)eb.MsgValue;
-            WindowManager.ToggleView(3602, templateId);           
+            WindowManager.ToggleView(WindowType.WINDOW_STAR_LEVEL_SUCCESS, templateId);           
         }
 
         void GC_DESTINY_CHOOSE_REWARD(MessageObject eb) {

@@ -367,7 +367,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 
         private void OnView(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(2907, itemTemplate.Id);
+            WindowManager.ToggleView(WindowType.WINDOW_EQUIP_STAR_PREVIEW, itemTemplate.Id);
         }
 
         protected override void OnDestroy()

@@ -116,11 +116,11 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 				// Type 1 opens window 2904 outright; any other type toggles it.
 				if (openType == 1)
 				{
-					WindowManager.ShowWindow(2904, list, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_EQUIPMENT_SELECT, list, null, 0);
 				}
 				else
 				{
-					WindowManager.ToggleView(2904, list);
+					WindowManager.ToggleView(WindowType.WINDOW_EQUIPMENT_SELECT, list);
 				}
 			}
 		}

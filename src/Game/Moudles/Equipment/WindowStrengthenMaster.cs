@@ -80,7 +80,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
                 return;
             }
             // The window is toggled by its numeric view id and gets curIndex as its argument.
-            WindowManager.ToggleView(2906, curIndex);
+            WindowManager.ToggleView(WindowType.WINDOW_STRENGTHEN_MASTER, curIndex);
         }
 
         protected override void OnInitComponents()

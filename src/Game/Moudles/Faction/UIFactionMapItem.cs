@@ -102,7 +102,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     if (GuildModelLocator.Singleton.dailyFinishedRaidIds != null&&
                 GuildModelLocator.Singleton.dailyFinishedRaidIds.Contains(factionMapData.Raid.Id))
                     {
-                        Core.World.WindowManager.ShowWindow(6739, factionMapData.Raid);
+                        Core.World.WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_SElECT_MISSION, factionMapData.Raid);
                         return;
                     }
                     else if (GuildModelLocator.Singleton.dailyFinishedRaidIds != null &&
@@ -119,7 +119,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     Widget.BubbleManager.Instance.ShowBubble(UI.Lang.GetValue(UI.MoudleName.factionraid, "notOpenTime"));
                     return;
                 }
-                Core.World.WindowManager.ShowWindow(6739, factionMapData.Raid);
+                Core.World.WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_SElECT_MISSION, factionMapData.Raid);
             }
             else
             {

@@ -684,7 +684,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// <param name="e"></param>
         private void OnGranaryDispense(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(6732);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_GRANARY_DISTRIBUTE);
         }
 
         /// <summary>
@@ -694,7 +694,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// <param name="e"></param>
         private void OnGranaryExchange(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(6730);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_GRANARY_SHOP);
         }
 
         /// <summary>
@@ -704,7 +704,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// <param name="e"></param>
         private void OnBigHarvest(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(6733);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_GRANARY_HARVEST_BIG);
         }
 
         /// <summary>
@@ -714,7 +714,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// <param name="e"></param>
         private void OnSmallHarvest(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(6734);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_GRANARY_HARVEST_SMALL);
         }
 
         /// <summary>
@@ -748,7 +748,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                              {
                                  if (isOk)
                                  {
-                                     WindowManager.ToggleView(4701, 1);
+                                     WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
                                  }
                              },
                              null,

@@ -98,12 +98,12 @@ namespace Assets.Scripts.Game.Moudles.Faction
         {
             // The manifesto window is opened with a mode argument. The banner window at 6723 is
             // opened without one.
-            WindowManager.ShowWindow(6714, FactionWindowType.manifesto);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_ANNOUNCE, FactionWindowType.manifesto);
         }
 
         private void OnFactionButtonHandlerFlag(object sender, EventArgs e)
         {
-            WindowManager.ShowWindow(6723);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_FLAG);
         }
 
         private void OnFactionButtonHandlerPassword(object sender, EventArgs e)
@@ -112,7 +112,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             // a tip instead of opening the window.
             if (Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.GuildRank == 1)
             {
-                WindowManager.ShowWindow(6722);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_PASSWORD);
             }
             else
             {
@@ -123,7 +123,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         private void OnFactionButtonHandlerMembers(object sender, EventArgs e)
         {
             // The member approval window receives 1 as its argument.
-            WindowManager.ShowWindow(6713, 1);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_MEMBERS, 1);
 
         }
 
@@ -132,7 +132,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             // Only the leader can rename. Others get the leaderCorrectName tip.
             if (Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.GuildRank == 1)
             {
-                WindowManager.ShowWindow(6724);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_C0RRECTNAME);
             }
             else
             {
@@ -145,7 +145,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             // Only the leader can disband. Others get the leaderDissolve tip.
             if (Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.GuildRank == 1)
             {
-                WindowManager.ShowWindow(6725);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_DISSOLVE);
             }
             else
             {

@@ -113,7 +113,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 		private void OnHelp(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(7200, HelpType.factionMission);
+			WindowManager.ToggleView(WindowType.WINDOW_COMMON_HELP, HelpType.factionMission);
 		}
 
 		/// <summary>
@@ -189,7 +189,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			// than 0 before it shows the icon.
 			if (resetTime >= 0 && eventId != 0)
 			{
-				WindowManager.ToggleView(6743, eventId);
+				WindowManager.ToggleView(WindowType.WINDOW_FACTION_BUYEVENTITEM, eventId);
 			}
 		}
 
@@ -353,7 +353,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 		protected void OnReward(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView(6741, null);
+			WindowManager.ToggleView(WindowType.WINDOW_FACTION_NORMAL_REWARD, null);
 		}
 
 		void InitScene(GameObject scene)
@@ -511,7 +511,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 		private void OnClose(object sender, EventArgs e)
 		{
 			Hide();
-			WindowManager.ShowWindow(6706);
+			WindowManager.ShowWindow(WindowType.WINDOW_FACTIONSCENE);
 			AudioManager.Instance.SetBackgroundSoundType(BackgroundAudioDefine.AudioBackgroundSoundType.MainCity);
 		}
 

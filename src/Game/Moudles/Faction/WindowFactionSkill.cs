@@ -246,7 +246,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         private void OnHelp(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(7200, HelpType.factionTech);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_COMMON_HELP, HelpType.factionTech);
         }
 
         private void OnClose(object sender, EventArgs e)
@@ -266,7 +266,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     {
                         if (isOk)
                         {
-                            WindowManager.ToggleView(4701, 1);
+                            WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
                         }
                     });
             }

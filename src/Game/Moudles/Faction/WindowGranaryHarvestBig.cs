@@ -95,7 +95,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 {
                     if (isOk)
                     {
-                        WindowManager.ToggleView(4701, 1);
+                        WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
                     }
 
                 });

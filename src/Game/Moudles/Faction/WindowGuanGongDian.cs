@@ -149,7 +149,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         private void OnAddGolden()
         {
-			WindowManager.ToggleView(4701, 1);
+			WindowManager.ToggleView(Constant.WindowType.WINDOW_RECHARGE, 1);
            
         }
 
@@ -432,7 +432,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         private void OnRewardPreview(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(6718);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_GUANGONG_REWARD);
         }
 
         #endregion

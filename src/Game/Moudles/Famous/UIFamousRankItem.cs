@@ -93,7 +93,7 @@ namespace Assets.Scripts.Game.Moudles.Famous
                                      icon = famousRankInfoData.Icon,
                                      leaderTempateId = famousRankInfoData.leaderTempateId
                                  };
-                WindowManager.ToggleView(4801, playerItem);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_FRIEND_INFO, playerItem);
             }
         }
 

@@ -35,7 +35,7 @@ namespace Assets.Scripts.Game.Moudles.Famous
                        };
             // ToggleView may close the dialog if it is already open instead of showing it with the
             // new data.
-            WindowManager.ToggleView(6101, data);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_ADD_FRIEND_STYLE, data);
         }
 
         protected override void OnInitComponents()

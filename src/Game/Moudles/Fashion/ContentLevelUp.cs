@@ -279,7 +279,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
 
         private void OnPreview(object sender, EventArgs e)
         {
-            WindowManager.ToggleView(7002, avatarItemTemplate.Id);
+            WindowManager.ToggleView(WindowType.WINDOW_FASHION_PREVIEW, avatarItemTemplate.Id);
         }
         protected override void OnDestroy()
         {

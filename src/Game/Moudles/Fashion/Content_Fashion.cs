@@ -652,7 +652,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             {
                 // Opens view 7001 for the outfit; never for the own look, because isCanInfo is
                 // false then.
-                WindowManager.ToggleView(7001, avatarItemTemplate);
+                WindowManager.ToggleView(WindowType.WINDOW_FASHION_DETAIL, avatarItemTemplate);
             }
         }
     }

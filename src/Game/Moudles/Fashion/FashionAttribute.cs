@@ -193,7 +193,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             List<object> listData = new List<object>((object[])eb.MsgValue);
             listData.Insert(0, commonItemData);
             listData.Insert(1, avatarItemTemplate);
-            WindowManager.ToggleView(7003, listData);
+            WindowManager.ToggleView(WindowType.WINDOW_RECAST_VIEW, listData);
         }
 
         protected override void OnHide()

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
         /// </summary>
         protected override void OnClose(object sender, EventArgs e)
         {
-            WindowManager.ShowWindow(0xc2e, RaidConstent.SelMapType.ActivityRaid, null, 0);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_SELECTMAP, RaidConstent.SelMapType.ActivityRaid, null, 0);
             base.OnClose(sender, e);
         }
 

@@ -26,7 +26,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             // The current window is set before the 7100 view is toggled and before the base close
             // runs, so the return lands on window 6706.
             WindowManager.CurrentWindow = 6706;
-            WindowManager.ToggleView(7100, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONWAR, null);
             base.OnClose(sender, e);
         }
 

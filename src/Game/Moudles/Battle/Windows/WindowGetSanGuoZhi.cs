@@ -32,7 +32,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             TipData = mdata;
             Title = title;
             Content = desc;
-            WindowManager.ShowWindow(0x1a2f, null, null, 0);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_GETSANGUOZHI, null, null, 0);
         }
 
         protected override void OnInitComponents()
@@ -76,7 +76,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
         private void OnClose(object sender, EventArgs e)
         {
             this.Hide();
-            WindowManager.ToggleView(3110, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_BATTLEWIN, null);
             this.Destroy();
         }
     }

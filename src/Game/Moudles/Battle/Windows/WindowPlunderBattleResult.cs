@@ -53,7 +53,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
                 
                 if (PlunderModelLocator.Singleton.chipId == 0)
                 {
-                    WindowManager.ToggleView(5503, null);
+                    WindowManager.ToggleView(Constant.WindowType.WINDOW_PLUNDER_LIST, null);
                 }
             });
 

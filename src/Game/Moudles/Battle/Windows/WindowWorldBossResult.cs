@@ -88,7 +88,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
         {
             base.OnClose(sender, e);
             // Closing this window opens window 6801.
-            WindowManager.ShowWindow(6801, null);
+            WindowManager.ShowWindow(Constant.WindowType.WINDOW_BOSS, null);
         }
     }
 }

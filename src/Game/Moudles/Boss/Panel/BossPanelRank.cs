@@ -85,7 +85,7 @@ namespace Assets.Scripts.Game.Moudles.Boss.Panel
 
         private void onAwardHandler(object sender, System.EventArgs e)
         {
-            WindowManager.ToggleView(6805);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_BOSS_AWARD);
         }
 
         public void ShowFlag(bool b)
