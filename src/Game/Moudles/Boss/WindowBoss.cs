@@ -197,7 +197,7 @@ namespace Assets.Scripts.Game.Moudles.Boss
             this.energyContainer.SetActive(true);
 
             string gaintime = weeklyfuncion.GainTime;
-            long temp2 = TimeUtils.GetServerTimeStampNow - TimeUtils.GetServerTodayTime("00:00");
+            long elapsedToday = TimeUtils.GetServerTimeStampNow - TimeUtils.GetServerTodayTime("00:00");
             long now = 0;
             if (gaintime.IndexOf(":") != -1)
             {
@@ -206,7 +206,7 @@ namespace Assets.Scripts.Game.Moudles.Boss
                 // "20:30" at 20:00:00 server time, elapsed is 72,000,000 ms, so the result is
                 // 73,800,000 - 72,000,000 + 5,000 = 1,805,000 ms, which gives a 1805 s countdown.
                 // If GainTime has no colon, the result stays 0.
-                now = int.Parse(TimesArrEnd[0]) * 60 * 60 * 1000 + int.Parse(TimesArrEnd[1]) * 60 * 1000 - temp2 + 5*1000;
+                now = int.Parse(TimesArrEnd[0]) * 60 * 60 * 1000 + int.Parse(TimesArrEnd[1]) * 60 * 1000 - elapsedToday + 5*1000;
             }
             // A clock is created once under its fixed id and then restarted on later messages.
             // This keeps handlers from being added twice.
@@ -248,12 +248,12 @@ namespace Assets.Scripts.Game.Moudles.Boss
             DateTime date = TimeUtils.GET_DATETIME(TimeUtils.GetServerTimeStampNow);
             string endTime = weeklyfuncion.StopTime;
             int whatWeek = Convert.ToInt32(date.DayOfWeek);
-            long temp2 = TimeUtils.GetServerTimeStampNow - TimeUtils.GetServerTodayTime("00:00");
+            long elapsedToday = TimeUtils.GetServerTimeStampNow - TimeUtils.GetServerTodayTime("00:00");
             // On DayOfWeek 3 and 5 (Wednesday and Friday), a full day is added to the elapsed
             // time. This shortens the StopTime countdown by 24 hours compared with other days.
             if (whatWeek == 3 || whatWeek == 5)
             {
-                temp2 = TimeUtils.GetServerTimeStampNow - TimeUtils.GetServerTodayTime("00:00") + (24 * 60 * 60 * 1000);
+                elapsedToday = TimeUtils.GetServerTimeStampNow - TimeUtils.GetServerTodayTime("00:00") + (24 * 60 * 60 * 1000);
             }
             long now = 0;
             if (endTime.IndexOf(":") != -1)
@@ -262,7 +262,7 @@ namespace Assets.Scripts.Game.Moudles.Boss
                 // This uses the same formula as the battle clock, but against StopTime and the
                 // elapsed time adjusted above. Example: StopTime "22:00" at 21:00 on a normal day
                 // gives 79,200,000 - 75,600,000 + 5,000 = 3,605,000 ms.
-                now = int.Parse(TimesArrEnd[0]) * 60 * 60 * 1000 + int.Parse(TimesArrEnd[1]) * 60 * 1000 - temp2 + 5 * 1000;
+                now = int.Parse(TimesArrEnd[0]) * 60 * 60 * 1000 + int.Parse(TimesArrEnd[1]) * 60 * 1000 - elapsedToday + 5 * 1000;
             }
             if (activityGainTimeClock != null)
             {
@@ -306,8 +306,7 @@ namespace Assets.Scripts.Game.Moudles.Boss
                     this.bossEndTime.gameObject.SetActive(false);
                     this.progressLabel.text = bossInfo.curHp + "/" + bossInfo.maxHp;
                     // maxHp of 0 gives NaN or infinity here. The float division does not throw.
-                    float num = ((float)bossInfo.curHp) / ((float)bossInfo.maxHp);
-                    this.progress.value = num;
+                    this.progress.value = ((float)bossInfo.curHp) / ((float)bossInfo.maxHp);
                     this.progressLabel.gameObject.SetActive(true);
                     this.progress.gameObject.SetActive(true);
                     // When the boss is alive again, any revive countdown still running is stopped.
@@ -451,21 +450,21 @@ namespace Assets.Scripts.Game.Moudles.Boss
 
         private void OnBossTimeChanged(MessageObject eb)
         {
-            int num = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT);
-            int num2 = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_MAX);
-            int num3 = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_RECOVER_SECS);
+            int hitCount = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT);
+            int maxHitCount = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_MAX);
+            int recoverSeconds = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_RECOVER_SECS);
             // The refill countdown only runs while attempts are below the maximum and the server
             // reports a positive countdown. Otherwise the refill label is hidden. The countdown
             // value is passed straight through as seconds.
-            if ((num3 > 0) && (num < num2))
+            if ((recoverSeconds > 0) && (hitCount < maxHitCount))
             {
                 if (resumeChallageTimeClock != null)
                 {
-                    resumeChallageTimeClock.Start(num3, -1, 1);
+                    resumeChallageTimeClock.Start(recoverSeconds, -1, 1);
                 }
                 else
                 {
-                    resumeChallageTimeClock = TimerManager.Instance.Add(resumeChallageClockTimeId, num3, -1, 1, 1000);
+                    resumeChallageTimeClock = TimerManager.Instance.Add(resumeChallageClockTimeId, recoverSeconds, -1, 1, 1000);
                     resumeChallageTimeClock.OnUpdate += OnUpdateResumeChallageHandler;
                     resumeChallageTimeClock.OnComplete += OnCompleteResumeChallageHandler;
                 }
@@ -483,17 +482,17 @@ namespace Assets.Scripts.Game.Moudles.Boss
 
         private void OnBossHitChanged(MessageObject eb)
         {
-            int num = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT);
-            int num2 = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_MAX);
+            int hitCount = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT);
+            int maxHitCount = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_WORLD_BOSS_HIT_MAX);
             if (resumeTimeLabel != null)
             {
-                resumeTimeLabel.Content = num + "/" + num2;
+                resumeTimeLabel.Content = hitCount + "/" + maxHitCount;
             }
             if (lastTimesLabel != null)
             {
                 // The refill label shows whenever the attempt count differs from the maximum,
                 // including a count above it.
-                lastTimesLabel.gameObject.SetActive(num != num2);
+                lastTimesLabel.gameObject.SetActive(hitCount != maxHitCount);
             }
         }
 
@@ -529,29 +528,29 @@ namespace Assets.Scripts.Game.Moudles.Boss
         /// </summary>
         private void GC_WORLD_BOSS_RECIEVE_LIST(MessageObject eb)
 		{
-			List<WorldBossAchievementTemplate> list = WorldBossManager.Singleton.getAchieveTempsList(0);
-			bool flag = false;
-			foreach (WorldBossAchievementTemplate current in list)
+			List<WorldBossAchievementTemplate> achievements = WorldBossManager.Singleton.getAchieveTempsList(0);
+			bool hasClaimable = false;
+			foreach (WorldBossAchievementTemplate achievement in achievements)
 			{
-				if (WorldBossLocator.Instance.hadAwardTemplateIds.Contains(current.Id))
+				if (WorldBossLocator.Instance.hadAwardTemplateIds.Contains(achievement.Id))
 				{
 					continue;
 				}
-				if (current.AchievementType == 1)
+				if (achievement.AchievementType == 1)
 				{
-					if (WorldBossLocator.Instance.unrivaledPoint >= current.AchievementVal)
+					if (WorldBossLocator.Instance.unrivaledPoint >= achievement.AchievementVal)
 					{
-						flag = true;
+						hasClaimable = true;
 						break;
 					}
 				}
-				else if (current.AchievementType == 2 && WorldBossLocator.Instance.totolKill >= current.AchievementVal)
+				else if (achievement.AchievementType == 2 && WorldBossLocator.Instance.totolKill >= achievement.AchievementVal)
 				{
-					flag = true;
+					hasClaimable = true;
 					break;
 				}
 			}
-			this.remindFlag.gameObject.SetActive(flag);
+			this.remindFlag.gameObject.SetActive(hasClaimable);
 		}
 
 		private void OnAddEnergyHandler(object sender, EventArgs e)
