@@ -78,9 +78,9 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			// hidden in Refrsh.
 			for (int i = 0; i < 4; i++)
 			{
-				UIEquipRefineRock uIEquipRefineRock = new UIEquipRefineRock(FindChild("RefineRock" + i));
-				uIEquipRefineRock.SetIndex(i);
-				rockList.Add(uIEquipRefineRock);
+				UIEquipRefineRock rock = new UIEquipRefineRock(FindChild("RefineRock" + i));
+				rock.SetIndex(i);
+				rockList.Add(rock);
 			}
 			uiEffect1 = new UIEffect(FindChild("UIEffect1").transform);
 			uiEffect2 = new UIEffect(FindChild("UIEffect2").transform);
@@ -112,60 +112,60 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			isMax = currentLevel == equipRefineMaxLevel;
 			// At the maximum, the next level is the current one, so the tables and the exp target
 			// stay in range.
-			int num = ((!isMax) ? (currentLevel + 1) : currentLevel);
+			int nextLevel = ((!isMax) ? (currentLevel + 1) : currentLevel);
 			currentRefineLabel.text = Lang.GetValue(MoudleName.equipWindow, "refineLevelCount", currentLevel);
-			nextRefineLabel.text = Lang.GetValue(MoudleName.equipWindow, "refineLevelCount", num);
+			nextRefineLabel.text = Lang.GetValue(MoudleName.equipWindow, "refineLevelCount", nextLevel);
 			// key1 and key2 are cleared first, so they stay 0 when the table holds fewer than two
 			// entries; key 0 marks an attribute as absent and hides its row.
 			key1 = 0;
 			key2 = 0;
 			currentValue1 = 0.0;
 			currentValue2 = 0.0;
-			double num2 = 0.0;
-			double num3 = 0.0;
+			double nextValue1 = 0.0;
+			double nextValue2 = 0.0;
 			Dictionary<int, double> equipRefineAttrs = EquipManager.Singleton.GetEquipRefineAttrs(currentLevel, itemTemplate);
-			int num4 = 0;
-			foreach (KeyValuePair<int, double> item in equipRefineAttrs)
+			int index = 0;
+			foreach (KeyValuePair<int, double> attr in equipRefineAttrs)
 			{
-				if (num4 == 0)
+				if (index == 0)
 				{
-					key1 = item.Key;
-					currentValue1 = item.Value;
+					key1 = attr.Key;
+					currentValue1 = attr.Value;
 				}
-				if (num4 == 1)
+				if (index == 1)
 				{
-					key2 = item.Key;
-					currentValue2 = item.Value;
+					key2 = attr.Key;
+					currentValue2 = attr.Value;
 					break;
 				}
-				num4++;
+				index++;
 			}
-			equipRefineAttrs = EquipManager.Singleton.GetEquipRefineAttrs(num, itemTemplate);
-			num2 = ((!equipRefineAttrs.ContainsKey(key1)) ? 0.0 : equipRefineAttrs[key1]);
-			num3 = ((!equipRefineAttrs.ContainsKey(key2)) ? 0.0 : equipRefineAttrs[key2]);
+			equipRefineAttrs = EquipManager.Singleton.GetEquipRefineAttrs(nextLevel, itemTemplate);
+			nextValue1 = ((!equipRefineAttrs.ContainsKey(key1)) ? 0.0 : equipRefineAttrs[key1]);
+			nextValue2 = ((!equipRefineAttrs.ContainsKey(key2)) ? 0.0 : equipRefineAttrs[key2]);
 			attr1Item.IsActive = key1 != 0;
 			attr2Item.IsActive = key2 != 0;
-			attr1Item.SetData(PropertiesType.GetNameByKey(key1), PropertiesType.GetAttrValue(key1, currentValue1), PropertiesType.GetAttrValue(key1, num2), !isMax);
+			attr1Item.SetData(PropertiesType.GetNameByKey(key1), PropertiesType.GetAttrValue(key1, currentValue1), PropertiesType.GetAttrValue(key1, nextValue1), !isMax);
 			attr1Item.TargetColor = CSS.Styles.STYLE_GREEN_Label;
-			attr2Item.SetData(PropertiesType.GetNameByKey(key2), PropertiesType.GetAttrValue(key2, currentValue2), PropertiesType.GetAttrValue(key2, num3), !isMax);
+			attr2Item.SetData(PropertiesType.GetNameByKey(key2), PropertiesType.GetAttrValue(key2, currentValue2), PropertiesType.GetAttrValue(key2, nextValue2), !isMax);
 			attr2Item.TargetColor = CSS.Styles.STYLE_GREEN_Label;
 			refineLevel.Content = currentLevel.ToString();
-			EquipRefineTemplate equipRefineTemplate = ItemManager.Singleton.GetEquipRefineTemplate(num);
+			EquipRefineTemplate equipRefineTemplate = ItemManager.Singleton.GetEquipRefineTemplate(nextLevel);
 			normalProgress.CurrentValue = itemData.refineExp;
 			// The exp needed to reach the next level is indexed by the item's star, so star 1 uses
 			// NeedExps[0].
 			normalProgress.MaxValue = equipRefineTemplate.NeedExps[itemTemplate.Star - 1];
 			List<RefineItemTemplate> refineItemTemplateList = ItemManager.Singleton.GetRefineItemTemplateList;
 			int count = rockList.Count;
-			num4 = 0;
-			foreach (RefineItemTemplate item2 in refineItemTemplateList)
+			index = 0;
+			foreach (RefineItemTemplate refineItem in refineItemTemplateList)
 			{
-				if (num4 < count)
+				if (index < count)
 				{
-					rockList[num4].IsActive = true;
+					rockList[index].IsActive = true;
 					// Each stone slot plays a flying effect from its own position toward a fixed
 					// point, then hides it when the tween ends.
-					rockList[num4].SetData(item2, itemData.index, delegate(Vector3 effectPos)
+					rockList[index].SetData(refineItem, itemData.index, delegate(Vector3 effectPos)
 					{
 						uiEffect1.Transform.localPosition = effectPos;
 						uiEffect1.IsActive = true;
@@ -178,11 +178,11 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 						});
 					});
 				}
-				num4++;
+				index++;
 			}
-			for (; num4 < count; num4++)
+			for (; index < count; index++)
 			{
-				rockList[num4].IsActive = false;
+				rockList[index].IsActive = false;
 			}
 		}
 
@@ -191,40 +191,40 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 		/// </summary>
 		private void GC_EQUIP_REFINE_RESULT(MessageObject eb)
 		{
-			object[] array = (object[])eb.MsgValue;
-			int num = (int)array[0];
-			int num2 = (int)array[1];
-			int num3 = (int)array[2];
-			if (itemData.index != num)
+			object[] values = (object[])eb.MsgValue;
+			int itemIndex = (int)values[0];
+			int newLevel = (int)values[1];
+			int newExp = (int)values[2];
+			if (itemData.index != itemIndex)
 			{
 				return;
 			}
-			itemData.refineLevel = (short)num2;
-			itemData.refineExp = num3;
+			itemData.refineLevel = (short)newLevel;
+			itemData.refineExp = newExp;
 			// Only a level rise shows the tips and effect; a plain exp gain just stores the values
 			// and redraws the panel.
-			if (currentLevel < num2)
+			if (currentLevel < newLevel)
 			{
 				TipManager.Instance.ReleaseBubble();
-				Dictionary<int, double> equipRefineAttrs = EquipManager.Singleton.GetEquipRefineAttrs(num2, itemTemplate);
+				Dictionary<int, double> equipRefineAttrs = EquipManager.Singleton.GetEquipRefineAttrs(newLevel, itemTemplate);
 				// Values are compared with those from before the reply, since Refrsh has not yet
 				// run.
-				double num4 = ((!equipRefineAttrs.ContainsKey(key1)) ? 0.0 : equipRefineAttrs[key1]);
-				double num5 = ((!equipRefineAttrs.ContainsKey(key2)) ? 0.0 : equipRefineAttrs[key2]);
-				int num6 = 0;
+				double newValue1 = ((!equipRefineAttrs.ContainsKey(key1)) ? 0.0 : equipRefineAttrs[key1]);
+				double newValue2 = ((!equipRefineAttrs.ContainsKey(key2)) ? 0.0 : equipRefineAttrs[key2]);
+				int tipCount = 0;
 				if (key1 != 0)
 				{
-					TipManager.Instance.Bubble(PropertiesType.GetNameByKey(key1) + PropertiesType.GetAttrValue(key1, num4 - currentValue1, isSymbol: true), new Vector3(0f, 0f), CSS.Styles.STYLE_GREEN_TIP_Label);
-					num6++;
+					TipManager.Instance.Bubble(PropertiesType.GetNameByKey(key1) + PropertiesType.GetAttrValue(key1, newValue1 - currentValue1, isSymbol: true), new Vector3(0f, 0f), CSS.Styles.STYLE_GREEN_TIP_Label);
+					tipCount++;
 				}
 				if (key2 != 0)
 				{
-					TipManager.Instance.Bubble(PropertiesType.GetNameByKey(key2) + PropertiesType.GetAttrValue(key2, num5 - currentValue2, isSymbol: true), new Vector3(0f, 0.1f), CSS.Styles.STYLE_GREEN_TIP_Label);
-					num6++;
+					TipManager.Instance.Bubble(PropertiesType.GetNameByKey(key2) + PropertiesType.GetAttrValue(key2, newValue2 - currentValue2, isSymbol: true), new Vector3(0f, 0.1f), CSS.Styles.STYLE_GREEN_TIP_Label);
+					tipCount++;
 				}
 				// The success tip is placed above however many attribute tips were shown, 0.1
 				// higher for each one.
-				TipManager.Instance.Bubble(Lang.GetValue(MoudleName.equipWindow, "refineSuccTip", itemTemplate.Name, num2), new Vector3(0f, 0.1f * (float)num6), CSS.Styles.STYLE_GREEN_TIP_Label);
+				TipManager.Instance.Bubble(Lang.GetValue(MoudleName.equipWindow, "refineSuccTip", itemTemplate.Name, newLevel), new Vector3(0f, 0.1f * (float)tipCount), CSS.Styles.STYLE_GREEN_TIP_Label);
 				uiEffect2.IsActive = true;
 				uiEffect2.Load("eff_554_zbjlshengji", UIEffect.EffectLayerType.TransparentFX);
 				uiEffect2.SetShaderRenderQueue(4800);
