@@ -94,15 +94,15 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			fiveBtn.Label = Lang.GetValue(MoudleName.equipWindow, "btnFive");
 			levelBtn.Label = Lang.GetValue(MoudleName.equipWindow, "btnLevelUp");
 			uiEffect = new UIEffect(FindChild("UIEffect").transform);
-			AddMouseClickEvent(((Component)fiveBtn).gameObject, OnFiveLevel);
-			AddMouseClickEvent(((Component)levelBtn).gameObject, OnOneLevel);
+			AddMouseClickEvent(fiveBtn.gameObject, OnFiveLevel);
+			AddMouseClickEvent(levelBtn.gameObject, OnOneLevel);
 			NotificationManager.Instance.Subscribe("GC_ENHANCE_EQUIP_SUCC", GC_ENHANCE_EQUIP_SUCC);
 			// Property 412 is the money balance read in UpdateSilver, so the cost and balance
 			// display follow every change to it.
 			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 412, UpdateSilver);
 			// Registers the one-step button under a fixed name so other code can point at or press
 			// it by that name.
-			UIPointObject obj = new UIPointObject(((Component)levelBtn).gameObject, OnOneLevel, 0.2f, false, null, false, false);
+			UIPointObject obj = new UIPointObject(levelBtn.gameObject, OnOneLevel, 0.2f, false, null, false, false);
 			UIModelLocator.Singleton.AddUI("btn_equiplevelup", obj);
 		}
 

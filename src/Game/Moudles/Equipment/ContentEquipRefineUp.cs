@@ -171,7 +171,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 						uiEffect1.IsActive = true;
 						uiEffect1.Load("eff_512_wjtianming", UIEffect.EffectLayerType.TransparentFX);
 						uiEffect1.SetShaderRenderQueue(4800);
-						TweenPosition tweenPosition = TweenPosition.Begin(((Component)uiEffect1.Transform).gameObject, 0.5f, new Vector3(260f, -130f));
+						TweenPosition tweenPosition = TweenPosition.Begin(uiEffect1.Transform.gameObject, 0.5f, new Vector3(260f, -130f));
 						tweenPosition.AddOnFinished(delegate
 						{
 							uiEffect1.IsActive = false;

@@ -38,7 +38,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			titlelLabel = FindChildComponent<UILabel>("Label_Title");
 			currentLabel = FindChildComponent<UILabel>("Label_CurrentValue");
 			targetLabel = FindChildComponent<UILabel>("Label_TargetValue");
-			targetPlus = ((Component)targetLabel).GetComponent<UIPlus>();
+			targetPlus = targetLabel.GetComponent<UIPlus>();
 			targetObj = FindChild("Target");
 		}
 

@@ -48,9 +48,9 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			rockCountLabel = FindChildComponent<UILabel>("Label_RockCount");
 			expLabel = FindChildComponent<UILabel>("Label_RockExp");
 			reockImage = FindChildComponent<Image>("Image_Rock");
-			AddMouseClickEvent(((Component)rockSprite).gameObject, OnUseRock);
+			AddMouseClickEvent(rockSprite.gameObject, OnUseRock);
 			// A long press calls the same handler, so each event that fires spends one more stone.
-			AddMouseLongPressEvent(((Component)rockSprite).gameObject, OnUseRock);
+			AddMouseLongPressEvent(rockSprite.gameObject, OnUseRock);
 		}
 
 		public void SetData(RefineItemTemplate refineItemTemplate, int equipIndex, Action<Vector3> useAction)
@@ -67,8 +67,8 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			// sending.
 			this.itemIndex = ((num == 0) ? 0 : itemDataByTemplateId.index);
 			this.equipIndex = equipIndex;
-			StyleManager.Singleton.SetObjectGray(((Component)rockSprite).gameObject, num == 0);
-			StyleManager.Singleton.SetObjectGray(((Component)reockImage).gameObject, num == 0);
+			StyleManager.Singleton.SetObjectGray(rockSprite.gameObject, num == 0);
+			StyleManager.Singleton.SetObjectGray(reockImage.gameObject, num == 0);
 		}
 
 		private void OnUseRock(object sender, EventArgs e)
@@ -79,8 +79,8 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			{
 				TipManager.Instance.ReleaseBubble();
 				// The long-press handler is removed and added again when stones run out.
-				RemoveMouseLongPressEvent(((Component)rockSprite).gameObject, OnUseRock);
-				AddMouseLongPressEvent(((Component)rockSprite).gameObject, OnUseRock);
+				RemoveMouseLongPressEvent(rockSprite.gameObject, OnUseRock);
+				AddMouseLongPressEvent(rockSprite.gameObject, OnUseRock);
 				TipManager.Instance.Bubble(Lang.GetValue(MoudleName.equipWindow, "refineRockShort"), null, CSS.Styles.STYLE_GREEN_TIP_Label);
 				WindowFromWay.ShowFromWay(RewardConstent.RewardType.Item, costItemId);
 			}
@@ -102,7 +102,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 		/// </summary>
 		public void SetIndex(int i)
 		{
-			UIModelLocator.Singleton.AddUI("btn_equiprefine" + i, new UIPointObject(((Component)rockSprite).gameObject, OnUseRock, 0f, false, null, false, false));
+			UIModelLocator.Singleton.AddUI("btn_equiprefine" + i, new UIPointObject(rockSprite.gameObject, OnUseRock, 0f, false, null, false, false));
 		}
 	}
 }
