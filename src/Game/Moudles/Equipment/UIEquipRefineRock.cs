@@ -26,7 +26,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 
 		private UILabel expLabel;
 
-		private Image reockImage;
+		private Image rockImage;
 
 		private int equipIndex;
 
@@ -47,7 +47,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			rockSprite = FindChildComponent<UISprite>("Sprite_Rock");
 			rockCountLabel = FindChildComponent<UILabel>("Label_RockCount");
 			expLabel = FindChildComponent<UILabel>("Label_RockExp");
-			reockImage = FindChildComponent<Image>("Image_Rock");
+			rockImage = FindChildComponent<Image>("Image_Rock");
 			AddMouseClickEvent(rockSprite.gameObject, OnUseRock);
 			// A long press calls the same handler, so each event that fires spends one more stone.
 			AddMouseLongPressEvent(rockSprite.gameObject, OnUseRock);
@@ -60,15 +60,15 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			CommonItemData itemDataByTemplateId = ItemManager.Singleton.GetItemDataByTemplateId(refineItemTemplate.Id);
 			CommonItemTemplate commonItemTemplateById = ItemManager.Singleton.GetCommonItemTemplateById(refineItemTemplate.Id);
 			costItemId = refineItemTemplate.Id;
-			int num = ((itemDataByTemplateId != null) ? itemDataByTemplateId.count : 0);
-			rockCountLabel.text = num.ToString();
-			reockImage.Source = ResourcePath.GetItemImage(commonItemTemplateById.IconId.ToString());
+			int heldCount = ((itemDataByTemplateId != null) ? itemDataByTemplateId.count : 0);
+			rockCountLabel.text = heldCount.ToString();
+			rockImage.Source = ResourcePath.GetItemImage(commonItemTemplateById.IconId.ToString());
 			// With no stones held, index 0 is stored; OnUseRock checks the count again before
 			// sending.
-			this.itemIndex = ((num == 0) ? 0 : itemDataByTemplateId.index);
+			this.itemIndex = ((heldCount == 0) ? 0 : itemDataByTemplateId.index);
 			this.equipIndex = equipIndex;
-			StyleManager.Singleton.SetObjectGray(rockSprite.gameObject, num == 0);
-			StyleManager.Singleton.SetObjectGray(reockImage.gameObject, num == 0);
+			StyleManager.Singleton.SetObjectGray(rockSprite.gameObject, heldCount == 0);
+			StyleManager.Singleton.SetObjectGray(rockImage.gameObject, heldCount == 0);
 		}
 
 		private void OnUseRock(object sender, EventArgs e)
