@@ -117,7 +117,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
             {
                 return;
             }
-            int property = PlayerModelLocator.Singleton.GetProperty(0x3a0);
+            int property = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_ARENA_SHOP_PROMPT);
             if (property > 0)
             {
                 this.arenaShopFlag.gameObject.SetActive(true);

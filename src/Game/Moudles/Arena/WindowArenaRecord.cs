@@ -82,7 +82,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
                 this.AddNewDataToList(clearData);
                 // The finish button becomes usable after five records, or when player property
                 // 0x196 is below 2.
-                this.finishedGrayControl.IsEnabled = (this.arenaClearDatas.Count == 5) || (PlayerModelLocator.Singleton.GetProperty(0x196) < 2);
+                this.finishedGrayControl.IsEnabled = (this.arenaClearDatas.Count == 5) || (PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENDURANCE) < 2);
                 this.clearCount++;
                 if (this.clearCount < 5)
                 {

@@ -53,7 +53,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
             Assets.Scripts.Game.UI.Event.PressEvent event2 = e as Assets.Scripts.Game.UI.Event.PressEvent;
             if (event2.isPress)
             {
-                int property = PlayerModelLocator.Singleton.GetProperty(0x1c6);
+                int property = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
                 // A property value of 0 or 2 is treated as having no guild, so recording is
                 // refused with a bubble message.
                 if ((property == 0) || (property == 2))

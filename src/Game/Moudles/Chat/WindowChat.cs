@@ -403,7 +403,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
                     // A faction property of 0 or 2 means the sender cannot post in faction chat.
                     case 2:
                     {
-                        int type = PlayerModelLocator.Singleton.GetProperty(0x1c6);
+                        int type = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
                         if ((type == 0) || (type == 2))
                         {
                             BubbleManager.Instance.ShowBubble(Assets.Scripts.Game.UI.Lang.GetValue(MoudleName.chatWindow, "noHaveFaction", new object[0]));

@@ -129,7 +129,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
             // SelectIndex is a position in consumeActivityList. That list is sorted in place
             // before being handed to the wrap content, so the positions line up.
             ConsumeActivityInfoData acitivityData = ActivityModelLocator.Instance.consumeActivityList[wrapContent.SelectIndex];
-            if (PlayerModelLocator.Singleton.GetProperty(408) >= acitivityData.openLevel)
+            if (PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_LEVEL) >= acitivityData.openLevel)
             {
                 // Marks the entered event so the next re-sort keeps it at the top.
                 acitivityData.extraInfo = "3";

@@ -133,7 +133,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			int num = currentLevel + 1;
 			currentLevelLabel.text = currentLevel.ToString();
 			nextLeveLabel.text = num.ToString();
-			int property = PlayerModelLocator.Singleton.GetProperty(408);
+			int property = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
 			int num2 = property * 2;
 			isMax = currentLevel >= num2;
 			levelItem.SetData(Lang.GetValue(MoudleName.equipWindow, "upTitle"), $"{currentLevel}/{num2}", $"{num}/{num2}");

@@ -513,7 +513,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
             int level = itemData == null ? 1 : itemData.level;
             // The level cap is displayed as property 408 times 2. For example, 30 gives a cap of
             // 60.
-            int roleLevel = PlayerModelLocator.Singleton.GetProperty(408) * 2;
+            int roleLevel = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL) * 2;
             leveLabel.text = string.Format("{0}/{1}", level, roleLevel);
             Dictionary<int, double> props = EquipManager.Singleton.GetEquipLevelAttrs(level, itemTemplate);
             int index = 0;

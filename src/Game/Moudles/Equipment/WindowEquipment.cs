@@ -262,7 +262,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 		private void UpdateCapacity(MessageObject eb)
 		{
 			// Shown as used/max, e.g. "37/100"; the max comes from player property 415.
-			capacityLabel.Content = ItemModelLocator.Singleton.GetBagItemData(ItemManager.BagType.Equipment).Count + "/" + PlayerModelLocator.Singleton.GetProperty(415);
+			capacityLabel.Content = ItemModelLocator.Singleton.GetBagItemData(ItemManager.BagType.Equipment).Count + "/" + PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_EQUIP_BAG_SIZE);
 		}
 
 		private void OnClickBreak(object sender, EventArgs e)

@@ -520,7 +520,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
         {
             // Property 408 is compared with the function-open levels below to gate the refine
             // screens.
-            var curLevel = PlayerModelLocator.Singleton.GetProperty(408);
+            var curLevel = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
             var openEquipLevel = LevelUpManager.Instance.GetFuncOpenLevel(FuncType.EquipRefine);
             var openRePoLevel = LevelUpManager.Instance.GetFuncOpenLevel(FuncType.TreasureRefine);
             if (isEquip)

@@ -72,7 +72,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         private void CHARACTER_GUILD_RAID_HIT(MessageObject eb)
         {
-            this.todayCountLbl.text = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(468).ToString();
+            this.todayCountLbl.text = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT).ToString();
         }
 
         private void CHARACTER_GUILD_RAID_HIT_RECOVER_SECS(MessageObject eb)
@@ -93,7 +93,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             // Only guild ranks of 2 or below see the reset button.
             bool visible = rank <= 2;
             this.iconButtonReset.gameObject.SetActive(visible);
-            this.todayCountLbl.text = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(468).ToString();
+            this.todayCountLbl.text = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT).ToString();
             this.factionDataList.Clear();
             // Walks raids in the order the dictionary returns them, on the assumption that all
             // open raids come before the first locked one.
@@ -156,7 +156,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             }
 
             this.resetTitleLbl.gameObject.SetActive(true);
-            int hitTime = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(470);
+            int hitTime = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
 
             if (hitTime > 0)
             {

@@ -345,7 +345,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 return;
             }
 
-            int resetTime = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(470);
+            int resetTime = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
             if (resetTime > 0)
             {
                 resetTitleLbl.gameObject.SetActive(true);

@@ -852,7 +852,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			}
 
 			//大厅
-			var Bangpai = PlayerModelLocator.Singleton.GetProperty(924);
+			var Bangpai = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_GUILD_HALL_PROMPT);
 			if (Bangpai > 0) //帮派随等级有可能开启
 			{
 				factionItem0.SetRemindFlagState(true);
@@ -863,7 +863,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			}
 
 			//修炼
-			var Xiulian = PlayerModelLocator.Singleton.GetProperty(925);
+			var Xiulian = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_GUILD_GUANGONG_PROMPT);
 			if (Xiulian > 0)
 			{
 				factionItem2.SetRemindFlagState(true);
@@ -874,7 +874,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			}
 
 			//商超
-			var ShangCheang = PlayerModelLocator.Singleton.GetProperty(926);
+			var ShangCheang = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_GUILD_QUEST_PROMPT);
 			if (ShangCheang > 0)
 			{
 				factionItem3.SetRemindFlagState(true);
@@ -903,7 +903,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			if (GuildModelLocator.Singleton.OpenGranary && factionItem5 != null)
 			{
 				//粮仓
-				var depot = PlayerModelLocator.Singleton.GetProperty(931);
+				var depot = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_GUILD_GRANARY_PROMPT);
 				if (depot > 0)
 				{
 					factionItem5.SetRemindFlagState(true);

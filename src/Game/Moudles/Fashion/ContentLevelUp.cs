@@ -100,7 +100,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
         public void Show(ContentFashionInfo contentInfo)
         {
             this.contentInfo = contentInfo;
-            int sex = PlayerModelLocator.Singleton.GetProperty(419);
+            int sex = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SEX);
             List<AvatarItemTemplate> list = ItemManager.Singleton.GetAvatarListBySex(sex);
             // The list is sorted in place before it is handed to the UIList, so the displayed
             // order is the FashionSort order.

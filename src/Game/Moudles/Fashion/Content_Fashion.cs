@@ -118,7 +118,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             // then two trailing placeholders. Other code in this file relies on that order.
             this.contentInfo = contentInfo;
 
-            int sex = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(419);
+            int sex = Assets.Scripts.Game.Message.ModelLocator.PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SEX);
             List<AvatarItemTemplate> listTemp = ItemManager.Singleton.GetAvatarListBySex(sex);
 
             // Sort before the sentinel entries are added, so that -1 stays first and the -255

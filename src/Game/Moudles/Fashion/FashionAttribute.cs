@@ -78,7 +78,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
         internal void Show(ContentFashionInfo contentInfo)
         {
             this.contentInfo = contentInfo;
-            int sex = PlayerModelLocator.Singleton.GetProperty(419);
+            int sex = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_SEX);
             List<AvatarItemTemplate> list = ItemManager.Singleton.GetAvatarListBySex(sex);
             list.Sort(FashionManager.Singleton.FashionSort);
             equipList.SetDataProvider(list);

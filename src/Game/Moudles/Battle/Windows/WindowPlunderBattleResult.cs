@@ -91,9 +91,9 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             this.silverLabel.Content = PlunderModelLocator.Singleton.rewardSilver.ToString();
             // The property ids 0x198, 0x191 and 0x192 feed the level, current experience and
             // maximum experience shown for the player.
-            this.levelLabel.text = PlayerModelLocator.Singleton.GetProperty(0x198).ToString();
-            this.expProgress.CurrentValue = PlayerModelLocator.Singleton.GetProperty(0x191);
-            this.expProgress.MaxValue = PlayerModelLocator.Singleton.GetProperty(0x192);
+            this.levelLabel.text = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_LEVEL).ToString();
+            this.expProgress.CurrentValue = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_CURRENT_EXP);
+            this.expProgress.MaxValue = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_EXP_MAX);
             // Both result labels are hidden first so that at most one shows per display, and
             // neither shows on a loss.
             this.resultLabel.gameObject.SetActive(false);
