@@ -102,8 +102,8 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 412, UpdateSilver);
 			// Registers the one-step button under a fixed name so other code can point at or press
 			// it by that name.
-			UIPointObject obj = new UIPointObject(levelBtn.gameObject, OnOneLevel, 0.2f, false, null, false, false);
-			UIModelLocator.Singleton.AddUI("btn_equiplevelup", obj);
+			UIPointObject pointObject = new UIPointObject(levelBtn.gameObject, OnOneLevel, 0.2f, false, null, false, false);
+			UIModelLocator.Singleton.AddUI("btn_equiplevelup", pointObject);
 		}
 
 		protected override void OnDestroy()
@@ -130,18 +130,18 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			// The level cap is twice property 408, e.g. 30 gives a cap of 60; at or above it,
 			// isMax is set and the target shows red.
 			currentLevel = itemData.level;
-			int num = currentLevel + 1;
+			int nextLevel = currentLevel + 1;
 			currentLevelLabel.text = currentLevel.ToString();
-			nextLeveLabel.text = num.ToString();
-			int property = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
-			int num2 = property * 2;
-			isMax = currentLevel >= num2;
-			levelItem.SetData(Lang.GetValue(MoudleName.equipWindow, "upTitle"), $"{currentLevel}/{num2}", $"{num}/{num2}");
+			nextLeveLabel.text = nextLevel.ToString();
+			int playerLevel = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_LEVEL);
+			int levelCap = playerLevel * 2;
+			isMax = currentLevel >= levelCap;
+			levelItem.SetData(Lang.GetValue(MoudleName.equipWindow, "upTitle"), $"{currentLevel}/{levelCap}", $"{nextLevel}/{levelCap}");
 			levelItem.TargetColor = ((!isMax) ? CSS.Styles.STYLE_GREEN_Label : CSS.Styles.STYLE_RED_Label);
 			// Reset first so an empty attribute table leaves key 0 and value 0 rather than values
 			// from the previous item.
 			currentPair = default(KeyValuePair<int, double>);
-			KeyValuePair<int, double> keyValuePair = default(KeyValuePair<int, double>);
+			KeyValuePair<int, double> nextPair = default(KeyValuePair<int, double>);
 			Dictionary<int, double> equipLevelAttrs = EquipManager.Singleton.GetEquipLevelAttrs(currentLevel, itemTemplate);
 			// Only the first entry of each table is shown, so the attribute tables are taken to
 			// hold one attribute each.
@@ -152,15 +152,15 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 					currentPair = enumerator.Current;
 				}
 			}
-			equipLevelAttrs = EquipManager.Singleton.GetEquipLevelAttrs(num, itemTemplate);
-			using (Dictionary<int, double>.Enumerator enumerator2 = equipLevelAttrs.GetEnumerator())
+			equipLevelAttrs = EquipManager.Singleton.GetEquipLevelAttrs(nextLevel, itemTemplate);
+			using (Dictionary<int, double>.Enumerator nextEnumerator = equipLevelAttrs.GetEnumerator())
 			{
-				if (enumerator2.MoveNext())
+				if (nextEnumerator.MoveNext())
 				{
-					keyValuePair = enumerator2.Current;
+					nextPair = nextEnumerator.Current;
 				}
 			}
-			attrItem.SetData(PropertiesType.GetNameByKey(currentPair.Key), PropertiesType.GetAttrValue(currentPair.Key, currentPair.Value), PropertiesType.GetAttrValue(keyValuePair.Key, keyValuePair.Value));
+			attrItem.SetData(PropertiesType.GetNameByKey(currentPair.Key), PropertiesType.GetAttrValue(currentPair.Key, currentPair.Value), PropertiesType.GetAttrValue(nextPair.Key, nextPair.Value));
 			attrItem.TargetColor = CSS.Styles.STYLE_GREEN_Label;
 		}
 
@@ -199,18 +199,18 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 		/// </summary>
 		private void GC_ENHANCE_EQUIP_SUCC(MessageObject eb)
 		{
-			object[] array = (object[])eb.MsgValue;
-			short num = (short)array[0];
-			short num2 = (short)array[1];
-			short num3 = (short)array[2];
-			short num4 = (short)array[3];
+			object[] values = (object[])eb.MsgValue;
+			short itemIndex = (short)values[0];
+			short enhanceLevel = (short)values[1];
+			short critCount = (short)values[2];
+			short enhanceTimes = (short)values[3];
 			// Replies for other items are ignored; itemData may still be null if SetData has not
 			// run.
-			if (itemData != null && itemData.index == num)
+			if (itemData != null && itemData.index == itemIndex)
 			{
 				TipManager.Instance.ReleaseBubble();
-				itemData.level = num2;
-				if (num3 > 0)
+				itemData.level = enhanceLevel;
+				if (critCount > 0)
 				{
 					AssetsManager.Instance.LoadUiAtlas("Equip/EquipAtlas", delegate(UIAtlas atlas)
 					{
@@ -221,22 +221,22 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 				// currentLevel; e.g. 12 to 17 shows 5.
 				if (!fiveUp)
 				{
-					TipManager.Instance.Bubble(Lang.GetValue(MoudleName.equipWindow, "levelSuccTip", new object[] { num2 - currentLevel }), new Vector3(0f, 0.1f), CSS.Styles.STYLE_GREEN_TIP_Label);
+					TipManager.Instance.Bubble(Lang.GetValue(MoudleName.equipWindow, "levelSuccTip", new object[] { enhanceLevel - currentLevel }), new Vector3(0f, 0.1f), CSS.Styles.STYLE_GREEN_TIP_Label);
 				}
 				else
 				{
 					TipManager.Instance.Bubble(Lang.GetValue(MoudleName.equipWindow, "levelSuccTip2", new object[]
 					{
-						num4,
-						num3,
-						num2 - currentLevel
+						enhanceTimes,
+						critCount,
+						enhanceLevel - currentLevel
 					}), new Vector3(0f, 0.1f), CSS.Styles.STYLE_GREEN_TIP_Label);
 				}
-				Dictionary<int, double> equipLevelAttrs = EquipManager.Singleton.GetEquipLevelAttrs(num2, itemTemplate);
+				Dictionary<int, double> equipLevelAttrs = EquipManager.Singleton.GetEquipLevelAttrs(enhanceLevel, itemTemplate);
 				// Growth of the shown attribute is measured against currentPair, so this must come
 				// before Refresh replaces it; a missing key counts as 0.
-				double num5 = (equipLevelAttrs.ContainsKey(currentPair.Key) ? equipLevelAttrs[currentPair.Key] : 0.0);
-				TipManager.Instance.Bubble(PropertiesType.GetNameByKey(currentPair.Key) + PropertiesType.GetAttrValue(currentPair.Key, num5 - currentPair.Value, isSymbol: true), new Vector3(0f, 0f), CSS.Styles.STYLE_GREEN_TIP_Label);
+				double newValue = (equipLevelAttrs.ContainsKey(currentPair.Key) ? equipLevelAttrs[currentPair.Key] : 0.0);
+				TipManager.Instance.Bubble(PropertiesType.GetNameByKey(currentPair.Key) + PropertiesType.GetAttrValue(currentPair.Key, newValue - currentPair.Value, isSymbol: true), new Vector3(0f, 0f), CSS.Styles.STYLE_GREEN_TIP_Label);
 				Refresh();
 				UpdateSilver();
 				uiEffect.IsActive = true;
