@@ -538,8 +538,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
                     }
                     else
                     {
-                        var str = LevelUpManager.Instance.GetLevelFunctionTemplate(FuncType.EquipRefine).GmCloseClientTips;
-                        BubbleManager.Instance.ShowBubble(str);
+                        BubbleManager.Instance.ShowBubble(LevelUpManager.Instance.GetLevelFunctionTemplate(FuncType.EquipRefine).GmCloseClientTips);
                     }
                 }
             }
@@ -557,8 +556,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
                     }
                     else
                     {
-                        var str = LevelUpManager.Instance.GetLevelFunctionTemplate(FuncType.TreasureRefine).GmCloseClientTips;
-                        BubbleManager.Instance.ShowBubble(str);
+                        BubbleManager.Instance.ShowBubble(LevelUpManager.Instance.GetLevelFunctionTemplate(FuncType.TreasureRefine).GmCloseClientTips);
                     }
                 }
             }
