@@ -114,15 +114,15 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 
 		private void EquipBreakRemindFlag()
 		{
-			bool flag = PlayerModelLocator.Singleton.OpenRemindFlagFunc();
+			bool remindersOn = PlayerModelLocator.Singleton.OpenRemindFlagFunc();
 			// With reminders switched off the break flag is left as it was, hidden from init
 			// unless an earlier call showed it.
-			if (!flag)
+			if (!remindersOn)
 			{
 				return;
 			}
-			bool flag2 = RemindFlagManager.Singleton.CanEquipBreak();
-			if (flag2 && breakFlag != null)
+			bool canBreak = RemindFlagManager.Singleton.CanEquipBreak();
+			if (canBreak && breakFlag != null)
 			{
 				breakFlag.gameObject.SetActive(true);
 			}
@@ -145,10 +145,10 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 				equipList.SetDataProvider(bagItemData, true, true);
 				capacityObj.SetActive(true);
 				UpdateCapacity(null);
-				bool flag = RemindFlagManager.Singleton.CanEquipBreak();
+				bool canBreak = RemindFlagManager.Singleton.CanEquipBreak();
 				// Home flag 2 is on when either fragments can be combined (tab 1 flag) or gear can
 				// be broken, so this must agree with OnChangeChipTapFlagState.
-				if (btn1_flag.gameObject.activeSelf || flag)
+				if (btn1_flag.gameObject.activeSelf || canBreak)
 				{
 					RemindFlagManager.Singleton.OnChangeHomeFuncFlagState(2, true);
 				}
@@ -178,31 +178,31 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 
 		private void OnUpdateBagList(MessageObject eb)
 		{
-			object[] array = (object[])eb.MsgValue;
-			byte b = (byte)array[0];
-			CommonItemData commonItemData = (CommonItemData)array[1];
+			object[] values = (object[])eb.MsgValue;
+			byte bagType = (byte)values[0];
+			CommonItemData commonItemData = (CommonItemData)values[1];
 			// Only bag type 2 on the equipment tab is patched in place; the row is refilled from
 			// ItemManager by matching index, and an item not in the list is ignored.
-			if (mMenuGroup.SelectIndex == 0 && b == 2)
+			if (mMenuGroup.SelectIndex == 0 && bagType == 2)
 			{
-				int num = 0;
+				int row = 0;
 				foreach (CommonItemData datum in equipList.DataProvider)
 				{
 					if (datum.index == commonItemData.index)
 					{
-						equipList.UpdateItemData(num, ItemManager.Singleton.GetEquipmentDataByIndex(commonItemData.index), false);
+						equipList.UpdateItemData(row, ItemManager.Singleton.GetEquipmentDataByIndex(commonItemData.index), false);
 						break;
 					}
-					num++;
+					row++;
 				}
 			}
 		}
 
 		private void GC_REMOVE_ITEM(MessageObject eb)
 		{
-			object[] array = (object[])eb.MsgValue;
-			byte b = (byte)array[0];
-			if (b == 2)
+			object[] values = (object[])eb.MsgValue;
+			byte bagType = (byte)values[0];
+			if (bagType == 2)
 			{
 				// A removal changes the row count, so the whole equipment tab is rebuilt rather
 				// than patched.
@@ -213,7 +213,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 		private void OnChangeChipTapFlagState()
 		{
 			List<EquipChipInfoData> equipChips = ItemModelLocator.Singleton.EquipChips;
-			bool flag = false;
+			bool anyCombinable = false;
 			foreach (EquipChipInfoData item in equipChips)
 			{
 				EquipItemTemplate equipItemTemplateById = ItemManager.Singleton.GetEquipItemTemplateById(item.templateId);
@@ -225,14 +225,13 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 				}
 				// A fragment is combinable once its count reaches the template's ComposeNeedCount,
 				// e.g. 10 of 10.
-				bool flag2 = item.count >= equipItemTemplateById.ComposeNeedCount;
-				if (flag2)
+				if (item.count >= equipItemTemplateById.ComposeNeedCount)
 				{
-					flag = true;
+					anyCombinable = true;
 					break;
 				}
 			}
-			if (flag)
+			if (anyCombinable)
 			{
 				btn1_flag.gameObject.SetActive(true);
 			}
@@ -240,8 +239,8 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			{
 				btn1_flag.gameObject.SetActive(false);
 			}
-			bool flag3 = RemindFlagManager.Singleton.CanEquipBreak();
-			if (btn1_flag.gameObject.activeSelf || flag3)
+			bool canBreak = RemindFlagManager.Singleton.CanEquipBreak();
+			if (btn1_flag.gameObject.activeSelf || canBreak)
 			{
 				RemindFlagManager.Singleton.OnChangeHomeFuncFlagState(2, true);
 			}
