@@ -613,9 +613,9 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 				int currentHoleIndex = TreasureHoleManager.Singleton.CurrentHoleIndex;
 
-				int num = TreasureHoleManager.Singleton.HeroPosAngles[currentHoleIndex];
+				int heroAngle = TreasureHoleManager.Singleton.HeroPosAngles[currentHoleIndex];
 
-				model.model.obj.transform.localEulerAngles = new Vector3(0f, (float)num, 0f);
+				model.model.obj.transform.localEulerAngles = new Vector3(0f, (float)heroAngle, 0f);
 
 			}));
 
@@ -819,7 +819,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 		{
 
-			int num = (int)eb.MsgValue;
+			int leftTime = (int)eb.MsgValue;
 
 			// Only the first activity with type 2 is read; if none is present the previous state
 			// is kept.
@@ -839,7 +839,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 			}
 
-			this.SetTimerClock((long)num);
+			this.SetTimerClock((long)leftTime);
 
 			this.OnActivityStateChange();
 
@@ -851,29 +851,29 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 		{
 
-			object[] array = (object[])eb.MsgValue;
+			object[] values = (object[])eb.MsgValue;
 
-			int num = (int)array[0];
+			int holeIndex = (int)values[0];
 
-			int num2 = (int)array[1];
+			int score = (int)values[1];
 
-			int rank = (int)array[2];
+			int rank = (int)values[2];
 
-			int totalCycle = (int)array[3];
+			int totalCycle = (int)values[3];
 
-			bool hasStore = (bool)array[5];
+			bool hasStore = (bool)values[5];
 
-			int leftTime = (int)array[6];
+			int leftTime = (int)values[6];
 
-			this.activityState = (int)array[7];
+			this.activityState = (int)values[7];
 
-			this.MultiInt = (int)array[8];
+			this.MultiInt = (int)values[8];
 
-			this.TotalDiceTimes = (int)array[9];
+			this.TotalDiceTimes = (int)values[9];
 
-			// num2 (the score) and rank come from fixed slots in the server array; slot 4 is not
+			// The score and rank come from fixed slots in the server array; slot 4 is not
 			// read here.
-			this.UpDateUiInfos(num2, rank, totalCycle, hasStore, this.MultiInt);
+			this.UpDateUiInfos(score, rank, totalCycle, hasStore, this.MultiInt);
 
 			this.SetTimerClock((long)leftTime);
 
@@ -884,16 +884,16 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 			{
 
 				// Only while the activity is running is the model placed on the square from the
-				// server, using index num captured from this message.
+				// server, using the hole index captured from this message.
 				this.playerModelChar = LingDiManager.CreateModel(this.playerModelChar, this.heroTemplate.Model, this.playerBodyTexture, "stand", new Action<UIRenderModel>(delegate(UIRenderModel model)
 
 				{
 
-					this.playerPartolMove.transform.localPosition = TreasureHoleManager.Singleton.HolePosList[num];
+					this.playerPartolMove.transform.localPosition = TreasureHoleManager.Singleton.HolePosList[holeIndex];
 
-					int num4 = TreasureHoleManager.Singleton.HeroPosAngles[num];
+					int heroAngle = TreasureHoleManager.Singleton.HeroPosAngles[holeIndex];
 
-					model.model.obj.transform.localEulerAngles = new Vector3(0f, (float)num4, 0f);
+					model.model.obj.transform.localEulerAngles = new Vector3(0f, (float)heroAngle, 0f);
 
 				}));
 
@@ -911,9 +911,9 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 		{
 
-			int num = (int)eb.MsgValue;
+			int totalCycle = (int)eb.MsgValue;
 
-			this.roundValueLabel.text = num.ToString();
+			this.roundValueLabel.text = totalCycle.ToString();
 
 			// Marks that a round was completed; the firework plays later when the move or ten-roll
 			// sequence finishes, and loadCycleUpdateEffect clears the flag.
@@ -929,15 +929,15 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 		{
 
-			object[] array = (object[])eb.MsgValue;
+			object[] values = (object[])eb.MsgValue;
 
-			int num = (int)array[0];
+			int score = (int)values[0];
 
-			int num2 = (int)array[1];
+			int rank = (int)values[1];
 
-			this.pointValueLabel.text = num.ToString();
+			this.pointValueLabel.text = score.ToString();
 
-			this.rankValueLabel.text = ((num2 > 0) ? Lang.GetValue(MoudleName.rank, "rankCount", num2) : Lang.GetValue(MoudleName.rank, "weiShangbang"));
+			this.rankValueLabel.text = ((rank > 0) ? Lang.GetValue(MoudleName.rank, "rankCount", rank) : Lang.GetValue(MoudleName.rank, "weiShangbang"));
 
 		}
 
@@ -947,19 +947,19 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 		{
 
-			object[] array = (object[])eb.MsgValue;
+			object[] values = (object[])eb.MsgValue;
 
-			int rollType = (int)array[0];
+			int rollType = (int)values[0];
 
-			List<int> list = (List<int>)array[1];
+			List<int> points = (List<int>)values[1];
 
-			int num = (int)array[2];
+			int currentPoint = (int)values[2];
 
-			this.RewardInfos = (List<DropInfoData>)array[3];
+			this.RewardInfos = (List<DropInfoData>)values[3];
 
-			int num2 = (int)array[4];
+			int storeCount = (int)values[4];
 
-			this.HandleWithRichDiceResult(rollType, list, num, this.RewardInfos, num2);
+			this.HandleWithRichDiceResult(rollType, points, currentPoint, this.RewardInfos, storeCount);
 
 		}
 
@@ -1200,11 +1200,11 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 				this.diceSpriteAnimation.Pause();
 
-				UISprite component = this.diceSpriteAnimation.GetComponent<UISprite>();
+				UISprite diceSprite = this.diceSpriteAnimation.GetComponent<UISprite>();
 
 				// Shows the rolled face; assumes point is a single digit so the name matches a
 				// frame sprite.
-				component.spriteName = "DiceAniUI_0" + point;
+				diceSprite.spriteName = "DiceAniUI_0" + point;
 
 				this.OnRoleModleMove(point, currentPoint);
 
@@ -1295,9 +1295,9 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 					this.playerPartolMove.transform.localPosition = TreasureHoleManager.Singleton.HolePosList[currentHoleIndex];
 
-					int num3 = TreasureHoleManager.Singleton.HeroPosAngles[currentHoleIndex];
+					int heroAngle = TreasureHoleManager.Singleton.HeroPosAngles[currentHoleIndex];
 
-					this.playerModelChar.model.obj.transform.localEulerAngles = new Vector3(0f, (float)num3, 0f);
+					this.playerModelChar.model.obj.transform.localEulerAngles = new Vector3(0f, (float)heroAngle, 0f);
 
 				});
 
