@@ -232,15 +232,15 @@ namespace Assets.Scripts.Game.Moudles.Battle
             var cell = cellList[cellIdx];
 
             // Halves are 9 grids; the centre of each 3x3 half is index 4 or 13.
-            var num = GRID_COUNT_PER_CELL / 2;
-            if (gridIdx < num)
+            var halfGridCount = GRID_COUNT_PER_CELL / 2;
+            if (gridIdx < halfGridCount)
             {
-                // num / 2 is 4 with num 9, the middle of a 3x3 block.
-                gridIdx = num / 2;
+                // halfGridCount / 2 is 4 with halfGridCount 9, the middle of a 3x3 block.
+                gridIdx = halfGridCount / 2;
             }
             else
             {
-                gridIdx = num + num / 2;
+                gridIdx = halfGridCount + halfGridCount / 2;
             }
 
             return cell.gridList[gridIdx];
@@ -255,8 +255,8 @@ namespace Assets.Scripts.Game.Moudles.Battle
 
             var cell = cellList[cellIdx];
 
-            var num = GRID_COUNT_PER_CELL / 2;
-            if (gridIdx < num)
+            var halfGridCount = GRID_COUNT_PER_CELL / 2;
+            if (gridIdx < halfGridCount)
             {
                 // Column 0..2 within the half; the result is the middle row's grid of that column,
                 // e.g. grid 7 → 3*1+1 = 4.
@@ -268,11 +268,11 @@ namespace Assets.Scripts.Game.Moudles.Battle
             }
             else
             {
-                var col = ( gridIdx - num ) % GRID_COUNT_PER_LINE;
+                var col = ( gridIdx - halfGridCount ) % GRID_COUNT_PER_LINE;
 
                 gridIdx = ( ( GRID_COUNT_PER_LINE - 1 ) / 2 ) * GRID_COUNT_PER_LINE + col;
 
-                return cell.gridList[gridIdx + num];
+                return cell.gridList[gridIdx + halfGridCount];
             }
         }
 
@@ -285,8 +285,8 @@ namespace Assets.Scripts.Game.Moudles.Battle
 
             var cell = cellList[cellIdx];
 
-            var num = GRID_COUNT_PER_CELL / 2;
-            if (gridIdx < num)
+            var halfGridCount = GRID_COUNT_PER_CELL / 2;
+            if (gridIdx < halfGridCount)
             {
                 var col = gridIdx % GRID_COUNT_PER_LINE;
 
@@ -296,11 +296,11 @@ namespace Assets.Scripts.Game.Moudles.Battle
             }
             else
             {
-                var col = ( gridIdx - num ) % GRID_COUNT_PER_LINE;
+                var col = ( gridIdx - halfGridCount ) % GRID_COUNT_PER_LINE;
 
                 gridIdx = col;
 
-                return cell.gridList[gridIdx + num];
+                return cell.gridList[gridIdx + halfGridCount];
             }
         }
 
@@ -313,8 +313,8 @@ namespace Assets.Scripts.Game.Moudles.Battle
 
             var cell = cellList[cellIdx];
 
-            var num = GRID_COUNT_PER_CELL / 2;
-            if (gridIdx < num)
+            var halfGridCount = GRID_COUNT_PER_CELL / 2;
+            if (gridIdx < halfGridCount)
             {
                 var col = gridIdx % GRID_COUNT_PER_LINE;
 
@@ -326,11 +326,11 @@ namespace Assets.Scripts.Game.Moudles.Battle
             }
             else
             {
-                var col = ( gridIdx - num ) % GRID_COUNT_PER_LINE;
+                var col = ( gridIdx - halfGridCount ) % GRID_COUNT_PER_LINE;
 
                 gridIdx = ( GRID_COUNT_PER_LINE - 1 ) * GRID_COUNT_PER_LINE + col;
 
-                return cell.gridList[gridIdx + num];
+                return cell.gridList[gridIdx + halfGridCount];
             }
         }
 
@@ -343,8 +343,8 @@ namespace Assets.Scripts.Game.Moudles.Battle
 
             var cell = cellList[cellIdx];
 
-            var num = GRID_COUNT_PER_CELL / 2;
-            if (gridIdx < num)
+            var halfGridCount = GRID_COUNT_PER_CELL / 2;
+            if (gridIdx < halfGridCount)
             {
                 // Row 0..2 within the half; e.g. grid 11 → row (11-9)/3 = 0, centre 1, returned as
                 // 10.
@@ -356,11 +356,11 @@ namespace Assets.Scripts.Game.Moudles.Battle
             }
             else
             {
-                var row = ( gridIdx - num ) / GRID_COUNT_PER_LINE;
+                var row = ( gridIdx - halfGridCount ) / GRID_COUNT_PER_LINE;
 
                 gridIdx = row * GRID_COUNT_PER_LINE + ( ( GRID_COUNT_PER_LINE - 1 ) / 2 );
 
-                return cell.gridList[gridIdx + num];
+                return cell.gridList[gridIdx + halfGridCount];
             }
         }
 
@@ -373,8 +373,8 @@ namespace Assets.Scripts.Game.Moudles.Battle
 
             var cell = cellList[cellIdx];
 
-            var num = GRID_COUNT_PER_CELL / 2;
-            if (gridIdx < num)
+            var halfGridCount = GRID_COUNT_PER_CELL / 2;
+            if (gridIdx < halfGridCount)
             {
                 var row = gridIdx / GRID_COUNT_PER_LINE;
 
@@ -384,11 +384,11 @@ namespace Assets.Scripts.Game.Moudles.Battle
             }
             else
             {
-                var row = ( gridIdx - num ) / GRID_COUNT_PER_LINE;
+                var row = ( gridIdx - halfGridCount ) / GRID_COUNT_PER_LINE;
 
                 gridIdx = row * GRID_COUNT_PER_LINE;
 
-                return cell.gridList[gridIdx + num];
+                return cell.gridList[gridIdx + halfGridCount];
             }
         }
 
@@ -401,8 +401,8 @@ namespace Assets.Scripts.Game.Moudles.Battle
 
             var cell = cellList[cellIdx];
 
-            var num = GRID_COUNT_PER_CELL / 2;
-            if (gridIdx < num)
+            var halfGridCount = GRID_COUNT_PER_CELL / 2;
+            if (gridIdx < halfGridCount)
             {
                 var row = gridIdx / GRID_COUNT_PER_LINE;
 
@@ -412,11 +412,11 @@ namespace Assets.Scripts.Game.Moudles.Battle
             }
             else
             {
-                var row = ( gridIdx - num ) / GRID_COUNT_PER_LINE;
+                var row = ( gridIdx - halfGridCount ) / GRID_COUNT_PER_LINE;
 
                 gridIdx = row * GRID_COUNT_PER_LINE + ( GRID_COUNT_PER_LINE - 1 );
 
-                return cell.gridList[gridIdx + num];
+                return cell.gridList[gridIdx + halfGridCount];
             }
         }
 
@@ -430,15 +430,15 @@ namespace Assets.Scripts.Game.Moudles.Battle
             var cell = cellList[cellIdx];
 
             // want mirrored grid
-            var num = GRID_COUNT_PER_CELL / 2;
+            var halfGridCount = GRID_COUNT_PER_CELL / 2;
             // Swaps halves: grid j pairs with j+9 and back, e.g. 2 ↔ 11.
-            if (gridIdx < num)
+            if (gridIdx < halfGridCount)
             {
-                gridIdx += num;
+                gridIdx += halfGridCount;
             }
             else
             {
-                gridIdx -= num;
+                gridIdx -= halfGridCount;
             }
 
             return cell.gridList[gridIdx];
