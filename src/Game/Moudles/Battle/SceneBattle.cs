@@ -895,7 +895,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
                         var attackData = BattleController.Instance.GetAttackerDataByPos(chara.gridIdx);
                         if (attackData != null && attackData.HeroData != null)
                         {
-                            int num = HeroManager.Singleton.GetHeroProperty(attackData.HeroData, 606);
+                            int num = HeroManager.Singleton.GetHeroProperty(attackData.HeroData, Constant.RoleProperties.HERO_IMPROVE_LEVEL);
                             // Property 606 is shown plus one; with a full attack the second number
                             // is 2.5 times that, e.g. 3 becomes 7.5.
                             int count = num + 1;

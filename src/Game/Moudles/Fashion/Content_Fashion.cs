@@ -207,7 +207,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             HeroTemplate heroTemplate = HeroManager.Singleton.GetHeroTemplate(heroData.templateId);
             // hierarchy is used below as a 1-based index into the fate skill lists, so it must be
             // at least 1 and no larger than the list length.
-            int hierarchy = HeroManager.Singleton.GetHeroProperty(heroData, 610);
+            int hierarchy = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_FATE_LEVEL);
 
             //默认关闭技能tip
             skillTip.IsActive = false;
@@ -640,8 +640,8 @@ namespace Assets.Scripts.Game.Moudles.Fashion
 
             // Level, destiny, hero type and quality always come from the player's hero, even when
             // an outfit is shown.
-            levelLabel.text = HeroManager.Singleton.GetHeroProperty(heroData, 603).ToString();
-            destinyLabel.Content = Lang.GetValue(MoudleName.heroWindow, "textLevel", HeroManager.Singleton.GetHeroProperty(heroData, 610));
+            levelLabel.text = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_LEVEL).ToString();
+            destinyLabel.Content = Lang.GetValue(MoudleName.heroWindow, "textLevel", HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_FATE_LEVEL));
             heroTypeLabel.Text = AttackType.GetHeroType(heroTemplate.AtkType);
             ziZhiLabel.Content = heroTemplate.Quality.ToString();
         }

@@ -43,7 +43,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
         /// </summary>
         public void SetData(AvatarItemTemplate avatarItemTemplate, HeroData playerData)
         {
-            int skillIndex = HeroManager.Singleton.GetHeroProperty(playerData, 610);
+            int skillIndex = HeroManager.Singleton.GetHeroProperty(playerData, Constant.RoleProperties.HERO_FATE_LEVEL);
             string[] bigSkills = avatarItemTemplate.FateCombinSkillIdList.Split(';');
 
             normalSkill.SetData(avatarItemTemplate.NormalSkillId);

@@ -52,7 +52,7 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             int maxLevel = FashionManager.Singleton.enhanceDicts[avatarItemTemplate.Id].Count;
             // The hero's property 603 doubled gives the reachable level; e.g. 603 = 4 gives 8, cut
             // to the cap if larger.
-            int breakLevel = HeroManager.Singleton.GetHeroProperty(m_heroData, 603) * 2;
+            int breakLevel = HeroManager.Singleton.GetHeroProperty(m_heroData, RoleProperties.HERO_LEVEL) * 2;
 
             if (breakLevel > maxLevel)
             {

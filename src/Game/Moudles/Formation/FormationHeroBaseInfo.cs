@@ -109,11 +109,11 @@ namespace Assets.Scripts.Game.Moudles.Formation
                 // the one passed to Refresh.
                 heroData = HeroManager.Singleton.GetHerosById(heroData.uuid);
                 heroTemplate = HeroManager.Singleton.GetHeroTemplate(heroData.templateId);
-                lvlLbl.text = HeroManager.Singleton.GetHeroProperty(heroData, 603).ToString();
+                lvlLbl.text = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_LEVEL).ToString();
                 if (HeroManager.Singleton.IsCanWake(heroData))
                 {
                     heroStar.gameObject.SetActive(true);
-                    int awaked = HeroManager.Singleton.GetHeroProperty(heroData, 612);
+                    int awaked = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_AWAKE_ID);
                     // A zero awaken value means no awakening yet. The star row is switched on but
                     // its count is not set from a template.
                     if (awaked != 0)
@@ -146,7 +146,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
             // RefreshCommonUi reads heroData and heroTemplate, so both must be assigned before
             // this call.
             RefreshCommonUi();
-            lvlLbl.text = HeroManager.Singleton.GetHeroProperty(heroData, 603).ToString();
+            lvlLbl.text = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_LEVEL).ToString();
             if (heroTemplate == null)
             {
                 Debug.Log("not found heroTemplate");
@@ -230,7 +230,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
             {
                 // Own-hero path: the player's own hero is named through IsPlayerHero and shows no
                 // country icon.
-                var improveLevel = HeroManager.Singleton.GetHeroProperty(heroData, 606);
+                var improveLevel = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_IMPROVE_LEVEL);
                 var isplayerHero = HeroManager.Singleton.IsPlayerHero(heroData);
                 var name = HeroManager.Singleton.GetHeroName(improveLevel, heroTemplate.Name, isplayerHero);
                 nameLbl.Text = name;
@@ -238,7 +238,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                 if (HeroManager.Singleton.IsCanWake(heroData))
                 {
                     heroStar.gameObject.SetActive(true);
-                    int awaked = HeroManager.Singleton.GetHeroProperty(heroData, 612);
+                    int awaked = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_AWAKE_ID);
                     if (awaked != 0)
                     {
                         var heroAwakeTempalte = HeroAwakeManager.Singleton.GetHeroAwakeTemplate(awaked);
@@ -288,7 +288,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
             // has its own reminder.
             if (HeroManager.Singleton.IsCanWake(heroData))
             {
-                var heroId = HeroManager.Singleton.GetHeroProperty(heroData, 605);
+                var heroId = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_TEAM_POSITION);
                 remindFlag.gameObject.SetActive(RemindFlagManager.Singleton.IsRemindFlag("FLAG_TEAM_AWAKE_ITEM" + heroId));
             }
         }

@@ -172,22 +172,22 @@ namespace Assets.Scripts.Game.Moudles.Formation
                                     // 1234 at a ratio of 15 gives 185.1, which rounds up to 186.
                                     // Each hero is rounded up on its own before being added, so
                                     // the total can exceed a rounded-up sum of the raw values.
-                                    double attk = HeroManager.Singleton.GetHeroProperty(id, 302) * heroCheerRatioTemplate.AtkRatio * 0.01;
+                                    double attk = HeroManager.Singleton.GetHeroProperty(id, Constant.RoleProperties.HERO_ATK) * heroCheerRatioTemplate.AtkRatio * 0.01;
                                     attkTotal += Mathf.CeilToInt((float)attk);
                                 }
                                 if (propsId.Contains(301))
                                 {
-                                    double hp = HeroManager.Singleton.GetHeroProperty(id, 301) * heroCheerRatioTemplate.HpRatio * 0.01;
+                                    double hp = HeroManager.Singleton.GetHeroProperty(id, Constant.RoleProperties.HERO_HP) * heroCheerRatioTemplate.HpRatio * 0.01;
                                     hpTotal += Mathf.CeilToInt((float)hp);
                                 }
                                 if (propsId.Contains(304))
                                 {
-                                    double phy = HeroManager.Singleton.GetHeroProperty(id, 304) * heroCheerRatioTemplate.PhyDefRatio * 0.01;
+                                    double phy = HeroManager.Singleton.GetHeroProperty(id, Constant.RoleProperties.HERO_PHY_DEFENCE) * heroCheerRatioTemplate.PhyDefRatio * 0.01;
                                     phyTotal += Mathf.CeilToInt((float)phy);
                                 }
                                 if (propsId.Contains(306))
                                 {
-                                    double mad = HeroManager.Singleton.GetHeroProperty(id, 306) * heroCheerRatioTemplate.MagDefRatio * 0.01;
+                                    double mad = HeroManager.Singleton.GetHeroProperty(id, Constant.RoleProperties.HERO_MAGIC_DEFENCE) * heroCheerRatioTemplate.MagDefRatio * 0.01;
                                     magTotal += Mathf.CeilToInt((float)mad);
                                 }
                             }
@@ -333,28 +333,28 @@ namespace Assets.Scripts.Game.Moudles.Formation
                         {
                             if (propsId.Contains(302))
                             {
-                                attk = HeroManager.Singleton.GetHeroProperty(id,302) * heroCheerRatioTemplate.AtkRatio * 0.01;
+                                attk = HeroManager.Singleton.GetHeroProperty(id,Constant.RoleProperties.HERO_ATK) * heroCheerRatioTemplate.AtkRatio * 0.01;
                                 name = name + Lang.GetValue(MoudleName.roleProperties, "atk") + " ";
                             }
                             if (propsId.Contains(301))
                             {
-                                hp = HeroManager.Singleton.GetHeroProperty(id, 301)* heroCheerRatioTemplate.HpRatio * 0.01;
+                                hp = HeroManager.Singleton.GetHeroProperty(id, Constant.RoleProperties.HERO_HP)* heroCheerRatioTemplate.HpRatio * 0.01;
                                 name = name + Lang.GetValue(MoudleName.roleProperties, "hp") + " ";
                             }
                             if (propsId.Contains(304))
                             {
-                                phy = HeroManager.Singleton.GetHeroProperty(id, 304) * heroCheerRatioTemplate.PhyDefRatio * 0.01;
+                                phy = HeroManager.Singleton.GetHeroProperty(id, Constant.RoleProperties.HERO_PHY_DEFENCE) * heroCheerRatioTemplate.PhyDefRatio * 0.01;
                                 name = name + Lang.GetValue(MoudleName.roleProperties, "phyDef") + " ";
                             }
                             if (propsId.Contains(306))
                             {
-                                mag = HeroManager.Singleton.GetHeroProperty(id, 306) * heroCheerRatioTemplate.MagDefRatio * 0.01;
+                                mag = HeroManager.Singleton.GetHeroProperty(id, Constant.RoleProperties.HERO_MAGIC_DEFENCE) * heroCheerRatioTemplate.MagDefRatio * 0.01;
                                 name = name + Lang.GetValue(MoudleName.roleProperties, "magicDef") + " ";
                             }
                         }
                         // Property 606 of the hero data is passed to GetHeroName together with the
                         // template name. The result is coloured by star.
-                        labelHuoBanValue.text = ColorType.GetColorByStar(star, HeroManager.Singleton.GetHeroName(HeroManager.Singleton.GetHeroProperty(heroData, 606), heroTemplate.Name,false), false);
+                        labelHuoBanValue.text = ColorType.GetColorByStar(star, HeroManager.Singleton.GetHeroName(HeroManager.Singleton.GetHeroProperty(heroData, Constant.RoleProperties.HERO_IMPROVE_LEVEL), heroTemplate.Name,false), false);
                         labelPosValue.text = name;
                         // Only positive bonuses are listed, one per line, each rounded up the same
                         // way as in TotalAttr. Starting this label with the attack line is safe
