@@ -562,8 +562,8 @@ namespace Assets.Scripts.Game.Moudles.Battle
                 CharacterData characterinfo = PlayerModelLocator.Singleton.character;
                 // Only an attacker with the player's own template id shows the player's name;
                 // every other fighter uses the name in the battle data.
-                bool flag4 = (characterinfo != null && characterinfo.templateId == data.templateId && character.isAttacker);
-                string name = flag4 ? PlayerModelLocator.Singleton.character.name : data.name;
+                bool isOwnHero = (characterinfo != null && characterinfo.templateId == data.templateId && character.isAttacker);
+                string name = isOwnHero ? PlayerModelLocator.Singleton.character.name : data.name;
                 character.uiNameBoard.SetCharName(name, color);
                 character.uiNameBoard.SetMaxHp(data.hpMax);
                 character.uiNameBoard.SetCurrHp(data.hp);
@@ -654,24 +654,24 @@ namespace Assets.Scripts.Game.Moudles.Battle
         public List<Fighter> GetFighterByCamp(int position)
         {
             var ret = new List<Fighter>();
-            int num = 0;
-            int num2 = 0;
+            int firstGrid = 0;
+            int lastGrid = 0;
             // Any position outside 0-5 counts as the defender camp 6-11.
             if (position >= 0 && position <= 5)
             {
-                num = 0;
-                num2 = 5;
+                firstGrid = 0;
+                lastGrid = 5;
             }
             else
             {
-                num = 6;
-                num2 = 11;
+                firstGrid = 6;
+                lastGrid = 11;
             }
 
             for (int i = 0; i < CharList.Count; ++i)
             {
                 var character = CharList[i];
-                if (character != null && character.CellIdx == curBattleIdx && character.gridIdx >= num && character.gridIdx <= num2)
+                if (character != null && character.CellIdx == curBattleIdx && character.gridIdx >= firstGrid && character.gridIdx <= lastGrid)
                 {
                     ret.Add(character);
                 }
@@ -735,14 +735,12 @@ namespace Assets.Scripts.Game.Moudles.Battle
             {
                 for (int t = 0; t < count; t++)
                 {
-                    BattleRoleInfoData data = curRoundInfoData.attackBattleRoles[t];
-                    AddChar(data);
+                    AddChar(curRoundInfoData.attackBattleRoles[t]);
                 }
             }
             for (int i = 0; i < curRoundInfoData.defanceBattleRoles.Count; i++)
             {
-                BattleRoleInfoData data2 = curRoundInfoData.defanceBattleRoles[i];
-                AddChar(data2);
+                AddChar(curRoundInfoData.defanceBattleRoles[i]);
             }
             Action startStage = delegate
             {
@@ -895,10 +893,10 @@ namespace Assets.Scripts.Game.Moudles.Battle
                         var attackData = BattleController.Instance.GetAttackerDataByPos(chara.gridIdx);
                         if (attackData != null && attackData.HeroData != null)
                         {
-                            int num = HeroManager.Singleton.GetHeroProperty(attackData.HeroData, Constant.RoleProperties.HERO_IMPROVE_LEVEL);
+                            int improveLevel = HeroManager.Singleton.GetHeroProperty(attackData.HeroData, Constant.RoleProperties.HERO_IMPROVE_LEVEL);
                             // Property 606 is shown plus one; with a full attack the second number
                             // is 2.5 times that, e.g. 3 becomes 7.5.
-                            int count = num + 1;
+                            int count = improveLevel + 1;
                             chara.ShowPreNumber(1, count, BubbleType.FIGHT_PAN_JUN);
                             bool isFullMp = (BattleResult.PanjunAttckType == BattleResult.PanjunAtkType.FullAtk);
                             if (isFullMp)
