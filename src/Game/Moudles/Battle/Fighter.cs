@@ -152,7 +152,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
 
                 PlayAni(actionType);
                 float animLength = model.anim.GetAnimLength(actionType);
-                DelayManager.Callback callBack2 = () =>
+                DelayManager.Callback onAnimEnd = () =>
                 {
                     // The model may have been destroyed while the timer was pending, so it is
                     // checked again here.
@@ -169,7 +169,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
                     if (callBack != null)
                         callBack();
                 };
-                BattleUtils.CreateDelayTimer(animLength, callBack2);
+                BattleUtils.CreateDelayTimer(animLength, onAnimEnd);
             }
         }
 

@@ -559,7 +559,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Face
                 startBattleBg.SetActive(true);
             };
 
-            EventDelegate.Callback onPlayEnd2 = delegate
+            EventDelegate.Callback onBannerEnd = delegate
             {
                 startBattleBg.SetActive(false);
                 if (onPlayEnd != null)
@@ -568,7 +568,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Face
                 }
             };
 
-            PlayMoveAnimation(startBattle, new Vector3(-1000f, 18f, 0f), new Vector3(0f, 18f, 0f), new Vector3(1000f, 18f, 0f), 0.2f, 1f, onPlayEnd2, onPlayMiddle);
+            PlayMoveAnimation(startBattle, new Vector3(-1000f, 18f, 0f), new Vector3(0f, 18f, 0f), new Vector3(1000f, 18f, 0f), 0.2f, 1f, onBannerEnd, onPlayMiddle);
         }
 
         /// <summary>
@@ -590,15 +590,15 @@ namespace Assets.Scripts.Game.Moudles.Battle.Face
 
             EventDelegate.Callback onShowShowContent = delegate
             {
-                TweenPosition tp2 = TweenPosition.Begin(target, moveTime, end);
-                tp2.ignoreTimeScale = false;
-                tp2.delay = delayTime;
-                tp2.animationCurve = UITools.GetUiCurve(UICurveType.SUI_CURVE_BOUNCE_IN);
-                tp2.onFinished.Clear();
+                TweenPosition exitTween = TweenPosition.Begin(target, moveTime, end);
+                exitTween.ignoreTimeScale = false;
+                exitTween.delay = delayTime;
+                exitTween.animationCurve = UITools.GetUiCurve(UICurveType.SUI_CURVE_BOUNCE_IN);
+                exitTween.onFinished.Clear();
                 if (onPlayEnd != null)
                 {
                     // Added as one-shot so the listener is removed after firing.
-                    EventDelegate.Add(tp2.onFinished, onPlayEnd, true);
+                    EventDelegate.Add(exitTween.onFinished, onPlayEnd, true);
                 }
                 if (onPlayOut != null)
                 {
@@ -713,7 +713,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Face
             }
         }
 
-        private void OnSkipHandler(object sender, EventArgs arg2)
+        private void OnSkipHandler(object sender, EventArgs e)
         {
             BattleController.Instance.SkipBattle();
         }

@@ -102,16 +102,16 @@ namespace Assets.Scripts.Game.Moudles.Battle.Face
             }
 			isLife = true;
 
-			Vector3 pos2;
+			Vector3 startPos;
 			// Every type but FIGHT_PAN_JUN is lifted 2.4 world units so the number starts above
 			// the fighter.
 			if (buType == BubbleType.FIGHT_PAN_JUN) {
-				pos2 = new Vector3 (pos.x, pos.y, pos.z);
+				startPos = new Vector3 (pos.x, pos.y, pos.z);
 			}else{
-				pos2 = new Vector3 (pos.x, pos.y+2.4f, pos.z);
+				startPos = new Vector3 (pos.x, pos.y+2.4f, pos.z);
 			}
 			
-			Vector3 uiPos = Camera.main.WorldToScreenPoint (pos2);
+			Vector3 uiPos = Camera.main.WorldToScreenPoint (startPos);
 			mPos = UICamera.currentCamera.ScreenToWorldPoint (uiPos);
 			mPos.z = 0f;
 
