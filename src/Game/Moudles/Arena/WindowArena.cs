@@ -152,13 +152,13 @@ namespace Assets.Scripts.Game.Moudles.Arena
         {
             if ((eb.MsgValue != null) && ((this.data != null) && (this.data.Length == 4)))
             {
-                int num = (int) eb.MsgValue;
-                int num2 = (int) this.data[0];
-                int num3 = (int) this.data[1];
-                int num4 = (int) this.data[2];
-                if ((num == 5) && ((num2 - num3) > 0))
+                int closedPanel = (int) eb.MsgValue;
+                int oldRank = (int) this.data[0];
+                int newRank = (int) this.data[1];
+                int topYuanbao = (int) this.data[2];
+                if ((closedPanel == 5) && ((oldRank - newRank) > 0))
                 {
-                    WindowArenaPrizes.ShowArenaPrizes(num2, num3, num4);
+                    WindowArenaPrizes.ShowArenaPrizes(oldRank, newRank, topYuanbao);
                     this.data = null;
                 }
             }
@@ -252,8 +252,8 @@ namespace Assets.Scripts.Game.Moudles.Arena
             base.OnShow();
             // Data must be a bool here, and a non-bool value would throw on the cast. Only true
             // reloads and requests fresh arena data. Otherwise only the shop flag is refreshed.
-            bool flag = (base.Data != null) ? ((bool) base.Data) : false;
-            if (flag)
+            bool reload = (base.Data != null) ? ((bool) base.Data) : false;
+            if (reload)
             {
                 GameUtils.ClearModelResource();
                 this.SetLoad(true);
