@@ -282,13 +282,13 @@ namespace Assets.Scripts.Game.Moudles.Bag
             }
             #endregion
             #region 装备普通道具ID排序
-            int t1 = (int)left.templateId;
-            int t2 = (int)right.templateId;
-            if (t1 < t2)
+            int leftId = left.templateId;
+            int rightId = right.templateId;
+            if (leftId < rightId)
             {
                 return -1;
             }
-            else if (t1 > t2)
+            else if (leftId > rightId)
             {
                 return 1;
             }
@@ -370,13 +370,13 @@ namespace Assets.Scripts.Game.Moudles.Bag
             }
             #endregion
             #region 装备使用道具ID排序
-            int t1 = (int)left.templateId;
-            int t2 = (int)right.templateId;
-            if (t1 < t2)
+            int leftId = left.templateId;
+            int rightId = right.templateId;
+            if (leftId < rightId)
             {
                 return -1;
             }
-            else if (t1 > t2)
+            else if (leftId > rightId)
             {
                 return 1;
             }
@@ -417,13 +417,13 @@ namespace Assets.Scripts.Game.Moudles.Bag
             }
             #endregion
             #region 装备API道具ID排序
-            int t1 = (int)left.templateId;
-            int t2 = (int)right.templateId;
-            if (t1 < t2)
+            int leftId = left.templateId;
+            int rightId = right.templateId;
+            if (leftId < rightId)
             {
                 return -1;
             }
-            else if (t1 > t2)
+            else if (leftId > rightId)
             {
                 return 1;
             }
