@@ -37,10 +37,10 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             // The loading overlay is cleared on any reply, even one for another group, so a stray
             // reply also ends the wait.
             this.SetLoading(false, 5, false, false);
-            int num = (int) eb.MsgValue;
+            int activityId = (int) eb.MsgValue;
             // Replies for other activity groups are ignored; only this window's group refreshes
             // the list.
-            if (num == this.activityGroupInfo.activityId)
+            if (activityId == this.activityGroupInfo.activityId)
             {
                 this.UpdateList();
             }
@@ -54,54 +54,54 @@ namespace Assets.Scripts.Game.Moudles.Activitys
         {
             this.SetLoading(false, 5, false, false);
             object[] msgValue = (object[]) eb.MsgValue;
-            int num = (int) msgValue[0];
-            if (num == this.activityGroupInfo.activityId)
+            int activityId = (int) msgValue[0];
+            if (activityId == this.activityGroupInfo.activityId)
             {
-                int num2 = (int) msgValue[1];
-                int item = (int) msgValue[2];
-                short num4 = (short) msgValue[3];
-                int num5 = 0;
-                // num5 tracks the row index so only the matching row is redrawn instead of
+                int destId = (int) msgValue[1];
+                int gotNum = (int) msgValue[2];
+                short status = (short) msgValue[3];
+                int row = 0;
+                // row counts the rows so only the matching row is redrawn instead of
                 // resetting the whole list.
                 foreach (ActivityDestMsgData data in this.shareList.DataProvider)
                 {
-                    if ((data.activityId == num) && (data.destId == num2))
+                    if ((data.activityId == activityId) && (data.destId == destId))
                     {
-                        data.destInfos[0].destGotNum = item;
-                        data.status = num4;
-                        this.shareList.UpdateItemData(num5, data, false);
+                        data.destInfos[0].destGotNum = gotNum;
+                        data.status = status;
+                        this.shareList.UpdateItemData(row, data, false);
                         // Status 2 means the reward was just claimed, so the prize tip is shown;
                         // status 1 means it became claimable.
-                        if (num4 == 2)
+                        if (status == 2)
                         {
                             WindowPrizeTip.OpenPrizeTip(data.rewardId, string.Empty, null);
                         }
-                        else if (num4 == 1)
+                        else if (status == 1)
                         {
                             this.activityGroupInfo.receiveCount++;
                             // The remind flag is raised only on the transition from zero to one
                             // claimable task; later ones leave it as it is.
                             if (this.activityGroupInfo.receiveCount == 1)
                             {
-                                RemindFlagManager.Singleton.ActivityFlagChange(num, this.activityGroupInfo.receiveCount);
+                                RemindFlagManager.Singleton.ActivityFlagChange(activityId, this.activityGroupInfo.receiveCount);
                             }
                         }
                         // Only a claim started from this list's get button lowers the count; the
                         // flag is consumed so one claim decrements once.
-                        if (RemindFlagManager.Singleton.ActivityTaskRecvBtnDown && (num4 == 2))
+                        if (RemindFlagManager.Singleton.ActivityTaskRecvBtnDown && (status == 2))
                         {
                             RemindFlagManager.Singleton.ActivityTaskRecvBtnDown = false;
                             this.activityGroupInfo.receiveCount--;
                             // Uses <= 0 so a count pushed negative still clears the remind flag.
                             if (this.activityGroupInfo.receiveCount <= 0)
                             {
-                                RemindFlagManager.Singleton.ActivityFlagChange(num, 0);
+                                RemindFlagManager.Singleton.ActivityFlagChange(activityId, 0);
                             }
                         }
                         // destId is unique within the group, so the first match ends the scan.
                         break;
                     }
-                    num5++;
+                    row++;
                 }
             }
         }

@@ -45,15 +45,15 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             // Payload is [claimable points, total points]; claimable goes in the reward item,
             // total in the label.
             object[] objArray = (object[]) eb.MsgValue;
-            int num = (int) objArray[0];
-            int num2 = (int) objArray[1];
+            int claimablePoints = (int) objArray[0];
+            int totalPoints = (int) objArray[1];
             // The points appear as currency id 15.
-            this.rewardItem.SetData(RewardConstent.RewardType.Currency, 15, num);
-            this.totalScoreLabel.text = Lang.GetValue(MoudleName.activity, "spreadTotal", new object[] { num2 });
+            this.rewardItem.SetData(RewardConstent.RewardType.Currency, 15, claimablePoints);
+            this.totalScoreLabel.text = Lang.GetValue(MoudleName.activity, "spreadTotal", new object[] { totalPoints });
             // Greyed and disabled when nothing is claimable, so zero or negative points cannot be
             // claimed.
-            StyleManager.Singleton.SetObjectGray(this.getBtn.gameObject, num <= 0);
-            this.getBtn.isEnabled = num > 0;
+            StyleManager.Singleton.SetObjectGray(this.getBtn.gameObject, claimablePoints <= 0);
+            this.getBtn.isEnabled = claimablePoints > 0;
         }
 
         private void OnClose(object sender, EventArgs e)

@@ -47,11 +47,11 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             base.OnShow();
             // Data is the invitation value as text; missing server, character or data become empty
             // strings instead of failing.
-            string str = (Data == null) ? string.Empty : Data.ToString();
-            string str2 = (LoginController.Instance.SelectServer == null) ? string.Empty : LoginController.Instance.SelectServer.serverName;
-            string str3 = (PlayerModelLocator.Singleton.character == null) ? string.Empty : PlayerModelLocator.Singleton.character.name;
+            string expandId = (Data == null) ? string.Empty : Data.ToString();
+            string serverName = (LoginController.Instance.SelectServer == null) ? string.Empty : LoginController.Instance.SelectServer.serverName;
+            string playerName = (PlayerModelLocator.Singleton.character == null) ? string.Empty : PlayerModelLocator.Singleton.character.name;
             // Placeholders in order: server name, character name, invitation value, game name.
-            this.content = Lang.GetValue(MoudleName.activity, "spreadContent", new object[] { str2, str3, str, AppManager.Instance.AppSetting.GameName });
+            this.content = Lang.GetValue(MoudleName.activity, "spreadContent", new object[] { serverName, playerName, expandId, AppManager.Instance.AppSetting.GameName });
             this.contentLabel.text = this.content;
         }
     }
