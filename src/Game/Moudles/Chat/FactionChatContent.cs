@@ -67,8 +67,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
             }
             while (index < this.chatList.Count)
             {
-                UINormalChatItem item2 = this.chatList[index];
-                item2.IsActive = false;
+                this.chatList[index].IsActive = false;
                 index++;
             }
             // Layout waits until the end of the frame so the new rows have measured sizes before

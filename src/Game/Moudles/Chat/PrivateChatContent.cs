@@ -118,8 +118,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
             }
             while (index < this.chatList.Count)
             {
-                UINormalChatItem item2 = this.chatList[index];
-                item2.IsActive = false;
+                this.chatList[index].IsActive = false;
                 index++;
             }
             // Immediate layout so the panel is not shown unarranged before the delayed pass.

@@ -64,8 +64,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
             }
             while (index < this.chatList.Count)
             {
-                UISystemItem item2 = this.chatList[index];
-                item2.IsActive = false;
+                this.chatList[index].IsActive = false;
                 index++;
             }
             // End-of-frame delay lets rows finish measuring before the table is repositioned.
