@@ -52,15 +52,15 @@ namespace Assets.Scripts.Game.Moudles.Daily
             this.SetLoading(false, 5, true, false);
             // Reset first, because the offset below is added to the current position.
             dropInfosDisplay.ViewRoot.transform.localPosition = dropsPosCached;
-            int num = 0;
+            int dropCount = 0;
             if (dropList != null)
             {
-                num = dropList.Count;
-                if (num < 5)
+                dropCount = dropList.Count;
+                if (dropCount < 5)
                 {
                     // Centres fewer than 5 drops by shifting half the empty slots right. Example:
                     // 3 drops gives 117 * 2 * 0.5 = 117 units.
-                    dropInfosDisplay.ViewRoot.transform.localPosition += (Vector3.right * 117f) * (5 - num) * 0.5f;
+                    dropInfosDisplay.ViewRoot.transform.localPosition += (Vector3.right * 117f) * (5 - dropCount) * 0.5f;
                 }
                 dropInfosDisplay.Data = dropList.ToList<Message.Data.DropInfoData>();
             }
