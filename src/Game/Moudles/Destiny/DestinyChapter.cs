@@ -44,18 +44,18 @@ namespace Assets.Scripts.Game.Moudles.Destiny
             // Hidden first so it appears only if some item is the next to unlock.
             selectSprite.gameObject.SetActive(false);
             List<DestinyTemplate> list = DestinyManager.Singleton.GetDestinyList(SuperId);
-            int num = 0;
+            int index = 0;
             int count = itemList.Count;
-            foreach (DestinyTemplate local in list)
+            foreach (DestinyTemplate destiny in list)
             {
                 // Templates beyond the five nodes are skipped; with fewer templates, the extra
                 // nodes keep their old data.
-                if (num < count)
+                if (index < count)
                 {
-                    UIDestinyItem item = itemList[num];
-                    item.SetData(CurrentId, local, new Action<GameObject>(ShowSelectEffect));
+                    UIDestinyItem item = itemList[index];
+                    item.SetData(CurrentId, destiny, new Action<GameObject>(ShowSelectEffect));
                 }
-                num++;
+                index++;
             }
         }
 

@@ -44,14 +44,14 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			// Data must be an EquipStarUpTemplate; any other type leaves the template null and the
 			// next line throws.
 			equipStarUpTemplate = (base.Data as EquipStarUpTemplate);
-			int num = equipStarUpTemplate.Level;
+			int starLevel = equipStarUpTemplate.Level;
 			heroStar.ItemWidth = 50;
 			// MaxCount and Count both equal the level, so every star shown is lit; a level of 3
 			// draws three filled stars.
-			heroStar.MaxCount = (heroStar.Count = num);
+			heroStar.MaxCount = (heroStar.Count = starLevel);
 			// The bonus is read for the template's level, not the gear's current one, so each row
 			// shows what that star level grants.
-			attrAddLabel.Content = "  " + PropertiesType.GetNameByKey(equipStarUpTemplate.PropKeyClient) + "+" + EquipManager.Singleton.GetEquipPropValue(equipStarUpTemplate.EquipId, num, 0);
+			attrAddLabel.Content = "  " + PropertiesType.GetNameByKey(equipStarUpTemplate.PropKeyClient) + "+" + EquipManager.Singleton.GetEquipPropValue(equipStarUpTemplate.EquipId, starLevel, 0);
 			SkillTemplate skillTemplate = SkillManager.Singleton.GetSkillTemplate(equipStarUpTemplate.SkillId);
 			// A row whose skill id has no template keeps whatever skill text it showed before,
 			// since list rows are reused.

@@ -39,8 +39,8 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 		protected override void OnInitComponents()
 		{
 			base.OnInitComponents();
-			UILabel uILabel = this.FindChildComponent<UILabel>("Label_Title", null);
-			uILabel.text = Lang.GetValue(MoudleName.equipWindow, "selectTitle", new object[0]);
+			UILabel titleLabel = this.FindChildComponent<UILabel>("Label_Title", null);
+			titleLabel.text = Lang.GetValue(MoudleName.equipWindow, "selectTitle", new object[0]);
 			AddChildMouseClickEvent("IconButton_Close", OnClose);
 			equipmentList = this.FindChildComponent<UIList>("List_Equipment", null);
 			equipmentList.Initialize<UISelectEquipItem>(10);

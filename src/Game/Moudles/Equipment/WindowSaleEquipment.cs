@@ -71,13 +71,13 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 
 		private void UpdateSelectItem()
 		{
-			int num = 0;
+			int row = 0;
 			foreach (object datum in equipList.DataProvider)
 			{
 				// Every row is refilled with the same data so all selection marks redraw after a
 				// star pick.
-				equipList.UpdateItemData(num, datum, true);
-				num++;
+				equipList.UpdateItemData(row, datum, true);
+				row++;
 			}
 		}
 

@@ -60,10 +60,10 @@ namespace Assets.Scripts.Game.Moudles.Formation
                     clone.transform.localRotation = transform.localRotation;
                     clone.transform.localScale = transform.localScale;
 
-                    UIButtonColor uIButtonColor = clone.GetComponent<UIButtonColor>();
-                    if (uIButtonColor != null)
+                    UIButtonColor buttonColor = clone.GetComponent<UIButtonColor>();
+                    if (buttonColor != null)
                     {
-                        uIButtonColor.defaultColor = GetComponent<UIButtonColor>().defaultColor;
+                        buttonColor.defaultColor = GetComponent<UIButtonColor>().defaultColor;
                     }
 
                     // The touch is redirected to the clone so later drag events go to it, not to

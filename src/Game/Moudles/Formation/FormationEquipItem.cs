@@ -429,15 +429,15 @@ namespace Assets.Scripts.Game.Moudles.Formation
                     // The guide flag is the step to jump to. A filled slot with a nonzero flag
                     // skips immediately; a treasure slot with nothing selectable to equip skips as
                     // well.
-                    int flag = (int) o;
-                    if (itemData != null && flag !=0)
+                    int guideStep = (int) o;
+                    if (itemData != null && guideStep !=0)
                     {
-                        GuideManager.Singleton.SkipToStep(flag);
+                        GuideManager.Singleton.SkipToStep(guideStep);
                         return;
                     }
                     if (index >= 4 && TreasureManager.Singleton.GetSelectTreasureList(FormationEquipTable.IndexSubTypePairs[index]).Count <= 0)
                     {
-                        GuideManager.Singleton.SkipToStep(flag);
+                        GuideManager.Singleton.SkipToStep(guideStep);
                     }
                 });
             UIModelLocator.Singleton.AddUI("btn_formationaddequip" + i, guideEquipmentPhase);

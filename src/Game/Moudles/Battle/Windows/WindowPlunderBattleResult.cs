@@ -153,8 +153,8 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             {
                 // Only the first drop entry is named in the reward text.
                 DropInfoData data = PlunderModelLocator.Singleton.dropInfo[0];
-                RewardData data2 = new RewardData((RewardConstent.RewardType) data.dropType, data.dropTemplateId, 1);
-                string colorByStar = ColorType.GetColorByStar(data2.Star, data2.Name);
+                RewardData reward = new RewardData((RewardConstent.RewardType) data.dropType, data.dropTemplateId, 1);
+                string colorByStar = ColorType.GetColorByStar(reward.Star, reward.Name);
                 this.chooseCardRewardLbl.text = Lang.GetValue(MoudleName.plunder, "battleTip", new object[] { colorByStar });
                 this.chooseCarded = true;
                 this.chooseCardTipLbl.enabled = false;
