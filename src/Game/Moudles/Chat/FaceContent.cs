@@ -38,8 +38,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
                 {
                     while (enumerator.MoveNext())
                     {
-                        UISpriteData current = enumerator.Current;
-                        string item = current.name;
+                        string item = enumerator.Current.name;
                         // Frame sprites share a prefix up to the last underscore, so each
                         // animation is reduced to that prefix, e.g. "biaoqing_5_03" becomes
                         // "biaoqing_5_". A name without an underscore gives index -1 and Remove(0)

@@ -45,7 +45,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
                 while (enumerator.MoveNext())
                 {
                     UINormalChatItem item;
-                    ChatMessageData current = enumerator.Current;
+                    ChatMessageData message = enumerator.Current;
                     // Rows are created only when there are more messages than existing rows; extra
                     // rows are hidden below, not destroyed.
                     if (this.chatList.Count <= index)
@@ -61,7 +61,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
                         item = this.chatList[index];
                     }
                     item.IsActive = true;
-                    item.Data = current;
+                    item.Data = message;
                     index++;
                 }
             }

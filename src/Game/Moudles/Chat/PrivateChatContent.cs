@@ -98,7 +98,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
                 while (enumerator.MoveNext())
                 {
                     UINormalChatItem item;
-                    ChatMessageData current = enumerator.Current;
+                    ChatMessageData message = enumerator.Current;
                     if (this.chatList.Count <= index)
                     {
                         item = new UINormalChatItem();
@@ -112,7 +112,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
                         item = this.chatList[index];
                     }
                     item.IsActive = true;
-                    item.Data = current;
+                    item.Data = message;
                     index++;
                 }
             }

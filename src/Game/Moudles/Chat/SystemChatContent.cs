@@ -45,7 +45,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
                 while (enumerator.MoveNext())
                 {
                     UISystemItem item;
-                    ChatMessageData current = enumerator.Current;
+                    ChatMessageData message = enumerator.Current;
                     // Rows are only added when needed; surplus rows are hidden and kept for later.
                     if (this.chatList.Count <= index)
                     {
@@ -58,7 +58,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
                         item = this.chatList[index];
                     }
                     item.IsActive = true;
-                    item.Data = current;
+                    item.Data = message;
                     index++;
                 }
             }
