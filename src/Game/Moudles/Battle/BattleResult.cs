@@ -309,28 +309,28 @@ namespace Assets.Scripts.Game.Moudles.Battle
 			{
 				if (CurPveBattleType == RaidConstent.PveBattleType.Daily)
 				{
-					WindowManager.ShowWindow((int)3115, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_DAILYBATTLERESULT, null, null, 0);
 
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Unique)
 				{
-					WindowManager.ShowWindow((int)5810, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_UNIQUE_BATTLEWIN, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.PanJun)
 				{
-					WindowManager.ShowWindow((int)5906, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_PANJUN_RESULT, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Lingdi)
 				{
-					WindowManager.ShowWindow((int)6208, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_LINGDI_BATTLE_RESULT, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.WorldBoss)
 				{
-					WindowManager.ShowWindow((int)6807, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_BOSS_WORLD_RESULT, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Faction)
 				{
-					WindowManager.ShowWindow((int)6745, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_FACTION_BATTLE_RESULET, null, null, 0);
 				}
 				else
 				{
@@ -342,15 +342,15 @@ namespace Assets.Scripts.Game.Moudles.Battle
 			{
 				// Arena and Challenge only set CurrentWindow, and they use a different id for a
 				// win than for a loss (5706/5705 and 6701/6702).
-				WindowManager.CurrentWindow = (int)5706;
+				WindowManager.CurrentWindow = WindowType.WINDOW_ARENA_BATTLEWIN;
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Plunder)
 			{
-				WindowManager.ShowWindow((int)5506, null, null, 0);
+				WindowManager.ShowWindow(WindowType.WINDOW_PLUNDER_BATTLE_RESULT, null, null, 0);
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Challenge)
 			{
-				WindowManager.CurrentWindow = (int)6701;
+				WindowManager.CurrentWindow = WindowType.WINDOW_CHALLENGE_BATTLEWIN;
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Guide)
 			{
@@ -379,45 +379,45 @@ namespace Assets.Scripts.Game.Moudles.Battle
 			{
 				if (CurPveBattleType == RaidConstent.PveBattleType.Daily)
 				{
-					WindowManager.ShowWindow((int)3115, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_DAILYBATTLERESULT, null, null, 0);
 
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Unique)
 				{
-					WindowManager.ShowWindow((int)5809, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_UNIQUE_BATTLELOSE, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.PanJun)
 				{
-					WindowManager.ShowWindow((int)5906, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_PANJUN_RESULT, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Lingdi)
 				{
-					WindowManager.ShowWindow((int)6208, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_LINGDI_BATTLE_RESULT, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.WorldBoss)
 				{
-					WindowManager.ShowWindow((int)6807, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_BOSS_WORLD_RESULT, null, null, 0);
 				}
 				else if (CurPveBattleType == RaidConstent.PveBattleType.Faction)
 				{
-					WindowManager.ShowWindow((int)6745, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_FACTION_BATTLE_RESULET, null, null, 0);
 				}
 				else
 				{
-					WindowManager.ShowWindow((int)3111, null, null, 0);
+					WindowManager.ShowWindow(WindowType.WINDOW_BATTLELOSE, null, null, 0);
 				}
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Arena)
 			{
-				WindowManager.CurrentWindow = (int)5705;
+				WindowManager.CurrentWindow = WindowType.WINDOW_ARENA_BATTLELOSE;
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Plunder)
 			{
-				WindowManager.ShowWindow((int)5506, null, null, 0);
+				WindowManager.ShowWindow(WindowType.WINDOW_PLUNDER_BATTLE_RESULT, null, null, 0);
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Challenge)
 			{
-				WindowManager.CurrentWindow = (int)6702;
+				WindowManager.CurrentWindow = WindowType.WINDOW_CHALLENGE_BATTLELOSE;
 			}
 			else if (CurPvpBattleType == RaidConstent.PvpBattleType.Guide)
 			{
@@ -458,7 +458,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
 			CommonHandler.PlayCacheMessage();
 			BattleResult.Reset();
 			ExitBattlePanelPlayMusic();
-			WindowManager.ShowWindow((int)3118, RaidConstent.SelMapType.NormalRaid, null, 0);
+			WindowManager.ShowWindow(WindowType.WINDOW_SELECTMAP, RaidConstent.SelMapType.NormalRaid, null, 0);
 			Assets.Scripts.Game.Manager.GuideManager.Singleton.End(true);
 		}
 		
