@@ -56,7 +56,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
 
                 if (!isOpen)
                 {
-                    int characterLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+                    int characterLevel = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
                     RaidTemplate raidTemp = RaidManager.Instance.GetRaidTemplate(activityTemplate.RaidId);
                     noOpenTip = Lang.GetValue(MoudleName.raid, "activityTip2", raidTemp.OpenLvl, activityTemplate.OpenVipLimit, activityTemplate.Name);
 
@@ -94,7 +94,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
         /// </summary>
         private void CharLvlChangeHandler(MessageObject eb)
         {
-            int characterLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+            int characterLevel = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
 
             if (raidActivityData != null && !raidActivityData.IsOpen)
             {

@@ -186,7 +186,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
         private void OnBattle(object sender, EventArgs e)
         {
             //检测体力是否足够是否弹出购买体力界面
-            var costEnergy = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY);
+            var costEnergy = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY);
 
             // This reads raidStage before the null check below, so that check never guards this
             // line.
@@ -207,16 +207,16 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
                 BattleResult.SetBattleTypeViaRaidId(raidId, raidStage.Id);
                 // All three windows are hidden before the battle request so the battle does not
                 // start under open menus.
-                WindowManager.HideWindow((int)Constant.WindowType.WINDOW_ACTIVITYMISSION);
-                WindowManager.HideWindow((int)Constant.WindowType.WINDOW_SELECTMAP);  //关闭底图界面
-                WindowManager.HideWindow((int)Constant.WindowType.WINDOW_ACTIVITYRAID);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_ACTIVITYMISSION);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_SELECTMAP);  //关闭底图界面
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_ACTIVITYRAID);
                 BattleResult.RequestPveBattle(raidStage.Id, 1);
             }
         }
 
         private void OnSetFormation(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = (int)Constant.WindowType.WINDOW_SETFORMATION;
+            WindowManager.CurrentWindow = Constant.WindowType.WINDOW_SETFORMATION;
         }
 
         private void OnClose(object sender, EventArgs e)

@@ -50,7 +50,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
             AddChildMouseClickEvent("ExtendBtn", OnExtend);
             AddChildMouseClickEvent("IconButton_Close", OnClose);
             AddChildMouseClickEvent("EnergyExtend", OnAddEnergy);
-            restoreItem = new UIRestoreItem(this.FindChildComponent<UILabel>("EnergyLabel"), (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY, (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY_RECOVER_SECS);
+            restoreItem = new UIRestoreItem(this.FindChildComponent<UILabel>("EnergyLabel"), Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY, Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENERGY_RECOVER_SECS);
 
             NotificationManager.Instance.Subscribe(NotificationType.GC_RAID_ACTIVITY_UPDATE_TIMES, OnRaidActivityUpdateTimes);
             NotificationManager.Instance.Subscribe(NotificationType.GC_RAID_UPDATE_BUY_TIMES, OnActivityUpdateBuyTimes);
@@ -70,9 +70,9 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
         private void OnClose(object sender, EventArgs e)
         {
             Hide();
-            if (WindowManager.IsOpen((int)Constant.WindowType.WINDOW_SELECTMAP))
+            if (WindowManager.IsOpen(Constant.WindowType.WINDOW_SELECTMAP))
             {
-                WindowSelectMap windowSelectMap = WindowManager.GetWindow((int)Constant.WindowType.WINDOW_SELECTMAP) as WindowSelectMap;
+                WindowSelectMap windowSelectMap = WindowManager.GetWindow(Constant.WindowType.WINDOW_SELECTMAP) as WindowSelectMap;
                 if (windowSelectMap != null)
                 {
                     windowSelectMap.OnMenuChange(RaidConstent.SelMapType.NormalRaid);
@@ -165,7 +165,7 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
                 RaidTemplate rdTempl = RaidManager.Instance.GetRaidTemplate(rdActTempl.RaidId);
                 // Level and VIP are read inside the loop for each template though they do not
                 // change per activity.
-                int characterLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+                int characterLevel = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
                 int vipLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_VIP_LEVEL);
 
                 RaidActivityData raidActivityData = new RaidActivityData()

@@ -160,7 +160,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 		{
 			rewardEndTimeLabel.gameObject.SetActive(false);
 			TipManager.Instance.Bubble(Lang.GetValue(MoudleName.activity, "activityEndTip"));
-			WindowManager.CurrentWindow = (int) WindowType.WINDOW_ACTIVITYS; 
+			WindowManager.CurrentWindow = WindowType.WINDOW_ACTIVITYS; 
 		}
 		
 		private void GC_ACTIVITY_GROUPS(MessageObject eb)

@@ -89,7 +89,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 		
 		private void OnClickWrite(object sender, EventArgs e)
 		{
-			WindowManager.ToggleView((int)WindowType.WINDOW_WRITE_ID);
+			WindowManager.ToggleView(WindowType.WINDOW_WRITE_ID);
 		}
 		
 		private void OnClickGet(object sender, EventArgs e)

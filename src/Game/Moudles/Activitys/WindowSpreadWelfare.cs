@@ -75,7 +75,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             NotificationManager.Instance.Subscribe(NotificationType.GC_EXPAND_INFO, GC_EXPAND_INFO);
             // Score changes arrive under a notification name built from the property id, so only
             // the points field triggers a refresh.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)RoleProperties.CHARACTER_EXPAND_POINTS, UpdateScore);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_EXPAND_POINTS, UpdateScore);
         }
 
         protected override void OnDestroy()
@@ -88,7 +88,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GOODS_LIST_RESULT, OnUpdateShopList);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_BUY_GOODS_RESULT, GC_BUY_GOODS_RESULT);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_EXPAND_INFO, GC_EXPAND_INFO);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)RoleProperties.CHARACTER_EXPAND_POINTS, UpdateScore);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_EXPAND_POINTS, UpdateScore);
         }
 
         protected override void OnShow()
@@ -255,7 +255,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 
         private void UpdateScore(MessageObject eb = null)
         {
-            scoreLabel.Content = PlayerModelLocator.Singleton.GetProperty((int)RoleProperties.CHARACTER_EXPAND_POINTS).ToString();
+            scoreLabel.Content = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_EXPAND_POINTS).ToString();
         }
 
         private void OnSpread(object sender, System.EventArgs e)

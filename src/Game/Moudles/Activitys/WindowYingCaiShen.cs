@@ -285,7 +285,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 
         private void RefreshUi(int totalTimes, int leftTimes, int cdTime)
         {
-            int playerLv = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+            int playerLv = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
 
             // The template depends on the player's level, so it is re-read on every refresh.
             mammonTemplate = ActivitysManager.Singleton.GetMammonTemplate(playerLv);

@@ -47,31 +47,31 @@ namespace Assets.Scripts.Game.Moudles.Arena
 
             // Property notifications are keyed by the event name joined with the numeric property
             // id.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER, OnChangePower);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER, OnChangePower);
             NotificationManager.Instance.Subscribe(NotificationType.GC_ARENA_CLEAR_RESULT, OnGCArenaClearHander);            
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE, OnPropertyChanged);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR, CHARACTER_HONOUR_CHANGE);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE, OnPropertyChanged);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR, CHARACTER_HONOUR_CHANGE);
 
         }
 
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER, OnChangePower); 
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER, OnChangePower); 
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_ARENA_CLEAR_RESULT, OnGCArenaClearHander);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE, OnPropertyChanged);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR, CHARACTER_HONOUR_CHANGE);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE, OnPropertyChanged);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR, CHARACTER_HONOUR_CHANGE);
         }
 
         private void CHARACTER_HONOUR_CHANGE(MessageObject eb)
         {
             // Updates format honour with formatRound, while SetData writes the raw number.
-            reputationLbl.text = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR));
+            reputationLbl.text = DataTypeHelper.formatRound(PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR));
         }
 
         private void OnPropertyChanged(MessageObject eb)
         {
-            int curStamina = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE);
+            int curStamina = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE);
             int needStamina = ArenaModelLocator.Instance.AranaNeedCost;
             // Stamina is shown as current over the cost of one fight, for example 8/2.
             curStaminaLbl.text = curStamina + "/" + needStamina;
@@ -79,7 +79,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
 
         private void OnChangePower(MessageObject eb)
         {
-            fightLbl.text = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER).ToString();
+            fightLbl.text = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER).ToString();
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
         /// </summary>
         private void OnGCArenaClearHander(MessageObject eb)
         {
-            int curStamina = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE);
+            int curStamina = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE);
             int needStamina = ArenaModelLocator.Instance.AranaNeedCost;
             curStaminaLbl.text = curStamina + "/" + needStamina;
         }
@@ -97,12 +97,12 @@ namespace Assets.Scripts.Game.Moudles.Arena
             int rank = rankRewardData.Rank;
             int rewardTemplate = rankRewardData.RewardTemplate;
             
-            int curStamina = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE);
+            int curStamina = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_ENDURANCE);
             int needStamina = ArenaModelLocator.Instance.AranaNeedCost;
             curStaminaLbl.text = curStamina + "/" + needStamina;
             // -1 means the player is not ranked.
             rankLbl.text = rank == -1 ? Lang.GetValue(MoudleName.arena, "arenaWeiShangBang") : rank.ToString();
-            reputationLbl.text = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR).ToString();
+            reputationLbl.text = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_HONOUR).ToString();
             if(rewardTemplate != 0)
                 dropInfosDisplay.Data = rewardTemplate;
             else
@@ -117,7 +117,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
                 rewardInfos.Add(info);
                 dropInfosDisplay.ShowDrops(rewardInfos);
             }
-            fightLbl.text = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER).ToString();
+            fightLbl.text = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER).ToString();
         }
     }
 }

@@ -110,7 +110,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.arena, "arenaTweenty"));
                 return;
             }
-            else if (ArenaModelLocator.Instance.AranaNeedCost > PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.CHARACTER_ENDURANCE))
+            else if (ArenaModelLocator.Instance.AranaNeedCost > PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_ENDURANCE))
             {
                 WindowSimpleShop.OpenWindowBuyItem(WindowSimpleShop.StaminaBuyType);
             }
@@ -137,7 +137,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
         {
             if (FuncOpenManager.Instance.CheckFun(FuncType.AreanFiveCount))
             {
-                if (ArenaModelLocator.Instance.AranaNeedCost > PlayerModelLocator.Singleton.GetProperty((int) Constant.RoleProperties.CHARACTER_ENDURANCE))
+                if (ArenaModelLocator.Instance.AranaNeedCost > PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_ENDURANCE))
                 {
                     WindowSimpleShop.OpenWindowBuyItem(WindowSimpleShop.StaminaBuyType);
                     return;
@@ -199,7 +199,7 @@ namespace Assets.Scripts.Game.Moudles.Arena
             nameLbl.text = arenaFighterData.name;
             // The player's own slot shows the current power property instead of the value sent
             // with the fighter data.
-            fightValueLbl.text = DataTypeHelper.formatRound(IsMine ? PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER) : arenaFighterData.power);
+            fightValueLbl.text = DataTypeHelper.formatRound(IsMine ? PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_POWER) : arenaFighterData.power);
 
             // The hero template's model is the default. A nonzero avatar id whose template exists
             // replaces it.

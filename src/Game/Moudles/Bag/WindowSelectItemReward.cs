@@ -122,7 +122,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
         public static void Open(object data, Action<int> selectCompleted)
         {
             SelectCompleted = selectCompleted;
-            WindowManager.ToggleView((int)WindowType.WINDOW_SELECT_ITEM_REWARD, data);
+            WindowManager.ToggleView(WindowType.WINDOW_SELECT_ITEM_REWARD, data);
         }
     }
 }

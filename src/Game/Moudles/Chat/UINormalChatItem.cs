@@ -279,7 +279,7 @@ namespace Assets.Scripts.Game.Moudles.Chat
             {
                 return;
             }
-            WindowManager.ToggleView((int)WindowType.WINDOW_PLAYER_INFO, msgData.FromRoleUuid);
+            WindowManager.ToggleView(WindowType.WINDOW_PLAYER_INFO, msgData.FromRoleUuid);
         }
 
         /// <summary>

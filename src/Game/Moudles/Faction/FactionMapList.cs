@@ -203,7 +203,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         protected void OnReset(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTION_MAP_RESET, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_MAP_RESET, null);
         }
 
         /// <summary>

@@ -171,7 +171,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         private void OnAffairs(object sender,EventArgs eventArgs)
         {
             // The member's data is passed so the affairs window acts on this row's member.
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTION_AFFAIRS, memberData);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_AFFAIRS, memberData);
         }
 
         /// <summary>
@@ -201,7 +201,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     leaderTempateId = memberData.leaderTempateId,
                     armyName = GuildModelLocator.Singleton.guidData.name,
                 };
-                WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FRIEND, data);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_FRIEND, data);
             }
         }
     }

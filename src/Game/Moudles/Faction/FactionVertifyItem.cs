@@ -123,7 +123,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     icon = applyData.icon,
                     leaderTempateId = applyData.leaderTempateId,
                 };
-                WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FRIEND, data);
+                WindowManager.ToggleView(Constant.WindowType.WINDOW_FRIEND, data);
             }
 
         }

@@ -281,8 +281,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
             {
                 // The faction window is hidden before the raid window opens so the two are not
                 // stacked.
-                WindowManager.HideWindow((int)Constant.WindowType.WINDOW_FACTIONSKILL);
-                WindowManager.ShowWindow((int)Constant.WindowType.WINDOW_FACTION_SELECT_MAP);
+                WindowManager.HideWindow(Constant.WindowType.WINDOW_FACTIONSKILL);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_SELECT_MAP);
             }
             else
             {

@@ -104,7 +104,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         private void OnViewRootClick(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_GRANARY_COLLECT, GranaryData);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_GRANARY_COLLECT, GranaryData);
         }
 
         public void TweenBegin()

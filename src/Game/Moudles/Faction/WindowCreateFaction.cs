@@ -167,14 +167,14 @@ namespace Assets.Scripts.Game.Moudles.Faction {
                 return;
             }
 
-            var falg = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
+            var falg = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
             // A flag value of 2 blocks creation. Only that value is rejected here; any other value
             // lets creation go on.
             if (falg == 2) {
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipHaveRequestFaction"));
                 return;
             }
-            var mylevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+            var mylevel = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
             var levelneeded = guildTemplate.CreateGuildNeedLevel;
             // The level check uses the player's level property and the template minimum; equal
             // counts as enough.

@@ -240,7 +240,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
         void OnRank(object sender,EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTIONRANK);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONRANK);
         }
 
         void OnCreate(object sender,EventArgs e)
@@ -253,14 +253,14 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 Widget.BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipColdCreateTime"));
                 return;
             }
-            var type = PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
+            var type = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
             // Join type 2 blocks creation and shows the pending-request tip.
             if (type == 2)
             {
                 Widget.BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipHaveRequestFaction"));
                 return;
             }
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_CREATEFACTION);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_CREATEFACTION);
         }
 
         void RefreshUI(List<GuildData> datalist)
@@ -483,7 +483,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
             void RefreshButtonStatus()
             {
-                var type = PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
+                var type = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
                 // A player already in a guild (member state 1) has the request button hidden on
                 // every row.
                 var value = type != 1;

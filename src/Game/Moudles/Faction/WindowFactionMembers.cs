@@ -148,7 +148,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             
             // This reads the player's applicant prompt property; any value above 0 shows the
             // flag.
-            int guildRank = PlayerModelLocator.Singleton.GetProperty((int)Constant.RoleProperties.PROMPT_GUILD_APPLICANT_PROMPT);
+            int guildRank = PlayerModelLocator.Singleton.GetProperty(Constant.RoleProperties.PROMPT_GUILD_APPLICANT_PROMPT);
             if (guildRank > 0)
             {
                 verifyFlag.gameObject.SetActive(true);
@@ -271,7 +271,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             {
                 // HideAllWindow also hides this window before the join window opens.
                 WindowManager.HideAllWindow();
-                WindowManager.ShowWindow((int)Constant.WindowType.WINDOW_FACTIONLIST);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTIONLIST);
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "quitFactionTip"));
             }
             else 
@@ -503,7 +503,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         {
             // Opens or closes a separate sort view. The chosen order is applied only when
             // GC_GUILD_APPLYLIST_SORT arrives.
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_SORT_TYPE);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_SORT_TYPE);
         }
 
         /// <summary>

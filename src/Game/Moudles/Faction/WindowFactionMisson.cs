@@ -629,9 +629,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     // Only equip and treasure bags open a hand-in window. Any other bag type opens
                     // nothing.
                     if (bagType == (int)ItemManager.BagType.Equipment)
-                        WindowManager.ToggleView((int)WindowType.WINDOW_FACTIONSELECTEQUIP, modifyInfo);
+                        WindowManager.ToggleView(WindowType.WINDOW_FACTIONSELECTEQUIP, modifyInfo);
                     else if (bagType == (int)ItemManager.BagType.Treasure)
-                        WindowManager.ToggleView((int)WindowType.WINDOW_FACTIONSELECTTREASURE, modifyInfo);
+                        WindowManager.ToggleView(WindowType.WINDOW_FACTIONSELECTTREASURE, modifyInfo);
                 }
             }
 
@@ -689,8 +689,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
                                 // These windows are closed and player level data is cached before
                                 // the battle request, so the result screens can compare against
                                 // them afterwards.
-                                WindowManager.HideWindow((int)WindowType.WINDOW_FACTIONMISSION);
-                                WindowManager.HideWindow((int)WindowType.WINDOW_FACTIONSELECTEQUIP);
+                                WindowManager.HideWindow(WindowType.WINDOW_FACTIONMISSION);
+                                WindowManager.HideWindow(WindowType.WINDOW_FACTIONSELECTEQUIP);
                                 WindowMainPlayerLevelUp.StartCacheData();
                                 //新版副本完成后有结算过场面，结算界面会暂存副本相关数据，所以需要先设置战斗类型
                                 BattleResult.SetBattleTypeViaRaidId(CurRaidStageTemplate.RaidId, CurRaidStageTemplate.Id);
@@ -1027,7 +1027,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 {
                     // Claiming opens the reward window with the quest id, the contribution amount
                     // and the silver amount, in that order.
-                    WindowManager.ToggleView((int)WindowType.WINDOW_FACTION_TASKREWARD,
+                    WindowManager.ToggleView(WindowType.WINDOW_FACTION_TASKREWARD,
                         new List<int>() { guildQuestInfoMsg.id, guildQuestInfoMsg.dropInfos[0].dropCount, guildQuestInfoMsg.dropInfos[1].dropCount});
                 }
             }

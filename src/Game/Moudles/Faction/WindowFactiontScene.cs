@@ -188,7 +188,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			private bool CheckBuildingOpenShowBtn(int buildingType)
 			{
 				var tip = true;
-				var need_player_level = PlayerModelLocator.Singleton.GetProperty((int) Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL); //需要个人等级
+				var need_player_level = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL); //需要个人等级
 				var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall); //需要大厅等级
 
 				var need_player_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedPersonalLevel;
@@ -456,7 +456,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			NotificationManager.Instance.Subscribe("GC_GUILD_FLAG_CHANGE", GC_GUILD_FLAG_CHANGE);
 			// The property-change name has the property id appended, so this listens only to
 			// guild-state changes.
-			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int) RoleProperties.CHARACTER_GUILD_MEMBER_STATE, OnChangeGuildState);
+			NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GUILD_MEMBER_STATE, OnChangeGuildState);
 			NotificationManager.Instance.Subscribe("GC_GUILD_BATTLE_STATE", GC_GUILD_BATTLE_STATE);
 		}
 
@@ -537,7 +537,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			NotificationManager.Instance.UnSubscribe("GC_GUILD_MEMBER_KICK", GC_GUILD_MEMBER_Reduce);
 			NotificationManager.Instance.UnSubscribe("GC_GUILD_QUIT", GC_GUILD_MEMBER_Reduce);
 			NotificationManager.Instance.UnSubscribe("GC_GUILD_FLAG_CHANGE", GC_GUILD_FLAG_CHANGE);
-			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + (int) RoleProperties.CHARACTER_GUILD_MEMBER_STATE, OnChangeGuildState);
+			NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + RoleProperties.CHARACTER_GUILD_MEMBER_STATE, OnChangeGuildState);
 			NotificationManager.Instance.UnSubscribe("GC_GUILD_BATTLE_STATE", GC_GUILD_BATTLE_STATE);
 		}
 
@@ -691,7 +691,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			var tip = true;
 			//获取名称
 			var name = FactionBuildingType.ReturnBuildingName(buildingType);
-			var need_player_level = PlayerModelLocator.Singleton.GetProperty((int) Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL); //需要个人等级
+			var need_player_level = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL); //需要个人等级
 			var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall); //需要大厅等级
 
 			var need_player_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedPersonalLevel;
@@ -890,7 +890,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				return;
 			}
 			//入会验证图标提示
-			var tipFlag = PlayerModelLocator.Singleton.GetProperty((int) RoleProperties.PROMPT_GUILD_APPLICANT_PROMPT);
+			var tipFlag = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_GUILD_APPLICANT_PROMPT);
 			if (tipFlag > 0)
 			{
 				this.memberVerifyFlag.gameObject.SetActive(true);
@@ -915,7 +915,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			}
 
 			//军演
-			var Factionwar = PlayerModelLocator.Singleton.GetProperty((int) RoleProperties.PROMPT_GUILD_RAID_PROMPT);
+			var Factionwar = PlayerModelLocator.Singleton.GetProperty(RoleProperties.PROMPT_GUILD_RAID_PROMPT);
 			if (Factionwar > 0)
 			{
 				factionRaidRemindflag.gameObject.SetActive(true);
@@ -1207,7 +1207,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 		private void OnChangeGuildState(MessageObject obj)
 		{
-			var guildState = PlayerModelLocator.Singleton.GetProperty((int)RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
+			var guildState = PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_GUILD_MEMBER_STATE);
 			// Guild state 0 means the player left or lost the guild while in the scene, so every
 			// window closes and they go to the guild list.
 			if (guildState == 0 && GuildModelLocator.Singleton.IsInFactionScene)

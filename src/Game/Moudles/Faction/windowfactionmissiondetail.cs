@@ -191,7 +191,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         }
         private void OnSetFormation(object sender, EventArgs e)
         {
-            WindowManager.CurrentWindow = (int)Constant.WindowType.WINDOW_FORMATION;
+            WindowManager.CurrentWindow = Constant.WindowType.WINDOW_FORMATION;
         }
     }
 

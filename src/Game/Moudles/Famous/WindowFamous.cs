@@ -182,7 +182,7 @@ namespace Assets.Scripts.Game.Moudles.Famous
 
         private void OnRank(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FAMOUS_RANK);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FAMOUS_RANK);
         }
 
         private void OnClose(object sender, EventArgs e)

@@ -97,7 +97,7 @@ namespace Assets.Scripts.Game.Moudles.Famous
 
         private void OnClose(object sender, EventArgs e)
         {
-            WindowManager.HideWindow((int)Constant.WindowType.WINDOW_FAMOUS_RANK);
+            WindowManager.HideWindow(Constant.WindowType.WINDOW_FAMOUS_RANK);
             this.powerFamousRankInfoDatas = null;
             this.lvlFamousRankInfoDatas = null;
         }

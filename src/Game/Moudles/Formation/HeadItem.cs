@@ -233,7 +233,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                     HeroManager.Singleton.GetHeroProperty(heroData,
                                                           RoleProperties.HERO_IMPROVE_LEVEL),
                     heroTemplate.Name);
-                lvlLbl.text = HeroManager.Singleton.GetHeroProperty(heroData, (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL).ToString();
+                lvlLbl.text = HeroManager.Singleton.GetHeroProperty(heroData, Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL).ToString();
 
             }
         }
@@ -388,7 +388,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                         heroTemplate.Name);
                     namePlus.Color = ColorType.GetColorByStar(heroTemplate.Star);
                     lvlLbl.gameObject.SetActive(true);
-                    lvlLbl.text = HeroManager.Singleton.GetHeroProperty(heroData.HeroData, (int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL).ToString();
+                    lvlLbl.text = HeroManager.Singleton.GetHeroProperty(heroData.HeroData, Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL).ToString();
                 }
 
                 string iPath = heroTemplate != null
@@ -499,7 +499,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
                 }
             }
             int openCount = 0;
-            int myLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+            int myLevel = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
             // Counts open positions 7 to 12 in order and stops at the first that is unset (need
             // level 0) or above the player's level. For example, with need levels 20, 30, 40 and
             // player level 35, openCount is 2. The dot shows when fewer seats are filled than are

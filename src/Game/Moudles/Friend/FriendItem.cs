@@ -226,8 +226,8 @@ namespace Assets.Scripts.Game.Moudles.Friend
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.friend, "canGetMaxTip"));
                 return;
             }
-            if (PlayerModelLocator.Singleton.GetProperty((int)RoleProperties.CHARACTER_ENERGY) >=
-                PlayerModelLocator.Singleton.GetProperty((int)RoleProperties.CHARACTER_ENERGY_MAX))
+            if (PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY) >=
+                PlayerModelLocator.Singleton.GetProperty(RoleProperties.CHARACTER_ENERGY_MAX))
             {
                 BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.friend, "canntGet"));
                 return;

@@ -167,7 +167,7 @@ namespace Assets.Scripts.Game.Moudles.Friend
 
                 ChatManager.Singleton.AddPrivatePlayer(player);
                 // The chat window opens with argument 1.
-                WindowManager.ShowWindow((int)Constant.WindowType.WINDOW_CHAT, 1);
+                WindowManager.ShowWindow(Constant.WindowType.WINDOW_CHAT, 1);
             }
         }
 

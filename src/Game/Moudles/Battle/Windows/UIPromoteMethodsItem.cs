@@ -34,22 +34,22 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
 
         private void OnSetFormation(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int) Constant.WindowType.WINDOW_FORMATION, 0);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FORMATION, 0);
         }
 
         private void OnHero(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int) Constant.WindowType.WINDOW_HERO);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_HERO);
         }
 
         private void OnEquip(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int) Constant.WindowType.WINDOW_EQUIPMENT);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_EQUIPMENT);
         }
 
         private void OnTreasure(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int) Constant.WindowType.WINDOW_TREASURE);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_TREASURE);
         }
     }
 }

@@ -93,7 +93,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
         {
             Moudles.MainPlayer.WindowMainPlayerLevelUp.ShowLevelUp(true, () =>
             {
-                WindowManager.ShowWindow((int)WindowType.WINDOW_ARENA, true);
+                WindowManager.ShowWindow(WindowType.WINDOW_ARENA, true);
             });
 
             base.OnClose(sender, e);

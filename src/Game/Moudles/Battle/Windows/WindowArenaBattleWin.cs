@@ -161,7 +161,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             {
                 WindowMainPlayerLevelUp.ShowLevelUp(true,()=>
                 {
-                    WindowManager.ShowWindow((int)WindowType.WINDOW_ARENA, true);
+                    WindowManager.ShowWindow(WindowType.WINDOW_ARENA, true);
                 });
                 
                 // Notifies SUBPANEL_CLOSE with argument 5 before hiding.

@@ -44,8 +44,8 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             RaidConstent.BattleResultNeedData data = RaidModelLocator.Instance.BattleResultNeed;
             // The old level and exp are refreshed from the player's live properties, because a
             // loss grants nothing.
-            data.OldLevel = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
-            data.OldExp = PlayerModelLocator.Singleton.GetProperty((int)Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_CURRENT_EXP);
+            data.OldLevel = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL);
+            data.OldExp = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_CURRENT_EXP);
 
             // A gain of 0 only animates correctly while the current exp is below the level
             // requirement, because of the divide by expAdd.
@@ -84,18 +84,18 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             }
 
             // Read before any window change so the map reopens with the same data.
-            object windowData = WindowManager.GetWindow((int)WindowType.WINDOW_SELECT_MISSION).Data;
+            object windowData = WindowManager.GetWindow(WindowType.WINDOW_SELECT_MISSION).Data;
 
             bool isFromMission = GuildModelLocator.Singleton.isFromMission;
             if (isFromMission == true)
             {
-                WindowManager.ShowWindow((int)WindowType.WINDOW_FACTIONMISSION);
+                WindowManager.ShowWindow(WindowType.WINDOW_FACTIONMISSION);
                 GuildModelLocator.Singleton.isFromMission = false;
                 base.OnClose(sender, e);
                 return;
             }
 
-            WindowManager.ShowWindow((int)WindowType.WINDOW_SELECT_MISSION, windowData);
+            WindowManager.ShowWindow(WindowType.WINDOW_SELECT_MISSION, windowData);
             base.OnClose(sender, e);
         }
 

@@ -160,14 +160,14 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
                 }
             }
 
-            object windowData = WindowManager.GetWindow((int)WindowType.WINDOW_SELECT_MISSION).Data;
+            object windowData = WindowManager.GetWindow(WindowType.WINDOW_SELECT_MISSION).Data;
 
             bool isFromMission = GuildModelLocator.Singleton.isFromMission;
             if (isFromMission == true)
             {
                 MainPlayer.WindowMainPlayerLevelUp.ShowLevelUp(true, () =>
                 {
-                    WindowManager.ShowWindow((int)WindowType.WINDOW_FACTIONMISSION);
+                    WindowManager.ShowWindow(WindowType.WINDOW_FACTIONMISSION);
                 });
                 
                 GuildModelLocator.Singleton.isFromMission = false;
@@ -178,7 +178,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
 
             MainPlayer.WindowMainPlayerLevelUp.ShowLevelUp(true, () =>
             {
-                WindowManager.ShowWindow((int)WindowType.WINDOW_SELECT_MISSION, windowData);
+                WindowManager.ShowWindow(WindowType.WINDOW_SELECT_MISSION, windowData);
             });
             base.OnClose(sender, e);
         }

@@ -346,7 +346,7 @@ namespace Assets.Scripts.Game.Moudles.Faction.FactionWar
 
         private void OnHelp(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_COMMON_HELP, HelpType.factionWar);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_COMMON_HELP, HelpType.factionWar);
         }
 
         /// <summary>
@@ -389,22 +389,22 @@ namespace Assets.Scripts.Game.Moudles.Faction.FactionWar
 
         private void OnRankGuild(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTIONWAR_RANK, FactionWarRankType.Guild);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONWAR_RANK, FactionWarRankType.Guild);
         }
 
         private void OnRankPersonal(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTIONWAR_RANK, FactionWarRankType.Personal);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONWAR_RANK, FactionWarRankType.Personal);
         }
 
         private void OnReward(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTIONWAR_REWARD, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONWAR_REWARD, null);
         }
 
         private void OnRecord(object sender, EventArgs e)
         {
-            WindowManager.ToggleView((int)Constant.WindowType.WINDOW_FACTIONWAR_RECORD, null);
+            WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONWAR_RECORD, null);
         }
     }
 }
