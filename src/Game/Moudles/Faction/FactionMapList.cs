@@ -49,8 +49,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
             // Property 468 holds the attack count shown in todayCountLbl and 470 the recovery
             // seconds; each change refreshes the matching label. OnDestroy must unsubscribe with
             // the same keys.
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 468, CHARACTER_GUILD_RAID_HIT);
-            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + 470, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT, CHARACTER_GUILD_RAID_HIT);
+            NotificationManager.Instance.Subscribe("GC_CHARACTER_PROPERTY_CHANGED" + Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT_RECOVER_SECS, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
         }
 
         /// <summary>
@@ -66,8 +66,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 this.EventClock.OnUpdate -= this.OnUpdateEventClock;
                 this.EventClock.OnComplete -= this.OnCompleteEventClock;
             }
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 468, CHARACTER_GUILD_RAID_HIT);
-            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + 470, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT, CHARACTER_GUILD_RAID_HIT);
+            NotificationManager.Instance.UnSubscribe("GC_CHARACTER_PROPERTY_CHANGED" + Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT_RECOVER_SECS, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
         }
 
         private void CHARACTER_GUILD_RAID_HIT(MessageObject eb)

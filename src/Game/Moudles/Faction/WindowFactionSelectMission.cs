@@ -123,7 +123,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             NotificationManager.Instance.Subscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT, CHARACTER_GUILD_RAID_HIT);
             // Player property 470 holds the seconds left until raid attacks recover. A change to
             // it restarts the countdown.
-            NotificationManager.Instance.Subscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + 470, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
+            NotificationManager.Instance.Subscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_GUILD_RAID_HIT_RECOVER_SECS, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
 
         }
 
@@ -228,7 +228,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GUILD_UPDATE_HP, GC_GUILD_UPDATE_HP);
             NotificationManager.Instance.UnSubscribe(NotificationType.GC_GUILD_BUY_RANDOM_EVENT_SUCC, GC_GUILD_BUY_RANDOM_EVENT_SUCC);
             NotificationManager.Instance.UnSubscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_GUILD_RAID_HIT, CHARACTER_GUILD_RAID_HIT);
-            NotificationManager.Instance.UnSubscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + 470, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
+            NotificationManager.Instance.UnSubscribe(Assets.Scripts.Game.Constant.NotificationType.GC_CHARACTER_PROPERTY_CHANGED + RoleProperties.CHARACTER_GUILD_RAID_HIT_RECOVER_SECS, CHARACTER_GUILD_RAID_HIT_RECOVER_SECS);
         }
 
         private void GC_GUILD_UPDATE_BUY_TIMES(MessageObject eb)
