@@ -205,8 +205,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 return;
             object[] o = (object[])eb.MsgValue;
             int index = guildQuestInfoMsgs.FindIndex(q => q.id == (int)o[0]);
-            int quest_guild_num = (int)o[1];
-            int reset_num = (int)o[2];
+            int gotNum = (int)o[1];
+            int status = (int)o[2];
 
             ShowOrHidRefreshBtn();
             if (index < 0)
@@ -214,8 +214,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
             // The message carries the quest id in slot 0, the delivered count in slot 1 and the
             // new status in slot 2. Only the first destination's progress is tracked.
-            guildQuestInfoMsgs[index].status = reset_num;
-            guildQuestInfoMsgs[index].destInfos[0].destGotNum = quest_guild_num;
+            guildQuestInfoMsgs[index].status = status;
+            guildQuestInfoMsgs[index].destInfos[0].destGotNum = gotNum;
             // The edited list is written back so the shared model matches what is shown.
             GuildModelLocator.Singleton.guildQuestInfoMsgs = guildQuestInfoMsgs;
         }
@@ -607,18 +607,18 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 int type = guildQuestInfoMsg.destInfos[0].destType;
                 if (type == (int)MissionType.Item)
                 {
-                    string s = guildQuestInfoMsg.destInfos[0].extraInfo;
+                    string destExtraInfo = guildQuestInfoMsg.destInfos[0].extraInfo;
                     bagType = 0;
                     itemCount = 0;
                     pos = 0;
-                    if (!string.IsNullOrEmpty(s))
+                    if (!string.IsNullOrEmpty(destExtraInfo))
                     {
-                        var tmp = Json.Deserialize(s) as System.Collections.Generic.Dictionary<string, object>;
+                        var extra = Json.Deserialize(destExtraInfo) as System.Collections.Generic.Dictionary<string, object>;
                         // The destination's extra JSON uses the "p1" key for the bag type, "p2"
                         // for the item count and "p4" for the position. A missing key gives 0.
-                        bagType = tmp.ContainsKey("p1") ? Convert.ToInt32(tmp["p1"]) : 0;
-                        itemCount = tmp.ContainsKey("p2") ? Convert.ToInt32(tmp["p2"]) : 0;
-                        pos = tmp.ContainsKey("p4") ? Convert.ToInt32(tmp["p4"]) : 0;
+                        bagType = extra.ContainsKey("p1") ? Convert.ToInt32(extra["p1"]) : 0;
+                        itemCount = extra.ContainsKey("p2") ? Convert.ToInt32(extra["p2"]) : 0;
+                        pos = extra.ContainsKey("p4") ? Convert.ToInt32(extra["p4"]) : 0;
                     }
                     // The list was built before the JSON was read, so its slots are refreshed with
                     // the parsed values.
@@ -770,15 +770,15 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     return;
                 object[] o = (object[])eb.MsgValue;
                 int id = (int)o[0];
-                int di = (int)o[1];
+                int gotNum = (int)o[1];
                 int status = (int)o[2];
                 // The status is stored only when the update is for this panel's quest.
-                int reset_num = (int)o[3];
+                int finishedToday = (int)o[3];
                 // The remaining finishes for today are the template's daily count minus the count
                 // from the message. For example, 5 - 2 = 3. This value is stored on the shared
                 // model, so the window's refresh button and the accept check read it later.
-                int tmp = GuildManager.Singleton.GetGuildTemplate().TodayFinishCount - reset_num;
-                GuildModelLocator.Singleton.canFinishCount = tmp;
+                int canFinishCount = GuildManager.Singleton.GetGuildTemplate().TodayFinishCount - finishedToday;
+                GuildModelLocator.Singleton.canFinishCount = canFinishCount;
                 if (guildQuestInfoMsg.id == id)
                 {
                     missionStatus = status;
@@ -825,13 +825,13 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     {
                         icon.Source = string.Empty;
                         frameSprite.spriteName = "frame_gold";
-                        label_MissonProgress.text = di + "/" + guildQuestInfoMsg.destInfos[0].destReqNum;
+                        label_MissonProgress.text = gotNum + "/" + guildQuestInfoMsg.destInfos[0].destReqNum;
                         simpleButton_Finish.Label = string.Format(Lang.GetValue(MoudleName.faction,"btnFinishNow"),guildQuestInfoMsg.refreshNeedGold);
                         RefreshButtonState();
                     }
                     // The daily finish label uses the freshly computed remaining count, not the
                     // one passed in earlier.
-                    label_MissonFinish.text = tmp + "/" + GuildManager.Singleton.GetGuildTemplate().TodayFinishCount;
+                    label_MissonFinish.text = canFinishCount + "/" + GuildManager.Singleton.GetGuildTemplate().TodayFinishCount;
                     simpleButton_AcceptMission.Label = Missionstatus.ReturnButtonStatusName(missionStatus);
                 }
 
@@ -912,14 +912,14 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
             public void RefreshUI(int finishCount , GuildQuestInfoMsg guildQuestInfoMsg)
             {
-                string s = guildQuestInfoMsg.extraInfo;
-                if(!string.IsNullOrEmpty(s))
+                string questExtraInfo = guildQuestInfoMsg.extraInfo;
+                if(!string.IsNullOrEmpty(questExtraInfo))
                 {
-                    var tmp = Json.Deserialize(s) as System.Collections.Generic.Dictionary<string, object>;
+                    var extra = Json.Deserialize(questExtraInfo) as System.Collections.Generic.Dictionary<string, object>;
                     // The quest's extra JSON has a "QR" flag. Only the string "true" marks the
                     // stage as having attempts left. If the JSON is empty, the earlier value is
                     // kept.
-                    string result = tmp.ContainsKey("QR") ? (string)tmp["QR"] : "false";
+                    string result = extra.ContainsKey("QR") ? (string)extra["QR"] : "false";
                     if (result == "true")
                     {
                         isHaveLeftTimes = true;
@@ -927,12 +927,12 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     else
                         isHaveLeftTimes = false;
                 }
-                string s1 = guildQuestInfoMsg.destInfos[0].extraInfo;
+                string destExtraInfo = guildQuestInfoMsg.destInfos[0].extraInfo;
                 int bagType = 0;
-                if (!string.IsNullOrEmpty(s1))
+                if (!string.IsNullOrEmpty(destExtraInfo))
                 {
-                    var tmp = Json.Deserialize(s1) as System.Collections.Generic.Dictionary<string, object>;
-                    bagType = tmp.ContainsKey("p1") ? Convert.ToInt32(tmp["p1"]) : 0;
+                    var extra = Json.Deserialize(destExtraInfo) as System.Collections.Generic.Dictionary<string, object>;
+                    bagType = extra.ContainsKey("p1") ? Convert.ToInt32(extra["p1"]) : 0;
                 }
                 if (bagType == (int)ItemManager.BagType.Equipment)
                 {
