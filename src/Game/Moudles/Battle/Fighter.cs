@@ -198,17 +198,17 @@ namespace Assets.Scripts.Game.Moudles.Battle
             {
                 buffList = new Dictionary<string, Effect>();
             }
-            string[] sbs = addedBuffs.Split(new char[]
+            string[] buffIds = addedBuffs.Split(new char[]
 			{
 				','
 			});
-            for (int i = 0; i < sbs.Length; i++)
+            for (int i = 0; i < buffIds.Length; i++)
             {
-                string s = sbs[i];
-                if (!buffList.ContainsKey(s))
+                string buffId = buffIds[i];
+                if (!buffList.ContainsKey(buffId))
                 {
 
-                    BuffTemplate bt = SkillManager.Singleton.GetBuffTemplate(int.Parse(s));
+                    BuffTemplate bt = SkillManager.Singleton.GetBuffTemplate(int.Parse(buffId));
                     if (bt != null)
                     {
                         ((SceneBattle)SceneManager.Instance.GetScene(8)).ShowBubble(this, BubbleType.FIGHT_CUSTOM, (float)bt.BuffType, bt.Name);
@@ -232,22 +232,22 @@ namespace Assets.Scripts.Game.Moudles.Battle
                             }, true);
                             // Only buffs that have an effect are tracked here, so RemoveBuff on a
                             // buff without an effect logs "not found" but still updates the board.
-                            buffList.Add(s, effect);
+                            buffList.Add(buffId, effect);
                         }
                         else
                         {
-                            Logger.Battle("addedBuffs Effect id is Null:" + s);
+                            Logger.Battle("addedBuffs Effect id is Null:" + buffId);
                         }
                     }
 
                 }
                 else
                 {
-                    Logger.Battle("Added Buff:" + s);
+                    Logger.Battle("Added Buff:" + buffId);
                 }
                 if (uiNameBoard != null)
                 {
-                    uiNameBoard.AddBuff(s);
+                    uiNameBoard.AddBuff(buffId);
                 }
             }
         }
@@ -259,30 +259,30 @@ namespace Assets.Scripts.Game.Moudles.Battle
         public void RemoveBuff(string removeBuffs)
         {
             if (string.IsNullOrEmpty(removeBuffs)) return;
-            string[] sbs = removeBuffs.Split(new char[]
+            string[] buffIds = removeBuffs.Split(new char[]
 			{
 				','
 			});
-            for (int i = 0; i < sbs.Length; i++)
+            for (int i = 0; i < buffIds.Length; i++)
             {
-                string s = sbs[i];
-                if (this.buffList != null && this.buffList.ContainsKey(s))
+                string buffId = buffIds[i];
+                if (this.buffList != null && this.buffList.ContainsKey(buffId))
                 {
                     Effect effect;
-                    this.buffList.TryGetValue(s, out effect);
+                    this.buffList.TryGetValue(buffId, out effect);
                     if (effect != null)
                     {
                         effect.Destroy();
                     }
-                    this.buffList.Remove(s);
+                    this.buffList.Remove(buffId);
                 }
                 else
                 {
-                    Logger.Battle("not found Buff:" + s);
+                    Logger.Battle("not found Buff:" + buffId);
                 }
                 if (uiNameBoard != null)
                 {
-                    uiNameBoard.RemoveBuff(s);
+                    uiNameBoard.RemoveBuff(buffId);
                 }
             }
         }

@@ -565,8 +565,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             // window. RefreshUI and UpdateGranaryProps both use it.
             int level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(6);
             labelLevel.Content = level.ToString();
-            int temp = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(6, level).BuildingLevelUpNeedContrib;
-            levelNeedLab.Content = temp.ToString();
+            levelNeedLab.Content = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(6, level).BuildingLevelUpNeedContrib.ToString();
             myGranaryLab.Content = GuildModelLocator.Singleton.PersonalProvisions.ToString();
             totalFactionLab.Content = DataTypeHelper.formatRound(GuildModelLocator.Singleton.curTotalContirb);
 

@@ -136,8 +136,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             canFinishCount = GuildModelLocator.Singleton.canFinishCount;
             // The refresh button is shown only while at least one finish remains for today. At
             // zero, refreshing is hidden.
-            bool a = (canFinishCount > 0);
-            simpleButton_Refresh.gameObject.SetActive(a);
+            simpleButton_Refresh.gameObject.SetActive(canFinishCount > 0);
         }
 
         private void OnRefresh(object sender, EventArgs e)

@@ -64,12 +64,12 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// </summary>
         private void GC_GUILD_RECIEVE_FIRST_REWARD_SUCC(MessageObject eb)
         {
-            object[] a = (object[])eb.MsgValue;
-            if (a == null)
+            object[] values = (object[])eb.MsgValue;
+            if (values == null)
             {
                 return;
             }
-            int raidId = (int)a[0];
+            int raidId = (int)values[0];
             int i=0;
             int bindId=0;
             // Only the first entry with a matching raid id is marked received; its reward id is

@@ -139,10 +139,10 @@ namespace Assets.Scripts.Game.Moudles.Formation
             // current state.
             if (RemindFlagManager.Singleton.FormationFlags.ContainsKey(curTeamPos))
             {
-                var temp = RemindFlagManager.Singleton.FormationFlags[curTeamPos];
+                var teamFlags = RemindFlagManager.Singleton.FormationFlags[curTeamPos];
                 // The flag list is read by slot index, so it must hold an entry for every index in
                 // use.
-                bool showRemind = temp[index];
+                bool showRemind = teamFlags[index];
                 if (remindFlag != null)
                 {
                     //装备功能未开通的情况下
