@@ -211,7 +211,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
                     BuffTemplate bt = SkillManager.Singleton.GetBuffTemplate(int.Parse(buffId));
                     if (bt != null)
                     {
-                        ((SceneBattle)SceneManager.Instance.GetScene(8)).ShowBubble(this, BubbleType.FIGHT_CUSTOM, (float)bt.BuffType, bt.Name);
+                        ((SceneBattle)SceneManager.Instance.GetScene(Constant.SceneType.Scene_BATTLE)).ShowBubble(this, BubbleType.FIGHT_CUSTOM, (float)bt.BuffType, bt.Name);
                         if (!string.IsNullOrEmpty(bt.EffectId))
                         {
                             Effect effect = new Effect();
@@ -391,7 +391,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
                     return;
                 model.obj.transform.localScale = Vector3.one;
                 uiNameBoard.ViewRoot.transform.localScale = Vector3.one;
-                SceneBattle scene = (SceneBattle)SceneManager.Instance.GetScene(8);
+                SceneBattle scene = (SceneBattle)SceneManager.Instance.GetScene(Constant.SceneType.Scene_BATTLE);
                 scene.battlefield.ShowEnterBattle(CellIdx, gridIdx, true);
                 this.PlayAni("show");
                 Animation animation = model.anim.Animation;
@@ -413,7 +413,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
                 return;
             DelayManager.Callback callback = delegate
             {
-                SceneBattle scene = (SceneBattle)SceneManager.Instance.GetScene(8);
+                SceneBattle scene = (SceneBattle)SceneManager.Instance.GetScene(Constant.SceneType.Scene_BATTLE);
                 scene.ShowBubble(this, type, num, string.Empty);
             };
             BattleUtils.CreateDelayTimer(time, callback);
