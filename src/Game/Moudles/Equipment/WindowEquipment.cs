@@ -150,11 +150,11 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 				// be broken, so this must agree with OnChangeChipTapFlagState.
 				if (btn1_flag.gameObject.activeSelf || canBreak)
 				{
-					RemindFlagManager.Singleton.OnChangeHomeFuncFlagState(2, true);
+					RemindFlagManager.Singleton.OnChangeHomeFuncFlagState(FuncId.EQUIP, true);
 				}
 				else
 				{
-					RemindFlagManager.Singleton.OnChangeHomeFuncFlagState(2, false);
+					RemindFlagManager.Singleton.OnChangeHomeFuncFlagState(FuncId.EQUIP, false);
 				}
 			}
 			else
@@ -242,11 +242,11 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 			bool canBreak = RemindFlagManager.Singleton.CanEquipBreak();
 			if (btn1_flag.gameObject.activeSelf || canBreak)
 			{
-				RemindFlagManager.Singleton.OnChangeHomeFuncFlagState(2, true);
+				RemindFlagManager.Singleton.OnChangeHomeFuncFlagState(FuncId.EQUIP, true);
 			}
 			else
 			{
-				RemindFlagManager.Singleton.OnChangeHomeFuncFlagState(2, false);
+				RemindFlagManager.Singleton.OnChangeHomeFuncFlagState(FuncId.EQUIP, false);
 			}
 		}
 
