@@ -42,10 +42,10 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             if (rewardTemplateById != null)
             {
                 // Only the first reward of the template is shown.
-                RewardInfo info2 = rewardTemplateById.Rewards[0];
-                this.rewardItem.SetData((RewardConstent.RewardType) info2.RewardType, info2.Id, info2.Count);
-                this.rewardLabel.IconName = MoneyType.GetMoneySpriteName(info2.Id);
-                this.rewardLabel.Content = "x" + info2.Count;
+                RewardInfo firstReward = rewardTemplateById.Rewards[0];
+                this.rewardItem.SetData((RewardConstent.RewardType) firstReward.RewardType, firstReward.Id, firstReward.Count);
+                this.rewardLabel.IconName = MoneyType.GetMoneySpriteName(firstReward.Id);
+                this.rewardLabel.Content = "x" + firstReward.Count;
             }
             else
             {

@@ -132,11 +132,11 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                 return;
             }
             //开服竞赛红点
-            ActivityGroupInfoData updateData1 = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.openServer);
+            ActivityGroupInfoData openServerGroup = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.openServer);
             // This extra count is added only to the race dot. For example, receiveCount 0 and
             // kefuGain 1 still show the dot.
             int kefuGain = PlayerModelLocator.Singleton.GetProperty((int)RoleProperties.PROMPT_BUY_FUND_STATE);//客服额外操作增加的可领取奖励次数
-            if (updateData1 != null && updateData1.receiveCount + kefuGain > 0)
+            if (openServerGroup != null && openServerGroup.receiveCount + kefuGain > 0)
             {
                 flag_openServer.gameObject.SetActive(true);
             }
@@ -145,8 +145,8 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                 flag_openServer.gameObject.SetActive(false);
             }
             //开服福利红点
-            ActivityGroupInfoData updateData2 = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.welfare);
-            if (updateData2 != null && updateData2.receiveCount > 0)
+            ActivityGroupInfoData welfareGroup = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.welfare);
+            if (welfareGroup != null && welfareGroup.receiveCount > 0)
             {
                 flag_welfare.gameObject.SetActive(true);
             }

@@ -65,10 +65,10 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                 RewardTemplate rewardTemplateById = RewardManager.Instance.GetRewardTemplateById(this.activityMsgData.rewardId);
                 if (rewardTemplateById != null)
                 {
-                    RewardInfo info2 = rewardTemplateById.Rewards[0];
-                    this.rewardLabel.IconName = MoneyType.GetMoneySpriteName(info2.Id);
+                    RewardInfo firstReward = rewardTemplateById.Rewards[0];
+                    this.rewardLabel.IconName = MoneyType.GetMoneySpriteName(firstReward.Id);
                     // With no reward template the reward label keeps its previous content.
-                    this.rewardLabel.Content = "x" + info2.Count;
+                    this.rewardLabel.Content = "x" + firstReward.Count;
                 }
             }
         }

@@ -624,8 +624,8 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
             // Fires 1.2 s after the last fast tick. For point = 3 that is 2.3 s + 1.2 s = 3.5 s,
             // which is after the final slow tick at 3.2 s. The prize highlight therefore comes
             // after the pointer has stopped.
-            float delayTime2 = 0.1f * (20 + point) + 1.2f;
-            GameUtils.DelayExcute(delayTime2, () =>
+            float prizeDelay = 0.1f * (20 + point) + 1.2f;
+            GameUtils.DelayExcute(prizeDelay, () =>
             {
                 if (type == 1)
                 {

@@ -58,16 +58,16 @@ namespace Assets.Scripts.Game.Moudles.Faction
             base.OnShow();
             // Data must be a List<int> of at least four entries in the order faction id, star,
             // required count, pos; anything else throws here.
-            List<int> d = Data as List<int>;
-            int faction = d[0];
-            int s = d[1];
-            int count = d[2];
-            int pos1 = d[3];
+            List<int> values = Data as List<int>;
+            int faction = values[0];
+            int starValue = values[1];
+            int count = values[2];
+            int posValue = values[3];
 
             factionId = faction;
-            star = s;
+            star = starValue;
             itemCount = count;
-            pos = pos1;
+            pos = posValue;
 
             // Stored on the model so each list item can enforce the cap without a reference back
             // to this window.

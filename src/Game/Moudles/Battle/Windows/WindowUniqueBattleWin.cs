@@ -113,11 +113,11 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
                     this.baoTitle1.text = string.Empty;
                 }
 
-                UniqueRewardCritTemplate template3 = RaidManager.Instance.GetUniqueRewardCrit(data.prestigeCritType);
-                if (template3 != null)
+                UniqueRewardCritTemplate prestigeCrit = RaidManager.Instance.GetUniqueRewardCrit(data.prestigeCritType);
+                if (prestigeCrit != null)
                 {
-                    this.baoTitle2.text = !string.IsNullOrEmpty(template3.Desc) ? ("(" + template3.Desc + ")") : string.Empty;
-                    this.baoTitle2.color = this.GetColor(template3);
+                    this.baoTitle2.text = !string.IsNullOrEmpty(prestigeCrit.Desc) ? ("(" + prestigeCrit.Desc + ")") : string.Empty;
+                    this.baoTitle2.color = this.GetColor(prestigeCrit);
                 }
                 else
                 {
