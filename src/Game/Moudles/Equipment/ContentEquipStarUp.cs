@@ -117,8 +117,8 @@ namespace Assets.Scripts.Game.Moudles.Equipment
             cost1Item.Title = Lang.GetValue(MoudleName.equipWindow, "starUpType1");
             cost2Item.Title = Lang.GetValue(MoudleName.equipWindow, "starUpType2");
 
-            UILabel haveGoldLabel1 = this.FindChildComponent<UILabel>("Label_HaveTitle");
-            haveGoldLabel1.text = Lang.GetValue(MoudleName.common, "haveMoney");
+            UILabel haveTitleLabel = this.FindChildComponent<UILabel>("Label_HaveTitle");
+            haveTitleLabel.text = Lang.GetValue(MoudleName.common, "haveMoney");
             haveStarRockItem = new EquipStarCostItem(FindChild("CostType_HaveRock"));
             haveGoldLabel = this.FindChildComponent<SimpleLabel>("SimpleLabel_HaveGold");
 

@@ -134,8 +134,7 @@ namespace Assets.Scripts.Game.Moudles.Famous
                 return;
             }
             this.rankList.SetDataProvider(lvlFamousRankInfoDatas);
-            List<FamousRankInfoData> dataList1 = lvlFamousRankInfoDatas.Select(o => o.FamousRankInfoData).ToList();
-            this.SetMyselfData(dataList1, 2);
+            this.SetMyselfData(lvlFamousRankInfoDatas.Select(o => o.FamousRankInfoData).ToList(), 2);
         }
 
         private void SetMyselfData(List<FamousRankInfoData> rankInofDatas, int rankType)

@@ -249,12 +249,12 @@ namespace Assets.Scripts.Game.Moudles.Fashion
             TipManager.Instance.Bubble(Lang.GetValue(MoudleName.fashion, "enhanceSucc", level), null, Styles.STYLE_GREEN_TIP_Label);
             // Each stat bubble sits 0.1 further down: the first at y -0.1, the second at -0.2, and
             // so on under the success bubble.
-            int index1 = 1;
-            foreach (Assets.Scripts.Game.Template.item.AmendTemplate temp in avatarEnhanceTemplate.EnhanceProps)
+            int bubbleIndex = 1;
+            foreach (Assets.Scripts.Game.Template.item.AmendTemplate amend in avatarEnhanceTemplate.EnhanceProps)
             {
-                string str = PropertiesType.GetContentByAmendKey(temp.AmendKey, temp.AmendValue);
-                TipManager.Instance.Bubble(str, new Vector3(0, -0.1f * index1), Styles.STYLE_GREEN_TIP_Label);
-                index1++;
+                string str = PropertiesType.GetContentByAmendKey(amend.AmendKey, amend.AmendValue);
+                TipManager.Instance.Bubble(str, new Vector3(0, -0.1f * bubbleIndex), Styles.STYLE_GREEN_TIP_Label);
+                bubbleIndex++;
             }
         }
 
