@@ -482,7 +482,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
 
             var cell = cellList[cellIdx];
 
-            BattlefieldGrid tmp = null;
+            BattlefieldGrid found = null;
             foreach (var grid in cell.gridList)
             {
                 float tmpDist;
@@ -491,12 +491,12 @@ namespace Assets.Scripts.Game.Moudles.Battle
                     if (tmpDist < dist)
                     {
                         dist = tmpDist;
-                        tmp = grid;
+                        found = grid;
                     }
                 }
             }
 
-            return tmp;
+            return found;
         }
 
         public BattlefieldGrid GetGridByContain2D(int cellIdx, Vector2 point)
@@ -527,7 +527,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
         /// </summary>
         public BattlefieldCell GetCellByRayIntersect(Ray ray, out float dist)
         {
-            BattlefieldCell tmp = null;
+            BattlefieldCell found = null;
             dist = float.MaxValue;
 
             foreach (var cell in cellList)
@@ -538,12 +538,12 @@ namespace Assets.Scripts.Game.Moudles.Battle
                     if (tmpDist < dist)
                     {
                         dist = tmpDist;
-                        tmp = cell;
+                        found = cell;
                     }
                 }
             }
 
-            return tmp;
+            return found;
         }
 
         public void ShowIdx(bool show)

@@ -421,9 +421,9 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 
         private void GC_ENHANCE_EQUIP_SUCC(MessageObject eb)
         {
-            var obj = (object[])eb.MsgValue;
-            var index = (short)obj[0];
-            var nextLevel = (short)obj[1];
+            var values = (object[])eb.MsgValue;
+            var index = (short)values[0];
+            var nextLevel = (short)values[1];
             // Each card gets every broadcast, so it acts only on a message for its own bag index
             // and item type: 3 for equipment, 4 for treasure.
             if (itemData == null || itemData.index != index || itemData.itemType != 3)
@@ -437,9 +437,9 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 
         private void GC_ENHANCE_TREASURE_SUCC(MessageObject eb)
         {
-            var obj = (object[])eb.MsgValue;
-            var index = (short)obj[0];
-            var nextLevel = (short)obj[1];
+            var values = (object[])eb.MsgValue;
+            var index = (short)values[0];
+            var nextLevel = (short)values[1];
             if (itemData == null || itemData.index != index || itemData.itemType != 4)
             {
                 return;
@@ -451,12 +451,12 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 
         private void GC_EQUIP_REFINE_RESULT(MessageObject eb)
         {
-            var obj = (object[])eb.MsgValue;
+            var values = (object[])eb.MsgValue;
             // Refine results carry int fields while the enhance messages carry short ones;
             // unboxing with the wrong type throws.
-            var index = (int)obj[0];
-            var refineLevel = (int)obj[1];
-            var refineExp = (int)obj[2];
+            var index = (int)values[0];
+            var refineLevel = (int)values[1];
+            var refineExp = (int)values[2];
             if (itemData == null || itemData.index != index || itemData.itemType != 3)
             {
                 return;
@@ -469,8 +469,8 @@ namespace Assets.Scripts.Game.Moudles.Equipment
 
         private void GC_WASH_TREASURE_SUCC(MessageObject eb)
         {
-            var obj = (object[])eb.MsgValue;
-            var index = (short)obj[0];
+            var values = (object[])eb.MsgValue;
+            var index = (short)values[0];
             if (itemData == null || itemData.index != index || itemData.itemType != 4)
             {
                 return;

@@ -86,8 +86,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
             BuildlingItemPos.LastClickEliteHeroItem = Chapter;
             if (factionMapData.IsOpen)
             {
-                GuildRaidBaseTemplate tmp = RaidManager.Instance.GetGuildRaidBaseTemplate();
-                if (tmp == null)
+                GuildRaidBaseTemplate raidBase = RaidManager.Instance.GetGuildRaidBaseTemplate();
+                if (raidBase == null)
                 {
                     Core.Utils.Logger.Log("not found :guildRaidBaseTmp");
                     return;
@@ -217,14 +217,14 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 timeValueLabel.gameObject.SetActive(true);
                 // A missing template returns early, leaving the time label visible with its old
                 // text.
-                GuildRaidBaseTemplate tmp = RaidManager.Instance.GetGuildRaidBaseTemplate();
-                if (tmp == null)
+                GuildRaidBaseTemplate raidBase = RaidManager.Instance.GetGuildRaidBaseTemplate();
+                if (raidBase == null)
                 {
                     Core.Utils.Logger.Log("not found :guildRaidBaseTmp");
                     return;
                 }
-                string startTime = tmp.StartTime;
-                string endtime = tmp.EndTime;
+                string startTime = raidBase.StartTime;
+                string endtime = raidBase.EndTime;
                // The label is start-end followed by the localized "open" suffix.
                timeValueLabel.text= startTime+"-"+endtime+ Lang.GetValue(MoudleName.factionraid, "open");
             }

@@ -289,9 +289,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     GrainfieldInfo tempInfo = GrainfieldInfos[i];
                     if (tempInfo.id == info.id)
                     {
-                        ItemGranary temp = GranaryList[i];
-                        temp.TweenBegin();
-                        temp.SetData(info);
+                        ItemGranary granary = GranaryList[i];
+                        granary.TweenBegin();
+                        granary.SetData(info);
                         GrainfieldInfos[i] = info;
 
                         break;
@@ -339,9 +339,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 //更新粮仓信息
                 for (int i = 0; i < GranaryCount; i++)
                 {
-                    ItemGranary temp = GranaryList[i];
-                    temp.TweenBegin();
-                    temp.SetData(GrainfieldInfos[i]);
+                    ItemGranary granary = GranaryList[i];
+                    granary.TweenBegin();
+                    granary.SetData(GrainfieldInfos[i]);
                 }
                 UpdateGranaryProps();
 
@@ -404,11 +404,11 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 //更新粮仓信息
                 for (int i = 0; i < GranaryCount; i++)
                 {
-                    ItemGranary temp = GranaryList[i];
+                    ItemGranary granary = GranaryList[i];
                     // The widget and the stored GrainfieldInfo are updated together so that
                     // OnCollectOnece, which sums the stored collectionTimes, agrees with what is
                     // on screen.
-                    temp.UpdateCollectTimes(infos[i]);
+                    granary.UpdateCollectTimes(infos[i]);
                     GrainfieldInfos[i].collectionTimes = infos[i];
                 }
                 //刷新提示信息
@@ -431,14 +431,14 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
             if (result == 1)
             {
-                GuildTemplate temp = GuildManager.Singleton.GetGuildTemplate();
-                if (temp != null)
+                GuildTemplate guildTemplate = GuildManager.Singleton.GetGuildTemplate();
+                if (guildTemplate != null)
                 {
                     // GiveProvisionsCD is in hours and the timer works in milliseconds, so it is
                     // multiplied by 3600 * 1000; a value of 2 becomes 7,200,000 ms. The server
                     // gives no CD in this reply, so the full cooldown starts locally right after a
                     // successful share.
-                    CD = temp.GiveProvisionsCD * 3600 * 1000;
+                    CD = guildTemplate.GiveProvisionsCD * 3600 * 1000;
                     AddDistributeCD();
                 }
             }
@@ -492,8 +492,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
             for (int i = 0; i < GranaryCount; i++)
             {
-                ItemGranary temp = GranaryList[i];
-                temp.UpdateCollectTimes(infos[i]);
+                ItemGranary granary = GranaryList[i];
+                granary.UpdateCollectTimes(infos[i]);
                 GrainfieldInfos[i].collectionTimes = infos[i];
             }
         }
@@ -622,12 +622,12 @@ namespace Assets.Scripts.Game.Moudles.Faction
         private void UpdateGranaryProps()
         {
             int level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(6);
-            Template.guild.GuildBuildingLevelUpTemplate temp = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(6, level);
-            if (temp != null)
+            Template.guild.GuildBuildingLevelUpTemplate levelUpTemplate = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(6, level);
+            if (levelUpTemplate != null)
             {
                 // The first effect parameter of the building level template is parsed as the
                 // granary capacity and shown as current/max.
-                int granaryMaxNum = int.Parse(temp.BuildingEffect.Param1st);
+                int granaryMaxNum = int.Parse(levelUpTemplate.BuildingEffect.Param1st);
                 factionGranaryLab.Content = string.Format("{0}/{1}", DataTypeHelper.formatRound(GuildModelLocator.Singleton.GuildProvisions), DataTypeHelper.formatRound(granaryMaxNum));
             }
             //个人公勋
@@ -775,7 +775,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             int times = 0;
             // The sum counts the collections left across all plots. With zero or less, a tip is
             // shown and no request is sent.
-            foreach (var temp in GrainfieldInfos) times += temp.collectionTimes;
+            foreach (var info in GrainfieldInfos) times += info.collectionTimes;
             if (times <= 0)
             {
                 TipManager.Instance.Bubble(Lang.GetValue(MoudleName.faction, "collectTimesNone"), null, CSS.Styles.STYLE_GREEN_TIP_Label);
