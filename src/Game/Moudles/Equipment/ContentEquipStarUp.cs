@@ -715,12 +715,12 @@ namespace Assets.Scripts.Game.Moudles.Equipment
             // requires a non-null item.
             EquipManager.Singleton.GetEquipStar(itemData.extraInfo, ref star, ref exp);
             leveLabel.text = Lang.GetValue(MoudleName.equipWindow, "equipStarLevel", star);
-            EquipStarUpTemplate temp = ItemManager.Singleton.GetEquipStarUpTemplate(itemData.templateId, star);
+            EquipStarUpTemplate starUpTemplate = ItemManager.Singleton.GetEquipStarUpTemplate(itemData.templateId, star);
             // If no template exists for this star, both rows keep their previous contents.
-            if (temp != null)
+            if (starUpTemplate != null)
             {
                 double value = EquipManager.Singleton.GetEquipPropValue(itemData.templateId, star, exp);
-                itemList[0].SetData(PropertiesType.GetNameByKey(temp.PropKeyClient), value.ToString());
+                itemList[0].SetData(PropertiesType.GetNameByKey(starUpTemplate.PropKeyClient), value.ToString());
                 // The skill shown comes from CheckGodSkill on the item, not from the star
                 // template.
                 SkillTemplate skillTemp = EquipManager.Singleton.CheckGodSkill(itemData);

@@ -183,8 +183,7 @@ namespace Assets.Scripts.Game.Moudles.Faction {
                 GuildCGMessage.CG_GUILD_CREATE(factionName, (byte)createType);
             }
             else {
-                var str = string.Format(Lang.GetValue(MoudleName.faction, "tipShortLevel"), levelneeded);
-                BubbleManager.Instance.ShowBubble(str);
+                BubbleManager.Instance.ShowBubble(string.Format(Lang.GetValue(MoudleName.faction, "tipShortLevel"), levelneeded));
             }
         }
 

@@ -187,10 +187,10 @@ namespace Assets.Scripts.Game.Moudles.Famous
             int avatarId = FashionManager.Singleton.GetJsonAvatarId(famousInfoData.extraInfo);
             if (avatarId != 0)
             {
-                AvatarItemTemplate temp = ItemManager.Singleton.GetAvatarItemTemplate(avatarId);
-                if (temp != null)
+                AvatarItemTemplate avatarTemplate = ItemManager.Singleton.GetAvatarItemTemplate(avatarId);
+                if (avatarTemplate != null)
                 {
-                    model = temp.ModelId;
+                    model = avatarTemplate.ModelId;
                 }
             }
 

@@ -145,11 +145,11 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
         /// </summary>
         protected override void OnClose(object sender, EventArgs e)
         {
-            RaidTemplate t = RaidManager.Instance.GetRaidTemplate(BattleResult.RaidTemplateId);
-            if (t != null)
+            RaidTemplate raidTemplate = RaidManager.Instance.GetRaidTemplate(BattleResult.RaidTemplateId);
+            if (raidTemplate != null)
             {
                 //明将伏影
-                if (t.RaidType == (int)RaidConstent.PveBattleType.FamousHero || t.RaidType == (int)RaidConstent.PveBattleType.Epic)
+                if (raidTemplate.RaidType == (int)RaidConstent.PveBattleType.FamousHero || raidTemplate.RaidType == (int)RaidConstent.PveBattleType.Epic)
                 {
                     MainPlayer.WindowMainPlayerLevelUp.ShowLevelUp(true, () =>
                     {
