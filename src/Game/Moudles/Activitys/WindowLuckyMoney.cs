@@ -41,7 +41,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 		/// <summary>
 		/// A fixed id keeps the same TimerManager entry for every refresh of this window.
 		/// </summary>
-		private string activityClockId = "LuckyMoneyActivity" + (int)ActivityType.luckyMoney;
+		private string activityClockId = "LuckyMoneyActivity" + ActivityType.luckyMoney;
 		
 		private int costMoney;
 		private int maxMoney;
@@ -95,7 +95,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 			// With no purchases left the group's remind flag is cleared.
 			if(leftBuyCount <= 0)
 			{
-				RemindFlagManager.Singleton.ActivityFlagChange((int)ActivityType.luckyMoney, 0);
+				RemindFlagManager.Singleton.ActivityFlagChange(ActivityType.luckyMoney, 0);
 			}
 		}
 		
@@ -103,7 +103,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 		{
 			base.OnShow();
 			// The label texts are set after the request is sent but do not depend on the reply.
-			ActivityCGMessage.CG_SPECIAL_ACTIVITYINFO((int)ActivityType.luckyMoney);
+			ActivityCGMessage.CG_SPECIAL_ACTIVITYINFO(ActivityType.luckyMoney);
 			
 			labelCost.text = Lang.GetValue(MoudleName.activity, "luckyMoneyTip1");
 			labelGet.text = Lang.GetValue(MoudleName.activity, "luckyMoneyTip2");

@@ -62,7 +62,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
 			getBtn.IsActive = false;
 			stateObj.SetActive(false);
 			EngageCGMessage.CG_NEWGIFT_INFO();
-			ActivityCGMessage.CG_SPECIAL_ACTIVITYINFO((int)ActivityType.newPerson);
+			ActivityCGMessage.CG_SPECIAL_ACTIVITYINFO(ActivityType.newPerson);
 		}
 		
 		private void GC_NEWGIFT_INFO(MessageObject eb)

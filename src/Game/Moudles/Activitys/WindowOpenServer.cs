@@ -108,14 +108,14 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             {
                 contentServer.IsActive = true;
                 contentWelfare.IsActive = false;
-                ActivityGroupInfoData data = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.openServer);
+                ActivityGroupInfoData data = ActivitysManager.Singleton.GetBigGroupInfoData(ActivityType.openServer);
                 contentServer.SetData(data);
             }
             else
             {
                 contentServer.IsActive = false;
                 contentWelfare.IsActive = true;
-                ActivityGroupInfoData data = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.welfare);
+                ActivityGroupInfoData data = ActivitysManager.Singleton.GetBigGroupInfoData(ActivityType.welfare);
                 // The welfare buy button only switches back to tab 0, where the fund is actually
                 // bought.
                 contentWelfare.SetData(data, OnWalfareBuy);
@@ -132,7 +132,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                 return;
             }
             //开服竞赛红点
-            ActivityGroupInfoData openServerGroup = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.openServer);
+            ActivityGroupInfoData openServerGroup = ActivitysManager.Singleton.GetBigGroupInfoData(ActivityType.openServer);
             // This extra count is added only to the race dot. For example, receiveCount 0 and
             // kefuGain 1 still show the dot.
             int kefuGain = PlayerModelLocator.Singleton.GetProperty((int)RoleProperties.PROMPT_BUY_FUND_STATE);//客服额外操作增加的可领取奖励次数
@@ -145,7 +145,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
                 flag_openServer.gameObject.SetActive(false);
             }
             //开服福利红点
-            ActivityGroupInfoData welfareGroup = ActivitysManager.Singleton.GetBigGroupInfoData((int)ActivityType.welfare);
+            ActivityGroupInfoData welfareGroup = ActivitysManager.Singleton.GetBigGroupInfoData(ActivityType.welfare);
             if (welfareGroup != null && welfareGroup.receiveCount > 0)
             {
                 flag_welfare.gameObject.SetActive(true);

@@ -536,7 +536,7 @@ namespace Assets.Scripts.Game.Moudles.Activitys
             // opens the random reward prize tip.
             Template.reward.RewardInfo item = reward.Rewards[0];
             if(isDouble)
-            WindowPrizeTip.OpenPrizeTip((int)restActivityTemplate.RandRewardId, string.Empty, Lang.GetValue(MoudleName.activity, "tongqueReward"));
+            WindowPrizeTip.OpenPrizeTip(restActivityTemplate.RandRewardId, string.Empty, Lang.GetValue(MoudleName.activity, "tongqueReward"));
             TipManager.Instance.Bubble(Lang.GetValue(MoudleName.activity, "tongqueSucc", item.Count));
             UpdatePanel();
         }

@@ -9,7 +9,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
     /// </summary>
     public enum UsableItemData
     {
-        Box = (int)ItemManager.UseItemType.Box,
+        Box = ItemManager.UseItemType.Box,
         GoldCaddy = 8,
         ExpCaddy,
         ActionPoint,

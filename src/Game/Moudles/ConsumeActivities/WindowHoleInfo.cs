@@ -57,9 +57,9 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
                 return;
             }
             titleLabel.text = GetTitleFromGridType(gridTemplate.GridType);
-            rewardObj.SetActive(gridTemplate.GridType == (int)GridType.Item);
-            descObj.SetActive(!(gridTemplate.GridType == (int)GridType.Item));
-            if (gridTemplate.GridType == (int)GridType.Item)
+            rewardObj.SetActive(gridTemplate.GridType == GridType.Item);
+            descObj.SetActive(!(gridTemplate.GridType == GridType.Item));
+            if (gridTemplate.GridType == GridType.Item)
             {
                 // For reward tiles, GridParams[0] is used as the reward id for the display.
                 rewardDisplay.Data = gridTemplate.GridParams[0];
@@ -81,19 +81,19 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
             string typeTitle = string.Empty;
             switch (type)
             {
-                case (int)GridType.Item:
+                case GridType.Item:
                     typeTitle = Lang.GetValue(MoudleName.treasureHole, "holeItem");
                     break;
-                case (int)GridType.Double:
+                case GridType.Double:
                     typeTitle = Lang.GetValue(MoudleName.treasureHole, "holeDouble");
                     break;
-                case (int)GridType.Move:
+                case GridType.Move:
                     typeTitle = Lang.GetValue(MoudleName.treasureHole, "holeMove");
                     break;
-                case (int)GridType.Random:
+                case GridType.Random:
                     typeTitle = Lang.GetValue(MoudleName.treasureHole, "holeRandom");
                     break;
-                case (int)GridType.Shop:
+                case GridType.Shop:
                     typeTitle = Lang.GetValue(MoudleName.treasureHole, "holeShop");
                     break;
                 default:
@@ -107,18 +107,18 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
             string typeDesc = string.Empty;
             switch (type)
             {
-                case (int)GridType.Double:
+                case GridType.Double:
                     // Double tiles feed GridParams[0] and [1] into the tip, so both entries must
                     // exist.
                     typeDesc = Lang.GetValue(MoudleName.treasureHole, "holeDoubleTip", gridTemplate.GridParams[0], gridTemplate.GridParams[1]);
                     break;
-                case (int)GridType.Move:
+                case GridType.Move:
                     typeDesc = Lang.GetValue(MoudleName.treasureHole, "holeMoveTip");
                     break;
-                case (int)GridType.Random:
+                case GridType.Random:
                     typeDesc = Lang.GetValue(MoudleName.treasureHole, "holeRandomTip");
                     break;
-                case (int)GridType.Shop:
+                case GridType.Shop:
                     typeDesc = Lang.GetValue(MoudleName.treasureHole, "holeShopTip");
                     break;
                 default:

@@ -839,7 +839,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 
 			}
 
-			this.SetTimerClock((long)leftTime);
+			this.SetTimerClock(leftTime);
 
 			this.OnActivityStateChange();
 
@@ -875,7 +875,7 @@ namespace Assets.Scripts.Game.Moudles.ConsumeActivities
 			// read here.
 			this.UpDateUiInfos(score, rank, totalCycle, hasStore, this.MultiInt);
 
-			this.SetTimerClock((long)leftTime);
+			this.SetTimerClock(leftTime);
 
 			this.UpdateDiceCostItem(this.DiceCount, this.TotalDiceTimes);
 

@@ -65,7 +65,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
                 var template = HeroManager.Singleton.GetHeroTemplate(heroData.templateId);
                 var flag = HeroManager.Singleton.IsPlayerHero(heroData); 
                 var nameAlias = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_IMPROVE_LEVEL);
-                userLabel.text = Lang.GetValue(MoudleName.equipWindow, "clothing", ColorType.GetColorByStar((int)template.Star, HeroManager.Singleton.GetHeroName(nameAlias, template.Name, flag)));
+                userLabel.text = Lang.GetValue(MoudleName.equipWindow, "clothing", ColorType.GetColorByStar(template.Star, HeroManager.Singleton.GetHeroName(nameAlias, template.Name, flag)));
             }
             //属性
             var attrDic = EquipManager.Singleton.GetEquipLevelAttrs(commonItemData.level, equipItemTemplate);

@@ -77,7 +77,7 @@ namespace Assets.Scripts.Game.Moudles.Equipment
                 // value.
                 if (attrDic.ContainsKey(washAttr.effectPropKey))
                 {
-                    attrDic[washAttr.effectPropKey] += (double)washAttr.effectPropVal;
+                    attrDic[washAttr.effectPropKey] += washAttr.effectPropVal;
                 }
                 else
                 {

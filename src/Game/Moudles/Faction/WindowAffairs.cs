@@ -112,7 +112,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     this.promoteDeputyBtn.Label = Lang.GetValue(MoudleName.faction, "promoteDeputy");
 				}
 			}
-			else if(this.PlayerDataType == 2 && (int)this.MemberData.guildRank >2)//副会长 操作 普通成员
+			else if(this.PlayerDataType == 2 && this.MemberData.guildRank >2)//副会长 操作 普通成员
 			{
 				bgSprite.height = 409;
 				bg1Sprite.height = 303;
@@ -124,7 +124,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				privatBtn.transform.localPosition = new Vector3(0f,45f,0f);
 				outBtn.transform.localPosition = new Vector3(0f,-60f,0f);
 			}
-			else if((int)this.PlayerDataType > 1 && this.MemberData.guildRank == 1)//副会长、普通成员 操作 会长
+			else if(this.PlayerDataType > 1 && this.MemberData.guildRank == 1)//副会长、普通成员 操作 会长
 			{
 				bgSprite.height = 409;
 				bg1Sprite.height = 303;
@@ -136,7 +136,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				promoteDeputyBtn.gameObject.SetActive(false);
 				outBtn.gameObject.SetActive(false);
 			}
-			else if((int)this.PlayerDataType>2 || ((int)this.PlayerDataType==2&&this.MemberData.guildRank==2))//普通成员 操作 副会长|| 副会长操作 副会长
+			else if(this.PlayerDataType>2 || (this.PlayerDataType==2&&this.MemberData.guildRank==2))//普通成员 操作 副会长|| 副会长操作 副会长
 			{
 				bgSprite.height = 323;
 				bg1Sprite.height = 223;

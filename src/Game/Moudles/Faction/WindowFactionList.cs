@@ -143,7 +143,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// </summary>
         void UpdateAvoidTiem()
         {
-            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.AVOID_FACTION_REQUEST);
+            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData(BuffType.AVOID_FACTION_REQUEST);
             var interimLeftTime = firedData != null ? firedData.deadLine - TimeUtils.GetServerTimeStampNow : 0;
             coldTimeTrans.gameObject.SetActive(interimLeftTime > 0);
             // Handlers are detached from the old clock first, so a rebuilt clock does not fire
@@ -173,7 +173,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// </summary>
         void UpdateAvoidTime(MessageObject eb)
         {
-            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.AVOID_FACTION_REQUEST);
+            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData(BuffType.AVOID_FACTION_REQUEST);
             var interimLeftTime = firedData != null ? firedData.deadLine - TimeUtils.GetServerTimeStampNow : 0;
             coldTimeTrans.gameObject.SetActive(interimLeftTime > 0);
             if (aviodClock != null)
@@ -246,7 +246,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         void OnCreate(object sender,EventArgs e)
         {
             // Creating a guild is blocked while the leave cooldown runs.
-            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.AVOID_FACTION_REQUEST);
+            var firedData = PlayerModelLocator.Singleton.GetBuffMsgData(BuffType.AVOID_FACTION_REQUEST);
             var interimLeftTime = firedData != null ? firedData.deadLine - TimeUtils.GetServerTimeStampNow : 0;
             if (interimLeftTime > 0)
             {
@@ -493,7 +493,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             void OnRequestClick(object sender,EventArgs e)
             {
                 // Requests and withdrawals are both blocked while the leave cooldown runs.
-                var firedData = PlayerModelLocator.Singleton.GetBuffMsgData((int)BuffType.AVOID_FACTION_REQUEST);
+                var firedData = PlayerModelLocator.Singleton.GetBuffMsgData(BuffType.AVOID_FACTION_REQUEST);
                 var interimLeftTime = firedData != null ? firedData.deadLine - TimeUtils.GetServerTimeStampNow : 0;
                 if (interimLeftTime > 0)
                 {

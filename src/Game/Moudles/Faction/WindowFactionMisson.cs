@@ -604,7 +604,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 int targetStatus = guildQuestInfoMsg.destInfos[0].intParam;
                 List<int> modifyInfo = new List<int>() { missionId, targetStatus, itemCount, pos };
                 int type = guildQuestInfoMsg.destInfos[0].destType;
-                if (type == (int)MissionType.Item)
+                if (type == MissionType.Item)
                 {
                     string destExtraInfo = guildQuestInfoMsg.destInfos[0].extraInfo;
                     bagType = 0;
@@ -653,7 +653,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             {
                 int type = guildQuestInfoMsg.destInfos[0].destType;
                 // Only stage-clear quests can start a fight from here.
-                if (type == (int)MissionType.Fight)
+                if (type == MissionType.Fight)
                 {
                     //进行副本挑战
                     int raidStageId = guildQuestInfoMsg.destInfos[0].intParam;
@@ -862,14 +862,14 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 simpleButton_AcceptMission.SetPressedSkinSprite("btn_green");
                 ShowAddAnim(false);
 
-                if (missionStatus == (int)Missionstatus.UnGet)
+                if (missionStatus == Missionstatus.UnGet)
                 {
                     simpleButton_Finish.gameObject.SetActive(false);
                 }
                 // An in-progress hand-in quest shows the pulsing add slot and the gold finish
                 // button. An in-progress stage quest shows fight and finish instead.
-                if (missionStatus == (int)Missionstatus.DoingNow &&
-                        guildQuestInfoMsg.destInfos[0].destType == (int)MissionType.Item)
+                if (missionStatus == Missionstatus.DoingNow &&
+                        guildQuestInfoMsg.destInfos[0].destType == MissionType.Item)
                 {
                     icon.Source = string.Empty;
                     frameSprite.spriteName = "frame_gold";
@@ -881,8 +881,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     simpleButton_AcceptMission.SetNormalSkinSprite("btn_red");
                     simpleButton_AcceptMission.SetPressedSkinSprite("btn_red");
                 }
-                else if (missionStatus == (int)Missionstatus.DoingNow &&
-                        guildQuestInfoMsg.destInfos[0].destType == (int)MissionType.Fight)
+                else if (missionStatus == Missionstatus.DoingNow &&
+                        guildQuestInfoMsg.destInfos[0].destType == MissionType.Fight)
                 {
                     simpleButton_Finish.gameObject.SetActive(true);
                     simpleButton_Fight.gameObject.SetActive(true);
@@ -890,19 +890,19 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     simpleButton_AcceptMission.SetNormalSkinSprite("btn_red");
                     simpleButton_AcceptMission.SetPressedSkinSprite("btn_red");
                 }
-                else if (missionStatus == (int)Missionstatus.UnGet)
+                else if (missionStatus == Missionstatus.UnGet)
                 {
                     simpleButton_Fight.gameObject.SetActive(false);
                     uiFactoionAddTransform.gameObject.SetActive(false);
                 }
-                else if (missionStatus == (int)Missionstatus.Complete && 
-                            guildQuestInfoMsg.destInfos[0].destType == (int)MissionType.Fight)
+                else if (missionStatus == Missionstatus.Complete && 
+                            guildQuestInfoMsg.destInfos[0].destType == MissionType.Fight)
                 {
                     simpleButton_Finish.gameObject.SetActive(false);
                     uiFactoionAddTransform.gameObject.SetActive(false);
                 }
-                else if (missionStatus == (int)Missionstatus.Complete &&
-                         guildQuestInfoMsg.destInfos[0].destType == (int)MissionType.Item)
+                else if (missionStatus == Missionstatus.Complete &&
+                         guildQuestInfoMsg.destInfos[0].destType == MissionType.Item)
                 {
                     simpleButton_Finish.gameObject.SetActive(false);
                     uiFactoionAddTransform.gameObject.SetActive(false);
@@ -953,7 +953,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 label_MissionStarNum.text = guildQuestInfoMsg.star.ToString();
                 this.guildQuestInfoMsg = guildQuestInfoMsg;
                 // Finished quests show full progress whatever count the message holds.
-                if (guildQuestInfoMsg.status == (int)Missionstatus.Complete)
+                if (guildQuestInfoMsg.status == Missionstatus.Complete)
                 {
                     label_MissonProgress.text = guildQuestInfoMsg.destInfos[0].destReqNum + "/" + guildQuestInfoMsg.destInfos[0].destReqNum;
                 }
@@ -999,7 +999,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 simpleButton_AcceptMission.Label = Missionstatus.ReturnButtonStatusName(missionStatus);
                 // An untaken quest can be accepted only when no other quest is active and at least
                 // one finish remains today.
-                if (missionStatus == (int)Missionstatus.UnGet)
+                if (missionStatus == Missionstatus.UnGet)
                 {
                     if (isCanGet)
                         BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction,"tipSureAbandon"));
@@ -1018,11 +1018,11 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     }
                         
                 }
-                else if (missionStatus == (int)Missionstatus.DoingNow)
+                else if (missionStatus == Missionstatus.DoingNow)
                 {
                     Message.Message.GuildCGMessage.CG_GUILD_QUEST_OPERATE(guildQuestInfoMsg.id, 3);
                 }
-                else if (missionStatus == (int)Missionstatus.Complete)
+                else if (missionStatus == Missionstatus.Complete)
                 {
                     // Claiming opens the reward window with the quest id, the contribution amount
                     // and the silver amount, in that order.
@@ -1034,7 +1034,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             void FinishNow(object sender, EventArgs e)
             {
                 //可上交的显示领取按钮
-                if (missionStatus == (int)Missionstatus.DoingNow)
+                if (missionStatus == Missionstatus.DoingNow)
                 {
                     GameUtils.CostGoldConfirmDelegate call_func = () =>
                     {

@@ -111,7 +111,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				// were.
 				if (result == 1)
 				{
-					if (buildingId == (int) FactionBuildingType.Faction_Hall)
+					if (buildingId == FactionBuildingType.Faction_Hall)
 					{
 						factionHallCurLevel = (byte) buildingLevel;
 					}
@@ -128,9 +128,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			{
 				// Cached levels are only raised toward the manager's values, never lowered. A
 				// level-up message that arrived before the manager updated therefore still wins.
-				if (factionHallCurLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall))
+				if (factionHallCurLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall))
 				{
-					factionHallCurLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall);
+					factionHallCurLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall);
 				}
 
 				if (curBuildingLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId(thisguildBuildingData.buildingId))
@@ -140,13 +140,13 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 				// A non-hall building may not reach the hall's level. Example: hall at 3 and bank
 				// at 3 means the bank is refused and the player is told to upgrade the hall first.
-				if (curBuildingLevel == factionHallCurLevel && thisguildBuildingData.buildingId != (int) FactionBuildingType.Faction_Hall)
+				if (curBuildingLevel == factionHallCurLevel && thisguildBuildingData.buildingId != FactionBuildingType.Faction_Hall)
 				{
 					BubbleManager.Instance.ShowBubble(
 						string.Format(
 							Lang.GetValue(MoudleName.faction, "tipLevelUpHallFirst"),
 							FactionBuildingType.ReturnBuildingName(thisguildBuildingData.buildingId),
-							FactionBuildingType.ReturnBuildingName((int) FactionBuildingType.Faction_Hall)));
+							FactionBuildingType.ReturnBuildingName(FactionBuildingType.Faction_Hall)));
 					return;
 				}
 
@@ -163,7 +163,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 
 				// The equal case has already returned above, so this branch only catches a
 				// building that is above the hall level.
-				if (curBuildingLevel >= factionHallCurLevel && thisguildBuildingData.buildingId != (int) FactionBuildingType.Faction_Hall)
+				if (curBuildingLevel >= factionHallCurLevel && thisguildBuildingData.buildingId != FactionBuildingType.Faction_Hall)
 				{
 					BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipLevelUpHallFirst"));
 				}
@@ -189,7 +189,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			{
 				var tip = true;
 				var need_player_level = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL); //需要个人等级
-				var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall); //需要大厅等级
+				var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall); //需要大厅等级
 
 				var need_player_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedPersonalLevel;
 				var need_hall_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedGuildLevel;
@@ -207,11 +207,11 @@ namespace Assets.Scripts.Game.Moudles.Faction
 					tip = false;
 				}
 
-				if (buildingType == (int) FactionBuildingType.Faction_Granary)
+				if (buildingType == FactionBuildingType.Faction_Granary)
 				{
-					var Xiulian_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Shop);//银行
-                    var Bangpai_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_GuanGongDian);//修炼室
-                    var Juntuan_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Misson);//商店
+					var Xiulian_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Shop);//银行
+                    var Bangpai_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_GuanGongDian);//修炼室
+                    var Juntuan_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Misson);//商店
                     // If the guild template is missing this stays 0, so every level passes and the
                     // granary counts as open.
                     var granaryOpenNeedLevel = 0;
@@ -241,9 +241,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			public void SetFactionData(GuildBuildingData guildBuildingData)
 			{
 				//避免所有公会建筑基础等级为0的数据行为不一致问题。添加条件约束
-				if (factionHallCurLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall))
+				if (factionHallCurLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall))
 				{
-					factionHallCurLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall);
+					factionHallCurLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall);
 				}
 
 				if (curBuildingLevel <= GuildManager.Singleton.GetBuildingCurLevelByBuildingId(guildBuildingData.buildingId))
@@ -267,7 +267,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				var needContribLevelUp = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(guildBuildingData.buildingId, buildingCurLevel)
 					                                   .BuildingLevelUpNeedContrib;
 
-				if (guildBuildingData.buildingId != (int) FactionBuildingType.Faction_Hall)
+				if (guildBuildingData.buildingId != FactionBuildingType.Faction_Hall)
 				{
 					canLevelUp = totalContirb >= needContribLevelUp;
 				}
@@ -478,7 +478,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 		{
 			if (GuildModelLocator.Singleton.OpenSkill)
 			{
-				var xiulianLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int)FactionBuildingType.Faction_Hall);
+				var xiulianLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall);
 				var OpenNeedLevel = GuildManager.Singleton.GetGuildTemplate().GuildSkillOpenLv;
 				if (xiulianLevel < OpenNeedLevel)
 				{
@@ -652,21 +652,21 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			{
 				switch (data.buildingId)
 				{
-					case (int)FactionBuildingType.Faction_Hall:
+					case FactionBuildingType.Faction_Hall:
 						factionItem0.SetFactionData(data);
 						break;
-					case (int)FactionBuildingType.Faction_Shop:
+					case FactionBuildingType.Faction_Shop:
 						factionItem1.SetFactionData(data);
 						break;
-					case (int)FactionBuildingType.Faction_GuanGongDian:
+					case FactionBuildingType.Faction_GuanGongDian:
 						factionItem2.SetFactionData(data);
 						break;
-					case (int)FactionBuildingType.Faction_Misson:
+					case FactionBuildingType.Faction_Misson:
 						factionItem3.SetFactionData(data);
 						break;
 					// Granary data is skipped when the feature is off, because factionItem5 is
 					// null in that case.
-					case (int)FactionBuildingType.Faction_Granary:
+					case FactionBuildingType.Faction_Granary:
 						if (GuildModelLocator.Singleton.OpenGranary)
 						{
 							factionItem5.SetFactionData(data);
@@ -674,9 +674,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
 						break;
 					// Training center has no card; only the raid lock icon tracks whether the hall
 					// reaches the center's required guild level.
-					case (int)FactionBuildingType.Faction_Raid:
-						var building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int)FactionBuildingType.Faction_Hall);
-						var need_guild_level = GuildManager.Singleton.GuildBuildingConfigTemplates((int)FactionBuildingType.Faction_Raid).NeedGuildLevel;
+					case FactionBuildingType.Faction_Raid:
+						var building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall);
+						var need_guild_level = GuildManager.Singleton.GuildBuildingConfigTemplates(FactionBuildingType.Faction_Raid).NeedGuildLevel;
 						var tip = building_level < need_guild_level;
 						spriteLockFactionRaid.gameObject.SetActive(tip);
 						break;
@@ -692,7 +692,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 			//获取名称
 			var name = FactionBuildingType.ReturnBuildingName(buildingType);
 			var need_player_level = PlayerModelLocator.Singleton.GetProperty(Assets.Scripts.Game.Constant.RoleProperties.CHARACTER_LEVEL); //需要个人等级
-			var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Hall); //需要大厅等级
+			var need_hall_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall); //需要大厅等级
 
 			var need_player_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedPersonalLevel;
 			var need_hall_level_sum = GuildManager.Singleton.GuildBuildingConfigTemplates(buildingType).NeedGuildLevel;
@@ -706,11 +706,11 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				return tip;
 			}
 
-			if (buildingType == (int) FactionBuildingType.Faction_Granary)
+			if (buildingType == FactionBuildingType.Faction_Granary)
 			{
-				var Xiulian_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Shop);//银行
-                var Bangpai_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_GuanGongDian);//修炼室
-                var Juntuan_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int) FactionBuildingType.Faction_Misson);//商店
+				var Xiulian_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Shop);//银行
+                var Bangpai_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_GuanGongDian);//修炼室
+                var Juntuan_building_level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Misson);//商店
 
                 var granaryOpenNeedLevel = 0;
 				var guildtemplate = GuildManager.Singleton.GetGuildTemplate();
@@ -746,21 +746,21 @@ namespace Assets.Scripts.Game.Moudles.Faction
 					WindowManager.ToggleView(Assets.Scripts.Game.Constant.WindowType.WINDOW_FACTIONHALL, null);
 					break;
 				case "02":
-					var tip = CheckBuildingOpen((int) FactionBuildingType.Faction_Shop);
+					var tip = CheckBuildingOpen(FactionBuildingType.Faction_Shop);
 					if (tip)
 					{
 						WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_SHOP);
 					}
 					break;
 				case "03":
-					tip = CheckBuildingOpen((int) FactionBuildingType.Faction_GuanGongDian);
+					tip = CheckBuildingOpen(FactionBuildingType.Faction_GuanGongDian);
 					if (tip)
 					{
 						WindowManager.ToggleView(Constant.WindowType.WINDOW_GUANGONGDIAN);
 					}
 					break;
 				case "04":
-					tip = CheckBuildingOpen((int) FactionBuildingType.Faction_Misson);
+					tip = CheckBuildingOpen(FactionBuildingType.Faction_Misson);
 					if (tip)
 					{
 						WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTIONMISSION);
@@ -777,7 +777,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 						return;
 					}
 
-					tip = CheckBuildingOpen((int) FactionBuildingType.Faction_Raid);
+					tip = CheckBuildingOpen(FactionBuildingType.Faction_Raid);
 					if (tip)
 					{
 						WindowManager.ShowWindow(Constant.WindowType.WINDOW_FACTION_SELECT_MAP, null);
@@ -786,7 +786,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				case "06":
 					if (GuildModelLocator.Singleton.OpenGranary)
 					{
-						tip = CheckBuildingOpen((int) FactionBuildingType.Faction_Granary);
+						tip = CheckBuildingOpen(FactionBuildingType.Faction_Granary);
 						if (tip)
 						{
 							WindowManager.ToggleView(Constant.WindowType.WINDOW_FACTION_GRANARY);
@@ -1094,8 +1094,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
 				RefreshLevelUp(buildingLevel, buildingId);
 				BubbleManager.Instance.ShowBubble(Lang.GetValue(MoudleName.faction, "tipLevelUpSuccess"));
 
-				var xiulianLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId((int)FactionBuildingType.Faction_Hall);
-				var tip = xiulianLevel < GuildManager.Singleton.GuildBuildingConfigTemplates((int)FactionBuildingType.Faction_Raid).NeedGuildLevel;
+				var xiulianLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall);
+				var tip = xiulianLevel < GuildManager.Singleton.GuildBuildingConfigTemplates(FactionBuildingType.Faction_Raid).NeedGuildLevel;
 				spriteLockFactionRaid.gameObject.SetActive(tip);
 			}
 			else

@@ -174,7 +174,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
             WindowFormation.PositionIndex = index;
             if (this.SwapPageOrIndexChanged != null)
             {
-                this.SwapPageOrIndexChanged((int) index);
+                this.SwapPageOrIndexChanged(index);
             }
             if (this.viewFriendInfoData != null)
             {
@@ -201,7 +201,7 @@ namespace Assets.Scripts.Game.Moudles.Formation
         {
             if (this.SwapPageOrIndexChanged != null)
             {
-                this.SwapPageOrIndexChanged((int) index);
+                this.SwapPageOrIndexChanged(index);
             }
             if (this.viewFriendInfoData != null)
             {

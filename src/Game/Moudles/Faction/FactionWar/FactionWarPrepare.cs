@@ -131,12 +131,12 @@ namespace  Assets.Scripts.Game.Moudles.Faction.FactionWar
             // The qualification block and the current-round block are mutually exclusive: exactly
             // one is active for any state value.
             int currentStae = Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarCurrentState;
-            this.theQualification.SetActive(currentStae == (int)FactionWarState.InSignUp);
-            this.currentRound.SetActive(currentStae != (int)FactionWarState.InSignUp);
+            this.theQualification.SetActive(currentStae == FactionWarState.InSignUp);
+            this.currentRound.SetActive(currentStae != FactionWarState.InSignUp);
 
-            this.inBattleTipLabel.gameObject.SetActive(currentStae == (int)FactionWarState.InBattle);
+            this.inBattleTipLabel.gameObject.SetActive(currentStae == FactionWarState.InBattle);
 
-            this.timeTipLabel.text = currentStae == (int)FactionWarState.InSignUp ?
+            this.timeTipLabel.text = currentStae == FactionWarState.InSignUp ?
                 Lang.GetValue(MoudleName.factionWar, "timeTip1") : Lang.GetValue(MoudleName.factionWar, "timeTip2");
             this.guildConditionLab.text = Lang.GetValue(MoudleName.factionWar,"conditionTip",
                 Assets.Scripts.Game.Message.ModelLocator.GuildModelLocator.Singleton.FactionWarNeedGuildLevel,
