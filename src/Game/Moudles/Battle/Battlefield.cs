@@ -954,7 +954,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
             {
                 if (obj != null)
                 {
-                    this.obj = GameObject.Instantiate(obj) as GameObject;
+                    this.obj = GameObject.Instantiate(obj);
                     // Measured on the instance before parenting, so the value reflects the
                     // prefab's own particle settings.
                     duration = ParticleSystemLength(this.obj.transform);

@@ -237,7 +237,7 @@ namespace Assets.Scripts.Game.Moudles.Boss
             WorldbossCGMessage.CG_WORLD_BOSS_SHOW_RANK_BONUS();
             WorldBossLocator.Instance.totolKill = (int) obj[0];
             var data = (List<WorldBossMsgInfoData>)obj[2];
-            bossInfo = (WorldBossMsgInfoData)data[0];
+            bossInfo = data[0];
             ShowBossInfo();
             this.panelInfo.IsActive = false;
             this.panelRank.IsActive = true;
