@@ -74,7 +74,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             // full bar (exp exactly equal to ExpMax) is shown as the next level with an empty bar.
             // With building 6 at 3, plot at 2 and exp 100 of 100, this shows level 3 and 0
             // progress. The change is written into the shared GranaryData object.
-            int guildLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(6);
+            int guildLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Granary);
             if (guildLevel > GranaryData.level && GranaryData.exp == template.ExpMax)
             {
                 GranaryData.exp = 0;

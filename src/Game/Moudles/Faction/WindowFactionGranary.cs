@@ -563,9 +563,9 @@ namespace Assets.Scripts.Game.Moudles.Faction
         {
             // The building with id 6 is the one whose level and upgrade template drive this
             // window. RefreshUI and UpdateGranaryProps both use it.
-            int level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(6);
+            int level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Granary);
             labelLevel.Content = level.ToString();
-            levelNeedLab.Content = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(6, level).BuildingLevelUpNeedContrib.ToString();
+            levelNeedLab.Content = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(FactionBuildingType.Faction_Granary, level).BuildingLevelUpNeedContrib.ToString();
             myGranaryLab.Content = GuildModelLocator.Singleton.PersonalProvisions.ToString();
             totalFactionLab.Content = DataTypeHelper.formatRound(GuildModelLocator.Singleton.curTotalContirb);
 
@@ -621,8 +621,8 @@ namespace Assets.Scripts.Game.Moudles.Faction
         /// </summary>
         private void UpdateGranaryProps()
         {
-            int level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(6);
-            Template.guild.GuildBuildingLevelUpTemplate levelUpTemplate = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(6, level);
+            int level = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Granary);
+            Template.guild.GuildBuildingLevelUpTemplate levelUpTemplate = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(FactionBuildingType.Faction_Granary, level);
             if (levelUpTemplate != null)
             {
                 // The first effect parameter of the building level template is parsed as the
