@@ -333,7 +333,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 // Flags are gated by the current level of building id 1. A flag is available once
                 // that level is at least FlagLevel; for example, level 3 unlocks flags up to
                 // FlagLevel 3.
-                var templevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(1);
+                var templevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall);
                 if (templevel >= flagTemplate.FlagLevel)
                 {
                     // One colour is used for unlocked flags and the other marks flags that are
@@ -360,7 +360,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             // Clicking the flag that is already current does nothing, so no request is sent.
             if (flagTemplate.FlagId == GuildModelLocator.Singleton.guidData.flagId) return;
 
-            var templevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(1);
+            var templevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall);
             if (templevel >= flagTemplate.FlagLevel)
             {
                 // The local selection is updated first and then the request goes out. The

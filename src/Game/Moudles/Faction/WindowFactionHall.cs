@@ -302,7 +302,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
         private void RefreshFactionInfo()
         {
             GuildData gDData = GuildModelLocator.Singleton.guidData;
-            int guildBuildingLv = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(1);
+            int guildBuildingLv = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall);
             // The level shown is the larger of the guild data level and building 1's level.
             if (gDData.level < guildBuildingLv)
             {
@@ -316,13 +316,13 @@ namespace Assets.Scripts.Game.Moudles.Faction
             label_WeekContrib.text = DataTypeHelper.formatRound(GuildModelLocator.Singleton.curWeekContrib);
             // One below levelUpLimit counts as the top level, so no next-level cost is shown. The
             // needed points come from building 1's template at its current level.
-            if (GuildManager.Singleton.GetBuildingCurLevelByBuildingId(1) == GuildModelLocator.Singleton.levelUpLimit - 1)
+            if (GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall) == GuildModelLocator.Singleton.levelUpLimit - 1)
             {
                 label_UpGradeNeeded.text = "--";
             }
             else
             {
-                label_UpGradeNeeded.text = DataTypeHelper.formatRound(GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(1, GuildManager.Singleton.GetBuildingCurLevelByBuildingId(1)).BuildingLevelUpNeedContrib);
+                label_UpGradeNeeded.text = DataTypeHelper.formatRound(GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(FactionBuildingType.Faction_Hall, GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Hall)).BuildingLevelUpNeedContrib);
             }
             label_GXValue.text = DataTypeHelper.formatRound(GuildModelLocator.Singleton.curSelfContirb).ToString();
 

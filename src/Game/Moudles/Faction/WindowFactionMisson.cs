@@ -371,11 +371,11 @@ namespace Assets.Scripts.Game.Moudles.Faction
             //公会贡献
             label_ConstructionValue.text = GuildModelLocator.Singleton.guidData.totalContrib.formatRound().ToString();
             //获取总部建筑等级
-            int lv = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(4);
+            int lv = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Misson);
             label_Lv.text = lv.ToString();
 
             //升级需要公会贡献
-            if (GuildManager.Singleton.GetBuildingCurLevelByBuildingId(4) == GuildModelLocator.Singleton.levelUpLimit-1)
+            if (GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_Misson) == GuildModelLocator.Singleton.levelUpLimit-1)
             {
                 label_LevelUpNeedValue.text = "--";
             }
@@ -383,7 +383,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             {
                 // This looks up the upgrade template for the building's current level. It is only
                 // reached when the level is below the cap.
-                label_LevelUpNeedValue.text = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(4, lv).BuildingLevelUpNeedContrib.formatRound().ToString() ;
+                label_LevelUpNeedValue.text = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(FactionBuildingType.Faction_Misson, lv).BuildingLevelUpNeedContrib.formatRound().ToString() ;
             }
             var gt = GuildManager.Singleton.GetGuildTemplate();
             int extraRefreshCost = gt.RefreshGuildQuestNeedGold;

@@ -139,7 +139,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             // Building 3 is the shrine; its level is read straight after the request, so it comes
             // from the client model and not from this reply.
             GuildCGMessage.CG_GUILD_BUILDING(3);
-            curBuildLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(3);
+            curBuildLevel = GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_GuanGongDian);
             int hasGolden = PlayerModelLocator.Singleton.TotalGold;
             goldenItem.SetValue(hasGolden);
             label_GXValue.text = GuildModelLocator.Singleton.curSelfContirb.ToString();//个人贡献
@@ -212,13 +212,13 @@ namespace Assets.Scripts.Game.Moudles.Faction
             label_LvValue.text = curBuildLevel.ToString();
             // At the level just below the level-up limit no next level is shown and the cost reads
             // "--"; otherwise the level-up template for the current level gives the cost.
-            if (GuildManager.Singleton.GetBuildingCurLevelByBuildingId(3) == GuildModelLocator.Singleton.levelUpLimit - 1)
+            if (GuildManager.Singleton.GetBuildingCurLevelByBuildingId(FactionBuildingType.Faction_GuanGongDian) == GuildModelLocator.Singleton.levelUpLimit - 1)
             {
                 label_LevelUpNeedValue.text = "--";
             }
             else
             {
-                label_LevelUpNeedValue.text = DataTypeHelper.formatRound(GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(3, curBuildLevel).BuildingLevelUpNeedContrib);
+                label_LevelUpNeedValue.text = DataTypeHelper.formatRound(GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(FactionBuildingType.Faction_GuanGongDian, curBuildLevel).BuildingLevelUpNeedContrib);
             }
 
             label_CanBaidRewardValue.text = todayFactionTotalCanBai + Lang.GetValue(MoudleName.faction, "labelFen");
@@ -380,7 +380,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                 uiEffect.CustomDestroy(1.5f);
                 // The drop id is read from the shrine level at the moment of success and parsed as
                 // an int after the delay; a non-numeric value throws then.
-                string dropId = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(3, curBuildLevel).BuildingEffect.Param2st;
+                string dropId = GuildManager.Singleton.GetLevelUpTemplateByBuildingIdAndLevel(FactionBuildingType.Faction_GuanGongDian, curBuildLevel).BuildingEffect.Param2st;
                 // The rotation and effect both last 1.5 seconds; the coin is reset to zero
                 // rotation before the prize tip opens.
                 GameUtils.DelayExcute(1.5f, delegate
