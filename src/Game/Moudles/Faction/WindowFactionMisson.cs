@@ -278,17 +278,17 @@ namespace Assets.Scripts.Game.Moudles.Faction
             // The bottom panel opens on the first quest whose status is not 0, checked in list
             // order. If all three are 0, it falls back to quest 0. This method reads indexes 0 to
             // 2 directly, so a non-empty list must hold at least three entries.
-            if (guildQuestInfoMsgs[0].status != 0)
+            if (guildQuestInfoMsgs[0].status != Missionstatus.UnGet)
             {
                 factionMissionItemInfo.RefreshUI(canFinishCount, guildQuestInfoMsgs[0]);
                 SetMissionUIClicked(0);
             }
-            else if (guildQuestInfoMsgs[1].status != 0)
+            else if (guildQuestInfoMsgs[1].status != Missionstatus.UnGet)
             {
                 factionMissionItemInfo.RefreshUI(canFinishCount, guildQuestInfoMsgs[1]);
                 SetMissionUIClicked(1);
             }
-            else if (guildQuestInfoMsgs[2].status != 0)
+            else if (guildQuestInfoMsgs[2].status != Missionstatus.UnGet)
             {
                 factionMissionItemInfo.RefreshUI(canFinishCount, guildQuestInfoMsgs[2]);
                 SetMissionUIClicked(2);
@@ -596,7 +596,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             {
                 // Status 2 means the item has already been handed in, so the add slot does
                 // nothing.
-                if (missionStatus == 2)
+                if (missionStatus == Missionstatus.Complete)
                     return;
                 int missionId = guildQuestInfoMsg.id;
                 // The first destination's intParam is passed as the second field of the modify
@@ -783,7 +783,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
                     missionStatus = status;
                     // After a hand-in, progress shows as full and the slot shows the item that was
                     // picked in the hand-in window.
-                    if (status == 2)
+                    if (status == Missionstatus.Complete)
                     {
                         //任务领取后，顶端部分显示物品，需要的物品和已上交的数量变为一致
                         uiFactoionAddTransform.gameObject.SetActive(true);
@@ -977,12 +977,12 @@ namespace Assets.Scripts.Game.Moudles.Faction
             private bool isCanGetMission()
             {
                 bool result = false;
-                List<GuildQuestInfoMsg> list = GuildModelLocator.Singleton.guildQuestInfoMsgs;
+                List<GuildQuestInfoMsg> quests = GuildModelLocator.Singleton.guildQuestInfoMsgs;
                 // This returns true when any of the three quests has a status other than 0. One
                 // quest already taken blocks accepting another.
-                foreach (GuildQuestInfoMsg i in list)
+                foreach (GuildQuestInfoMsg quest in quests)
                 {
-                    if (i.status != 0)
+                    if (quest.status != Missionstatus.UnGet)
                     {
                         result = true;
                         break;
