@@ -517,10 +517,10 @@ namespace Assets.Scripts.Game.Moudles.Battle
             List<BattlefieldGrid> grid = battlefield.GetCellGrid(cellIdx);
             if (grid != null)
             {
-                var f = grid[gridIdx];
-                if (f != null)
+                var targetGrid = grid[gridIdx];
+                if (targetGrid != null)
                 {
-                    return f.pos;
+                    return targetGrid.pos;
                 }
             }
             return Vector3.zero;

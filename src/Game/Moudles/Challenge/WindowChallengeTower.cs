@@ -87,10 +87,10 @@ namespace Assets.Scripts.Game.Moudles.Challenge
 
         public void OnPropertyChangeToFlagState()
         {
-            WindowPanJun w = WindowManager.GetWindow(WindowType.WINDOW_PANJUN) as WindowPanJun;
-            if (w != null)
+            WindowPanJun panJunWindow = WindowManager.GetWindow(WindowType.WINDOW_PANJUN) as WindowPanJun;
+            if (panJunWindow != null)
             {
-                w.SetMeritoriousFlagState();
+                panJunWindow.SetMeritoriousFlagState();
             }
             if (wuShuangFlag == null || supressFlag == null || lingDiFlag == null)
             {
