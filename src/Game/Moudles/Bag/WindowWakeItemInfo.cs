@@ -155,8 +155,7 @@ namespace Assets.Scripts.Game.Moudles.Bag
             string msg = (string) eb.MsgValue;
             if (!string.IsNullOrEmpty(msg))
             {
-                Object obj = Json.Deserialize(msg);
-                var objDic = obj as Dictionary<string, Object>;
+                var objDic = Json.Deserialize(msg) as Dictionary<string, Object>;
                 // A missing "id" key gives 0, which is taken as no match.
                 int id = objDic.ContainsKey("id") ? Convert.ToInt32(objDic["id"]):0;
                 if (id == awakeItemTemplate.Id && HeroUuid != 0)
