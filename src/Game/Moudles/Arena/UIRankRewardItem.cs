@@ -47,11 +47,11 @@ namespace Assets.Scripts.Game.Moudles.Arena
             }
             // This line dereferences rankRewardData, so a null argument throws here.
             int rank = rankRewardData.Rank;
-            bool flag = rank == -1;
-            this.rankLbl.text = flag ? Lang.GetValue(MoudleName.panjun, "notInRank2", new object[0]) : rank.ToString();
+            bool notInRank = rank == -1;
+            this.rankLbl.text = notInRank ? Lang.GetValue(MoudleName.panjun, "notInRank2", new object[0]) : rank.ToString();
             // The not-ranked check must come before the rank == 0 branch, because -1 would
             // otherwise fall through to the reward branch.
-            if ((rank > this.RewardOfMinRank) || flag)
+            if ((rank > this.RewardOfMinRank) || notInRank)
             {
                 this.dropInfosDisplay.Hide();
                 this.rewardOfMinRankTipLbl.enabled = true;

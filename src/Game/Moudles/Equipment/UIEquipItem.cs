@@ -63,9 +63,9 @@ namespace Assets.Scripts.Game.Moudles.Equipment
             if (heroData != null)
             {
                 var template = HeroManager.Singleton.GetHeroTemplate(heroData.templateId);
-                var flag = HeroManager.Singleton.IsPlayerHero(heroData); 
-                var nameAlias = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_IMPROVE_LEVEL);
-                userLabel.text = Lang.GetValue(MoudleName.equipWindow, "clothing", ColorType.GetColorByStar(template.Star, HeroManager.Singleton.GetHeroName(nameAlias, template.Name, flag)));
+                var isPlayerHero = HeroManager.Singleton.IsPlayerHero(heroData); 
+                var improveLevel = HeroManager.Singleton.GetHeroProperty(heroData, RoleProperties.HERO_IMPROVE_LEVEL);
+                userLabel.text = Lang.GetValue(MoudleName.equipWindow, "clothing", ColorType.GetColorByStar(template.Star, HeroManager.Singleton.GetHeroName(improveLevel, template.Name, isPlayerHero)));
             }
             //属性
             var attrDic = EquipManager.Singleton.GetEquipLevelAttrs(commonItemData.level, equipItemTemplate);

@@ -1111,17 +1111,17 @@ namespace Assets.Scripts.Game.Moudles.Faction
 		private void GC_MODIFY_GUILD_MESSAGE(MessageObject eb)
 		{
 			var data = eb.MsgValue as object[];
-			var btnlevel = (byte)data[0];
-			var flag = (byte)data[1];
+			var messageKind = (byte)data[0];
+			var result = (byte)data[1];
 			var msg = (string) data[2];
-			if (flag == 1)
+			if (result == 1)
 			{
-				if (btnlevel == 1)
+				if (messageKind == 1)
 				{
 					label_BroadCast.text = GuildModelLocator.Singleton.Announcement;
 					TipManager.Instance.Bubble(Lang.GetValue(MoudleName.faction, "tipChangeGongGaoSuccess"), null, CSS.Styles.STYLE_GREEN_TIP_Label);
 				}
-				else if (btnlevel == 2)
+				else if (messageKind == 2)
 				{
 					TipManager.Instance.Bubble(Lang.GetValue(MoudleName.faction, "tipChangeXuanYanSuccess"), null, CSS.Styles.STYLE_GREEN_TIP_Label);
 				}
