@@ -100,7 +100,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
                 // The board is parked far off screen and scaled to zero until ResetUiNameBorad or
                 // Show makes it visible, so a freshly made fighter shows no stray header.
                 this.uiNameBoard.SetPosition(new Vector3(0f, -1000000f, 0f));
-                this.uiNameBoard.Show(((FaceBattle)FaceUIManager.Instance.GetUIElement(2)).ViewRoot.transform);
+                this.uiNameBoard.Show(((FaceBattle)FaceUIManager.Instance.GetUIElement(Constant.FaceUIType.BATTLE_FACE)).ViewRoot.transform);
                 this.uiNameBoard.ViewRoot.transform.localScale = Vector3.zero;
             }
         }

@@ -132,7 +132,7 @@ namespace Assets.Scripts.Game.Moudles.Battle
                 listBubble.Add(bubble);
             }
 
-            faceBattle = (FaceBattle)FaceUIManager.Instance.GetUIElement(2);
+            faceBattle = (FaceBattle)FaceUIManager.Instance.GetUIElement(Constant.FaceUIType.BATTLE_FACE);
 
             Logger.Battle("InitSceneObj End");
             SceneManager.Instance.UpdateLoadingProgress(1.0f, null, 1f);

@@ -177,7 +177,7 @@ namespace Assets.Scripts.Game.Moudles.Challenge
         {
             if (FuncOpenManager.Instance.CheckFun(FuncType.Plunder))
             {
-                WindowManager.CurrentWindow = 5501;
+                WindowManager.CurrentWindow = WindowType.WINDOW_PLUNDER;
             }
         }
 

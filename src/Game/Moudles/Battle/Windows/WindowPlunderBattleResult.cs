@@ -49,7 +49,7 @@ namespace Assets.Scripts.Game.Moudles.Battle.Windows
             // 5503 only when no chip was won.
             WindowMainPlayerLevelUp.ShowLevelUp(true, () => // 打开 玩家升级
             {
-                WindowManager.CurrentWindow = 5501;
+                WindowManager.CurrentWindow = Constant.WindowType.WINDOW_PLUNDER;
                 
                 if (PlunderModelLocator.Singleton.chipId == 0)
                 {
