@@ -131,11 +131,7 @@ namespace Assets.Scripts.Game.Moudles.Faction
             {
                 // OnData runs each time the row gets data; a child that already has a drag
                 // component reuses it.
-                UIDragScrollView dragScroll = t.gameObject.GetComponent<UIDragScrollView>();
-                if (dragScroll == null)
-                {
-                    dragScroll = t.gameObject.AddComponent<UIDragScrollView>();
-                }
+                UIDragScrollView dragScroll = NGUITools.AddMissingComponent<UIDragScrollView>(t.gameObject);
                 dragScroll.scrollView = ViewRoot.transform.parent.GetComponent<UIScrollView>();
             }
         }

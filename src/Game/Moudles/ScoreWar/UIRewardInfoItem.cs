@@ -61,11 +61,7 @@ namespace Assets.Scripts.Game.Moudles.ScoreWar
                 {
                     Transform child = dropInfoDisplay.Grid.transform.GetChild(i);
                     // Runs on every data set; an icon that already has a drag component reuses it.
-                    UIDragScrollView scrollView = child.gameObject.GetComponent<UIDragScrollView>();
-                    if (scrollView == null)
-                    {
-                        scrollView = child.gameObject.AddComponent<UIDragScrollView>();
-                    }
+                    UIDragScrollView scrollView = NGUITools.AddMissingComponent<UIDragScrollView>(child.gameObject);
                     scrollView.scrollView = mParentScrollView;
                 }
             }

@@ -207,22 +207,14 @@ namespace Assets.Scripts.Game.Moudles.SevenDay
                         for (int i = 0; i < itemCount; ++i)
                         {
                             Transform child = rightDisplay.Grid.transform.GetChild(i);
-                            UIDragScrollView uidrag = child.gameObject.GetComponent<UIDragScrollView>();
-                            if (uidrag == null)
-                            {
-                                uidrag = child.gameObject.AddComponent<UIDragScrollView>();
-                            }
+                            UIDragScrollView uidrag = NGUITools.AddMissingComponent<UIDragScrollView>(child.gameObject);
                             uidrag.scrollView = scrollView;
                         }
                         itemCount = leftDisplay.Grid.transform.childCount;
                         for (int i = 0; i < itemCount; ++i)
                         {
                             Transform child = leftDisplay.Grid.transform.GetChild(i);
-                            UIDragScrollView uidrag = child.gameObject.GetComponent<UIDragScrollView>();
-                            if (uidrag == null)
-                            {
-                                uidrag = child.gameObject.AddComponent<UIDragScrollView>();
-                            }
+                            UIDragScrollView uidrag = NGUITools.AddMissingComponent<UIDragScrollView>(child.gameObject);
                             uidrag.scrollView = scrollView;
                         }
                     }

@@ -57,11 +57,7 @@ namespace Assets.Scripts.Game.Moudles.WishingTree
                 // Each child gets a drag forwarder so dragging a reward still scrolls the parent
                 // list; the view must sit under a UIScrollView. Later OnData calls reuse the
                 // component already on the child.
-                UIDragScrollView dragScript = item.gameObject.GetComponent<UIDragScrollView>();
-                if (dragScript == null)
-                {
-                    dragScript = item.gameObject.AddComponent<UIDragScrollView>();
-                }
+                UIDragScrollView dragScript = NGUITools.AddMissingComponent<UIDragScrollView>(item.gameObject);
                 dragScript.scrollView = ViewRoot.transform.parent.GetComponent<UIScrollView>();
             }
 

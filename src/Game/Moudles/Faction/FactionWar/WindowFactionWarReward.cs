@@ -120,11 +120,7 @@ namespace Assets.Scripts.Game.Moudles.Faction.FactionWar
             // list; an icon that already has one reuses it.
             foreach (var v in items)
             {
-                UIDragScrollView scroll = v.gameObject.GetComponent<UIDragScrollView>();
-                if (scroll == null)
-                {
-                    scroll = v.gameObject.AddComponent<UIDragScrollView>();
-                }
+                UIDragScrollView scroll = NGUITools.AddMissingComponent<UIDragScrollView>(v.gameObject);
                 // This assumes the row's parent holds the UIScrollView.
                 scroll.scrollView = ViewRoot.transform.parent.GetComponent<UIScrollView>();
             }
