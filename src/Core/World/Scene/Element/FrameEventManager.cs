@@ -43,8 +43,7 @@ namespace Assets.Scripts.Core.World.Scene.Element
         public void LoadFramEvent(string frameEventDataName)
         {
             // Repeated calls for a name already cached do nothing. A second call made before the
-            // first load completes is not caught here, and Dictionary.Add would then throw on the
-            // duplicate key.
+            // first load completes loads the file again, and its result replaces the first.
             if (frameEventDataDict.ContainsKey(frameEventDataName))
             {
                 return;
@@ -57,7 +56,7 @@ namespace Assets.Scripts.Core.World.Scene.Element
                     if (textAsset != null)
                     {
                         var frameEventDataList = ParseFrameEvent(textAsset.text, true, frameEventDataName);
-                        frameEventDataDict.Add(frameEventDataName, frameEventDataList);
+                        frameEventDataDict[frameEventDataName] = frameEventDataList;
                         UnityEngine.Resources.UnloadAsset(textAsset);
                     }
                 });
