@@ -130,14 +130,13 @@ namespace Assets.Scripts.Game.Message.Handler
 
 		public static void GC_TEAM_CHANGE_EQUIP_AUTO(byte teamMemberIndex, TeamMemberEquipData equip, string extraInfo)
 		{
-			// Listeners run before the slot is replaced, so during this notice the model still
-			// holds the old equipment.
+			// The slot is replaced before the notice, so listeners read the new equipment.
+			PlayerModelLocator.Singleton.equips[(int)teamMemberIndex] = equip;
 			NotificationManager.Instance.Notify("GC_TEAM_CHANGE_EQUIP_AUTO", new object[]
 			{
 				teamMemberIndex,
 				equip
 			});
-			PlayerModelLocator.Singleton.equips[(int)teamMemberIndex] = equip;
 			RemindFlagManager.Singleton.GetFormationFlags();
 			NotificationManager.Instance.Notify("GC_HOMEFORMATION_FLAG_CHANGE", new object[0]);
 		}
