@@ -197,7 +197,7 @@ namespace Assets.Scripts.Game.Message.Message
 				// guild. It still has to be consumed to keep the reads aligned.
 				_memberList[_currentIndex].guildName = data.Body.ReadUTF();
 				_memberList[_currentIndex].curContrib = data.Body.ReadInt();
-				// In member entries the guild rank comes before the contribution. Applicant
+				// In member entries the contribution comes before the guild rank. Applicant
 				// entries in GC_GUILD_APPLICANT_LIST use the reverse order, so copying one loop to
 				// the other misreads both fields.
 				_memberList[_currentIndex].guildRank = data.Body.ReadInt();
