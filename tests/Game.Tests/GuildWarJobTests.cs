@@ -230,6 +230,21 @@ namespace Game.Tests
                 Assert.Equal("1/1", Text(Info + "Label_MissonProgress"));
                 Assert.Equal("Receive", Text(Info + "SimpleButton_AcceptMission/Label"));
                 lock (Server) Assert.Equal((2, 1), (me.Quests[0].Status, me.Stages[10101].Today));
+                // The reward is claimed; the map's scene change destroys that reward window, and the next claim, in a new
+                // one, answers once and closes it.
+                Click(Info + "SimpleButton_AcceptMission");
+                Click(W + "FactionTaskReward(Clone)/GetBtn");
+                lock (Server) me.Quests[0].Status = 2;
+                Click(Tasks + "IconButton_Close");
+                Click("Game Root/map_zhucheng_01(Clone)/collider/Pb_chengmen_01_collider");
+                Click(W + "WindowSelectMap(Clone)/Close");
+                GuildJobTests.OpenGuild();
+                Click(Map + "gh_renwu_01");
+                Click(Info + "SimpleButton_AcceptMission");
+                int shown = Screen().Split("\"Reward received.\"").Length;
+                Click(W + "FactionTaskReward(Clone)/GetBtn");
+                Assert.Equal(shown + 1, Screen().Split("\"Reward received.\"").Length);
+                Assert.False(Shown(W + "FactionTaskReward(Clone)/GetBtn"));
             }
         }
     }

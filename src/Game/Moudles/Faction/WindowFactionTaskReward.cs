@@ -48,14 +48,14 @@ namespace Assets.Scripts.Game.Moudles.Faction
             Label_SilverName = FindChildComponent<UILabel>("Label_SilverName");
             Label_SilverName.text = Lang.GetValue(MoudleName.faction, "silverLabel");
             
-            // The subscription is made once at init; any quest-info update closes the window, even
-            // one that was not caused by this dialog.
+            // The subscription is made once at init; a quest-info update is answered only while
+            // this window is shown.
             NotificationManager.Instance.Subscribe("GC_UPDATE_GUILD_QUESTINFO", GC_UPDATE_GUILD_QUESTINFO);
         }
 
         private void GC_UPDATE_GUILD_QUESTINFO(MessageObject eb)
         {
-            if (eb == null) return;
+            if (eb == null || !IsActive) return;
             // The payload is read as an object array whose third element carries the quest info; a
             // missing GuildQuestInfoMsg is shown as a failed claim.
             object[] data = (object[])eb.MsgValue;
