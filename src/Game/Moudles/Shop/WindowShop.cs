@@ -233,11 +233,11 @@ namespace Assets.Scripts.Game.Moudles.Shop
         {
             int leftCan = goodCanBuy(leftData);
             int rightCan = goodCanBuy(rightData);
-            if (leftCan > rightCan)
+            if (leftCan < rightCan)
             {
                 return -1;
             }
-            else if (leftCan < rightCan)
+            else if (leftCan > rightCan)
             {
                 return 1;
             }
