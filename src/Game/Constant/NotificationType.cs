@@ -40,6 +40,7 @@ namespace Assets.Scripts.Game.Constant
         public const string GC_CARNIVAL_GROUP = "GC_CARNIVAL_GROUP";
         public const string GC_CARNIVAL_UPDATE = "GC_CARNIVAL_UPDATE";
         public const string GC_CHANGE_PLUNDER_INFO = "GC_CHANGE_PLUNDER_INFO";
+        public const string GC_CHARACTER_ATKFLAG_RESTORE_FULL = "GC_CHARACTER_ATKFLAG_RESTORE_FULL";
         public const string GC_CHARACTER_ENERGY_RESTORE_FULL = "GC_CHARACTER_ENERGY_RESTORE_FULL";
         public const string GC_CHARACTER_PROPERTY_CHANGED = "GC_CHARACTER_PROPERTY_CHANGED";
         public const string GC_CHARACTER_STAMINA_RESTORE_FULL = "GC_CHARACTER_STAMINA_RESTORE_FULL";

@@ -105,12 +105,9 @@ namespace Assets.Scripts.Game.Manager
 			}
 		}
 
-		/// <summary>
-		/// Raises the energy-full notification, the same one as OnEnergyRestoreFullHandler.
-		/// </summary>
 		private void OnAtkFlagFullHandler()
 		{
-			NotificationManager.Instance.Notify(NotificationType.GC_CHARACTER_ENERGY_RESTORE_FULL);
+			NotificationManager.Instance.Notify(NotificationType.GC_CHARACTER_ATKFLAG_RESTORE_FULL);
 		}
 
 		private void OnStaminaFullHandler()
