@@ -153,13 +153,14 @@ namespace Assets.Scripts.Game.Moudles.ActivityRaid
 
             int dropType = activityTemplate.DropItemType;
 
-            // The reward widget is built only on the first bind, so a recycled row keeps the
-            // reward of the first activity it showed.
-            if (dailyRewardItem == null)
+            // The reward widget is built again on each bind, so a recycled row shows the reward
+            // of the activity it now holds.
+            if (dailyRewardItem != null)
             {
-                dailyRewardItem = new UIDailyRewardItem((RewardConstent.RewardType)dropType, activityTemplate.DropItemTemplateId, dailyRewardItemParent, 77, 0);
-                dailyRewardItem.RefreshRange(activityTemplate.DropMin, activityTemplate.DropMax);
+                dailyRewardItem.Destroy();
             }
+            dailyRewardItem = new UIDailyRewardItem((RewardConstent.RewardType)dropType, activityTemplate.DropItemTemplateId, dailyRewardItemParent, 77, 0);
+            dailyRewardItem.RefreshRange(activityTemplate.DropMin, activityTemplate.DropMax);
 
             // Icon names are "c_0" followed by the template icon number, for example icon 5 gives
             // "c_05".
