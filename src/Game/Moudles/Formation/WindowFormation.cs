@@ -312,12 +312,13 @@ namespace Assets.Scripts.Game.Moudles.Formation
 		{
 			HeroData data = hData;
 			formationHeroBaseInfo.Refresh(data);
-			// This writes into the shared HeroData, so the hero keeps teamPosition 0 afterwards.
-			if (data.teamPosition == MaxFormationIndex)
+			// A hero in no team position shows slot 0's equipment; the shared HeroData is not changed.
+			int teamPosition = data.teamPosition;
+			if (teamPosition == MaxFormationIndex)
 			{
-				data.teamPosition = 0;
+				teamPosition = 0;
 			}
-			TeamMemberEquipData temData = PlayerModelLocator.Singleton.equips[data.teamPosition];
+			TeamMemberEquipData temData = PlayerModelLocator.Singleton.equips[teamPosition];
 			formationEquipTable.SetData(temData, index, data);
 			heroPropInfo.Refresh(data, isChangeHero);
 		}
@@ -326,11 +327,12 @@ namespace Assets.Scripts.Game.Moudles.Formation
 		{
 			HeroData data = HeroDatas[index].HeroData;
 			formationHeroBaseInfo.Refresh(data);
-			if (data.teamPosition == MaxFormationIndex)
+			int teamPosition = data.teamPosition;
+			if (teamPosition == MaxFormationIndex)
 			{
-				data.teamPosition = 0;
+				teamPosition = 0;
 			}
-			TeamMemberEquipData temData = PlayerModelLocator.Singleton.equips[data.teamPosition];
+			TeamMemberEquipData temData = PlayerModelLocator.Singleton.equips[teamPosition];
 			formationEquipTable.SetData(temData, index, data);
 			heroPropInfo.Refresh(data);
 		}
