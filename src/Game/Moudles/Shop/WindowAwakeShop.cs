@@ -163,7 +163,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 				timeLabel.Content = string.Empty;
 			}
 			refreshTimesLabel.Content = leftCount.ToString();
-			int refreshItemCount = ItemManager.Singleton.GetItemCountByTemplateId(template.MRefreshItemId, ItemManager.ItemType.NormalItem);
+			int refreshItemCount = ItemManager.Singleton.GetItemCountByTemplateId(template.AwakeRefreshItemId, ItemManager.ItemType.NormalItem);
 			// When the player holds refresh items the label shows the item count, else it shows
 			// the premium currency cost from the template.
 			if (refreshItemCount > 0)
@@ -175,7 +175,7 @@ namespace Assets.Scripts.Game.Moudles.Shop
 			else {
 				refreshCountLabel.Title = Lang.GetValue(MoudleName.shop, "smCostYuanbao");
 				refreshCountLabel.IconName = MoneyType.GetMoneySpriteName(1);
-				refreshCountLabel.Content = template.MRefreshCostMoneyCount.ToString();
+				refreshCountLabel.Content = template.AwakeRefreshCostMoneyCount.ToString();
 			}
 		}
 
