@@ -195,9 +195,11 @@ namespace Assets.Scripts.Game.Net
         public void StartConnect( System.Net.IPEndPoint endPoint, bool reConnect = false )
         {
             this.reConnect = reConnect;
-            // On a reconnect the old socket is not closed first.
+            // On a reconnect the old socket is not closed first, but its partial frame is dropped.
             if (socket != null && !reConnect)
                 Close(false);
+            swap0.Clear();
+            swap1.Clear();
             Logger.Log("[StartConnect]" + endPoint);
             socket = new System.Net.Sockets.Socket(AddressFamily.InterNetwork,
                                                     SocketType.Stream,
