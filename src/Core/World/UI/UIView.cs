@@ -210,7 +210,7 @@ namespace Assets.Scripts.Core.World.UI
 
         public void UnBindCallback(BindArgs Param, UILabel UILabel)
         {
-            UIBind.Singleton.UnBindCallback(Param, UILabel.ToString());
+            UIBind.Singleton.UnBindCallback(Param, UILabel.GetInstanceID().ToString());
         }
 
         public void UnBind(BindArgs Param)

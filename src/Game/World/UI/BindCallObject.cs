@@ -10,11 +10,11 @@ namespace Assets.Scripts.Game.World.UI
         public bool IsLabel;
         public UILabel Label;
         /// <summary>
-        /// The key comes from the label's ToString, so labels whose ToString matches share a key.
+        /// The key is the label's instance id, so labels with the same name keep their own keys.
         /// </summary>
         public BindCallObject(UILabel UILabel, Action<BindArgs> CallBack = null)
         {
-            this.CallbackKey = UILabel.ToString();
+            this.CallbackKey = UILabel.GetInstanceID().ToString();
             this.Label = UILabel;
             this.CallBack = CallBack;
             this.IsLabel = true;

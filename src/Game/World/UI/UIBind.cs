@@ -69,9 +69,9 @@ namespace Assets.Scripts.Game.World.UI
 
         public void Bind(UILabel Label, string ModelName, string PropName, Action<BindArgs> CallBack = null, bool AutoFill = true)
         {
-            // The label's ToString() text is the callback key, and UIView.UnBindCallback(Param,
+            // The label's instance id is the callback key, and UIView.UnBindCallback(Param,
             // UILabel) must produce the same key to remove it. AutoFill is ignored.
-            this.DoBind(Label.ToString(), ModelName, PropName, new BindCallObject(Label, CallBack));
+            this.DoBind(Label.GetInstanceID().ToString(), ModelName, PropName, new BindCallObject(Label, CallBack));
         }
 
         public void Bind(string CallbackKey, string ModelName, string PropName, Action<BindArgs> CallBack = null)
