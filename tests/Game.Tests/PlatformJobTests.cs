@@ -185,7 +185,13 @@ namespace Game.Tests
             string name = Play.NewName("Link ");
             using (Play.Start(name))
             {
-                lock (Play.Server) Play.Server.Online.First(s => s.Role?.Name == name).Stream.Close();
+                // The link is lost in the middle of a frame; the new link's answers are read without its first bytes.
+                lock (Play.Server)
+                {
+                    var link = Play.Server.Online.First(s => s.Role?.Name == name).Stream;
+                    link.Write(new byte[] { 0xFF, 0xFF, 0x01 });
+                    link.Close();
+                }
                 Assert.Equal("Reconnected.", Play.Text("UI Root/TipLayer/CommonBubble/UILabel"));
                 Assert.Equal(name, Play.Text(Play.Home + "content_top/layer_Head/label_name"));
 
